@@ -1,0 +1,10 @@
+namespace Commons.FormManagement
+{
+    /// <summary>
+    /// Shows something that has no result.
+    /// </summary>
+    public interface IDisplayer
+    {
+        void Show();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Commons.FormManagement
+{
+    /// <summary>
+    /// Returns an object to its initial state.
+    /// </summary>
+    public interface IResettable
+    {
+        void Reset();
+    }
+}

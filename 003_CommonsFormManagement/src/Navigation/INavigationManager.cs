@@ -1,0 +1,12 @@
+namespace Commons.FormManagement.Navigation
+{
+    /// <summary>
+    /// Navigates with or without a request string.
+    /// </summary>
+    public interface INavigationManager
+    {
+        void Navigate();
+
+        void Navigate(string request);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Commons.Print.PrintEngines
+{
+    /// <summary>
+    /// Runs a complete print job.
+    /// </summary>
+    public interface IPrintEngine
+    {
+        void Print();
+    }
+}

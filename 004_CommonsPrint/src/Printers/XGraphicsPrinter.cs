@@ -1,0 +1,403 @@
+using System;
+using System.Drawing;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Commons.Print.Printers
+{
+    public class XGraphicsPrinter : IPrinter
+    {
+        private const string Space = " ";
+        private const string NonBreakingSpace = "\u00A0";
+        private const string NewLineReplaceFormat = " {0} ";
+
+        private static readonly PdfSharp.Drawing.XStringFormat RightFormat = new PdfSharp.Drawing.XStringFormat() { Alignment = PdfSharp.Drawing.XStringAlignment.Far, LineAlignment = PdfSharp.Drawing.XLineAlignment.Center };
+        private readonly PdfSharp.Drawing.XGraphics graphics;
+        private readonly float screenDpi;
+
+        /// <summary>
+        /// Non-world fonts are scaled by this factor when converted to world units, so a 12-unit
+        /// font becomes 15.96.
+        /// </summary>
+        private const float FontCorrection = 1.33f;
+        private const float LineSpacingCorrection = 1f;
+
+        private struct WordWidth
+        {
+            private readonly string word;
+            private readonly double wordWidth;
+
+            public WordWidth(string word, double wordWidth)
+            {
+                this.word = word;
+                this.wordWidth = wordWidth;
+            }
+
+            public string Word => word;
+
+            public double Width => wordWidth;
+
+            public override string ToString()
+            {
+                return word.Replace(' ', '_');
+            }
+        }
+
+        public XGraphicsPrinter(PdfSharp.Drawing.XGraphics graphics,  float screenDpi)
+        {
+            this.graphics = graphics;
+            this.graphics.SmoothingMode = PdfSharp.Drawing.XSmoothingMode.AntiAlias; 
+            this.screenDpi = screenDpi;
+        }
+
+        public Graphics Graphics => graphics.Graphics;
+
+        public float Dpi => screenDpi;
+
+        /// <summary>
+        /// An infinite offset is replaced with float.MinValue before it reaches the transform.
+        /// </summary>
+        public void Translate(float x, float y)
+        {
+            if (float.IsInfinity(x))
+            {
+                x = float.MinValue;
+            }
+            if (float.IsInfinity(y))
+            { 
+                y = float.MinValue;
+            }
+            graphics.TranslateTransform(x, y);
+        }
+
+        public void RestoreState(object state)
+        {
+            graphics.Restore((PdfSharp.Drawing.XGraphicsState)state);
+        }
+
+        public object SaveState()
+        {
+            return graphics.Save();
+        }
+
+        public void FillRectangle(Brush brush, Rectangle rectangle)
+        {
+            graphics.DrawRectangle((PdfSharp.Drawing.XBrush)brush, rectangle);
+        } 
+
+        public void DrawLine(Pen pen, Point p1, Point p2)
+        {
+            graphics.DrawLine((PdfSharp.Drawing.XPen)pen, new PdfSharp.Drawing.XPoint(p1), new PdfSharp.Drawing.XPoint(p2));
+        }
+
+        public void DrawRectangle(Pen pen, Rectangle rectangle)
+        {
+            graphics.DrawRectangle((PdfSharp.Drawing.XPen)pen, rectangle);
+        }
+
+        public void DrawString(Font font, Rectangle rectangle, Brush brush, string text)
+        {
+            DrawString(font, rectangle, brush, text, StringAlignment.Near, StringAlignment.Center);
+        } 
+
+        /// <summary>
+        /// Text that fits on one line without line breaks is drawn in one call; otherwise it is
+        /// wrapped word by word, one line height per line.
+        /// </summary>
+        public void DrawString(Font font, Rectangle layoutRectangle, Brush brush, string text, StringAlignment horizontalAlignment, StringAlignment verticalAlignement)
+        {
+            Font convertedFont = ConvertFontToWorldUnits(font);
+            double lineHeight = convertedFont.GetHeight(Dpi);
+
+            text = text ?? string.Empty;
+
+            SizeF w = MeasureStringCharacterRange(Space, font, int.MaxValue, LineSpacingCorrection, 1);
+            float spaceWidth = w.Width;
+
+            // Whitespace-only text is treated as empty.
+            if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(text.Trim()))
+            {
+                text = string.Empty;
+            }
+            // Trailing spaces are counted and the rectangle is shifted left by their width,
+            // rounded up; three spaces of width 4 shift it 12 units.
+            if (text.EndsWith(Space) == true)
+            {
+                int count = 0;
+                for (int i = text.Length - 1; i >= 0; i--)
+                {
+                    if (text[i] == Space[0])
+                    {
+                        count++;
+                    }
+                    else
+                        break;
+                }
+                layoutRectangle.Offset((int)Math.Ceiling(-1 * count * spaceWidth), 0);
+            } 
+
+
+            var stringFormat = new PdfSharp.Drawing.XStringFormat
+            {
+                Alignment = (PdfSharp.Drawing.XStringAlignment)horizontalAlignment,
+                LineAlignment = (PdfSharp.Drawing.XLineAlignment)verticalAlignement
+            };
+            stringFormat.FormatFlags |= PdfSharp.Drawing.XStringFormatFlags.MeasureTrailingSpaces;
+
+            w = MeasureStringF(text, font, int.MaxValue, LineSpacingCorrection);
+            float wrappedTextWidth = w.Width;
+
+            PdfSharp.Drawing.XRect xLayoutRectangle = new PdfSharp.Drawing.XRect(layoutRectangle);
+            if (wrappedTextWidth < xLayoutRectangle.Width && !text.Contains(Environment.NewLine))
+            {
+                graphics.DrawString(text, (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, (RectangleF)layoutRectangle, stringFormat);
+            }
+            else
+            {
+                List<string> buffer = new List<string>();
+
+               
+                // Line breaks are padded with spaces so the split below yields them as separate
+                // words.
+                text = text.Replace(Environment.NewLine, string.Format(Space + "{0}" + Space, Environment.NewLine));
+
+                // Empty entries are dropped, so runs of spaces collapse to one space when the line
+                // is rebuilt.
+                string[] words = text.Split(Space.ToCharArray(),StringSplitOptions.RemoveEmptyEntries);
+
+                PdfSharp.Drawing.XRect r = new PdfSharp.Drawing.XRect(layoutRectangle.X, layoutRectangle.Y, layoutRectangle.Width, lineHeight);
+                var newStringFormat = new PdfSharp.Drawing.XStringFormat
+                { 
+                    Alignment = (PdfSharp.Drawing.XStringAlignment)horizontalAlignment,
+                    LineAlignment = PdfSharp.Drawing.XLineAlignment.Center
+                };
+                newStringFormat.FormatFlags |= PdfSharp.Drawing.XStringFormatFlags.MeasureTrailingSpaces;
+
+                // The wrapped block height is measured to offset the first line for centered or
+                // bottom alignment; with height 100 and text 40, centered starts 30 lower.
+                Size textSize = MeasureString(text, font, layoutRectangle.Width, LineSpacingCorrection);
+                int height = textSize.Height;
+                if (verticalAlignement == StringAlignment.Center)
+                {
+                    r.Y += (layoutRectangle.Height - height) / 2d;
+                }
+                else if (verticalAlignement == StringAlignment.Far)
+                {
+                    r.Y += layoutRectangle.Height - height;
+                }
+
+                foreach (string word in words)
+                {
+                    if (word == Environment.NewLine)
+                    {
+                        graphics.DrawString(string.Join(Space, buffer), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r , newStringFormat);
+                        buffer.Clear();
+                        r.Y += lineHeight;
+                    }
+                    else
+                    { 
+                        // The candidate line is measured with the next word added; if it exceeds
+                        // the width the buffered words are drawn and the word starts a new line.
+                        var widthAccumulator = MeasureStringF((string.Join(Space, buffer) + Space + word).Trim(), font, int.MaxValue, LineSpacingCorrection).Width;
+
+                        if (widthAccumulator > r.Width)
+                        {
+                            graphics.DrawString(string.Join(Space, buffer), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r, newStringFormat);
+                            buffer.Clear();
+                            r.Y += lineHeight;
+                        }
+                        buffer.Add(word);
+                    }
+                }
+
+                // Words still buffered after the loop form the last line.
+                if (buffer.Count > 0)
+                {
+                    graphics.DrawString(string.Join(Space, buffer), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r, newStringFormat);
+                }
+            }
+        }
+
+        public void Rotate(double angle)
+        {
+            graphics.RotateTransform(angle);
+        }
+
+        public Size MeasureString(string text, Font font, int width, float lineSpacing)
+        {
+            SizeF size = MeasureStringF(text, font, width, lineSpacing);
+
+            return new Size((int)Math.Ceiling(size.Width), (int)Math.Ceiling(size.Height));
+        }
+
+        public SizeF MeasureStringF(string text, Font font, int width, float lineSpacing)
+        {
+            return MeasureStringCharacterRange(text, font, width, lineSpacing, 1);
+        }
+
+        /// <summary>
+        /// Null or empty text, or a null font, measures as empty; width limits the measured layout
+        /// width.
+        /// </summary>
+        private SizeF MeasureStringCharacterRange(string text, Font font, int width, float lineSpacing, float dpiRatio)
+        {
+            if (string.IsNullOrEmpty(text) || font == null)
+            {
+                return SizeF.Empty;
+            }
+
+            return graphics.Graphics.MeasureString(text, font, width); 
+        }
+
+        private static string ToString(IEnumerable<WordWidth> words)
+        {
+            return words.Aggregate(string.Empty, (current, w) => current + w.Word).TrimEnd();
+        }
+
+        public void DrawJustifiedString(Font font, Rectangle _rectangle, Brush brush, string text, float lineSpacing)
+        {
+            RectangleF rectangle = _rectangle;
+            Font convertedFont = ConvertFontToWorldUnits(font);
+
+            // Text that fits on one line is drawn unjustified with the plain DrawString.
+            if (graphics.MeasureString(text, (PdfSharp.Drawing.XFont)convertedFont).Width <= rectangle.Width)
+            {
+                DrawString(convertedFont, new Rectangle(
+                    new Point((int)Math.Ceiling(rectangle.X), (int)Math.Ceiling(rectangle.Y)),
+                    new Size((int)Math.Ceiling(rectangle.Width), (int)Math.Ceiling(rectangle.Height))),
+                    brush, text, StringAlignment.Near, StringAlignment.Center);
+                return;
+            }
+
+            // Splitting keeps empty entries, so consecutive spaces produce empty words.
+            var words = text.Replace(Environment.NewLine, string.Format(NewLineReplaceFormat, Environment.NewLine)).Split(Space.ToCharArray(), StringSplitOptions.None);
+
+            List<WordWidth> buffer = new List<WordWidth>();
+
+            float lineHeight = (float)graphics.MeasureString("1234567890", (PdfSharp.Drawing.XFont)convertedFont).Height;
+            // The remainder of the rectangle height after whole lines is spread as one extra unit
+            // per line until it is used up; with height 50 and line height 12, the first two
+            // justified lines each get one more unit.
+            float extraSpace = rectangle.Height % lineHeight;
+
+            RectangleF r = new RectangleF(new PointF(rectangle.X, rectangle.Y), new SizeF(rectangle.Width, lineHeight));
+            var centeredFormat = new PdfSharp.Drawing.XStringFormat
+            {
+                Alignment = PdfSharp.Drawing.XStringAlignment.Near,
+                LineAlignment = PdfSharp.Drawing.XLineAlignment.Center
+            };
+
+            for (int i = 0; i < words.Length; i++)
+            {
+                string word = words[i];
+                if (word == Environment.NewLine)
+                {
+                    var rightFormat2 = new PdfSharp.Drawing.XStringFormat
+                    {
+                        Alignment = PdfSharp.Drawing.XStringAlignment.Near,
+                        LineAlignment = PdfSharp.Drawing.XLineAlignment.Near
+                    };
+                    graphics.DrawString(string.Join(Space, buffer).Trim(), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r.X, r.Y, rightFormat2);
+                    buffer.Clear();
+                    r.Y += lineHeight;
+                    r.X = rectangle.Left;
+                }
+                else
+                {
+                    float wordWidth = MeasureStringF(word, convertedFont, int.MaxValue, lineSpacing).Width;
+
+                    float widthAccumulator = MeasureStringF((string.Join(Space, buffer) + Space + word).Trim(), convertedFont, int.MaxValue, LineSpacingCorrection).Width;
+
+                    // A line is justified only once it holds at least one word and the next word
+                    // would make it overflow.
+                    if (widthAccumulator >= r.Width && buffer.Count > 0)
+                    {
+                        int count = buffer.Count - 2;
+                        // The words are measured joined with no spaces, so slack is the free width
+                        // to share between the gaps.
+                        float wordWidths = MeasureStringF(string.Join("", buffer), convertedFont, int.MaxValue, lineSpacing).Width;
+                        float slack = (rectangle.Width - wordWidths) / count;
+                        string text2 = "";
+                        var startingX = r.X;
+
+                        for (int j = 0; j < buffer.Count - 1; j++)
+                        {
+                            text2 += buffer[j].Word.Trim();
+                            graphics.DrawString(buffer[j].Word.Trim(), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r, centeredFormat);
+
+                            // Each word's x is the start plus the width of the words drawn so far
+                            // plus the accumulated gap.
+                            r.X = startingX + MeasureStringF(text2.Trim(), convertedFont, int.MaxValue, lineSpacing).Width + (j * slack);
+                        }
+
+                        var newR = new RectangleF(new PointF(rectangle.X, r.Y), new SizeF(rectangle.Width, lineHeight));
+                        // The last word of a justified line is right-aligned across the full width
+                        // so the line ends flush right.
+                        graphics.DrawString(buffer[buffer.Count - 1].Word.Trim(), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, newR, RightFormat);
+                        buffer.Clear();
+                        r.Y += (lineHeight + (extraSpace > 0 ? 1 : 0));
+                        r.X = rectangle.Left;
+                        extraSpace--;
+                    }
+
+                    buffer.Add(new WordWidth(word, wordWidth));
+
+                    // The final word ends the text, so the remaining buffer is drawn left-aligned
+                    // as an unjustified last line.
+                    if (i == words.Length - 1)
+                    {
+                        var leftFormat = new PdfSharp.Drawing.XStringFormat
+                        {
+                            Alignment = PdfSharp.Drawing.XStringAlignment.Near,
+                            LineAlignment = PdfSharp.Drawing.XLineAlignment.Near
+                        };
+                        graphics.DrawString(string.Join(Space, buffer).Trim(), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r.X, r.Y, leftFormat);
+                    }
+                }
+            }
+        }
+
+        public void DrawString(Font font, Point p, Brush brush, string text)
+        {
+            graphics.DrawString(text, (PdfSharp.Drawing.XFont)ConvertFontToWorldUnits(font), (PdfSharp.Drawing.XBrush)brush, (PointF)p);
+        }
+
+        public void DrawImage(Image image, Rectangle rectangle)
+        {
+            graphics.DrawImage((PdfSharp.Drawing.XImage)image, rectangle);
+        }
+
+        public void DrawImage(Image image, Rectangle srcRectangle, Rectangle destRectangle)
+        {
+            graphics.DrawImage((PdfSharp.Drawing.XImage)image, destRectangle, srcRectangle, PdfSharp.Drawing.XGraphicsUnit.Point);
+        }
+
+        /// <summary>
+        /// A null font is returned as is; world-unit fonts are returned unchanged, others are
+        /// rebuilt in world units scaled by FontCorrection.
+        /// </summary>
+        public static Font ConvertFontToWorldUnits(Font font)
+        {
+            if (font == null)
+            {
+                return font;
+            }
+
+            return font.Unit != GraphicsUnit.World
+                ? new Font(
+                    font.FontFamily,
+                    font.Size * FontCorrection,
+                    font.Style,
+                    GraphicsUnit.World)
+                : font;
+        }
+
+    }
+    public static class PrinterExtensions
+    {
+        public static void PrintBorder(this IPrinter printer, Commons.Print.Elements.ElementBorders borders, Rectangle rect)
+        {
+            borders.Print(printer, rect);
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Commons.Serialization.InstanceManipulation
+{
+    /// <summary>
+    /// Loose per-instance values keyed by string, using the default case-sensitive string
+    /// comparison.
+    /// </summary>
+    public class InstanceInformations
+    {
+        private readonly Dictionary<string, object> values;
+
+        public InstanceInformations()
+        {
+            values = new Dictionary<string, object>();
+        }
+
+        public object Get(string key)
+        {
+            object value = null;
+
+            // A missing key returns null, so an absent key and a stored null look the same.
+            if (!values.TryGetValue(key, out value))
+                return null;
+
+            return value;
+        }
+
+        public T Get<T>(string key)
+        {
+            return Get(key).Cast<T>();
+        }
+
+        public void Set(
+            string key, 
+            object value)
+        {
+            // Existing keys are overwritten; a duplicate key never throws.
+            if (values.ContainsKey(key))
+            {
+                values[key] = value;
+                return;
+            }
+
+            values.Add(key, value);
+        }
+
+        public object this[string key]
+        {
+            get
+            {
+                return Get(key);
+            }
+            set
+            {
+                Set(key, value);
+            }
+        }
+    }
+}

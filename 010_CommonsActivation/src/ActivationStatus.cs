@@ -1,0 +1,17 @@
+namespace Commons.Activation
+{
+    public enum ActivationStatus
+    {
+        Success,
+        ServerUnreachable,
+        ActivationCountExceeded,
+        UnexistingActivationKey,
+        ProductNotInstalled,
+        ProductMismatch,
+        ValidateActivationKeyNotFound,
+        ValidateActivationKeyNotActivated,
+        NoValidUserName,
+        UserCanUpdate,
+        UserCanUpdateValueHasChanged
+    }
+}

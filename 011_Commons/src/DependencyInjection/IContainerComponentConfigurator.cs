@@ -1,0 +1,6 @@
+namespace Commons.DependencyInjection {
+	public interface IContainerComponentConfigurator : IContainer {
+		IContainerComponentConfigurator AddParameter(string name, object value);
+		IContainerComponentConfigurator AddComponentParameter(string name, string componentName);
+	}
+}

@@ -1,0 +1,6 @@
+namespace FileHandler.Database
+{
+	#region Delegates
+	public delegate void SQLiteDatabaseEventHandler(SQLiteDatabase _database);
+	#endregion
+}

@@ -1,0 +1,8 @@
+namespace FileHandler.FileSystem.Files
+{
+	public interface IFSXmlSerializable
+	{
+		FSXmlNode ToXmlNode();
+		void FromXmlNode(FSXmlNode _node);
+	}
+}

@@ -1,0 +1,61 @@
+namespace ZENBELIO.Controls.Common
+{
+    partial class TauxAmortissementControl
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this._Control = new DevComponents.DotNetBar.Controls.TextBoxX();
+            this.SuspendLayout();
+            //
+            // _Control
+            //
+            this._Control.Border.Class = "TextBoxBorder";
+            this._Control.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._Control.Location = new System.Drawing.Point(0, 0);
+            this._Control.Margin = new System.Windows.Forms.Padding(4);
+            this._Control.Name = "_Control";
+            this._Control.Size = new System.Drawing.Size(99, 22);
+            this._Control.TabIndex = 0;
+            this._Control.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            //
+            // TauxAmortissementControl
+            //
+            this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 16F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this._Control);
+            this.Margin = new System.Windows.Forms.Padding(4);
+            this.MaximumSize = new System.Drawing.Size(2667, 25);
+            this.MinimumSize = new System.Drawing.Size(67, 25);
+            this.Name = "TauxAmortissementControl";
+            this.Size = new System.Drawing.Size(99, 25);
+            this.ResumeLayout(false);
+        }
+
+        #endregion
+
+        private DevComponents.DotNetBar.Controls.TextBoxX _Control;
+    }
+}

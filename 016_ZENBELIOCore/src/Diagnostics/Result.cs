@@ -1,0 +1,9 @@
+namespace ZENBELIO.Core.Diagnostics
+{
+  public enum Result
+  {
+    Success,
+    Error,
+    Warning
+  }
+}

@@ -1,0 +1,8 @@
+namespace ZENBELIO.Core.ImportExport.Export.TEDF
+{
+  public enum TEDFDeclarationType
+  {
+    Nouveau, 
+    Modification
+  }
+}

@@ -1,0 +1,9 @@
+namespace ZENBELIO.Core.ImportExport.Import.TrialBalance
+{
+  public enum BVImportItemState
+  {
+    Unassigned,
+    Missing,
+    Assigned
+  }
+}

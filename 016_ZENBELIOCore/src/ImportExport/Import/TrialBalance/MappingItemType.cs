@@ -1,0 +1,10 @@
+namespace ZENBELIO.Core.ImportExport.Import.TrialBalance
+{
+  public enum MappingItemType
+  {
+    Ligne,
+    SousLigne,
+    Detail,
+    Unknown
+  }
+}

@@ -1,0 +1,12 @@
+namespace ZENBELIO.Core.ImportExport.Import.TrialBalance.Parser
+{
+  public enum ColumnType
+  {
+    Description,
+    LedgeBookCode,
+    DebitItem,
+    CreditItem,
+    DebitCreditItem,
+    Unknown
+  }
+}

@@ -1,0 +1,62 @@
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Data.Personnes;
+using ZENBELIO.Documents;
+using ZENBELIO.Lettres.Variables;
+using System;
+
+namespace ZENBELIO.Core.Lettres.Variables
+{
+    public sealed class ComptableSignataireCAAuditeurFullVariable : ComptableSignataireVariableBase
+    {
+        /// <summary>
+        /// Splits the groups on commas and rebuilds them with " auditeur" after each CPA entry, but
+        /// the value returned is RegroupementProfessionnel as it stands.
+        /// </summary>
+        private static string GetTitre(IComptable comptable)
+        {
+            string[] titres = comptable.RegroupementProfessionnel.Split(',');
+            string retour = "";
+
+            foreach (var item in titres)
+            {
+                retour += (!String.IsNullOrEmpty(retour)) ? ", " + item : item;
+                if (item.ToUpper().Contains("CPA") || item.ToUpper().Contains("C.P.A."))
+                {
+                    retour += " auditeur";
+                }
+            }
+
+            return comptable.RegroupementProfessionnel;
+        }
+
+        public ComptableSignataireCAAuditeurFullVariable(IEntrepriseClientManager entrepriseClientManager)
+            : base(entrepriseClientManager)
+        {
+        }
+
+        /// <summary>
+        /// Only appellation changes trigger a refresh, not changes to the professional grouping
+        /// that the text is read from.
+        /// </summary>
+        protected override void RegisterEventsComptableSignataire(IComptable comptableSignataire)
+        {
+            comptableSignataire.Personne.AppellationChanged += OnTextChanged;
+        }
+
+        protected override void UnregisterEventsComptableSignataire(IComptable comptableSignataire)
+        {
+            comptableSignataire.Personne.AppellationChanged -= OnTextChanged;
+        }
+
+        /// <summary>
+        /// With no signing accountant the field is empty.
+        /// </summary>
+        public override string GetText(Document document)
+        {
+            if (ComptableSignataire == null)
+                return string.Empty;
+
+            return GetTitre(ComptableSignataire);
+        }
+    }
+}

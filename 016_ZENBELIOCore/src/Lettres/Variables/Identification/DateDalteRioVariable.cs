@@ -1,0 +1,38 @@
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Documents;
+using ZENBELIO.Lettres.Variables;
+using ZENBELIO.Data.Entreprises.Clients;
+using ZENBELIO.Data.Entreprises.Clients.Mandats;
+
+namespace ZENBELIO.Core.Lettres.Variables.Identification
+{
+    /// <summary>
+    /// Long ordinal date on which the financial statements are signed.
+    /// </summary>
+    public sealed class DateDalteRioVariable : EntrepriseClientVariableBase
+    {
+        public DateDalteRioVariable(IEntrepriseClientManager entrepriseClientManager) : base(entrepriseClientManager)
+        {
+        }
+
+        /// <summary> Méthode utilisée pour déviter les fuites mémoire. </summary>
+        protected override void UnregisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
+        {
+            entrepriseClient.SignatureDalteRioChanged -= OnTextChanged;
+        }
+
+        /// <summary> Méthode permettant de choisir à quels événements requis pour l'actualisation de la variable il faut s'abonner. </summary>
+        protected override void RegisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
+        {
+            // Refreshed whenever the statements' signing date changes on the client company.
+            entrepriseClient.SignatureDalteRioChanged += OnTextChanged;
+        }
+
+        public override string GetText(Document document)
+        {
+            // Empty while no client company is loaded, so the letter shows nothing rather than a
+            // default date.
+            return EntrepriseClient == null ? string.Empty : ToLongDateStringOrdinal(EntrepriseClient.SignatureDalteRio);
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Data.Entreprises.Clients;
+using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
+using ZENBELIO.Lettres.Variables;
+using ZENBELIO.Documents;
+
+namespace ZENBELIO.Core.Lettres.Variables
+{
+    /// <summary>
+    /// Gives the equity wording that matches the client's legal form, used in a financial statement
+    /// title.
+    /// </summary>
+    public class TitreAvoirVariable : EntrepriseClientVariableBase
+    {
+        public TitreAvoirVariable(IEntrepriseClientManager entrepriseClientManager)
+            : base(entrepriseClientManager)
+        {
+        }
+
+        #region Private Methods
+
+        protected override void RegisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
+        {
+            entrepriseClient.EntiteJuridiqueChanged += OnTextChanged;
+        }
+
+        protected override void UnregisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
+        {
+            entrepriseClient.EntiteJuridiqueChanged -= OnTextChanged;
+        }
+
+        #endregion
+
+        #region IVariable Implementation
+
+        public override string GetText(Document document)
+        {
+            if (EntrepriseClient != null)
+            {
+                // Each legal form names its owners differently, and an association reports changes
+                // in net assets rather than capital. A form with no case here gives an empty text.
+                switch (EntrepriseClient.EntiteJuridique)
+                {
+                    case EntiteJuridique.EntrepriseIndividuelle:
+                        return "du capital du propriétaire";
+
+                    case EntiteJuridique.CoEntrepriseIndividuelle:
+                    case EntiteJuridique.CoOperative:
+                        return "du capital des copropriétaires";
+
+
+                    // Both partnership variants share the same wording.
+                    case EntiteJuridique.Partnership:
+                    case EntiteJuridique.Partnership2020:
+                        return "du capital des associés";
+
+                    case EntiteJuridique.Corporation:
+                        return "du capital des actionnaires";
+
+                    case EntiteJuridique.Succession:
+                        return "du capital des héritiers";
+
+                    case EntiteJuridique.Fiducie:
+                        return "du capital des fiduciaires";
+
+                    case EntiteJuridique.Association:
+                        return "de l'évolution des actifs nets";
+                }
+            }
+
+            return string.Empty;
+        }
+
+        #endregion
+    }
+}

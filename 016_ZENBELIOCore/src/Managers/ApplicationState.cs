@@ -1,0 +1,11 @@
+namespace ZENBELIO.Core.Managers
+{
+  public enum ApplicationState
+  {
+    NoClientOpened,
+    ClientOpened,
+    ReadOnlyClientOpened,
+    Opening,
+    CrashClosing
+  }
+}

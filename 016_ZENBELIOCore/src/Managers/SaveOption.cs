@@ -1,0 +1,9 @@
+namespace ZENBELIO.Core.Managers
+{
+  public enum SaveOption
+  {
+    Yes,
+    No,
+    Cancel
+  }
+}

@@ -1,0 +1,12 @@
+using ZENBELIO.Data.Types;
+
+namespace ZENBELIO.Data.Fiscal
+{
+    /// <summary>
+    /// Amount behind a personal-use portion.
+    /// </summary>
+    public interface IPartieValueProvider
+    {
+        Montant Value { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using ZENBELIO.Data.Chiffrier.Details;
+using ZENBELIO.Data.Chiffrier.SousLigne;
+namespace ZENBELIO.Data.Chiffrier {
+	/// <summary>
+	/// Builds the detail collection for a given sub-line.
+	/// </summary>
+	public delegate IDetails DetailsCreator(ISousLigne sousLigne);
+}

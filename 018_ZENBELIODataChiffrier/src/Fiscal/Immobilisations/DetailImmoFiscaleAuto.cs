@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using ZENBELIO.Data.Types;
+
+namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
+{
+    /// <summary>
+    /// Cost figures for a PNA category are capped at 30000; the part above the cap is reported by
+    /// the matching PNA getter. Example: 42000 acquisition gives 30000 deductible and 12000 PNA.
+    /// </summary>
+    public class DetailImmoFiscaleAuto : DetailImmoFiscale
+    {
+        /// <summary>
+        /// Hides rather than overrides the base member, so a call through a DetailImmoFiscale
+        /// reference does not reach this getter.
+        /// </summary>
+        public new virtual Boolean HasPNA
+        {
+            get { return true; }
+        }
+
+        public DetailImmoFiscaleAuto(ImmoFiscale _LigneImmoFiscale, Details.DetailImmobilisation _Detail)
+            : base(_LigneImmoFiscale, _Detail)
+        {
+        }
+
+        protected override Montant GetCoutAnP()
+        {
+            if (Categorie.PNA)
+                return Math.Min(base.GetCoutAnP().Value, 30000);
+            return base.GetCoutAnP();
+        }
+
+        protected override Montant GetCoutAcquisition()
+        {
+            if (Categorie.PNA)
+                return Math.Min(base.GetCoutAcquisition().Value, 30000);
+            return base.GetCoutAcquisition();
+        }
+
+        protected override Montant GetCoutAnC()
+        {
+            if (Categorie.PNA)
+                return Math.Min(base.GetCoutAnC().Value, 30000);
+            return base.GetCoutAnC();
+        }
+
+        /// <summary>
+        /// Caps the raw detail value directly instead of the base result, matching the PNA getter
+        /// below, which also reads the raw value.
+        /// </summary>
+        protected override Montant GetCoutDisposition()
+        {
+            if (Categorie.PNA)
+                return Math.Min(_Detail.CoutDisposition.Value, 30000);
+            return base.GetCoutDisposition();
+        }
+
+        protected override Montant GetCoutDispositionPNA()
+        {
+            // At or below 30000 nothing is split off, and the base value is used.
+            if (Categorie.PNA && _Detail.CoutDisposition > 30000)
+                return _Detail.CoutDisposition.Value - 30000;
+            return base.GetCoutDispositionPNA();
+        }
+
+        protected override Montant GetCoutAnPPNA()
+        {
+            if (Categorie.PNA && _Detail.CoutAnP > 30000)
+                return _Detail.CoutAnP - 30000;
+            return base.GetCoutAnPPNA();
+        }
+
+        protected override Montant GetCoutAcquisitionPNA()
+        {
+            if (Categorie.PNA && _Detail.CoutAcquisition > 30000)
+                return _Detail.CoutAcquisition - 30000;
+            return base.GetCoutAcquisitionPNA();
+        }
+
+        protected override Montant GetCoutAnCPNA()
+        {
+            if (Categorie.PNA && _Detail.CoutAnC > 30000)
+                return _Detail.CoutAnC - 30000;
+            return base.GetCoutAnCPNA();
+        }
+
+        /// <summary>
+        /// For PNA the adjustment reverses the opening depreciation balance. Example: 8000 becomes
+        /// -8000.
+        /// </summary>
+        protected override Montant GetAmmAjustement()
+        {
+            if (Categorie.PNA)
+                return -1 * _Detail.AmmSoldeAnP;
+            return base.GetAmmAjustement();
+        }
+    }
+    
+}

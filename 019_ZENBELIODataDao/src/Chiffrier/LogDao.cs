@@ -1,0 +1,54 @@
+using System;
+using Commons.Logging;
+using Commons.Serialization;
+using Commons.Serialization.DAO;
+using Commons.Serialization.Database;
+using Commons.SerializationInfo;
+
+using System.Xml.Serialization;
+using ZENBELIO.Data.Dao.Sql;
+
+namespace ZENBELIO.Data.Dao.Chiffrier
+{
+    /// <summary>
+    /// Log persistence for a given instance and log type. Fill and Save currently do nothing, so no
+    /// log is read or written through this class.
+    /// </summary>
+    public class LogDao : DaoBase<Commons.Logging.LogItem>, ILogDao
+    {
+        private const string SELECT_BY_ID_AND_TYPE = @"
+            SELECT Source, TimeStamp, Description
+            FROM Logs
+            WHERE InstanceID = @InstanceID and @Type = Type
+        ";
+
+        private const string INSERT_ONE = @"
+            INSERT INTO Logs(InstanceID, Type, Source, TimeStamp, Description)
+            VALUES(@InstanceID, @Type, @Source, @TimeStamp, @Description)
+        ";
+
+        private const string TABLE = "Logs";
+
+        public LogDao(IDatabaseManagerProvider databaseManagerProvider)
+            : base(databaseManagerProvider)
+        {
+        }
+
+        #region ILogDao Membres
+
+        /// <summary>
+        /// Leaves the given Log unchanged.
+        /// </summary>
+        public void Fill(Log _Log, LogType _type, UInt32 _InstanceID)
+        {
+        }
+        #endregion
+
+        /// <summary>
+        /// Writes nothing to the Logs table.
+        /// </summary>
+        public void Save(Log _Log, LogType _type, UInt32 _InstanceID)
+        {
+        }
+    }
+}

@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Commons.Serialization.Database;
+using Commons.Serialization.InstanceManipulation;
+using ZENBELIO.Data.Dao.Personnes;
+using ZENBELIO.Data.Entreprises.Clients;
+using ZENBELIO.Data.Dao.Coordonnees;
+using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
+using ZENBELIO.Data.Personnes;
+using Commons.Serialization.DAO;
+using ZENBELIO.Data.Dao.Entreprises;
+using ZENBELIO.Documents;
+
+namespace ZENBELIO.Data.Dao.Entreprises
+{
+    public class EntrepriseClientDao : DaoBase<IEntrepriseClient>, IEntrepriseClientDao		
+    {
+        private static readonly string SELECT_ENTREPRISE_CLIENT =@"
+            SELECT raisonSociale, natureActivites, entiteJuridique, juridiction, dateCreation, 
+                   personneRessourceId, comptableResponsableId, 
+                   comptableSignataireId, informationContactId, memo, idDossier, 
+                   resumeExploitation, periodesId, numerosFederauxId, numerosProvinciauxId, numerosAgricolesId,
+                   dateSignatureDalteRio, dateSignatureResolutionsAnnuelles,
+                   dateSignatureDateReelleProduction, mandatId
+            FROM EntrepriseClient
+            WHERE id = @Id
+        ";
+
+        private static readonly string INSERT_ENTREPRISE_CLIENT =@"
+            INSERT INTO EntrepriseClient(
+                id, raisonSociale, natureActivites, entiteJuridique, juridiction, dateCreation, 
+                personneRessourceId, comptableResponsableId, 
+                comptableSignataireId, informationContactId, memo, idDossier, 
+                resumeExploitation, periodesId, numerosFederauxId, numerosProvinciauxId, numerosAgricolesId,
+                dateSignatureDalteRio, dateSignatureResolutionsAnnuelles,
+                dateSignatureDateReelleProduction, mandatId)
+            VALUES (
+                @id, @raisonSociale, @natureActivites, @entiteJuridique, @juridiction, @dateCreation, 
+                @personneRessourceId, @comptableResponsableId, 
+                @comptableSignataireId, @informationContactId, @memo, @idDossier, 
+                @resumeExploitation, @periodesId, @numerosFederauxId, @numerosProvinciauxId, @numerosAgricolesId,
+                @dateSignatureDalteRio, @dateSignatureResolutionsAnnuelles,
+                @dateSignatureDateReelleProduction, @mandatId)
+        ";
+
+        private static readonly string SELECT_PROPRIETAIRES = @"
+            SELECT proprietaireId
+            FROM EntrepriseClientProprietaires
+            WHERE entrepriseId = @Id
+        ";
+
+        private static readonly string INSERT_PROPRIETAIRE = @"
+            INSERT INTO EntrepriseClientProprietaires(
+                entrepriseId, proprietaireId)
+            VALUES(
+                @entrepriseId, @proprietaireId)
+        ";
+        
+        private ZENBELIO.Documents.IDocumentsProvider _DocumentsProvider;
+        public IPersonneDao PersonneDao { get; set; }
+        public IComptableDao ComptableDao { get; set; }
+        public ICompteBancaireDao CompteBancaireDao { get; set; }
+        public IFournisseurTravauxDao FournisseurTravauxDao { get; set; }
+        public IActionnaireDao ActionnaireDao { get; set; }
+        public IAdministrateurDao AdministrateurDao { get; set; }
+        public IAssocieDao AssocieDao { get; set; }
+        public IProprietaireUniqueDao ProprietaireUniqueDao { get; set; }
+        public IInformationContactDao InformationContactDao { get; set; }
+        public IPeriodesDao PeriodesDao { get; set; }
+        public INumerosFederauxDao NumerosFederauxDao { get; set; }
+        public INumerosProvinciauxDao NumerosProvinciauxDao { get; set; }
+        public INumerosAgricolesDao NumerosAgricolesDao { get; set; }
+        public IMandatDao MandatDao { get; set; }
+        public ISignatairesDao SignatairesDao { get; set; }
+
+        public EntrepriseClientDao(IDatabaseManagerProvider databaseManagerProvider, ZENBELIO.Documents.IDocumentsProvider _DocumentsProvider)
+            : base(databaseManagerProvider)
+        {
+            this._DocumentsProvider = _DocumentsProvider;
+        }
+
+        /// <summary>
+        /// Builds the client from a single row; owners, contacts, periods, numbers and mandate are
+        /// each fetched through their own DAO while this reader is still open.
+        /// </summary>
+        protected override IEntrepriseClient Load(Guid id)
+        {
+            using (DbCommandCreator command = CreateCommand(SELECT_ENTREPRISE_CLIENT))
+            {
+                using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                {
+                    // A missing row is reported as an ArgumentException, not as null, so callers
+                    // cannot test the result for absence.
+                    if (!reader.Read())
+                    {
+                        throw new ArgumentException("Impossible de lire les données du client");
+                    }
+
+                    EntrepriseClient entrepriseClient = PrepareInstance<EntrepriseClient>(id);
+                    // The legal form is read first because it decides which owner collection
+                    // getProprietaires builds.
+                    EntiteJuridique entiteJuridique = (EntiteJuridique)reader["entiteJuridique"];
+
+                    InstanceInformations infos = new InstanceInformations();
+                    infos["RaisonSociale"] = reader["raisonSociale"];
+                    infos["Documents"] = _DocumentsProvider;
+                    infos["NatureActivites"] = (NatureActivites)reader["natureActivites"];
+                    infos["EntiteJuridique"] = entiteJuridique;
+                    infos["Juridiction"] = reader["juridiction"];
+                    // A null creation date becomes DateTime default (year 1), so an unset date and
+                    // a stored default date look the same to callers.
+                    infos["DateCreation"] = DBNull.Value.Equals(reader["dateCreation"]) ? new DateTime() : reader["dateCreation"];
+                    infos["PersonneRessource"] = DBNull.Value.Equals(reader["personneRessourceId"]) ? null : 
+                        PersonneDao.Get((Guid)reader["personneRessourceId"]);
+                    infos["ComptableResponsable"] = DBNull.Value.Equals(reader["comptableResponsableId"]) ? null : 
+                        ComptableDao.Get((Guid)reader["comptableResponsableId"]);
+                    infos["ComptableSignataire"] = DBNull.Value.Equals(reader["comptableSignataireId"]) ? null : 
+                        ComptableDao.Get((Guid)reader["comptableSignataireId"]);
+                    infos["InformationContact"] = DBNull.Value.Equals(reader["informationContactId"]) ? null : 
+                        InformationContactDao.Get((Guid)reader["informationContactId"]);
+                    // Owners live in a separate link table keyed by this client id, so they are
+                    // loaded by a second query.
+                    infos["Proprietaires"] = getProprietaires(id, entiteJuridique);
+                    // Bank accounts and work suppliers are not filtered by this client; every
+                    // stored one is attached.
+                    infos["ComptesBancaires"] = CompteBancaireDao.LoadAll();
+                    infos["FournisseursTravaux"] = FournisseurTravauxDao.LoadAll();
+                    infos["Memo"] = reader["memo"];
+                    infos["IdDossier"] = reader["idDossier"];
+                    infos["ResumeExploitation"] = reader["resumeExploitation"];
+                    infos["Periodes"] = DBNull.Value.Equals(reader["periodesId"]) ? null :
+                        PeriodesDao.Get((Guid)reader["periodesId"]);
+                    infos["NumerosFederaux"] = DBNull.Value.Equals(reader["numerosFederauxId"]) ? null :
+                        NumerosFederauxDao.Get((Guid)reader["numerosFederauxId"]);
+                    infos["NumerosProvinciaux"] = DBNull.Value.Equals(reader["numerosProvinciauxId"]) ? null :
+                        NumerosProvinciauxDao.Get((Guid)reader["numerosProvinciauxId"]);
+                    // Unlike the other optional references, a missing agricultural number set
+                    // yields an empty NumerosAgricoles instead of null.
+                    infos["NumerosAgricoles"] = DBNull.Value.Equals(reader["numerosAgricolesId"]) ? new NumerosAgricoles() :
+                        NumerosAgricolesDao.Get((Guid)reader["numerosAgricolesId"]);
+                    infos["DateSignatureDalteRio"] = DBNull.Value.Equals(reader["dateSignatureDalteRio"]) ? new DateTime() : reader["dateSignatureDalteRio"];
+                    infos["DateSignatureResolutionsAnnuelles"] = DBNull.Value.Equals(reader["dateSignatureResolutionsAnnuelles"]) ? new DateTime() : reader["dateSignatureResolutionsAnnuelles"];
+                    infos["DateSignatureDateReelleProduction"] = DBNull.Value.Equals(reader["dateSignatureDateReelleProduction"]) ? new DateTime() : reader["dateSignatureDateReelleProduction"];
+                    // mandatId is cast with no DBNull check, so a row without a mandate throws
+                    // InvalidCastException.
+                    infos["Mandat"] = MandatDao.Get((Guid)reader["mandatId"]);
+
+                    ApplyInstanceInformations(entrepriseClient, infos);
+
+                    return entrepriseClient;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns the owner collection matching the legal form, filled with each owner and the
+        /// documents that owner signed.
+        /// </summary>
+        private IProprietaires getProprietaires(Guid id, EntiteJuridique entiteJuridique)
+        {
+            Dictionary<IPersonne, IEnumerable<ZENBELIO.Documents.Document>> proprietaires = new Dictionary<IPersonne, IEnumerable<ZENBELIO.Documents.Document>>();
+            IProprietaires prop = null;
+            // Legal forms not listed leave prop null; the query still runs, and any owner row then
+            // hits the default branch and throws.
+            switch (entiteJuridique)
+            {
+                case EntiteJuridique.EntrepriseIndividuelle:
+                case EntiteJuridique.EIRL:
+                    prop = PrepareInstance<ProprietaireUnique>();
+                    break;
+                case EntiteJuridique.Corporation:
+                    prop = PrepareInstance<Administrateurs>();
+                    break;
+                case EntiteJuridique.Copropriete:
+                case EntiteJuridique.SocieteParActions:
+                    prop = PrepareInstance<Actionnaires>();
+                    break;
+                case EntiteJuridique.Cooperative:
+                case EntiteJuridique.SENCommandite:
+                case EntiteJuridique.SENC:
+                case EntiteJuridique.SENCA:
+                    prop = PrepareInstance<Associes>();
+                    break;
+            }
+
+            using (DbCommandCreator command = CreateCommand(SELECT_PROPRIETAIRES))
+            {
+                using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                {
+                    // Each link row is resolved through the DAO of the legal form's owner type,
+                    // keyed by the same proprietaireId used for signed documents.
+                    while (reader.Read())
+                    {
+                        switch (entiteJuridique)
+                        {
+                            case EntiteJuridique.EntrepriseIndividuelle:
+                            case EntiteJuridique.EIRL:
+                                // Dictionary.Add throws if two link rows resolve to the same
+                                // person instance.
+                                proprietaires.Add(
+                                    ProprietaireUniqueDao.Get((Guid)reader["proprietaireId"]),this.SignatairesDao.LoadSignedDocs((Guid)reader["proprietaireId"]));
+                                break;
+                            case EntiteJuridique.Corporation:
+                                proprietaires.Add(AdministrateurDao.Get((Guid)reader["proprietaireId"]),
+                                    this.SignatairesDao.LoadSignedDocs((Guid)reader["proprietaireId"]));
+                                break;
+                            case EntiteJuridique.Copropriete:
+                            case EntiteJuridique.SocieteParActions:
+                                proprietaires.Add(ActionnaireDao.Get((Guid)reader["proprietaireId"]),
+                                    this.SignatairesDao.LoadSignedDocs((Guid)reader["proprietaireId"]));
+                                break;
+                            case EntiteJuridique.Cooperative:
+                            case EntiteJuridique.SENCommandite:
+                            case EntiteJuridique.SENC:
+                            case EntiteJuridique.SENCA:
+                                proprietaires.Add(AssocieDao.Get((Guid)reader["proprietaireId"]),
+                                    this.SignatairesDao.LoadSignedDocs((Guid)reader["proprietaireId"]));
+                                break;
+                            default:
+                                throw new ArgumentException("Unknown value", "entiteJuridique");
+                        }
+                    }
+                }
+            }
+
+            // Owners and the documents provider are applied together so the collection can resolve
+            // signed documents against it.
+            InstanceInformations infos = new InstanceInformations();
+            infos["Proprietaires"] = proprietaires;
+            infos["Documents"] = this._DocumentsProvider;
+
+            ApplyInstanceInformations(prop, infos);
+
+            return prop;
+        }
+
+        /// <summary>
+        /// Saves each non-null owner through the DAO for the legal form, links it to the client,
+        /// then stores its signed documents.
+        /// </summary>
+        private void saveProprietaires(Guid id, IProprietaires proprietaires, EntiteJuridique entiteJuridique)
+        {
+            InstanceInformations infos = GetInstanceInformations(proprietaires);
+            IEnumerable<IPersonne> props = infos.Get<IEnumerable<IPersonne>>("Proprietaires");
+            foreach (IPersonne prop in props)
+            {
+                // Null entries are skipped, so they produce neither a link row nor signed
+                // documents.
+                if (prop != null)
+                {
+                    Guid propId;
+                    switch (entiteJuridique)
+                    {
+                        case EntiteJuridique.EntrepriseIndividuelle:
+                        case EntiteJuridique.EIRL:
+                            // The cast follows the legal form; an owner of another type throws
+                            // InvalidCastException here.
+                            propId = ProprietaireUniqueDao.Save((IProprietaireUnique)prop);
+                            break;
+                        case EntiteJuridique.Copropriete:
+                        case EntiteJuridique.SocieteParActions:
+                            propId = ActionnaireDao.Save((IActionnaire)prop);
+                            break;
+                        case EntiteJuridique.Corporation:
+                            propId = AdministrateurDao.Save((IAdministrateur)prop);
+                            break;
+                        case EntiteJuridique.Cooperative:
+                        case EntiteJuridique.SENCommandite:
+                        case EntiteJuridique.SENC:
+                        case EntiteJuridique.SENCA:
+                            propId = AssocieDao.Save((IAssocie)prop);
+                            break;
+                        default:
+                            throw new ArgumentException("Unknown value", "entiteJuridique");
+                    }
+
+                    // The link row is inserted on every call with no existence check, so saving
+                    // the same client twice adds the link again.
+                    using (DbCommandCreator command = CreateCommand(INSERT_PROPRIETAIRE))
+                    {
+                        command.AddParameter("@entrepriseId", id).
+                                AddParameter("@proprietaireId", propId).
+                                ExecuteNonQuery();
+                    }
+                    // Signed documents are keyed by the owner id returned from its save, the same
+                    // key Load passes to LoadSignedDocs.
+                    this.SignatairesDao.SaveSignedDocs(propId, ((ISignataires)proprietaires).GetDocuments(prop));
+                }
+            }
+        }
+
+        /// <summary>
+        /// True when the client row exists; it reuses the full select query but reads only the
+        /// first row.
+        /// </summary>
+        public override bool Exists(Guid id)
+        {
+            using (DbCommandCreator command = CreateCommand(SELECT_ENTREPRISE_CLIENT))
+            {
+                IDataReader result = command.AddParameter("@Id", id).ExecuteReader();
+                return result.Read();
+            }
+        }
+
+        /// <summary>
+        /// Binds an existing instance to a known id so later lookups by that id return this
+        /// instance.
+        /// </summary>
+        public void RegisterEntrepriseClientGuid(IEntrepriseClient entrepriseClient, Guid guid)
+        {
+            RegisterInstance(entrepriseClient, guid);
+        }
+    }
+}

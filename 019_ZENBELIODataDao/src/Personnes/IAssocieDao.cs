@@ -1,0 +1,13 @@
+using ZENBELIO.Data.Personnes;
+using Commons.Serialization.DAO;
+
+namespace ZENBELIO.Data.Dao.Personnes
+{
+    public interface IAssocieDao : IDaoBase<IAssocie>
+    {
+        /// <summary>
+        /// The person part is stored through PersonneDao.
+        /// </summary>
+        IPersonneDao PersonneDao { get; set; }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using Commons;
+
+namespace ZENBELIO.Data.Managers.Lettres
+{
+    /// <summary>
+    /// Chooses the true or false part from a condition evaluated on the document. It raises
+    /// TextChanged when the condition result or either part changes.
+    /// </summary>
+    public class ConditionalResolver : IAppliedVariableResolver
+    {
+        private readonly ICondition _condition;
+        private readonly IAppliedVariableResolver _truePart;
+        private readonly IAppliedVariableResolver _falsePart;
+        private readonly bool _inverted;
+        private readonly ZENBELIO.Documents.Document _document;
+
+        public ConditionalResolver(ICondition condition, IAppliedVariableResolver truePart, IAppliedVariableResolver falsePart, bool inverted, ZENBELIO.Documents.Document document)
+        {
+            if ((_condition = condition) == null) throw new ArgumentNullException(nameof(condition));
+            if ((_truePart = truePart) == null) throw new ArgumentNullException(nameof(truePart));
+            if ((_document = document) == null) throw new ArgumentNullException(nameof(document));
+            // The false part is optional. When it is null, the false branch yields an empty
+            // string.
+            _falsePart = falsePart;
+            _inverted = inverted;
+
+            condition.ResultChanged += OnTextChanged;
+            truePart.TextChanged += OnTextChanged;
+
+            if (falsePart != null)
+                falsePart.TextChanged += OnTextChanged;
+        }
+
+        ~ConditionalResolver()
+        {
+            _condition.ResultChanged -= OnTextChanged;
+            _truePart.TextChanged -= OnTextChanged;
+            if (_falsePart != null)
+                _falsePart.TextChanged -= OnTextChanged;
+        }
+
+        private void OnTextChanged(object sender, EventArgs e)
+        {
+            TextChanged.Raise(sender, e);
+        }
+
+        /// <summary>
+        /// Inversion swaps the branches. With _inverted false, a true result gives the true part;
+        /// with _inverted true, a true result equals _inverted and gives the false part.
+        /// </summary>
+        public string Text => _condition.GetResult(_document) == _inverted ? (_falsePart == null ? string.Empty : _falsePart.Text) : _truePart.Text;
+
+        public event EventHandler TextChanged;
+    }
+}

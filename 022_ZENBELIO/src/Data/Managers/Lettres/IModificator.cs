@@ -1,0 +1,10 @@
+namespace ZENBELIO.Data.Managers.Lettres
+{
+    /// <summary>
+    /// Transforms text; it takes no document.
+    /// </summary>
+    public interface IModificator
+    {
+        string ApplyModification(string text);
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Text;
+using Commons;
+
+namespace ZENBELIO.Data.Managers.Lettres
+{
+    /// <summary>
+    /// Repeats the content text as many times as the counter reports for the document. It refreshes
+    /// when either the count or the content changes.
+    /// </summary>
+    public class IteratorResolver : IAppliedVariableResolver
+    {
+        private readonly ICounter _counter;
+        private readonly IAppliedVariableResolver _content;
+        private readonly ZENBELIO.Documents.Document _document;
+
+        public IteratorResolver(ICounter counter, IAppliedVariableResolver content, ZENBELIO.Documents.Document document)
+        {
+            if ((_counter = counter) == null) throw new ArgumentNullException(nameof(counter));
+            if ((_content = content) == null) throw new ArgumentNullException(nameof(content));
+            if ((_document = document) == null) throw new ArgumentNullException(nameof(document));
+
+            counter.CountChanged += OnTextChanged;
+            content.TextChanged += OnTextChanged;
+
+        }
+
+        ~IteratorResolver()
+        {
+            _counter.CountChanged -= OnTextChanged;
+            _content.TextChanged -= OnTextChanged;
+        }
+
+        private void OnTextChanged(object sender, EventArgs e)
+        {
+            TextChanged.Raise(sender, e);
+        }
+
+        public string Text
+        {
+            get
+            {
+                // The content is read once per repetition: count 3 with content "ab" gives
+                // "ababab". A count of zero or less skips the loop and gives an empty string.
+                int count = _counter.Count(_document);
+                StringBuilder sb = new StringBuilder();
+                for (int i = 0; i < count; i++)
+                    sb.Append(_content.Text);
+
+                return sb.ToString();
+            }
+        }
+
+        public event EventHandler TextChanged;
+    }
+}

@@ -1,0 +1,66 @@
+using ZENBELIO.Data.Coordonnees.Adresses;
+using System;
+using System.Linq;
+
+namespace ZENBELIO.Tools.Converter.Converters {
+    public static class ProvinceConverter {
+        /// <summary>
+        /// Only the first letter is used to guess the province. Null, empty or unrecognised input
+        /// falls back to Quebec.
+        /// </summary>
+        public static Provinces_Canadienne ToProvince(string province) {
+            if(!string.IsNullOrEmpty(province)) {
+                // These initials match no province by first letter and fall through to Quebec.
+                switch(char.ToUpper(province[0])) {
+                    case 'D':
+                    case 'E':
+                    case 'F':
+                    case 'G':
+                    case 'H':
+                    case 'J':
+                    case 'K':
+                    case 'L':
+                    case 'R':
+                        break;
+                    // 'C' is also treated as British Columbia, e.g. "C.-B.".
+                    case 'B':
+                    case 'C':
+                        return Provinces_Canadienne.ColombieBritannique;
+                    case 'A':
+                        return Provinces_Canadienne.Alberta;
+                    case 'S':
+                        return Provinces_Canadienne.Saskatchewan;
+                    case 'M':
+                        return Provinces_Canadienne.Manitoba;
+                    case 'O':
+                        return Provinces_Canadienne.Ontario;
+                    case 'Q':
+                        return Provinces_Canadienne.Quebec;
+                    case 'I':
+                    case 'P':
+                        return Provinces_Canadienne.IledePrinceEdouard;
+                    case 'Y':
+                        return Provinces_Canadienne.Yukon;
+                    case 'T':
+                        return Provinces_Canadienne.TerritoiresDuNordOuest;
+                    // Names starting with N are told apart by their other letters: B means New
+                    // Brunswick, W means Northwest Territories, E means Nova Scotia, and otherwise
+                    // Nunavut. A name with both B and W gives New Brunswick, since B is checked
+                    // first.
+                    case 'N':
+                        if(!province.ToUpper().Contains('B')) {
+                            if(!province.ToUpper().Contains('W')) {
+                                if(!province.ToUpper().Contains('E')) {
+                                    return Provinces_Canadienne.Nunavut;
+                                }
+                                return Provinces_Canadienne.NouvelleEcosse;
+                            }
+                            return Provinces_Canadienne.TerritoiresDuNordOuest;
+                        }
+                        return Provinces_Canadienne.NouveauBrunswick;
+                }
+            }
+            return Provinces_Canadienne.Quebec;
+        }
+    }
+}
