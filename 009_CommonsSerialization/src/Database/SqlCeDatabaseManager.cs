@@ -548,7 +548,7 @@ namespace Commons.Serialization.Database
                                         // Names are bracket-quoted with ] doubled, so quoting
                                         // survives unusual table names.
                                         dropCommand.CommandText = DropTableString(
-                                            reader[0].Cast<string>());
+                                            ObjectUtils.Cast<string>(reader[0]));
 
                                         dropCommand.ExecuteNonQuery();
                                     }

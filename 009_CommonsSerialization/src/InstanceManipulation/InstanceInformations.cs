@@ -29,7 +29,7 @@ namespace Commons.Serialization.InstanceManipulation
 
         public T Get<T>(string key)
         {
-            return Get(key).Cast<T>();
+            return ObjectUtils.Cast<T>(Get(key));
         }
 
         public void Set(
