@@ -387,7 +387,6 @@ CREATE TABLE EcritureAutoSettings (
 GO;
 CREATE TABLE ImmoFiscale (
     sousLigneId int,
-    ceduleType int,
     categorie nvarchar(50),
     categoriePNA nvarchar(50),
     coutAnP float,
@@ -406,12 +405,12 @@ CREATE TABLE ImmoFiscale (
     ammSoldeAnC float,
     coutAnPConvert float,
     ammSoldeAnPConvert float,
-    coutAnPConvertPNA float
+    coutAnPConvertPNA float,
+    ceduleType int
 )
 GO;
 CREATE TABLE DetailImmoFiscale (
     detailId int,
-    ceduleType int,
     categorie nvarchar(50),
     categoriePNA nvarchar(50),
     coutAnP float,
@@ -430,7 +429,8 @@ CREATE TABLE DetailImmoFiscale (
     ammSoldeAnC float,
     coutAnPConvert float,
     ammSoldeAnPConvert float,
-    coutAnPConvertPNA float
+    coutAnPConvertPNA float,
+    ceduleType int
 )
 GO;
 CREATE TABLE CategorieAmortissement (

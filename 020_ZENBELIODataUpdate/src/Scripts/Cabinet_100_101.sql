@@ -1,0 +1,3 @@
+ALTER TABLE Personne ADD Notes ntext
+GO;
+ALTER TABLE Personne ADD titre nvarchar(100)

@@ -1,0 +1,11 @@
+CREATE TABLE DetailCirculation (
+    id uniqueidentifier NOT NULL PRIMARY KEY,
+    instanceID int,
+    sousLigneId uniqueidentifier,
+    codeGL nvarchar(50),
+    description nvarchar(4000),
+    debit float,
+    credit float,
+    depotsCirculation float,
+    chequesCirculation float
+)

@@ -1,0 +1,3 @@
+ALTER TABLE ImmoFiscale ADD ceduleType int
+GO;
+ALTER TABLE DetailImmoFiscale ADD ceduleType int

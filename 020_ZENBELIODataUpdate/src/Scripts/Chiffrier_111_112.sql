@@ -1,0 +1,4 @@
+CREATE TABLE EcritureAutoSettings (
+    LigneID nvarchar(100),
+    Enabled bit
+)

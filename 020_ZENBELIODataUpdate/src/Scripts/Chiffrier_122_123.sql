@@ -1,0 +1,5 @@
+CREATE TABLE CategorieAmortissement (
+    id nvarchar(50),
+    tauxValue float,
+    tauxType int
+)

@@ -1,0 +1,3 @@
+ALTER TABLE DetailDetteLongTerme ADD reporterNewEmpruntAuFlux bit
+GO;
+UPDATE DetailDetteLongTerme SET reporterNewEmpruntAuFlux = 0

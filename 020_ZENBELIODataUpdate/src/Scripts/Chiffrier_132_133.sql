@@ -1,0 +1,4 @@
+CREATE TABLE LinkedFiles (
+    SousLigneID int,
+    FilePath nvarchar(4000)
+)

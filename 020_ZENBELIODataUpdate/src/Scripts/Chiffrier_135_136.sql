@@ -1,0 +1,3 @@
+ALTER TABLE SousLigne ADD comparatifInitialDebit float
+GO;
+ALTER TABLE SousLigne ADD comparatifInitialCredit float

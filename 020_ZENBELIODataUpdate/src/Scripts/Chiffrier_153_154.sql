@@ -1,0 +1,1 @@
+ALTER TABLE SousLigne ADD codeGL nvarchar(50)

@@ -1,0 +1,4 @@
+CREATE TABLE Signataires (
+    PersonneId uniqueidentifier,
+    DocId nvarchar(255)
+)

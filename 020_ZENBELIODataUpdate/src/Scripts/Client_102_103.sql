@@ -1,0 +1,1 @@
+ALTER TABLE Personne ADD Notes ntext

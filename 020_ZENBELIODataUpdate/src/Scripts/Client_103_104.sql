@@ -1,0 +1,1 @@
+ALTER TABLE Personne ADD titre nvarchar(100)

@@ -1,0 +1,5 @@
+CREATE TABLE Travaux (
+    id uniqueidentifier NOT NULL PRIMARY KEY,
+    fournisseurId uniqueidentifier,
+    montant float
+)

@@ -1,0 +1,3 @@
+ALTER TABLE Mandat ADD coutMarchandisesVendues bit
+GO;
+UPDATE Mandat SET coutMarchandisesVendues = 0

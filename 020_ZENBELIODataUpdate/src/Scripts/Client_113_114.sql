@@ -1,0 +1,3 @@
+ALTER TABLE Mandat ADD transformationFabrication bit
+GO;
+UPDATE Mandat SET transformationFabrication = 0

@@ -1,0 +1,3 @@
+ALTER TABLE Mandat ADD typeDalteRio int
+GO;
+UPDATE Mandat SET typeDalteRio = 0

@@ -1,0 +1,3 @@
+ALTER TABLE Mandat ADD imprimerAnnexeChiffreAffaire bit
+GO;
+UPDATE Mandat SET imprimerAnnexeChiffreAffaire = 0

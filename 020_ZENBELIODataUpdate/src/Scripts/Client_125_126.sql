@@ -1,0 +1,3 @@
+ALTER TABLE Mandat ADD imprimerChiffreAffaireDansAnnexeChiffreAffaire bit
+GO;
+UPDATE Mandat SET imprimerChiffreAffaireDansAnnexeChiffreAffaire = 0

@@ -1,0 +1,4 @@
+CREATE TABLE NotesOrder (
+    documentId nvarchar(100),
+    orderIndex int
+)

@@ -1,0 +1,3 @@
+ALTER TABLE Mandat ADD imprimerBnr bit
+GO;
+UPDATE Mandat SET imprimerBnr = 0

@@ -1,0 +1,3 @@
+ALTER TABLE Periodes ADD anneeFlottante bit
+GO;
+UPDATE Periodes SET anneeFlottante = 0

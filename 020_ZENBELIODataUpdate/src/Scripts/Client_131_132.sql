@@ -1,0 +1,4 @@
+CREATE TABLE ReportDataTableIndex (
+    tableName nvarchar(100),
+    dataType nvarchar(1000)
+)

@@ -1,0 +1,4 @@
+CREATE TABLE EtatsRowPageBreak (
+    etatId nvarchar(100),
+    rowId nvarchar(255)
+)

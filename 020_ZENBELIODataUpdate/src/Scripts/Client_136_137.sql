@@ -1,0 +1,1 @@
+DELETE FROM EntrepriseClientProprietaires WHERE proprietaireId IS NULL

@@ -1,0 +1,1 @@
+ALTER TABLE UnitesProductives ADD Notes ntext

@@ -1,0 +1,4 @@
+CREATE TABLE VentesHorsQuebec (
+    province nvarchar(100),
+    montant float
+)

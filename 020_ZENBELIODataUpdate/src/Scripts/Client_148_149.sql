@@ -1,0 +1,3 @@
+ALTER TABLE RenseignementsAgri ADD consommation_Grains int
+GO;
+UPDATE RenseignementsAgri SET consommation_Grains = 0

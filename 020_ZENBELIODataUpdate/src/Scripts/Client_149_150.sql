@@ -1,0 +1,3 @@
+ALTER TABLE Mandat ADD imprimerAgri bit
+GO;
+UPDATE Mandat SET imprimerAgri = 0

@@ -1,0 +1,4 @@
+CREATE TABLE Feuilles (
+    ID int,
+    SectionID nvarchar(50)
+)

@@ -1,0 +1,3 @@
+ALTER TABLE Feuilles ADD PreparePar nvarchar(100)
+GO;
+ALTER TABLE Feuilles ADD RevisePar nvarchar(100)

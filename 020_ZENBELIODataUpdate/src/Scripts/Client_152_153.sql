@@ -1,0 +1,1 @@
+DELETE FROM Signataires WHERE DocId IS NULL
