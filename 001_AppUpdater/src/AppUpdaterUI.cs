@@ -119,7 +119,7 @@ namespace AppUpdater
         
         string getZipName()
         {
-            return Application.StartupPath + "\\tmp.zip";
+            return Path.Combine(Application.StartupPath, "tmp.zip");
         }
 
         private void objWc_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
@@ -138,7 +138,7 @@ namespace AppUpdater
             {
                 MethodInvoker invoker = new MethodInvoker(executeUpdate);
 
-                invoker.BeginInvoke(null, null);
+                BeginInvoke(invoker);
             } else {
                 closeApp("Il n'a pas été possible de télécharger le fichier de mise à jour. Veuillez réessayer plus tard.");
             }
