@@ -95,7 +95,16 @@ namespace System.Data.SqlServerCe
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            return Bound(null).ExecuteReader(behavior);
+            SQLiteCommand command = Bound(null);
+            if (!SqlCeDialect.ReadsSchema(CommandText))
+                return command.ExecuteReader(behavior);
+
+            // SQLite refuses to drop a table while a statement is reading the table list, so that
+            // list is read whole first (DROP TABLE for each listed table is what callers do).
+            var table = new DataTable();
+            using (DbDataReader reader = command.ExecuteReader(behavior))
+                table.Load(reader);
+            return table.CreateDataReader();
         }
 
         public SqlCeResultSet ExecuteResultSet(ResultSetOptions options)

@@ -52,6 +52,11 @@ namespace System.Data.SqlServerCe
             return LiteralMark.Replace(text, m => literals[int.Parse(m.Groups[1].Value)]);
         }
 
+        public static bool ReadsSchema(string sql)
+        {
+            return sql != null && InformationSchemaTables.IsMatch(sql);
+        }
+
         /// <summary>CONVERT(type, expression[, style]) becomes CAST(expression AS type).</summary>
         private static string RewriteConvert(string text)
         {

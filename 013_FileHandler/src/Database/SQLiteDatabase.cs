@@ -34,7 +34,7 @@ namespace FileHandler.Database
 		public SQLiteDatabase(String _filepath)
 		{
 			_ConnectionString = "Data Source=" + _filepath + ";Version=3;";
-			_Watcher          = new FileSystemWatcher(_filepath.Substring(0, _filepath.LastIndexOf("\\")), _filepath.Substring(_filepath.LastIndexOf("\\") + 1, _filepath.Length - (_filepath.LastIndexOf("\\") + 1)));
+			_Watcher          = new FileSystemWatcher(Path.GetDirectoryName(_filepath), Path.GetFileName(_filepath));
 			_Watcher.NotifyFilter = NotifyFilters.LastWrite;
 			_Watcher.Changed  += new FileSystemEventHandler(DatabaseFile_Changed);
 		}
