@@ -49,8 +49,8 @@ namespace Commons.Print.Elements
             _horizontalAlignment = horizontalAlignment;
         }
 
-        public DataCellElement( string text, Font font, int? width, StringAlignment horizontalAlignment, ElementBorders borders )
-            : this( text, font, width, horizontalAlignment )
+        public DataCellElement( string text, Font font, int? width = null, StringAlignment alignment = StringAlignment.Near, ElementBorders borders = null )
+            : this( text, font, width, alignment )
         {
             // A null borders argument falls back to the locked no-border instance, so _borders is
             // never null.

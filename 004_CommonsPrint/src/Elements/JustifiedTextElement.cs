@@ -32,6 +32,12 @@ namespace Commons.Print.Elements
 
         #region Surcharge des méthodes
 
+        protected override int MeasureTextHeight( IPrintContext context, int width )
+        {
+            // Measured as drawn below: justified lines, 4 narrower.
+            return MeasureJustifiedStringHeight( Text, Font, width - 4, lineSpacing, context.Printer );
+        }
+
         protected override void DrawString( IPrinter printer, Rectangle rectangle )
         {
             // Shrinks the width by 4 so justified lines keep a small right margin inside the

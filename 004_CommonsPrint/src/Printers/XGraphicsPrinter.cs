@@ -14,6 +14,7 @@ namespace Commons.Print.Printers
         private static readonly PdfSharp.Drawing.XStringFormat RightFormat = new PdfSharp.Drawing.XStringFormat() { Alignment = PdfSharp.Drawing.XStringAlignment.Far, LineAlignment = PdfSharp.Drawing.XLineAlignment.Center };
         private readonly PdfSharp.Drawing.XGraphics graphics;
         private readonly float screenDpi;
+        private readonly Graphics measureGraphics;
 
         /// <summary>
         /// Non-world fonts are scaled by this factor when converted to world units, so a 12-unit
@@ -48,9 +49,10 @@ namespace Commons.Print.Printers
             this.graphics = graphics;
             this.graphics.SmoothingMode = PdfSharp.Drawing.XSmoothingMode.AntiAlias; 
             this.screenDpi = screenDpi;
+            this.measureGraphics = GdiAdapter.CreateMeasureGraphics(screenDpi);
         }
 
-        public Graphics Graphics => graphics.Graphics;
+        public Graphics Graphics => measureGraphics;
 
         public float Dpi => screenDpi;
 
@@ -82,17 +84,17 @@ namespace Commons.Print.Printers
 
         public void FillRectangle(Brush brush, Rectangle rectangle)
         {
-            graphics.DrawRectangle((PdfSharp.Drawing.XBrush)brush, rectangle);
+            graphics.DrawRectangle(GdiAdapter.ToXBrush(brush), GdiAdapter.ToXRect(rectangle));
         } 
 
         public void DrawLine(Pen pen, Point p1, Point p2)
         {
-            graphics.DrawLine((PdfSharp.Drawing.XPen)pen, new PdfSharp.Drawing.XPoint(p1), new PdfSharp.Drawing.XPoint(p2));
+            graphics.DrawLine(GdiAdapter.ToXPen(pen), GdiAdapter.ToXPoint(p1), GdiAdapter.ToXPoint(p2));
         }
 
         public void DrawRectangle(Pen pen, Rectangle rectangle)
         {
-            graphics.DrawRectangle((PdfSharp.Drawing.XPen)pen, rectangle);
+            graphics.DrawRectangle(GdiAdapter.ToXPen(pen), GdiAdapter.ToXRect(rectangle));
         }
 
         public void DrawString(Font font, Rectangle rectangle, Brush brush, string text)
@@ -142,15 +144,14 @@ namespace Commons.Print.Printers
                 Alignment = (PdfSharp.Drawing.XStringAlignment)horizontalAlignment,
                 LineAlignment = (PdfSharp.Drawing.XLineAlignment)verticalAlignement
             };
-            stringFormat.FormatFlags |= PdfSharp.Drawing.XStringFormatFlags.MeasureTrailingSpaces;
 
             w = MeasureStringF(text, font, int.MaxValue, LineSpacingCorrection);
             float wrappedTextWidth = w.Width;
 
-            PdfSharp.Drawing.XRect xLayoutRectangle = new PdfSharp.Drawing.XRect(layoutRectangle);
+            PdfSharp.Drawing.XRect xLayoutRectangle = GdiAdapter.ToXRect(layoutRectangle);
             if (wrappedTextWidth < xLayoutRectangle.Width && !text.Contains(Environment.NewLine))
             {
-                graphics.DrawString(text, (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, (RectangleF)layoutRectangle, stringFormat);
+                graphics.DrawString(text, GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), GdiAdapter.ToXRect(layoutRectangle), stringFormat);
             }
             else
             {
@@ -171,7 +172,6 @@ namespace Commons.Print.Printers
                     Alignment = (PdfSharp.Drawing.XStringAlignment)horizontalAlignment,
                     LineAlignment = PdfSharp.Drawing.XLineAlignment.Center
                 };
-                newStringFormat.FormatFlags |= PdfSharp.Drawing.XStringFormatFlags.MeasureTrailingSpaces;
 
                 // The wrapped block height is measured to offset the first line for centered or
                 // bottom alignment; with height 100 and text 40, centered starts 30 lower.
@@ -190,7 +190,7 @@ namespace Commons.Print.Printers
                 {
                     if (word == Environment.NewLine)
                     {
-                        graphics.DrawString(string.Join(Space, buffer), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r , newStringFormat);
+                        graphics.DrawString(string.Join(Space, buffer), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), r , newStringFormat);
                         buffer.Clear();
                         r.Y += lineHeight;
                     }
@@ -202,7 +202,7 @@ namespace Commons.Print.Printers
 
                         if (widthAccumulator > r.Width)
                         {
-                            graphics.DrawString(string.Join(Space, buffer), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r, newStringFormat);
+                            graphics.DrawString(string.Join(Space, buffer), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), r, newStringFormat);
                             buffer.Clear();
                             r.Y += lineHeight;
                         }
@@ -213,7 +213,7 @@ namespace Commons.Print.Printers
                 // Words still buffered after the loop form the last line.
                 if (buffer.Count > 0)
                 {
-                    graphics.DrawString(string.Join(Space, buffer), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r, newStringFormat);
+                    graphics.DrawString(string.Join(Space, buffer), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), r, newStringFormat);
                 }
             }
         }
@@ -246,7 +246,7 @@ namespace Commons.Print.Printers
                 return SizeF.Empty;
             }
 
-            return graphics.Graphics.MeasureString(text, font, width); 
+            return measureGraphics.MeasureString(text, font, width);
         }
 
         private static string ToString(IEnumerable<WordWidth> words)
@@ -260,7 +260,7 @@ namespace Commons.Print.Printers
             Font convertedFont = ConvertFontToWorldUnits(font);
 
             // Text that fits on one line is drawn unjustified with the plain DrawString.
-            if (graphics.MeasureString(text, (PdfSharp.Drawing.XFont)convertedFont).Width <= rectangle.Width)
+            if (graphics.MeasureString(text, GdiAdapter.ToXFont(convertedFont)).Width <= rectangle.Width)
             {
                 DrawString(convertedFont, new Rectangle(
                     new Point((int)Math.Ceiling(rectangle.X), (int)Math.Ceiling(rectangle.Y)),
@@ -274,7 +274,7 @@ namespace Commons.Print.Printers
 
             List<WordWidth> buffer = new List<WordWidth>();
 
-            float lineHeight = (float)graphics.MeasureString("1234567890", (PdfSharp.Drawing.XFont)convertedFont).Height;
+            float lineHeight = (float)graphics.MeasureString("1234567890", GdiAdapter.ToXFont(convertedFont)).Height;
             // The remainder of the rectangle height after whole lines is spread as one extra unit
             // per line until it is used up; with height 50 and line height 12, the first two
             // justified lines each get one more unit.
@@ -297,7 +297,7 @@ namespace Commons.Print.Printers
                         Alignment = PdfSharp.Drawing.XStringAlignment.Near,
                         LineAlignment = PdfSharp.Drawing.XLineAlignment.Near
                     };
-                    graphics.DrawString(string.Join(Space, buffer).Trim(), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r.X, r.Y, rightFormat2);
+                    graphics.DrawString(string.Join(Space, buffer).Trim(), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), r.X, r.Y, rightFormat2);
                     buffer.Clear();
                     r.Y += lineHeight;
                     r.X = rectangle.Left;
@@ -323,7 +323,7 @@ namespace Commons.Print.Printers
                         for (int j = 0; j < buffer.Count - 1; j++)
                         {
                             text2 += buffer[j].Word.Trim();
-                            graphics.DrawString(buffer[j].Word.Trim(), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r, centeredFormat);
+                            graphics.DrawString(buffer[j].Word.Trim(), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), GdiAdapter.ToXRect(r), centeredFormat);
 
                             // Each word's x is the start plus the width of the words drawn so far
                             // plus the accumulated gap.
@@ -333,7 +333,7 @@ namespace Commons.Print.Printers
                         var newR = new RectangleF(new PointF(rectangle.X, r.Y), new SizeF(rectangle.Width, lineHeight));
                         // The last word of a justified line is right-aligned across the full width
                         // so the line ends flush right.
-                        graphics.DrawString(buffer[buffer.Count - 1].Word.Trim(), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, newR, RightFormat);
+                        graphics.DrawString(buffer[buffer.Count - 1].Word.Trim(), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), GdiAdapter.ToXRect(newR), RightFormat);
                         buffer.Clear();
                         r.Y += (lineHeight + (extraSpace > 0 ? 1 : 0));
                         r.X = rectangle.Left;
@@ -351,7 +351,7 @@ namespace Commons.Print.Printers
                             Alignment = PdfSharp.Drawing.XStringAlignment.Near,
                             LineAlignment = PdfSharp.Drawing.XLineAlignment.Near
                         };
-                        graphics.DrawString(string.Join(Space, buffer).Trim(), (PdfSharp.Drawing.XFont)convertedFont, (PdfSharp.Drawing.XBrush)brush, r.X, r.Y, leftFormat);
+                        graphics.DrawString(string.Join(Space, buffer).Trim(), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), r.X, r.Y, leftFormat);
                     }
                 }
             }
@@ -359,17 +359,17 @@ namespace Commons.Print.Printers
 
         public void DrawString(Font font, Point p, Brush brush, string text)
         {
-            graphics.DrawString(text, (PdfSharp.Drawing.XFont)ConvertFontToWorldUnits(font), (PdfSharp.Drawing.XBrush)brush, (PointF)p);
+            graphics.DrawString(text, GdiAdapter.ToXFont(ConvertFontToWorldUnits(font)), GdiAdapter.ToXBrush(brush), GdiAdapter.ToXPoint(p));
         }
 
         public void DrawImage(Image image, Rectangle rectangle)
         {
-            graphics.DrawImage((PdfSharp.Drawing.XImage)image, rectangle);
+            graphics.DrawImage(GdiAdapter.ToXImage(image), GdiAdapter.ToXRect(rectangle));
         }
 
         public void DrawImage(Image image, Rectangle srcRectangle, Rectangle destRectangle)
         {
-            graphics.DrawImage((PdfSharp.Drawing.XImage)image, destRectangle, srcRectangle, PdfSharp.Drawing.XGraphicsUnit.Point);
+            graphics.DrawImage(GdiAdapter.ToXImage(image), GdiAdapter.ToXRect(destRectangle), GdiAdapter.ToXRect(srcRectangle), PdfSharp.Drawing.XGraphicsUnit.Point);
         }
 
         /// <summary>
@@ -393,6 +393,55 @@ namespace Commons.Print.Printers
         }
 
     }
+    /// <summary>
+    /// Hands System.Drawing fonts, brushes, pens, images and shapes to the PDFsharp Core build,
+    /// which has no GDI+ overloads, and gives the printer a GDI+ graphics to measure text on.
+    /// </summary>
+    internal static class GdiAdapter
+    {
+        public static Graphics CreateMeasureGraphics(float dpi)
+        {
+            PdfFontResolver.Register();
+            var bitmap = new Bitmap(1, 1);
+            bitmap.SetResolution(dpi, dpi);
+            return Graphics.FromImage(bitmap);
+        }
+
+        public static PdfSharp.Drawing.XFont ToXFont(Font font)
+        {
+            return new PdfSharp.Drawing.XFont(font.FontFamily.Name, font.Size, (PdfSharp.Drawing.XFontStyleEx)(int)font.Style);
+        }
+
+        public static PdfSharp.Drawing.XBrush ToXBrush(Brush brush)
+        {
+            var solidBrush = brush as SolidBrush;
+            return new PdfSharp.Drawing.XSolidBrush(PdfSharp.Drawing.XColor.FromArgb(solidBrush != null ? solidBrush.Color.ToArgb() : Color.Black.ToArgb()));
+        }
+
+        public static PdfSharp.Drawing.XPen ToXPen(Pen pen)
+        {
+            return new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(pen.Color.ToArgb()), pen.Width);
+        }
+
+        public static PdfSharp.Drawing.XImage ToXImage(Image image)
+        {
+            var stream = new System.IO.MemoryStream();
+            image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+            stream.Position = 0;
+            return PdfSharp.Drawing.XImage.FromStream(stream);
+        }
+
+        public static PdfSharp.Drawing.XPoint ToXPoint(PointF point)
+        {
+            return new PdfSharp.Drawing.XPoint(point.X, point.Y);
+        }
+
+        public static PdfSharp.Drawing.XRect ToXRect(RectangleF rectangle)
+        {
+            return new PdfSharp.Drawing.XRect(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
+        }
+    }
+
     public static class PrinterExtensions
     {
         public static void PrintBorder(this IPrinter printer, Commons.Print.Elements.ElementBorders borders, Rectangle rect)

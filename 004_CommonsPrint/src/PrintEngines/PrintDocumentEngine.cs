@@ -1,0 +1,63 @@
+using System.Drawing.Printing;
+using Commons.Print.Documents;
+using Commons.Print.Printers;
+
+namespace Commons.Print.PrintEngines
+{
+    /// <summary>
+    /// Prints a document through a System.Drawing PrintDocument, to a printer or into a print
+    /// preview. Each page gets its own orientation; the printer settings' page range is honoured.
+    /// </summary>
+    public class PrintDocumentEngine : PrintEngineBase
+    {
+        private readonly PrintDocument printDocument;
+        private readonly float dpi;
+
+        public PrintDocumentEngine(Document document, PrinterSettings printerSettings, float dpi)
+            : base(document, printerSettings.PrintRange != PrintRange.SomePages, printerSettings.FromPage, printerSettings.ToPage)
+        {
+            this.dpi = dpi;
+            printDocument = new PrintDocument { PrinterSettings = printerSettings, DocumentName = document.Name ?? string.Empty };
+            printDocument.DefaultPageSettings.PaperSize = document.PaperSize;
+            printDocument.BeginPrint += (sender, e) => InitializeContext();
+            printDocument.QueryPageSettings += OnQueryPageSettings;
+            printDocument.PrintPage += OnPrintPage;
+        }
+
+        public PrintDocument PrintDocument
+        {
+            get { return printDocument; }
+        }
+
+        /// <summary>
+        /// Draws from the corner of the sheet instead of the corner of the printer's printable
+        /// area.
+        /// </summary>
+        public bool RemovePrinterHardMargins { get; set; }
+
+        public override void Print()
+        {
+            printDocument.Print();
+        }
+
+        private void OnQueryPageSettings(object sender, QueryPageSettingsEventArgs e)
+        {
+            Page page = CurrentPage;
+            if (page != null)
+            {
+                e.PageSettings.Landscape = page.PageProperties.Layout == PageLayout.Landscape;
+            }
+        }
+
+        private void OnPrintPage(object sender, PrintPageEventArgs e)
+        {
+            if (RemovePrinterHardMargins)
+            {
+                e.Graphics.TranslateTransform(-e.PageSettings.HardMarginX, -e.PageSettings.HardMarginY);
+            }
+
+            PrintNextPage(new GraphicsPrinter(e.Graphics, dpi));
+            e.HasMorePages = HasMorePages();
+        }
+    }
+}
