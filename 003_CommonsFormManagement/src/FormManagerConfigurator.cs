@@ -1,8 +1,5 @@
-using Commons.FormManagement.Canvas;
-using Commons.FormManagement.Document;
 using Commons.FormManagement.Navigation;
 using Commons.FormManagement.ObjectManipulation;
-using Commons.FormManagement.Panel;
 using Commons.FormManagement.Screen;
 using Commons.FormManagement.Shortcut;
 using Commons.FormManagement.Template;

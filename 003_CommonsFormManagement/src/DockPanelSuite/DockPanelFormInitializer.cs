@@ -45,6 +45,7 @@ namespace Commons.FormManagement.DockPanelSuite
 
             dockPanel = new WeifenLuo.WinFormsUI.Docking.DockPanel
             {
+                Theme = new BasicDockTheme(),
                 Dock = DockStyle.Fill,
                 DocumentStyle = DocumentStyle.DockingWindow,
                 AllowEndUserDocking = false,

@@ -1,5 +1,4 @@
 using System;
-using Commons.Required;
 
 namespace Commons.FormManagement.ObjectManipulation {
 	/// <summary>
