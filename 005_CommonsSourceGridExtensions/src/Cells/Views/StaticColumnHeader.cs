@@ -6,7 +6,7 @@ using SourceGrid3.Cells.Views;
 
 namespace Commons.SourceGridExtensions.Cells.Views;
 
-public class StaticColumnHeader : ColumnHeader
+public class StaticColumnHeader : SourceGrid3.Cells.Views.ColumnHeader
 {
     /// <summary>
     /// One instance shared by every header cell that uses it.

@@ -1,0 +1,22 @@
+using System.Drawing;
+
+namespace Commons.SourceGridExtensions.Cells.Views;
+
+/// <summary>
+/// Colour helpers for the gradient views.
+/// </summary>
+internal static class ColorUtils
+{
+    /// <summary>
+    /// The opaque colour a semi-transparent colour shows over a white background. Example: black at
+    /// alpha 192 gives (63, 63, 63).
+    /// </summary>
+    public static Color ToOpaque(Color color)
+    {
+        float alpha = color.A / 255f;
+        return Color.FromArgb(255,
+            (int)(color.R * alpha + 255 * (1 - alpha)),
+            (int)(color.G * alpha + 255 * (1 - alpha)),
+            (int)(color.B * alpha + 255 * (1 - alpha)));
+    }
+}
