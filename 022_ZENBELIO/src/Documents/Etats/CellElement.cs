@@ -46,14 +46,14 @@ namespace ZENBELIO.Documents.Etats
             {
                 switch (this._style.WidthType)
                 {
-                    case SizeType.Pixels:
-                    case SizeType.Centimeters:
+                    case SizeType.Absolute:
+                    case SizeType.Relative:
                         return (float)this._style.Width;
 
                     case SizeType.Automatic:
                         return this.Row.AutomaticCellWidth(requestedState);
 
-                    case SizeType.Undefined:
+                    case SizeType.Inherit:
                     default:
                         return 0;
                 };

@@ -432,7 +432,7 @@ namespace ZENBELIO.Documents.Etats
                                                   c.Editable
                                                       ? _manualValueProvider.GetManualValue(Section.Etat.EtatType, Section.FullId, string.Format(IdFormat, RowId, '.', _identifierProvider.GetIdentification(RowItem)), c.ID)
                                                       : null,
-                                              identifierProvider: _identifierProvider)
+                                              identificationProvider: _identifierProvider, columnItem: null)
                                    : _cellFactory.BuildDynamicCell(this, columnElement, c, formulas, style));
                 }
                 else
@@ -441,7 +441,7 @@ namespace ZENBELIO.Documents.Etats
                                    ? new Cell(this, columnElement, c, style, _rowItem, formulas: formulas,
                                               manualValue:
                                                   _manualValueProvider.GetManualValue(Section.Etat.EtatType, Section.FullId, RowId, c.ID),
-                                              identifierProvider: _identifierProvider)
+                                              identificationProvider: _identifierProvider, columnItem: null)
                                    : _cellFactory.BuildDynamicCell(this, columnElement, c, formulas, style));
                 }
                 location += c.ColumnSpan;

@@ -124,7 +124,7 @@ namespace ZENBELIO.Documents.Lettres
 
         public bool IsSignature
         {
-            get { return TypeSignature != TypeSignature.None; }
+            get { return TypeSignature != TypeSignature.Aucune; }
         }
 
         public ParagraphePadding Padding { get; set; }

@@ -1,5 +1,3 @@
-using ZENBELIO.Documents.Properties;
-using ZENBELIO.Documents.Utils;
 using System;
 using System.Collections;
 
