@@ -1,0 +1,300 @@
+// Stands in for DevComponents DotNetBar (commercial, not served): the input controls TextBoxX,
+// TextBoxDropDown, CheckBoxX, ComboBoxEx, ListViewEx (namespace DevComponents.DotNetBar.Controls)
+// and DoubleInput with its button settings (DevComponents.Editors). TextBoxX shows a grey
+// watermark while empty and optional buttons inside its right edge that raise ButtonCustomClick;
+// TextBoxDropDown opens its DropDownItems or DropDownControl from its drop-down button.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using DevComponents.DotNetBar.Controls;
+
+namespace DevComponents.Editors
+{
+    /// <summary>A button shown inside an input control's right edge.</summary>
+    public class InputButtonSettings
+    {
+        private bool visible;
+        private string text;
+        private Image image;
+
+        internal event EventHandler Changed;
+
+        public bool Visible { get => visible; set { visible = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public string Text { get => text; set { text = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public Image Image { get => image; set { image = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public DevComponents.DotNetBar.eShortcut Shortcut { get; set; }
+    }
+
+    /// <summary>The buttons of one input control, docked inside its right edge.</summary>
+    internal sealed class InputButtons
+    {
+        private readonly Control host;
+        private readonly List<KeyValuePair<InputButtonSettings, Action>> entries = new List<KeyValuePair<InputButtonSettings, Action>>();
+
+        internal InputButtons(Control host) { this.host = host; }
+
+        internal event EventHandler Changed;
+
+        internal int VisibleWidth => entries.Count(e => e.Key.Visible) * ButtonWidth;
+        private const int ButtonWidth = 20;
+
+        internal void Add(InputButtonSettings settings, Action click)
+        {
+            entries.Add(new KeyValuePair<InputButtonSettings, Action>(settings, click));
+            var button = new Button { Dock = DockStyle.Right, Width = ButtonWidth, TabStop = false, Cursor = Cursors.Default, FlatStyle = FlatStyle.Flat, Visible = false };
+            button.FlatAppearance.BorderSize = 0;
+            button.Click += (s, e) => click();
+            settings.Changed += (s, e) =>
+            {
+                button.Visible = settings.Visible;
+                button.Image = settings.Image;
+                button.Text = settings.Image != null ? "" : settings.Text ?? "...";
+                Changed?.Invoke(this, EventArgs.Empty);
+            };
+            host.Controls.Add(button);
+        }
+
+        /// <summary>Runs the button whose shortcut is this key; true when one did.</summary>
+        internal bool HandleKey(Keys key)
+        {
+            foreach (var entry in entries)
+            {
+                if (entry.Key.Shortcut == DevComponents.DotNetBar.eShortcut.None || (Keys) entry.Key.Shortcut != key) continue;
+                entry.Value();
+                return true;
+            }
+            return false;
+        }
+    }
+
+    /// <summary>A numeric text box holding a double between MinValue and MaxValue; Up/Down step it by Increment when ShowUpDown.</summary>
+    public class DoubleInput : TextBoxX, ISupportInitialize
+    {
+        private double value, minValue = double.MinValue, maxValue = double.MaxValue;
+        private bool showing;
+
+        public DoubleInput()
+        {
+            TextAlign = HorizontalAlignment.Right;
+            ShowValue();
+        }
+
+        public DevComponents.DotNetBar.ElementStyle BackgroundStyle { get; } = new DevComponents.DotNetBar.ElementStyle();
+        public InputButtonSettings ButtonFreeText { get; } = new InputButtonSettings();
+        public double Increment { get; set; } = 1;
+        public bool ShowUpDown { get; set; }
+        public double MinValue { get => minValue; set { minValue = value; if (this.value < value) Value = value; } }
+        public double MaxValue { get => maxValue; set { maxValue = value; if (this.value > value) Value = value; } }
+
+        public double Value
+        {
+            get => value;
+            set
+            {
+                double v = Math.Min(maxValue, Math.Max(minValue, value));
+                bool changed = v != this.value;
+                this.value = v;
+                ShowValue();
+                if (changed) ValueChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler ValueChanged;
+
+        private void ShowValue()
+        {
+            showing = true;
+            Text = value.ToString(CultureInfo.CurrentCulture);
+            showing = false;
+        }
+
+        /// <summary>Typed text that reads as a number within range becomes the value.</summary>
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (showing || !double.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out double v)) return;
+            if (v < minValue || v > maxValue || v == value) return;
+            value = v;
+            ValueChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            base.OnLeave(e);
+            ShowValue();
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (ShowUpDown && (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down))
+            {
+                Value += e.KeyCode == Keys.Up ? Increment : -Increment;
+                e.Handled = true;
+                return;
+            }
+            base.OnKeyDown(e);
+        }
+
+        public void BeginInit() { }
+
+        public void EndInit() => ShowValue();
+    }
+}
+
+namespace DevComponents.DotNetBar.Controls
+{
+    using DevComponents.Editors;
+
+    public class TextBoxX : TextBox
+    {
+        private readonly InputButtons buttons;
+        private readonly Label watermark = new Label { ForeColor = SystemColors.GrayText, Visible = false, Cursor = Cursors.IBeam };
+        private string watermarkText;
+        private eWatermarkBehavior watermarkBehavior;
+
+        public TextBoxX()
+        {
+            buttons = new InputButtons(this);
+            buttons.Changed += (s, e) => UpdateWatermark();
+            AddButton(ButtonCustom, () => ButtonCustomClick?.Invoke(this, EventArgs.Empty));
+            watermark.MouseDown += (s, e) => Focus();
+            Controls.Add(watermark);
+        }
+
+        public ElementStyle Border { get; } = new ElementStyle();
+        public InputButtonSettings ButtonCustom { get; } = new InputButtonSettings();
+        public string WatermarkText { get => watermarkText; set { watermarkText = value; UpdateWatermark(); } }
+        public eWatermarkBehavior WatermarkBehavior { get => watermarkBehavior; set { watermarkBehavior = value; UpdateWatermark(); } }
+
+        public event EventHandler ButtonCustomClick;
+
+        internal void AddButton(InputButtonSettings settings, Action click) => buttons.Add(settings, click);
+
+        private void UpdateWatermark()
+        {
+            watermark.Text = watermarkText;
+            watermark.BackColor = BackColor;
+            watermark.Font = Font;
+            watermark.SetBounds(1, 1, Math.Max(0, ClientSize.Width - buttons.VisibleWidth - 2), Math.Max(0, ClientSize.Height - 2));
+            watermark.Visible = !string.IsNullOrEmpty(watermarkText) && TextLength == 0
+                                && (watermarkBehavior == eWatermarkBehavior.HideNonEmpty || !Focused);
+        }
+
+        protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); UpdateWatermark(); }
+        protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); UpdateWatermark(); }
+        protected override void OnLostFocus(EventArgs e) { base.OnLostFocus(e); UpdateWatermark(); }
+        protected override void OnResize(EventArgs e) { base.OnResize(e); UpdateWatermark(); }
+        protected override void OnBackColorChanged(EventArgs e) { base.OnBackColorChanged(e); UpdateWatermark(); }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (buttons.HandleKey(e.KeyCode)) { e.Handled = true; return; }
+            base.OnKeyDown(e);
+        }
+    }
+
+    /// <summary>A text box whose drop-down button shows its DropDownItems, or its DropDownControl when one is set.</summary>
+    public class TextBoxDropDown : TextBoxX, IItemHost
+    {
+        private readonly ContextMenuStrip itemsPopup = new ContextMenuStrip();
+        private readonly ToolStripDropDown controlPopup = new ToolStripDropDown();
+        private Control dropDownControl;
+
+        public TextBoxDropDown()
+        {
+            DropDownItems = new SubItemsCollection(this);
+            AddButton(ButtonCustom2, () => ButtonCustom2Click?.Invoke(this, EventArgs.Empty));
+            AddButton(ButtonDropDown, ShowDropDown);
+            itemsPopup.Closed += (s, e) => PopupClose?.Invoke(this, EventArgs.Empty);
+            controlPopup.Closed += (s, e) => PopupClose?.Invoke(this, EventArgs.Empty);
+        }
+
+        public ElementStyle BackgroundStyle { get; } = new ElementStyle();
+        public InputButtonSettings ButtonCustom2 { get; } = new InputButtonSettings();
+        public InputButtonSettings ButtonDropDown { get; } = new InputButtonSettings();
+        public SubItemsCollection DropDownItems { get; }
+
+        public Control DropDownControl
+        {
+            get => dropDownControl;
+            set
+            {
+                dropDownControl = value;
+                controlPopup.Items.Clear();
+                if (value != null) controlPopup.Items.Add(new ToolStripControlHost(value) { AutoSize = false, Size = value.Size });
+            }
+        }
+
+        public event EventHandler ButtonCustom2Click;
+        public event EventHandler PopupShowing;
+        public event EventHandler PopupOpen;
+        public event EventHandler PopupClose;
+
+        void IItemHost.RebuildItems() => DropDownItems.FillInto(itemsPopup.Items, false);
+
+        private void ShowDropDown()
+        {
+            PopupShowing?.Invoke(this, EventArgs.Empty);
+            if (dropDownControl != null) controlPopup.Show(this, 0, Height);
+            else if (DropDownItems.Count > 0) itemsPopup.Show(this, 0, Height);
+            else return;
+            PopupOpen?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>A check box; with CheckBoxStyle RadioButton it acts as a radio button among its CheckBoxX siblings.</summary>
+    public class CheckBoxX : CheckBox
+    {
+        public ElementStyle BackgroundStyle { get; } = new ElementStyle();
+        public eCheckBoxStyle CheckBoxStyle { get; set; }
+        public bool FocusCuesEnabled { get; set; } = true;
+        public eDotNetBarStyle Style { get; set; }
+        public Color TextColor { get => ForeColor; set => ForeColor = value; }
+
+        protected override bool ShowFocusCues => FocusCuesEnabled && base.ShowFocusCues;
+
+        protected override void OnClick(EventArgs e)
+        {
+            if (CheckBoxStyle == eCheckBoxStyle.RadioButton && Checked) return;
+            base.OnClick(e);
+        }
+
+        protected override void OnCheckedChanged(EventArgs e)
+        {
+            if (CheckBoxStyle == eCheckBoxStyle.RadioButton && Checked && Parent != null)
+                foreach (CheckBoxX other in Parent.Controls.OfType<CheckBoxX>().Where(c => c != this && c.CheckBoxStyle == eCheckBoxStyle.RadioButton))
+                    other.Checked = false;
+            base.OnCheckedChanged(e);
+        }
+    }
+
+    /// <summary>A combo box that draws its own items when DrawMode is owner-draw.</summary>
+    public class ComboBoxEx : ComboBox
+    {
+        public eDotNetBarStyle Style { get; set; }
+        public string WatermarkText { get; set; }
+        public eWatermarkBehavior WatermarkBehavior { get; set; }
+
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            e.DrawBackground();
+            if (e.Index >= 0 && e.Index < Items.Count)
+            {
+                Color color = (e.State & DrawItemState.Selected) != 0 ? SystemColors.HighlightText : ForeColor;
+                TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), e.Font ?? Font, e.Bounds, color,
+                    TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+            }
+            e.DrawFocusRectangle();
+            base.OnDrawItem(e);
+        }
+    }
+
+    public class ListViewEx : ListView
+    {
+        public ElementStyle Border { get; } = new ElementStyle();
+    }
+}
