@@ -122,10 +122,14 @@ namespace System.Data.SqlServerCe
                 throw new InvalidOperationException("The command has no connection.");
             if (string.IsNullOrEmpty(CommandText) && sqliteText == null)
                 throw new InvalidOperationException("The command text is not set.");
-            inner.Connection = connection.Inner;
-            inner.CommandText = sqliteText ?? (commandType == CommandType.TableDirect
+            string text = sqliteText ?? (commandType == CommandType.TableDirect
                 ? "SELECT * FROM " + SqlCeDialect.QuoteName(CommandText)
                 : SqlCeDialect.Translate(CommandText));
+            // SQLite refuses to change either while a reader of this command is open.
+            if (inner.Connection != connection.Inner)
+                inner.Connection = connection.Inner;
+            if (inner.CommandText != text)
+                inner.CommandText = text;
             return inner;
         }
 

@@ -121,6 +121,26 @@ namespace ZENBELIO.Tests.Database
         }
 
         [Fact]
+        public void RolledBackTransactionLeavesTheDatabaseAsItWas()
+        {
+            manager.InitializeDatabase(CreateScript);
+            manager.Open();
+
+            using (IDbTransaction transaction = manager.BeginTransaction())
+            {
+                using (var command = manager.CreateCommand("INSERT INTO Personne (nom) VALUES ('Roy')"))
+                {
+                    command.Transaction = transaction;
+                    command.ExecuteNonQuery();
+                }
+                transaction.Rollback();
+            }
+
+            using (var command = manager.CreateCommand("SELECT COUNT(*) FROM Personne"))
+                Assert.Equal(0L, Convert.ToInt64(command.ExecuteScalar()));
+        }
+
+        [Fact]
         public void OpeningAFileOfAnotherEngineFails()
         {
             Directory.CreateDirectory(folder);
