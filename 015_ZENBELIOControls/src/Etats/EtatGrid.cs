@@ -27,6 +27,7 @@ using SourceGrid3.Cells.Models;
 using SourceGrid3.Cells.Real;
 using SourceGrid3.Cells.Views;
 using Cell=SourceGrid3.Cells.Real.Cell;
+using ICell = SourceGrid3.Cells.ICell;
 using Style = ZENBELIO.Documents.Etats.Styles.Style;
 
 namespace ZENBELIO.Controls.Etats

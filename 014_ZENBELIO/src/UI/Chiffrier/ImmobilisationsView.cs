@@ -22,6 +22,8 @@ using SourceGrid3.Cells;
 using SourceGrid3.Cells.Controllers;
 using SourceGrid3.Cells.Real;
 using SourceGrid3.Cells.Views;
+using Cell = SourceGrid3.Cells.Real.Cell;
+using Image = System.Drawing.Image;
 using CustomEvents = SourceGrid3.Cells.Controllers.CustomEvents;
 
 namespace ZENBELIO.UI.Chiffrier

@@ -15,7 +15,7 @@ using ZENBELIO.Data.Protocols;
 using ZENBELIO.Data.Types;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Real;
-using SourceGrid3.Grid;
+using SourceGrid3;
 using TextBox = DevComponents.DotNetBar.Controls.TextBoxX;
 
 #endregion

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Drawing.Imaging;
 using SourceGrid3.Cells.Real;
 using SourceGrid3.Cells.Views;
+using Cell = SourceGrid3.Cells.Real.Cell;
 using SourceGrid3.Cells.Controllers;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Editors;

@@ -8,6 +8,7 @@ using SourceGrid3.Cells.Editors;
 using SourceGrid3.Cells.Models;
 using SourceGrid3.Cells.Real;
 using SourceGrid3.Cells.Views;
+using Cell = SourceGrid3.Cells.Real.Cell;
 
 using Commons.Objects;
 using Commons.SourceGridExtensions.Cells;

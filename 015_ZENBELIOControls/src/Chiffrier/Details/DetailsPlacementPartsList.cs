@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Models;
 using SourceGrid3.Cells.Views;
+using Cell = SourceGrid3.Cells.Real.Cell;
 using SourceGrid3.Cells.Real;
 using Commons.SourceGridExtensions.Cells.Models;
 using Commons.SourceGridExtensions.Cells.Adapters;

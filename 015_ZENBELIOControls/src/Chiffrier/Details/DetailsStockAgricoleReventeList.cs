@@ -23,6 +23,7 @@ using SourceGrid3.Cells.Editors;
 using SourceGrid3.Cells.Models;
 using SourceGrid3.Cells.Real;
 using SourceGrid3.Cells.Views;
+using Cell = SourceGrid3.Cells.Real.Cell;
 
 using ICell = SourceGrid3.Cells.ICell;
 

@@ -10,6 +10,7 @@ using SourceGrid3.Cells;
 using SourceGrid3.Cells.Controllers;
 using SourceGrid3.Cells.Editors;
 using SourceGrid3.Cells.Views;
+using Cell = SourceGrid3.Cells.Real.Cell;
 using SourceGrid3.Cells.Real;
 using System.Linq;
 using System.Windows.Forms;
