@@ -167,7 +167,7 @@ namespace ZENBELIO.Documents.Etats
                 if (model == null)
                     return null;
                 var row = _rows.OfType<Row>().FirstOrDefault(r => r.Model == model.Row);
-                return row == null ? null : row.GetCell(model.ID) as Cell;
+                return row == null ? null : row.Cells.FirstOrDefault(c => c.IsSectionActivationCell);
             }
         }
 
