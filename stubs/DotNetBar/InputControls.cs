@@ -176,6 +176,7 @@ namespace DevComponents.DotNetBar.Controls
 
         private void UpdateWatermark()
         {
+            if (buttons == null) return; // still in TextBox's constructor
             watermark.Text = watermarkText;
             watermark.BackColor = BackColor;
             watermark.Font = Font;
