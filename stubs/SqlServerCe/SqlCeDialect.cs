@@ -115,29 +115,13 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// Values come back as the .NET types SQL CE gives for its column types (real is a Single,
-        /// int an Int32, also for an IDENTITY column that SQLite declares INTEGER).
+        /// Values come back as the .NET types SQL CE gives for its column types where SQLite's own
+        /// choice differs: real is a Single, and an IDENTITY column (declared INTEGER here) an Int32.
         /// </summary>
         public static void AddTypeMappings(SQLiteConnection connection)
         {
             connection.AddTypeMapping("INTEGER", DbType.Int32, false);
-            connection.AddTypeMapping("INT", DbType.Int32, false);
-            connection.AddTypeMapping("BIGINT", DbType.Int64, false);
-            connection.AddTypeMapping("SMALLINT", DbType.Int16, false);
-            connection.AddTypeMapping("TINYINT", DbType.Byte, false);
-            connection.AddTypeMapping("BIT", DbType.Boolean, false);
             connection.AddTypeMapping("REAL", DbType.Single, false);
-            connection.AddTypeMapping("FLOAT", DbType.Double, false);
-            connection.AddTypeMapping("MONEY", DbType.Decimal, false);
-            connection.AddTypeMapping("NUMERIC", DbType.Decimal, false);
-            connection.AddTypeMapping("DECIMAL", DbType.Decimal, false);
-            connection.AddTypeMapping("DATETIME", DbType.DateTime, false);
-            connection.AddTypeMapping("UNIQUEIDENTIFIER", DbType.Guid, false);
-            connection.AddTypeMapping("NVARCHAR", DbType.String, false);
-            connection.AddTypeMapping("NCHAR", DbType.String, false);
-            connection.AddTypeMapping("NTEXT", DbType.String, false);
-            connection.AddTypeMapping("IMAGE", DbType.Binary, false);
-            connection.AddTypeMapping("VARBINARY", DbType.Binary, false);
         }
 
         /// <summary>NEWID(): a new uniqueidentifier, stored as SQLite keeps Guid parameters.</summary>
