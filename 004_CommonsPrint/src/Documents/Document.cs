@@ -208,7 +208,7 @@ namespace Commons.Print.Documents
                 openEntries.Peek().HasSubElements = true;
             }
 
-            var entry = new TOCEntry(description, openEntries.Count, emptyRowAfter);
+            var entry = new TOCEntry(this, description, openEntries.Count, emptyRowAfter);
             tableOfContent.Add(entry);
             openEntries.Push(entry);
             Append(new TableOfContentMark(entry, true));

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace Commons.Print.Documents
 {
     /// <summary>
@@ -6,8 +8,11 @@ namespace Commons.Print.Documents
     /// </summary>
     public class TOCEntry
     {
-        internal TOCEntry(string description, int level, bool hasEmptyRow)
+        private readonly Document document;
+
+        internal TOCEntry(Document document, string description, int level, bool hasEmptyRow)
         {
+            this.document = document;
             Description = description ?? string.Empty;
             Level = level;
             HasEmptyRow = hasEmptyRow;
@@ -30,12 +35,12 @@ namespace Commons.Print.Documents
 
         public int StartPage
         {
-            get { return FirstPage == null ? 0 : FirstPage.PageNumber; }
+            get { return document.Pages.Any() && FirstPage != null ? FirstPage.PageNumber : 0; }
         }
 
         public int EndPage
         {
-            get { return LastPage == null ? StartPage : LastPage.PageNumber; }
+            get { return document.Pages.Any() && LastPage != null ? LastPage.PageNumber : StartPage; }
         }
     }
 }

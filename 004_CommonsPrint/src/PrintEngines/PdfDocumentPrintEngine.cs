@@ -100,9 +100,10 @@ namespace Commons.Print.PrintEngines
                             : PageOrientation.Landscape;
 
                         // Page size in points comes straight from Document.PaperSize; landscape
-                        // swaps width and height.
-                        statementPage.Width = statementPage.Orientation == PageOrientation.Portrait ? Document.PaperSize.Width : Document.PaperSize.Height;
-                        statementPage.Height = statementPage.Orientation == PageOrientation.Portrait ? Document.PaperSize.Height : Document.PaperSize.Width;
+                        // swaps width and height. PDFsharp derives Orientation from the sizes, so
+                        // the layout is read from the page properties.
+                        statementPage.Width = page.PageProperties.Layout == PageLayout.Portrait ? Document.PaperSize.Width : Document.PaperSize.Height;
+                        statementPage.Height = page.PageProperties.Layout == PageLayout.Portrait ? Document.PaperSize.Height : Document.PaperSize.Width;
 
                         using (XGraphics xGraphics = XGraphics.FromPdfPage(statementPage))
                         {

@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Commons.Print;
+using Commons.Print.Documents;
+using Commons.Print.Elements;
+using Commons.Print.PrintEngines;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
+using PdfSharp.Pdf.IO;
+using Xunit;
+
+namespace ZENBELIO.Tests.Print
+{
+    public class PrintTests
+    {
+        private static readonly Font TextFont = new Font("Arial", 10);
+        private static readonly PaperSize Letter = new PaperSize("Letter", 850, 1100);
+
+        /// <summary>
+        /// A task as the print manager runs it: a title, then 60 rows of data under a table of
+        /// contents entry, with a draft mention layer over every counted page.
+        /// </summary>
+        private static Document BuildDocument()
+        {
+            var layer = new PageLayer(new TextElement("BROUILLON", TextFont), false, true);
+            var document = new Document(Letter, layer, null) { Name = "Essai" };
+            new PdfPrintTask("Essai", d =>
+            {
+                d.PageBreak(new PageProperties { Margins = new Margins(50, 50, 50, 50) });
+                d.OpenTableOfContentEntry("Données");
+                d.Add(new TextElement("Rapport annuel", TextFont));
+                for (int i = 1; i <= 60; i++)
+                {
+                    d.Add(new DataRowElement { RowSpacing = 4 }
+                        .Adding(new DataCellElement("Ligne " + i, TextFont, 150))
+                        .Adding(new DataCellElement("Montant " + (i * 100), TextFont)));
+                }
+                d.CloseTableOfContentEntry();
+            }).Print(document);
+            return document;
+        }
+
+        private static string PageText(PdfSharp.Pdf.PdfPage page)
+        {
+            var text = new StringBuilder();
+            Collect(ContentReader.ReadContent(page), text);
+            return text.ToString();
+        }
+
+        private static void Collect(CSequence sequence, StringBuilder text)
+        {
+            foreach (CObject item in sequence)
+            {
+                if (item is CString) text.Append(((CString)item).Value);
+                else if (item is COperator) Collect(((COperator)item).Operands, text);
+                else if (item is CSequence) Collect((CSequence)item, text);
+            }
+        }
+
+        [Fact]
+        public void PdfEngine_WritesEveryPageWithItsText()
+        {
+            Document document = BuildDocument();
+            Assert.True(document.Pages.Count() >= 2);
+            string path = Path.Combine(Path.GetTempPath(), "zenbelio-print-test.pdf");
+
+            new PdfDocumentPrintEngine(new PrinterSettings(), document) { FilePath = path }.Print();
+
+            using (var pdf = PdfReader.Open(path, PdfDocumentOpenMode.Import))
+            {
+                Assert.Equal(document.Pages.Count(), pdf.PageCount);
+                string first = PageText(pdf.Pages[0]);
+                string last = PageText(pdf.Pages[pdf.PageCount - 1]);
+                Assert.Contains("Rapport annuel", first);
+                Assert.Contains("Ligne 1", first);
+                Assert.Contains("BROUILLON", first);
+                Assert.Contains("Montant 6000", last);
+            }
+        }
+
+        [Fact]
+        public void PrintDocumentEngine_PreviewsEveryPage()
+        {
+            Document document = BuildDocument();
+            var engine = new PrintDocumentEngine(document, new PrinterSettings(), 100);
+            var controller = new PreviewPrintController();
+            engine.PrintDocument.PrintController = controller;
+
+            engine.Print();
+
+            PreviewPageInfo[] pages = controller.GetPreviewPageInfo();
+            Assert.Equal(document.Pages.Count(), pages.Length);
+            var first = (Bitmap)pages[0].Image;
+            Assert.Contains(Enumerable.Range(0, first.Width / 4).SelectMany(x => Enumerable.Range(0, first.Height / 8).Select(y => first.GetPixel(x, y))), c => c.R < 128);
+        }
+
+        [Fact]
+        public void TableOfContent_NumbersOnlyCountedPages()
+        {
+            Document document = BuildDocument();
+            document.PageBreak(new PageProperties { Margins = new Margins() }, false);
+            document.Add(new TextElement("Annexe", TextFont));
+
+            TOCEntry entry = document.GetTableOfContent().Single();
+            Assert.Equal(1, entry.StartPage);
+            Assert.Equal(document.Pages.Count() - 1, entry.EndPage);
+            Assert.False(document.Pages.Last().CountPage);
+        }
+
+        [Fact]
+        public void RepeatedRows_StartEveryPageTheRowsFlowOnto()
+        {
+            var document = new Document(Letter);
+            var header = new TextElement("En-tête", TextFont);
+            document.PageBreak(new PageProperties { Margins = new Margins(50, 50, 50, 50) });
+            document.StartPageRepeatElements();
+            document.Add(header);
+            document.EndPageRepeatElements();
+            for (int i = 0; i < 80; i++)
+            {
+                document.Add(new TextElement("Ligne " + i, TextFont));
+            }
+
+            List<Page> pages = document.Pages.ToList();
+            Assert.True(pages.Count >= 2);
+            Assert.All(pages, p => Assert.Equal("En-tête", ((TextElement)p.First()).Text));
+        }
+
+        [Fact]
+        public void UnbreakableSection_MovesToNextPageWhenItDoesNotFit()
+        {
+            var document = new Document(Letter);
+            document.PageBreak(new PageProperties { Margins = new Margins(50, 50, 50, 50) });
+            document.Add(new EmptyRowElement(950));
+            document.OpenUnbreakableSection(false, 1f, 1f);
+            var first = new TextElement("Section 1", TextFont);
+            document.Add(first);
+            document.Add(new EmptyRowElement(60));
+            document.CloseUnbreakableSection();
+
+            Assert.Equal(2, document.Pages.Count());
+            Assert.Same(first, document.Pages.Last().First());
+        }
+    }
+}
