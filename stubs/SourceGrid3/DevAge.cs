@@ -2,6 +2,7 @@
 // written from the project's calls: alignments, cell borders, value-conversion events and the editor text box.
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 
 namespace DevAge.Drawing
 {
@@ -20,20 +21,35 @@ namespace DevAge.Drawing
 
         public Border(Color color) : this(color, 1) { }
 
-        public Border(Color color, int width)
+        public Border(Color color, int width) : this(color, width, DashStyle.Solid) { }
+
+        public Border(Color color, int width, DashStyle dashStyle)
         {
             Color = color;
             Width = width;
+            DashStyle = dashStyle;
         }
 
         public Color Color { get; set; }
         public int Width { get; set; }
+        public DashStyle DashStyle { get; set; }
 
-        public void Draw(Graphics g, int x1, int y1, int x2, int y2)
+        /// <summary>Draws the line from (x1, y1) to (x2, y2) as a band Width pixels thick below / right of it.</summary>
+        internal void Draw(Graphics g, int x1, int y1, int x2, int y2)
         {
             if (Width <= 0 || Color.A == 0) return;
-            using (var brush = new SolidBrush(Color))
-                g.FillRectangle(brush, Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(Math.Abs(x2 - x1), Width), Math.Max(Math.Abs(y2 - y1), Width));
+            var band = new Rectangle(Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(Math.Abs(x2 - x1), Width), Math.Max(Math.Abs(y2 - y1), Width));
+            if (DashStyle == DashStyle.Solid)
+            {
+                using (var brush = new SolidBrush(Color))
+                    g.FillRectangle(brush, band);
+                return;
+            }
+            using (var pen = new Pen(Color, Width) { DashStyle = DashStyle == DashStyle.Custom ? DashStyle.Solid : DashStyle })
+            {
+                if (band.Width >= band.Height) g.DrawLine(pen, band.Left, band.Top + Width / 2f, band.Right, band.Top + Width / 2f);
+                else g.DrawLine(pen, band.Left + Width / 2f, band.Top, band.Left + Width / 2f, band.Bottom);
+            }
         }
     }
 
@@ -69,21 +85,13 @@ namespace DevAge.Drawing
             Right = new Border(Right.Color, width);
         }
 
-        public void SetColor(Color color)
-        {
-            Top = new Border(color, Top.Width);
-            Bottom = new Border(color, Bottom.Width);
-            Left = new Border(color, Left.Width);
-            Right = new Border(color, Right.Width);
-        }
-
         /// <summary>The rectangle left inside the border lines.</summary>
-        public Rectangle GetContentRectangle(Rectangle r)
+        internal Rectangle GetContentRectangle(Rectangle r)
         {
             return Rectangle.FromLTRB(r.Left + Left.Width, r.Top + Top.Width, r.Right - Right.Width, r.Bottom - Bottom.Width);
         }
 
-        public void Draw(Graphics g, Rectangle r)
+        internal void Draw(Graphics g, Rectangle r)
         {
             Top.Draw(g, r.Left, r.Top, r.Right, r.Top);
             Bottom.Draw(g, r.Left, r.Bottom - Bottom.Width, r.Right, r.Bottom - Bottom.Width);
@@ -92,23 +100,32 @@ namespace DevAge.Drawing
         }
     }
 
-    /// <summary>Helpers that turn a ContentAlignment into text and layout flags.</summary>
+    /// <summary>Drawing helpers.</summary>
     public static class Utilities
     {
-        public static bool IsLeft(ContentAlignment a) => a == ContentAlignment.TopLeft || a == ContentAlignment.MiddleLeft || a == ContentAlignment.BottomLeft;
-        public static bool IsRight(ContentAlignment a) => a == ContentAlignment.TopRight || a == ContentAlignment.MiddleRight || a == ContentAlignment.BottomRight;
-        public static bool IsTop(ContentAlignment a) => a == ContentAlignment.TopLeft || a == ContentAlignment.TopCenter || a == ContentAlignment.TopRight;
-        public static bool IsBottom(ContentAlignment a) => a == ContentAlignment.BottomLeft || a == ContentAlignment.BottomCenter || a == ContentAlignment.BottomRight;
+        /// <summary>Draws a second bottom line, two pixels above the border's bottom line, so the cell ends
+        /// with a double underline (as under totals).</summary>
+        public static void DrawBorderDoubleBottom(Graphics graphics, Rectangle rectangle, RectangleBorder border)
+        {
+            var line = border.Bottom.Width > 0 ? border.Bottom : new Border(Color.Black, 1);
+            int y = rectangle.Bottom - line.Width * 2 - 2;
+            line.Draw(graphics, rectangle.Left, y, rectangle.Right, y);
+        }
+
+        internal static bool IsLeft(ContentAlignment a) => a == ContentAlignment.TopLeft || a == ContentAlignment.MiddleLeft || a == ContentAlignment.BottomLeft;
+        internal static bool IsRight(ContentAlignment a) => a == ContentAlignment.TopRight || a == ContentAlignment.MiddleRight || a == ContentAlignment.BottomRight;
+        internal static bool IsTop(ContentAlignment a) => a == ContentAlignment.TopLeft || a == ContentAlignment.TopCenter || a == ContentAlignment.TopRight;
+        internal static bool IsBottom(ContentAlignment a) => a == ContentAlignment.BottomLeft || a == ContentAlignment.BottomCenter || a == ContentAlignment.BottomRight;
 
         /// <summary>Places an item of the given size inside the rectangle.</summary>
-        public static Rectangle Align(Rectangle r, Size size, ContentAlignment a)
+        internal static Rectangle Align(Rectangle r, Size size, ContentAlignment a)
         {
             int x = IsLeft(a) ? r.Left : IsRight(a) ? r.Right - size.Width : r.Left + (r.Width - size.Width) / 2;
             int y = IsTop(a) ? r.Top : IsBottom(a) ? r.Bottom - size.Height : r.Top + (r.Height - size.Height) / 2;
             return new Rectangle(x, y, size.Width, size.Height);
         }
 
-        public static StringFormat StringFormat(ContentAlignment a, bool wordWrap)
+        internal static StringFormat StringFormat(ContentAlignment a, bool wordWrap)
         {
             var f = new StringFormat(wordWrap ? 0 : StringFormatFlags.NoWrap)
             {

@@ -1,0 +1,106 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Commons.SourceGridExtensions;
+using Commons.SourceGridExtensions.Cells;
+using Commons.SourceGridExtensions.Cells.Controllers;
+using Commons.SourceGridExtensions.Cells.Editors;
+using Commons.SourceGridExtensions.Cells.Models;
+using SourceGrid3;
+using SourceGrid3.Cells.Controllers;
+using Xunit;
+using Cell = SourceGrid3.Cells.Real.Cell;
+
+namespace ZENBELIO.Tests.SourceGrid
+{
+    /// <summary>
+    /// A list grid of 005 with a header row and three amount rows, each bound to an int through a
+    /// DelegateModel and edited with one TextBoxXEditor, as the detail grids set them up.
+    /// </summary>
+    public sealed class SourceGridTests : IDisposable
+    {
+        private readonly Form _form = new Form();
+        private readonly ListGrid _grid = new ListGrid { Dock = DockStyle.Fill };
+        private readonly TextBoxXEditor _editor = new TextBoxXEditor(typeof(int));
+        private readonly EditorKeyEndEditHelper _keyHelper;
+        private readonly int[] _values = { 7, 8, 9 };
+        private int _changes;
+
+        public SourceGridTests()
+        {
+            _form.Controls.Add(_grid);
+            _grid.Redim(4, 1);
+            _grid.FixedRows = 1;
+            _grid[0, 0] = new StaticColumnHeader("Montant");
+            for (int i = 0; i < _values.Length; i++)
+            {
+                int row = i;
+                var cell = new Cell { Editor = _editor };
+                cell.Model.ValueModel = new DelegateModel<int>(() => _values[row], v => _values[row] = v);
+                _grid[row + 1, 0] = cell;
+            }
+            var events = new CustomEvents();
+            events.ValueChanged += (sender, e) => _changes++;
+            _grid.Controller.AddController(events);
+            _keyHelper = new EditorKeyEndEditHelper(_grid);
+            _keyHelper.Register(_editor);
+            _form.Show();
+        }
+
+        public void Dispose() => _form.Dispose();
+
+        private static void Raise(Control control, string method, EventArgs e) =>
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
+                .Invoke(control, new object[] { e });
+
+        /// <summary>Types into the focused cell, then presses Down in the editor's text box.</summary>
+        private void TypeAndPressDown(string text)
+        {
+            Raise(_grid, "OnKeyPress", new KeyPressEventArgs(text[0]));
+            Assert.True(_editor.IsEditing);
+            var textBox = (TextBox)_editor.Control.Controls[0];
+            textBox.Text = text;
+            Raise(textBox, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Down));
+        }
+
+        [Fact]
+        public void TypedAmountIsWrittenThroughTheModelAndFocusMovesDown()
+        {
+            Assert.True(_grid.Selection.Focus(new Position(1, 0)));
+
+            TypeAndPressDown("42");
+
+            Assert.False(_editor.IsEditing);
+            Assert.Equal(42, _values[0]);
+            Assert.Equal(1, _changes);
+            Assert.Equal("42", new CellContext(_grid, new Position(1, 0)).GetDisplayText());
+            Assert.Equal(new Position(2, 0), _grid.Selection.ActivePosition);
+        }
+
+        [Fact]
+        public void TextThatIsNotAnAmountLeavesTheValue()
+        {
+            Assert.True(_grid.Selection.Focus(new Position(1, 0)));
+
+            TypeAndPressDown("x");
+
+            Assert.False(_editor.IsEditing);
+            Assert.Equal(7, _values[0]);
+            Assert.Equal(0, _changes);
+        }
+
+        [Fact]
+        public void EndKeySkipsHiddenRowsAndHeadersTakeNoFocus()
+        {
+            _grid.Controller.AddController(UnfocussableHiddenController.Default);
+            _grid.Controller.AddController(GridHomeEndController.Default);
+            new RowVisibilityManager().SetVisible(_grid.Rows[3], false);
+            Assert.False(_grid.Selection.Focus(new Position(0, 0)));
+            Assert.True(_grid.Selection.Focus(new Position(1, 0)));
+
+            Raise(_grid, "OnKeyDown", new KeyEventArgs(Keys.End));
+
+            Assert.Equal(new Position(2, 0), _grid.Selection.ActivePosition);
+        }
+    }
+}
