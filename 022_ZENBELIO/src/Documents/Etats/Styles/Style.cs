@@ -87,11 +87,11 @@ namespace ZENBELIO.Documents.Etats.Styles
         public VerticalAlignement VerticalAlignement { get; set; }
 
         /// <summary>
-        /// Horizontal and vertical alignment as one flags value.
+        /// The horizontal alignment as an Alignement value (Bord gives Justify).
         /// </summary>
         public Alignement Alignement
         {
-            get { return (Alignement)HorizontalAlignement | (Alignement)VerticalAlignement; }
+            get { return (Alignement)HorizontalAlignement; }
         }
 
         public bool WordWrap { get; set; }
