@@ -159,7 +159,7 @@ namespace Commons.Print
                     {
                         // The current page is read from the base dialog's private page counter by
                         // reflection; its one-based value is shifted to a zero-based index.
-                        FieldInfo f = typeof(System.Windows.Forms.PrintPreviewDialog).GetField("pageCounter", BindingFlags.Instance | BindingFlags.NonPublic);
+                        FieldInfo f = typeof(System.Windows.Forms.PrintPreviewDialog).GetField("pageCounter", BindingFlags.Instance | BindingFlags.NonPublic) ?? typeof(System.Windows.Forms.PrintPreviewDialog).GetField("pageUpDown", BindingFlags.Instance | BindingFlags.NonPublic);
                         NumericUpDown n = (NumericUpDown)f.GetValue(this);
                         innerPrintDocument_pageNumber = Convert.ToInt32(n.Value) - 1;
                     }
@@ -178,8 +178,9 @@ namespace Commons.Print
         private int NumberOfPages()
         {
             // Reads the rendered preview pages from the preview control's private field by
-            // reflection; the count is the number of pages already rendered.
-            FieldInfo f = typeof(PrintPreviewControl).GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic);
+            // reflection (named page_infos under Mono); the count is the number of pages already
+            // rendered.
+            FieldInfo f = typeof(PrintPreviewControl).GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic) ?? typeof(PrintPreviewControl).GetField("page_infos", BindingFlags.Instance | BindingFlags.NonPublic);
             PreviewPageInfo[] ppi_Array = (PreviewPageInfo[])f.GetValue(PrintPreviewControl);
             return ppi_Array.Length;
         }
@@ -190,7 +191,7 @@ namespace Commons.Print
         /// </summary>
         private Image GetImageForPage(int pageNumber)
         {
-            FieldInfo f = typeof(PrintPreviewControl).GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo f = typeof(PrintPreviewControl).GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic) ?? typeof(PrintPreviewControl).GetField("page_infos", BindingFlags.Instance | BindingFlags.NonPublic);
             PreviewPageInfo[] ppi_Array = (PreviewPageInfo[])f.GetValue(PrintPreviewControl);
             return ppi_Array[pageNumber].Image;
         }

@@ -84,8 +84,11 @@ namespace Commons.Print.PrintEngines
             this.context.Height = masterPage.PrintableSize.Height;
             printer.Translate(masterPage.PageProperties.Margins.Left, masterPage.PageProperties.Margins.Top);
             page.PageProperties.Header.Print(this.context, printer);
-            // The body starts below the header, inside the margins.
-            printer.Translate(0, page.PageProperties.Header.GetHeight(this.context));
+            // The body starts below the header, inside the margins, and has the height the header
+            // leaves.
+            int headerHeight = page.PageProperties.Header.GetHeight(this.context);
+            printer.Translate(0, headerHeight);
+            this.context.Height -= headerHeight;
 
             foreach (Elements.IElement element in page)
             {

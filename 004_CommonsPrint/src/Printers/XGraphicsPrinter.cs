@@ -246,7 +246,11 @@ namespace Commons.Print.Printers
                 return SizeF.Empty;
             }
 
-            return measureGraphics.MeasureString(text, font, width);
+            SizeF size = measureGraphics.MeasureString(text, font, width);
+            // Mono's GDI+ rounds glyph widths; text that fits the width takes the width PDFsharp
+            // draws it with.
+            double pdfWidth = graphics.MeasureString(text, GdiAdapter.ToXFont(ConvertFontToWorldUnits(font))).Width;
+            return pdfWidth <= width ? new SizeF((float)pdfWidth, size.Height) : size;
         }
 
         private static string ToString(IEnumerable<WordWidth> words)
@@ -312,7 +316,7 @@ namespace Commons.Print.Printers
                     // would make it overflow.
                     if (widthAccumulator >= r.Width && buffer.Count > 0)
                     {
-                        int count = buffer.Count - 2;
+                        int count = buffer.Count - 1;
                         // The words are measured joined with no spaces, so slack is the free width
                         // to share between the gaps.
                         float wordWidths = MeasureStringF(string.Join("", buffer), convertedFont, int.MaxValue, lineSpacing).Width;
@@ -326,8 +330,8 @@ namespace Commons.Print.Printers
                             graphics.DrawString(buffer[j].Word.Trim(), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), GdiAdapter.ToXRect(r), centeredFormat);
 
                             // Each word's x is the start plus the width of the words drawn so far
-                            // plus the accumulated gap.
-                            r.X = startingX + MeasureStringF(text2.Trim(), convertedFont, int.MaxValue, lineSpacing).Width + (j * slack);
+                            // plus one gap after each of them.
+                            r.X = startingX + MeasureStringF(text2.Trim(), convertedFont, int.MaxValue, lineSpacing).Width + ((j + 1) * slack);
                         }
 
                         var newR = new RectangleF(new PointF(rectangle.X, r.Y), new SizeF(rectangle.Width, lineHeight));
@@ -404,7 +408,10 @@ namespace Commons.Print.Printers
             PdfFontResolver.Register();
             var bitmap = new Bitmap(1, 1);
             bitmap.SetResolution(dpi, dpi);
-            return Graphics.FromImage(bitmap);
+            Graphics graphics = Graphics.FromImage(bitmap);
+            // Unhinted glyph widths, as PDF text has.
+            graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+            return graphics;
         }
 
         public static PdfSharp.Drawing.XFont ToXFont(Font font)
