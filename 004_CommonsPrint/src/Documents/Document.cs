@@ -417,7 +417,7 @@ namespace Commons.Print.Documents
                     }
                     else if (!(flow[i].Key is INonPrintableElement))
                     {
-                        context.Height = bodyHeight;
+                        context.Height = remaining;
                         height += flow[i].Key.GetHeight(context);
                     }
                 }
