@@ -6,10 +6,10 @@ namespace Commons
 	public static class ObjectUtils
 	{
 		/// <summary>
-		/// Casts the value to T. A value of another convertible type (a number read from a
+		/// Casts the value to T (also called as value.Cast&lt;T&gt;()). A value of another convertible type (a number read from a
 		/// database column, for instance) is converted to T.
 		/// </summary>
-		public static T Cast<T>(object value)
+		public static T Cast<T>(this object value)
 		{
 			if (value is T || value == null)
 				return (T)value;
@@ -19,6 +19,14 @@ namespace Commons
 			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
 				return (T)Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 			return (T)value;
+		}
+
+		/// <summary>
+		/// A sequence keeps LINQ's element-wise cast, also in code under the Commons namespace.
+		/// </summary>
+		public static System.Collections.Generic.IEnumerable<T> Cast<T>(this System.Collections.IEnumerable source)
+		{
+			return System.Linq.Enumerable.Cast<T>(source);
 		}
 	}
 }

@@ -548,7 +548,7 @@ namespace Commons.Serialization.Database
                                         // Names are bracket-quoted with ] doubled, so quoting
                                         // survives unusual table names.
                                         dropCommand.CommandText = DropTableString(
-                                            ObjectUtils.Cast<string>(reader[0]));
+                                            reader[0].Cast<string>());
 
                                         dropCommand.ExecuteNonQuery();
                                     }

@@ -29,7 +29,7 @@ namespace Commons.Serialization.InstanceManipulation
 
         public T Get<T>(string key)
         {
-            return ObjectUtils.Cast<T>(Get(key));
+            return Get(key).Cast<T>();
         }
 
         public void Set(
