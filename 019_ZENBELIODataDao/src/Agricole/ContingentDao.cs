@@ -77,5 +77,23 @@ namespace ZENBELIO.Data.Dao.Agricole
 
         #endregion
         #endregion
+
+        /// <summary>
+        /// Rows are read and written as a whole collection through Fill and Save, so the Guid-keyed operations do not apply.
+        /// </summary>
+        public override bool Exists(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override Contingent Load(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void Save(Contingent value, Guid id)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

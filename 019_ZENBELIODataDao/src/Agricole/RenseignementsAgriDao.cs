@@ -1,7 +1,5 @@
 using System;
 using ZENBELIO.Data.Agricole;
-using ZENBELIO.Data.Agricole.Production;
-using ZENBELIO.Data.Agricole.RevenusDepenses;
 using Commons.Serialization.DAO;
 using Commons.Serialization.Database;
 using ZENBELIO.Data.Dao.Convertion;
@@ -156,5 +154,23 @@ namespace ZENBELIO.Data.Dao.Agricole
         #endregion
 
         #endregion
+
+        /// <summary>
+        /// The single row is read and written through Fill and SaveAll, so the Guid-keyed operations do not apply.
+        /// </summary>
+        public override bool Exists(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override RenseignementsAgri Load(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void Save(RenseignementsAgri value, Guid id)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

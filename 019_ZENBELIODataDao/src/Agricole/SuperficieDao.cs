@@ -85,5 +85,23 @@ namespace ZENBELIO.Data.Dao.Agricole
 
         #endregion
         #endregion
+
+        /// <summary>
+        /// Rows are read and written as a whole collection through Fill and Save, so the Guid-keyed operations do not apply.
+        /// </summary>
+        public override bool Exists(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override Superficie Load(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void Save(Superficie value, Guid id)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

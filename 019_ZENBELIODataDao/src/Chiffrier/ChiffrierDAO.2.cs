@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 using Commons;
-using Commons.Serialization.Database.DataBinding;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Regularisations;
 using ZENBELIO.Data.Chiffrier.Details;
-using Commons.Serialization.Database.Type;
 using ZENBELIO.Data.Chiffrier.Regularisations.Automatique;
 
 namespace ZENBELIO.Data.Dao.Chiffrier
@@ -892,12 +890,11 @@ namespace ZENBELIO.Data.Dao.Chiffrier
                         switch (reader["targetType"].Cast<LigneEcritureTarget>())
                         {
                             case LigneEcritureTarget.Ligne:
-                                // The target id is parsed from its text form here. A value that is
-                                // not a valid Guid throws and ends the load.
-                                target = ligneIdRepository[new Guid(reader["targetId"].ToString())];
+                                // EcritureAutoToDB stores a line by its NoLigne, not by a Guid.
+                                target = (IRegularisable)chiffrier.Lignes[reader["targetId"].ToString()];
                                 break;
                             case LigneEcritureTarget.SousLigne:
-                                target = sousLigneIdRepository[new Guid(reader["targetId"].ToString())];
+                                target = (IRegularisable)sousLigneIdRepository[new Guid(reader["targetId"].ToString())];
                                 break;
                             case LigneEcritureTarget.Detail:
                                 target = detailIdRepository[new Guid(reader["targetId"].ToString())];
@@ -960,10 +957,10 @@ namespace ZENBELIO.Data.Dao.Chiffrier
                                 target = detailIdRepository[reader["targetId"].Cast<Guid>()];
                                 break;
                             case LigneEcritureTarget.SousLigne:
-                                target = sousLigneIdRepository[reader["targetId"].Cast<Guid>()];
+                                target = (IRegularisable)sousLigneIdRepository[reader["targetId"].Cast<Guid>()];
                                 break;
                             case LigneEcritureTarget.Ligne:
-                                target = ligneIdRepository[reader["targetId"].Cast<Guid>()];
+                                target = (IRegularisable)ligneIdRepository[reader["targetId"].Cast<Guid>()];
                                 break;
                         }
 

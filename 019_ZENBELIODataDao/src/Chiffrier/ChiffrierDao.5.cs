@@ -1,14 +1,11 @@
 using System;
 using Commons;
 using Commons.Logging;
-using Commons.ObjectModel;
 using Commons.Serialization;
 using Commons.Serialization.Database;
-using Commons.SerializationInfo;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Dao.Convertion;
-using ZENBELIO.Data.Dao.Sql;
 using ZENBELIO.Data.Types;
 
 

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 using ZENBELIO.Data.Chiffrier;
-using ZENBELIO.Data.Chiffrier.Seams;
 using ZENBELIO.Data.Chiffrier.Details;
 using Commons;
-using Commons.Collections;
 using System.Data.SqlServerCe;
 
 using Commons.Serialization;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlServerCe;
 using System.Linq;
 using Commons;
-using Commons.SerializationInfo;
 using Commons.Serialization.Database;
 using ZENBELIO.Data.Chiffrier;
 

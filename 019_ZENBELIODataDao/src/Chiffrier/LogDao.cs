@@ -3,10 +3,8 @@ using Commons.Logging;
 using Commons.Serialization;
 using Commons.Serialization.DAO;
 using Commons.Serialization.Database;
-using Commons.SerializationInfo;
 
 using System.Xml.Serialization;
-using ZENBELIO.Data.Dao.Sql;
 
 namespace ZENBELIO.Data.Dao.Chiffrier
 {
@@ -49,6 +47,24 @@ namespace ZENBELIO.Data.Dao.Chiffrier
         /// </summary>
         public void Save(Log _Log, LogType _type, UInt32 _InstanceID)
         {
+        }
+
+        /// <summary>
+        /// Logs are keyed by instance and log type through Fill and Save, so the Guid-keyed operations do not apply.
+        /// </summary>
+        public override bool Exists(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override Commons.Logging.LogItem Load(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void Save(Commons.Logging.LogItem value, Guid id)
+        {
+            throw new NotSupportedException();
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Commons.Serialization.Database;
 using Commons.Serialization.DAO;
 using Commons.Serialization.InstanceManipulation;
-using Commons.Serialization.Serializing;
 using Commons.Wrappers;
 using ZENBELIO.Data;
 using ZENBELIO.Data.Dao.Personnes;

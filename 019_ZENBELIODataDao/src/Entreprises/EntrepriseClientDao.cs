@@ -11,6 +11,10 @@ using ZENBELIO.Data.Personnes;
 using Commons.Serialization.DAO;
 using ZENBELIO.Data.Dao.Entreprises;
 using ZENBELIO.Documents;
+using ZENBELIO.Data.Coordonnees;
+using ZENBELIO.Data.Fournisseurs;
+using ZENBELIO.Data.Entreprises.Clients.Mandats;
+using ZENBELIO.Data.Dao.Convertion;
 
 namespace ZENBELIO.Data.Dao.Entreprises
 {
@@ -154,6 +158,57 @@ namespace ZENBELIO.Data.Dao.Entreprises
         }
 
         /// <summary>
+        /// Inserts the client row after saving each part through its own DAO, then the owners
+        /// with their signed documents, the bank accounts and the work suppliers. A missing
+        /// optional part is stored as NULL, which Load reads back as null.
+        /// </summary>
+        protected override void Save(IEntrepriseClient value, Guid id)
+        {
+            InstanceInformations infos = GetInstanceInformations(value);
+            EntiteJuridique entiteJuridique = infos.Get<EntiteJuridique>("EntiteJuridique");
+
+            using (DbCommandCreator command = CreateCommand(INSERT_ENTREPRISE_CLIENT))
+            {
+                command.AddParameter("@id", id)
+                    .AddParameter("@raisonSociale", infos["RaisonSociale"] ?? DBNull.Value)
+                    .AddParameter("@natureActivites", (int)infos.Get<NatureActivites>("NatureActivites"))
+                    .AddParameter("@entiteJuridique", (int)entiteJuridique)
+                    .AddParameter("@juridiction", infos["Juridiction"])
+                    .AddParameter("@dateCreation", DbTypeConvertion.ToDbType(infos.Get<DateTime>("DateCreation")))
+                    .AddParameter("@personneRessourceId", IdOrNull(PersonneDao.Save(infos.Get<IPersonne>("PersonneRessource"))))
+                    .AddParameter("@comptableResponsableId", IdOrNull(ComptableDao.Save(infos.Get<IComptable>("ComptableResponsable"))))
+                    .AddParameter("@comptableSignataireId", IdOrNull(ComptableDao.Save(infos.Get<IComptable>("ComptableSignataire"))))
+                    .AddParameter("@informationContactId", IdOrNull(InformationContactDao.Save(infos.Get<IInformationsContact>("InformationContact"))))
+                    .AddParameter("@memo", infos["Memo"] ?? DBNull.Value)
+                    .AddParameter("@idDossier", infos["IdDossier"] ?? DBNull.Value)
+                    .AddParameter("@resumeExploitation", infos["ResumeExploitation"] ?? DBNull.Value)
+                    .AddParameter("@periodesId", IdOrNull(PeriodesDao.Save(infos.Get<Periodes>("Periodes"))))
+                    .AddParameter("@numerosFederauxId", IdOrNull(NumerosFederauxDao.Save(infos.Get<NumerosFederaux>("NumerosFederaux"))))
+                    .AddParameter("@numerosProvinciauxId", IdOrNull(NumerosProvinciauxDao.Save(infos.Get<NumerosProvinciaux>("NumerosProvinciaux"))))
+                    .AddParameter("@numerosAgricolesId", IdOrNull(NumerosAgricolesDao.Save(infos.Get<NumerosAgricoles>("NumerosAgricoles"))))
+                    .AddParameter("@dateSignatureDalteRio", DbTypeConvertion.ToDbType(infos.Get<DateTime>("DateSignatureDalteRio")))
+                    .AddParameter("@dateSignatureResolutionsAnnuelles", DbTypeConvertion.ToDbType(infos.Get<DateTime>("DateSignatureResolutionsAnnuelles")))
+                    .AddParameter("@dateSignatureDateReelleProduction", DbTypeConvertion.ToDbType(infos.Get<DateTime>("DateSignatureDateReelleProduction")))
+                    .AddParameter("@mandatId", MandatDao.Save(infos.Get<Mandat>("Mandat")))
+                    .ExecuteNonQuery();
+            }
+
+            saveProprietaires(id, infos.Get<IProprietaires>("Proprietaires"), entiteJuridique);
+
+            // Load reads back every stored account and supplier, so each one is saved here.
+            CompteBancaireDao.SaveAll(infos.Get<IEnumerable<CompteBancaire>>("ComptesBancaires"));
+            FournisseurTravauxDao.SaveAll(infos.Get<IEnumerable<IFournisseurTravail>>("FournisseursTravaux"));
+        }
+
+        /// <summary>
+        /// Guid.Empty is the id of a null part; it is stored as NULL.
+        /// </summary>
+        private static object IdOrNull(Guid id)
+        {
+            return id == Guid.Empty ? (object)DBNull.Value : id;
+        }
+
+        /// <summary>
         /// Returns the owner collection matching the legal form, filled with each owner and the
         /// documents that owner signed.
         /// </summary>
@@ -167,7 +222,7 @@ namespace ZENBELIO.Data.Dao.Entreprises
             {
                 case EntiteJuridique.EntrepriseIndividuelle:
                 case EntiteJuridique.EIRL:
-                    prop = PrepareInstance<ProprietaireUnique>();
+                    prop = PrepareInstance<ZENBELIO.Data.Entreprises.Clients.Proprietaires.ProprietaireUnique>();
                     break;
                 case EntiteJuridique.Corporation:
                     prop = PrepareInstance<Administrateurs>();

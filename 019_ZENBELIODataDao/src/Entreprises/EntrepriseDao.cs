@@ -4,7 +4,6 @@ using System.Data.SqlServerCe;
 using Commons.Serialization.DAO;
 using Commons.Serialization.Database;
 using Commons.Serialization.InstanceManipulation;
-using Commons.Utils.PerformanceAnalysis;
 using ZENBELIO.Data.Coordonnees;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Dao.Coordonnees;

@@ -4,7 +4,6 @@ using System.Data;
 using Commons.Serialization.Database;
 using Commons.Serialization.DAO;
 using Commons.Serialization.InstanceManipulation;
-using Commons.Serialization.Serializing;
 using ZENBELIO.Data;
 using ZENBELIO.Data.Fournisseurs;
 

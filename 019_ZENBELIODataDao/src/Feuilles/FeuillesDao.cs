@@ -56,5 +56,23 @@ namespace ZENBELIO.Data.Dao.Feuilles
                         .ExecuteNonQuery();
             }
         }
+
+        /// <summary>
+        /// Sheets are keyed by their integer ID through Fill and Save, so the Guid-keyed operations do not apply.
+        /// </summary>
+        public override bool Exists(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override IFeuille Load(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void Save(IFeuille value, Guid id)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

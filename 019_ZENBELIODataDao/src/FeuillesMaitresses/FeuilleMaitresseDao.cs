@@ -64,5 +64,23 @@ namespace ZENBELIO.Data.Dao.FeuillesMaitresses
                        .ExecuteNonQuery();
             }
         }
+
+        /// <summary>
+        /// Master sheets are keyed by their integer ID through Fill and Save, so the Guid-keyed operations do not apply.
+        /// </summary>
+        public override bool Exists(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override FeuilleMaitresse Load(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void Save(FeuilleMaitresse value, Guid id)
+        {
+            throw new NotSupportedException();
+        }
     }
 }

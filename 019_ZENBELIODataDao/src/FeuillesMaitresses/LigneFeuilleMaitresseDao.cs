@@ -60,5 +60,23 @@ namespace ZENBELIO.Data.Dao.FeuillesMaitresses
                        .ExecuteNonQuery();
             }
         }
+
+        /// <summary>
+        /// Lines are keyed by their sub-line InstanceID through Fill and Save, so the Guid-keyed operations do not apply.
+        /// </summary>
+        public override bool Exists(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override LigneFeuilleMaitresse Load(Guid id)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override void Save(LigneFeuilleMaitresse value, Guid id)
+        {
+            throw new NotSupportedException();
+        }
     }
 }
