@@ -10,7 +10,6 @@ using ZENBELIO.Data.Chiffrier.Regularisations;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
-using ZENBELIO.Data.Events;
 using ZENBELIO.Data.Fiscal;
 
 namespace ZENBELIO.Data.Chiffrier

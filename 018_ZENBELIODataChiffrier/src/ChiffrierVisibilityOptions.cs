@@ -24,7 +24,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             // TEDF only shows when the stored value is true and the client's activity nature is
             // Personne, so reading back after setting true can still give false.
-            get { return _afficheTEDF && _entrepriseClient.NatureActivites == NatureActivites.Personne; }
+            get { return _afficheTEDF && _entrepriseClient.NatureActivites == NatureActivites.Agricole; }
             set { _afficheTEDF = value; }
         }
 

@@ -1,5 +1,4 @@
 using ZENBELIO.Data.Chiffrier.Details;
-using ZENBELIO.Data.Chiffrier.SousLigne;
 namespace ZENBELIO.Data.Chiffrier {
 	/// <summary>
 	/// Builds the detail collection for a given sub-line.

@@ -68,7 +68,7 @@ namespace ZENBELIO.Data.Chiffrier {
 				// On credit-basis accounting the balance mirrors the comparative instead of
 				// summing detail balance amounts; BilanZero takes precedence and forces zero
 				// either way.
-				if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.ComptabiliteCredit) {
+				if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation) {
 					return _details.Aggregate(Montant.Zero, (m, d) => m + d.BilanDebit);
 				} else {
 					return ComparatifDebit;
@@ -78,7 +78,7 @@ namespace ZENBELIO.Data.Chiffrier {
 		}
 		protected override Montant FormulaBilanCredit() {
 			if (!Ligne.Model.BilanZero) {
-				if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.ComptabiliteCredit) {
+				if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation) {
 					return _details.Aggregate(Montant.Zero, (m, d) => m + d.BilanCredit);
 				} else {
 					return ComparatifCredit;

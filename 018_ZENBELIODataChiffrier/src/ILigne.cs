@@ -7,10 +7,7 @@ using Commons.Logging;
 using Commons.Utils;
 
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Types.Tableaux.Interfaces;
-using ZENBELIO.Data.Chiffrier.Tableaux;
 using ZENBELIO.Data.Chiffrier.Details;
-using ZENBELIO.Data.Chiffrier.SousLigne;
 using ZENBELIO.Data.Chiffrier.Model;
 namespace ZENBELIO.Data.Chiffrier {
 	/// <summary>

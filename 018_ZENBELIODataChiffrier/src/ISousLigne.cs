@@ -4,6 +4,7 @@ using Commons.Logging;
 using Commons.Utils;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Chiffrier.Model;
+using ZENBELIO.Data.Types;
 
 namespace ZENBELIO.Data.Chiffrier
 {

@@ -118,9 +118,9 @@ namespace ZENBELIO.Data.Chiffrier
 		{
 			get
 			{
-				// Without a manual value, SocieteParActions and OrganismeSansButLucratif read the
+				// Without a manual value, Societe_Capital_Action and OSBL read the
 				// model's IGRF number, and every other legal entity reads NoT1.
-				return _noIGRF ?? (this.entiteJuridiqueProvider.EntiteJuridique == EntiteJuridique.SocieteParActions || this.entiteJuridiqueProvider.EntiteJuridique == EntiteJuridique.OrganismeSansButLucratif ?
+				return _noIGRF ?? (this.entiteJuridiqueProvider.EntiteJuridique == EntiteJuridique.Societe_Capital_Action || this.entiteJuridiqueProvider.EntiteJuridique == EntiteJuridique.OSBL ?
 					_model.NoIGRF : _model.NoT1);
 			}
 			set { _noIGRF = value; }

@@ -100,7 +100,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         public Montant GetDepense()
         {
-            return _detailsImmos.Aggregate(Montant.Zero, (m, d) => m + d.AmmDepense);
+            return _detailsImmos.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.AmmDepense);
         }
 
         /// <summary>
@@ -126,11 +126,11 @@ namespace ZENBELIO.Data.Chiffrier
         {
             // Only Normal accounting books amortization on disposals; every other type yields zero
             // debit.
-            if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Normal)
+            if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation)
             {
                 return Montant.Zero;
             }
-            return _detailsImmos.Aggregate(Montant.Zero, (m, d) => m + d.AmmDisposition);
+            return _detailsImmos.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.AmmDisposition);
         }
         
         protected sealed override Montant FormulaBilanCredit()
@@ -148,7 +148,7 @@ namespace ZENBELIO.Data.Chiffrier
         protected sealed override Montant FormulaComparatifCredit()
         {
             // Sums AmmSoldeAnP over the immobilization details; zero when there are none.
-            return _detailsImmos.Aggregate(Montant.Zero, (m, d) => m + d.AmmSoldeAnP);
+            return _detailsImmos.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.AmmSoldeAnP);
         }
 
 

@@ -10,7 +10,6 @@ using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
 using ZENBELIO.Data.Fiscal;
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Types.Extensions;
 using Commons.Logging;
 
 namespace ZENBELIO.Data.Chiffrier
@@ -187,7 +186,7 @@ namespace ZENBELIO.Data.Chiffrier
             // BilanDebit is zero, so only the operation amount remains.
             get
             {
-                if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Normalise)
+                if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Balance_Verification)
                 {
                     if (_balanceVerificationDebit != null)
                     {
@@ -228,7 +227,7 @@ namespace ZENBELIO.Data.Chiffrier
             // Same precedence as BalanceVerificationDebit, on the credit side.
             get
             {
-                if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Normalise)
+                if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Balance_Verification)
                 {
                     if (_balanceVerificationCredit != null)
                     {
@@ -267,7 +266,7 @@ namespace ZENBELIO.Data.Chiffrier
             get
             {
                 // si c'est une comptabilité normalise, retourne la formule.
-                if ((TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Simplifie) &&
+                if ((TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation) &&
                     (_operationDebit != null))
                 {
                     return _operationDebit.Value;
@@ -293,7 +292,7 @@ namespace ZENBELIO.Data.Chiffrier
             get
             {
                 // si c'est une comptabilité normalise, retourne la formule.
-                if ((TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Simplifie) &&
+                if ((TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation) &&
                     (_operationCredit != null))
                 {
                     return _operationCredit.Value;
@@ -946,10 +945,10 @@ namespace ZENBELIO.Data.Chiffrier
             else
             {
                 var entiteJuridique = entiteJuridiqueProvider.EntiteJuridique;
-                // The two tax-exempt entity types use the model's IGRF number; every other entity
+                // Societe_Capital_Action and OSBL use the model's IGRF number, as in Ligne; every other entity
                 // type gets the model's NoT1.
-                if (entiteJuridique == EntiteJuridique.ExemptTaxePartnership ||
-                    entiteJuridique == EntiteJuridique.ExemptTaxeTrust)
+                if (entiteJuridique == EntiteJuridique.Societe_Capital_Action ||
+                    entiteJuridique == EntiteJuridique.OSBL)
                 {
                     // le modèle existe, retourne le numéro IGRF du modèle
                     return _model.NoIGRF;
@@ -995,7 +994,7 @@ namespace ZENBELIO.Data.Chiffrier
             //retourne comparatifDebit quand on est en comptabilite de bilan
             //et que les lignes ne sont pas a zero
 
-            if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Simplifie || _ligneChiffrier.Model.BilanZero)
+            if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation || _ligneChiffrier.Model.BilanZero)
                 return Montant.Zero;
 
             // Example: in Simplifie mode, comparatif debit 200 and no operations give a
@@ -1010,7 +1009,7 @@ namespace ZENBELIO.Data.Chiffrier
             //retourne comparatifCredit quand on est en comptabilite de bilan
             //et que les lignes ne sont pas a zero
 
-            if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Simplifie || _ligneChiffrier.Model.BilanZero)
+            if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation || _ligneChiffrier.Model.BilanZero)
                 return Montant.Zero;
 
             return ComparatifCredit;

@@ -5,7 +5,6 @@ using ZENBELIO.Data.Chiffrier.Model;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Types.Extensions;
 
 namespace ZENBELIO.Data.Chiffrier
 {

@@ -42,7 +42,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationCredit()
         {
-            if (_typeComptabilite.TypeComptabilite == TypeComptabilite.Mixte)
+            if (_typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
                 return Montant.Zero;
 
             Montant manquant = Manquant;
@@ -56,7 +56,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             // Under Mixte accounting the whole total is posted as debit, with no comparison to the
             // balance.
-            if (_typeComptabilite.TypeComptabilite == TypeComptabilite.Mixte)
+            if (_typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
                 return Total;
 
             Montant manquant = Manquant;

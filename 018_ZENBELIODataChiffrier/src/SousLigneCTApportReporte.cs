@@ -105,7 +105,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             // In this accounting type the whole short-term total goes to the debit and nothing to
             // the credit, whatever the gap.
-            if (this.typeComptabilite.TypeComptabilite == TypeComptabilite.PrecisImmoAmortissementFinancier)
+            if (this.typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Montant.Zero;
             }
@@ -119,7 +119,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationDebit()
         {
-            if (this.typeComptabilite.TypeComptabilite == TypeComptabilite.PrecisImmoAmortissementFinancier)
+            if (this.typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return this.Total;
             }

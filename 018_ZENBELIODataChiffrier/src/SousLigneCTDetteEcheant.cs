@@ -62,7 +62,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             // Without comparative figures, the whole total goes to operation debit and the credit
             // stays zero.
-            if (typeComptabilite.TypeComptabilite == TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Montant.Zero;
             }
@@ -77,7 +77,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationDebit()
         {
-            if (typeComptabilite.TypeComptabilite == TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Total;
             }

@@ -52,7 +52,7 @@ namespace ZENBELIO.Data.Chiffrier
         /// </summary>
         protected override Montant FormulaOperationCredit()
         {
-            if (typeComptabilite.TypeComptabilite != TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite != TypeComptabilite.Operation)
             {
                 var operationCalcul = ComparatifDebit - ComparatifCredit - Renegociable;
 
@@ -69,7 +69,7 @@ namespace ZENBELIO.Data.Chiffrier
         /// </summary>
         protected override Montant FormulaOperationDebit()
         {
-            if (typeComptabilite.TypeComptabilite != TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite != TypeComptabilite.Operation)
             {
                 var operationCalcul = ComparatifDebit - ComparatifCredit - Renegociable;
 
@@ -87,7 +87,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             var renegociable = Renegociable;
 
-            if (typeComptabilite.TypeComptabilite != TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite != TypeComptabilite.Operation)
             {
                 return (ComparatifDebit - ComparatifCredit - renegociable < Montant.Zero) ? renegociable * -1 : Montant.Zero;
             }
@@ -103,7 +103,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             var renegociable = Renegociable;
 
-            if (typeComptabilite.TypeComptabilite != TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite != TypeComptabilite.Operation)
             {
                 return (ComparatifDebit - ComparatifCredit - renegociable >= Montant.Zero) ? renegociable : Montant.Zero;
             }
@@ -153,7 +153,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationCredit()
         {
-            if (typeComptabilite.TypeComptabilite != TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite != TypeComptabilite.Operation)
             {
                 var operationCalcul = ComparatifCredit - ComparatifDebit - Renegociable;
 
@@ -165,7 +165,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationDebit()
         {
-            if (typeComptabilite.TypeComptabilite != TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite != TypeComptabilite.Operation)
             {
                 var operationCalcul = ComparatifCredit - ComparatifDebit - Renegociable;
 
@@ -183,7 +183,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             var renegociable = Renegociable;
 
-            if (typeComptabilite.TypeComptabilite != TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite != TypeComptabilite.Operation)
             {
                 return renegociable >= Montant.Zero ? renegociable : Montant.Zero;
             }
@@ -195,7 +195,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             var renegociable = Renegociable;
 
-            if (typeComptabilite.TypeComptabilite != TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite != TypeComptabilite.Operation)
             {
                 return (renegociable < Montant.Zero) ? renegociable * -1 : Montant.Zero;
             }

@@ -86,7 +86,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationCredit()
         {
-            if (typeComptabilite.TypeComptabilite == TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Montant.Zero;
             }
@@ -103,7 +103,7 @@ namespace ZENBELIO.Data.Chiffrier
         /// </summary>
         protected override Montant FormulaOperationDebit()
         {
-            if (typeComptabilite.TypeComptabilite == TypeComptabilite.SansComparatif)
+            if (typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Total;
             }

@@ -29,7 +29,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             get
             {
-                if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.SansComparatif)
+                if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
                 {
                     if (!_resultUpdated)
                     {
@@ -91,7 +91,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationCredit()
         {
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.SansComparatif)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return base.FormulaOperationCredit();
             }
@@ -103,7 +103,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationDebit()
         {
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.SansComparatif)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return base.FormulaOperationDebit();
             }

@@ -43,7 +43,7 @@ namespace ZENBELIO.Data.Chiffrier
                     // Example: sections 330000 and 338000 total 500 and 200, and line 331000 has a
                     // Comparatif of 100, so the result is 500 + 200 - 100 = 600. Any section or
                     // line missing from the worksheet is skipped and counts as zero.
-                    if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity)
+                    if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
                     {
                         _result = Montant.Zero;
                         foreach (string s in Section.Split(','))
@@ -125,7 +125,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             #region Velocity - Operation
 
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Details.OperationDebit;
             }
@@ -152,7 +152,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             #region Velocity - Operation
 
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Details.OperationCredit;
             }
@@ -180,7 +180,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             #region Client - Velocity
 
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Client)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Montant.Zero;
             }
@@ -207,7 +207,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             #region Client - Velocity
 
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Client)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Montant.Zero;
             }

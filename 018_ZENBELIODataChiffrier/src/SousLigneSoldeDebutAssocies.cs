@@ -61,7 +61,7 @@ namespace ZENBELIO.Data.Chiffrier
         protected override Montant FormulaOperationDebit()
         {
             #region Velocity - Operation
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Details.OperationDebit;
             }
@@ -86,7 +86,7 @@ namespace ZENBELIO.Data.Chiffrier
         protected override Montant FormulaOperationCredit()
         {
             #region Velocity - Operation
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Details.OperationCredit;
             }
@@ -115,7 +115,7 @@ namespace ZENBELIO.Data.Chiffrier
                 // Indexes the section directly, with no Contains check as on the shareholders
                 // line, so section 310000 must exist in Velocity mode. Debit and credit are kept
                 // as they stand and not netted.
-                _resultDebit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity
+                _resultDebit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation
                                    ? _chiffrier.Sections[Section].Aggregate(Montant.Zero, (m, l) => m + l.ComparatifDebit)
                                    : Montant.Zero;
 
@@ -130,7 +130,7 @@ namespace ZENBELIO.Data.Chiffrier
             if (!_resultCreditUpdated)
             {
                 // Credit counterpart of the debit cache. Other modes show zero.
-                _resultCredit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity
+                _resultCredit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation
                                     ? _chiffrier.Sections[Section].Aggregate(Montant.Zero, (m, l) => m + l.ComparatifCredit)
                                     : Montant.Zero;
 

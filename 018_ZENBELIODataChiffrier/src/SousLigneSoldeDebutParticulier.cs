@@ -56,7 +56,7 @@ namespace ZENBELIO.Data.Chiffrier
         protected override Montant FormulaOperationDebit()
         {
             #region Velocity - Operation
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Details.OperationDebit;
             }
@@ -81,7 +81,7 @@ namespace ZENBELIO.Data.Chiffrier
         protected override Montant FormulaOperationCredit()
         {
             #region Velocity - Operation
-            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity)
+            if (TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation)
             {
                 return Details.OperationCredit;
             }
@@ -107,7 +107,7 @@ namespace ZENBELIO.Data.Chiffrier
             {
                 // Comparative debit and credit are summed separately over every line of the
                 // section, without netting one against the other.
-                _resultDebit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity
+                _resultDebit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation
                                    ? _chiffrier.Sections[Section].Aggregate(Montant.Zero, (m, l) => m + l.ComparatifDebit)
                                    : Montant.Zero;
 
@@ -121,7 +121,7 @@ namespace ZENBELIO.Data.Chiffrier
         {
             if (!_resultCreditUpdated)
             {
-                _resultCredit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Velocity
+                _resultCredit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation
                                     ? _chiffrier.Sections[Section].Aggregate(Montant.Zero, (m, l) => m + l.ComparatifCredit)
                                     : Montant.Zero;
 

@@ -93,6 +93,14 @@ namespace ZENBELIO.Data.Validators
             return this;
         }
 
+        /// <summary>
+        /// A copy of the values being edited.
+        /// </summary>
+        public object Clone()
+        {
+            return _WorkModel.Clone();
+        }
+
         public abstract void Rollback();
         public abstract void Commit();
         #endregion

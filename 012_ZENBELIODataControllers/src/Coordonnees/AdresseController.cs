@@ -447,13 +447,13 @@ namespace ZENBELIO.Data.Controllers.Coordonnees
                         // leaves RegionName unchanged, but AdresseType is still pushed.
                         switch (model.AdresseType)
                         {
-                            case AdresseType.AdresseCanadienne:
+                            case AdresseType.CA:
                                 regionCtrl.RegionName = model.GetAs<IAdresseCA>().Province;
                                 break;
-                            case AdresseType.AdresseAmericaine:
+                            case AdresseType.US:
                                 regionCtrl.RegionName = model.GetAs<IAdresseUS>().Etat;
                                 break;
-                            case AdresseType.AdresseInternationale:
+                            case AdresseType.Autre:
                                 regionCtrl.RegionName = model.Region;
                                 break;
                         }
@@ -644,13 +644,13 @@ namespace ZENBELIO.Data.Controllers.Coordonnees
                 regionCtrl.AdresseType = model.AdresseType;
                 switch (model.AdresseType)
                 {
-                    case AdresseType.AdresseCanadienne:
+                    case AdresseType.CA:
                         regionCtrl.RegionName = model.GetAs<IAdresseCA>().Province;
                         break;
-                    case AdresseType.AdresseAmericaine:
+                    case AdresseType.US:
                         regionCtrl.RegionName = model.GetAs<IAdresseUS>().Etat;
                         break;
-                    case AdresseType.AdresseInternationale:
+                    case AdresseType.Autre:
                         regionCtrl.RegionName = model.Region;
                         break;
                 }

@@ -16,71 +16,71 @@ namespace ZENBELIO.Data.Controllers.Coordonnees
         public EtatsEtatsUnisProvider() 
             : base(default(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis))
         {
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Alabama, "Alabama");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Alaska, "Alaska");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.ALABAMA, "Alabama");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.ALASKA, "Alaska");
             // The enum also holds territories and freely associated states, so the list is wider
             // than the fifty states; each of them needs its own SetName call.
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.American_Samoa, "American Samoa");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Arizona, "Arizona");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Arkansas, "Arkansas");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.California, "California");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Colorado, "Colorado");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Connecticut, "Connecticut");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Delaware, "Delaware");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.AMERICAN_SAMOA, "American Samoa");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.ARIZONA, "Arizona");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.ARKANSAS, "Arkansas");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.CALIFORNIA, "California");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.COLORADO, "Colorado");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.CONNECTICUT, "Connecticut");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.DELAWARE, "Delaware");			
             // The enum member names use underscores, so each display name is spelled out by hand
             // instead of being derived from the member name.
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.District_of_Columbia, "District of Columbia");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Federated_States_of_Micronesia, "Federated States of Micronesia");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Florida, "Florida");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Georgia, "Georgia");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Guam, "Guam");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Hawaii, "Hawaii");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Idaho, "Idaho");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Illinois, "Illinois");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Indiana, "Indiana");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Iowa, "Iowa");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Kansas, "Kansas");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Kentucky, "Kentucky");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Louisiana, "Louisiana");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Maine, "Maine");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Marshall_Islands, "Marshall Islands");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Maryland, "Maryland");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Massachusetts, "Massachusetts");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Michigan, "Michigan");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Minnesota, "Minnesota");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Mississippi, "Mississippi");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Missouri, "Missouri");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Montana, "Montana");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Nebraska, "Nebraska");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Nevada, "Nevada");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.New_Hampshire, "New Hampshire");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.New_Jersey, "New Jersey");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.New_Mexico, "New Mexico");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.New_York, "New York");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.North_Carolina, "North Carolina");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.North_Dakota, "North Dakota");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Northern_Mariana_Islands, "Northern Mariana Islands");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Ohio, "Ohio");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Oklahoma, "Oklahoma");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Oregon, "Oregon");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Palau, "Palau");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Pennsylvania, "Pennsylvania");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Puerto_Rico, "Puerto Rico");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Rhode_Island, "Rhode Island");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.South_Carolina, "South Carolina");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.South_Dakota, "South Dakota");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Tennessee, "Tennessee");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Texas, "Texas");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Utah, "Utah");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Vermont, "Vermont");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Virgin_Islands, "Virgin Islands");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Virginia, "Virginia");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.DISTRICT_OF_COLUMBIA, "District of Columbia");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.FEDERATED_STATES_OF_MICRONESIA, "Federated States of Micronesia");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.FLORIDA, "Florida");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.GEORGIA, "Georgia");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.GUAM, "Guam");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.HAWAII, "Hawaii");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.IDAHO, "Idaho");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.ILLINOIS, "Illinois");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.INDIANA, "Indiana");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.IOWA, "Iowa");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.KANSAS, "Kansas");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.KENTUCKY, "Kentucky");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.LOUISIANA, "Louisiana");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MAINE, "Maine");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MARSHALL_ISLANDS, "Marshall Islands");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MARYLAND, "Maryland");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MASSACHUSETTS, "Massachusetts");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MICHIGAN, "Michigan");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MINNESOTA, "Minnesota");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MISSISSIPPI, "Mississippi");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MISSOURI, "Missouri");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.MONTANA, "Montana");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NEBRASKA, "Nebraska");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NEVADA, "Nevada");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NEW_HAMPSHIRE, "New Hampshire");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NEW_JERSEY, "New Jersey");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NEW_MEXICO, "New Mexico");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NEW_YORK, "New York");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NORTH_CAROLINA, "North Carolina");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NORTH_DAKOTA, "North Dakota");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.NORTHERN_MARIANA_ISLANDS, "Northern Mariana Islands");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.OHIO, "Ohio");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.OKLAHOMA, "Oklahoma");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.OREGON, "Oregon");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.PALAU, "Palau");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.PENNSYLVANIA, "Pennsylvania");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.PUERTO_RICO, "Puerto Rico");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.RHODE_ISLAND, "Rhode Island");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.SOUTH_CAROLINA, "South Carolina");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.SOUTH_DAKOTA, "South Dakota");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.TENNESSEE, "Tennessee");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.TEXAS, "Texas");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.UTAH, "Utah");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.VERMONT, "Vermont");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.VIRGIN_ISLANDS, "Virgin Islands");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.VIRGINIA, "Virginia");			
             // When a member is added to Etats_EtatsUnis, a matching SetName line must be added
             // here or it will have no display name.
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Washington, "Washington");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.West_Virginia, "West Virginia");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Wisconsin, "Wisconsin");			
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.Wyoming, "Wyoming");						
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.WASHINGTON, "Washington");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.WEST_VIRGINIA, "West Virginia");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.WISCONSIN, "Wisconsin");			
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Etats_EtatsUnis.WYOMING, "Wyoming");						
         }
     }
 }

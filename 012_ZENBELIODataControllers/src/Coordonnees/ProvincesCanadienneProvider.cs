@@ -14,23 +14,23 @@ namespace ZENBELIO.Data.Controllers.Coordonnees
         /// and not the zero value of the enum.
         /// </summary>
         public ProvincesCanadienneProvider()
-            : base(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Québec)
+            : base(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.QUEBEC)
         {
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Alberta, "Alberta");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Colombie_Britanique, "Colombie Britanique");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Île_du_Prince_Édouard, "Île-du-Prince-Édouard");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Manitoba, "Manitoba");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Nouveau_Brunswick, "Nouveau Brunswick");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Nouvelle_Écosse, "Nouvelle Écosse");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Nunavut, "Nunavut");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Ontario, "Ontario");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Québec, "Québec");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Saskatchewan, "Saskatchewan");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.ALBERTA, "Alberta");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.COLOMBIE_BRITANNIQUE, "Colombie Britanique");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.ILE_DU_PRINCE_EDOUARD, "Île-du-Prince-Édouard");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.MANITOBA, "Manitoba");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NOUVEAU_BRUNSWICK, "Nouveau Brunswick");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NOUVELLE_ECOSSE, "Nouvelle Écosse");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NUNAVUT, "Nunavut");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.ONTARIO, "Ontario");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.QUEBEC, "Québec");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.SASKATCHEWAN, "Saskatchewan");
             // Some display names use hyphens where the member names use underscores, so names
             // cannot be rebuilt by replacing underscores with spaces.
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Terre_Neuve_et_Labrador, "Terre-Neuve-et-Labrador");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Territoire_du_Yukon, "Territoire du Yukon");
-            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.Territoires_du_Nord_Ouest, "Territoires du Nord-Ouest");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.TERRE_NEUVE_ET_LABRADOR, "Terre-Neuve-et-Labrador");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.TERRITOIRE_DU_YUKON, "Territoire du Yukon");
+            SetName(ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.TERRITOIRES_DU_NORD_OUEST, "Territoires du Nord-Ouest");
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 
 using Commons.Serialization.DAO;
 using Commons.Serialization.InstanceManipulation;
-using Commons.Serialization.Identity;
 
 namespace ZENBELIO.Data.Fiscal
 {

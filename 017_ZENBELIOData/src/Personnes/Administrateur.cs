@@ -2,7 +2,6 @@ using System;
 using Commons;
 using Commons.Serialization.DAO;
 using Commons.Serialization.InstanceManipulation;
-using Commons.Serialization.Persistence;
 
 namespace ZENBELIO.Data.Personnes
 {

@@ -1,7 +1,6 @@
 using ZENBELIO.Data.Entreprises;
 using Commons.Serialization.DAO;
 using Commons.Serialization.InstanceManipulation;
-using Commons.Serialization.Persistence;
 
 namespace ZENBELIO.Data.Personnes
 {

@@ -4,7 +4,6 @@ using Commons;
 using Commons.Serialization;
 using Commons.Serialization.DAO;
 using Commons.Serialization.InstanceManipulation;
-using Commons.Serialization.Persistence;
 using ZENBELIO.Data.Coordonnees;
 
 namespace ZENBELIO.Data.Personnes

@@ -5,7 +5,6 @@ using Commons;
 using Commons.Logging;
 
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Chiffrier.SousLigne;
 using ZENBELIO.Data.Chiffrier.Regularisations;
 
 namespace ZENBELIO.Data.Chiffrier.Details

@@ -85,7 +85,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
     /// </summary>
     public override Montant BilanCredit
     {
-      get { return TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Societaire ? SoldeAnP + NewApport : SoldeAnP; }
+      get { return TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation ? SoldeAnP + NewApport : SoldeAnP; }
     }
 
     public override Montant ComparatifDebit
@@ -109,7 +109,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
     /// </summary>
     public override Montant OperationCredit
     {
-      get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Societaire ? this.NewApport : Montant.Zero; }
+      get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation ? this.NewApport : Montant.Zero; }
     }
   }
 }

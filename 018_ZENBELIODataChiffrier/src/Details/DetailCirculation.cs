@@ -1,10 +1,7 @@
 using System;
 
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Util;
 
-using ZENBELIO.Data.Chiffrier.SousLigne;
-using ZENBELIO.Data.Types.Interfaces;
 namespace ZENBELIO.Data.Chiffrier.Details {
 	/// <summary>
 	/// Cash-account detail: deposits and cheques count in the operation totals but are not carried

@@ -1,11 +1,8 @@
 using System;
 
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Util;
 
-using ZENBELIO.Data.Chiffrier.SousLigne;
 using ZENBELIO.Data.Chiffrier.Regularisations;
-using ZENBELIO.Data.Types.Interfaces;
 namespace ZENBELIO.Data.Chiffrier.Details
 {
 	/// <summary>

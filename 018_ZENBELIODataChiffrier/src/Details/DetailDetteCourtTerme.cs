@@ -1,7 +1,6 @@
 using System;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
-using ZENBELIO.Data.Regulations;
 using ZENBELIO.Data.Types;
 
 namespace ZENBELIO.Data.Chiffrier.Details

@@ -44,7 +44,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
             // Under COMPTA_FISCALE the balance stays at the opening amount and the movements
             // appear as operations instead. Example: 1000 opening, 200 new, 150 repaid gives 1050
             // otherwise.
-            get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.COMPTA_FISCALE ? SoldeAnP : SoldeAnP + _NewEmprunt - _CapitalRembourse; }
+            get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation ? SoldeAnP : SoldeAnP + _NewEmprunt - _CapitalRembourse; }
 		}
 
 		public override Montant ComparatifDebit
@@ -59,12 +59,12 @@ namespace ZENBELIO.Data.Chiffrier.Details
 
 		public override Montant OperationDebit
 		{
-            get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.COMPTA_FISCALE ? _CapitalRembourse : Montant.Zero; }
+            get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation ? _CapitalRembourse : Montant.Zero; }
 		}
 
 		public override Montant OperationCredit
 		{
-            get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.COMPTA_FISCALE ? _NewEmprunt : Montant.Zero; }
+            get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation ? _NewEmprunt : Montant.Zero; }
 		}
 		public Montant SoldeAnP
 		{

@@ -1,11 +1,6 @@
 using System;
 
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Util;
-using ZENBELIO.Data.Chiffrier.SousLigne;
-using ZENBELIO.Data.Types.Interfaces;
-using ZENBELIO.Data.Types.Amortissements.Enums;
-using ZENBELIO.Data.Types.Amortissements;
 namespace ZENBELIO.Data.Chiffrier.Details
 {
     /// <summary>
@@ -50,7 +45,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
                 }
 
             }
-            else if (taux.TauxType == TauxAmortissement.TauxAmortissementType.POUR_VEHICULE_UTILITE_PUBLIQUE) {
+            else if (taux.TauxType == TauxAmortissement.TauxAmortissementType.DegressifMensuel) {
                 // La dépense intervient chaque mois, et pour la durée de l'exercice
                 // On considère que le montant investi est donc amorti chaque mois,
                 // et pour la durée de l'exercice.
@@ -223,12 +218,12 @@ namespace ZENBELIO.Data.Chiffrier.Details
 
         #region Private
         /// <summary>
-        /// The half-year rule is switched on only for the linear and public-utility-vehicle rates.
+        /// The half-year rule is switched on only for the linear and monthly rates.
         /// </summary>
         private Montant CalculateAmmDepense() {
             return CalculateDepense(
                 Taux,
-                (Taux.TauxType == TauxAmortissement.TauxAmortissementType.Lineaire || Taux.TauxType == TauxAmortissement.TauxAmortissementType.POUR_VEHICULE_UTILITE_PUBLIQUE) ? true : false,
+                (Taux.TauxType == TauxAmortissement.TauxAmortissementType.Lineaire || Taux.TauxType == TauxAmortissement.TauxAmortissementType.DegressifMensuel) ? true : false,
                 DetailCout.PeriodeProvider.PeriodeCourante.RatioJours,
                 CoutAnP,
                 CoutAcquisition,

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using ZENBELIO.Data.Messagerie.Messages;
-using ZENBELIO.Data.Regulations;
 using ZENBELIO.Data.Types;
 
 namespace ZENBELIO.Data.Chiffrier.Details

@@ -1,4 +1,3 @@
-using ZENBELIO.Data.Chiffrier.SousLigne;
 
 namespace ZENBELIO.Data.Chiffrier.Details {
 	/// <summary>

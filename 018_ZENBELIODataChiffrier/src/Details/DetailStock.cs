@@ -65,7 +65,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
 				// stocks, under SBL accounting, or when stock did not fall.
 				if (RegulAutoProvider.IsEnabled(Parent.SousLigne.Ligne.NoLigne) ||
 					RegulAutoProvider.IsEnabled("Stocks") ||
-                    TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.SBL ||
+                    TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Balance_Verification ||
 					VariationTotale >= Montant.Zero)
 				{
 					return Montant.Zero;
@@ -82,7 +82,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
 				// Same condition as the debit, so both sides give the same amount for a decrease.
 				if (RegulAutoProvider.IsEnabled(Parent.SousLigne.Ligne.NoLigne) ||
 					RegulAutoProvider.IsEnabled("Stocks") ||
-                    TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.SBL ||
+                    TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Balance_Verification ||
                     VariationTotale >= Montant.Zero)
 				{
 					return Montant.Zero;

@@ -6,7 +6,6 @@ using System.Linq;
 using Commons;
 
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Chiffrier.SousLigne;
 namespace ZENBELIO.Data.Chiffrier.Details
 {
 	/// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZENBELIO.Data.Regulations;
 using ZENBELIO.Data.Types;
 
 namespace ZENBELIO.Data.Chiffrier.Details

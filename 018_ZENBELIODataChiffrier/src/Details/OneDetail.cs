@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Commons;
 using Commons.Enumerators;
 using Commons.Utils.Enumerators;
-using ZENBELIO.Data.Util;
-using ZENBELIO.Data.Chiffrier.SousLigne;
 namespace ZENBELIO.Data.Chiffrier.Details
 {
 	/// <summary>

@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 using ZENBELIO.Data.Chiffrier.Details;
-using ZENBELIO.Data.Chiffrier.Exceptions;
 using ZENBELIO.Data.Chiffrier.Model;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
 using ZENBELIO.Data.Fiscal;
-using ZENBELIO.Data.Types.Exceptions;
 
 namespace ZENBELIO.Data.Chiffrier.Factories
 {

@@ -1,8 +1,5 @@
-using ZENBELIO.Data.Chiffrier.Exceptions;
 using ZENBELIO.Data.Chiffrier.Model;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
-using ZENBELIO.Data.Admin;
-using ZENBELIO.Data.Types.Exceptions;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Entreprises;
 

@@ -26,7 +26,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
         /// <summary>
         /// Reported value is fixed, and assignments are discarded.
         /// </summary>
-        public EntiteJuridique EntiteJuridique { get { return EntiteJuridique.ParticulierEnAffaires; } set { } }
+        public EntiteJuridique EntiteJuridique { get { return EntiteJuridique.Particulier_En_Affaires; } set { } }
 
         public EntiteJuridiqueProvider EntiteJuridiqueProvider { get { return null; } set { } }
 

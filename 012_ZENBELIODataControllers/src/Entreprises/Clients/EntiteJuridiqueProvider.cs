@@ -9,16 +9,16 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
     public class EntiteJuridiqueProvider : EnumDisplayNameProvider<EntiteJuridique>
     {
         public EntiteJuridiqueProvider()
-            : base(EntiteJuridique.ParticulierEnAffaires)
+            : base(EntiteJuridique.Particulier_En_Affaires)
         {
-            this.SetName(EntiteJuridique.CoProprietee, "Co-exploitation");
+            this.SetName(EntiteJuridique.Co_Exploitation, "Co-exploitation");
             this.SetName(EntiteJuridique.Fiducie, "Fiducie");
-            this.SetName(EntiteJuridique.OrganismeSansButLucratif, "OSBL");
-            this.SetName(EntiteJuridique.ParticulierEnAffaires, "Particulier en affaires");
-            this.SetName(EntiteJuridique.SocieteACapitalAction, "Société à capital-action");
-            this.SetName(EntiteJuridique.SocieteEnNomCollectif, "Société en nom collectif");
-            this.SetName(EntiteJuridique.SocieteEnCommandite, "Société en commandite");
-            this.SetName(EntiteJuridique.SocieteEnParticipation, "Société en participation");
+            this.SetName(EntiteJuridique.OSBL, "OSBL");
+            this.SetName(EntiteJuridique.Particulier_En_Affaires, "Particulier en affaires");
+            this.SetName(EntiteJuridique.Societe_Capital_Action, "Société à capital-action");
+            this.SetName(EntiteJuridique.Societe_Nom_Collectif, "Société en nom collectif");
+            this.SetName(EntiteJuridique.Societe_Commandite, "Société en commandite");
+            this.SetName(EntiteJuridique.Societe_Participation, "Société en participation");
             this.SetName(EntiteJuridique.Succession, "Succession");
         }
     }

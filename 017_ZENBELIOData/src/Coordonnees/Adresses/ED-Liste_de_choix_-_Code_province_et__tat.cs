@@ -1,5 +1,6 @@
 namespace ZENBELIO.Data.Coordonnees.Adresses
 {
+#if OLD_PROVINCES // older version of Provinces_Canadienne (Provinces_Canadienne.cs is built)
 		/// <summary>
 		/// Liste des provinces et territoires du Canada
 		/// </summary>
@@ -23,6 +24,8 @@ namespace ZENBELIO.Data.Coordonnees.Adresses
 			NORTHWEST_TERRITORIES,
 			YUKON,
 		}
+
+#endif
 
 		/// <summary>
 		/// Liste des états, districts et territoires des États-Unis

@@ -245,7 +245,7 @@ namespace ZENBELIO.Data.Entreprises.Clients
             _resumeExploitation = string.Empty;
             // The owner list starts as a single owner, which matches the default legal form until
             // EntiteJuridique is set.
-            _proprietaires = new ProprietaireUnique(documentProvider);
+            _proprietaires = new Proprietaires.ProprietaireUnique(documentProvider);
             _periodes = new Periodes();
             _numerosFederaux = new NumerosFederaux();
             _numerosProvinciaux = new NumerosProvinciaux();
@@ -310,7 +310,7 @@ namespace ZENBELIO.Data.Entreprises.Clients
                     break;
                 case EntiteJuridique.Particulier_En_Affaires:
                 case EntiteJuridique.Succession:
-                    _proprietaires = new ProprietaireUnique(_documentProvider);
+                    _proprietaires = new Proprietaires.ProprietaireUnique(_documentProvider);
                     break;
                 case EntiteJuridique.OSBL:
                     _proprietaires = new Administrateurs(_documentProvider);

@@ -32,7 +32,7 @@ namespace ZENBELIO.Data.Chiffrier.Model.Delta
         #region Constructor
 
         public MetaSectionModelDelta(DeltaOperation operation, IMetaSectionModel metaSection)
-            : this(operation, metaSection, null)
+            : this(operation, metaSection, (IMetaSectionModel)null)
         {
         }
 

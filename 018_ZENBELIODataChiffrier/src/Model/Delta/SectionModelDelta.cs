@@ -27,7 +27,7 @@ namespace ZENBELIO.Data.Chiffrier.Model.Delta
         #region Constructor
 
         public SectionModelDelta(DeltaOperation operation, ISectionModel section)
-            : this(operation, section, null)
+            : this(operation, section, (ISectionModel)null)
         {
         }
 

@@ -112,7 +112,7 @@ namespace ZENBELIO.Data.Chiffrier.Regularisations.Automatique
 				// acquisition sub-lines, where the asset is credited.
 				if (currentSousLigne is IRegularisable regularisableApportReporte && !LignesEcriture.Contains(regularisableApportReporte))
 				{
-					Create(regularisableApportReporte).FctDebit = () => ((DetailApportReporte)currentSousLigne.Details.First()).Amortissement;
+					((ILigneEcritureAutomatique)Create(regularisableApportReporte)).FctDebit = () => ((DetailApportReporte)currentSousLigne.Details.First()).Amortissement;
 				}
 			}
 
@@ -130,7 +130,7 @@ namespace ZENBELIO.Data.Chiffrier.Regularisations.Automatique
 				var regDotation = dotationLigne.SousLignes.First() as IRegularisable;
 				// The sub-line query is lazy and runs again on each read, so the credit always
 				// matches the deferred-contribution sub-lines present at that time.
-				Create(regDotation).FctCredit = () => apportsReportesSl.Select(sl => ((DetailApportReporte)sl.Details.First()).Amortissement).Aggregate(Montant.Zero, Montant.Aggregate);
+				((ILigneEcritureAutomatique)Create(regDotation)).FctCredit = () => apportsReportesSl.Select(sl => ((DetailApportReporte)sl.Details.First()).Amortissement).Aggregate(Montant.Zero, Montant.Aggregate);
 			}
 		}
 
@@ -198,7 +198,7 @@ namespace ZENBELIO.Data.Chiffrier.Regularisations.Automatique
 		private void SousLigneAcToLigneEcriture(SousLigneAcImmo _SousLigne)
 		{
 			if (!LignesEcriture.Contains(_SousLigne))
-				Create(_SousLigne).FctCredit = () => _SousLigne.GetDepense();
+				((ILigneEcritureAutomatique)Create(_SousLigne)).FctCredit = () => _SousLigne.GetDepense();
 		}
 
 		private void DotationToLigneEcritureSection(IChiffrier _Chiffrier, string[] _ImmoSectionModelIDs, string[] _LigneDotationModelIDS)
@@ -248,7 +248,7 @@ namespace ZENBELIO.Data.Chiffrier.Regularisations.Automatique
 					{
 						// The setting is checked again when the amount is read, so turning the
 						// setting off after Build gives zero instead of the last total.
-						Create(rsl).FctDebit = () => RegulAutoProvider.IsEnabled(RegulAutoSetting) ? _FctDebit() : Montant.Zero;
+						((ILigneEcritureAutomatique)Create(rsl)).FctDebit = () => RegulAutoProvider.IsEnabled(RegulAutoSetting) ? _FctDebit() : Montant.Zero;
 					}
 				}
 			}
@@ -263,7 +263,7 @@ namespace ZENBELIO.Data.Chiffrier.Regularisations.Automatique
 
 			// New deferred-contribution sub-lines get the same debit rule as in Build.
 			if (e.SousLigne != null && e.SousLigne.Details.FirstOrDefault() is DetailApportReporte)
-				Create(e.SousLigne as IRegularisable).FctDebit = () => ((DetailApportReporte)e.SousLigne.Details.First()).Amortissement;
+				((ILigneEcritureAutomatique)Create(e.SousLigne as IRegularisable)).FctDebit = () => ((DetailApportReporte)e.SousLigne.Details.First()).Amortissement;
 
 			base.OnSousLigneAdded(sender, e);
 		}

@@ -72,7 +72,7 @@ namespace ZENBELIO.Data.Chiffrier.Regularisations.Automatique {
                 return;
 
             // Agriculture
-            if (entrepriseClient.NatureActivites != NatureActivites.Commerce) {
+            if (entrepriseClient.NatureActivites != NatureActivites.Entreprise) {
                 // Entreprise comprenant au moins un mandat de base comptable augmenté
                 if (entrepriseClient.Mandat.CoutMarchandisesVendues ||
                     entrepriseClient.Mandat.TransformationFabrication) {

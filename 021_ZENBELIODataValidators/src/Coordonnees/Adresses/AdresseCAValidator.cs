@@ -218,6 +218,16 @@ namespace ZENBELIO.Data.Validators.Coordonnees.Adresses
         #endregion
 
         #region Functions
+        public override void Rollback()
+        {
+            _WorkModel.AdresseLigne1 = _Model.AdresseLigne1;
+            _WorkModel.AdresseLigne2 = _Model.AdresseLigne2;
+            _WorkModel.Ville = _Model.Ville;
+            _WorkModel.Pays = _Model.Pays;
+            _WorkModel.Region = _Model.Region;
+            _WorkModel.CodePostal = _Model.CodePostal;
+        }
+
         /// <summary>
         /// Working copy and model are the same object, so each assignment writes a value onto
         /// itself; Province and CodePostalCanadien are not listed.

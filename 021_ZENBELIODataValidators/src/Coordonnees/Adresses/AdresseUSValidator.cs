@@ -120,6 +120,26 @@ namespace ZENBELIO.Data.Validators.Coordonnees.Adresses
         {
         }
 
+        public override void Rollback()
+        {
+            _WorkModel.AdresseLigne1 = _Model.AdresseLigne1;
+            _WorkModel.AdresseLigne2 = _Model.AdresseLigne2;
+            _WorkModel.Ville = _Model.Ville;
+            _WorkModel.Pays = _Model.Pays;
+            _WorkModel.Region = _Model.Region;
+            _WorkModel.CodePostal = _Model.CodePostal;
+        }
+
+        public override void Commit()
+        {
+            _Model.AdresseLigne1 = _WorkModel.AdresseLigne1;
+            _Model.AdresseLigne2 = _WorkModel.AdresseLigne2;
+            _Model.Ville = _WorkModel.Ville;
+            _Model.Pays = _WorkModel.Pays;
+            _Model.Region = _WorkModel.Region;
+            _Model.CodePostal = _WorkModel.CodePostal;
+        }
+
         /// <summary>
         /// No US-specific checks yet; validation is only what the base class does.
         /// </summary>

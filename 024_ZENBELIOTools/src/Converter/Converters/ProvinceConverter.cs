@@ -25,24 +25,24 @@ namespace ZENBELIO.Tools.Converter.Converters {
                     // 'C' is also treated as British Columbia, e.g. "C.-B.".
                     case 'B':
                     case 'C':
-                        return Provinces_Canadienne.ColombieBritannique;
+                        return Provinces_Canadienne.COLOMBIE_BRITANNIQUE;
                     case 'A':
-                        return Provinces_Canadienne.Alberta;
+                        return Provinces_Canadienne.ALBERTA;
                     case 'S':
-                        return Provinces_Canadienne.Saskatchewan;
+                        return Provinces_Canadienne.SASKATCHEWAN;
                     case 'M':
-                        return Provinces_Canadienne.Manitoba;
+                        return Provinces_Canadienne.MANITOBA;
                     case 'O':
-                        return Provinces_Canadienne.Ontario;
+                        return Provinces_Canadienne.ONTARIO;
                     case 'Q':
-                        return Provinces_Canadienne.Quebec;
+                        return Provinces_Canadienne.QUEBEC;
                     case 'I':
                     case 'P':
-                        return Provinces_Canadienne.IledePrinceEdouard;
+                        return Provinces_Canadienne.ILE_DU_PRINCE_EDOUARD;
                     case 'Y':
-                        return Provinces_Canadienne.Yukon;
+                        return Provinces_Canadienne.TERRITOIRE_DU_YUKON;
                     case 'T':
-                        return Provinces_Canadienne.TerritoiresDuNordOuest;
+                        return Provinces_Canadienne.TERRITOIRES_DU_NORD_OUEST;
                     // Names starting with N are told apart by their other letters: B means New
                     // Brunswick, W means Northwest Territories, E means Nova Scotia, and otherwise
                     // Nunavut. A name with both B and W gives New Brunswick, since B is checked
@@ -51,16 +51,16 @@ namespace ZENBELIO.Tools.Converter.Converters {
                         if(!province.ToUpper().Contains('B')) {
                             if(!province.ToUpper().Contains('W')) {
                                 if(!province.ToUpper().Contains('E')) {
-                                    return Provinces_Canadienne.Nunavut;
+                                    return Provinces_Canadienne.NUNAVUT;
                                 }
-                                return Provinces_Canadienne.NouvelleEcosse;
+                                return Provinces_Canadienne.NOUVELLE_ECOSSE;
                             }
-                            return Provinces_Canadienne.TerritoiresDuNordOuest;
+                            return Provinces_Canadienne.TERRITOIRES_DU_NORD_OUEST;
                         }
-                        return Provinces_Canadienne.NouveauBrunswick;
+                        return Provinces_Canadienne.NOUVEAU_BRUNSWICK;
                 }
             }
-            return Provinces_Canadienne.Quebec;
+            return Provinces_Canadienne.QUEBEC;
         }
     }
 }

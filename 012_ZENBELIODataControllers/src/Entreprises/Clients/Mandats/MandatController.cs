@@ -406,7 +406,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 					// other value, both boxes stay unchecked.
 					if (caisseCtrl != null) { caisseCtrl.Checked = model.MethodeComptabilite == MethodeComptabilite.Caisse; }
 					if (exerciceCtrl != null) { exerciceCtrl.Checked = model.MethodeComptabilite == MethodeComptabilite.Exercice; }
-					if (balanceVerificationCtrl != null) { balanceVerificationCtrl.Checked = model.TypeComptabilite == TypeComptabilite.BalanceVerification; }
+					if (balanceVerificationCtrl != null) { balanceVerificationCtrl.Checked = model.TypeComptabilite == TypeComptabilite.Balance_Verification; }
 					if (operationCtrl != null) { operationCtrl.Checked = model.TypeComptabilite == TypeComptabilite.Operation; }
 					if (comptableCtrl != null) { comptableCtrl.Checked = model.AmortissementCumule == AmortissementCumule.Comptable; }
 					if (fiscalCtrl != null) { fiscalCtrl.Checked = model.AmortissementCumule == AmortissementCumule.Fiscal; }
@@ -416,7 +416,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 					// Multiple is always shown as the complement of unique, so exactly one of the
 					// two boxes is checked.
 					if (comptableMultipleCtrl != null) { comptableMultipleCtrl.Checked = !model.ComptableUnique; }
-					if (etatsStandardsCtrl != null) { etatsStandardsCtrl.Checked = model.TypeDalteRio == TypeDalteRio.Standards; }
+					if (etatsStandardsCtrl != null) { etatsStandardsCtrl.Checked = model.TypeDalteRio == TypeDalteRio.Standard; }
 					if (etatsConsolidesCtrl != null) { etatsConsolidesCtrl.Checked = model.TypeDalteRio == TypeDalteRio.Consolides; }
 					if (etatsNonConsolidesCtrl != null) { etatsNonConsolidesCtrl.Checked = model.TypeDalteRio == TypeDalteRio.NonConsolides; }
 					if (etatsCumulesCtrl != null) { etatsCumulesCtrl.Checked = model.TypeDalteRio == TypeDalteRio.Cumules; }
@@ -637,7 +637,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 			// unchecking.
 			if (this.AllowChangesFromUi && this.Model != null)
 			{
-				model.TypeDalteRio = TypeDalteRio.Standards;
+				model.TypeDalteRio = TypeDalteRio.Standard;
 			}
 		}
 		
@@ -857,7 +857,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 			// second assignment.
 			if (this.AllowChangesFromUi && balanceVerificationCtrl.Checked)
 			{
-				model.TypeComptabilite = TypeComptabilite.BalanceVerification;
+				model.TypeComptabilite = TypeComptabilite.Balance_Verification;
 			}
 		}
 		/// <summary>
@@ -891,7 +891,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 				this.AllowChangesFromUi = false;
 				// Checked follows equality with the model value, so a value outside the pair
 				// leaves both boxes unchecked.
-				balanceVerificationCtrl.Checked = model.TypeComptabilite == TypeComptabilite.BalanceVerification;
+				balanceVerificationCtrl.Checked = model.TypeComptabilite == TypeComptabilite.Balance_Verification;
 				operationCtrl.Checked = model.TypeComptabilite == TypeComptabilite.Operation;
 
 				// Enable back again
@@ -1059,7 +1059,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 				this.AllowChangesFromUi = false;
 				// Every box is assigned, so exactly one is checked when the model holds one of
 				// these four values.
-				etatsStandardsCtrl.Checked = model.TypeDalteRio == TypeDalteRio.Standards;
+				etatsStandardsCtrl.Checked = model.TypeDalteRio == TypeDalteRio.Standard;
 				etatsConsolidesCtrl.Checked = model.TypeDalteRio == TypeDalteRio.Consolides;
 				etatsNonConsolidesCtrl.Checked = model.TypeDalteRio == TypeDalteRio.NonConsolides;
 				if (etatsCumulesCtrl != null) { etatsCumulesCtrl.Checked = model.TypeDalteRio == TypeDalteRio.Cumules; }

@@ -80,7 +80,7 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
                 return items.GetEnumerator();
             }
         }
-        protected override TypeSignataire getTypeSignataire() => TypeSignataire.Admninistrateur;
+        protected override TypeSignataire getTypeSignataire() => TypeSignataire.Actionnaire;
 
         #region serialization
 
@@ -171,7 +171,7 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
                 return _Items.GetEnumerator();
             }
         }
-        protected override TypeSignataire getTypeSignataire() => TypeSignataire.Admninistrateur;
+        protected override TypeSignataire getTypeSignataire() => TypeSignataire.Actionnaire;
 
         #region serialization
 
@@ -258,7 +258,7 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
                 return _Items.GetEnumerator() as IEnumerator<IAssocie>;
             }
         }
-        protected override TypeSignataire getTypeSignataire() => TypeSignataire.Associes;
+        protected override TypeSignataire getTypeSignataire() => TypeSignataire.Associe;
 
         #region serialization
 
@@ -396,7 +396,7 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
                 return this.Documents;
             }
         }
-        protected override TypeSignataire getTypeSignataire() => TypeSignataire.AssocieUnique;
+        protected override TypeSignataire getTypeSignataire() => TypeSignataire.ProprietaireUnique;
 
         #region serialization
 
