@@ -19,6 +19,8 @@ namespace Commons.Print.Elements
 
         internal static readonly IPrinter MeasuringPrinter;
 
+        private static readonly System.Globalization.CultureInfo French = new System.Globalization.CultureInfo("fr-CA");
+
         static PrintableElementBase()
         {
             var bitmap = new Bitmap(1, 1);
@@ -34,6 +36,16 @@ namespace Commons.Print.Elements
         public override IElement Clone()
         {
             return (IElement)MemberwiseClone();
+        }
+
+        /// <summary>
+        /// The date in French words with an ordinal first day: "1er janvier 2021", "31 décembre
+        /// 2021".
+        /// </summary>
+        protected static string ToLongDateStringOrdinal(DateTime date)
+        {
+            return string.Format("{0} {1} {2}", date.Day == 1 ? "1er" : date.Day.ToString(),
+                French.DateTimeFormat.GetMonthName(date.Month), date.Year);
         }
 
         public static int MeasureStringHeight(string text, Font font, IPrinter printer)
