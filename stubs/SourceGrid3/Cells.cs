@@ -16,7 +16,6 @@ namespace SourceGrid3.Cells
         EditorBase Editor { get; set; }
         ControllerContainer Controller { get; }
         void AddController(IController controller);
-        void RemoveController(IController controller);
     }
 
     /// <summary>A cell placed in a Grid.</summary>
@@ -65,7 +64,6 @@ namespace SourceGrid3.Cells.Real
         public ControllerContainer Controller { get; } = new ControllerContainer();
 
         public void AddController(IController controller) => Controller.AddController(controller);
-        public void RemoveController(IController controller) => Controller.RemoveController(controller);
 
         public Grid Grid { get; internal set; }
         public int Row => RowInfo?.Index ?? -1;
@@ -125,13 +123,11 @@ namespace SourceGrid3.Cells.Real
         }
     }
 
-    /// <summary>A column header cell; it remembers the sort order shown for the column.</summary>
+    /// <summary>A column header cell.</summary>
     public class ColumnHeader : Header
     {
         public ColumnHeader() : this(null) { }
         public ColumnHeader(object cellValue) : base(cellValue) { }
-
-        public SortOrder SortOrder { get; set; }
     }
 
     /// <summary>A boolean cell drawn as a check box with a caption; click or Space toggles it.</summary>
@@ -146,13 +142,7 @@ namespace SourceGrid3.Cells.Real
             AddController(Controllers.CheckBox.Default);
         }
 
-        public string Caption { get; set; }
-
-        public bool Checked
-        {
-            get { return Value is bool b && b; }
-            set { Value = value; }
-        }
+        internal string Caption { get; }
     }
 
     /// <summary>A cell that shows its value as an image.</summary>

@@ -84,16 +84,10 @@ namespace SourceGrid3.Cells.Controllers
     {
         private readonly List<IController> _controllers = new List<IController>();
 
-        public IList<IController> Controllers => _controllers;
-
         public void AddController(IController controller)
         {
             if (controller != null && !_controllers.Contains(controller)) _controllers.Add(controller);
         }
-
-        public void RemoveController(IController controller) => _controllers.Remove(controller);
-
-        public T FindController<T>() where T : class, IController => _controllers.Find(c => c is T) as T;
 
         protected virtual void Each(CellContext sender, Action<IController> call)
         {

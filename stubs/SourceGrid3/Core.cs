@@ -65,7 +65,7 @@ namespace SourceGrid3
         public Position Position { get; }
         public ICellVirtual Cell { get; }
 
-        public object Value => Cell?.Model.ValueModel?.GetValue(this);
+        internal object Value => Cell?.Model.ValueModel?.GetValue(this);
 
         /// <summary>The text shown in the cell: the editor's string conversion when there is an editor.</summary>
         public string GetDisplayText()
@@ -82,8 +82,6 @@ namespace SourceGrid3
             var editor = Cell?.Editor;
             return editor == null || !editor.IsEditing || editor.EndEdit(cancel);
         }
-
-        public bool StartEdit() => Grid != null && Grid.StartEdit(this, null);
     }
 
     /// <summary>Keys the grid handles on its own. Values chosen so the designer's raw numbers keep their sense:

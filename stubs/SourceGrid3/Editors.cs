@@ -31,11 +31,11 @@ namespace SourceGrid3.Cells.Editors
         protected virtual void OnConvertingValueToObject(ConvertingObjectEventArgs e) => ConvertingValueToObject?.Invoke(this, e);
 
         /// <summary>The cell being edited, or null.</summary>
-        public CellContext EditCellContext { get; protected set; }
+        internal CellContext EditCellContext { get; private protected set; }
         public bool IsEditing => EditCellContext != null;
 
         /// <summary>The type the editing control works with.</summary>
-        public virtual Type EditObjectType => typeof(string);
+        internal virtual Type EditObjectType => typeof(string);
 
         /// <summary>Converts what the user entered into a value of ValueType; false when it is not valid.</summary>
         public bool IsValidObject(object obj, out object value)
@@ -88,7 +88,7 @@ namespace SourceGrid3.Cells.Editors
         }
 
         /// <summary>Converts a cell value into the type the editing control shows.</summary>
-        public object ValueToObject(object value, Type destinationType)
+        internal object ValueToObject(object value, Type destinationType)
         {
             if (value == null) return destinationType == typeof(string) ? string.Empty : null;
             var e = new ConvertingObjectEventArgs(value, destinationType);
@@ -106,7 +106,7 @@ namespace SourceGrid3.Cells.Editors
             return converter.CanConvertTo(typeof(string)) ? converter.ConvertToString(null, CultureInfo.CurrentCulture, value) : value.ToString();
         }
 
-        public string ValueToDisplayString(object value) => ValueToObject(value, typeof(string))?.ToString() ?? string.Empty;
+        internal string ValueToDisplayString(object value) => ValueToObject(value, typeof(string))?.ToString() ?? string.Empty;
 
         /// <summary>Writes the value through the cell's value model.</summary>
         public virtual bool SetCellValue(CellContext cellContext, object newValue)
@@ -122,9 +122,9 @@ namespace SourceGrid3.Cells.Editors
             if (EnableEdit && IsValidObject(null, out object value)) SetCellValue(cellContext, value);
         }
 
-        public virtual bool StartEdit(CellContext cellContext, char? key) => false;
+        internal virtual bool StartEdit(CellContext cellContext, char? key) => false;
         public virtual bool ApplyEdit() => false;
-        public virtual bool EndEdit(bool cancel) => true;
+        internal virtual bool EndEdit(bool cancel) => true;
     }
 
     /// <summary>An editor that shows a control over the cell while editing. The control is made once by
@@ -174,7 +174,7 @@ namespace SourceGrid3.Cells.Editors
             if (IsEditing) SetEditValue(ValueToObject(_originalValue, EditObjectType));
         }
 
-        public override bool StartEdit(CellContext cellContext, char? key)
+        internal override bool StartEdit(CellContext cellContext, char? key)
         {
             var grid = cellContext.Grid;
             if (!EnableEdit || IsEditing || grid == null || cellContext.Cell == null) return false;
@@ -219,7 +219,7 @@ namespace SourceGrid3.Cells.Editors
             return SetCellValue(EditCellContext, value);
         }
 
-        public override bool EndEdit(bool cancel)
+        internal override bool EndEdit(bool cancel)
         {
             if (!IsEditing || _ending) return true;
             _ending = true;
@@ -316,7 +316,7 @@ namespace SourceGrid3.Cells.Editors
 
         public System.Windows.Forms.ComboBox Control => (System.Windows.Forms.ComboBox)base.Control;
 
-        public override Type EditObjectType => ValueType;
+        internal override Type EditObjectType => ValueType;
 
         protected override Control CreateControl() => new System.Windows.Forms.ComboBox();
 

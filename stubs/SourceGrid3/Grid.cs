@@ -74,15 +74,14 @@ namespace SourceGrid3
         public ICell GetCell(int row, int column)
         {
             if (row < 0 || column < 0 || row >= Rows.Count || column >= Columns.Count) return null;
-            var own = this[row, column];
-            if (own != null) return own;
-            for (int r = row; r >= Math.Max(0, row - _maxRowSpan + 1); r--)
-                for (int c = column; c >= Math.Max(0, column - _maxColumnSpan + 1); c--)
+            for (int r = Math.Max(0, row - _maxRowSpan + 1); r <= row; r++)
+                for (int c = Math.Max(0, column - _maxColumnSpan + 1); c <= column; c++)
                 {
+                    if (r == row && c == column) continue;
                     var cell = this[r, c];
                     if (cell != null && r + cell.RowSpan > row && c + cell.ColumnSpan > column) return cell;
                 }
-            return null;
+            return this[row, column];
         }
 
         /// <summary>The cells placed in the row, in column order.</summary>

@@ -9,6 +9,8 @@ using SourceGrid3.Cells.Editors;
 
 namespace SourceGrid3
 {
+    public delegate void GridKeyEventHandler(GridVirtual sender, KeyEventArgs e);
+
     public abstract class GridVirtual : Control
     {
         private int _fixedRows, _fixedColumns;
@@ -29,8 +31,8 @@ namespace SourceGrid3
             Columns = CreateColumns();
             Controller = new GridController();
             Selection = new Selection(this);
-            VScrollBar = new VScrollBar { Visible = false, Dock = DockStyle.Right };
-            HScrollBar = new HScrollBar { Visible = false, Dock = DockStyle.Bottom };
+            VScrollBar = new VScrollBar { Visible = false };
+            HScrollBar = new HScrollBar { Visible = false };
             VScrollBar.ValueChanged += (s, e) => OnScrolled();
             HScrollBar.ValueChanged += (s, e) => OnScrolled();
             Controls.Add(VScrollBar);
@@ -52,9 +54,8 @@ namespace SourceGrid3
         public GridSpecialKeys SpecialKeys { get; set; } = GridSpecialKeys.Default;
         public LinkedControlsList LinkedControls { get; } = new LinkedControlsList();
         public VScrollBar VScrollBar { get; }
-        public HScrollBar HScrollBar { get; }
+        internal HScrollBar HScrollBar { get; }
         public bool VScrollBarVisible => VScrollBar.Visible;
-        public bool HScrollBarVisible => HScrollBar.Visible;
         /// <summary>Size of rows and columns added afterwards.</summary>
         public int DefaultHeight { get; set; }
         public int DefaultWidth { get; set; }
@@ -95,8 +96,8 @@ namespace SourceGrid3
             try
             {
                 UpdateScrollBars();
-                if (AutoSize) PerformAutoSize();
-                if (_activeEditor != null && _activeEditor.IsEditing && _activeEditor.EditCellContext.Position.Row >= Rows.Count)
+                if (base.AutoSize) PerformAutoSize();
+                if (_activeEditor != null && _activeEditor.IsEditing && _activeEditor.EditCellContext.Cell is ICell edited && edited.Row < 0)
                     _activeEditor.EndEdit(true);
                 PlaceEditor();
                 ArrangeLinkedControls();
@@ -123,15 +124,51 @@ namespace SourceGrid3
         {
             int contentHeight = Rows.GetOffset(Rows.Count) - FixedHeight;
             int contentWidth = Columns.GetOffset(Columns.Count) - FixedWidth;
+            int barWidth = SystemInformation.VerticalScrollBarWidth, barHeight = SystemInformation.HorizontalScrollBarHeight;
             bool v = false, h = false;
             for (int i = 0; i < 2; i++)
             {
-                v = contentHeight > ClientSize.Height - FixedHeight - (h ? HScrollBar.Height : 0);
-                h = contentWidth > ClientSize.Width - FixedWidth - (v ? VScrollBar.Width : 0);
+                v = contentHeight > ClientSize.Height - FixedHeight - (h ? barHeight : 0);
+                h = contentWidth > ClientSize.Width - FixedWidth - (v ? barWidth : 0);
             }
-            if (AutoSize) v = h = false;
-            SetScrollBar(VScrollBar, v, contentHeight, ClientSize.Height - FixedHeight - (h ? HScrollBar.Height : 0), DefaultHeight);
-            SetScrollBar(HScrollBar, h, contentWidth, ClientSize.Width - FixedWidth - (v ? VScrollBar.Width : 0), DefaultWidth);
+            if (base.AutoSize) v = h = false;
+            SetScrollBar(VScrollBar, v, contentHeight, ClientSize.Height - FixedHeight - (h ? barHeight : 0), DefaultHeight);
+            SetScrollBar(HScrollBar, h, contentWidth, ClientSize.Width - FixedWidth - (v ? barWidth : 0), DefaultWidth);
+            VScrollBar.Bounds = new Rectangle(ClientSize.Width - barWidth, 0, barWidth, Math.Max(0, ClientSize.Height - (h ? barHeight : 0)));
+            HScrollBar.Bounds = new Rectangle(0, ClientSize.Height - barHeight, Math.Max(0, ClientSize.Width - (v ? barWidth : 0)), barHeight);
+        }
+
+        /// <summary>The area cells are drawn in: the client area without the visible scroll bars.</summary>
+        public override Rectangle DisplayRectangle => CellsArea;
+
+        /// <summary>Sizes every visible column to its widest cell, then every visible row to its highest
+        /// cell at that width (cells spanning several lines are left out).</summary>
+        public new void AutoSize()
+        {
+            Rows.SuspendLayout();
+            Columns.SuspendLayout();
+            for (int column = 0; column < Columns.Count; column++)
+                if (Columns[column].Width > 0) Columns[column].Width = Math.Max(1, MeasureLine(column, false));
+            for (int row = 0; row < Rows.Count; row++)
+                if (Rows[row].Height > 0) Rows[row].Height = Math.Max(1, MeasureLine(row, true));
+            Columns.ResumeLayout();
+            Rows.ResumeLayout();
+        }
+
+        private int MeasureLine(int index, bool isRow)
+        {
+            int size = 0;
+            int count = isRow ? Columns.Count : Rows.Count;
+            for (int i = 0; i < count; i++)
+            {
+                var position = isRow ? new Position(index, i) : new Position(i, index);
+                var cell = GetCell(position) as ICell;
+                if (cell?.View == null || cell.Row != position.Row || cell.Column != position.Column || cell.RowSpan > 1 || cell.ColumnSpan > 1) continue;
+                var context = new CellContext(this, position, cell);
+                var measured = cell.View.Measure(context, isRow ? new Size(Columns[i].Width, 0) : Size.Empty);
+                size = Math.Max(size, isRow ? measured.Height : measured.Width);
+            }
+            return size == 0 ? (isRow ? DefaultHeight : DefaultWidth) : size;
         }
 
         private static void SetScrollBar(ScrollBar bar, bool visible, int content, int view, int smallChange)
@@ -245,7 +282,8 @@ namespace SourceGrid3
         private void PlaceEditor()
         {
             if (_activeEditor == null || !_activeEditor.IsEditing) return;
-            var rect = PositionToDisplayRect(_activeEditor.EditCellContext.Position);
+            var context = _activeEditor.EditCellContext;
+            var rect = PositionToDisplayRect(context.Cell is ICell cell ? new Position(cell.Row, cell.Column) : context.Position);
             if (_activeEditor.Control.Bounds != rect) _activeEditor.Control.Bounds = rect;
         }
 
@@ -449,26 +487,35 @@ namespace SourceGrid3
             {
                 case Keys.Up: case Keys.Down: case Keys.Left: case Keys.Right:
                 case Keys.PageUp: case Keys.PageDown: case Keys.Home: case Keys.End:
-                case Keys.Enter: case Keys.Escape:
                     return true;
+                case Keys.Enter:
+                    return (SpecialKeys & GridSpecialKeys.Enter) != 0;
                 case Keys.Tab:
                     return (SpecialKeys & GridSpecialKeys.Tab) != 0 && (keyData & Keys.Control) == 0;
             }
             return base.IsInputKey(keyData);
         }
 
+        /// <summary>Raised for every key pressed on the grid, before the cell controllers get it.</summary>
+        public new event GridKeyEventHandler KeyDown;
+        public new event GridKeyEventHandler KeyUp;
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
+            KeyDown?.Invoke(this, e);
             if (e.Handled) return;
             var context = ContextAt(Selection.ActivePosition);
             if (context?.Cell != null) Controller.OnKeyDown(context, e);
             if (!e.Handled) e.Handled = ProcessSpecialKeys(e);
+            if (!e.Handled && e.KeyCode == Keys.Tab && Parent != null)
+                e.Handled = Parent.SelectNextControl(this, !e.Shift, true, true, true);
         }
 
         protected override void OnKeyUp(KeyEventArgs e)
         {
             base.OnKeyUp(e);
+            KeyUp?.Invoke(this, e);
             var context = ContextAt(Selection.ActivePosition);
             if (context?.Cell != null) Controller.OnKeyUp(context, e);
         }
@@ -587,7 +634,7 @@ namespace SourceGrid3
 
         /// <summary>Starts editing the cell with its editor (focusing it first); key is a typed character
         /// that replaces the value.</summary>
-        public bool StartEdit(CellContext context, char? key)
+        internal bool StartEdit(CellContext context, char? key)
         {
             var editor = context.Cell?.Editor;
             if (editor == null || !editor.EnableEdit || editor.IsEditing) return false;

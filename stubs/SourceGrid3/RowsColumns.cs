@@ -17,7 +17,7 @@ namespace SourceGrid3
             _size = size;
         }
 
-        public GridVirtual Grid { get; }
+        internal GridVirtual Grid { get; }
 
         /// <summary>Index in the grid; -1 once removed.</summary>
         public int Index { get; internal set; } = -1;
@@ -81,17 +81,17 @@ namespace SourceGrid3
 
         protected LinesBase(GridVirtual grid) { Grid = grid; }
 
-        public GridVirtual Grid { get; }
+        internal GridVirtual Grid { get; }
         public int Count => Lines.Count;
         public T this[int index] => Lines[index];
 
         protected abstract T CreateLine();
 
-        public int GetSize(int index) => Lines[index].Size;
-        public void SetSize(int index, int size) => Lines[index].Size = size;
+        internal int GetSize(int index) => Lines[index].Size;
+        internal void SetSize(int index, int size) => Lines[index].Size = size;
 
         /// <summary>Pixel position of the start of the line, from the first line.</summary>
-        public int GetOffset(int index)
+        internal int GetOffset(int index)
         {
             if (_offsets == null)
             {
@@ -102,7 +102,7 @@ namespace SourceGrid3
         }
 
         /// <summary>Index of the line covering the pixel offset, or -1.</summary>
-        public int IndexAtOffset(int offset)
+        internal int IndexAtOffset(int offset)
         {
             if (offset < 0 || offset >= GetOffset(Lines.Count)) return -1;
             int lo = 0, hi = Lines.Count - 1;
@@ -180,14 +180,13 @@ namespace SourceGrid3
         public RowsBase(GridVirtual grid) : base(grid) { }
 
         public event EventHandler<IndexRangeEventArgs> RowsAdded;
-        public event EventHandler<IndexRangeEventArgs> RowsRemoved;
 
         public int GetHeight(int row) => GetSize(row);
         public void SetHeight(int row, int height) => SetSize(row, height);
 
         protected override RowInfo CreateLine() => new RowInfo(Grid);
         protected override void OnLinesAdded(IndexRangeEventArgs e) => RowsAdded?.Invoke(this, e);
-        protected override void OnLinesRemoved(IndexRangeEventArgs e) => RowsRemoved?.Invoke(this, e);
+        protected override void OnLinesRemoved(IndexRangeEventArgs e) { }
     }
 
     public class ColumnsBase : LinesBase<ColumnInfo>
@@ -197,9 +196,6 @@ namespace SourceGrid3
         public event EventHandler<IndexRangeEventArgs> ColumnsAdded;
         public event EventHandler<IndexRangeEventArgs> ColumnsRemoved;
         public event EventHandler ColumnWidthChanged;
-
-        public int GetWidth(int column) => GetSize(column);
-        public void SetWidth(int column, int width) => SetSize(column, width);
 
         internal void OnSizeChanged(ColumnInfo column)
         {
@@ -236,10 +232,9 @@ namespace SourceGrid3
     {
         public GridColumns(GridVirtual grid) : base(grid) { }
 
-        public void Insert(int index) => InsertLines(index, 1);
-        public void InsertRange(int index, int count) => InsertLines(index, count);
+        internal void InsertRange(int index, int count) => InsertLines(index, count);
         public void Remove(int index) => RemoveLines(index, 1);
-        public void RemoveRange(int index, int count) => RemoveLines(index, count);
+        internal void RemoveRange(int index, int count) => RemoveLines(index, count);
         public void Clear() => RemoveLines(0, Count);
     }
 }

@@ -116,7 +116,7 @@ namespace SourceGrid3
             _grid.Invalidate();
         }
 
-        public void SelectCell(Position position, bool select)
+        internal void SelectCell(Position position, bool select)
         {
             if (position.IsEmpty()) return;
             if (select && !EnableMultiSelection) ClearSelected();
@@ -134,7 +134,7 @@ namespace SourceGrid3
             else _cells.Remove(Tuple.Create(row, column));
         }
 
-        public bool IsSelectedCell(Position position)
+        internal bool IsSelectedCell(Position position)
         {
             if (position.IsEmpty() || position.Row >= _grid.Rows.Count || position.Column >= _grid.Columns.Count) return false;
             var row = _grid.Rows[position.Row];

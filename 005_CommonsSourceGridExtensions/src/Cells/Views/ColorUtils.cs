@@ -3,15 +3,15 @@ using System.Drawing;
 namespace Commons.SourceGridExtensions.Cells.Views;
 
 /// <summary>
-/// Colour helpers for the gradient views.
+/// Colour helpers for the grid views (GlassView, the grid styles).
 /// </summary>
-internal static class ColorUtils
+public static class ColorUtils
 {
     /// <summary>
     /// The opaque colour a semi-transparent colour shows over a white background. Example: black at
     /// alpha 192 gives (63, 63, 63).
     /// </summary>
-    public static Color ToOpaque(Color color)
+    public static Color ToOpaque(this Color color)
     {
         float alpha = color.A / 255f;
         return Color.FromArgb(255,
