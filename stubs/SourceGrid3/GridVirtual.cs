@@ -505,9 +505,12 @@ namespace SourceGrid3
             base.OnKeyDown(e);
             KeyDown?.Invoke(this, e);
             if (e.Handled) return;
-            var context = ContextAt(Selection.ActivePosition);
+            var before = Selection.ActivePosition;
+            int scrolled = VScrollBar.Value;
+            var context = ContextAt(before);
             if (context?.Cell != null) Controller.OnKeyDown(context, e);
-            if (!e.Handled) e.Handled = ProcessSpecialKeys(e);
+            // A controller that moved the focus or scrolled has acted on the key, even without setting Handled.
+            if (!e.Handled && Selection.ActivePosition == before && VScrollBar.Value == scrolled) e.Handled = ProcessSpecialKeys(e);
             if (!e.Handled && e.KeyCode == Keys.Tab && Parent != null)
                 e.Handled = Parent.SelectNextControl(this, !e.Shift, true, true, true);
         }
