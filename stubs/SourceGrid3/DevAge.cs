@@ -196,6 +196,7 @@ namespace DevAge.Windows.Forms
         public TextBoxBase()
         {
             BorderStyle = System.Windows.Forms.BorderStyle.None;
+            AutoSize = false;
         }
     }
 }
