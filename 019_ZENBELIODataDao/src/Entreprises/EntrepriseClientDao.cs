@@ -220,21 +220,21 @@ namespace ZENBELIO.Data.Dao.Entreprises
             // hits the default branch and throws.
             switch (entiteJuridique)
             {
-                case EntiteJuridique.EntrepriseIndividuelle:
-                case EntiteJuridique.EIRL:
+                case EntiteJuridique.Particulier_En_Affaires:
+                case EntiteJuridique.Succession:
                     prop = PrepareInstance<ZENBELIO.Data.Entreprises.Clients.Proprietaires.ProprietaireUnique>();
                     break;
-                case EntiteJuridique.Corporation:
+                case EntiteJuridique.OSBL:
                     prop = PrepareInstance<Administrateurs>();
                     break;
-                case EntiteJuridique.Copropriete:
-                case EntiteJuridique.SocieteParActions:
+                case EntiteJuridique.Societe_Capital_Action:
+                case EntiteJuridique.Fiducie:
                     prop = PrepareInstance<Actionnaires>();
                     break;
-                case EntiteJuridique.Cooperative:
-                case EntiteJuridique.SENCommandite:
-                case EntiteJuridique.SENC:
-                case EntiteJuridique.SENCA:
+                case EntiteJuridique.Societe_Nom_Collectif:
+                case EntiteJuridique.Societe_Commandite:
+                case EntiteJuridique.Societe_Participation:
+                case EntiteJuridique.Co_Exploitation:
                     prop = PrepareInstance<Associes>();
                     break;
             }
@@ -249,26 +249,26 @@ namespace ZENBELIO.Data.Dao.Entreprises
                     {
                         switch (entiteJuridique)
                         {
-                            case EntiteJuridique.EntrepriseIndividuelle:
-                            case EntiteJuridique.EIRL:
+                            case EntiteJuridique.Particulier_En_Affaires:
+                            case EntiteJuridique.Succession:
                                 // Dictionary.Add throws if two link rows resolve to the same
                                 // person instance.
                                 proprietaires.Add(
                                     ProprietaireUniqueDao.Get((Guid)reader["proprietaireId"]),this.SignatairesDao.LoadSignedDocs((Guid)reader["proprietaireId"]));
                                 break;
-                            case EntiteJuridique.Corporation:
+                            case EntiteJuridique.OSBL:
                                 proprietaires.Add(AdministrateurDao.Get((Guid)reader["proprietaireId"]),
                                     this.SignatairesDao.LoadSignedDocs((Guid)reader["proprietaireId"]));
                                 break;
-                            case EntiteJuridique.Copropriete:
-                            case EntiteJuridique.SocieteParActions:
+                            case EntiteJuridique.Societe_Capital_Action:
+                            case EntiteJuridique.Fiducie:
                                 proprietaires.Add(ActionnaireDao.Get((Guid)reader["proprietaireId"]),
                                     this.SignatairesDao.LoadSignedDocs((Guid)reader["proprietaireId"]));
                                 break;
-                            case EntiteJuridique.Cooperative:
-                            case EntiteJuridique.SENCommandite:
-                            case EntiteJuridique.SENC:
-                            case EntiteJuridique.SENCA:
+                            case EntiteJuridique.Societe_Nom_Collectif:
+                            case EntiteJuridique.Societe_Commandite:
+                            case EntiteJuridique.Societe_Participation:
+                            case EntiteJuridique.Co_Exploitation:
                                 proprietaires.Add(AssocieDao.Get((Guid)reader["proprietaireId"]),
                                     this.SignatairesDao.LoadSignedDocs((Guid)reader["proprietaireId"]));
                                 break;
@@ -307,23 +307,23 @@ namespace ZENBELIO.Data.Dao.Entreprises
                     Guid propId;
                     switch (entiteJuridique)
                     {
-                        case EntiteJuridique.EntrepriseIndividuelle:
-                        case EntiteJuridique.EIRL:
+                        case EntiteJuridique.Particulier_En_Affaires:
+                        case EntiteJuridique.Succession:
                             // The cast follows the legal form; an owner of another type throws
                             // InvalidCastException here.
                             propId = ProprietaireUniqueDao.Save((IProprietaireUnique)prop);
                             break;
-                        case EntiteJuridique.Copropriete:
-                        case EntiteJuridique.SocieteParActions:
+                        case EntiteJuridique.Societe_Capital_Action:
+                        case EntiteJuridique.Fiducie:
                             propId = ActionnaireDao.Save((IActionnaire)prop);
                             break;
-                        case EntiteJuridique.Corporation:
+                        case EntiteJuridique.OSBL:
                             propId = AdministrateurDao.Save((IAdministrateur)prop);
                             break;
-                        case EntiteJuridique.Cooperative:
-                        case EntiteJuridique.SENCommandite:
-                        case EntiteJuridique.SENC:
-                        case EntiteJuridique.SENCA:
+                        case EntiteJuridique.Societe_Nom_Collectif:
+                        case EntiteJuridique.Societe_Commandite:
+                        case EntiteJuridique.Societe_Participation:
+                        case EntiteJuridique.Co_Exploitation:
                             propId = AssocieDao.Save((IAssocie)prop);
                             break;
                         default:
