@@ -24,7 +24,7 @@ namespace ZENBELIO.Data.Validators
         {
             _ValidatorMap = new Dictionary<Type, Type>();
 
-            _ValidatorMap.Add(typeof(ZENBELIO.Data.Coordonnees.Adresses.IAdresseTypeChanger), typeof(ZENBELIO.Data.Validators.Coordonnees.Adresses.AdresseValidator));
+            _ValidatorMap.Add(typeof(ZENBELIO.Data.Coordonnees.Adresses.Adresse), typeof(ZENBELIO.Data.Validators.Coordonnees.Adresses.AdresseValidator));
             _ValidatorMap.Add(typeof(ZENBELIO.Data.Coordonnees.Adresses.IAdresseAutre), typeof(ZENBELIO.Data.Validators.Coordonnees.Adresses.AdresseAutreValidator));
             _ValidatorMap.Add(typeof(ZENBELIO.Data.Coordonnees.Adresses.IAdresseCA), typeof(ZENBELIO.Data.Validators.Coordonnees.Adresses.AdresseCAValidator));
             _ValidatorMap.Add(typeof(ZENBELIO.Data.Coordonnees.Adresses.IAdresseUS), typeof(ZENBELIO.Data.Validators.Coordonnees.Adresses.AdresseUSValidator));

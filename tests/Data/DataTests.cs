@@ -1,0 +1,134 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Xunit;
+using ZENBELIO.Data.Chiffrier;
+using ZENBELIO.Data.Chiffrier.Contraintes;
+using ZENBELIO.Data.Chiffrier.Factories;
+using ZENBELIO.Data.Chiffrier.Model.File;
+using ZENBELIO.Data.Coordonnees.Adresses;
+using ZENBELIO.Data.Entreprises;
+using ZENBELIO.Data.Entreprises.Clients;
+using ZENBELIO.Data.Entreprises.Clients.Mandats;
+using ZENBELIO.Data.Fiscal;
+using ZENBELIO.Data.Types;
+using ZENBELIO.Data.Validators;
+using ZENBELIO.Data.Validators.Coordonnees.Adresses;
+
+namespace ZENBELIO.Tests.Data
+{
+    public class MontantTests
+    {
+        private static T InCulture<T>(string culture, Func<T> action)
+        {
+            var previous = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
+            try { return action(); }
+            finally { Thread.CurrentThread.CurrentCulture = previous; }
+        }
+
+        [Fact]
+        public void ParsesWhatItPrintsAndTheStatementsFormat()
+        {
+            InCulture("en-US", () =>
+            {
+                Montant m = Montant.Parse("(1,234.50)");
+                Assert.Equal(-1234.5, m.Value);
+                Assert.Equal("-1,234.50", m.ToString());
+                Assert.Equal(m, Montant.Parse(m.ToString()));
+                // The composite format the statements use: negatives in parentheses.
+                Assert.Equal("(1,234)", ((Montant)(-1234.4)).ToString("{0:#,###;(#,###);0}"));
+                Montant bad;
+                Assert.False(Montant.TryParse("douze", out bad));
+                Assert.Equal(Montant.Zero, bad);
+                return 0;
+            });
+        }
+
+        [Fact]
+        public void ArithmeticAndComparisonWorkToTheCent()
+        {
+            Montant somme = (Montant)0.1 + 0.2;
+            Assert.True(somme == (Montant)0.3);
+            Assert.Equal(25.0, (2.5 * (Montant)10 - Montant.Zero).Value);
+            Assert.True((Montant)(-0.01) < Montant.Zero);
+            Assert.False((Montant)1.001 > (Montant)1.0);
+            Assert.Equal((Montant)7.5, new[] { (Montant)5, (Montant)2.5 }.Aggregate(Montant.Zero, Montant.Aggregate));
+        }
+
+        [Fact]
+        public void RoundsToWholeUnits()
+        {
+            Assert.Equal(12.0, ((Montant)12.5).Round().Value);
+            Assert.Equal(13.0, ((Montant)12.5).AccountantRound().Value);
+            Assert.Equal(-13.0, ((Montant)(-12.5)).AccountantRound().Value);
+        }
+    }
+
+    public class ChiffrierFactoryTests
+    {
+        private class Providers : ITypeComptabiliteProvider, IEntiteJuridiqueProvider, ICategoriesAmortissementProvider, IPartiePersonnellesProvider
+        {
+            public TypeComptabilite TypeComptabilite { get; set; }
+            public event EventHandler TypeComptabiliteChanged { add { } remove { } }
+            public EntiteJuridique EntiteJuridique { get; set; }
+            public System.Collections.Generic.IEnumerable<CategorieAmortissement> CategoriesAmortissement { get { return new CategorieAmortissement[0]; } }
+            public System.Collections.Generic.Dictionary<PartieType, PartiePersonnelle> PartiePersonnelles { get; } = new System.Collections.Generic.Dictionary<PartieType, PartiePersonnelle>();
+        }
+
+        private const string Model =
+            "<Chiffrier><MetaSection ModelID=\"A\" Titre=\"Actif\">" +
+            "<Section ModelID=\"s110000\" Titre=\"Encaisse\" IGRF=\"1001\">" +
+            "<Ligne ModelID=\"111000\" Libelle=\"Encaisse\">" +
+            "<SousLigne ModelID=\"1\" Libelle=\"Banque A\"/><SousLigne ModelID=\"2\" Libelle=\"Banque B\"/>" +
+            "</Ligne></Section></MetaSection></Chiffrier>";
+
+        [Fact]
+        public void LineTotalIsTheSumOfItsSubLines()
+        {
+            var providers = new Providers { TypeComptabilite = TypeComptabilite.Balance_Verification };
+            var modelFile = new ChiffrierModelFile(new MemoryStream(Encoding.UTF8.GetBytes(Model)));
+            var factory = new ChiffrierFactory(new MetaSectionFactory(new SectionFactory(
+                new LigneFactory(new SousLigneFactory(), providers, providers, providers))));
+
+            IChiffrier chiffrier = factory.Create(providers, modelFile.SelectModel(ChiffrierContraintes.Tous), null);
+
+            ILigne ligne = chiffrier.Lignes.Single();
+            var sousLignes = ligne.ToList();
+            Assert.Equal(2, sousLignes.Count);
+            sousLignes[0].BalanceVerificationDebit = 100.25;
+            sousLignes[1].BalanceVerificationDebit = 50;
+            sousLignes[1].BalanceVerificationCredit = 20;
+
+            Assert.Equal(150.25, ligne.BalanceVerificationDebit.Value);
+            Assert.Equal(20.0, ligne.BalanceVerificationCredit.Value);
+            // In trial-balance mode the manual amounts are kept; in operation mode they are
+            // computed from balance and operations instead.
+            providers.TypeComptabilite = TypeComptabilite.Operation;
+            Assert.Equal(Montant.Zero, ligne.BalanceVerificationDebit);
+        }
+    }
+
+    public class AdresseValidationTests
+    {
+        [Fact]
+        public void ValidatorRefusesAnUnknownProvinceAndCommitsTheRest()
+        {
+            var adresse = new Adresse();
+            // As InformationContactValidator gets it.
+            var validator = ValidatorFactory.GetValidator<Adresse, AdresseValidator>(adresse);
+
+            validator.Ville = "Rimouski";
+            Assert.ThrowsAny<Exception>(() => validator.Region = "ATLANTIDE");
+            Assert.Equal(0, validator.Validate().ErrorCount);
+            validator.Commit();
+
+            Assert.Equal("Rimouski", adresse.Ville);
+            Assert.Equal("QUEBEC", adresse.Region);
+        }
+    }
+}
