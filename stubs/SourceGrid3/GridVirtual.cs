@@ -63,7 +63,7 @@ namespace SourceGrid3
         public bool GridToolTipActive { get; set; }
         /// <summary>Style sheet applied to the grid; null keeps the views' own looks.</summary>
         public object StyleGrid { get; set; }
-        /// <summary>With AutoSize, GrowAndShrink fits the grid to its rows and columns; GrowOnly never shrinks it.</summary>
+        /// <summary>GrowAndShrink makes AutoSize() also fit the control to its rows and columns.</summary>
         public AutoSizeMode AutoSizeMode { get; set; } = AutoSizeMode.GrowOnly;
 
         /// <summary>Rows above this index stay at the top, outside scrolling.</summary>
@@ -96,7 +96,6 @@ namespace SourceGrid3
             try
             {
                 UpdateScrollBars();
-                if (base.AutoSize) PerformAutoSize();
                 if (_activeEditor != null && _activeEditor.IsEditing && _activeEditor.EditCellContext.Cell is ICell edited && edited.Row < 0)
                     _activeEditor.EndEdit(true);
                 PlaceEditor();
@@ -107,14 +106,6 @@ namespace SourceGrid3
             {
                 _inLayout = false;
             }
-        }
-
-        private void PerformAutoSize()
-        {
-            var size = GetPreferredSize(Size.Empty);
-            if (AutoSizeMode == AutoSizeMode.GrowOnly) size = new Size(Math.Max(size.Width, Width), Math.Max(size.Height, Height));
-            if (Dock == DockStyle.None || Dock == DockStyle.Top || Dock == DockStyle.Bottom) Height = size.Height;
-            if (Dock == DockStyle.None || Dock == DockStyle.Left || Dock == DockStyle.Right) Width = size.Width;
         }
 
         public override Size GetPreferredSize(Size proposedSize) =>
@@ -131,7 +122,6 @@ namespace SourceGrid3
                 v = contentHeight > ClientSize.Height - FixedHeight - (h ? barHeight : 0);
                 h = contentWidth > ClientSize.Width - FixedWidth - (v ? barWidth : 0);
             }
-            if (base.AutoSize) v = h = false;
             SetScrollBar(VScrollBar, v, contentHeight, ClientSize.Height - FixedHeight - (h ? barHeight : 0), DefaultHeight);
             SetScrollBar(HScrollBar, h, contentWidth, ClientSize.Width - FixedWidth - (v ? barWidth : 0), DefaultWidth);
             VScrollBar.Bounds = new Rectangle(ClientSize.Width - barWidth, 0, barWidth, Math.Max(0, ClientSize.Height - (h ? barHeight : 0)));
@@ -142,7 +132,8 @@ namespace SourceGrid3
         public override Rectangle DisplayRectangle => CellsArea;
 
         /// <summary>Sizes every visible column to its widest cell, then every visible row to its highest
-        /// cell at that width (cells spanning several lines are left out).</summary>
+        /// cell at that width (cells spanning several lines are left out); with AutoSizeMode GrowAndShrink
+        /// the control then takes the size of its cells.</summary>
         public new void AutoSize()
         {
             Rows.SuspendLayout();
@@ -153,6 +144,7 @@ namespace SourceGrid3
                 if (Rows[row].Height > 0) Rows[row].Height = Math.Max(1, MeasureLine(row, true));
             Columns.ResumeLayout();
             Rows.ResumeLayout();
+            if (AutoSizeMode == AutoSizeMode.GrowAndShrink) ClientSize = GetPreferredSize(Size.Empty);
         }
 
         private int MeasureLine(int index, bool isRow)
