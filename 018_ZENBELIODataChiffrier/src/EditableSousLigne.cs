@@ -65,7 +65,7 @@ namespace ZENBELIO.Data.Chiffrier {
 
 		protected override Montant FormulaBilanDebit() {
 			if (!Ligne.Model.BilanZero) {
-				// On credit-basis accounting the balance mirrors the comparative instead of
+				// In Operation accounting the balance mirrors the comparative instead of
 				// summing detail balance amounts; BilanZero takes precedence and forces zero
 				// either way.
 				if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation) {

@@ -124,7 +124,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected sealed override Montant FormulaOperationDebit()
         {
-            // Only Normal accounting books amortization on disposals; every other type yields zero
+            // Only Operation accounting books amortization on disposals; every other type yields zero
             // debit.
             if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation)
             {

@@ -179,10 +179,10 @@ namespace ZENBELIO.Data.Chiffrier
         /// </summary>
         public Montant BalanceVerificationDebit
         {
-            // In Normalise mode the order is the manual value, then the default when
-            // UseBVDebitDefault holds, then the computed value. In Simplifie mode the computed
+            // In Balance_Verification mode the order is the manual value, then the default when
+            // UseBVDebitDefault holds, then the computed value. In Operation mode the computed
             // value is always returned and any stored manual value is ignored. Computed example in
-            // Simplifie: comparatif debit 100 with operation debit 25 gives 125. In Normalise
+            // Operation: comparatif debit 100 with operation debit 25 gives 125. In Balance_Verification
             // BilanDebit is zero, so only the operation amount remains.
             get
             {
@@ -211,7 +211,7 @@ namespace ZENBELIO.Data.Chiffrier
             set
             {
                 // The value is stored in either mode. IsBalanceVerificationDebitManual therefore
-                // reports true even in Simplifie mode, where the getter ignores the value.
+                // reports true even in Operation mode, where the getter ignores the value.
                 _balanceVerificationDebit = value;
                 EventExtensions.Raise(SousLigneChanged, this);
             }
@@ -261,7 +261,7 @@ namespace ZENBELIO.Data.Chiffrier
         /// </summary>
         public Montant OperationDebit
         {
-            // A manual operation amount is honoured only in Simplifie mode. In Normalise mode the
+            // A manual operation amount is honoured only in Operation mode. In Balance_Verification mode the
             // formula is always used, whatever was set, and the base formula returns zero.
             get
             {
@@ -598,7 +598,7 @@ namespace ZENBELIO.Data.Chiffrier
         /// <summary>
         /// Rolls the year forward. Last year's comparatif moves to the second comparatif column,
         /// this year's current amount becomes the new initial comparatif, and manual comparatifs
-        /// are dropped. The current amounts are read first because in Simplifie mode they depend on
+        /// are dropped. The current amounts are read first because in Operation mode they depend on
         /// ComparatifDebit/Credit through BilanDebit/Credit. Reading them after the reassignment
         /// would give a different result.
         /// </summary>
@@ -997,7 +997,7 @@ namespace ZENBELIO.Data.Chiffrier
             if (TypeComptabiliteProvider.TypeComptabilite != TypeComptabilite.Operation || _ligneChiffrier.Model.BilanZero)
                 return Montant.Zero;
 
-            // Example: in Simplifie mode, comparatif debit 200 and no operations give a
+            // Example: in Operation mode, comparatif debit 200 and no operations give a
             // trial-balance debit of 200.
             return ComparatifDebit;
         }

@@ -54,7 +54,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected override Montant FormulaOperationDebit()
         {
-            // Under Mixte accounting the whole total is posted as debit, with no comparison to the
+            // Under Operation accounting the whole total is posted as debit, with no comparison to the
             // balance.
             if (_typeComptabilite.TypeComptabilite == TypeComptabilite.Operation)
                 return Total;

@@ -10,7 +10,7 @@ namespace ZENBELIO.Data.Chiffrier
 {
     /// <summary>
     /// Opening-balance sub-line for shareholders. Its amount comes from the prior-year comparatives
-    /// of the worksheet sections in Velocity mode, and from the entered details otherwise. The
+    /// of the worksheet sections in Operation mode, and from the entered details otherwise. The
     /// result is cached until the worksheet reports a change.
     /// </summary>
     public class SousLigneSoldeDebutActionnaires : EditableSousLigne, IDisposable
@@ -118,7 +118,7 @@ namespace ZENBELIO.Data.Chiffrier
         }
 
         /// <summary>
-        /// In Velocity mode the operation columns show the details as entered. Otherwise they show
+        /// In Operation mode the operation columns show the details as entered. Otherwise they show
         /// the positive part of Result, and a zero result goes to debit.
         /// </summary>
         protected override Montant FormulaOperationDebit()
@@ -172,7 +172,7 @@ namespace ZENBELIO.Data.Chiffrier
         }
 
         /// <summary>
-        /// Client mode shows no balance-sheet amount at all. In other modes the credit side of the
+        /// Operation mode shows no balance-sheet amount at all. In other modes the credit side of the
         /// operation becomes the debit side of the balance sheet, so the opening balance is
         /// reversed.
         /// </summary>

@@ -10,7 +10,7 @@ namespace ZENBELIO.Data.Chiffrier
 {
     /// <summary>
     /// Opening-balance sub-line for partners. The operation columns net the entered details, and in
-    /// Velocity mode the balance-sheet columns come from the comparatives of section 310000.
+    /// Operation mode the balance-sheet columns come from the comparatives of section 310000.
     /// </summary>
     public class SousLigneSoldeDebutAssocies : EditableSousLigne, IDisposable
     {
@@ -113,7 +113,7 @@ namespace ZENBELIO.Data.Chiffrier
             if (!_resultDebitUpdated)
             {
                 // Indexes the section directly, with no Contains check as on the shareholders
-                // line, so section 310000 must exist in Velocity mode. Debit and credit are kept
+                // line, so section 310000 must exist in Operation mode. Debit and credit are kept
                 // as they stand and not netted.
                 _resultDebit = TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation
                                    ? _chiffrier.Sections[Section].Aggregate(Montant.Zero, (m, l) => m + l.ComparatifDebit)

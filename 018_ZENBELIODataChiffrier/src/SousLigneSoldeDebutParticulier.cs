@@ -15,7 +15,7 @@ namespace ZENBELIO.Data.Chiffrier
     public class SousLigneSoldeDebutParticulier : EditableSousLigne, IDisposable
     {
         /// <summary>
-        /// Read by direct index in Velocity mode, so the worksheet must contain this section.
+        /// Read by direct index in Operation mode, so the worksheet must contain this section.
         /// </summary>
         private const string Section = "300000";
         private readonly IChiffrier _chiffrier;

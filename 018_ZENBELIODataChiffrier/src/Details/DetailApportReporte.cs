@@ -80,8 +80,8 @@ namespace ZENBELIO.Data.Chiffrier.Details
     }
 
     /// <summary>
-    /// Outside Societaire accounting the new contribution goes straight into the balance; under
-    /// Societaire it shows as an operation credit instead.
+    /// Outside Operation accounting the new contribution goes straight into the balance; under
+    /// Operation it shows as an operation credit instead.
     /// </summary>
     public override Montant BilanCredit
     {

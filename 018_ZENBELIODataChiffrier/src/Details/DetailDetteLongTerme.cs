@@ -41,7 +41,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
 
 		public override Montant BilanCredit
 		{
-            // Under COMPTA_FISCALE the balance stays at the opening amount and the movements
+            // Under Operation the balance stays at the opening amount and the movements
             // appear as operations instead. Example: 1000 opening, 200 new, 150 repaid gives 1050
             // otherwise.
             get { return TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Operation ? SoldeAnP : SoldeAnP + _NewEmprunt - _CapitalRembourse; }

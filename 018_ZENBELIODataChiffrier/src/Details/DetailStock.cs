@@ -62,7 +62,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
 			get
 			{
 				// No manual entry is made when the automatic adjustment covers this line or all
-				// stocks, under SBL accounting, or when stock did not fall.
+				// stocks, under Balance_Verification accounting, or when stock did not fall.
 				if (RegulAutoProvider.IsEnabled(Parent.SousLigne.Ligne.NoLigne) ||
 					RegulAutoProvider.IsEnabled("Stocks") ||
                     TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Balance_Verification ||
