@@ -18,6 +18,9 @@ using ZENBELIO.Data.Fiscal;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Data.Validators;
 using ZENBELIO.Data.Validators.Coordonnees.Adresses;
+using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
+using ZENBELIO.Data.Personnes;
+using ZENBELIO.Documents;
 
 namespace ZENBELIO.Tests.Data
 {
@@ -129,6 +132,42 @@ namespace ZENBELIO.Tests.Data
 
             Assert.Equal("Rimouski", adresse.Ville);
             Assert.Equal("QUEBEC", adresse.Region);
+        }
+    }
+
+    public class SignatairesTests
+    {
+        private class Documents : IDocumentsProvider
+        {
+            public System.Collections.Generic.List<Document> All = new System.Collections.Generic.List<Document>();
+            public System.Collections.Generic.IEnumerable<Document> AllDocuments { get { return All; } }
+            public System.Collections.Generic.IEnumerable<Document> EtatsDocuments { get { return All; } }
+            public System.Collections.Generic.IEnumerable<Document> NotesDocuments { get { return All; } }
+            public System.Collections.Generic.IEnumerable<Document> LettresDocuments { get { return All; } }
+        }
+
+        [Fact]
+        public void PartnersSignOnlyTheirDocumentsTheyAreActivatedFor()
+        {
+            var documents = new Documents();
+            var bilan = new Document("Bilan", "Bilan") { TypeSignataire = TypeSignataire.Tous };
+            var resolution = new Document("ResolutionActionnaires", "Résolution") { TypeSignataire = TypeSignataire.Actionnaire };
+            documents.All.Add(bilan);
+            documents.All.Add(resolution);
+
+            var associes = new Associes(documents);
+            IAssocie marie = associes.TypedCreate(new Personne { Nom = "Roy", Prenom = "Marie" });
+            IAssocie luc = associes.TypedCreate(new Personne { Nom = "Roy", Prenom = "Luc" });
+
+            // Partners can only sign the documents meant for partners.
+            Assert.Equal(new[] { bilan }, associes.GetDocuments());
+            associes.SetActivation(marie, new[] { bilan }, true);
+
+            Assert.Equal(new IPersonne[] { marie }, associes.GetSignataires(bilan));
+            Assert.True(associes.GetActivation(marie, new[] { bilan }));
+            Assert.False(associes.GetActivation(luc, new[] { bilan }));
+            associes.Remove(marie);
+            Assert.Empty(associes.GetSignataires(bilan));
         }
     }
 }
