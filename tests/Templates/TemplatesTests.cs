@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+using ZENBELIO.Documents;
+using ZENBELIO.Documents.Etats;
+using ZENBELIO.Documents.Etats.Factories;
+using ZENBELIO.Documents.Etats.Formules;
+using ZENBELIO.Documents.Etats.Modeles;
+using ZENBELIO.Documents.Etats.Modeles.Factories;
+using ZENBELIO.Documents.Etats.Styles;
+
+namespace ZENBELIO.Tests.Templates
+{
+    /// <summary>
+    /// The statement templates and the style sheet that 016 embeds (016_ZENBELIOCore/resources),
+    /// read the way the program reads them: HTMLEtatModelFactory, CSSStyleParser, EtatFactory.
+    /// </summary>
+    public class TemplatesTests
+    {
+        private const string Prefix = "ZENBELIO.Core.Documents.Etats.Models.";
+
+        private class AllCellsVisible : ICellVisibilityProvider
+        {
+            public bool IsCellVisible(CellModel cell) { return true; }
+            public event EventHandler ConditionsChanged { add { } remove { } }
+        }
+
+        private static string Root
+        {
+            get
+            {
+                var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+                while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "016_ZENBELIOCore")))
+                    dir = dir.Parent;
+                Assert.NotNull(dir);
+                return dir.FullName;
+            }
+        }
+
+        private static string Resources
+        {
+            get { return Path.Combine(Root, "016_ZENBELIOCore", "resources"); }
+        }
+
+        [Fact]
+        public void EveryTemplateTheEtatsManagerNamesIsThere()
+        {
+            var manager = File.ReadAllText(Path.Combine(Root, "016_ZENBELIOCore", "src", "Managers", "EtatsManager.cs"));
+            var names = Regex.Matches(manager, "\"(" + Regex.Escape(Prefix) + "[^\"]+\\.htm)\"").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().ToList();
+
+            Assert.True(names.Count > 90);
+            Assert.Empty(names.Where(n => !File.Exists(Path.Combine(Resources, n))));
+        }
+
+        [Fact]
+        public void EveryTemplateBuildsWithAStyleForEachRow()
+        {
+            var styles = new StyleRepository();
+            using (var css = File.OpenRead(Path.Combine(Resources, Prefix + "Styles.css")))
+                new CSSStyleParser().Parse(styles, css);
+            var identifierProvider = new IdentifierProvider();
+            var manualValues = new DataHeapManualValueProvider(new SimpleDataHeap());
+            var visibility = new AllCellsVisible();
+            var factory = new EtatFactory(new HTMLEtatModelFactory(), manualValues, visibility, new ColumnFactory(identifierProvider),
+                new RowFactory(identifierProvider, styles, manualValues, new RowPageBreakManager(), visibility, new CellFactory(identifierProvider, manualValues)));
+
+            var files = Directory.GetFiles(Resources, Prefix + "*.htm");
+            Assert.True(files.Length > 90);
+            var failures = new List<string>();
+            foreach (var file in files)
+            {
+                try
+                {
+                    Etat etat;
+                    using (var stream = File.OpenRead(file))
+                        etat = factory.BuildEtat(stream, new FormulasProvider(), new Document(Path.GetFileNameWithoutExtension(file), "Etat"));
+                    Assert.NotEmpty(etat.Rows);
+                    foreach (var row in etat.Rows)
+                    {
+                        Assert.NotNull(row.Style);
+                        Assert.NotNull(row.Cells.ToList());
+                    }
+                }
+                catch (Exception e)
+                {
+                    failures.Add(Path.GetFileName(file) + ": " + e.GetType().Name + " " + e.Message);
+                }
+            }
+            Assert.Empty(failures);
+        }
+    }
+}
