@@ -56,7 +56,7 @@ public class FullWidthGrid : Grid
             remainingWidth -= SystemInformation.VerticalScrollBarWidth;
         }
 
-        remainingWidth = this.Columns.Cast<ColumnInfo>().Where(otherColumn => otherColumn != null && otherColumn != column).Aggregate(remainingWidth, (current, otherColumn) => current - otherColumn.Width);
+        remainingWidth = Enumerable.Cast<ColumnInfo>(this.Columns).Where(otherColumn => otherColumn != null && otherColumn != column).Aggregate(remainingWidth, (current, otherColumn) => current - otherColumn.Width);
 
         // When the other columns are wider than the grid, the width is clamped to 0 rather than
         // going negative.

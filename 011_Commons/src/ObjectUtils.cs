@@ -20,13 +20,5 @@ namespace Commons
 				return (T)Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 			return (T)value;
 		}
-
-		/// <summary>
-		/// A sequence keeps LINQ's element-wise cast, also in code under the Commons namespace.
-		/// </summary>
-		public static System.Collections.Generic.IEnumerable<T> Cast<T>(this System.Collections.IEnumerable source)
-		{
-			return System.Linq.Enumerable.Cast<T>(source);
-		}
 	}
 }

@@ -229,7 +229,7 @@ namespace ZENBELIO.Data.Chiffrier
 
                         if ((flags & ChiffrierItemFlags.Details) == ChiffrierItemFlags.Details)
                         {
-                            items.AddRange(Enumerable.Cast<IChiffrierItem>(sousLigne.Details.Where(detail => predicate(detail))));
+                            items.AddRange(sousLigne.Details.Where(detail => predicate(detail)).Cast<IChiffrierItem>());
                         }
                     }
                 }
