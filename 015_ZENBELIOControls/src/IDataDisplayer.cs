@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using ZENBELIO.Data.Validators;
 
-using DevComponents.DotNetBar.Validator;
 using DevComponents.DotNetBar;
 using ZENBELIO.Data;
 

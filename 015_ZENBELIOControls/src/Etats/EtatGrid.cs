@@ -11,7 +11,6 @@ using Commons.SourceGridExtensions.Cells.Editors;
 using Commons.SourceGridExtensions.Cells.Models;
 using Commons.SourceGridExtensions.Cells.Views;
 using DevAge.ComponentModel;
-using DevAge.ComponentModel.Validator;
 using DevAge.Drawing;
 using ZENBELIO.Controls.Chiffrier;
 using ZENBELIO.Documents;

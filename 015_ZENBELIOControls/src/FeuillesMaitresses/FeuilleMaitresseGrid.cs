@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.DirectoryServices.AccountManagement;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -20,9 +19,7 @@ using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Chiffrier.FeuillesMaitresses;
 using ZENBELIO.Data.Chiffrier.LinkedFiles;
 using ZENBELIO.Data.Chiffrier.Regularisations;
-using ZENBELIO.Data.Chiffrier.SousLignesEditeurs;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Data.Gl;
 using ZENBELIO.Data.Types;
 using SourceGrid3;
 using SourceGrid3.Cells;

@@ -6,7 +6,6 @@ using ZENBELIO.Data.Agricole.Contingents;
 using DevComponents.DotNetBar;
 using DevComponents.Editors;
 using DevComponents.DotNetBar.Controls;
-using ZENBELIO.Data.Enums;
 
 namespace ZENBELIO.Controls.Agricole.Contingents
 {

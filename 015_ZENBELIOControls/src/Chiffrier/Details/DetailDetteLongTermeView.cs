@@ -26,9 +26,6 @@ using SourceGrid3.Cells.Real;
 using CellViews = SourceGrid3.Cells.Views;
 using CheckBox = SourceGrid3.Cells.Real.CheckBox;
 using ContentAlignment = DevAge.Drawing.ContentAlignment;
-using DataDescriptionPair = Commons.SourceGridExtensions.Cells.Content.DataDescriptionPair<object, ZENBELIO.Data.Validators.DataDescriptions.DataDescription>;
-using IRow = ZENBELIO.Data.Chiffrier.IRow;
-using Row = ZENBELIO.Data.Chiffrier.Row;
 
 namespace ZENBELIO.Controls.Chiffrier.Details
 {

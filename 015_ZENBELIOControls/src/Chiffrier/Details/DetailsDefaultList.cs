@@ -7,7 +7,6 @@ using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using Commons;
 using Commons.Objects;
-using Commons.ObjectExtensions;
 using Commons.SourceGridExtensions.Cells.Models;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Real;

@@ -2,16 +2,14 @@
 
 using System.Linq;
 using System.Windows.Forms;
-using Commons.Forms;
+using Commons;
 using Commons.Objects;
 using Commons.SourceGridExtensions.Cells;
 using Commons.SourceGridExtensions.Cells.Controllers;
 using Commons.SourceGridExtensions.Cells.Models;
-using DevAge.Core;
 using DevAge.Drawing;
 using ZENBELIO.Controls.Chiffrier.Editors;
 using ZENBELIO.Data.Chiffrier.Details;
-using ZENBELIO.Data.Protocols;
 using ZENBELIO.Data.Types;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Real;

@@ -13,10 +13,7 @@ using Commons.SourceGridExtensions;
 using Commons.SourceGridExtensions.Cells.Controllers;
 using Commons.SourceGridExtensions.Cells.Models;
 using Commons.SourceGridExtensions.Cells.Editors;
-using Commons.Validation;
-using Commons.Validation.Validators;
 using ZENBELIO.Controls.Chiffrier.Editors;
-using ZENBELIO.Controls.Utils;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Types;
 

@@ -10,9 +10,7 @@ using Commons.Objects;
 using Commons.SourceGridExtensions.Cells.Controllers;
 using Commons.SourceGridExtensions.Cells.Editors;
 using Commons.SourceGridExtensions.Cells.Models;
-using Commons.SourceGridExtensions.Cells.Real;
 using Commons.SourceGridExtensions.Cells.Views;
-using Commons.SourceGridExtensions.RowProvider;
 
 using ZENBELIO.Controls.Chiffrier.Editors;
 using ZENBELIO.Data;

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
 
-using DevAge.Ui.Utils;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Controllers;
 using SourceGrid3.Cells.Editors;
@@ -19,7 +18,6 @@ using Commons.SourceGridExtensions.Cells.Views;
 using ZENBELIO.Controls.Chiffrier.Editors;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Data.Fiscalite.Immobilisations;
 using ZENBELIO.Data.Types;
 
 namespace ZENBELIO.Controls.Chiffrier.Details

@@ -3,12 +3,9 @@ using System.Linq;
 using System.Windows.Forms;
 
 using ZENBELIO.Controls.Chiffrier.Editors;
-using ZENBELIO.Controls.Chiffrier.GridsStyle;
 
-using ZENBELIO.Data.Controllers.Validation;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Chiffrier.Details;
-using ZENBELIO.Data.Chiffrier.Nodes;
 using ZENBELIO.Data.Types;
 
 using Commons.Objects;

@@ -8,6 +8,7 @@ using Commons;
 using ZENBELIO.Controls.Chiffrier.Regularisations;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;
+using ZENBELIO.Data.Chiffrier.Regularisations;
 using Detail = ZENBELIO.Data.Chiffrier.Details.Detail;
 using ILedgerBase = ZENBELIO.Data.Chiffrier.IChiffrierItem;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
-using Commons.Message;
 using ZENBELIO.Core.Messages;
 
 using ZENBELIO.Controls.Common;
 using ZENBELIO.Data;
-using ZENBELIO.Data.Common;
 using ZENBELIO.Data.Controllers;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Validators;

@@ -1,10 +1,8 @@
 using System.Windows.Forms;
-using Commons.Message;
 using ZENBELIO.Core.Messages;
 
 using ZENBELIO.Controls.Common;
 using ZENBELIO.Data;
-using ZENBELIO.Data.Common;
 using ZENBELIO.Data.Controllers;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Validators;

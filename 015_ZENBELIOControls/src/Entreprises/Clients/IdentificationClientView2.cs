@@ -1,7 +1,6 @@
 #region Using Directives
 
 using ZENBELIO.Controls.Entreprises.Clients.Proprietaires;
-using ZENBELIO.Controls.Entreprises.EntreprisesActivites;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Agricole.Contingents;
 using ZENBELIO.Data.Agricole.Superficies;
@@ -14,7 +13,6 @@ using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
 using ZENBELIO.Data.Fiscal;
 using ZENBELIO.Data.Fournisseurs;
 using ZENBELIO.Data.Personnes;
-using ZENBELIO.Data.System;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Commons.Utils;
 using ZENBELIO.Data.Controllers.Entreprises;
 using ZENBELIO.Data.Entreprises;
-using ZENBELIO.Data.Stagiaires;
 using ZENBELIO.Controls.Personnes;
 
 namespace ZENBELIO.Controls.Entreprises.InstitutionsFinancieres

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Commons;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Data.Entreprises.Transactions;
 using ZENBELIO.Data.Personnes;
 using ZENBELIO.Data.Entreprises;
 

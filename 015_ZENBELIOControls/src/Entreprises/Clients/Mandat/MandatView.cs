@@ -10,7 +10,6 @@ using Commons.Controls;
 using ZENBELIO.Controls.Common;
 using ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Controls.Utils;
 using ZENBELIO.Data;
 using ZENBELIO.Data.Controllers.Entreprises;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;

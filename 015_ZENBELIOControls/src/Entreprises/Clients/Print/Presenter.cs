@@ -8,17 +8,12 @@ using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Personnes;
 using ZENBELIO.Core.Services;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Documents.Structures;
 using ZENBELIO.Documents;
 using ZENBELIO.Data;
-using ZENBELIO.Data.Industrie;
 using ZENBELIO.Documents.Factories;
-using ZENBELIO.Documents.Structures.ComboBox;
 using ZENBELIO.Controls.Entreprises.Clients.Print;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
 using ZENBELIO.Controls.Entreprises.Clients.Mandat;
-using ZENBELIO.Data.Rapports.BilanRapportFinal;
-using ZENBELIO.Data.Rapports.SuivreRevision;
 namespace ZENBELIO.Controls.Entreprises.Clients.Print
 {
 	/// <summary>
