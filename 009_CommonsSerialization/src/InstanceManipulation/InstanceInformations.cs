@@ -7,7 +7,7 @@ namespace Commons.Serialization.InstanceManipulation
     /// Loose per-instance values keyed by string, using the default case-sensitive string
     /// comparison.
     /// </summary>
-    public class InstanceInformations
+    public class InstanceInformations : IEnumerable<KeyValuePair<string, object>>
     {
         private readonly Dictionary<string, object> values;
 
@@ -44,6 +44,24 @@ namespace Commons.Serialization.InstanceManipulation
             }
 
             values.Add(key, value);
+        }
+
+        /// <summary>
+        /// Lets the DAOs fill an instance with a collection initializer.
+        /// </summary>
+        public void Add(string key, object value)
+        {
+            Set(key, value);
+        }
+
+        public IEnumerator<KeyValuePair<string, object>> GetEnumerator()
+        {
+            return values.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
         public object this[string key]
