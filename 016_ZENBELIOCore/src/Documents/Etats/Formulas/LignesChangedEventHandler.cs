@@ -3,6 +3,7 @@ using ZENBELIO.Data.Entreprises.Clients;
 using System; 
 using System.Collections.Generic; 
 using System.Linq;  
+using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
 
 namespace ZENBELIO.Core.Documents.Etats.Formulas
 {

@@ -4,6 +4,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
     using ZENBELIO.Data.Entreprises.Clients;
     using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
     using ZENBELIO.Data.Personnes;
+    using ProprietaireUnique = ZENBELIO.Data.Personnes.ProprietaireUnique;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -19,6 +19,17 @@ namespace ZENBELIO.Documents.Etats.Formules
         /// Ligne ou colonne visible dans les aperçus et impressions mais cachée à l'écran
         /// </summary>
         PrintVisible = 2,
+
+        // Other names the statements use for the same states: shown everywhere, or hidden.
+        Visible = PrintVisible,
+        VisibleAndActive = PrintVisible,
+        PackingVisible = PrintVisible,
+        Printer = PrintVisible,
+        All = PrintVisible,
+        Invisible = Hidden,
+        ForceInvisible = Hidden,
+        Collapsed = Hidden,
+        None = Hidden,
     }
 
     /// <summary>

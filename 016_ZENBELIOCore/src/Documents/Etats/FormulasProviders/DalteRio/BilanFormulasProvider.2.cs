@@ -2,10 +2,8 @@ using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Data;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Dao;
-using ZENBELIO.Data.Legacy;
-using ZENBELIO.Documents.Bilan;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.FormulasProviders;
+using ZENBELIO.Core.Documents.Etats.FormulasProviders;
 using System;
 
 

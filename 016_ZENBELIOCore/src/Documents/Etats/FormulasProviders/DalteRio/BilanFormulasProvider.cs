@@ -1,6 +1,6 @@
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
-using AnneesFormulas = ZENBELIO.Documents.Etats.Formulas.AnneesFormulas;
+using AnneesFormulas = ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas;
 using FormulasProvider = ZENBELIO.Documents.Etats.Formules.FormulasProvider;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio

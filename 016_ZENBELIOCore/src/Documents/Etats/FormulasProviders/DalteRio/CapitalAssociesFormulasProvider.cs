@@ -6,11 +6,10 @@ using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using Commons.Utils;
 using ZENBELIO.Data.Personnes;
-using ZENBELIO.Data.Users.Configuration;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 {
@@ -435,16 +434,16 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 				Unregister = h => { soldeDebutPrecedent.ValueChanged -= h; ajoutsPrecedent.ValueChanged -= h; deductionsPrecedent.ValueChanged -= h; }
 			});
 
-			// NoAutoAdjust keeps the opening balance row visible even when it holds zeros.
-			this.provider.SetRow("main.Solde Debut", new Visibility(new AppliedVisibilityFormula(r => VisibleState.NoAutoAdjust)));
+			// Visible keeps the opening balance row visible even when it holds zeros.
+			this.provider.SetRow("main.Solde Debut", new Visibility(new AppliedVisibilityFormula(r => VisibleState.Visible)));
 
 			// cacher si pas d'ajouts
 			var titreAjouts = Etat.GetRow(EtatTypes.CapitalAssocies, "main.Ajouts");
 			// The section titles are shown only while at least one row in their section is
 			// visible.
-			this.provider.SetRow("main.AjoutsTitre", new Visibility(Visibility.AnyVisible(VisibleState.NoAutoAdjust, titreAjouts)));
+			this.provider.SetRow("main.AjoutsTitre", new Visibility(Visibility.AnyVisible(VisibleState.Visible, titreAjouts)));
 			var titreDeductions = Etat.GetRow(EtatTypes.CapitalAssocies, "main.Deductions");
-			this.provider.SetRow("main.DeductionsTitre", new Visibility(Visibility.AnyVisible(VisibleState.NoAutoAdjust, titreDeductions)));
+			this.provider.SetRow("main.DeductionsTitre", new Visibility(Visibility.AnyVisible(VisibleState.Visible, titreDeductions)));
 
 		}
 

@@ -8,12 +8,10 @@ using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
-using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Core.Data;
-using ZENBELIO.Core.Data.Entreprises;
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Documents.Etats.FormulasProviders;
+using ZENBELIO.Documents.Etats.Formules;
+using ZENBELIO.Core.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.FormulasProviders;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 {

@@ -4,7 +4,7 @@ using ZENBELIO.Data;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using System.Linq;
 
@@ -230,15 +230,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             IRow totalCreance = Etat.GetRow(EtatTypes.DebiteursCrediteurs, "main", "Total creances");
             // The section title follows the state of its total row. When that total row is hidden,
             // the title is hidden too.
-            _provider.SetRow("main.Titre creances", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Mode, totalCreance)));
+            _provider.SetRow("main.Titre creances", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Visible, totalCreance)));
 
             IRow crediteur = Etat.GetRow(EtatTypes.DebiteursCrediteurs, "main", "Total crediteurs");
             // The row key is written "titre Crediteurs" with a lowercase t, unlike the other two
             // titles. It has to match the report layout exactly as written.
-            _provider.SetRow("main.titre Crediteurs", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Mode, crediteur)));
+            _provider.SetRow("main.titre Crediteurs", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Visible, crediteur)));
 
             IRow fraisCourus = Etat.GetRow(EtatTypes.DebiteursCrediteurs, "main", "Total frais courus");
-            _provider.SetRow("main.Titre frais courus", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Mode, fraisCourus)));
+            _provider.SetRow("main.Titre frais courus", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Visible, fraisCourus)));
         }
 
         /// <summary>

@@ -2,10 +2,9 @@ using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Data;
 using ZENBELIO.Data.Controllers;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Data.Filters;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio

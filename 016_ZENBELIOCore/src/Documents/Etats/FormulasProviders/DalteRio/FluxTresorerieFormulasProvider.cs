@@ -5,7 +5,7 @@ using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Chiffrier.Model;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using System;
 using System.Linq;

@@ -6,7 +6,7 @@ using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
@@ -147,7 +147,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     "main.Total ligne",
                     new Visibility
                     (
-                        new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.AnyHidden, 2, Etat.GetRow(EtatTypes.FraisAdministratifs, "main", "Frais")).Invoke(r))
+                        new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(EtatTypes.FraisAdministratifs, "main", "Frais")).Invoke(r))
                     )
                 );
             provider.SetRow
@@ -155,7 +155,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     "main.Total",
                     new Visibility
                     (
-                        new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.AnyHidden, 2, Etat.GetRow(EtatTypes.FraisAdministratifs, "main", "Frais")).Invoke(r))
+                        new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(EtatTypes.FraisAdministratifs, "main", "Frais")).Invoke(r))
                     )
                 );
             provider.SetRow
@@ -163,7 +163,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     "main.Total double lignes",
                     new Visibility
                     (
-                        new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.AnyHidden, 1, Etat.GetRow(EtatTypes.FraisAdministratifs, "main", "Frais")).Invoke(r))
+                        new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(EtatTypes.FraisAdministratifs, "main", "Frais")).Invoke(r))
                     )
                 );
         }

@@ -7,7 +7,7 @@ using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Data.Chiffrier;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio {
     /// <summary>

@@ -36,7 +36,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         /// Initialize reads them straight away.
         /// </summary>
         public static OrderFormulas Orders { get; set; }
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
         public static ChiffrierFormulas Chiffrier { get; set; }
         public static EtatFormulas Etat { get; set; }
         public static EntrepriseFormulas Entreprise { get; set; }

@@ -1,14 +1,11 @@
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Core.Documents.Etats.Formulas.Accesseurs;
 using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
-using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier.Common;
 using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
-using ZENBELIO.Core.Documents.Etats.Utilities;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Dao;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using System.Linq;
 

@@ -1,12 +1,10 @@
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Core.Documents.Etats.Formulas.Accesseurs;
 using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
-using ZENBELIO.Core.Documents.Etats.Utilities;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio

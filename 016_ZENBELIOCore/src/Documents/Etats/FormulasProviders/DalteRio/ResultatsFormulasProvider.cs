@@ -8,7 +8,7 @@ using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio

@@ -37,7 +37,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 		/// <summary>
 		/// Éléments pour les années
 		/// </summary>
-		public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+		public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
 
 		/// <summary>
 		/// Éléments pour le chiffrier

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations;
 using ZENBELIO.Documents;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal {

@@ -4,9 +4,6 @@ using ZENBELIO.Data.Controllers;
 using ZENBELIO.Data.Dao;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Shared._2002._2016.Fiscal.Recuperation;
-using ZENBELIO.Documents.Shared.Fiscal.DispositionAuto;
-using ZENBELIO.Documents.Templates;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Data.Chiffrier.Fiscal;
 using ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations;
@@ -335,14 +332,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             // The section headers appear only when their Total row is visible in black, so empty
             // sections hide their header.
             var row = Etat.GetRow(EtatTypes.Fisc_Disposition_Auto, "main.Produits Disposition", "Total");
-            _provider.SetRow("main.Produits Disposition.Header", new Visibility(Visibility.AnyVisible(VisibleState.Black, row)));
+            _provider.SetRow("main.Produits Disposition.Header", new Visibility(Visibility.AnyVisible(VisibleState.Visible, row)));
 
             var row2 = Etat.GetRow(EtatTypes.Fisc_Disposition_Auto, "main.FNACC", "Total");
-            _provider.SetRow("main.FNACC.Header", new Visibility(Visibility.AnyVisible(VisibleState.Black, row2)));
+            _provider.SetRow("main.FNACC.Header", new Visibility(Visibility.AnyVisible(VisibleState.Visible, row2)));
 
             // The category and recapture rows are always shown, regardless of their values.
-            _provider.SetRow("main.Produits Disposition.Categorie", new Visibility(Visibility.FixedState(VisibleState.Black)));
-            _provider.SetRow("main.Recuperation", new Visibility(Visibility.FixedState(VisibleState.Black)));
+            _provider.SetRow("main.Produits Disposition.Categorie", new Visibility(Visibility.FixedState(VisibleState.Visible)));
+            _provider.SetRow("main.Recuperation", new Visibility(Visibility.FixedState(VisibleState.Visible)));
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Core.Extensions;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Fiscal;
 using ZENBELIO.Data.Personnes;
@@ -372,21 +371,21 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 				IRow mciaRow = Etat.GetRow(EtatTypes.Fisc_Disposition_BIA, "main.Recuperation Amortissement", "MCIA");
 				_provider.SetRow("main.Recuperation Amortissement.Header", new Visibility
 				{
-					Method = Visibility.AnyVisible(VisibleState.WhiteSpace, moindreRow, mciaRow)
+					Method = Visibility.AnyVisible(VisibleState.Visible, moindreRow, mciaRow)
 				});
 
 				// Revenu Agricole 
 				IRow tauxRow = Etat.GetRow(EtatTypes.Fisc_Disposition_BIA, "main.Revenu Agricole", "Taux Impot");
 				_provider.SetRow("main.Revenu Agricole.Header", new Visibility
 				{
-					Method = Visibility.Visible(VisibleState.WhiteSpace, tauxRow)
+					Method = Visibility.Visible(VisibleState.Visible, tauxRow)
 				});
 
 				// Repartition
 				IRow itemRepRow = Etat.GetRow(EtatTypes.Fisc_Disposition_BIA, "main.Repartition", "Item");
 				_provider.SetRow("main.Repartition.Header", new Visibility
 				{
-					Method = Visibility.AnyVisible(VisibleState.WhiteSpace, itemRepRow)
+					Method = Visibility.AnyVisible(VisibleState.Visible, itemRepRow)
 				});
 
 				#endregion

@@ -3,7 +3,6 @@ using System.Linq;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Personnes;
-using ZENBELIO.Data.Time;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
@@ -16,7 +15,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
         /// These static members are shared by every instance and must be assigned before formulas
         /// run, because every formula goes through them.
         /// </summary>
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
         public static ZENBELIO.Core.Documents.Etats.Formulas.FiscalFormulas Fiscal { get; set; }
         public static ZENBELIO.Core.Documents.Etats.Formulas.ProprietairesFormulas Proprietaires { get; set; }
         public static ZENBELIO.Core.Documents.Etats.Formulas.EtatFormulas Etat { get; set; }
@@ -59,22 +58,22 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 
             // Both the loss-before-adjustment row and the upper line follow the same four rows,
             // with thresholds of 2 and 1.
-            provider.SetRow("main.Federal.Perte Nette Avant Ajustement", new Visibility(Visibility.Visible(VisibleState.Auto, 2, new[] {
+            provider.SetRow("main.Federal.Perte Nette Avant Ajustement", new Visibility(Visibility.Visible(VisibleState.Visible, 2, new[] {
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Part Perte Nette"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Partage"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Perte Agricole Deductible"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Perte Agricole Reportable") })));
-            provider.SetRow("main.Federal.FedAgriUpperLine", new Visibility(Visibility.Visible(VisibleState.Auto, 1, new[] {
+            provider.SetRow("main.Federal.FedAgriUpperLine", new Visibility(Visibility.Visible(VisibleState.Visible, 1, new[] {
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Part Perte Nette"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Partage"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Perte Agricole Deductible"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Perte Agricole Reportable") })));
-            provider.SetRow("main.Provincial.Perte Nette Avant Ajustement", new Visibility(Visibility.Visible(VisibleState.Auto, 2, new[] {
+            provider.SetRow("main.Provincial.Perte Nette Avant Ajustement", new Visibility(Visibility.Visible(VisibleState.Visible, 2, new[] {
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Provincial", "Part Perte Nette"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Provincial", "Partage"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Provincial", "Perte Agricole Deductible"),
                 Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Provincial", "Perte Agricole Reportable") })));
-            provider.SetRow("main.Provincial.ProvAgriUpperLine", new Visibility(Visibility.Visible(VisibleState.Auto, 1, new[] {
+            provider.SetRow("main.Provincial.ProvAgriUpperLine", new Visibility(Visibility.Visible(VisibleState.Visible, 1, new[] {
                     Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Provincial", "Part Perte Nette"),
                     Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Provincial", "Partage"),
                     Etat.GetRow(EtatTypes.Fisc_Etablissement_Revenu, "main.Provincial", "Perte Agricole Deductible"),
@@ -296,7 +295,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                                     mainTable + ".Revenu Additionnel Courant",
                                     mainTable + ".Deduire",
                                     mainTable + ".Revenu Additionnel Precedent"
-                                }, new Visibility(Visibility.Visible(VisibleState.Auto, row)));
+                                }, new Visibility(Visibility.Visible(VisibleState.Visible, row)));
         }
 
         private Montant ComputePartnerNetIncome(string mainTable)

@@ -373,18 +373,18 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 
             // The section header is shown or hidden in step with the section's Total row, so empty
             // sections lose their heading as well.
-            _provider.SetRow("main.Produits Disposition.Header", new Visibility(Visibility.Visible(VisibleState.SameAsChilds, rowProduits)));
+            _provider.SetRow("main.Produits Disposition.Header", new Visibility(Visibility.Visible(VisibleState.Visible, rowProduits)));
 
             //Couts
             IRow rowCouts = Etat.GetRow(EtatTypes.Fisc_Gain_Capital, "main.Couts Disposition", "Total");
 
-            _provider.SetRow("main.Couts Disposition.Header", new Visibility(Visibility.Visible(VisibleState.SameAsChilds, rowCouts)));
+            _provider.SetRow("main.Couts Disposition.Header", new Visibility(Visibility.Visible(VisibleState.Visible, rowCouts)));
 
             //Répartition
             IRow rowRepartition = Etat.GetRow(EtatTypes.Fisc_Gain_Capital, "main.Repartition", "Total");
 
 
-            _provider.SetRow("main.Repartition.Header", new Visibility(Visibility.Visible(VisibleState.SameAsChilds, rowRepartition)));
+            _provider.SetRow("main.Repartition.Header", new Visibility(Visibility.Visible(VisibleState.Visible, rowRepartition)));
             #endregion Visibility
         }
 

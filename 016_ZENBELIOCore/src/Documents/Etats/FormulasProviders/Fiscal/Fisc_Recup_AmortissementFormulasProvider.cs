@@ -107,7 +107,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 
             // The section header follows the visibility of the section's Total row, so the header
             // and its total appear or disappear together.
-            _provider.SetRow("main.Produits Disposition.Header", new Visibility(Visibility.Visible(VisibleState.Executed, Etat.GetRow(EtatTypes.Fisc_Recup_Amortissement, "main.Produits Disposition", "Total"))));
+            _provider.SetRow("main.Produits Disposition.Header", new Visibility(Visibility.Visible(VisibleState.Visible, Etat.GetRow(EtatTypes.Fisc_Recup_Amortissement, "main.Produits Disposition", "Total"))));
 
             var fnaccTotalProvincial = Etat.GetCell(EtatTypes.Fisc_Recup_Amortissement, "main.FNACC", "Total", "Provincial");
             var fnaccTotalFederal = Etat.GetCell(EtatTypes.Fisc_Recup_Amortissement, "main.FNACC", "Total", "Federal");
@@ -185,7 +185,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 
             // This header is tied to the visibility of the FNACC Total row, the same way as the
             // proceeds header.
-            _provider.SetRow("main.FNACC.Header", new Visibility(Visibility.Visible(VisibleState.Executed, Etat.GetRow(EtatTypes.Fisc_Recup_Amortissement, "main.FNACC", "Total"))));
+            _provider.SetRow("main.FNACC.Header", new Visibility(Visibility.Visible(VisibleState.Visible, Etat.GetRow(EtatTypes.Fisc_Recup_Amortissement, "main.FNACC", "Total"))));
 
             var recuperationFederal = Etat.GetCell(EtatTypes.Fisc_Recup_Amortissement, "main", "Recuperation", "Federal");
             var recuperationProvincial = Etat.GetCell(EtatTypes.Fisc_Recup_Amortissement, "main", "Recuperation", "Provincial");

@@ -1,6 +1,5 @@
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Data;
-using ZENBELIO.Data.Controllers.Fiscal;
 using ZENBELIO.Data.Fiscal;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
@@ -148,11 +147,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal {
          // The header is shown only when the total row holds data, so an empty section prints no
          // header.
          _provider.SetRow("main.Produits Disposition.Header",
-                                                     new Visibility(Visibility.Visible(VisibleState.Data, totalDispositions)));
+                                                     new Visibility(Visibility.Visible(VisibleState.Visible, totalDispositions)));
          var totalFNACC = Etat.GetRow(EtatTypes.Fisc_Recup_Amortissement_Location, "main.FNACC", "Total");
          _provider.SetRow(
                "main.FNACC.Header",
-               new Visibility(Visibility.Visible(VisibleState.Data, totalFNACC)));
+               new Visibility(Visibility.Visible(VisibleState.Visible, totalFNACC)));
       }
 
       /// <summary>

@@ -66,7 +66,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
         public static Core.Documents.Etats.Formulas.PlacementsFormulas Placements { get; set; }
         public static Core.Documents.Etats.Formulas.ImmoFormulas Immos { get; set; }
         public static Core.Documents.Etats.Formulas.DettesFormulas Dettes { get; set; }
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
         public static Core.Documents.Etats.Formulas.ProprietairesFormulas Proprietaires { get; set; }
         public static Core.Documents.Etats.Formulas.VisibilityFormulas Visibility { get; set; }
 
@@ -1227,19 +1227,19 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             // The result row shows only when some addition or deduction row is visible. Otherwise
             // it is left blank.
             _provider.SetRow("main.Perte nette", new Visibility(
-                Visibility.AnyVisible(VisibleState.Blank, Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Ajouts"), Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Deductions"))
+                Visibility.AnyVisible(VisibleState.Visible, Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Ajouts"), Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Deductions"))
             ));
 
             // The additions header shows when at least one addition row, or the additional income
             // row, is not empty.
             _provider.SetRow("main.Ajouts.Header", new Visibility(
-                Visibility.NotEmpty(VisibleState.Blank, 1, Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Ajouts"), Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main", "Revenu additionnel"))
+                Visibility.NotEmpty(VisibleState.Visible, 1, Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Ajouts"), Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main", "Revenu additionnel"))
             ));
             _provider.SetRow("main.Deductions.Header", new Visibility(
-                    Visibility.NotEmpty(VisibleState.Blank, 1, Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Deductions"))
+                    Visibility.NotEmpty(VisibleState.Visible, 1, Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Deductions"))
             ));
             _provider.SetRow("main.Partage.Header", new Visibility(
-                    Visibility.AnyVisible(VisibleState.Blank, Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Partage", "Item"))
+                    Visibility.AnyVisible(VisibleState.Visible, Etat.GetRow(EtatTypes.Fisc_Sommaire_Revenus, "main.Partage", "Item"))
             ));
         }
     }

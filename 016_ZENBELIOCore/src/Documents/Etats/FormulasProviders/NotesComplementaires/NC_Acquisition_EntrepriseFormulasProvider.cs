@@ -111,10 +111,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // The section heading and the total row are shown only while at least one asset row,
             // including any Additionnel line, is visible.
             provider.SetRow("Main.Actif.Libelle", new Visibility(
-                Visibility.AnyVisible(VisibleState.Value, ActifRows)));
+                Visibility.AnyVisible(VisibleState.Visible, ActifRows)));
 
             provider.SetRow("Main.Actif.Total", new Visibility(
-                Visibility.AnyVisible(VisibleState.Value, ActifRows)));
+                Visibility.AnyVisible(VisibleState.Visible, ActifRows)));
 
             provider.SetCell<Montant>("Main.Passif.Crediteurs.Courant");
             provider.SetCell<Montant>("Main.Passif.Dette.Courant");
@@ -157,15 +157,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // The liability heading, liability total and sub-total all hide together when no
             // liability row is visible.
             provider.SetRow("Main.Passif.Libelle", new Visibility(
-                Visibility.AnyVisible(VisibleState.Value, Crediteurs_Row, Dette_Row, Additionnel_Row)));
+                Visibility.AnyVisible(VisibleState.Visible, Crediteurs_Row, Dette_Row, Additionnel_Row)));
 
             provider.SetRow("Main.Passif.Total", new Visibility(
-                Visibility.AnyVisible(VisibleState.Value, Crediteurs_Row, Dette_Row, Additionnel_Row)));
+                Visibility.AnyVisible(VisibleState.Visible, Crediteurs_Row, Dette_Row, Additionnel_Row)));
 
             // The sub-total row's visibility follows only the liability rows, not the asset rows
             // or "Part actionnaires".
             provider.SetRow("Main.Misc.Sous Total", new Visibility(
-                Visibility.AnyVisible(VisibleState.Value, Crediteurs_Row, Dette_Row, Additionnel_Row)));
+                Visibility.AnyVisible(VisibleState.Visible, Crediteurs_Row, Dette_Row, Additionnel_Row)));
 
             // Free-entry amount added into the sub-total below; empty means it adds nothing beyond
             // Montant.Zero.
@@ -219,10 +219,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 Etat.GetRow(NoteTypes.NC_Acquisition_Entreprise, "Main.Prix", "Additionnel")
             };
             provider.SetRow("Main.Prix.Libelle", new Visibility(
-                Visibility.AnyVisible(VisibleState.Value, PrixRows)));
+                Visibility.AnyVisible(VisibleState.Visible, PrixRows)));
 
             provider.SetRow("Main.Prix.Total", new Visibility(
-                Visibility.AnyVisible(VisibleState.Value, PrixRows)));
+                Visibility.AnyVisible(VisibleState.Visible, PrixRows)));
 
             ICell Especes = Etat.GetCell(NoteTypes.NC_Acquisition_Entreprise, "Main.Prix", "Especes", "Courant");
             ICell Obligations = Etat.GetCell(NoteTypes.NC_Acquisition_Entreprise, "Main.Prix", "Obligations", "Courant");

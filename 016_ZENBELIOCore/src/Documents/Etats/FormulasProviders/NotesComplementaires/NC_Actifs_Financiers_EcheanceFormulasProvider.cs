@@ -1,5 +1,5 @@
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
         private readonly FormulasProvider provider;
 
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees
         { get; set; }
 
         public static ZENBELIO.Core.Documents.Etats.Formulas.ChiffrierFormulas Chiffrier

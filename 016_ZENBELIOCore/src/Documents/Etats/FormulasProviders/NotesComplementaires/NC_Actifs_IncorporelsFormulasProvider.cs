@@ -10,7 +10,6 @@ using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formules.Base;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires {
     public class NC_Actifs_IncorporelsFormulasProvider {
@@ -27,7 +26,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires {
         /// </summary>
         public static ImmoFormulas Immos { get; set; }
 
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
 
         public static ChiffrierFormulas Chiffrier { get; set; }
 

@@ -2,7 +2,7 @@ using System;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;

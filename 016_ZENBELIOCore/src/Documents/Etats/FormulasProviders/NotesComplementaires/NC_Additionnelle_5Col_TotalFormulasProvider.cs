@@ -3,7 +3,7 @@ using System.Linq;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 

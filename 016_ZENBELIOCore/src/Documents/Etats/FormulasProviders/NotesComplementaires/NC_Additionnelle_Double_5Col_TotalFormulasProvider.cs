@@ -3,7 +3,7 @@ using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using System;
 using System.Linq;
 

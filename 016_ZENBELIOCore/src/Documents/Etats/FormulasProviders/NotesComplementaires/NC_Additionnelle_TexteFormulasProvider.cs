@@ -3,7 +3,7 @@ using ZENBELIO.Documents;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires {
     /// <summary>

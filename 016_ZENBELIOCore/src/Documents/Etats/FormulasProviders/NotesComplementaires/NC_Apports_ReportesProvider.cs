@@ -6,7 +6,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
     using ZENBELIO.Data.Entreprises.Clients;
     using ZENBELIO.Data.Types;
     using ZENBELIO.Documents.Etats;
-    using ZENBELIO.Documents.Etats.Formulas;
+    using ZENBELIO.Core.Documents.Etats.Formulas;
     using ZENBELIO.Documents.Etats.Formules;
 
     /// <summary>

@@ -1,7 +1,7 @@
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using System;
 using System.Collections.Generic;
@@ -71,9 +71,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 Method = r =>
                 {
-                    if (Etat.GetRow(NoteTypes.NC_Avances_Actionnaires, "Main.Effets Recevoir", "Valeur brute").IsVisible(VisibleState.Yes) 
-                        || Etat.GetRow(NoteTypes.NC_Avances_Actionnaires, "Main.Effets Recevoir", "Provision").IsVisible(VisibleState.Yes)) return VisibleState.Yes;
-                    else return VisibleState.No;
+                    if (Etat.GetRow(NoteTypes.NC_Avances_Actionnaires, "Main.Effets Recevoir", "Valeur brute").IsVisible(VisibleState.Visible) 
+                        || Etat.GetRow(NoteTypes.NC_Avances_Actionnaires, "Main.Effets Recevoir", "Provision").IsVisible(VisibleState.Visible)) return VisibleState.Visible;
+                    else return VisibleState.Hidden;
                 }
             });
             // These four amount cells are declared with no formula.

@@ -6,7 +6,7 @@ using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires

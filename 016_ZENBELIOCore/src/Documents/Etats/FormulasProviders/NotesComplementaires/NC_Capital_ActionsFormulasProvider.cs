@@ -9,7 +9,7 @@ using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Types;
 
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 using ZENBELIO.Core.Documents.Etats.Formulas;
@@ -57,7 +57,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         /// These static formula sets must be assigned before the first instance is constructed,
         /// because the constructor reads Etat, Orders, Annees, Chiffrier and Visibility right away.
         /// </summary>
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
         public static ChiffrierFormulas Chiffrier { get; set; }
         public static EtatFormulas Etat { get; set; }
         public static OrderFormulas Orders { get; set; }

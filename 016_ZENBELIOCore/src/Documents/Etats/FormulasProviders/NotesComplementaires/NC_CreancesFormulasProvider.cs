@@ -6,7 +6,7 @@ using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
 using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires

@@ -6,7 +6,7 @@ using ZENBELIO.Data;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
@@ -173,15 +173,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             // The divider above the totals uses the same threshold of 2 items as the total row.
             // That way the divider and the total appear or disappear together.
-            provider.SetRow("Main.Crediteurs.Total ligne", new Visibility(new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.Show, 2, Etat.GetRow(NoteTypes.NC_Crediteurs, "Main.Crediteurs", "Item")).Invoke(r)))); // divider.Row
-            provider.SetRow("Main.Crediteurs.Total", new Visibility(new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.Show, 2, Etat.GetRow(NoteTypes.NC_Crediteurs, "Main.Crediteurs", "Item")).Invoke(r)))); // totaux
+            provider.SetRow("Main.Crediteurs.Total ligne", new Visibility(new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_Crediteurs, "Main.Crediteurs", "Item")).Invoke(r)))); // divider.Row
+            provider.SetRow("Main.Crediteurs.Total", new Visibility(new AppliedVisibilityFormula(r => Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_Crediteurs, "Main.Crediteurs", "Item")).Invoke(r)))); // totaux
             provider.SetRow("Main.Crediteurs.Total double ligne", new Visibility(new AppliedVisibilityFormula(r =>
                                                                                                                  {
                                                                                                                      // The double underline uses a threshold of 1 item,
                                                                                                                      // unlike the divider and total rows, which use 2.
-                                                                                                                     VisibleState v     = Visibility.Visible(VisibleState.Show, 1, Etat.GetRow(NoteTypes.NC_Crediteurs, "Main.Crediteurs", "Item")).Invoke(r);
-                                                                                                                     VisibleState hidden2 = Visibility.Visible(VisibleState.Show, 2, Etat.GetRow(NoteTypes.NC_Crediteurs, "Main.Crediteurs", "Item")).Invoke(r);
-                                                                                                                     return v == VisibleState.Show && hidden2 == VisibleState.Hide ? v : v;
+                                                                                                                     VisibleState v     = Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(NoteTypes.NC_Crediteurs, "Main.Crediteurs", "Item")).Invoke(r);
+                                                                                                                     VisibleState hidden2 = Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_Crediteurs, "Main.Crediteurs", "Item")).Invoke(r);
+                                                                                                                     return v == VisibleState.Visible && hidden2 == VisibleState.Hidden ? v : v;
                                                                                                                  }))); // divider.Row.Double
 
             #endregion

@@ -1,5 +1,5 @@
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 

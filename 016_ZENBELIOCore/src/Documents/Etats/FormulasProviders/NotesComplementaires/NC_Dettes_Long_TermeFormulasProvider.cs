@@ -8,7 +8,7 @@ using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Personnes;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using Commons;
 using System;
@@ -270,7 +270,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     var pasBesoin = SousTotal.stc.GetValue<Montant>() == SousTotal.gtc.GetValue<Montant>()
                         && SousTotal.stp.GetValue<Montant>() == SousTotal.gtp.GetValue<Montant>();
                     if (!vIndividu || pasBesoin)
-                        return VisibleState.Clear;
+                        return VisibleState.Hidden;
                     return VisibleState.Visible;
                 })));
 
@@ -296,7 +296,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     var pasBesoin = sbac.stc.GetValue<Montant>() == sbac.gtc.GetValue<Montant>()
                         && sbac.stp.GetValue<Montant>() == sbac.gtp.GetValue<Montant>();
                     if (!vIndividu || pasBesoin)
-                        return VisibleState.Clear;
+                        return VisibleState.Hidden;
                     return VisibleState.Visible;
                 })));
 
@@ -343,7 +343,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // when the current debt subtotal is zero, so the schedule never shows for a note
             // without long-term debt.
             var lignesVPVM = new ZENBELIO.Documents.Etats.Formules.Visibility<DeuxColonnesFormulas>(new VisibilityFormula<DeuxColonnesFormulas>((r, i) => 
-                i.Montant.Invoke() == Montant.Zero || STFinCourant.GetValue<Montant>() == Montant.Zero ? VisibleState.Clear : VisibleState.Visible));
+                i.Montant.Invoke() == Montant.Zero || STFinCourant.GetValue<Montant>() == Montant.Zero ? VisibleState.Hidden : VisibleState.Visible));
             provider.SetRow("Main.Versements.Item", lignesVPVM, new Items<DeuxColonnesFormulas>
             {
                 Method = new ItemsFormula<DeuxColonnesFormulas>(lvp.GetItems),

@@ -1,19 +1,10 @@
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 {
-    using ZENBELIO.Core.Data.DAO.Data2;
-    using ZENBELIO.Core.Data.Types.Reading;
     using ZENBELIO.Core.Documents.Etats.Formulas;
-    using ZENBELIO.Core.Documents.Etats.Infos;
-    using ZENBELIO.Core.Notes;
     using ZENBELIO.Data.Types;
     using ZENBELIO.Documents;
-    using ZENBELIO.Documents.Data.Readings;
     using ZENBELIO.Documents.Etats;
     using ZENBELIO.Documents.Etats.Formules;
-    using ZENBELIO.Documents.Etats.Readers;
-    using ZENBELIO.Documents.Formats;
-    using ZENBELIO.Documents.Formats.TagFormats;
-    using ZENBELIO.Factories;
 
     using System;
     using System.Linq;
@@ -29,7 +20,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         private const int _LIGNES_ADDITIONNEL_COUNT = 5;
         private const string _ECART_ACQUISITION_LIGNE = "186100";
 
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
 
         public static ZENBELIO.Core.Documents.Etats.Formulas.ChiffrierFormulas Chiffrier { get; set; }
 

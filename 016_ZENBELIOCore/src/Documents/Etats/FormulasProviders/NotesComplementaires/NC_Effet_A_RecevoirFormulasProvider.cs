@@ -1,6 +1,6 @@
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 

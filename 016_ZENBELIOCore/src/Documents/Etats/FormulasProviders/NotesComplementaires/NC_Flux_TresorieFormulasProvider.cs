@@ -1,14 +1,10 @@
 using System;
 
-using ZENBELIO.Data.Entreprises.Immobilisations;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Core.Documents.Etats.FormulasProviders.Etats;
-using ZENBELIO.Data.Extensions;
-using ZENBELIO.Core.Documents.Etats.Services.Calculs;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Data.Entreprises.Clients;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires

@@ -21,7 +21,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         /// Static and set from outside: they must be assigned before the constructor runs, since
         /// initialize reads them.
         /// </summary>
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
         public static Core.Documents.Etats.Formulas.ChiffrierFormulas Chiffrier { get; set; }
         public static Core.Documents.Etats.Formulas.EtatFormulas Etat { get; set; }
         public static Core.Documents.Etats.Formulas.OrderFormulas Orders { get; set; }

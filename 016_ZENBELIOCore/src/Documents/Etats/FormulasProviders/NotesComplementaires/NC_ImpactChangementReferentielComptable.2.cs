@@ -5,12 +5,10 @@ using Commons;
 
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
-using ZENBELIO.Core.Documents.Etats.Formulas.Data;
 using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Conventions;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Documents.Sequences;
 

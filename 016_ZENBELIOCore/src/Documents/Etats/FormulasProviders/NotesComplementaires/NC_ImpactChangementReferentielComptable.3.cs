@@ -1,6 +1,5 @@
 using Commons;
 
-using ZENBELIO.Data.Containers;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;

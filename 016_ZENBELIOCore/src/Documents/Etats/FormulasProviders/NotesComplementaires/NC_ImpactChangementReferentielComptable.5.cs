@@ -1,14 +1,10 @@
 using System;
 using System.Linq;
-using Commons.Resources.LibraryApp;
-using ZENBELIO.Core.Activation;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Data.Chiffrier;
-using ZENBELIO.Data.Controllers.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Parseurs;
 using ZENBELIO.Documents.Sequences;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
@@ -228,7 +224,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
         public static OrderFormulas Orders { get; set; }
 
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
 
         public static ChiffrierFormulas Chiffrier { get; set; }
 

@@ -9,7 +9,6 @@ using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Documents.Sequences;
 using System;
 using System.Linq;
-using static ZENBELIO.Documents.Etats.Formules.FormulasHelper;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 {

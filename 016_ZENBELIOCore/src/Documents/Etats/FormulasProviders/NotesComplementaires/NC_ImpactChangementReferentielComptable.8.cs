@@ -18,7 +18,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
     /// Each total below follows the same rule: the restated amount is the Initial cell plus the
     /// Variation cell for the same row. For example, Initial 1 000 with Variation -150 gives 850.
     /// </summary>
-    IValueFormula<Montant> detteTotale => () =>
+    AppliedValueFormula<Montant> detteTotale => () =>
 				{
 					// Row "Passif CT" is the short-term liability line, despite the dettelt
 					// variable name.
@@ -27,15 +27,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 					return dettelt.GetValue<Montant>() + varDDettelt.GetValue<Montant>();
 				};
 
-			IValueFormula<string> obligationTitreU => () => Chiffrier.LibelleSection(ObligationLocAcq).ToUpper();
-			IValueFormula<Montant> obligationTotale => () =>
+			AppliedValueFormula<string> obligationTitreU => () => Chiffrier.LibelleSection(ObligationLocAcq).ToUpper();
+			AppliedValueFormula<Montant> obligationTotale => () =>
 				{
 					ICell obligt = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Obligations location acquisition", "Initial");
 				ICell varOblit = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Obligations location acquisition", "Variation");
 					return obligt.GetValue<Montant>() + varOblit.GetValue<Montant>();
 				};
 
-			IValueFormula<Montant> detteltTotale => () =>
+			AppliedValueFormula<Montant> detteltTotale => () =>
 				{
 					ICell dettelt = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Dette LT", "Initial");
 				ICell varDelt = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Dette LT", "Variation");
@@ -43,59 +43,59 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 				};
 
 
-			IValueFormula<string> actionsTitreU => () => Chiffrier.LibelleSection("s283000").ToUpper();
+			AppliedValueFormula<string> actionsTitreU => () => Chiffrier.LibelleSection("s283000").ToUpper();
 
-			IValueFormula<Montant> actionsTotaux => () =>
+			AppliedValueFormula<Montant> actionsTotaux => () =>
 				{
 					ICell actInital = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Actions categorie", "Initial");
 				ICell varAct = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Actions categorie", "Variation");
 					return actInital.GetValue<Montant>() + varAct.GetValue<Montant>();
 				};
 
-			IValueFormula<string> reportTitleU => () => Chiffrier.LibelleSection("s285000").ToUpper();
+			AppliedValueFormula<string> reportTitleU => () => Chiffrier.LibelleSection("s285000").ToUpper();
 
-			IValueFormula<Montant> reportTotal => () =>
+			AppliedValueFormula<Montant> reportTotal => () =>
 				{
 					ICell reportSubv = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Subvention reportee", "Initial");
 				ICell varReportSubv = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Subvention reportee", "Variation");
 					return reportSubv.GetValue<Montant>() + varReportSubv.GetValue<Montant>();
 				};
 
-			IValueFormula<string> provisionTitreU => () => Chiffrier.LibelleSection("s288000").ToUpper();
+			AppliedValueFormula<string> provisionTitreU => () => Chiffrier.LibelleSection("s288000").ToUpper();
 
-			IValueFormula<Montant> provisionTotal => () =>
+			AppliedValueFormula<Montant> provisionTotal => () =>
 				{
 					ICell provisionGarant = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Provisions pour garanties", "Initial");
 				ICell varprovisionGarant = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Provisions pour garanties", "Variation");
 					return provisionGarant.GetValue<Montant>() + varprovisionGarant.GetValue<Montant>();
 				};
 
-			IValueFormula<string> passifUmoyenTitre => () => Chiffrier.LibelleSection("s288900").ToUpper();
+			AppliedValueFormula<string> passifUmoyenTitre => () => Chiffrier.LibelleSection("s288900").ToUpper();
 
-			IValueFormula<Montant> passifUmoyenTotal => () =>
+			AppliedValueFormula<Montant> passifUmoyenTotal => () =>
 				{
 					ICell passifUmoyenInital = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Passif prestation", "Initial");
 				ICell varPassifUmoyen = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Passif prestation", "Variation");
 					return passifUmoyenInital.GetValue<Montant>() + varPassifUmoyen.GetValue<Montant>();
 				};
 
-			IValueFormula<string> impotsFutursPasifLTTitreU => () => Chiffrier.LibelleSection("s289100").ToUpper();
+			AppliedValueFormula<string> impotsFutursPasifLTTitreU => () => Chiffrier.LibelleSection("s289100").ToUpper();
 
-			IValueFormula<Montant> impotsFutursPasifLTTotal => () =>
+			AppliedValueFormula<Montant> impotsFutursPasifLTTotal => () =>
 				{
 					// Only a Societe carries future income taxes here; every other form reports
 					// zero.
 					return Entreprise.EntiteJuridique == EntiteJuridique.Societe ? Chiffrier.Comparatif2(ImpotsFutursPassifLt) : Montant.Zero;
 				};
 
-			IValueFormula<Montant> impotsFutursPasifLTTotaux => () =>
+			AppliedValueFormula<Montant> impotsFutursPasifLTTotaux => () =>
 				{
 					ICell impotsPasifLT = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Impots futurs passif LT", "Initial");
 				ICell varImpotsPassifLT = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Impots futurs passif LT", "Variation");
 					return impotsPasifLT.GetValue<Montant>() + varImpotsPassifLT.GetValue<Montant>();
 				};
 
-			IValueFormula<string> section3 => () =>
+			AppliedValueFormula<string> section3 => () =>
 				{
 					// A Societe shows its equity through share capital, retained earnings and
 					// contributed surplus instead, so this heading is blank for it.
@@ -110,79 +110,79 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 					return $"{(Entreprise.EntiteJuridique == EntiteJuridique.Indivision ? "CAPITAL DES COPROPRIÉTAIRES" : Entreprise.EntiteJuridique == EntiteJuridique.Fiducie ? "CAPITAL DES FIDUCIAIRES" :  Entreprise.EntiteJuridique == EntiteJuridique.Organisme ? "ACTIFS NETS" : Entreprise.EntiteJuridique == EntiteJuridique.Proprietaire ? "CAPITAL DU PROPRIÉTAIRE" : (Entreprise.EntiteJuridique == EntiteJuridique.SociétéEnNomCollectif) || (Entreprise.EntiteJuridique == EntiteJuridique.SocieteEnCommandite) ? "CAPITAL DES ASSOCIÉS" : Entreprise.EntiteJuridique == EntiteJuridique.CoOperative ? "CAPITAL DES COPROPRIÉTAIRES" : Entreprise.EntiteJuridique == EntiteJuridique.Succession ? "CAPITAL DES HÉRITIERS" : string.Empty)}{(capitalProprietaireInitial.GetValue<Montant>() < Montant.Zero ? " NÉGATIFS" : string.Empty)}";
 				};
 
-			IValueFormula<Montant> section3bTotal => () =>
+			AppliedValueFormula<Montant> section3bTotal => () =>
 				{
 					// Zero for a Societe. A Proprietaire reads section s300000 and every other
 					// non-Societe form reads s310000.
 					return Entreprise.EntiteJuridique == EntiteJuridique.Societe ? Montant.Zero : Entreprise.EntiteJuridique == EntiteJuridique.Proprietaire ? Chiffrier.Comparatif2("s300000") : Chiffrier.Comparatif2("s310000");
 				};
 
-			IValueFormula<Montant> section3Totaux => () =>
+			AppliedValueFormula<Montant> section3Totaux => () =>
 				{
 					ICell capitalProprietaireInitial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan", "Capitaux propres autres", "Initial");
 				ICell varCapitalProprietaire = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan", "Capitaux propres autres", "Variation");
 					return capitalProprietaireInitial.GetValue<Montant>() + varCapitalProprietaire.GetValue<Montant>();
 				};
 
-			IValueFormula<string> section4 => () => Chiffrier.LibelleSection(CapitalActionsSection).ToUpper();
+			AppliedValueFormula<string> section4 => () => Chiffrier.LibelleSection(CapitalActionsSection).ToUpper();
 
 			/// <summary>
 			/// Only a Societe has share capital. Other forms report zero here, and their equity
 			/// goes to section3.
 			/// </summary>
-			IValueFormula<Montant> section4Total => () => Entreprise.EntiteJuridique == EntiteJuridique.Societe ?
+			AppliedValueFormula<Montant> section4Total => () => Entreprise.EntiteJuridique == EntiteJuridique.Societe ?
 					Chiffrier.Comparatif2(CapitalActionsSection) :
 					Montant.Zero;
 
-			IValueFormula<Montant> section4Totaux => () =>
+			AppliedValueFormula<Montant> section4Totaux => () =>
 				{
 					ICell capitalActionsInitial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Capitaux propres", "Capital-actions", "Initial");
 				ICell varCapitalActions = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Capitaux propres", "Capital-actions", "Variation");
 					return capitalActionsInitial.GetValue<Montant>() + varCapitalActions.GetValue<Montant>();
 				};
 
-			IValueFormula<string> section5Titre => () => Chiffrier.LibelleSection(BeneficeNonRepartisSection).ToUpper();
+			AppliedValueFormula<string> section5Titre => () => Chiffrier.LibelleSection(BeneficeNonRepartisSection).ToUpper();
 
-			IValueFormula<Montant> section5Totaux => () =>
+			AppliedValueFormula<Montant> section5Totaux => () =>
 				{
 					ICell benenficeNonRepartiInitial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Capitaux propres", "Benefices non repartis", "Initial");
 				ICell varBenenficeNonRepartiInitial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Capitaux propres", "Benefices non repartis", "Variation");
 					return benenficeNonRepartiInitial.GetValue<Montant>() + varBenenficeNonRepartiInitial.GetValue<Montant>();
 				};
 
-			IValueFormula<string> section6Titre => () => Chiffrier.Libelle(SurplusApport).ToUpper();
+			AppliedValueFormula<string> section6Titre => () => Chiffrier.Libelle(SurplusApport).ToUpper();
 
 			/// <summary>
 			/// The contributed surplus comparative amount is shown only for a Societe.
 			/// </summary>
-			IValueFormula<Montant> section6Total => () => Entreprise.EntiteJuridique == EntiteJuridique.Societe ?
+			AppliedValueFormula<Montant> section6Total => () => Entreprise.EntiteJuridique == EntiteJuridique.Societe ?
 					Chiffrier.Comparatif2(SurplusApport) :
 					Montant.Zero;
 
-			IValueFormula<Montant> section6Totaux => () =>
+			AppliedValueFormula<Montant> section6Totaux => () =>
 				{
 					ICell surplusApportInitial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Capitaux propres", "Surplus apport", "Initial");
 				ICell varSurplusApport = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Capitaux propres", "Surplus apport", "Variation");
 					return surplusApportInitial.GetValue<Montant>() + varSurplusApport.GetValue<Montant>();
 				};
 
-			IValueFormula<string> etatResultRapPrecedent => () =>
+			AppliedValueFormula<string> etatResultRapPrecedent => () =>
 						string.Format("État des résultats de l'exercice terminé le {0} selon les états financiers établis antérieurement", string.Format(new LongDateStringFormatter(), "{0:LDO}", Annees.DebutPeriodePrecedenteDate().AddDays(-1)));
 
-			IValueFormula<string> etatResultNcecf => () =>
+			AppliedValueFormula<string> etatResultNcecf => () =>
 						string.Format("État des résultats de l'exercice terminé le {0} selon les NCECF", string.Format(new LongDateStringFormatter(), "{0:LDO}", Annees.DebutPeriodePrecedenteDate().AddDays(-1)));
 
-			IValueFormula<Montant> produitTotal => () => Chiffrier.Comparatif2(ChiffreAffaireAgricole)
+			AppliedValueFormula<Montant> produitTotal => () => Chiffrier.Comparatif2(ChiffreAffaireAgricole)
 										+ Chiffrier.Comparatif2(ChiffreAffaireEntreprise);
 
-			IValueFormula<Montant> chiffreAffaireComparatif => () =>
+			AppliedValueFormula<Montant> chiffreAffaireComparatif => () =>
 							{
 								ICell ca = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Chiffre affaires", "Initial");
 				ICell varCa = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Chiffre affaires", "Variation");
 								return ca.GetValue<Montant>() + varCa.GetValue<Montant>();
 							};
 
-			IValueFormula<Montant> chiffreAffaireTotal => () =>
+			AppliedValueFormula<Montant> chiffreAffaireTotal => () =>
 				{
 					// The variable names do not match the sections they read, so go by the section
 					// constants when changing this sum.
@@ -207,14 +207,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 				};
 
 
-			IValueFormula<Montant> cmvComparatif => () =>
+			AppliedValueFormula<Montant> cmvComparatif => () =>
 						{
 							ICell cmv = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Cout des marchandises vendues", "Initial");
 				ICell varCmv = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Cout des marchandises vendues", "Variation");
 							return cmv.GetValue<Montant>() + varCmv.GetValue<Montant>();
 						};
 
-			IValueFormula<string> benfUtiliteBrute => () =>
+			AppliedValueFormula<string> benfUtiliteBrute => () =>
 					{
 						ICell beneficeBrut = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice brut", "Initial");
 					// The heading follows the sign of the initial amount only. Zero counts as a
@@ -222,7 +222,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 					return beneficeBrut.GetValue<Montant>() < Montant.Zero ? "PERTE BRUTE" : "BÉNÉFICE BRUT";
 					};
 
-			IValueFormula<Montant> challreAffaireMoinsCMV => () =>
+			AppliedValueFormula<Montant> challreAffaireMoinsCMV => () =>
 					{
 						ICell ca = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Chiffre affaires", "Initial");
 				ICell cmv = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Cout des marchandises vendues", "Initial");
@@ -232,7 +232,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 						return ca.GetValue<Montant>() - cmv.GetValue<Montant>();
 					};
 
-			IValueFormula<Montant> challreAffaireMoinsCMVVariation => () =>
+			AppliedValueFormula<Montant> challreAffaireMoinsCMVVariation => () =>
 						{
 							ICell ca = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Chiffre affaires", "Variation");
 				ICell cmv = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Cout des marchandises vendues", "Variation");
@@ -240,7 +240,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 							// variation should equal this.
 							return ca.GetValue<Montant>() - cmv.GetValue<Montant>();
 						};
-			IValueFormula<Montant> beneficBrutComparatif => () =>
+			AppliedValueFormula<Montant> beneficBrutComparatif => () =>
 						{
 							ICell benUtilBrute = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice brut", "Initial");
 				ICell varBeneUtilBrutInit = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice brut", "Variation");
@@ -248,7 +248,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 						};
 
 
-			IValueFormula<Montant> fraisExploitationTotal => () =>
+			AppliedValueFormula<Montant> fraisExploitationTotal => () =>
 					{
 						// Financial charges, dividends, current-portion long-term debt, interest
 						// and lease interest for both the enterprise and agricultural sides, read
@@ -261,7 +261,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 						return inetretsDeteEntreInit + frasisAdministratif + fraisVent + fraisFixes + fraisVariables;
 					};
 
-			IValueFormula<Montant> fraisExploitationComparatif => () =>
+			AppliedValueFormula<Montant> fraisExploitationComparatif => () =>
 						{
 							ICell fraisEx = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Frais exploitation", "Initial");
 				ICell varFraisEx = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Frais exploitation", "Variation");
@@ -269,14 +269,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 						};
 
 
-			IValueFormula<string> benefUtiliteExploiTitre => () =>
+			AppliedValueFormula<string> benefUtiliteExploiTitre => () =>
 						{
 							ICell benExploitInit = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice exploitation", "Initial");
 				// Zero or positive initial operating result reads as BÉNÉFICE, negative as PERTE.
 				return benExploitInit.GetValue<Montant>() < Montant.Zero ? "PERTE D'EXPLOITATION" : "BÉNÉFICE D'EXPLOITATION";
 						};
 
-			IValueFormula<Montant> benefUtiliteExploiMinusFraisVenteAdmin => () =>
+			AppliedValueFormula<Montant> benefUtiliteExploiMinusFraisVenteAdmin => () =>
 						{
 							ICell beneficeBrut = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice brut", "Initial");
 				ICell fEx = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Frais exploitation", "Initial");
@@ -284,7 +284,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 							return beneficeBrut.GetValue<Montant>() - fEx.GetValue<Montant>();
 						};
 
-			IValueFormula<Montant> benefUtiliteExploiMinusFraisVenteAdminVariation => () =>
+			AppliedValueFormula<Montant> benefUtiliteExploiMinusFraisVenteAdminVariation => () =>
 						{
 							ICell beneficeBrut = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice brut", "Variation");
 				ICell fEx = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Frais exploitation", "Variation");
@@ -292,7 +292,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 							return beneficeBrut.GetValue<Montant>() - fEx.GetValue<Montant>();
 						};
 
-			IValueFormula<Montant> benefUtiliteExploitComparatif => () =>
+			AppliedValueFormula<Montant> benefUtiliteExploitComparatif => () =>
 						{
 							ICell beneExpl = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice exploitation", "Initial");
 				ICell varBeneExpl = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice exploitation", "Variation");
@@ -311,7 +311,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 			void handlerGainsEtPertesChanged(EventHandler h) => Chiffrier.Handler(Gains).LignesChanged += h;
 			void rhandlerGainsEtPertesChanged(EventHandler h) => Chiffrier.Handler(Gains).LignesChanged -= h;
 
-			IGetter<ISousLigne, AppliedValueFormula<string>> titreFormula => sl =>
+			ItemValueFormula<AppliedValueFormula<string>, ISousLigne> titreFormula => sl =>
 			{
 				// The title is resolved once per sub-line, and the returned formula upper-cases it
 				// each time it is read.
@@ -319,7 +319,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 				return new AppliedValueFormula<string>(() => libelle().ToUpper());
 			};
 
-			IGetter<ISousLigne, AppliedValueFormula<Montant>> rectificationGainPerteFormula => sl =>
+			ItemValueFormula<AppliedValueFormula<Montant>, ISousLigne> rectificationGainPerteFormula => sl =>
 				{
 					// The cell is addressed by the sub-line itself, so every gain or loss keeps
 					// its own Initial and Variation pair.
@@ -329,25 +329,25 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 				};
 
 
-			IValueFormula<string> perteValeurUtiliteComparatifTitre => () => Chiffrier.Libelle(PerteValeurAcquisition).ToUpper();
+			AppliedValueFormula<string> perteValeurUtiliteComparatifTitre => () => Chiffrier.Libelle(PerteValeurAcquisition).ToUpper();
 
 			/// <summary>
 			/// This is the comparative amount read from the ledger. perteValeurUtilitComparatif
 			/// below is the restated Initial plus Variation for the same line.
 			/// </summary>
-			IValueFormula<Montant> perteValeurUtiliteComparatif => () => Chiffrier.Comparatif2(PerteValeurAcquisition);
+			AppliedValueFormula<Montant> perteValeurUtiliteComparatif => () => Chiffrier.Comparatif2(PerteValeurAcquisition);
 
-			IValueFormula<Montant> perteValeurUtilitComparatif => () =>
+			AppliedValueFormula<Montant> perteValeurUtilitComparatif => () =>
 				{
 					ICell pertevaleur = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Perte valeur ecarts acquisition", "Initial");
 				ICell varPertevaleur = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Perte valeur ecarts acquisition", "Variation");
 					return pertevaleur.GetValue<Montant>() + varPertevaleur.GetValue<Montant>();
 				};
 
-			IValueFormula<Montant> autreProduitsTotal => () => Chiffrier.Comparatif2(SectionAutresProduitsAgricole) +
+			AppliedValueFormula<Montant> autreProduitsTotal => () => Chiffrier.Comparatif2(SectionAutresProduitsAgricole) +
 												Chiffrier.Comparatif2(SectionAutresProduitsEntreprise);
 
-			IValueFormula<Montant> autreProduitsComparatif => () =>
+			AppliedValueFormula<Montant> autreProduitsComparatif => () =>
 						{
 							ICell autreProduit = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Autres produits", "Initial");
 				ICell varAutreProduits = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Autres produits", "Variation");
@@ -357,16 +357,16 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 			/// <summary>
 			/// The rental result is net: income minus charges. For example, 5 000 - 3 200 = 1 800.
 			/// </summary>
-			IValueFormula<Montant> resultatLocationTotal => () => Chiffrier.Comparatif2(ProduitsLocation) - Chiffrier.Comparatif2(ChargesLocation);
+			AppliedValueFormula<Montant> resultatLocationTotal => () => Chiffrier.Comparatif2(ProduitsLocation) - Chiffrier.Comparatif2(ChargesLocation);
 
-			IValueFormula<Montant> resultatLocationComparatif => () =>
+			AppliedValueFormula<Montant> resultatLocationComparatif => () =>
 				{
 					ICell locationIni = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Resultats location", "Initial");
 				ICell varLocationIni = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Resultats location", "Variation");
 					return locationIni.GetValue<Montant>() + varLocationIni.GetValue<Montant>();
 				};
 
-			IValueFormula<string> beneficeAvantImpotBesoin => () =>
+			AppliedValueFormula<string> beneficeAvantImpotBesoin => () =>
 					{
 						ICell beneficeBrut = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice avant impots", "Initial");
 					// The label comes from the sign of the initial pre-tax cell. The cell is read
@@ -374,7 +374,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 					return beneficeBrut.GetValue<Montant>() < Montant.Zero ? "PERTE AVANT IMPÔTS SUR LES BÉNÉFICES" : "BÉNÉFICE AVANT IMPÔTS SUR LES BÉNÉFICES";
 					};
 
-			IValueFormula<Montant> beneficeAvantImpotTotal => () =>
+			AppliedValueFormula<Montant> beneficeAvantImpotTotal => () =>
 						{
 							ICell autreProduit = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Autres produits", "Initial");
 				ICell resultatLocation = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Resultats location", "Initial");

@@ -3,7 +3,7 @@ using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Documents.Sequences;
 using ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires;
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 {

@@ -2,9 +2,9 @@ using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -991,12 +991,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                                      }
                                      });
 
-            // The total row is always Necessary, independent of whether the note is activated.
+            // The total row is always Visible, independent of whether the note is activated.
             provider.SetRow($"{BaliseTypes.Main}.{LigneTypes.Total}",
                                 new Visibility(
                                     new AppliedVisibilityFormula((Row r) =>
                                                                  {
-                                                                     return VisibleState.Necessary;
+                                                                     return VisibleState.Visible;
                                                                  })
                                         ));
             // The reconciliation total is the sum of every Tableau cell in the column, minus

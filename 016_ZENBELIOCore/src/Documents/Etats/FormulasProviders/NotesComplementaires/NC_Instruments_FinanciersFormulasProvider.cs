@@ -1,6 +1,6 @@
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Sequences;
 using ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires;
 using ZENBELIO.Core.Documents.Etats.Formulas;

@@ -3,9 +3,8 @@ using ZENBELIO.Data.Types;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Documents.Etats.Debug;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 {

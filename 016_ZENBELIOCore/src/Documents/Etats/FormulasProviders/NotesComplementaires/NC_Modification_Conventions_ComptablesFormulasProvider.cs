@@ -1,5 +1,5 @@
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires

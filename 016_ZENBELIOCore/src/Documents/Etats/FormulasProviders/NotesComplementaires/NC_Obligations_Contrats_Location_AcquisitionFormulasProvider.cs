@@ -1,7 +1,6 @@
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
 using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
-using ZENBELIO.Core.RedditionCompte.Services;
 using ZENBELIO.Data.Update;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Data;
@@ -9,7 +8,7 @@ using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -126,11 +125,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
       // The subtotal's visibility depends on the minimum payments and incidental costs rows.
       this.provider.SetRow("Main.Obligations.Sous Total", new Visibility(
-        Visibility.Visible(VisibleState.Soft, 2, Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Obligations", "Paiements minimum"),
+        Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Obligations", "Paiements minimum"),
         Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Obligations", "Frais accessoires"))
       ));
       this.provider.SetRow("Main.Obligations.Espace Sous Total", new Visibility(
-        Visibility.Visible(VisibleState.Soft, 1, Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Obligations", "Sous Total"))
+        Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Obligations", "Sous Total"))
       ));
 
       // ObligationsCt is a single account. The interpolation only passes it on as a string.
@@ -142,7 +141,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
       var ctCourant = Etat.GetCell(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Obligations", "Echeant", "Courant");
       var ctPrecedent = Etat.GetCell(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Obligations", "Echeant", "Precedent");
       // The total row keeps a fixed soft state whatever its amounts.
-      this.provider.SetRow("Main.Obligations.Total", new Visibility(Visibility.FixedState(VisibleState.Soft)));
+      this.provider.SetRow("Main.Obligations.Total", new Visibility(Visibility.FixedState(VisibleState.Visible)));
       this.provider.SetCell("Main.Obligations.Total.Courant", new Value<Montant> { Method = () => sousTotalCourant.GetValue<Montant>() + ctCourant.GetValue<Montant>() });
       this.provider.SetCell("Main.Obligations.Total.Precedent", new Value<Montant> { Method = () => sousTotalPrecedent.GetValue<Montant>() + ctPrecedent.GetValue<Montant>() });
 
@@ -151,9 +150,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
       var items = GetLignesPaiements();
       // A payment row is fully hidden when its own amount is zero. Every row is also hidden when
       // the current short-term portion is zero, even if later years have amounts.
-      var itemsVisibility = new Visibility<DeuxColonnesFormulas>(new VisibilityFormula<DeuxColonnesFormulas>((r, i) => i.Montant() == Montant.Zero || ctCourant.GetValue<Montant>() == Montant.Zero ? VisibleState.Hard : VisibleState.Soft));
-      this.provider.SetRow("Main.Paiements.Header", new Visibility(Visibility.Visible(VisibleState.Soft, Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Paiements", "Item"))));
-      this.provider.SetRow("Main.Texte paiements minimums", new Visibility(Visibility.Visible(VisibleState.Soft, Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Paiements", "Item"))));
+      var itemsVisibility = new Visibility<DeuxColonnesFormulas>(new VisibilityFormula<DeuxColonnesFormulas>((r, i) => i.Montant() == Montant.Zero || ctCourant.GetValue<Montant>() == Montant.Zero ? VisibleState.Hidden : VisibleState.Visible));
+      this.provider.SetRow("Main.Paiements.Header", new Visibility(Visibility.Visible(VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Paiements", "Item"))));
+      this.provider.SetRow("Main.Texte paiements minimums", new Visibility(Visibility.Visible(VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Obligations_Contrats_Location_Acquisition, "Main.Paiements", "Item"))));
       // Payment rows refresh on changes to the obligation accounts, the same source their amounts
       // are read from.
       this.provider.SetRow("Main.Paiements.Item",

@@ -46,7 +46,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 // The note is active only while its title checkbox is ticked; Register and
                 // Unregister let the provider re-evaluate the state when the checkbox changes.
-                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes, Sections.Main, "Titre", "CheckBox");
+                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes, Sections.Main, "Titre", "CheckBox");
                 provider.SetEtat(new Activated()
                 {
                     Method = () => { return etatChecked.GetValue<bool>(); },
@@ -54,7 +54,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     Unregister = h => { etatChecked.ValueChanged -= h; }
                 });
             }
-            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => { return Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes); } });
+            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => { return Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes); } });
 
             // Row keys 0 to 14, one per description line; changing the count changes how many
             // lines the note shows.
@@ -71,7 +71,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 // This cell spans every Item row of the Operations section, and GetValue folds
                 // them with addition. For example, rows of 100, 250 and 0 give a total of 350.
-                var itemsCout = Etat.GetCell(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes, Sections.Main + "." + Sections.Operations, Items.Item, "Cout");
+                var itemsCout = Etat.GetCell(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes, Sections.Main + "." + Sections.Operations, Items.Item, "Cout");
                 // Subscribing to ValueChanged keeps the total current when any row's cost is
                 // edited; without it the total would hold its first value.
                 provider.SetCell(Sections.Main + "." + Sections.Operations + "." + Sections.Total + "." + "Cout", new Value<Montant>
@@ -83,7 +83,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             }
             // Cumulé
             {
-                var itemsCumule = Etat.GetCell(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes, Sections.Main + "." + Sections.Operations, Items.Item, "Cumule");
+                var itemsCumule = Etat.GetCell(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes, Sections.Main + "." + Sections.Operations, Items.Item, "Cumule");
                 provider.SetCell(Sections.Main + "." + Sections.Operations + "." + Sections.Total + "." + "Cumule", new Value<Montant>
                 {
                     Method = () => itemsCumule.GetValue<Montant>((a, b) => a + b),
@@ -93,7 +93,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             }
             // Valeur
             {
-                var itemsValeur = Etat.GetCell(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes, Sections.Main + "." + Sections.Operations, Items.Item, "Valeur");
+                var itemsValeur = Etat.GetCell(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes, Sections.Main + "." + Sections.Operations, Items.Item, "Valeur");
                 provider.SetCell(Sections.Main + "." + Sections.Operations + "." + Sections.Total + "." + "Valeur", new Value<Montant>
                 {
                     Method = () => itemsValeur.GetValue<Montant>((a, b) => a + b),

@@ -1,10 +1,9 @@
 using System;
 using System.Linq;
-using ZENBELIO.Core.Documents.Printouts;
 using ZENBELIO.Data;
 using ZENBELIO.Data.Controllers;
 using ZENBELIO.Data.Types;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 
@@ -49,7 +48,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 // Activation follows the title checkbox of this note type, not that of the first
                 // layout, so the two notes are switched on independently.
-                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main, "Titre", "CheckBox");
+                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main, "Titre", "CheckBox");
                 provider.SetEtat(new Activated()
                 {
                     Method = () => { return etatChecked.GetValue<bool>(); },
@@ -57,7 +56,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     Unregister = h => { etatChecked.ValueChanged -= h; }
                 });
             }
-            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes_V2) });
+            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes_V2) });
 
             // Générique
             provider.SetCell(Sections.Main + "." + Sections.Operations + "." + Sections.Ventes + "." + Sections.Titre + "." + MiseEnFormes.Courant,    new Value<string> { Method = Annees.AnneeCourante });
@@ -91,14 +90,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell(Sections.Main + "." + Sections.Operations + "." + Sections.Clients + "." + Sections.Titre + "." + MiseEnFormes.Precedent, new Value<string> { Method = Annees.AnneePrecedente });
 
             // Visibilité du compte de resultat
-            Visibility compte_resultat = new Visibility(r => { return (Etat.IsSectionActivated(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main + "." + Sections.Operations + "." + Sections.Charges) || Etat.IsSectionActivated(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main + "." + Sections.Operations + "." + Sections.Ventes)) ? VisibleState.Visible : VisibleState.Hidden; });
+            Visibility compte_resultat = new Visibility(r => { return (Etat.IsSectionActivated(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main + "." + Sections.Operations + "." + Sections.Charges) || Etat.IsSectionActivated(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main + "." + Sections.Operations + "." + Sections.Ventes)) ? VisibleState.Visible : VisibleState.Hidden; });
             // Text 1 is shown as soon as either income-statement section, expenses or sales, is
             // activated, and is hidden only when both are off. The key is built with a space, for
             // example "Texte 1", rather than a dot.
             provider.SetRow(Sections.Main + "." + Sections.Operations + "." + Sections.Textes + "." + Items.Texte + " " + "1", compte_resultat);
 
             // Visibilité du bilan
-            Visibility bilan = new Visibility(r => { return(Etat.IsSectionActivated(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main + "." + Sections.Operations + "." + Sections.Clients) || Etat.IsSectionActivated(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main + "." + Sections.Operations + "." + Sections.Crediteurs)) ? VisibleState.Visible : VisibleState.Hidden; });
+            Visibility bilan = new Visibility(r => { return(Etat.IsSectionActivated(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main + "." + Sections.Operations + "." + Sections.Clients) || Etat.IsSectionActivated(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Entre_Apparentes_V2, Sections.Main + "." + Sections.Operations + "." + Sections.Crediteurs)) ? VisibleState.Visible : VisibleState.Hidden; });
             // Text 2 follows the balance-sheet sections, customers and creditors. Notes payable is
             // not part of this test, so activating only that section leaves the text hidden.
             provider.SetRow(Sections.Main + "." + Sections.Operations + "." + Sections.Textes + "." + Items.Texte + " " + "2", bilan);

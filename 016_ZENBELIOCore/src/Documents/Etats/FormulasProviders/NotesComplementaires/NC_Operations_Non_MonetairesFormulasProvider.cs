@@ -30,13 +30,13 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // The note number cell is set twice in this method, first with a dot and then without;
             // the later SetCell at the same key is the one that remains if SetCell replaces the
             // earlier entry.
-            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Non_Monetaires) });
+            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Non_Monetaires) });
 
             // Titre
             {
                 // The note is active only while its title checkbox is ticked, and it re-evaluates
                 // when the checkbox changes.
-                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Non_Monetaires, Sections.Main, "Titre", "CheckBox");
+                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Non_Monetaires, Sections.Main, "Titre", "CheckBox");
                 provider.SetEtat(new Activated()
                 {
                     Method = () => { return etatChecked.GetValue<bool>(); },
@@ -45,7 +45,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 });
             }
 
-            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumber(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Operations_Non_Monetaires) });
+            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumber(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Operations_Non_Monetaires) });
 
         }
     }

@@ -33,7 +33,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 // The checkbox is looked up once at construction, and its ValueChanged event
                 // drives re-evaluation of the note's activation.
-                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Passif_Eventuel_Situation_Fiscale, Sections.Main, "Titre", "CheckBox");
+                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Passif_Eventuel_Situation_Fiscale, Sections.Main, "Titre", "CheckBox");
                 provider.SetEtat(new Activated()
                 {
                     Method = () => { return etatChecked.GetValue<bool>(); },
@@ -43,7 +43,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             }
             // The number comes from Orders, so it follows the note's position among the active
             // notes rather than being fixed.
-            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Passif_Eventuel_Situation_Fiscale) });
+            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Passif_Eventuel_Situation_Fiscale) });
 
         }
     }

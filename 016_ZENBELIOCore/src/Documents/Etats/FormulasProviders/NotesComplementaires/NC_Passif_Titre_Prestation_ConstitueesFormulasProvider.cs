@@ -33,7 +33,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 // Unregister mirrors Register, so the provider can detach from the checkbox
                 // without leaking the handler.
-                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Passif_Titre_Prestation_Constituees, Sections.Main, "Titre", "CheckBox");
+                var etatChecked = Etat.GetCell(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Passif_Titre_Prestation_Constituees, Sections.Main, "Titre", "CheckBox");
                 provider.SetEtat(new Activated()
                 {
                     Method = () => { return etatChecked.GetValue<bool>(); },
@@ -43,7 +43,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             }
             // The numbering is delegated to Orders, with a dot appended, using this note's own
             // type key.
-            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.Formulas.NoteTypes.NC_Passif_Titre_Prestation_Constituees) });
+            provider.SetCell(Sections.Main + "." + Sections.Titre + "." + Items.NoNote, new Value<string> { Method = () => Orders.GetNoteNumberWithDot(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Passif_Titre_Prestation_Constituees) });
 
         }
     }

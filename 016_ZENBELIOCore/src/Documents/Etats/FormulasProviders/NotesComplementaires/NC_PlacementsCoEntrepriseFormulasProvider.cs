@@ -2,7 +2,7 @@ using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,12 +86,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 Unregister = h => placementsPrecedent.ValueChanged -= h
             });
 
-            provider.SetRow("Main.Total ligne", new Visibility(Visibility.Visible(VisibleState.AnyVisible, 2, Etat.GetRow(NoteTypes.NC_PlacementsCoEntreprise, "Main", "Placements"))));
-            provider.SetRow("Main.Total", new Visibility(Visibility.Visible(VisibleState.AnyVisible, 2, Etat.GetRow(NoteTypes.NC_PlacementsCoEntreprise, "Main", "Placements"))));
+            provider.SetRow("Main.Total ligne", new Visibility(Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_PlacementsCoEntreprise, "Main", "Placements"))));
+            provider.SetRow("Main.Total", new Visibility(Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_PlacementsCoEntreprise, "Main", "Placements"))));
             // "Total double lignes" uses a threshold of 1 where the other two total rows use 2;
             // changing either number changes when the total rows appear relative to the placement
             // rows.
-            provider.SetRow("Main.Total double lignes", new Visibility(Visibility.Visible(VisibleState.AnyVisible, 1, Etat.GetRow(NoteTypes.NC_PlacementsCoEntreprise, "Main", "Placements"))));
+            provider.SetRow("Main.Total double lignes", new Visibility(Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(NoteTypes.NC_PlacementsCoEntreprise, "Main", "Placements"))));
         }
 
         private IEnumerable<ISousLigne> LignesCoEntreprise()

@@ -4,9 +4,8 @@ using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formules.Base;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 
 
@@ -117,13 +116,13 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // The total rows show only when the sub-line row set reaches the threshold 2 under the
             // NonZero rule, while the double underline uses threshold 1.
             provider.SetRow("Main.Total ligne",
-                new Visibility(Visibility.Visible(VisibleState.NonZero, 2, Etat.GetRow(NoteTypes.NC_PlacementsFiliale, "Main", "Placements"))));
+                new Visibility(Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_PlacementsFiliale, "Main", "Placements"))));
 
             provider.SetRow("Main.Total",
-                new Visibility(Visibility.Visible(VisibleState.NonZero, 2, Etat.GetRow(NoteTypes.NC_PlacementsFiliale, "Main", "Placements"))));
+                new Visibility(Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_PlacementsFiliale, "Main", "Placements"))));
 
             provider.SetRow("Main.Total double lignes",
-                new Visibility(Visibility.Visible(VisibleState.NonZero, 1, Etat.GetRow(NoteTypes.NC_PlacementsFiliale, "Main", "Placements"))));
+                new Visibility(Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(NoteTypes.NC_PlacementsFiliale, "Main", "Placements"))));
         }
 
         /// <summary>

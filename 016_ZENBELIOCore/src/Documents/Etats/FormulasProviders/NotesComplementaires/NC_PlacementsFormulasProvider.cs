@@ -6,7 +6,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
     using ZENBELIO.Data.Chiffrier;
     using ZENBELIO.Data.Types;
     using ZENBELIO.Documents.Etats;
-    using ZENBELIO.Documents.Etats.Formulas;
+    using ZENBELIO.Core.Documents.Etats.Formulas;
     using ZENBELIO.Documents.Etats.Formules;
     using System.Linq;
 
@@ -211,10 +211,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // realisable-investments row are empty. If either one has content, the row is shown.
             this.provider.SetRow("Main.Total Autres", new Visibility(new AppliedVisibilityFormula(r =>
             {
-                var visibilityAutres = Visibility.Visible(VisibleState.EmptyCell, 2, Etat.GetRow(NoteTypes.NC_Placements, (Section)"Main.Autres", "Item")).Invoke(r);
-                var visibilityPlacementsRealisables = Visibility.Visible(VisibleState.EmptyCell, 1, Etat.GetRow(NoteTypes.NC_Placements, (Section)"Main", "Placements realisables")).Invoke(r);
+                var visibilityAutres = Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_Placements, (Section)"Main.Autres", "Item")).Invoke(r);
+                var visibilityPlacementsRealisables = Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(NoteTypes.NC_Placements, (Section)"Main", "Placements realisables")).Invoke(r);
 
-                return visibilityAutres == VisibleState.EmptyCell && visibilityPlacementsRealisables == VisibleState.EmptyCell ? VisibleState.EmptyCell : VisibleState.Visible;
+                return visibilityAutres == VisibleState.Hidden && visibilityPlacementsRealisables == VisibleState.Hidden ? VisibleState.Hidden : VisibleState.Visible;
             })));
 
             // The subtotal adds the Courant cells of every row in the Main.Autres section, which

@@ -3,7 +3,7 @@ using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -91,9 +91,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             // The single-line total and its rule appear only under the OneOf state with 2 as its
             // argument on the placement rows, while the double-line rule below uses 1.
-            provider.SetRow("Main.Total ligne", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.OneOf, 2, Etat.GetRow(NoteTypes.NC_PlacementsSousInfluence, "Main", "Placements"))));
-            provider.SetRow("Main.Total", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.OneOf, 2, Etat.GetRow(NoteTypes.NC_PlacementsSousInfluence, "Main", "Placements"))));
-            provider.SetRow("Main.Total double lignes", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.OneOf, 1, Etat.GetRow(NoteTypes.NC_PlacementsSousInfluence, "Main", "Placements"))));
+            provider.SetRow("Main.Total ligne", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_PlacementsSousInfluence, "Main", "Placements"))));
+            provider.SetRow("Main.Total", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_PlacementsSousInfluence, "Main", "Placements"))));
+            provider.SetRow("Main.Total double lignes", new ZENBELIO.Documents.Etats.Formules.Visibility(Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(NoteTypes.NC_PlacementsSousInfluence, "Main", "Placements"))));
         }
 
         /// <summary>

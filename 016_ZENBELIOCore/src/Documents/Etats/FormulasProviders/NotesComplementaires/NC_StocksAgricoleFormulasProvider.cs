@@ -3,7 +3,7 @@ using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
 using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Documents.Etats.Formules;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using System;
 using System.Linq;
 
@@ -175,14 +175,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 // of 1 and this section's own items with a threshold of 2. The resulting rule is
                 // that a lone section with a single item hides its total, which would only repeat
                 // that item.
-                VisibleState total = Visibility.Visible(VisibleState.None, 1,
+                VisibleState total = Visibility.Visible(VisibleState.Visible, 1,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Production", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Animaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Approvisionnements", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item"))(r);
 
-                VisibleState ligne = Visibility.Visible(VisibleState.None, 2,
+                VisibleState ligne = Visibility.Visible(VisibleState.Visible, 2,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Vente", "Item"))(r);
 
                 // The total stays hidden only when both checks say None; either one being visible
@@ -192,98 +192,98 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // The line under the items follows this section's items alone, unlike the total, which
             // also depends on the other sections.
             provider.SetRow("Main.Destine Vente.Ligne", new ZENBELIO.Documents.Etats.Formules.Visibility(
-                Visibility.AnyVisible(VisibleState.None,
+                Visibility.AnyVisible(VisibleState.Visible,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Vente", "Item"))));
             // Same rule as the first section: other sections at threshold 1, this section's own
             // items at threshold 2.
             provider.SetRow("Main.Destine Production.Total", new ZENBELIO.Documents.Etats.Formules.Visibility(r =>
             {
-                VisibleState total = Visibility.Visible(VisibleState.None, 1,
+                VisibleState total = Visibility.Visible(VisibleState.Visible, 1,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Vente", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Animaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Approvisionnements", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item"))(r);
 
-                VisibleState ligne = Visibility.Visible(VisibleState.None, 2,
+                VisibleState ligne = Visibility.Visible(VisibleState.Visible, 2,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Production", "Item"))(r);
 
                 return (total == VisibleState.None) && (ligne == VisibleState.None) ? VisibleState.None : VisibleState.Visible;
             }));
             provider.SetRow("Main.Destine Production.Ligne", new ZENBELIO.Documents.Etats.Formules.Visibility(
-                Visibility.AnyVisible(VisibleState.None,
+                Visibility.AnyVisible(VisibleState.Visible,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Production", "Item"))));
             // Same rule: other sections at threshold 1, this section's own items at threshold 2.
             provider.SetRow("Main.Animaux.Total", new ZENBELIO.Documents.Etats.Formules.Visibility(r =>
             {
-                VisibleState total = Visibility.Visible(VisibleState.None, 1,
+                VisibleState total = Visibility.Visible(VisibleState.Visible, 1,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Vente", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Production", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Approvisionnements", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item"))(r);
 
-                VisibleState ligne = Visibility.Visible(VisibleState.None, 2,
+                VisibleState ligne = Visibility.Visible(VisibleState.Visible, 2,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Animaux", "Item"))(r);
 
                 return (total == VisibleState.None) && (ligne == VisibleState.None) ? VisibleState.None : VisibleState.Visible;
             }));
             provider.SetRow("Main.Animaux.Ligne", new ZENBELIO.Documents.Etats.Formules.Visibility(
-                Visibility.AnyVisible(VisibleState.None,
+                Visibility.AnyVisible(VisibleState.Visible,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Animaux", "Item"))));
             // Same rule: other sections at threshold 1, this section's own items at threshold 2.
             provider.SetRow("Main.Approvisionnements.Total", new ZENBELIO.Documents.Etats.Formules.Visibility(r =>
             {
-                VisibleState total = Visibility.Visible(VisibleState.None, 1,
+                VisibleState total = Visibility.Visible(VisibleState.Visible, 1,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Vente", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Production", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Animaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item"))(r);
 
-                VisibleState ligne = Visibility.Visible(VisibleState.None, 2,
+                VisibleState ligne = Visibility.Visible(VisibleState.Visible, 2,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Approvisionnements", "Item"))(r);
 
                 return (total == VisibleState.None) && (ligne == VisibleState.None) ? VisibleState.None : VisibleState.Visible;
             }));
             provider.SetRow("Main.Approvisionnements.Ligne", new ZENBELIO.Documents.Etats.Formules.Visibility(
-                Visibility.AnyVisible(VisibleState.None,
+                Visibility.AnyVisible(VisibleState.Visible,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Approvisionnements", "Item"))));
             // Same rule: other sections at threshold 1, this section's own items at threshold 2.
             provider.SetRow("Main.Materiaux.Total", new ZENBELIO.Documents.Etats.Formules.Visibility(r =>
             {
-                VisibleState total = Visibility.Visible(VisibleState.None, 1,
+                VisibleState total = Visibility.Visible(VisibleState.Visible, 1,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Vente", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Production", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Animaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Approvisionnements", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item"))(r);
 
-                VisibleState ligne = Visibility.Visible(VisibleState.None, 2,
+                VisibleState ligne = Visibility.Visible(VisibleState.Visible, 2,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item"))(r);
 
                 return (total == VisibleState.None) && (ligne == VisibleState.None) ? VisibleState.None : VisibleState.Visible;
             }));
             provider.SetRow("Main.Materiaux.Ligne", new ZENBELIO.Documents.Etats.Formules.Visibility(
-                Visibility.AnyVisible(VisibleState.None,
+                Visibility.AnyVisible(VisibleState.Visible,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item"))));
             // Same rule: other sections at threshold 1, this section's own items at threshold 2.
             provider.SetRow("Main.Autres.Total", new ZENBELIO.Documents.Etats.Formules.Visibility(r =>
             {
-                VisibleState total = Visibility.Visible(VisibleState.None, 1,
+                VisibleState total = Visibility.Visible(VisibleState.Visible, 1,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Vente", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Destine Production", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Animaux", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Approvisionnements", "Item"),
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item"))(r);
 
-                VisibleState ligne = Visibility.Visible(VisibleState.None, 2,
+                VisibleState ligne = Visibility.Visible(VisibleState.Visible, 2,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item"))(r);
 
                 return (total == VisibleState.None) && (ligne == VisibleState.None) ? VisibleState.None : VisibleState.Visible;
             }));
             provider.SetRow("Main.Autres.Ligne", new ZENBELIO.Documents.Etats.Formules.Visibility(
-                Visibility.AnyVisible(VisibleState.None,
+                Visibility.AnyVisible(VisibleState.Visible,
                     Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item"))));
         }
 
@@ -294,7 +294,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // The period header and both title rows share one visibility, so a section with no
             // items hides its whole header block.
             var visiblity = new ZENBELIO.Documents.Etats.Formules.Visibility(
-                Visibility.NotEmpty(VisibleState.None,
+                Visibility.NotEmpty(VisibleState.Visible,
                     Etat.GetRow(NoteTypes.NC_Stocks, sPath, "Item")));
 
             provider.SetRow(sPath + ".Periode", visiblity);

@@ -3,7 +3,7 @@ using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
 using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using System.Linq;
 
@@ -106,7 +106,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 {
                     var materiaux = Visibility.Visible(VisibleState.Visible, VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item")).Invoke(r);
                     var autres = Visibility.Visible(VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item")).Invoke(r);
-                    return (materiaux == VisibleState.Visible && autres == VisibleState.Visible) ? VisibleState.Visible : VisibleState.Empty;
+                    return (materiaux == VisibleState.Visible && autres == VisibleState.Visible) ? VisibleState.Visible : VisibleState.Hidden;
                 }));
 
             provider.SetRow("Main.Autres.Total",
@@ -116,7 +116,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     // side; both must still come back Visible for the row to show.
                     var materiaux = Visibility.Visible(VisibleState.Visible, VisibleState.NonEmpty, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item")).Invoke(r);
                     var autres = Visibility.Visible(VisibleState.Visible, VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item")).Invoke(r);
-                    return (materiaux == VisibleState.Visible && autres == VisibleState.Visible) ? VisibleState.Visible : VisibleState.Empty;
+                    return (materiaux == VisibleState.Visible && autres == VisibleState.Visible) ? VisibleState.Visible : VisibleState.Hidden;
                 }));
 
             // The separator line appears as soon as any item in its section is visible.

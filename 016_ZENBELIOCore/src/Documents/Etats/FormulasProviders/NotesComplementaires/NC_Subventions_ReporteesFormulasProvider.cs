@@ -1,7 +1,7 @@
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using System.Linq;
 

@@ -2,12 +2,12 @@ using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
 using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
-using ZENBELIO.Documents.Etats.Formulas.Utilities;
+using ZENBELIO.Core.Documents.Etats.Formulas.Utilities;
 using System;
 using System.Linq;
 

@@ -3,7 +3,7 @@ using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Formulas;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires {

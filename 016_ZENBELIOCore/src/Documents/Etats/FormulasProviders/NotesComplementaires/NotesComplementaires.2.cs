@@ -4,7 +4,6 @@ using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Personnes;
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Types.Comptabilite;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Formules;
 using System;
@@ -112,7 +111,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         private const int _LIGNES_PERTES_COUNT = 20;
         private readonly ZENBELIO.Documents.Etats.Formules.FormulasProvider provider;
 
-        public static ZENBELIO.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
+        public static ZENBELIO.Core.Documents.Etats.Formulas.AnneesFormulas Annees { get; set; }
         public static EtatFormulas Etat { get; set; }
         public static OrderFormulas Orders { get; set; }
 

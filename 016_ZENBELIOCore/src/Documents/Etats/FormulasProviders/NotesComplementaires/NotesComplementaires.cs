@@ -225,7 +225,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
       );
       provider.SetCell<string>("Main.Titre.NoNote", new Value<string>(() => NC_EventualitesFormulasProvider.Orders.GetNoteNumberWithDot(NoteTypes.NC_Eventualites)));
       // Permanent keeps this title row shown whatever the other rows hold.
-      provider.SetRow("Main.Afficher au bilan.Titre", new Visibility(r => VisibleState.Permanent));
+      provider.SetRow("Main.Afficher au bilan.Titre", new Visibility(r => VisibleState.Visible));
 
       #endregion FormulasTable
 
