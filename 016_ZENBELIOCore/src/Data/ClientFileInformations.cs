@@ -1,6 +1,6 @@
 using System;
 
-namespace ZENBELIO.Core.Data
+namespace ZENBELIO.Core
 {
 	/// <summary>
 	/// Client file metadata; every string property replaces null with its default, so the getters

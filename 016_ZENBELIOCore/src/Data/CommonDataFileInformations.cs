@@ -1,4 +1,4 @@
-namespace ZENBELIO.Core.Data
+namespace ZENBELIO.Core
 {
 	/// <summary>
 	/// Common data file metadata; setters replace null with the defaults so both file names always

@@ -9,7 +9,6 @@ using ZENBELIO.Data.Chiffrier.Model.File;
 using ZENBELIO.Data.Chiffrier.Regularisations;
 using ZENBELIO.Data.Dao.Chiffrier;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Data.Entreprises.Modeles;
 
 namespace ZENBELIO.Core.Managers
 {

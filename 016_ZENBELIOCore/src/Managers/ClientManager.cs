@@ -8,13 +8,10 @@ namespace ZENBELIO.Core.Managers
     using Commons.Activation;
     using Commons.Serialization.Database;
     using ZENBELIO.Core.Config;
-    using ZENBELIO.Core.Printing;
-    using ZENBELIO.Core.Data;
     using ZENBELIO.Core.Documents.Etats.Formulas;
     using ZENBELIO.Core.Documents.Etats;
     using ZENBELIO.Core.Lettres;
     using ZENBELIO.Core.Providers;
-    using ZENBELIO.Core.Reporters;
     using ZENBELIO.Data.Agricole.UnitesProductives;
     using ZENBELIO.Data.Chiffrier;
     using ZENBELIO.Data.Chiffrier.Details;

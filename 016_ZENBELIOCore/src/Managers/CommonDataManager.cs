@@ -6,7 +6,6 @@ using Commons;
 using Commons.Serialization.Database;
 using Commons.Serialization.DAO;
 using ZENBELIO.Core.Config;
-using ZENBELIO.Core.Data;
 using ZENBELIO.Data.Controllers;
 using ZENBELIO.Data.Controllers.Personnes;
 using ZENBELIO.Data.Dao.Entreprises;

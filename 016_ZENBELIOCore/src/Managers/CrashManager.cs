@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.Net;
 using System.Text;
@@ -8,7 +9,8 @@ namespace ZENBELIO.Core.Managers
 {
 	public class CrashManager
 	{
-		private const string FormUri = "http://crash-reports.example/recv.php";
+		// The receiver's address comes from the "www_crash" application setting.
+		private static readonly string FormUri = ConfigurationManager.AppSettings["www_crash"] ?? "http://crash-reports.example/recv.php";
 		private const string FormMethod = "POST";
 		private const string FormDataFormat = "erreur={0}&stack={1}:{2}&date={3} {4}&target={5}&focusrow={6}&focuscol={7}";
 		private const string FormContentType = "application/x-www-form-urlencoded";

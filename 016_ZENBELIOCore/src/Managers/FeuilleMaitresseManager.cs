@@ -6,15 +6,6 @@ using System.Linq;
 
 namespace ZENBELIO.Core.Managers
 {
-    public interface IFeuilleMaitresseManager : IManagerBase
-    {
-        event EventHandler Changed;
-
-        IEnumerable<FeuilleMaitresse> FeuillesMaitresses { get; }
-
-        void DecalerAnnee();
-    }
-
     public class FeuilleMaitresseManager : ManagerBase, IFeuilleMaitresseManager
     {
         #region Fields

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZENBELIO.Data.Agricole.Localisations;
 using ZENBELIO.Data.Agricole.Superficies;
 using ZENBELIO.Data.Agricole.UnitesProductives;
 using ZENBELIO.Data.Agricole;

@@ -1,6 +1,5 @@
 using System;
 using Commons;
-using ZENBELIO.Core.Data;
 using ZENBELIO.Documents;
 
 namespace ZENBELIO.Core.Managers

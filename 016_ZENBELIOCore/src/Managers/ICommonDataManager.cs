@@ -1,5 +1,4 @@
 using System;
-using ZENBELIO.Core.Data;
 using ZENBELIO.Data.Controllers.Personnes;
 using ZENBELIO.Data.Entreprises;
 

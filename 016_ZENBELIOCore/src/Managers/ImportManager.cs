@@ -8,14 +8,11 @@ using Commons.Serialization;
 using ZENBELIO.Data;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Data.Dao;
-using ZENBELIO.Data.Util;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Core.ImportExport.Import.TrialBalance;
 using Commons;
 using ZENBELIO.Data.Chiffrier.Details;
-using ChartOfAccount = ZENBELIO.Data.Chiffrier.ChartOfAccount;
 using System.Windows.Forms;
-using ZENBELIO.Data.Chiffrier.Details.Rule;
 
 namespace ZENBELIO.Core.Managers
 {

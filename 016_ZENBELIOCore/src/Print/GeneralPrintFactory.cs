@@ -67,7 +67,7 @@ namespace ZENBELIO.Core.Print
 			// On imprime les signatures à la fin de pages titre pour les rapports
 			if (typeMandat == TypeRapport.Nmi || typeMandat == TypeRapport.Ncl)
 			{
-                var signature = _signatureProvider.GetSignature(TypeSignature.Lettre).GetSignature();
+                var signature = _signatureProvider.GetSignature(TypeSignature.ComptableSignataire).GetSignature();
 				document.Add(new SignatureBlockElement(signature, _entrepriseClientManager.EntrepriseClient.ComptableSignataire, _entrepriseClientManager.EntrepriseClient.SignatureDalteRio, true).GetBlockSignature());
 			}
 		}

@@ -66,9 +66,9 @@ namespace ZENBELIO.Core.Providers
                 case TypeSignature.Bilan:
                     return new SignatureBilan(_entrepriseClientManager);
 
-                case TypeSignature.LettreMission:
+                case TypeSignature.Mission:
                     return new SignatureMission(_entrepriseClientManager);
-                case TypeSignature.LettreAffirmation:
+                case TypeSignature.Affirmation:
                     return new SignatureAffirmation(_entrepriseClientManager);
 
                 case TypeSignature.ResolutionActionnaires:
@@ -77,13 +77,13 @@ namespace ZENBELIO.Core.Providers
                     return new SignatureResolutionAdministrateurs(administrateurFonctionsProvider, _entrepriseClientManager);
                 case TypeSignature.ResolutionAdoptionDalteRio:
                     return new SignatureResolutionAdoptionDalteRio(administrateurFonctionsProvider, _entrepriseClientManager);
-                case TypeSignature.ResolutionDividendeActOrdinaires:
+                case TypeSignature.ResolutionDivOrd:
                     return new SignatureResolutionDividendeActOrdinaires(administrateurFonctionsProvider, _entrepriseClientManager);
-                case TypeSignature.ResolutionDividendeActOrdinairesRenonciation:
+                case TypeSignature.ResolutionDivOrdRenonciation:
                     return new SignatureResolutionDividendeActOrdinairesRenonciation(administrateurFonctionsProvider, _entrepriseClientManager);
-                case TypeSignature.ResolutionDividendeActDetermines:
+                case TypeSignature.ResolutionDivDet:
                     return new SignatureResolutionDividendeActDetermines(administrateurFonctionsProvider, _entrepriseClientManager);
-                case TypeSignature.ResolutionDividendeActDeterminesRenonciation:
+                case TypeSignature.ResolutionDivDetRenonciation:
                     return new SignatureResolutionDividendeActDeterminesRenonciation(administrateurFonctionsProvider, _entrepriseClientManager);
             }
 

@@ -2,7 +2,7 @@ using System;
 using Commons;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Lettres.Counters;
+using ZENBELIO.Data.Managers.Lettres;
 using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
 using ZENBELIO.Documents;
 using System.Linq;

@@ -1,5 +1,4 @@
 using System.Linq;
-using ZENBELIO.Lettres.Modificators;
 using ZENBELIO.Data.Managers.Lettres;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Chiffrier;

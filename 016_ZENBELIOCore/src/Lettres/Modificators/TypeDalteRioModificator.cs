@@ -1,6 +1,5 @@
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
 using ZENBELIO.Core.Managers;
-using ZENBELIO.Lettres.Modificators;
 using ZENBELIO.Data.Managers.Lettres;
 
 namespace ZENBELIO.Core.Lettres.Modificators

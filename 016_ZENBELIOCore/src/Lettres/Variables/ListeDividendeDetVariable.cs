@@ -1,25 +1,13 @@
 using System;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Managers;
-using ZENBELIO.Data.Bureaux;
-using ZENBELIO.Data.Comptes.SystemeMonetaire;
 using ZENBELIO.Data.Controllers;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Data.Entreprises.Clients.Postes;
-using ZENBELIO.Data.Entreprises.Mandataires;
-using ZENBELIO.Data.Familles;
-using ZENBELIO.Data.Identifications;
-using ZENBELIO.Data.Infrastructure;
-using ZENBELIO.Data.Infrastructure.Systemes;
-using ZENBELIO.Data.Infrastructure.Systemes.Permissions;
 using ZENBELIO.Data.Personnes;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Documents.Etats.Cellules;
 using ZENBELIO.Documents.Etats.Styles;
-using ZENBELIO.Infrastructure;
-using ZENBELIO.Infrastructure.Points;
 using ZENBELIO.Data.Managers.Lettres;
 
 namespace ZENBELIO.Core.Lettres.Variables

@@ -8,7 +8,6 @@ using Commons.Print.Documents;
 using Commons.Print.Elements;
 
 using ZENBELIO.Core.Config;
-using ZENBELIO.Core.Extensions;
 using ZENBELIO.Core.Managers;
 
 using ZENBELIO.Data.Chiffrier.FeuillesMaitresses;

@@ -5,7 +5,6 @@ using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Export.IGRF;
 
 namespace ZENBELIO.Core.ImportExport.Export.IGRF
 {

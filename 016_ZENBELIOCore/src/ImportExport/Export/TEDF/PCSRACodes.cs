@@ -1,5 +1,3 @@
-using ZENBELIO.Data.Entreprises.Principal;
-using ZENBELIO.Data.Supports;
 using ZENBELIO.Data.Types;
 using System;
 using System.Collections.Specialized;

@@ -1,5 +1,3 @@
-using ZENBELIO.Data.Chiffrier.Relations;
-using ZENBELIO.Data.Entreprises.Principal;
 using ZENBELIO.Data.Types;
 
 

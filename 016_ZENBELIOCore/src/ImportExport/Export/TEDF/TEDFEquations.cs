@@ -1,6 +1,4 @@
 using ZENBELIO.Data.Types;
-using ZENBELIO.Data.Chiffrier.Relations;
-using ZENBELIO.Data.Entreprises.Principal;
 
 namespace ZENBELIO.Core.ImportExport.Export.TEDF {
 	/// <summary>

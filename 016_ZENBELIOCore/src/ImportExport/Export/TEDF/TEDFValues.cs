@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZENBELIO.Core.Documents.Etats;
 using ZENBELIO.Core.Documents.Etats.Formulas;
-using ZENBELIO.Data.Aliases;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Entreprises.Clients;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using ZENBELIO;
 using ZENBELIO.Core.ImportExport.Import.TrialBalance.Ledger.Generic;
 using ZENBELIO.Core.ImportExport.Import.TrialBalance.Ledger.QuickBooks;
 using ZENBELIO.Core.ImportExport.Import.TrialBalance.Ledger.SimpleComptable;

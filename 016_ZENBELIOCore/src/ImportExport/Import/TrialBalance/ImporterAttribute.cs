@@ -10,10 +10,10 @@ namespace ZENBELIO.Core.ImportExport.Import.TrialBalance
     private readonly string uniqueId = string.Empty;
     private readonly Type importerType;
 
-    public ImporterAttribute(string uniqueId, Type importerType)
+    public ImporterAttribute(string id, Type type)
     {
-      this.uniqueId = uniqueId;
-      this.importerType = importerType;
+      this.uniqueId = id;
+      this.importerType = type;
     }
 
     public string UniqueId

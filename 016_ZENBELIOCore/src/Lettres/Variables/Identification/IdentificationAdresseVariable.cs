@@ -3,7 +3,6 @@ using ZENBELIO.Documents;
 using ZENBELIO.Lettres.Variables;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
-using ZENBELIO.Data.Entreprises.Contacts;
 
 namespace ZENBELIO.Core.Lettres.Variables.Identification
 {

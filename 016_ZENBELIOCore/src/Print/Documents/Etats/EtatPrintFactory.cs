@@ -295,7 +295,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
             }
 
             // The first owner's signature is always used, whatever the legal entity.
-            container.Add(new SignatureNumeriqueElement(_signatureProvider.GetSignature(TypeSignature.Proprietaire1).GetSignature()));
+            container.Add(new SignatureNumeriqueElement(_signatureProvider.GetSignature(TypeSignature.Bilan).GetSignature()));
             
             return container;
         }

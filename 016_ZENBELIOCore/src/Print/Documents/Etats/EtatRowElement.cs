@@ -217,7 +217,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
 
                 // Justified cells, and a lone left-aligned cell, take the justified path. Every
                 // other cell is drawn with its own alignment.
-                if ((cell.Style.Alignement != Alignement.Justified) && ((horizontalAlignment != StringAlignment.Near) || (cellsCount != 1)))
+                if ((cell.Style.Alignement != Alignement.Justify) && ((horizontalAlignment != StringAlignment.Near) || (cellsCount != 1)))
                 {
                     if (cell.Style.BackColor != Color.Empty)
                     {
@@ -366,13 +366,13 @@ namespace ZENBELIO.Core.Print.Documents.Etats
         {
             switch (style.VerticalAlignement)
             {
-                case Alignement.Top:
+                case VerticalAlignement.Haut:
                     return StringAlignment.Near;
 
-                case Alignement.Middle:
+                case VerticalAlignement.Centre:
                     return StringAlignment.Center;
 
-                case Alignement.Bottom:
+                case VerticalAlignement.Bas:
                     return StringAlignment.Far;
             }
 
@@ -383,17 +383,17 @@ namespace ZENBELIO.Core.Print.Documents.Etats
         {
             switch (style.HorizontalAlignement)
             {
-                case Alignement.Left:
+                case HorizontalAlignement.Gauche:
                     return StringAlignment.Near;
 
-                case Alignement.Right:
+                case HorizontalAlignement.Droite:
                     return StringAlignment.Far;
 
-                case Alignement.Center:
+                case HorizontalAlignement.Centre:
                     return StringAlignment.Center;
 
                 // Justified text is laid out from the left, so it maps to Near.
-                case Alignement.Justified:
+                case HorizontalAlignement.Bord:
                     return StringAlignment.Near;
             }
 
@@ -524,7 +524,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                         int cellHeight = 0;
                         // This condition must stay the same as the one in PrintCells, so each cell
                         // is measured the way it will be drawn.
-                        if ((cell.Style.Alignement != Alignement.Justified) && ((GetHorizontalAlignement(cell.Style) != StringAlignment.Near) || (this.cellsCount != 1)))
+                        if ((cell.Style.Alignement != Alignement.Justify) && ((GetHorizontalAlignement(cell.Style) != StringAlignment.Near) || (this.cellsCount != 1)))
                         {
                             // No justification needed
                             cellHeight = MeasureStringHeight(this.cellValues[cellNumber], cell.Style.Font, (int)(this.cellWidths[cellNumber] - cell.Style.IndentPx), NormalLineSpacing, context.Printer);

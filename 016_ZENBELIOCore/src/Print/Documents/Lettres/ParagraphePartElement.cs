@@ -81,7 +81,7 @@ namespace ZENBELIO.Core.Print.Documents.Lettres
                             case ParagrapheAlignment.Right:
                                 printer.DrawString(part.Font, rect, Brushes.Black, str2, StringAlignment.Far, StringAlignment.Center);
                                 break;
-                            case ParagrapheAlignment.Justify:
+                            case ParagrapheAlignment.Justified:
                                 printer.DrawJustifiedString(part.Font, rect, Brushes.Black, str2, 1.0f);
                                 break;
                         }
@@ -114,7 +114,7 @@ namespace ZENBELIO.Core.Print.Documents.Lettres
                     case ParagrapheAlignment.Right:
                         printer.DrawString(part.Font, rect, Brushes.Black, text, StringAlignment.Far, StringAlignment.Center);
                         break;
-                    case ParagrapheAlignment.Justify:
+                    case ParagrapheAlignment.Justified:
                         printer.DrawJustifiedString(part.Font, rect, Brushes.Black, text, 1.0f);
                         break;
                 }
@@ -135,7 +135,7 @@ namespace ZENBELIO.Core.Print.Documents.Lettres
                     case ParagrapheAlignment.Right:
                         printer.DrawString(part.Font, rect, Brushes.Black, text, StringAlignment.Far, StringAlignment.Center);
                         break;
-                    case ParagrapheAlignment.Justify:
+                    case ParagrapheAlignment.Justified:
                         printer.DrawJustifiedString(part.Font, rect, Brushes.Black, text, 1.0f);
                         break;
                 }

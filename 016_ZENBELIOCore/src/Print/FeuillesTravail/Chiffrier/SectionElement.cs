@@ -1,5 +1,4 @@
 using ZENBELIO.Data.Chiffrier;
-using ZENBELIO.Data.Chiffrier.Extensions;
 using System;
 using System.Drawing;
 

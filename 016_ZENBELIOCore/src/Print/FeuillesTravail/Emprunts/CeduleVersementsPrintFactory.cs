@@ -6,9 +6,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Emprunts
     using System.Drawing.Printing;
     using System.Linq;
 
-    using ZENBELIO;
     using ZENBELIO.Core.Config;
-    using ZENBELIO.Core.Exceptions;
     using ZENBELIO.Core.Managers;
     using ZENBELIO.Core.Print.Documents.Etats;
     using ZENBELIO.Core.Print.FeuillesTravail.Details;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.Linq;
-using ZENBELIO.Core.Print.Common;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Model;
 using ZENBELIO.Data.Chiffrier.Regularisations;

@@ -1,6 +1,6 @@
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Data.Managers.Lettres.Variables;
+using ZENBELIO.Core.Lettres.Variables;
 using ZENBELIO.Documents;
 using System;
 
