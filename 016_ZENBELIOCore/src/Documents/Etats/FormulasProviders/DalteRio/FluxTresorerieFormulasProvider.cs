@@ -10,7 +10,7 @@ using ZENBELIO.Documents.Etats.Formules;
 using System;
 using System.Linq;
 
-using A = ZENBELIO.Documents.Etats;
+using A = ZENBELIO.Core.Documents.Etats;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 {
@@ -116,7 +116,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
         #endregion
 
-        private readonly A.Formules.FormulasProvider provider;
+        private readonly FormulasProvider provider;
 
         /// <summary>
         /// Initialize reads the static accessors, so they must all be assigned before any instance
@@ -124,12 +124,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         /// </summary>
         public FluxTresorerieFormulasProvider()
         {
-            provider = new A.Formules.FormulasProvider();
+            provider = new FormulasProvider();
 
             Initialize();
         }
 
-        public A.Formules.FormulasProvider FormulasProvider { get { return provider; } }
+        public FormulasProvider FormulasProvider { get { return provider; } }
 
         private void Initialize()
         {

@@ -36,7 +36,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         private void initialize()
         {
             // Activée/Désactivée
-            ICell checkBoxActiveCell = Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", "Titre", "CheckBox");
+            ICell checkBoxActiveCell = Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", "Titre", "CheckBox");
             // The note is active only while its title checkbox is checked, and it is re-evaluated
             // whenever that cell changes.
             provider.SetEtat(new Activated()
@@ -49,7 +49,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             //---------------------------------- Main ----------------------------------
 
             provider.SetCell<string>("Main.Titre.NoNote", new Value<string>(
-                new AppliedValueFormula<string>(() => { return Orders.GetNoteNumberWithDot(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs); })
+                new AppliedValueFormula<string>(() => { return Orders.GetNoteNumberWithDot(NoteTypes.NC_Actif_Passif_Impots_Futurs); })
             ));
 
             // Periodes
@@ -87,7 +87,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     Montant total = Montant.Zero;
                     for (int i = 1; i <= 20; ++i)
                     {
-                        var cell = Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Courant");
+                        var cell = Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Courant");
                         if (cell != null)
                         {
                             total += cell.GetValue<Montant>();
@@ -101,7 +101,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     {
                         // Subscribes to each of the twenty current cells, so editing any line
                         // recomputes the total.
-                        Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Courant").ValueChanged += h;
+                        Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Courant").ValueChanged += h;
                     }
                 },
                 Unregister = (h) =>
@@ -109,7 +109,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     for (int i = 1; i <= 20; ++i)
                     {
                         // Unsubscribes from the same twenty cells that Register subscribed to.
-                        Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Courant").ValueChanged -= h;
+                        Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Courant").ValueChanged -= h;
                     }
                 }
             });
@@ -123,7 +123,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     Montant total = Montant.Zero;
                     for (int i = 1; i <= 20; ++i)
                     {
-                        Montant montant = Etat.GetCellValue<Montant>(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Precedent")();
+                        Montant montant = Etat.GetCellValue<Montant>(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Precedent")();
                         total += montant;
                     }
                     return total;
@@ -132,14 +132,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 {
                     for (int i = 1; i <= 20; ++i)
                     {
-                        Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Precedent").ValueChanged += h;
+                        Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Precedent").ValueChanged += h;
                     }
                 },
                 Unregister = (h) =>
                 {
                     for (int i = 1; i <= 20; ++i)
                     {
-                        Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Precedent").ValueChanged -= h;
+                        Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main", string.Format("Ligne{0}", i), "Precedent").ValueChanged -= h;
                     }
                 }
             });
@@ -189,10 +189,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             });
 
             // Total
-            ICell ventilationActifImpotsFutursCourant = Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main.Ventilation", "ActifImpotsFuturs", "Courant");
+            ICell ventilationActifImpotsFutursCourant = Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main.Ventilation", "ActifImpotsFuturs", "Courant");
             // These note cells are read back through Etat, which is why the breakdown cells must
             // be declared above before they are looked up here.
-            ICell ventilationPassifImpotsFutursCourant = Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main.Ventilation", "PassifImpotsFuturs", "Courant");
+            ICell ventilationPassifImpotsFutursCourant = Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main.Ventilation", "PassifImpotsFuturs", "Courant");
             // Adds the asset and liability figures as stored, with no subtraction: 5,000 and 2,000
             // give 7,000.
             provider.SetCell<Montant>("Main.Ventilation.Total.Courant", new Value<Montant>
@@ -202,8 +202,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 Unregister = (h) => { ventilationActifImpotsFutursCourant.ValueChanged -= h; ventilationPassifImpotsFutursCourant.ValueChanged -= h; }
             });
 
-            ICell ventilationActifImpotsFutursPrecedent = Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main.Ventilation", "ActifImpotsFuturs", "Precedent");
-            ICell ventilationPassifImpotsFutursPrecedent = Etat.GetCell(Documents.NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main.Ventilation", "PassifImpotsFuturs", "Precedent");
+            ICell ventilationActifImpotsFutursPrecedent = Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main.Ventilation", "ActifImpotsFuturs", "Precedent");
+            ICell ventilationPassifImpotsFutursPrecedent = Etat.GetCell(NoteTypes.NC_Actif_Passif_Impots_Futurs, "Main.Ventilation", "PassifImpotsFuturs", "Precedent");
             // Previous-year total of the breakdown, built the same way as the current total.
             provider.SetCell<Montant>("Main.Ventilation.Total.Precedent", new Value<Montant>
             {
