@@ -130,6 +130,16 @@ namespace System.Data.SqlServerCe
                 inner.Connection = connection.Inner;
             if (inner.CommandText != text)
                 inner.CommandText = text;
+            // SQL CE matches parameter names regardless of case or of a missing '@'; SQLite does not.
+            var placeholders = new System.Collections.Generic.Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(text, @"@\w+"))
+                placeholders[m.Value.Substring(1)] = m.Value;
+            foreach (SQLiteParameter parameter in inner.Parameters)
+            {
+                string name;
+                if (parameter.ParameterName != null && placeholders.TryGetValue(parameter.ParameterName.TrimStart('@'), out name))
+                    parameter.ParameterName = name;
+            }
             return inner;
         }
 

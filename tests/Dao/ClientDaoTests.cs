@@ -80,7 +80,7 @@ namespace ZENBELIO.Tests.Dao
             return new SqlCeDatabaseManagerProvider { Location = Path.Combine(folder, file) };
         }
 
-        [Fact(Skip = "Needs the SQL CE stand-in to bind parameter names without regard to case or a missing '@' (NumerosAgricolesDao, AppellationDao), and 017 Actionnaires/Administrateurs/Associes load to Add their owners to the typed list")]
+        [Fact]
         public void ClientSavedThroughTheDaosLoadsBackEqual()
         {
             var documents = new NoDocuments();

@@ -76,12 +76,12 @@ namespace ZENBELIO.Data.Dao.Personnes
                         var infos = new InstanceInformations
                         {
                             #region Instance information caching
-                            ["Fonctions"] =
-                                (AdministrateurFonctions)results[1],
-                            ["PourcentageParts"] =
-                                results[2],
-                            ["Personne"] =
-                                PersonneDao.Get((Guid)results[3]),
+                            { "Fonctions",
+                                (AdministrateurFonctions)results[1]},
+                            { "PourcentageParts",
+                                results[2]},
+                            { "Personne",
+                                PersonneDao.Get((Guid)results[3])},
                             #endregion
                         };
                         ApplyInstanceInformations(actionnaire, infos);
@@ -106,12 +106,12 @@ namespace ZENBELIO.Data.Dao.Personnes
                 var infos = new InstanceInformations
                 {
                     #region Instance information caching
-                    ["Fonctions"] = 
-                        (AdministrateurFonctions)results["fonctions"],
-                    ["PourcentageParts"] = 
-                        results["pourcentageParts"],
-                    ["Personne"] = 
-                        PersonneDao.Get((System.Guid)results["personneId"]),
+                    { "Fonctions", 
+                        (AdministrateurFonctions)results["fonctions"] },
+                    { "PourcentageParts", 
+                        results["pourcentageParts"] },
+                    { "Personne", 
+                        PersonneDao.Get((System.Guid)results["personneId"]) },
                     #endregion
                 };
                 ApplyInstanceInformations(actionnaire, infos);

@@ -70,10 +70,10 @@ namespace ZENBELIO.Data.Dao.Personnes
                         var infos = new InstanceInformations
                         {
                             #region Instance information caching
-                            ["Fonctions"] =
-                                (AdministrateurFonctions)results[1],
-                            ["Personne"] =
-                                PersonneDao.Get((Guid)results[2]),
+                            { "Fonctions",
+                                (AdministrateurFonctions)results[1]},
+                            { "Personne",
+                                PersonneDao.Get((Guid)results[2])},
                             #endregion
                         };
                         ApplyInstanceInformations(administrateur, infos);
@@ -97,10 +97,10 @@ namespace ZENBELIO.Data.Dao.Personnes
                 var infos = new InstanceInformations
                 {
                     #region Instance information caching
-                    ["Fonctions"] =
-                        (AdministrateurFonctions)results["fonctions"],
-                    ["Personne"] = 
-                        PersonneDao.Get((Guid)results["personneId"]),
+                    { "Fonctions",
+                        (AdministrateurFonctions)results["fonctions"]},
+                    { "Personne", 
+                        PersonneDao.Get((Guid)results["personneId"]) },
                     #endregion
                 };
                 ApplyInstanceInformations(administrateur, infos);

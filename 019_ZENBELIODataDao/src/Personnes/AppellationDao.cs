@@ -75,12 +75,12 @@ namespace ZENBELIO.Data.Dao.Personnes
                 var infos = new InstanceInformations
                 {
                     #region Instance information caching
-                    ["Complet"] =
-                        results["complet"],
-                    ["Abbrege"] =
-                        results["abbrege"],
-                    ["Feminin"] =
-                        results["feminin"]
+                    { "Complet",
+                        results["complet"] },
+                    { "Abbrege",
+                        results["abbrege"] },
+                    { "Feminin",
+                        results["feminin"]}
                     #endregion
                 };
                 ApplyInstanceInformations(appellation, infos);

@@ -70,14 +70,14 @@ namespace ZENBELIO.Data.Dao.Personnes
 						var infos = new InstanceInformations
 						{
 							#region Instance information caching
-							["NAS"] =
-								results[1],
-							["PourcentageRetraits"] =
-								results[2],
-							["PourcentageParts"] =
-								results[3],
-							["Personne"] =
-								PersonneDao.Get((Guid)results[4]),
+							{ "NAS",
+								results[1]},
+							{ "PourcentageRetraits",
+								results[2]},
+							{ "PourcentageParts",
+								results[3]},
+							{ "Personne",
+								PersonneDao.Get((Guid)results[4])},
 							#endregion
 						};
 						ApplyInstanceInformations(associe, infos);
@@ -100,14 +100,14 @@ namespace ZENBELIO.Data.Dao.Personnes
 				var infos = new InstanceInformations
 				{
 						#region Instance information caching
-						["NAS"] =
-							results["nas"],
-						["PourcentageRetraits"] =
-							results["pourcentageRetraits"],
-						["PourcentageParts"] =
-							results["pourcentageParts"],
-						["Personne"] =
-							PersonneDao.Get((Guid)results["personneId"]),
+						{ "NAS",
+							results["nas"] },
+						{ "PourcentageRetraits",
+							results["pourcentageRetraits"] },
+						{ "PourcentageParts",
+							results["pourcentageParts"] },
+						{ "Personne",
+							PersonneDao.Get((Guid)results["personneId"]) },
 						#endregion
 				};
 				ApplyInstanceInformations(associe, infos);

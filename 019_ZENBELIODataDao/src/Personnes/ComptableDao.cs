@@ -82,18 +82,18 @@ namespace ZENBELIO.Data.Dao.Personnes
                         var infos = new InstanceInformations
                         {
                             #region Instance information caching
-                            ["Cabinet"] =
-                                CabinetDao.Get((Guid)results[1]),
-                            ["RegroupementProfessionnel"] =
-                                results[2],
-                            ["NoPermis"] =
-                                results[3],
-                            ["UtiliserContactCabinet"] =
-                                results[4],
-                            ["SignatureFilePath"] =
-                                results[5],
-                            ["Personne"] =
-                                PersonneDao.Get((Guid)results[6]),
+                            { "Cabinet",
+                                CabinetDao.Get((Guid)results[1])},
+                            { "RegroupementProfessionnel",
+                                results[2]},
+                            { "NoPermis",
+                                results[3]},
+                            { "UtiliserContactCabinet",
+                                results[4]},
+                            { "SignatureFilePath",
+                                results[5]},
+                            { "Personne",
+                                PersonneDao.Get((Guid)results[6])},
                             #endregion
                         };
                         ApplyInstanceInformations(comptable, infos);
@@ -144,18 +144,18 @@ namespace ZENBELIO.Data.Dao.Personnes
                 var infos = new InstanceInformations
                 {
                     #region Instance information caching
-                    ["Cabinet"] =
-                        CabinetDao.Get((Guid)results["cabinetId"]),
-                    ["RegroupementProfessionnel"] =
-                        results["regroupementProfessionnel"],
-                    ["NoPermis"] =
-                        results["noPermis"],
-                    ["UtiliserContactCabinet"] =
-                        results["utiliserContactCabinet"],
-                    ["SignatureFilePath"] =
-                        results["signatureFilePath"],
-                    ["Personne"] =
-                        PersonneDao.Get((Guid)results["personneId"]),
+                    { "Cabinet",
+                        CabinetDao.Get((Guid)results["cabinetId"]) },
+                    { "RegroupementProfessionnel",
+                        results["regroupementProfessionnel"] },
+                    { "NoPermis",
+                        results["noPermis"] },
+                    { "UtiliserContactCabinet",
+                        results["utiliserContactCabinet"] },
+                    { "SignatureFilePath",
+                        results["signatureFilePath"] },
+                    { "Personne",
+                        PersonneDao.Get((Guid)results["personneId"]) },
                     #endregion
                 };
                 ApplyInstanceInformations(comptable, infos);

@@ -71,12 +71,12 @@ namespace ZENBELIO.Data.Dao.Personnes
                 var infos = new InstanceInformations
                 {
                     #region Instance information caching
-                    ["InstitutionFinanciere"] =
-                        InstitutionFinanciereDao.Get((Guid)results["institutionFinanciereId"]),
-                    ["UtiliserContactInstitutionFinanciere"] =
-                        results["utiliserContactInstitutionFinanciere"],
-                    ["Personne"] =
-                        PersonneDao.Get((Guid)results["personneId"]),
+                    { "InstitutionFinanciere",
+                        InstitutionFinanciereDao.Get((Guid)results["institutionFinanciereId"]) },
+                    { "UtiliserContactInstitutionFinanciere",
+                        results["utiliserContactInstitutionFinanciere"] },
+                    { "Personne",
+                        PersonneDao.Get((Guid)results["personneId"]) },
                     #endregion
                 };
                 ApplyInstanceInformations(conseillerFinancier, infos);

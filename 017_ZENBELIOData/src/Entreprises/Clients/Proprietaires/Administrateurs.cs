@@ -90,8 +90,7 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
             infos["Proprietaires"] = new List<IPersonne>(new CastEnumerator<IAdministrateur, IPersonne>(items));
         }
         /// <summary>
-        /// Rebuilds all state from the stored data. The base is fed directly with base.Add, so the
-        /// typed list stays empty after loading.
+        /// Rebuilds all state from the stored data.
         /// </summary>
         [ObjectLoader]
         void load(InstanceInformations infos)
@@ -181,8 +180,7 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
             infos["Proprietaires"] = new List<IPersonne>(new CastEnumerator<IActionnaire, IPersonne>(_Items));
         }
         /// <summary>
-        /// Rebuilds all state from the stored data. Only the base is filled, so _Items stays empty
-        /// after loading.
+        /// Rebuilds all state from the stored data.
         /// </summary>
         [ObjectLoader]
         void load(InstanceInformations infos)
@@ -268,8 +266,7 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
             infos["Proprietaires"] = new List<IPersonne>(new CastEnumerator<IAssocie, IPersonne>(_Items));
         }
         /// <summary>
-        /// Rebuilds all state from the stored data. Only the base is filled, so _Items stays empty
-        /// after loading.
+        /// Rebuilds all state from the stored data.
         /// </summary>
         [ObjectLoader]
         void load(InstanceInformations infos)

@@ -79,6 +79,12 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
         /// </summary>
         public void Add(IPersonne _Proprietaire)
         {
+            // An owner given as a plain person (loading) goes through the typed list first.
+            if (_Proprietaire is T typed && !GetProprietaires().Contains(_Proprietaire))
+            {
+                Add(typed);
+                return;
+            }
             lock (this)
             {
                 if (!Signataires.ContainsKey(_Proprietaire))
