@@ -75,14 +75,14 @@ namespace ZENBELIO.Core.Documents.Etats
                     // display as "Non définie".
                     switch ((Int32)entiteJuridique)
                     {
-                        case (Int32)EntiteJuridique.ParticulierEnAffaires: return "Particulier en affaires";
-                        case (Int32)EntiteJuridique.SocieteACapitalActions: return "Société à capital-action";
-                        case (Int32)EntiteJuridique.SocieteCommandite: return "Société en commandite";
-                        case (Int32)EntiteJuridique.SocieteNomCollectif: return "Société en nom collectif";
-                        case (Int32)EntiteJuridique.SocieteParticipation: return "Société en participation";
-                        case (Int32)EntiteJuridique.OrganismeVisePasBut: return "Organisme sans but lucratif";
+                        case (Int32)EntiteJuridique.Particulier_En_Affaires: return "Particulier en affaires";
+                        case (Int32)EntiteJuridique.Societe_Capital_Action: return "Société à capital-action";
+                        case (Int32)EntiteJuridique.Societe_Commandite: return "Société en commandite";
+                        case (Int32)EntiteJuridique.Societe_Nom_Collectif: return "Société en nom collectif";
+                        case (Int32)EntiteJuridique.Societe_Participation: return "Société en participation";
+                        case (Int32)EntiteJuridique.OSBL: return "Organisme sans but lucratif";
                         case (Int32)EntiteJuridique.Fiducie: return "Fiducie";
-                        case (Int32)EntiteJuridique.CoExploitation: return "Co-exploitation";
+                        case (Int32)EntiteJuridique.Co_Exploitation: return "Co-exploitation";
                         case (Int32)EntiteJuridique.Succession: return "Sucession";
                         default: return "Non définie";
                     }

@@ -53,17 +53,17 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 			// donnees communes
 			this.provider.SetEtat(
 				new Activated {
-				Method = () => (Entreprise.ImprimerBnr && (Entreprise.EntiteJuridique == EntiteJuridique.Compagnie
-					|| Entreprise.EntiteJuridique == EntiteJuridique.Copropriete
-					|| Entreprise.EntiteJuridique == EntiteJuridique.Societe
-					|| Entreprise.EntiteJuridique == EntiteJuridique.ContratDuplex))
+				Method = () => (Entreprise.ImprimerBnr && (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action
+					|| Entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation
+					|| Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action
+					|| Entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation))
 				},
 				new Titre {
 				Method = () =>
 				{
 					switch (Entreprise.EntiteJuridique)
 					{
-						case EntiteJuridique.Copropriete:
+						case EntiteJuridique.Co_Exploitation:
 							return "Capital des copropriétaires";
 						case EntiteJuridique.Succession:
 							return "Capital des héritiers";
@@ -496,12 +496,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 		/// </summary>
 		private static string ApportAssociesLibelle()
 		{
-			return String.Format("Apports des {0}", Entreprise.EntiteJuridique == EntiteJuridique.Copropriete ? "copropriétaires" : "associés");
+			return String.Format("Apports des {0}", Entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation ? "copropriétaires" : "associés");
 		}
 
 		private static string PrelevementAssociesLibelle()
 		{
-			return String.Format("Prélèvements des {0}", Entreprise.EntiteJuridique == EntiteJuridique.Copropriete ? "copropriétaires" : "associés");
+			return String.Format("Prélèvements des {0}", Entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation ? "copropriétaires" : "associés");
 		}
 
 		/// <summary>

@@ -47,7 +47,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 		{
 			// The statement is produced only when the retained-earnings print option is set and
 			// the entity is a sole proprietorship.
-			this._provider.SetEtat(new Activated { Method = () => Entreprise.ImprimerBnr && Entreprise.EntiteJuridique == EntiteJuridique.ENSEIGNE_INDIVIDUELLE },
+			this._provider.SetEtat(new Activated { Method = () => Entreprise.ImprimerBnr && Entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires },
 				new Titre { Method = () =>
 				            	{
 				            		EntiteJuridique code = Entreprise.EntiteJuridique;
@@ -307,7 +307,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 			ICell courant = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice net", "Courant");
 			ICell precedent = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice net", "Precedent");
 
-			if (Entreprise.EntiteJuridique == EntiteJuridique.CORPORATION)
+			if (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action)
 			{
 				return new AppliedValueFormula<string>(() =>
 				{

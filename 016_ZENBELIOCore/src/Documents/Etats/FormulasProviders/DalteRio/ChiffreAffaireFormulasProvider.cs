@@ -180,7 +180,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // The revenue heading depends on the company. PremierePartieConjoint always gets
             // "Chiffre d'affaires". Otherwise a sole proprietorship gets "Produits", and any other
             // legal entity takes the ledger's section label.
-            _ = _provider.SetCell("main.Titre chiffre d'affaires.Libelle", new Value<string>(() => Entreprise.NatureActivites == NatureActivites.PremierePartieConjoint ? "Chiffre d'affaires" : (Entreprise.EntiteJuridique == EntiteJuridique.EntrepriseIndividuelle ? "Produits" : Chiffrier.LibelleSection(ChiffreAffaireEntreprise))))
+            _ = _provider.SetCell("main.Titre chiffre d'affaires.Libelle", new Value<string>(() => Entreprise.NatureActivites == NatureActivites.Global ? "Chiffre d'affaires" : (Entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires ? "Produits" : Chiffrier.LibelleSection(ChiffreAffaireEntreprise))))
                                    .SetRow("main.Chiffre d'affaire agricole", new Visibility<TroisColonnesFormulas>(
                                                                                     new VisibilityFormula<TroisColonnesFormulas>
                                                                                     (
@@ -317,7 +317,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             // Titre
 
-            _ = _provider.SetCell("main.Titre cout produits vendus.Libelle", new Value<string>(() => Entreprise.NatureActivites == NatureActivites.PremierePartieConjoint ? "Coût des produits vendus" : Chiffrier.LibelleSection(CoutProduitsVendusEntreprise)));
+            _ = _provider.SetCell("main.Titre cout produits vendus.Libelle", new Value<string>(() => Entreprise.NatureActivites == NatureActivites.Global ? "Coût des produits vendus" : Chiffrier.LibelleSection(CoutProduitsVendusEntreprise)));
 
             #region Agricole
 
@@ -508,7 +508,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             // Titre
 
-            _ = _provider.SetCell("main.Titre frais generaux de fabrication.Libelle", new Value<string>(() => Entreprise.NatureActivites == NatureActivites.PremierePartieConjoint ? "Frais généraux de fabrication" : Chiffrier.LibelleSection(FraisGenerauxFabrication)));
+            _ = _provider.SetCell("main.Titre frais generaux de fabrication.Libelle", new Value<string>(() => Entreprise.NatureActivites == NatureActivites.Global ? "Frais généraux de fabrication" : Chiffrier.LibelleSection(FraisGenerauxFabrication)));
 
             #region Fab
 

@@ -51,7 +51,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         {
             // The statement is active only when the option is set and the legal entity is a
             // cooperative. The title is refreshed when the legal entity changes.
-            provider.SetEtat(new Activated { Method = () => Entreprise.ImprimerBnr && Entreprise.EntiteJuridique == EntiteJuridique.Coop }, new Titre
+            provider.SetEtat(new Activated { Method = () => Entreprise.ImprimerBnr && Entreprise.EntiteJuridique == EntiteJuridique.OSBL }, new Titre
             {
                 Method = () => Chiffrier.LibelleSection("s338000"),
                 Register = h => Entreprise.EntiteJuridiqueChanged += h,

@@ -127,8 +127,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 			provider.SetEtat(new Activated
 			{
 				Method =
-					() => (Entreprise.NatureActivites == NatureActivites.Manufacturier ||
-							Entreprise.NatureActivites == NatureActivites.AgricoleManufacturier) && Entreprise.ImprimerRD,
+					() => (Entreprise.NatureActivites == NatureActivites.Entreprise ||
+							Entreprise.NatureActivites == NatureActivites.Agricole) && Entreprise.ImprimerRD,
 				Register = handler =>
 				{
 					Entreprise.ImprimerRDChanged += handler;

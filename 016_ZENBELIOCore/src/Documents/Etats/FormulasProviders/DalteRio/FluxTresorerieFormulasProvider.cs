@@ -10,6 +10,7 @@ using ZENBELIO.Documents.Etats.Formules;
 using System;
 using System.Linq;
 
+using ZENBELIO.Documents.Etats;
 using A = ZENBELIO.Core.Documents.Etats;
 
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
@@ -135,8 +136,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         {
             #region Titre
 
-            A.ICell totalCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie fin", "Courant");
-            A.ICell totalPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie fin", "Precedent");
+            ICell totalCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie fin", "Courant");
+            ICell totalPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie fin", "Precedent");
 
             // The title is tied to the ending cash cells so it re-evaluates when either changes.
             // ImprimerFlux decides whether the statement is produced.
@@ -154,10 +155,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             #region Activites d'exploitation
 
-            A.ICell beneficeNetResultatCourant = Etat.GetCell(A.EtatTypes.Resultat, "main", "Benefice net", "Courant");
-            A.ICell beneficeNetResultatPrecedent = Etat.GetCell(A.EtatTypes.Resultat, "main", "Benefice net", "Precedent");
-            A.ICell beneficeNetLocationCourant = Etat.GetCell(A.EtatTypes.ResultatsLocatifs, "main", "Benefice net de location", "Courant");
-            A.ICell beneficeNetLocationPrecedent = Etat.GetCell(A.EtatTypes.ResultatsLocatifs, "main", "Benefice net de location", "Precedent");
+            ICell beneficeNetResultatCourant = Etat.GetCell(A.EtatTypes.Resultat, "main", "Benefice net", "Courant");
+            ICell beneficeNetResultatPrecedent = Etat.GetCell(A.EtatTypes.Resultat, "main", "Benefice net", "Precedent");
+            ICell beneficeNetLocationCourant = Etat.GetCell(A.EtatTypes.ResultatsLocatifs, "main", "Benefice net de location", "Courant");
+            ICell beneficeNetLocationPrecedent = Etat.GetCell(A.EtatTypes.ResultatsLocatifs, "main", "Benefice net de location", "Precedent");
             provider.SetCell("main.Benefice net.Libelle", new Value<string>(() =>
             {
                 var courant = beneficeNetResultatCourant.GetValue<ZENBELIO.Data.Types.Montant>();
@@ -166,13 +167,13 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                 // wording is used, so two zeros give the positive form. If both are zero or less,
                 // the negative wording is used; mixed signs give the combined wording. Non-profit
                 // corporations get the excess/shortfall wording.
-                return Entreprise.EntiteJuridique == EntiteJuridique.CorporationSansButLucratif ? courant >= Data.Types.Montant.Zero && precedent >= Data.Types.Montant.Zero ? "Excédent des produits sur les charges" : courant <= Data.Types.Montant.Zero && precedent <= Data.Types.Montant.Zero ? "Insuffisance des produits sur les charges" : "Excédent (insuffisance) des produits sur les charges" : courant >= Data.Types.Montant.Zero && precedent >= Data.Types.Montant.Zero ? "Bénéfice net" : courant <= Data.Types.Montant.Zero && precedent <= Data.Types.Montant.Zero ? "Perte nette" : "Bénéfice net (perte nette)";
+                return Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? courant >= Data.Types.Montant.Zero && precedent >= Data.Types.Montant.Zero ? "Excédent des produits sur les charges" : courant <= Data.Types.Montant.Zero && precedent <= Data.Types.Montant.Zero ? "Insuffisance des produits sur les charges" : "Excédent (insuffisance) des produits sur les charges" : courant >= Data.Types.Montant.Zero && precedent >= Data.Types.Montant.Zero ? "Bénéfice net" : courant <= Data.Types.Montant.Zero && precedent <= Data.Types.Montant.Zero ? "Perte nette" : "Bénéfice net (perte nette)";
             }));
 
             // Rental businesses take net income from the rental results statement; all others take
             // it from the income statement.
-            provider.SetCell("main.Benefice net.Courant", new Value<Data.Types.Montant>(() => { return Entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Locative ? beneficeNetLocationCourant.GetValue<Data.Types.Montant>() : beneficeNetResultatCourant.GetValue<Data.Types.Montant>(); }));
-            provider.SetCell("main.Benefice net.Precedent", new Value<Data.Types.Montant>(() => { return Entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Locative ? beneficeNetLocationPrecedent.GetValue<Data.Types.Montant>() : beneficeNetResultatPrecedent.GetValue<Data.Types.Montant>(); }));
+            provider.SetCell("main.Benefice net.Courant", new Value<Data.Types.Montant>(() => { return Entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Location ? beneficeNetLocationCourant.GetValue<Data.Types.Montant>() : beneficeNetResultatCourant.GetValue<Data.Types.Montant>(); }));
+            provider.SetCell("main.Benefice net.Precedent", new Value<Data.Types.Montant>(() => { return Entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Location ? beneficeNetLocationPrecedent.GetValue<Data.Types.Montant>() : beneficeNetResultatPrecedent.GetValue<Data.Types.Montant>(); }));
 
             provider.SetCell("main.Ajustements.Troupeau reproducteur.Courant", new Value<ZENBELIO.Data.Types.Montant>(Chiffrier.VariationInverseFormula(TroupeauReproducteur)));
             provider.SetCell<ZENBELIO.Data.Types.Montant>("main.Ajustements.Troupeau reproducteur.Precedent");
@@ -298,8 +299,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                 return string.Format("Quote part {0}", courant >= ZENBELIO.Data.Types.Montant.Zero && precedent >= ZENBELIO.Data.Types.Montant.Zero ? "de la perte nette" : courant <= ZENBELIO.Data.Types.Montant.Zero && precedent <= ZENBELIO.Data.Types.Montant.Zero ? "du bénéfice net" : "du bénéfice net (de la perte nette)");
             }));
             // Only corporations carry this share; every other legal form shows zero.
-            provider.SetCell("main.Ajustements.Quote part benefice net.Courant", new Value<ZENBELIO.Data.Types.Montant>(() => { return Entreprise.EntiteJuridique == EntiteJuridique.Corporation ? Chiffrier.CourantInverse(QuotePartBeneficeNet) : Data.Types.Montant.Zero; }));
-            provider.SetCell("main.Ajustements.Quote part benefice net.Precedent", new Value<ZENBELIO.Data.Types.Montant>(() => { return Entreprise.EntiteJuridique == EntiteJuridique.Corporation ? Chiffrier.ComparatifInverse(QuotePartBeneficeNet) : Data.Types.Montant.Zero; }));
+            provider.SetCell("main.Ajustements.Quote part benefice net.Courant", new Value<ZENBELIO.Data.Types.Montant>(() => { return Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ? Chiffrier.CourantInverse(QuotePartBeneficeNet) : Data.Types.Montant.Zero; }));
+            provider.SetCell("main.Ajustements.Quote part benefice net.Precedent", new Value<ZENBELIO.Data.Types.Montant>(() => { return Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ? Chiffrier.ComparatifInverse(QuotePartBeneficeNet) : Data.Types.Montant.Zero; }));
 
             provider.SetCell("main.Ajustements.Excedent contrepartie.Libelle", new Value<string>(Chiffrier.LibelleFormula(ExcedentContrepartie)));
             provider.SetCell("main.Ajustements.Excedent contrepartie.Courant", new Value<ZENBELIO.Data.Types.Montant>(Chiffrier.CourantInverseFormula(ExcedentContrepartie)));
@@ -312,27 +313,27 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             provider.SetCell<ZENBELIO.Data.Types.Montant>("main.Ajustements.Autre.Precedent");
 
             // Sous-Total ajustements
-            A.ICell beneficeNetCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Benefice net", "Courant");
-            A.ICell beneficeNetPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Benefice net", "Precedent");
-            A.ICell ajustementsCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Ajustements", "Courant");
-            A.ICell ajustementsPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Ajustements", "Precedent");
+            ICell beneficeNetCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Benefice net", "Courant");
+            ICell beneficeNetPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Benefice net", "Precedent");
+            ICell ajustementsCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Ajustements", "Courant");
+            ICell ajustementsPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Ajustements", "Precedent");
             // The adjustments group is summed item by item and added to net income. It registers
             // on both cells so the subtotal refreshes when either changes.
             provider.SetCell("main.Sous total ajustements.Courant", new Value<ZENBELIO.Data.Types.Montant>(() => { return beneficeNetCourant.GetValue<ZENBELIO.Data.Types.Montant>() + ajustementsCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2); }) { Register = h => { beneficeNetCourant.ValueChanged += h; ajustementsCourant.ValueChanged += h; }, Unregister = h => { beneficeNetCourant.ValueChanged -= h; ajustementsCourant.ValueChanged -= h; } });
             provider.SetCell("main.Sous total ajustements.Precedent", new Value<ZENBELIO.Data.Types.Montant>(() => { return beneficeNetPrecedent.GetValue<ZENBELIO.Data.Types.Montant>() + ajustementsPrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2); }) { Register = h => { beneficeNetPrecedent.ValueChanged += h; ajustementsPrecedent.ValueChanged += h; }, Unregister = h => { beneficeNetPrecedent.ValueChanged -= h; ajustementsPrecedent.ValueChanged -= h; } });
 
             #region Variation actif circulant
-            A.ICell c = Etat.GetCell(A.NoteTypes.NC_Variation_Elements_Hors_Caisse_Fond_Roulement, "Main", "Total", "Courant");
-            A.ICell d = Etat.GetCell(A.NoteTypes.NC_Variation_Elements_Hors_Caisse_Fond_Roulement, "Main", "Total", "Precedent");
+            ICell c = Etat.GetCell(A.NoteTypes.NC_Variation_Elements_Hors_Caisse_Fond_Roulement, "Main", "Total", "Courant");
+            ICell d = Etat.GetCell(A.NoteTypes.NC_Variation_Elements_Hors_Caisse_Fond_Roulement, "Main", "Total", "Precedent");
             provider.SetCell("main.Variation elements hors caisse.Libelle", new Value<string>(Orders.GetLibelleWithNote(() => "Variation nette des éléments hors caisse du fonds de roulement", A.NoteTypes.NC_Variation_Elements_Hors_Caisse_Fond_Roulement)));
             provider.SetCell("main.Variation elements hors caisse.Courant", new Value<ZENBELIO.Data.Types.Montant>(new AppliedValueFormula<ZENBELIO.Data.Types.Montant>(c.GetValue<ZENBELIO.Data.Types.Montant>)));
             provider.SetCell("main.Variation elements hors caisse.Precedent", new Value<ZENBELIO.Data.Types.Montant>(new AppliedValueFormula<ZENBELIO.Data.Types.Montant>(d.GetValue<ZENBELIO.Data.Types.Montant>)));
             #endregion
             // Total activites exploitation
-            A.ICell sousTotalAjustementsCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Sous total ajustements", "Courant");
-            A.ICell sousTotalAjustementsPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Sous total ajustements", "Precedent");
-            A.ICell variationElementsHorsCaisseCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Variation elements hors caisse", "Courant");
-            A.ICell variationElementsHorsCaissePrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Variation elements hors caisse", "Precedent");
+            ICell sousTotalAjustementsCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Sous total ajustements", "Courant");
+            ICell sousTotalAjustementsPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Sous total ajustements", "Precedent");
+            ICell variationElementsHorsCaisseCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Variation elements hors caisse", "Courant");
+            ICell variationElementsHorsCaissePrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Variation elements hors caisse", "Precedent");
             // Operating total is the adjustments subtotal plus the change in non-cash working
             // capital from the note.
             provider.SetCell("main.Total activites exploitation.Courant", new Value<ZENBELIO.Data.Types.Montant>(() => { return sousTotalAjustementsCourant.GetValue<ZENBELIO.Data.Types.Montant>() + variationElementsHorsCaisseCourant.GetValue<ZENBELIO.Data.Types.Montant>(); }));
@@ -374,7 +375,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             // Subsidy total from the tangible assets note. It is subtracted here and shown again
             // on the subsidy line, so the two lines together net to the gross cash paid.
-            A.ICell ncicSubventionsCourant = Etat.GetCell(A.NoteTypes.NC_Immobilisations_Corporelles, "Main.Subventions.Subventions", "Total", "Courant");
+            ICell ncicSubventionsCourant = Etat.GetCell(A.NoteTypes.NC_Immobilisations_Corporelles, "Main.Subventions.Subventions", "Total", "Courant");
             provider.SetCell("main.Investissement.Acquisition immobilisations corporelles.Courant", new Value<ZENBELIO.Data.Types.Montant>(() =>
             {
                 ZENBELIO.Data.Types.Montant acquisition = Immos.Acquisition(AcquisitionImmobilisationsCorporrelles);
@@ -391,7 +392,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // Acquisition ActifsIncorporels
             provider.SetCell("main.Investissement.Acquisition actifs incorporels.Libelle", new Value<string>(() => string.Format("Acquisition d'actifs incorporels{0}", Immos.Acquisition("s185720") != Data.Types.Montant.Zero ? " et disponibles à la vente" : string.Empty)));
 
-            A.ICell noteActifsIncorporelsCourant = Etat.GetCell(A.NoteTypes.NC_Actifs_Incorporels, "Main.Subventions.Subventions", "Total", "Courant");
+            ICell noteActifsIncorporelsCourant = Etat.GetCell(A.NoteTypes.NC_Actifs_Incorporels, "Main.Subventions.Subventions", "Total", "Courant");
             provider.SetCell("main.Investissement.Acquisition actifs incorporels.Courant", new Value<ZENBELIO.Data.Types.Montant>(() =>
             {
                 // The acquisition net of the debt variation is shown as an outflow, less the
@@ -446,8 +447,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             provider.SetCell<ZENBELIO.Data.Types.Montant>("main.Investissement.Autre.Precedent");
 
             // Total activites investissement
-            A.ICell investissementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Investissement", "Courant");
-            A.ICell investissementPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Investissement", "Precedent");
+            ICell investissementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Investissement", "Courant");
+            ICell investissementPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Investissement", "Precedent");
             // Sums every row in the investing group, including the four free rows.
             provider.SetCell("main.Total activites investissement.Courant", new Value<ZENBELIO.Data.Types.Montant>(() => { return investissementCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2); }) { Register = h => investissementCourant.ValueChanged += h, Unregister = h => investissementCourant.ValueChanged -= h });
             provider.SetCell("main.Total activites investissement.Precedent", new Value<ZENBELIO.Data.Types.Montant>(() => { return investissementPrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2); }) { Register = h => investissementPrecedent.ValueChanged += h, Unregister = h => investissementPrecedent.ValueChanged -= h });
@@ -538,41 +539,41 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             provider.SetCell<ZENBELIO.Data.Types.Montant>("main.Financement.Remboursement dette long terme.Precedent");
 
             // Mise de fond proprietaire
-            provider.SetCell("main.Financement.Mise de fond proprietaire.Libelle", new Value<string>(() => { return Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.SocieteEnCommandite || Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.SocieteEnCommanditeAvecCompteOSMIncluant ? "Mise de fonds des associés" : "Mise de fonds du propriétaire"; }));
+            provider.SetCell("main.Financement.Mise de fond proprietaire.Libelle", new Value<string>(() => { return Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite || Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite ? "Mise de fonds des associés" : "Mise de fonds du propriétaire"; }));
 
-            A.ICell miseDeFondsProprietaireAdditionnelCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Additionnel", "Courant");
-            A.ICell miseDeFondsProprietaireCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Apport du proprietaire", "Courant");
-            A.ICell miseDeFondsAssociesAdditionnelCourant = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Ajouts", "Additionnel", "Courant");
-            A.ICell miseDeFondsAssociesCourant = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Ajouts", "Apport des associes", "Courant");
+            ICell miseDeFondsProprietaireAdditionnelCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Additionnel", "Courant");
+            ICell miseDeFondsProprietaireCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Apport du proprietaire", "Courant");
+            ICell miseDeFondsAssociesAdditionnelCourant = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Ajouts", "Additionnel", "Courant");
+            ICell miseDeFondsAssociesCourant = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Ajouts", "Apport des associes", "Courant");
             provider.SetCell("main.Financement.Mise de fond proprietaire.Courant", new Value<Data.Types.Montant>(() =>
             {
                 switch (Entreprise.EntiteJuridique)
                 {
                     // Sole proprietors use the owner capital statement; every partnership form
                     // uses the partners statement; other forms show zero.
-                    case EntiteJuridique.EntreprenaourIndividuelle: return miseDeFondsProprietaireAdditionnelCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2) + miseDeFondsProprietaireCourant.GetValue<ZENBELIO.Data.Types.Montant>();
-                    case EntiteJuridique.SocieteEnNomCollectif:
-                    case EntiteJuridique.SocieteEnCommandite:
-                    case EntiteJuridique.SocieteEnParticipation:
-                    case EntiteJuridique.SocieteEnCommanditeAvecCompteOSMIncluant: return miseDeFondsAssociesAdditionnelCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2) + miseDeFondsAssociesCourant.GetValue<ZENBELIO.Data.Types.Montant>();
+                    case EntiteJuridique.Particulier_En_Affaires: return miseDeFondsProprietaireAdditionnelCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2) + miseDeFondsProprietaireCourant.GetValue<ZENBELIO.Data.Types.Montant>();
+                    case EntiteJuridique.Societe_Nom_Collectif:
+                    case EntiteJuridique.Societe_Commandite:
+                    case EntiteJuridique.Societe_Participation:
+                    case EntiteJuridique.Societe_Commandite: return miseDeFondsAssociesAdditionnelCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2) + miseDeFondsAssociesCourant.GetValue<ZENBELIO.Data.Types.Montant>();
                     default: return Data.Types.Montant.Zero;
                 }
             }));
-            A.ICell miseDeFondsAdditionnelPrecedent = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Additionnel", "Precedent");
-            A.ICell miseDeFondsPrecedent = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Apport du proprietaire", "Precedent");
+            ICell miseDeFondsAdditionnelPrecedent = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Additionnel", "Precedent");
+            ICell miseDeFondsPrecedent = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Apport du proprietaire", "Precedent");
             provider.SetCell("main.Financement.Mise de fond proprietaire.Precedent", new Value<Data.Types.Montant>(() =>
             {
                 // The prior year is filled only for sole proprietors, from the owner capital
                 // statement; every other form gets zero here.
-                if (Entreprise.EntiteJuridique != EntiteJuridique.EntreprenaourIndividuelle)
+                if (Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires)
                     return Data.Types.Montant.Zero;
                 return miseDeFondsAdditionnelPrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2) + miseDeFondsPrecedent.GetValue<ZENBELIO.Data.Types.Montant>();
             }));
 
             // Retraits propriétaire
-            provider.SetCell("main.Financement.Retraits proprietaire.Libelle", new Value<string>(() => { return Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.SocieteEnCommandite || Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.SocieteEnCommanditeAvecCompteOSMIncluant ? "Retraits des associés" : "Retraits du propriétaire"; }));
-            A.ICell retraitsProprietaireCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Deductions", "Courant");
-            A.ICell retraitsAssociesCourant = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Deductions", "Courant");
+            provider.SetCell("main.Financement.Retraits proprietaire.Libelle", new Value<string>(() => { return Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite || Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite ? "Retraits des associés" : "Retraits du propriétaire"; }));
+            ICell retraitsProprietaireCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Deductions", "Courant");
+            ICell retraitsAssociesCourant = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Deductions", "Courant");
 
             provider.SetCell("main.Financement.Retraits proprietaire.Courant", new Value<Data.Types.Montant>(() =>
             {
@@ -580,32 +581,32 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                 {
                     // Withdrawals are reductions of capital, so the summed deductions are negated
                     // to show an outflow.
-                    case EntiteJuridique.EntreprenaourIndividuelle: return -1 * retraitsProprietaireCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
-                    case EntiteJuridique.SocieteEnNomCollectif:
-                    case EntiteJuridique.SocieteEnCommandite:
-                    case EntiteJuridique.SocieteEnParticipation:
-                    case EntiteJuridique.SocieteEnCommanditeAvecCompteOSMIncluant: return -1 * retraitsAssociesCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
+                    case EntiteJuridique.Particulier_En_Affaires: return -1 * retraitsProprietaireCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
+                    case EntiteJuridique.Societe_Nom_Collectif:
+                    case EntiteJuridique.Societe_Commandite:
+                    case EntiteJuridique.Societe_Participation:
+                    case EntiteJuridique.Societe_Commandite: return -1 * retraitsAssociesCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
                     default: return Data.Types.Montant.Zero;
                 }
             }));
-            A.ICell retraitsProprietairePrecedent = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Deductions", "Precedent");
-            A.ICell retraitsAssociesPrecedent = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Deductions", "Precedent");
+            ICell retraitsProprietairePrecedent = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Deductions", "Precedent");
+            ICell retraitsAssociesPrecedent = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Deductions", "Precedent");
             provider.SetCell("main.Financement.Retraits proprietaire.Precedent", new Value<Data.Types.Montant>(() =>
             {
                 switch (Entreprise.EntiteJuridique)
                 {
-                    case EntiteJuridique.EntreprenaourIndividuelle: return -1 * retraitsProprietairePrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
-                    case EntiteJuridique.SocieteEnNomCollectif:
-                    case EntiteJuridique.SocieteEnCommandite:
-                    case EntiteJuridique.SocieteEnParticipation:
-                    case EntiteJuridique.SocieteEnCommanditeAvecCompteOSMIncluant: return -1 * retraitsAssociesPrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
+                    case EntiteJuridique.Particulier_En_Affaires: return -1 * retraitsProprietairePrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
+                    case EntiteJuridique.Societe_Nom_Collectif:
+                    case EntiteJuridique.Societe_Commandite:
+                    case EntiteJuridique.Societe_Participation:
+                    case EntiteJuridique.Societe_Commandite: return -1 * retraitsAssociesPrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
                     default: return Data.Types.Montant.Zero;
                 }
             }));
 
             // Billets a payer
-            A.ICell billetsAPayerCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Billets a payer", "Courant");
-            A.ICell billetsAPayerPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Billets a payer", "Precedent");
+            ICell billetsAPayerCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Billets a payer", "Courant");
+            ICell billetsAPayerPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Billets a payer", "Precedent");
 
             provider.SetCell("main.Financement.Billets a payer.Libelle", new Value<string>(() =>
             {
@@ -672,20 +673,20 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // Total activites financement
             provider.SetCell("main.Total activites financement spacer.Courant", new Value<string>(() => { return string.Empty; }));
             provider.SetCell("main.Total activites financement spacer.Precedent", new Value<string>(() => { return string.Empty; }));
-            A.ICell financementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Courant");
-            A.ICell financementPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Precedent");
+            ICell financementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Courant");
+            ICell financementPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Precedent");
             // Sums every row in the financing group, including the four free rows.
             provider.SetCell("main.Total activites financement.Courant", new Value<ZENBELIO.Data.Types.Montant>(() => { return financementCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2); }) { Register = h => financementCourant.ValueChanged += h, Unregister = h => financementCourant.ValueChanged -= h });
             provider.SetCell("main.Total activites financement.Precedent", new Value<ZENBELIO.Data.Types.Montant>(() => { return financementPrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2); }) { Register = h => financementPrecedent.ValueChanged += h, Unregister = h => financementPrecedent.ValueChanged -= h });
             #endregion
 
             #region Augmentation tresorerie
-            A.ICell totalActivitesExploitationCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites exploitation", "Courant");
-            A.ICell totalActivitesExploitationPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites exploitation", "Precedent");
-            A.ICell totalActivitesInvestissementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites investissement", "Courant");
-            A.ICell totalActivitesInvestissementPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites investissement", "Precedent");
-            A.ICell totalActivitesFinancementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites financement", "Courant");
-            A.ICell totalActivitesFinancementPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites financement", "Precedent");
+            ICell totalActivitesExploitationCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites exploitation", "Courant");
+            ICell totalActivitesExploitationPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites exploitation", "Precedent");
+            ICell totalActivitesInvestissementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites investissement", "Courant");
+            ICell totalActivitesInvestissementPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites investissement", "Precedent");
+            ICell totalActivitesFinancementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites financement", "Courant");
+            ICell totalActivitesFinancementPrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites financement", "Precedent");
 
             provider.SetCell("main.Augmentation tresorerie.Libelle", new Value<string>(() =>
             {
@@ -707,8 +708,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             #region Insuffisance de tresorerie debut/fin
 
-            A.ICell insuffisanceTresorerieCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie debut", "Courant");
-            A.ICell insuffisanceTresoreriePrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie debut", "Precedent");
+            ICell insuffisanceTresorerieCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie debut", "Courant");
+            ICell insuffisanceTresoreriePrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie debut", "Precedent");
             provider.SetCell("main.Insuffisance tresorerie debut.Libelle", new Value<string>(() =>
             {
                 ZENBELIO.Data.Types.Montant courant = insuffisanceTresorerieCourant.GetValue<ZENBELIO.Data.Types.Montant>();
@@ -718,7 +719,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                 return string.Format("{0} au début de"+(Entreprise.IsDalteRioInterimaires ? " la période" : " l'exercice"), courant >= ZENBELIO.Data.Types.Montant.Zero && precedent >= ZENBELIO.Data.Types.Montant.Zero ? "Encaisse" : courant <= ZENBELIO.Data.Types.Montant.Zero && precedent <= ZENBELIO.Data.Types.Montant.Zero ? "Découvert bancaire" : "Encaisse (découvert bancaire)");
             }) { Register = h => { insuffisanceTresorerieCourant.ValueChanged += h; insuffisanceTresoreriePrecedent.ValueChanged += h; }, Unregister = h => { insuffisanceTresorerieCourant.ValueChanged -= h; insuffisanceTresoreriePrecedent.ValueChanged -= h; } });
 
-            A.ICell augmentationTresoreriePrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Augmentation tresorerie", "Precedent");
+            ICell augmentationTresoreriePrecedent = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Augmentation tresorerie", "Precedent");
             // Opening cash for the current year is the prior year's opening cash plus the prior
             // year's increase, which is the prior closing balance. Accountant rounding is removed
             // from the prior opening first. Example: 1 000 + 250 = 1 250.
@@ -727,7 +728,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // through the formula above.
             provider.SetCell<ZENBELIO.Data.Types.Montant>("main.Insuffisance tresorerie debut.Precedent");
 
-            A.ICell augmentationTresorerieCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Augmentation tresorerie", "Courant");
+            ICell augmentationTresorerieCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Augmentation tresorerie", "Courant");
             provider.SetCell("main.Insuffisance tresorerie fin.Libelle", new Value<string>(() =>
             {
                 ZENBELIO.Data.Types.Montant courant = augmentationTresorerieCourant.GetValue<ZENBELIO.Data.Types.Montant>() + insuffisanceTresorerieCourant.GetValue<ZENBELIO.Data.Types.Montant>();
@@ -774,9 +775,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         /// </summary>
         private Data.Types.Montant CalculerAjustementFlux(Data.Types.Montant remboursementDette)
         {
-            A.ICell insuffisanceTrésorerieCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie debut", "Courant");
-            A.ICell totalActivitesExploitationCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites exploitation", "Courant");
-            A.ICell totalActivitesInvestissementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites investissement", "Courant");
+            ICell insuffisanceTrésorerieCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie debut", "Courant");
+            ICell totalActivitesExploitationCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites exploitation", "Courant");
+            ICell totalActivitesInvestissementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites investissement", "Courant");
             // Aggregates every value held under the long-term debt repayment cell and adds the
             // repayment passed in. The total then stands for the financing flow that the residual
             // test uses.

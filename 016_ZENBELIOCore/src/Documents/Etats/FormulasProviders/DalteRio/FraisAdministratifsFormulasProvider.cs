@@ -69,7 +69,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                 (
                     new Activated
                     {
-                        Method = () => (Entreprise.NatureActivites == NatureActivites.Commerciale || Entreprise.NatureActivites == NatureActivites.Services)
+                        Method = () => (Entreprise.NatureActivites == NatureActivites.Entreprise || Entreprise.NatureActivites == NatureActivites.Entreprise)
                                       && (TotalCourant.GetValue<Montant>() != Montant.Zero || TotalPrecedent.GetValue<Montant>() != Montant.Zero),
                         Register = h =>
                         {

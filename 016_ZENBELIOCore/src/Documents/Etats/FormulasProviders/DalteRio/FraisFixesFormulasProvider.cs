@@ -65,7 +65,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio {
 
             // Shown only for ordinary activities and only when either total is nonzero; both total
             // cells are watched so the annex reappears or hides as soon as a total changes.
-            provider.SetEtat(new Activated { Method = () => Entreprise.NatureActivites == NatureActivites.Courante && (TotalCourant.GetValue<Montant>() != Montant.Zero || TotalPrecedent.GetValue<Montant>() != Montant.Zero), Register = h => { TotalCourant.ValueChanged += h; TotalPrecedent.ValueChanged += h; }, Unregister = h => { TotalCourant.ValueChanged -= h; TotalPrecedent.ValueChanged -= h; } }, new Titre { Method = () => titreCell.GetValue<string>(), Register = h => titreCell.ValueChanged += h, Unregister = h => titreCell.ValueChanged -= h });
+            provider.SetEtat(new Activated { Method = () => Entreprise.NatureActivites == NatureActivites.Agricole && (TotalCourant.GetValue<Montant>() != Montant.Zero || TotalPrecedent.GetValue<Montant>() != Montant.Zero), Register = h => { TotalCourant.ValueChanged += h; TotalPrecedent.ValueChanged += h; }, Unregister = h => { TotalCourant.ValueChanged -= h; TotalPrecedent.ValueChanged -= h; } }, new Titre { Method = () => titreCell.GetValue<string>(), Register = h => titreCell.ValueChanged += h, Unregister = h => titreCell.ValueChanged -= h });
 
             provider.SetCell("main.Titre annexe.Libelle", new Value<string>(new AppliedValueFormula<string>(titreAnnexe)));
 

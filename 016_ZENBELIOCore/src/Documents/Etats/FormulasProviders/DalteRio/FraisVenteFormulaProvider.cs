@@ -58,7 +58,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             this.provider.SetEtat(
                 new Activated()
                 {
-                    Method = () => { return Entreprise.NatureActivites == ZENBELIO.Data.Entreprises.Clients.NatureActivites.Manufacture && (totalCourant.GetValue<Montant>() != Montant.Zero || totalPrecedent.GetValue<Montant>() != Montant.Zero); },
+                    Method = () => { return Entreprise.NatureActivites == ZENBELIO.Data.Entreprises.Clients.NatureActivites.Entreprise && (totalCourant.GetValue<Montant>() != Montant.Zero || totalPrecedent.GetValue<Montant>() != Montant.Zero); },
 				    Register = (h) => { totalCourant.ValueChanged += h; totalPrecedent.ValueChanged += h; },
 				    Unregister = (h) => { totalCourant.ValueChanged -= h; totalPrecedent.ValueChanged -= h; }
                 }, 

@@ -64,7 +64,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                           // of the two year totals is non-zero. If both totals are zero the
                           // section is hidden, even for a qualifying company.
                           return
-                          Entreprise.NatureActivites == ZENBELIO.Data.Entreprises.Clients.NatureActivites.TresPetiteEntreprise 
+                          Entreprise.NatureActivites == ZENBELIO.Data.Entreprises.Clients.NatureActivites.Entreprise 
                           && (
                               totalCourant.GetValue<Montant>() != Montant.Zero ||
                               totalPrecedent.GetValue<Montant>() != Montant.Zero

@@ -672,7 +672,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             return new AppliedValueFormula<string>(() =>
                                                    {
-                                                       string libelleStandard = Entreprise.NatureActivites == NatureActivites.Service ? "Coût des produits vendus" : Chiffrier.LibelleSection(CoutProduitsVendusEntreprise);
+                                                       string libelleStandard = Entreprise.NatureActivites == NatureActivites.Entreprise ? "Coût des produits vendus" : Chiffrier.LibelleSection(CoutProduitsVendusEntreprise);
                                                        var total_produits_c = tpVendusCour.GetValue<Montant>();
                                                        var total_produits_p = tpVendusPrec.GetValue<Montant>();
                                                        var libelleprod = titreProduitsVendus.GetValue<string>();
@@ -685,14 +685,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         {
             var courant = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice brut", "Courant");
             var precedent = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice brut", "Precedent");
-            return new AppliedValueFormula<string>(() => courant.GetValue<Montant>() >= Montant.Zero && precedent.GetValue<Montant>() >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT BRUT" : "BÉNÉFICE BRUT" : courant.GetValue<Montant>() <= Montant.Zero && precedent.GetValue<Montant>() <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "INSUFFISANCE BRUTE" : "PERTE BRUTE" : Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT BRUT (INSUFFISANCE BRUTE)" : "BÉNÉFICE BRUT (PERTE BRUTE)");
+            return new AppliedValueFormula<string>(() => courant.GetValue<Montant>() >= Montant.Zero && precedent.GetValue<Montant>() >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT BRUT" : "BÉNÉFICE BRUT" : courant.GetValue<Montant>() <= Montant.Zero && precedent.GetValue<Montant>() <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "INSUFFISANCE BRUTE" : "PERTE BRUTE" : Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT BRUT (INSUFFISANCE BRUTE)" : "BÉNÉFICE BRUT (PERTE BRUTE)");
         }
 
         private static AppliedValueFormula<string> BeneficeExploitationLibelle()
         {
             var courant = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice exploitation", "Courant");
             var precedent = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice exploitation", "Precedent");
-            return new AppliedValueFormula<string>(() => string.Format("{0} D'EXPLOITATION", courant.GetValue<Montant>() >= Montant.Zero && precedent.GetValue<Montant>() >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT" : "BÉNÉFICE" : courant.GetValue<Montant>() <= Montant.Zero && precedent.GetValue<Montant>() <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "INSUFFISANCE" : "PERTE" : Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT (INSUFFISANCE)" : "BÉNÉFICE (PERTE)"));
+            return new AppliedValueFormula<string>(() => string.Format("{0} D'EXPLOITATION", courant.GetValue<Montant>() >= Montant.Zero && precedent.GetValue<Montant>() >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT" : "BÉNÉFICE" : courant.GetValue<Montant>() <= Montant.Zero && precedent.GetValue<Montant>() <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "INSUFFISANCE" : "PERTE" : Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT (INSUFFISANCE)" : "BÉNÉFICE (PERTE)"));
         }
 
         private static AppliedValueFormula<string> BeneficeAvantImpotLibelle()
@@ -712,8 +712,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                                                        var _baip = _Cell_BAIP.GetValue<Montant>();
                                                        var _bnc = _Cell_BNC.GetValue<Montant>();
                                                        var _bnp = _Cell_BNP.GetValue<Montant>();
-                                                       var _titre = _baic >= Montant.Zero && _baip >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT" : "BÉNÉFICE" : _baic <= Montant.Zero && _baip <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "INSUFFISANCE" : "PERTE" : Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT (INSUFFISANCE)" : "BÉNÉFICE (PERTE)";
-                                                       return string.Format("{0} AVANT IMPÔTS SUR LES {1}" + (_baec != _bnc || _baep != _bnp ? " ET AUTRES ÉLÉMENTS" : string.Empty), _titre, Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENTS" : "BÉNÉFICES");
+                                                       var _titre = _baic >= Montant.Zero && _baip >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT" : "BÉNÉFICE" : _baic <= Montant.Zero && _baip <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "INSUFFISANCE" : "PERTE" : Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT (INSUFFISANCE)" : "BÉNÉFICE (PERTE)";
+                                                       return string.Format("{0} AVANT IMPÔTS SUR LES {1}" + (_baec != _bnc || _baep != _bnp ? " ET AUTRES ÉLÉMENTS" : string.Empty), _titre, Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENTS" : "BÉNÉFICES");
                                                    });
         }
 
@@ -734,7 +734,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                                                        var courant = _Courant.GetValue<Montant>();
                                                        var precedent = _Precedent.GetValue<Montant>();
                                                        return
-                                                           string.Format("{0} AVANT AUTRES ÉLÉMENTS", courant >= Montant.Zero && precedent >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT" : "BÉNÉFICE" : courant <= Montant.Zero && precedent <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "INSUFFISANCE" : "PERTE" : Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT (INSUFFISANCE)" : "BÉNÉFICE (PERTE)");
+                                                           string.Format("{0} AVANT AUTRES ÉLÉMENTS", courant >= Montant.Zero && precedent >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT" : "BÉNÉFICE" : courant <= Montant.Zero && precedent <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "INSUFFISANCE" : "PERTE" : Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT (INSUFFISANCE)" : "BÉNÉFICE (PERTE)");
                                                    });
         }
 
@@ -747,7 +747,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                                                        if (section.IsTitreManual())
                                                            return section.Titre.ToUpperInvariant();
                                                        var titre_ligne = "QUOTE PART {0}";
-                                                       var ql = Chiffrier.Courant(lignes) >= Montant.Zero && Chiffrier.Comparatif(lignes) >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "DE L'EXCÉDENT NET" : "DU BÉNÉFICE NET" : Chiffrier.Courant(lignes) <= Montant.Zero && Chiffrier.Comparatif(lignes) <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "L'INSUFFISANCE NETTE" : "DE LA PERTE NETTE" : Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "DE L'EXCÉDENT (INSUFFISANCE) NETTE" : "DU BÉNÉFICE NET (DE LA PERTE NETTE)";
+                                                       var ql = Chiffrier.Courant(lignes) >= Montant.Zero && Chiffrier.Comparatif(lignes) >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "DE L'EXCÉDENT NET" : "DU BÉNÉFICE NET" : Chiffrier.Courant(lignes) <= Montant.Zero && Chiffrier.Comparatif(lignes) <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "L'INSUFFISANCE NETTE" : "DE LA PERTE NETTE" : Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "DE L'EXCÉDENT (INSUFFISANCE) NETTE" : "DU BÉNÉFICE NET (DE LA PERTE NETTE)";
                                                        return String.Format(titre_ligne, ql);
                                                    });
         }
@@ -762,7 +762,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                                                    {
                                                        var _courant = _Cell_BAEC.GetValue<Montant>() + _Cell_QPC.GetValue<Montant>();
                                                        var _precedent = _Cell_BAEP.GetValue<Montant>() + _Cell_QPP.GetValue<Montant>();
-                                                       return string.Format("{0} AVANT ÉLÉMENT EXTRAORDINAIRE", _courant >= Montant.Zero && _precedent >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT" : "BÉNÉFICE" : _courant <= Montant.Zero && _precedent <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "INSUFFISANCE" : "PERTE" : Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ? "EXCÉDENT (INSUFFISANCE)" : "BÉNÉFICE (PERTE)");
+                                                       return string.Format("{0} AVANT ÉLÉMENT EXTRAORDINAIRE", _courant >= Montant.Zero && _precedent >= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT" : "BÉNÉFICE" : _courant <= Montant.Zero && _precedent <= Montant.Zero ? Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "INSUFFISANCE" : "PERTE" : Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "EXCÉDENT (INSUFFISANCE)" : "BÉNÉFICE (PERTE)");
                                                    });
         }
 
@@ -770,7 +770,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         {
             var courant = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice net", "Courant");
             var precedent = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice net", "Precedent");
-            return Entreprise.EntiteJuridique == EntiteJuridique.CoopAlimentarieres ?
+            return Entreprise.EntiteJuridique == EntiteJuridique.OSBL ?
                                        new AppliedValueFormula<string>(() => courant.GetValue<Montant>() >= Montant.Zero && precedent.GetValue<Montant>() >= Montant.Zero ? "EXCÉDENT DES PRODUITS SUR LES CHARGES" : courant.GetValue<Montant>() <= Montant.Zero && precedent.GetValue<Montant>() <= Montant.Zero ? "INSUFFISANCE DES PRODUITS SUR LES CHARGES" : "EXCÉDENT (INSUFFISANCE) DES PRODUITS SUR LES CHARGES") :
                                        new AppliedValueFormula<string>(() => courant.GetValue<Montant>() >= Montant.Zero && precedent.GetValue<Montant>() >= Montant.Zero ? "BÉNÉFICE NET" : courant.GetValue<Montant>() <= Montant.Zero && precedent.GetValue<Montant>() <= Montant.Zero ? "PERTE NETTE" : "BÉNÉFICE NET (PERTE NETTE)");
         }

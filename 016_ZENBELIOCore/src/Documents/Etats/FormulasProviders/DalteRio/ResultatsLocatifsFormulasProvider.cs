@@ -139,7 +139,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 						{
 							var titre = titreCell.GetValue<string>();
 
-							if (Entreprise.NatureActivites == NatureActivites.Citoyen)
+							if (Entreprise.NatureActivites == NatureActivites.Location)
 							{
 								// This capitalizes the first character of the title. It throws on
 								// an empty string, so the title cell must never be empty when the
@@ -155,7 +155,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
 			this._provider.SetRow(
 				"main.Titre annexe",
-				new Visibility(new AppliedVisibilityFormula(r => Entreprise.NatureActivites == NatureActivites.Citoyen ? VisibleState.Hidden : VisibleState.Visible)));
+				new Visibility(new AppliedVisibilityFormula(r => Entreprise.NatureActivites == NatureActivites.Location ? VisibleState.Hidden : VisibleState.Visible)));
 
 			this._provider.SetCell("main.Titre annexe.Libelle", new Value<string>(new AppliedValueFormula<string>(() => TitreAnnexe())));
 
@@ -183,7 +183,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
 			this._provider.SetCell(
 				"main.Titre produits.Libelle",
-				new Value<string>(new AppliedValueFormula<string>(() => Entreprise.NatureActivites == NatureActivites.Citoyen ? "PRODUITS" : "Produits")));
+				new Value<string>(new AppliedValueFormula<string>(() => Entreprise.NatureActivites == NatureActivites.Location ? "PRODUITS" : "Produits")));
 
 			this._provider.SetCell("main.Produits.Libelle", new ValueApplicator<string, ISousLigne>(new ItemValueFormulaApplicator<string, ISousLigne>(Chiffrier.LibelleFormula)));
 			this._provider.SetCell("main.Produits.Courant", new ValueApplicator<Montant, ISousLigne>(new ItemValueFormulaApplicator<Montant, ISousLigne>(Chiffrier.CourantFormula)));
@@ -231,7 +231,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
 			this._provider.SetCell(
 				"main.Titre charges.Libelle",
-				new Value<string>(new AppliedValueFormula<string>(() => Entreprise.NatureActivites == NatureActivites.Citoyen ? "CHARGES" : "Charges")));
+				new Value<string>(new AppliedValueFormula<string>(() => Entreprise.NatureActivites == NatureActivites.Location ? "CHARGES" : "Charges")));
 
 			this._provider.SetCell("main.Charges.Libelle", new ValueApplicator<string, TroisColonnesFormulas>(new ItemValueFormulaApplicator<string, TroisColonnesFormulas>(f => f.Libelle)));
 			this._provider.SetCell("main.Charges.Courant", new ValueApplicator<Montant, TroisColonnesFormulas>(new ItemValueFormulaApplicator<Montant, TroisColonnesFormulas>(f => f.Courant)));
@@ -323,7 +323,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 				"main.Impots.Impots exigibles.Courant",
 				new Value<Montant>(
 					new AppliedValueFormula<Montant>(
-						() => Entreprise.NatureActivites == NatureActivites.Citoyen
+						() => Entreprise.NatureActivites == NatureActivites.Location
 						? Chiffrier.Courant(ImpotsExigibles)
 						: Montant.Zero)));
 
@@ -331,7 +331,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 				"main.Impots.Impots exigibles.Precedent",
 				new Value<Montant>(
 					new AppliedValueFormula<Montant>(
-						() => Entreprise.NatureActivites == NatureActivites.Citoyen
+						() => Entreprise.NatureActivites == NatureActivites.Location
 						? Chiffrier.Comparatif(ImpotsExigibles)
 						: Montant.Zero)));
 
@@ -343,7 +343,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 				"main.Impots.Impots futurs.Courant",
 				new Value<Montant>(
 					new AppliedValueFormula<Montant>(
-						() => Entreprise.NatureActivites == NatureActivites.Citoyen
+						() => Entreprise.NatureActivites == NatureActivites.Location
 						? Chiffrier.Courant(ImpotsFuturs)
 						: Montant.Zero)));
 
@@ -352,7 +352,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 				new Value<Montant>(
 					new AppliedValueFormula<Montant>(
 						() =>
-						Entreprise.NatureActivites == NatureActivites.Citoyen
+						Entreprise.NatureActivites == NatureActivites.Location
 						? Chiffrier.Comparatif(ImpotsFuturs)
 						: Montant.Zero)));
 
@@ -601,7 +601,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 		/// </summary>
 		private static string TitreAnnexe()
 		{
-			if (Entreprise.NatureActivites == NatureActivites.Citoyen)
+			if (Entreprise.NatureActivites == NatureActivites.Location)
 			{
 				return $"RÉSULTATS DE LOCATION";
 			}

@@ -45,10 +45,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 Method = delegate
                 {
                     // The worksheet is active only for these legal entity types.
-                    return Entreprise.EntiteJuridique == EntiteJuridique.SociétéÀresponsabilitéLimitée ||
-                           Entreprise.EntiteJuridique == EntiteJuridique.SociétéDePersonnes ||
-                           Entreprise.EntiteJuridique == EntiteJuridique.Organisme ||
-                           Entreprise.EntiteJuridique == EntiteJuridique.FiducieSpécialisée;
+                    return Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ||
+                           Entreprise.EntiteJuridique == EntiteJuridique.Societe_Nom_Collectif ||
+                           Entreprise.EntiteJuridique == EntiteJuridique.OSBL ||
+                           Entreprise.EntiteJuridique == EntiteJuridique.Fiducie;
                 }
             });
             // The federal and provincial sections must exist before the visibility rows below
@@ -394,7 +394,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
         {
             // A non-commercial business gives every partner a zero share, so the total and its
             // label then read as net income.
-            if(Entreprise.NatureActivites == NatureActivites.NatureNonCommerciale)
+            if(Entreprise.NatureActivites == NatureActivites.Location)
             {
                 return Montant.Zero ;
             	

@@ -121,7 +121,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 
             _provider.SetCell("main.Benefice Net.Libelle", new Value<String>
             {
-                Method = () => Entreprise.NatureActivites == NatureActivites.Locative ?
+                Method = () => Entreprise.NatureActivites == NatureActivites.Location ?
                    
                  string.Format("{0}",
                     beneficeNetLocationCourant.GetValue<Montant>() >= Montant.Zero ? "BÉNÉFICE NET" : "PERTE NETTE") : 
@@ -132,11 +132,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 
             _provider.SetCell("main.Benefice Net.Federal", new Value<Montant>
             {
-                Method = () => Entreprise.NatureActivites != NatureActivites.Locative ? resultat.GetValue<Montant>() : resultatLocatif.GetValue<Montant>()
+                Method = () => Entreprise.NatureActivites != NatureActivites.Location ? resultat.GetValue<Montant>() : resultatLocatif.GetValue<Montant>()
             });
             _provider.SetCell("main.Benefice Net.Provincial", new Value<Montant>
             {
-                Method = () => Entreprise.NatureActivites != NatureActivites.Locative ? resultat.GetValue<Montant>() : resultatLocatif.GetValue<Montant>()
+                Method = () => Entreprise.NatureActivites != NatureActivites.Location ? resultat.GetValue<Montant>() : resultatLocatif.GetValue<Montant>()
             });
 
             // partie sur les Ajouts
@@ -177,11 +177,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                                : Montant.Zero
             });
 
-            _provider.SetCell("main.Ajouts.Rajustement Stocks Facultatif.Federal");
-            _provider.SetCell("main.Ajouts.Rajustement Stocks Facultatif.Provincial");
+            _provider.SetCell<Montant>("main.Ajouts.Rajustement Stocks Facultatif.Federal");
+            _provider.SetCell<Montant>("main.Ajouts.Rajustement Stocks Facultatif.Provincial");
 
-            _provider.SetCell("main.Ajouts.Rajustement Stocks Obligatoire.Federal");
-            _provider.SetCell("main.Ajouts.Rajustement Stocks Obligatoire.Provincial");
+            _provider.SetCell<Montant>("main.Ajouts.Rajustement Stocks Obligatoire.Federal");
+            _provider.SetCell<Montant>("main.Ajouts.Rajustement Stocks Obligatoire.Provincial");
 
             _provider.SetCell("main.Ajouts.Frais DPA.Federal", new Value<Montant>
             {
@@ -223,7 +223,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                         // deduction further down. Only the positive part lands here. The rental
                         // amount counts only for rental businesses, and the recapture plus vehicle
                         // disposition amount counts only when their sum is positive.
-                        return (Entreprise.NatureActivites == NatureActivites.Locative && locationl > Montant.Zero
+                        return (Entreprise.NatureActivites == NatureActivites.Location && locationl > Montant.Zero
                                     ? locationl
                                     : Montant.Zero) +
                                (ajout < Montant.Zero ? Montant.Zero : ajout);
@@ -246,7 +246,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                         Montant dispau = dispositionAuto.GetValue<Montant>();
                         Montant ajout = recup + dispau;
 
-                        return (Entreprise.NatureActivites == NatureActivites.Locative && locationl > Montant.Zero
+                        return (Entreprise.NatureActivites == NatureActivites.Location && locationl > Montant.Zero
                                     ? locationl
                                     : Montant.Zero) +
                                (ajout < Montant.Zero ? Montant.Zero : ajout);
@@ -264,7 +264,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                         Montant val = gain.GetValue<Montant>();
                         // The taxable half of the capital gain is added only for individuals
                         // (Particulier), and it is floored at zero.
-                        if (Entreprise.EntiteJuridique != EntiteJuridique.Particulier)
+                        if (Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires)
                             val = Montant.Zero;
 
 
@@ -280,7 +280,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                     Method = () =>
                     {
                         Montant val = gain.GetValue<Montant>();
-                        if (Entreprise.EntiteJuridique != EntiteJuridique.Particulier)
+                        if (Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires)
                             val = Montant.Zero;
 
                         return val < Montant.Zero ? Montant.Zero : val;
@@ -351,11 +351,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             // Depreciation on rental buildings is added only for rental businesses.
             _provider.SetCell("main.Ajouts.Amortissement Immo Corporelles.Federal", new Value<Montant>
             {
-                Method = () => Chiffrier.Courant(DotationImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Locative ? Chiffrier.Courant(AmmortissementImmoLocatives) : Montant.Zero)
+                Method = () => Chiffrier.Courant(DotationImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Location ? Chiffrier.Courant(AmmortissementImmoLocatives) : Montant.Zero)
             });
             _provider.SetCell("main.Ajouts.Amortissement Immo Corporelles.Provincial", new Value<Montant>
             {
-                Method = () => Chiffrier.Courant(DotationImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Locative ? Chiffrier.Courant(AmmortissementImmoLocatives) : Montant.Zero)
+                Method = () => Chiffrier.Courant(DotationImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Location ? Chiffrier.Courant(AmmortissementImmoLocatives) : Montant.Zero)
             });
 
             _provider.SetCell("main.Ajouts.Amortissement Actifs Incorporels.Federal", new Value<Montant>(Chiffrier.CourantFormula(DotationActifsIncorporels)));
@@ -387,7 +387,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                     // businesses, since for them the rental result is already the starting net
                     // income. It is negated so the addition is positive. For example, a result of
                     // -3000 gives an addition of 3000.
-                    return Entreprise.NatureActivites == NatureActivites.Locative || benef > Montant.Zero ?
+                    return Entreprise.NatureActivites == NatureActivites.Location || benef > Montant.Zero ?
                         Montant.Zero : -1 * benef;
                 }
             });
@@ -398,7 +398,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 {
                     Montant benef = benefice.GetValue<Montant>();
 
-                    return Entreprise.NatureActivites == NatureActivites.Locative || benef > Montant.Zero ?
+                    return Entreprise.NatureActivites == NatureActivites.Location || benef > Montant.Zero ?
                         Montant.Zero : -1 * benef;
                 }
             });
@@ -438,7 +438,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                     // becomes an addition (loss), and a negative result becomes a deduction (gain)
                     // at the matching row below. The rental disposal account counts only for
                     // rental businesses.
-                    Montant prixVente = Chiffrier.CourantInverse(CessionImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Locative ? Chiffrier.CourantInverse(CessionImmoCorporellesLocation) : Montant.Zero);
+                    Montant prixVente = Chiffrier.CourantInverse(CessionImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Location ? Chiffrier.CourantInverse(CessionImmoCorporellesLocation) : Montant.Zero);
 
                     return prixVente > Montant.Zero ? prixVente : Montant.Zero;
                 }
@@ -447,7 +447,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             {
                 Method = () =>
                 {
-                    Montant prixVente = Chiffrier.CourantInverse(CessionImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Locative ? Chiffrier.CourantInverse(CessionImmoCorporellesLocation) : Montant.Zero);
+                    Montant prixVente = Chiffrier.CourantInverse(CessionImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Location ? Chiffrier.CourantInverse(CessionImmoCorporellesLocation) : Montant.Zero);
 
                     return prixVente > Montant.Zero ? prixVente : Montant.Zero;
                 }
@@ -540,40 +540,40 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             // positive amount. A positive balance is deducted at the matching "Autre Produits"
             // deduction row, and individuals get zero in both.
             _provider.SetCell("main.Ajouts.Autre Produits 1.Federal", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits1) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits1) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits1) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits1) : Montant.Zero
             )));
             _provider.SetCell("main.Ajouts.Autre Produits 1.Provincial", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits1) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits1) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits1) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits1) : Montant.Zero
             )));
 
             _provider.SetCell("main.Ajouts.Autre Produits 2.Libelle", new Value<String>(new AppliedValueFormula<String>(
                 () => string.Format("{0} selon les états financiers", Chiffrier.Libelle(AutreProduits2))
             )));
             _provider.SetCell("main.Ajouts.Autre Produits 2.Federal", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits2) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits2) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits2) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits2) : Montant.Zero
             )));
             _provider.SetCell("main.Ajouts.Autre Produits 2.Provincial", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits2) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits2) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits2) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits2) : Montant.Zero
             )));
 
             _provider.SetCell("main.Ajouts.Autre Produits 3.Libelle", new Value<String>(new AppliedValueFormula<String>(
                 () => string.Format("{0} selon les états financiers", Chiffrier.Libelle(AutreProduits3))
             )));
             _provider.SetCell("main.Ajouts.Autre Produits 3.Federal", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits3) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits3) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits3) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits3) : Montant.Zero
             )));
             _provider.SetCell("main.Ajouts.Autre Produits 3.Provincial", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits3) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits3) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits3) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits3) : Montant.Zero
             )));
 
             _provider.SetCell("main.Ajouts.Autre Produits 4.Libelle", new Value<String>(new AppliedValueFormula<String>(
                 () => string.Format("{0} selon les états financiers", Chiffrier.Libelle(AutreProduits4))
             )));
             _provider.SetCell("main.Ajouts.Autre Produits 4.Federal", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits4) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits4) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits4) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits4) : Montant.Zero
             )));
             _provider.SetCell("main.Ajouts.Autre Produits 4.Provincial", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits4) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits4) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits4) < Montant.Zero ? -1 * Chiffrier.Courant(AutreProduits4) : Montant.Zero
             )));
 
             _provider.SetCell("main.Ajouts.Contribution FADQ.Federal", new Value<Montant>
@@ -655,8 +655,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             {
                 Method = () => Enumerable.Range(0, 7)
             });
-            _provider.SetCell("main.Ajouts.Additionnel.Federal");
-            _provider.SetCell("main.Ajouts.Additionnel.Provincial");
+            _provider.SetCell<Montant>("main.Ajouts.Additionnel.Federal");
+            _provider.SetCell<Montant>("main.Ajouts.Additionnel.Provincial");
 
             _provider.SetCell("main.Revenu additionnel.Libelle", new Value<String>
             {
@@ -695,7 +695,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                     // income is scaled by one minus the ratio of the period that falls in the
                     // ending year, then rounded. For example, 100000 with a ratio of 0.25 gives
                     // 75000.
-                    montant = Entreprise.EntiteJuridique == EntiteJuridique.EntrepriseIndividuelle && !Entreprise.Periodes.Is31Dec ?
+                    montant = Entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires && !Entreprise.Periodes.Is31Dec ?
                         (montant * (1 - Entreprise.Periodes.Courant.RatioJoursPeriodeAnneeFin)).Round() : Montant.Zero;
                     // Additional income is never negative, so a loss period adds nothing.
                     return montant < Montant.Zero ? Montant.Zero : montant;
@@ -721,7 +721,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                     Montant exclude2 = deductionsExclude2Prov.GetValue<Montant>();
                     Montant exclude3 = deductionsExclude3Prov.GetValue<Montant>();
                     Montant montant = benef + ajouts2 - deductions + exclude1 + exclude2 + exclude3;
-                    montant = Entreprise.EntiteJuridique == EntiteJuridique.EntrepriseIndividuelle && !Entreprise.Periodes.Is31Dec ?
+                    montant = Entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires && !Entreprise.Periodes.Is31Dec ?
                         (montant * (1 - Entreprise.Periodes.Courant.RatioJoursPeriodeAnneeFin)).Round() : Montant.Zero;
                     return montant < Montant.Zero ? Montant.Zero : montant;
                 }
@@ -770,11 +770,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                              : Montant.Zero
             });
 
-            _provider.SetCell("main.Deductions.Rajustement Stocks Facultatif.Federal");
-            _provider.SetCell("main.Deductions.Rajustement Stocks Facultatif.Provincial");
+            _provider.SetCell<Montant>("main.Deductions.Rajustement Stocks Facultatif.Federal");
+            _provider.SetCell<Montant>("main.Deductions.Rajustement Stocks Facultatif.Provincial");
 
-            _provider.SetCell("main.Deductions.Rajustement Stocks Obligatoire.Federal");
-            _provider.SetCell("main.Deductions.Rajustement Stocks Obligatoire.Provincial");
+            _provider.SetCell<Montant>("main.Deductions.Rajustement Stocks Obligatoire.Federal");
+            _provider.SetCell<Montant>("main.Deductions.Rajustement Stocks Obligatoire.Provincial");
 
             // Tax depreciation claimed is summed over the non-rental fixed assets. The rental
             // assets go to the next row, and only for rental businesses.
@@ -789,11 +789,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 
             _provider.SetCell("main.Deductions.Amortissement Location Fiscales.Federal", new Value<Montant>
             {
-                Method = () => Entreprise.NatureActivites == NatureActivites.Locative ? Fiscal.GetImmosFederales(true).Aggregate(Montant.Zero, (m, i) => m + i.AmmDepense) : Montant.Zero
+                Method = () => Entreprise.NatureActivites == NatureActivites.Location ? Fiscal.GetImmosFederales(true).Aggregate(Montant.Zero, (m, i) => m + i.AmmDepense) : Montant.Zero
             });
             _provider.SetCell("main.Deductions.Amortissement Location Fiscales.Provincial", new Value<Montant>
             {
-                Method = () => Entreprise.NatureActivites == NatureActivites.Locative ? Fiscal.GetImmosProvinciales(true).Aggregate(Montant.Zero, (m, i) => m + i.AmmDepense) : Montant.Zero
+                Method = () => Entreprise.NatureActivites == NatureActivites.Location ? Fiscal.GetImmosProvinciales(true).Aggregate(Montant.Zero, (m, i) => m + i.AmmDepense) : Montant.Zero
             });
 
             // Recup Amortissement
@@ -816,7 +816,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                         // This is the mirror of the recapture addition. The negative parts, made
                         // positive, land here, so each amount appears in exactly one of the two
                         // sections.
-                        return (Entreprise.NatureActivites == NatureActivites.Locative && locationl < Montant.Zero
+                        return (Entreprise.NatureActivites == NatureActivites.Location && locationl < Montant.Zero
                                     ? -1*locationl
                                     : Montant.Zero) +
                                (ajout < Montant.Zero ? -1*ajout : Montant.Zero);
@@ -839,7 +839,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                         Montant dispau = dispositionAuto.GetValue<Montant>();
                         Montant ajout = recup + dispau;
 
-                        return (Entreprise.NatureActivites == NatureActivites.Locative && locationl < Montant.Zero
+                        return (Entreprise.NatureActivites == NatureActivites.Location && locationl < Montant.Zero
                                     ? -1 * locationl
                                     : Montant.Zero) +
                                (ajout < Montant.Zero ? -1 * ajout : Montant.Zero);
@@ -883,7 +883,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                     Montant benef = benefice.GetValue<Montant>();
                     // A rental profit is deducted only for businesses that are not rental
                     // businesses. This is the counterpart of the "Perte nette location" addition.
-                    return Entreprise.NatureActivites == NatureActivites.Locative || benef <= Montant.Zero ? Montant.Zero : benef;
+                    return Entreprise.NatureActivites == NatureActivites.Location || benef <= Montant.Zero ? Montant.Zero : benef;
                 }
             });
             _provider.SetCell("main.Deductions.Benefice Net location.Provincial", new Value<Montant>
@@ -891,7 +891,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 Method = () =>
                 {
                     Montant benef = benefice.GetValue<Montant>();
-                    return Entreprise.NatureActivites == NatureActivites.Locative || benef <= Montant.Zero ? Montant.Zero : benef;
+                    return Entreprise.NatureActivites == NatureActivites.Location || benef <= Montant.Zero ? Montant.Zero : benef;
                 }
             });
 
@@ -922,7 +922,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             {
                 Method = () =>
                 {
-                    Montant prixVente = Chiffrier.CourantInverse(CessionImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Locative ? Chiffrier.CourantInverse(CessionImmoCorporellesLocation) : Montant.Zero);
+                    Montant prixVente = Chiffrier.CourantInverse(CessionImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Location ? Chiffrier.CourantInverse(CessionImmoCorporellesLocation) : Montant.Zero);
 
                     return prixVente < Montant.Zero ? -1 * prixVente : Montant.Zero;
                 }
@@ -931,7 +931,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             {
                 Method = () =>
                 {
-                    Montant prixVente = Chiffrier.CourantInverse(CessionImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Locative ? Chiffrier.CourantInverse(CessionImmoCorporellesLocation) : Montant.Zero);
+                    Montant prixVente = Chiffrier.CourantInverse(CessionImmoCorporelles) + (Entreprise.NatureActivites == NatureActivites.Location ? Chiffrier.CourantInverse(CessionImmoCorporellesLocation) : Montant.Zero);
 
                     return prixVente < Montant.Zero ? -1 * prixVente : Montant.Zero;
                 }
@@ -994,55 +994,55 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 () => string.Format("{0} selon les états financiers", Chiffrier.Libelle(AutreProduits1))
             )));
             _provider.SetCell("main.Deductions.Autre Produits 1.Federal", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits1) > Montant.Zero ? Chiffrier.Courant(AutreProduits1) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits1) > Montant.Zero ? Chiffrier.Courant(AutreProduits1) : Montant.Zero
             )));
             _provider.SetCell("main.Deductions.Autre Produits 1.Provincial", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits1) > Montant.Zero ? Chiffrier.Courant(AutreProduits1) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits1) > Montant.Zero ? Chiffrier.Courant(AutreProduits1) : Montant.Zero
             )));
 
             _provider.SetCell("main.Deductions.Autre Produits 2.Libelle", new Value<String>(new AppliedValueFormula<String>(
                 () => string.Format("{0} selon les états financiers", Chiffrier.Libelle(AutreProduits2))
             )));
             _provider.SetCell("main.Deductions.Autre Produits 2.Federal", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits2) > Montant.Zero ? Chiffrier.Courant(AutreProduits2) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits2) > Montant.Zero ? Chiffrier.Courant(AutreProduits2) : Montant.Zero
             )));
             _provider.SetCell("main.Deductions.Autre Produits 2.Provincial", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits2) > Montant.Zero ? Chiffrier.Courant(AutreProduits2) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits2) > Montant.Zero ? Chiffrier.Courant(AutreProduits2) : Montant.Zero
             )));
 
             _provider.SetCell("main.Deductions.Autre Produits 3.Libelle", new Value<String>(new AppliedValueFormula<String>(
                 () => string.Format("{0} selon les états financiers", Chiffrier.Libelle(AutreProduits3))
             )));
             _provider.SetCell("main.Deductions.Autre Produits 3.Federal", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits3) > Montant.Zero ? Chiffrier.Courant(AutreProduits3) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits3) > Montant.Zero ? Chiffrier.Courant(AutreProduits3) : Montant.Zero
             )));
             _provider.SetCell("main.Deductions.Autre Produits 3.Provincial", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits3) > Montant.Zero ? Chiffrier.Courant(AutreProduits3) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits3) > Montant.Zero ? Chiffrier.Courant(AutreProduits3) : Montant.Zero
             )));
 
             _provider.SetCell("main.Deductions.Autre Produits 4.Libelle", new Value<String>(new AppliedValueFormula<String>(
                 () => string.Format("{0} selon les états financiers", Chiffrier.Libelle(AutreProduits4))
             )));
             _provider.SetCell("main.Deductions.Autre Produits 4.Federal", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits4) > Montant.Zero ? Chiffrier.Courant(AutreProduits4) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits4) > Montant.Zero ? Chiffrier.Courant(AutreProduits4) : Montant.Zero
             )));
             _provider.SetCell("main.Deductions.Autre Produits 4.Provincial", new Value<Montant>(new AppliedValueFormula<Montant>(
-                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier && Chiffrier.Courant(AutreProduits4) > Montant.Zero ? Chiffrier.Courant(AutreProduits4) : Montant.Zero
+                () => Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires && Chiffrier.Courant(AutreProduits4) > Montant.Zero ? Chiffrier.Courant(AutreProduits4) : Montant.Zero
             )));
 
             _provider.SetCell("main.Deductions.Interets Billets.Libelle", new Value<String>(Chiffrier.LibelleFormula(InteretBillet)));
             _provider.SetCell("main.Deductions.Interets Billets.Federal", new Value<Montant>(Chiffrier.CourantFormula(InteretBillet)));
             _provider.SetCell("main.Deductions.Interets Billets.Provincial", new Value<Montant>(Chiffrier.CourantFormula(InteretBillet)));
 
-            _provider.SetCell("main.Deductions.Partage Preferentiel.Federal");
-            _provider.SetCell("main.Deductions.Partage Preferentiel.Provincial");
+            _provider.SetCell<Montant>("main.Deductions.Partage Preferentiel.Federal");
+            _provider.SetCell<Montant>("main.Deductions.Partage Preferentiel.Provincial");
 
             _provider.SetCell("main.Deductions.Contribution FADQ.Federal", new Value<Montant>(Chiffrier.CourantFormula(SubventionStabilisationAgricole)));
             _provider.SetCell("main.Deductions.Contribution FADQ.Provincial", new Value<Montant>(Chiffrier.CourantFormula(SubventionStabilisationAgricole)));
 
             // The federal column for the enterprise contribution is left as free entry. Only the
             // provincial column deducts the acquisition cost.
-            _provider.SetCell("main.Deductions.Contribution Entreprise.Federal");
+            _provider.SetCell<Montant>("main.Deductions.Contribution Entreprise.Federal");
             _provider.SetCell("main.Deductions.Contribution Entreprise.Provincial", new Value<Montant>
             {
                 Method = () =>
@@ -1102,8 +1102,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             {
                 Method = () => Enumerable.Range(1, 7)
             });
-            _provider.SetCell("main.Deductions.Additionnel.Federal");
-            _provider.SetCell("main.Deductions.Additionnel.Provincial");
+            _provider.SetCell<Montant>("main.Deductions.Additionnel.Federal");
+            _provider.SetCell<Montant>("main.Deductions.Additionnel.Provincial");
 
             _provider.SetCell("main.Deductions.Revenu additionnel.Libelle", new Value<String>
             {
@@ -1111,8 +1111,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             });
             // Prior-year additional income is entered by hand. It is excluded when the
             // current-year additional income is computed, to avoid feeding back on itself.
-            _provider.SetCell("main.Deductions.Revenu additionnel.Federal");
-            _provider.SetCell("main.Deductions.Revenu additionnel.Provincial");
+            _provider.SetCell<Montant>("main.Deductions.Revenu additionnel.Federal");
+            _provider.SetCell<Montant>("main.Deductions.Revenu additionnel.Provincial");
 
             {
                 ICell cell = Etat.GetCell(EtatTypes.Fisc_Sommaire_Revenus, "main.Deductions", "Federal");
@@ -1202,8 +1202,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             {
                 Method = () => Enumerable.Range(1, 8)
             });
-            _provider.SetCell("main.Partage.Item.Federal");
-            _provider.SetCell("main.Partage.Item.Provincial");
+            _provider.SetCell<Montant>("main.Partage.Item.Federal");
+            _provider.SetCell<Montant>("main.Partage.Item.Provincial");
 
             {
                 ICell item = Etat.GetCell(EtatTypes.Fisc_Sommaire_Revenus, "main.Partage", "Item",

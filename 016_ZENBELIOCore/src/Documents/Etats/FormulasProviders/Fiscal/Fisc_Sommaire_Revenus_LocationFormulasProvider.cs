@@ -94,7 +94,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 						// The label turns to a loss only for a negative result outside
 						// SoopConstruction. For SoopConstruction the federal cell is zero, so the
 						// label stays "BÉNÉFICE NET".
-						return string.Format("{0} SELON LES ÉTATS FINANCIERS", resultat < Montant.Zero && Entreprise.NatureActivites != NatureActivites.SoopConstruction ? "PERTE NETTE" : "BÉNÉFICE NET");
+						return string.Format("{0} SELON LES ÉTATS FINANCIERS", resultat < Montant.Zero && Entreprise.NatureActivites != NatureActivites.Location ? "PERTE NETTE" : "BÉNÉFICE NET");
 					}
 				});
 			}
@@ -108,7 +108,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 					{
 						// For SoopConstruction every amount in this summary is forced to zero, and
 						// the same rule is repeated in each cell below.
-						if (Entreprise.NatureActivites == NatureActivites.SoopConstruction)
+						if (Entreprise.NatureActivites == NatureActivites.Location)
 						{
 							return Montant.Zero;
 						}
@@ -121,7 +121,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 				{
 					Method = () =>
 					{
-						if (Entreprise.NatureActivites == NatureActivites.SoopConstruction)
+						if (Entreprise.NatureActivites == NatureActivites.Location)
 						{
 							return Montant.Zero;
 						}
@@ -138,7 +138,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 			{
 				Method = () =>
 				{
-					if (Entreprise.NatureActivites == NatureActivites.SoopConstruction)
+					if (Entreprise.NatureActivites == NatureActivites.Location)
 					{
 						return Montant.Zero;
 					}
@@ -153,7 +153,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 			{
 				Method = () =>
 				{
-					if (Entreprise.NatureActivites == NatureActivites.SoopConstruction)
+					if (Entreprise.NatureActivites == NatureActivites.Location)
 					{
 						return Montant.Zero;
 					}
@@ -174,7 +174,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 						// The same recapture cell feeds two rows. A positive value is added here,
 						// and a negative value becomes the terminal loss under deductions, so a
 						// given amount lands in only one of the two.
-						return Entreprise.NatureActivites != NatureActivites.SoopConstruction && resultat > Montant.Zero ? resultat : Montant.Zero;
+						return Entreprise.NatureActivites != NatureActivites.Location && resultat > Montant.Zero ? resultat : Montant.Zero;
 					}
 				});
 			}
@@ -188,7 +188,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 					{
 						var resultat = recuperation.GetValue<Montant>();
 
-						return Entreprise.NatureActivites != NatureActivites.SoopConstruction && resultat > Montant.Zero ? resultat : Montant.Zero;
+						return Entreprise.NatureActivites != NatureActivites.Location && resultat > Montant.Zero ? resultat : Montant.Zero;
 					}
 				});
 			}
@@ -197,7 +197,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 			{
 				Method = () =>
 				{
-					if (Entreprise.NatureActivites == NatureActivites.SoopConstruction)
+					if (Entreprise.NatureActivites == NatureActivites.Location)
 					{
 						return Montant.Zero;
 					}
@@ -210,7 +210,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 			{
 				Method = () =>
 				{
-					if (Entreprise.NatureActivites == NatureActivites.SoopConstruction)
+					if (Entreprise.NatureActivites == NatureActivites.Location)
 					{
 						return Montant.Zero;
 					}
@@ -226,7 +226,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 					var resultat = Chiffrier.Courant(CessionImmobilisation);
 					// A positive balance on the disposal account is treated as a loss and added
 					// back. A negative balance is handled as a gain in the deductions.
-					return Entreprise.NatureActivites != NatureActivites.SoopConstruction && resultat > Montant.Zero ? resultat : Montant.Zero;
+					return Entreprise.NatureActivites != NatureActivites.Location && resultat > Montant.Zero ? resultat : Montant.Zero;
 				}
 			});
 
@@ -235,7 +235,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 				Method = () =>
 				{
 					var resultat = Chiffrier.Courant(CessionImmobilisation);
-					return Entreprise.NatureActivites != NatureActivites.SoopConstruction && resultat > Montant.Zero ? resultat : Montant.Zero;
+					return Entreprise.NatureActivites != NatureActivites.Location && resultat > Montant.Zero ? resultat : Montant.Zero;
 				}
 			});
 
@@ -274,7 +274,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 						// A negative recapture is turned into a positive deduction. For example,
 						// -1 200 gives a terminal loss of 1 200, and 0 gives nothing on either
 						// side.
-						return Entreprise.NatureActivites != NatureActivites.SoopConstruction && resultat < Montant.Zero ? -1 * resultat : Montant.Zero;
+						return Entreprise.NatureActivites != NatureActivites.Location && resultat < Montant.Zero ? -1 * resultat : Montant.Zero;
 					}
 				});
 			}
@@ -288,7 +288,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 					{
 						var resultat = recuperation.GetValue<Montant>();
 
-						return Entreprise.NatureActivites != NatureActivites.SoopConstruction && resultat < Montant.Zero ? -1 * resultat : Montant.Zero;
+						return Entreprise.NatureActivites != NatureActivites.Location && resultat < Montant.Zero ? -1 * resultat : Montant.Zero;
 					}
 				});
 			}
@@ -301,7 +301,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 					// account range are summed. The sub-line list is built before the
 					// SoopConstruction check, so it is read even when the result is zero.
 					var sousLignes = new List<ISousLigne>(Chiffrier.GetLignes(ImmoCorporelles).SelectMany(l => l.SousLignes));
-					if (Entreprise.NatureActivites == NatureActivites.SoopConstruction)
+					if (Entreprise.NatureActivites == NatureActivites.Location)
 					{
 						return Montant.Zero;
 					}
@@ -317,7 +317,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 				Method = () =>
 				{
 					var sousLignes = new List<ISousLigne>(Chiffrier.GetLignes(ImmoCorporelles).SelectMany(l => l.SousLignes));
-					if (Entreprise.NatureActivites == NatureActivites.SoopConstruction)
+					if (Entreprise.NatureActivites == NatureActivites.Location)
 					{
 						return Montant.Zero;
 					}
@@ -334,7 +334,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 					var resultat = Chiffrier.Courant(CessionImmobilisation);
 					// The sign is flipped so the gain is shown as a positive deduction. For
 					// example, a balance of -500 deducts 500.
-					return Entreprise.NatureActivites != NatureActivites.SoopConstruction && resultat < Montant.Zero ? -1 * resultat : Montant.Zero;
+					return Entreprise.NatureActivites != NatureActivites.Location && resultat < Montant.Zero ? -1 * resultat : Montant.Zero;
 				}
 			});
 
@@ -343,7 +343,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 				Method = () =>
 				{
 					var resultat = Chiffrier.Courant(CessionImmobilisation);
-					return Entreprise.NatureActivites != NatureActivites.SoopConstruction && resultat < Montant.Zero ? -1 * resultat : Montant.Zero;
+					return Entreprise.NatureActivites != NatureActivites.Location && resultat < Montant.Zero ? -1 * resultat : Montant.Zero;
 				}
 			});
 

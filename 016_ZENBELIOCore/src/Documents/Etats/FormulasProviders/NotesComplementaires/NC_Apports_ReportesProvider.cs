@@ -57,7 +57,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 // Entities other than pension funds get zero, and the ledger lines are never read
                 // for them.
-                if(Entreprise.EntiteJuridique != EntiteJuridique.FondsPension)
+                if(Entreprise.EntiteJuridique != EntiteJuridique.Fiducie)
                     return Montant.Zero;
 
                 // Sums the opening balance across every sub-line of the range. Each sub-line must
@@ -77,7 +77,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 // Same pension-fund guard as the opening balance, so the two rows stay consistent
                 // for other entities.
-                if (Entreprise.EntiteJuridique != EntiteJuridique.FondsPension)
+                if (Entreprise.EntiteJuridique != EntiteJuridique.Fiducie)
                     return Montant.Zero;
 
                 // Same rules as the opening balance: one DetailApportReporte first on each

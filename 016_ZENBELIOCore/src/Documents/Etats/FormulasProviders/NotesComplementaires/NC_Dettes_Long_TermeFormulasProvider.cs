@@ -466,15 +466,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         {
             switch (Entreprise.EntiteJuridique)
             {
-                case EntiteJuridique.CorporationCA:
+                case EntiteJuridique.Societe_Capital_Action:
                     // The singular wording is used only when there is exactly one shareholder;
                     // zero shareholders also takes the plural.
                     var count = Proprietaires.GetActionnaires().Count();
                     return "Avances " + (count == 1 ? "de l'actionnaire" : "des actionnaires");
 
-                case EntiteJuridique.Cooperative:
-                case EntiteJuridique.SocieteEnNomCollectif:
-                case EntiteJuridique.SocieteEnCommandite:
+                case EntiteJuridique.OSBL:
+                case EntiteJuridique.Societe_Nom_Collectif:
+                case EntiteJuridique.Societe_Commandite:
                     return "Avances des associés";
 
                 default:
@@ -486,7 +486,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         {
             switch (Entreprise.EntiteJuridique)
             {
-                case EntiteJuridique.CorporationCA:
+                case EntiteJuridique.Societe_Capital_Action:
                     var count = Proprietaires.GetActionnaires().Count();
                     return "Les avances " + (count == 1 ? "de l'actionnaire" : "des actionnaires")
                         + " ne sont pas garanties, ne comportent aucune modalité de remboursement et ne portent pas intérêt. Bien que ces avances soient payables à demande, "
@@ -494,9 +494,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                         + " pas exiger le remboursement total au cours de l'exercice terminé le " + string.Format(new LongDateStringFormatter(), "{0:LDO}", Entreprise.Periodes.Courant.Fin.AddYears(1))
                         + ". En conséquence, la totalité de ces avances est présentée dans la dette à long terme.";
 
-                case EntiteJuridique.Cooperative:
-                case EntiteJuridique.SocieteEnNomCollectif:
-                case EntiteJuridique.SocieteEnCommandite:
+                case EntiteJuridique.OSBL:
+                case EntiteJuridique.Societe_Nom_Collectif:
+                case EntiteJuridique.Societe_Commandite:
                     // For cooperatives and partnerships the partner count is taken from the same
                     // owner list as shareholders, and singular wording is used only for a count of
                     // one.

@@ -196,7 +196,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         {
             // Taxes are computed only for an EntrepriseIndividuelle; every other legal form gets
             // zero, so the tax row and its part of the sentence vanish for them.
-            if (Entreprise.EntiteJuridique != EntiteJuridique.EntrepriseIndividuelle)
+            if (Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires)
                 return Montant.Zero;
 
             // Current tax expense adjusted by the year's change in the tax sections: the liability
@@ -227,7 +227,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         {
             // Same legal-form filter as Impots: any entity other than an EntrepriseIndividuelle
             // always shows zero dividends.
-            if (Entreprise.EntiteJuridique != EntiteJuridique.EntrepriseIndividuelle)
+            if (Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires)
                 return Montant.Zero;
 
             // Note the asymmetry: the agricultural expense line is taken as current, the company

@@ -55,7 +55,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // Comparatif2Inverse (see Passif CT), so each cash amount is counted on only one side.
             // Example: cash of -500 gives 0 here and 500 in current liabilities. Future-tax
             // current assets count only for a cooperative.
-            provider.SetCell<Montant>("Main.Bilan.Actif.Actif court terme.Initial", () => { return (Montant)Math.Max(0d, Chiffrier.Comparatif2(Encaisse).Value) + Chiffrier.Comparatif2(PlacementsTemporaires) + Chiffrier.Comparatif2("s118000") + Chiffrier.Comparatif2(Creances) + Chiffrier.Comparatif2(AvancesActionnaires) + Chiffrier.Comparatif2(ImpotRecevoir) + Chiffrier.Comparatif2(Stocks) + Chiffrier.Comparatif2(PortionRealisableCourtTerme) + Chiffrier.Comparatif2(FraisPayesAvance) + (Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Chiffrier.Comparatif2(ImpotsFutursActifsCT) : Montant.Zero); });
+            provider.SetCell<Montant>("Main.Bilan.Actif.Actif court terme.Initial", () => { return (Montant)Math.Max(0d, Chiffrier.Comparatif2(Encaisse).Value) + Chiffrier.Comparatif2(PlacementsTemporaires) + Chiffrier.Comparatif2("s118000") + Chiffrier.Comparatif2(Creances) + Chiffrier.Comparatif2(AvancesActionnaires) + Chiffrier.Comparatif2(ImpotRecevoir) + Chiffrier.Comparatif2(Stocks) + Chiffrier.Comparatif2(PortionRealisableCourtTerme) + Chiffrier.Comparatif2(FraisPayesAvance) + (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(ImpotsFutursActifsCT) : Montant.Zero); });
             provider.SetCell<Montant>("Main.Bilan.Actif.Actif court terme.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Actif court terme.Final", () =>
             {
@@ -67,7 +67,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             });
             // The ...Formula form hands back a formula rather than an amount already computed.
             // This is why it is passed straight in, with no lambda around it.
-            provider.SetCell<Montant>("Main.Bilan.Actif.Animaux reproducteurs.Initial", () => Chiffrier.Comparatif2Formula(TroupeauReproducteur));
+            provider.SetCell<Montant>("Main.Bilan.Actif.Animaux reproducteurs.Initial", Chiffrier.Comparatif2Formula(TroupeauReproducteur));
             provider.SetCell<Montant>("Main.Bilan.Actif.Animaux reproducteurs.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Animaux reproducteurs.Final", () =>
             {
@@ -77,7 +77,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             });
             // Labels are upper-cased to match the other headings of the statement.
             provider.SetCell<string>("Main.Bilan.Actif.Placements.Libelle", () => Chiffrier.LibelleSection(Placements).ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Actif.Placements.Initial", () => Chiffrier.Comparatif2Formula(Placements));
+            provider.SetCell<Montant>("Main.Bilan.Actif.Placements.Initial", Chiffrier.Comparatif2Formula(Placements));
             provider.SetCell<Montant>("Main.Bilan.Actif.Placements.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Placements.Final", () =>
             {
@@ -115,7 +115,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell<Montant>("Main.Bilan.Actif.Actifs financiers vente.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Actifs financiers vente.Final", () => actifsFinanciersVenteInitial.GetValue<Montant>() + actifsFinanciersVenteVariation.GetValue<Montant>());
             provider.SetCell<string>("Main.Bilan.Actif.Materiel location.Libelle", () => Chiffrier.LibelleSection(MaterielLocation).ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Actif.Materiel location.Initial", () => Chiffrier.Comparatif2Formula(MaterielLocation));
+            provider.SetCell<Montant>("Main.Bilan.Actif.Materiel location.Initial", Chiffrier.Comparatif2Formula(MaterielLocation));
             provider.SetCell<Montant>("Main.Bilan.Actif.Materiel location.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Materiel location.Final", () =>
             {
@@ -124,7 +124,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Actif.Biens loues.Libelle", () => Chiffrier.LibelleSection(BiensLoues).ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Actif.Biens loues.Initial", () => Chiffrier.Comparatif2Formula(BiensLoues));
+            provider.SetCell<Montant>("Main.Bilan.Actif.Biens loues.Initial", Chiffrier.Comparatif2Formula(BiensLoues));
             provider.SetCell<Montant>("Main.Bilan.Actif.Biens loues.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Biens loues.Final", () =>
             {
@@ -141,7 +141,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Actif.Ecart acquisition.Libelle", () => Chiffrier.LibelleSection(EcartAcquisition).ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Actif.Ecart acquisition.Initial", () => Chiffrier.Comparatif2Formula(EcartAcquisition));
+            provider.SetCell<Montant>("Main.Bilan.Actif.Ecart acquisition.Initial", Chiffrier.Comparatif2Formula(EcartAcquisition));
             provider.SetCell<Montant>("Main.Bilan.Actif.Ecart acquisition.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Ecart acquisition.Final", () =>
             {
@@ -150,7 +150,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Actif.Impots futurs actif LT.Libelle", () => Chiffrier.LibelleSection(ImpotsFutursActifsLt).ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Actif.Impots futurs actif LT.Initial", () => Chiffrier.Comparatif2Formula(ImpotsFutursActifsLt));
+            provider.SetCell<Montant>("Main.Bilan.Actif.Impots futurs actif LT.Initial", Chiffrier.Comparatif2Formula(ImpotsFutursActifsLt));
             provider.SetCell<Montant>("Main.Bilan.Actif.Impots futurs actif LT.Final", () =>
             {
                 ICell initial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Actif", "Impots futurs actif LT", "Initial");
@@ -158,7 +158,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Actif.Autres elements.Libelle", () => Chiffrier.LibelleSection(AutresElementsActifs).ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Actif.Autres elements.Initial", () => Chiffrier.Comparatif2Formula(AutresElementsActifs));
+            provider.SetCell<Montant>("Main.Bilan.Actif.Autres elements.Initial", Chiffrier.Comparatif2Formula(AutresElementsActifs));
             provider.SetCell<Montant>("Main.Bilan.Actif.Autres elements.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Autres elements.Final", () =>
             {
@@ -167,7 +167,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Actif.Actifs incroporels.Libelle", () => Chiffrier.LibelleSection("s185000").ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Actif.Actifs incroporels.Initial", () => Chiffrier.Comparatif2Formula("s185000"));
+            provider.SetCell<Montant>("Main.Bilan.Actif.Actifs incroporels.Initial", Chiffrier.Comparatif2Formula("s185000"));
             provider.SetCell<Montant>("Main.Bilan.Actif.Actifs incroporels.Variation");
             provider.SetCell<Montant>("Main.Bilan.Actif.Actifs incroporels.Final", () =>
             {
@@ -188,7 +188,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // This mirrors the current assets. Cash is read inverted and clamped at zero, so only
             // an overdraft adds here. Several items count only for a cooperative: income tax,
             // dividends and future-tax liabilities. For any other legal form they add zero.
-            provider.SetCell<Montant>("Main.Bilan.Passif.Passif CT.Initial", () => { return (Montant)Math.Max(0d, Chiffrier.Comparatif2Inverse(Encaisse).Value) + Chiffrier.Comparatif2(EmpruntBancaire) + Chiffrier.Comparatif2(Billets) + Chiffrier.Comparatif2(Avances) + Chiffrier.Comparatif2(CrediteursFraisCourus) + (Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Chiffrier.Comparatif2(ImpotBenefices) : Montant.Zero) + Chiffrier.Comparatif2(ObligationsLocAcqCT) + Chiffrier.Comparatif2(ProduitsReportes) + Chiffrier.Comparatif2(DetteLtEcheant) + (Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Chiffrier.Comparatif2(Dividendes) : Montant.Zero) + Chiffrier.Comparatif2(DetteLtRenegociableProchainExercice) + (Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Chiffrier.Comparatif2(ImpotsFutursPassifCT) : Montant.Zero); });
+            provider.SetCell<Montant>("Main.Bilan.Passif.Passif CT.Initial", () => { return (Montant)Math.Max(0d, Chiffrier.Comparatif2Inverse(Encaisse).Value) + Chiffrier.Comparatif2(EmpruntBancaire) + Chiffrier.Comparatif2(Billets) + Chiffrier.Comparatif2(Avances) + Chiffrier.Comparatif2(CrediteursFraisCourus) + (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(ImpotBenefices) : Montant.Zero) + Chiffrier.Comparatif2(ObligationsLocAcqCT) + Chiffrier.Comparatif2(ProduitsReportes) + Chiffrier.Comparatif2(DetteLtEcheant) + (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(Dividendes) : Montant.Zero) + Chiffrier.Comparatif2(DetteLtRenegociableProchainExercice) + (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(ImpotsFutursPassifCT) : Montant.Zero); });
             provider.SetCell<Montant>("Main.Bilan.Passif.Passif CT.Variation");
             provider.SetCell<Montant>("Main.Bilan.Passif.Passif CT.Final", () =>
             {
@@ -197,7 +197,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Passif.Obligations location acquisition.Libelle", () => Chiffrier.LibelleSection(ObligationLocAcq).ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Passif.Obligations location acquisition.Initial", () => Chiffrier.Comparatif2Formula(ObligationLocAcq));
+            provider.SetCell<Montant>("Main.Bilan.Passif.Obligations location acquisition.Initial", Chiffrier.Comparatif2Formula(ObligationLocAcq));
             provider.SetCell<Montant>("Main.Bilan.Passif.Obligations location acquisition.Variation");
             provider.SetCell<Montant>("Main.Bilan.Passif.Obligations location acquisition.Final", () =>
             {
@@ -207,7 +207,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             });
             // This is the long-term debt line, built from the renegotiable long-term debt section.
             // The part renegotiable next year is already inside Passif CT.
-            provider.SetCell<Montant>("Main.Bilan.Passif.Dette LT.Initial", () => Chiffrier.Comparatif2Formula(DetteLtRenegociable));
+            provider.SetCell<Montant>("Main.Bilan.Passif.Dette LT.Initial", Chiffrier.Comparatif2Formula(DetteLtRenegociable));
             provider.SetCell<Montant>("Main.Bilan.Passif.Dette LT.Final", () =>
             {
                 ICell initial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Dette LT", "Initial");
@@ -217,7 +217,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // The label comes from a fixed section key, while the amount uses the ActionsCategorie
             // section.
             provider.SetCell<string>("Main.Bilan.Passif.Actions categorie.Libelle", () => Chiffrier.LibelleSection("s283000").ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Passif.Actions categorie.Initial", () => Chiffrier.Comparatif2Formula(ActionsCategorie));
+            provider.SetCell<Montant>("Main.Bilan.Passif.Actions categorie.Initial", Chiffrier.Comparatif2Formula(ActionsCategorie));
             provider.SetCell<Montant>("Main.Bilan.Passif.Actions categorie.Variation");
             provider.SetCell<Montant>("Main.Bilan.Passif.Actions categorie.Final", () =>
             {
@@ -226,7 +226,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Passif.Subvention reportee.Libelle", () => Chiffrier.LibelleSection("s285000").ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Passif.Subvention reportee.Initial", () => Chiffrier.Comparatif2Formula(SubventionsReportees));
+            provider.SetCell<Montant>("Main.Bilan.Passif.Subvention reportee.Initial", Chiffrier.Comparatif2Formula(SubventionsReportees));
             provider.SetCell<Montant>("Main.Bilan.Passif.Subvention reportee.Variation");
             provider.SetCell<Montant>("Main.Bilan.Passif.Subvention reportee.Final", () =>
             {
@@ -235,7 +235,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Passif.Provisions pour garanties.Libelle", () => Chiffrier.LibelleSection("s288000").ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Passif.Provisions pour garanties.Initial", () => Chiffrier.Comparatif2Formula(ProvisionsPourGaranties));
+            provider.SetCell<Montant>("Main.Bilan.Passif.Provisions pour garanties.Initial", Chiffrier.Comparatif2Formula(ProvisionsPourGaranties));
             provider.SetCell<Montant>("Main.Bilan.Passif.Provisions pour garanties.Variation");
             provider.SetCell<Montant>("Main.Bilan.Passif.Provisions pour garanties.Final", () =>
             {
@@ -244,7 +244,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Passif.Passif prestation.Libelle", () => Chiffrier.LibelleSection("s288900").ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Passif.Passif prestation.Initial", () => Chiffrier.Comparatif2Formula(PassifPrestation));
+            provider.SetCell<Montant>("Main.Bilan.Passif.Passif prestation.Initial", Chiffrier.Comparatif2Formula(PassifPrestation));
             provider.SetCell<Montant>("Main.Bilan.Passif.Passif prestation.Variation");
             provider.SetCell<Montant>("Main.Bilan.Passif.Passif prestation.Final", () =>
             {
@@ -254,7 +254,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             });
             provider.SetCell<string>("Main.Bilan.Passif.Impots futurs passif LT.Libelle", () => Chiffrier.LibelleSection("s289100").ToUpper());
             // Long-term future taxes count only for a cooperative. Otherwise this line is zero.
-            provider.SetCell<Montant>("Main.Bilan.Passif.Impots futurs passif LT.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Chiffrier.Comparatif2(ImpotsFutursPassifLt) : Montant.Zero);
+            provider.SetCell<Montant>("Main.Bilan.Passif.Impots futurs passif LT.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(ImpotsFutursPassifLt) : Montant.Zero);
             provider.SetCell<Montant>("Main.Bilan.Passif.Impots futurs passif LT.Final", () =>
             {
                 ICell initial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Passif", "Impots futurs passif LT", "Initial");
@@ -275,11 +275,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // not listed also falls to an empty label. " NÉGATIFS" is added when the opening
             // amount is below zero. This reads only Initial, so the label does not follow the
             // Final amount.
-            provider.SetCell<string>("Main.Bilan.Capitaux propres autres.Libelle", () => Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? string.Empty : $"{(Entreprise.EntiteJuridique == EntiteJuridique.Copropriétaire ? "CAPITAL DES COPROPRIÉTAIRES" : (Entreprise.EntiteJuridique == EntiteJuridique.Fiducie ? "CAPITAL DES FIDUCIAIRES" : (Entreprise.EntiteJuridique == EntiteJuridique.ONG ? "ACTIFS NETS" : (Entreprise.EntiteJuridique == EntiteJuridique.Propriétaire ? "CAPITAL DU PROPRIÉTAIRE" : (Entreprise.EntiteJuridique == EntiteJuridique.Société || Entreprise.EntiteJuridique == EntiteJuridique.Publique ? "CAPITAL DES ASSOCIÉS" : (Entreprise.EntiteJuridique == EntiteJuridique.Société_en_commandite ? "CAPITAL DES COPROPRIÉTAIRES" : (Entreprise.EntiteJuridique == EntiteJuridique.Succession ? "CAPITAL DES HÉRITIERS" : string.Empty)))))))}{(Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan", "Capitaux propres autres", "Initial").GetValue<Montant>() < Montant.Zero ? " NÉGATIFS" : string.Empty)}");
+            provider.SetCell<string>("Main.Bilan.Capitaux propres autres.Libelle", () => Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? string.Empty : $"{(Entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation ? "CAPITAL DES COPROPRIÉTAIRES" : (Entreprise.EntiteJuridique == EntiteJuridique.Fiducie ? "CAPITAL DES FIDUCIAIRES" : (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "ACTIFS NETS" : (Entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires ? "CAPITAL DU PROPRIÉTAIRE" : (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action || Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "CAPITAL DES ASSOCIÉS" : (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Commandite ? "CAPITAL DES COPROPRIÉTAIRES" : (Entreprise.EntiteJuridique == EntiteJuridique.Succession ? "CAPITAL DES HÉRITIERS" : string.Empty)))))))}{(Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan", "Capitaux propres autres", "Initial").GetValue<Montant>() < Montant.Zero ? " NÉGATIFS" : string.Empty)}");
             // This line and the Capitaux propres group exclude each other. A cooperative takes
             // zero here and amounts there, while every other form takes the reverse. A sole
             // proprietor reads a different section from the other forms.
-            provider.SetCell<Montant>("Main.Bilan.Capitaux propres autres.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Montant.Zero : Entreprise.EntiteJuridique == EntiteJuridique.Propriétaire ? Chiffrier.Comparatif2("s300000") : Chiffrier.Comparatif2("s310000"));
+            provider.SetCell<Montant>("Main.Bilan.Capitaux propres autres.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Montant.Zero : Entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires ? Chiffrier.Comparatif2("s300000") : Chiffrier.Comparatif2("s310000"));
             provider.SetCell<Montant>("Main.Bilan.Capitaux propres autres.Variation");
             provider.SetCell<Montant>("Main.Bilan.Capitaux propres autres.Final", () =>
             {
@@ -290,7 +290,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell<string>("Main.Bilan.Capitaux propres.Capital-actions.Libelle", () => Chiffrier.LibelleSection(CapitalActionsSection).ToUpper());
             // Share capital is shown only for a cooperative. For every other form it is zero, and
             // its equity sits in Capitaux propres autres.
-            provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Capital-actions.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Chiffrier.Comparatif2(CapitalActionsSection) : Montant.Zero);
+            provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Capital-actions.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(CapitalActionsSection) : Montant.Zero);
             provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Capital-actions.Variation");
             provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Capital-actions.Final", () =>
             {
@@ -305,7 +305,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             var resultatBeneficeNetInitial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Resultats", "Benefice net", "Initial");
             // Only for a cooperative. The true argument passed to Comparatif2 here changes how the
             // lines are read compared with the section overloads, so keep it when editing.
-            provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Benefices non repartis.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Chiffrier.Comparatif2(true, new string[] { BeneficeNonRepartisLignes }) + resultatBeneficeNetInitial.GetValue<Montant>() : Montant.Zero);
+            provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Benefices non repartis.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(true, new string[] { BeneficeNonRepartisLignes }) + resultatBeneficeNetInitial.GetValue<Montant>() : Montant.Zero);
             provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Benefices non repartis.Final", () =>
             {
                 ICell initial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Bilan.Capitaux propres", "Benefices non repartis", "Initial");
@@ -313,7 +313,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             provider.SetCell<string>("Main.Bilan.Capitaux propres.Surplus apport.Libelle", () => Chiffrier.Libelle(SurplusApport).ToUpper());
-            provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Surplus apport.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.Coopérative ? Chiffrier.Comparatif2(SurplusApport) : Montant.Zero);
+            provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Surplus apport.Initial", () => Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(SurplusApport) : Montant.Zero);
             provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Surplus apport.Variation");
             provider.SetCell<Montant>("Main.Bilan.Capitaux propres.Surplus apport.Final", () =>
             {

@@ -104,7 +104,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         public static AppliedValueFormula<Montant> ACTIFCTPME => new AppliedValueFormula<Montant>(() => (Montant)Math.Max(0d, Chiffrier.Comparatif2(Encaisse).Value) + Chiffrier.Comparatif2(PlacementsTemporaires) + Chiffrier.Comparatif2("s118000") +
                                                                           Chiffrier.Comparatif2(Creances) + Chiffrier.Comparatif2(AvancesActionnaires) + Chiffrier.Comparatif2(ImpotRecevoir) +
                                                                           Chiffrier.Comparatif2(Stocks) + Chiffrier.Comparatif2(PortionRealisableCourtTerme) + Chiffrier.Comparatif2(FraisPayesAvance) +
-                                                                          (Entreprise.EntiteJuridique == EntiteJuridique.Cooperative ? Chiffrier.Comparatif2(ImpotsFutursActifsCT) : Montant.Zero));
+                                                                          (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(ImpotsFutursActifsCT) : Montant.Zero));
         /// <summary>
         /// Restated current assets are the sum of the note's own "Initial" and "Variation" cells in
         /// the "Main.Bilan.Actif" table. The row key must match the row name in that table exactly,
@@ -179,9 +179,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         public static AppliedValueFormula<Montant> PASSIFCTPME => new AppliedValueFormula<Montant>(() => (Montant)Math.Max(0d, Chiffrier.Comparatif2Inverse(Encaisse).Value) + Chiffrier.Comparatif2(EmpruntBancaire) + Chiffrier.Comparatif2(Billets) +
                                                                           Chiffrier.Comparatif2(Avances) + Chiffrier.Comparatif2(CrediteursFraisCourus) + Chiffrier.Comparatif2(DetteLtRenegociableProchainExercice) +
                                                                           Chiffrier.Comparatif2(ObligationsLocAcqCT) + Chiffrier.Comparatif2(ProduitsReportes) + Chiffrier.Comparatif2(DetteLtEcheant) +
-                                                                          (Entreprise.EntiteJuridique == EntiteJuridique.Cooperative ? Chiffrier.Comparatif2(Dividendes) : Montant.Zero) +
-                                                                          (Entreprise.EntiteJuridique == EntiteJuridique.Cooperative ? Chiffrier.Comparatif2(ImpotBenefices) : Montant.Zero) +
-                                                                          (Entreprise.EntiteJuridique == EntiteJuridique.Cooperative ? Chiffrier.Comparatif2(ImpotsFutursPassifCT) : Montant.Zero));
+                                                                          (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(Dividendes) : Montant.Zero) +
+                                                                          (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(ImpotBenefices) : Montant.Zero) +
+                                                                          (Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? Chiffrier.Comparatif2(ImpotsFutursPassifCT) : Montant.Zero));
 
     }
 }

@@ -85,7 +85,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 				{
 					// Only a Societe carries future income taxes here; every other form reports
 					// zero.
-					return Entreprise.EntiteJuridique == EntiteJuridique.Societe ? Chiffrier.Comparatif2(ImpotsFutursPassifLt) : Montant.Zero;
+					return Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ? Chiffrier.Comparatif2(ImpotsFutursPassifLt) : Montant.Zero;
 				};
 
 			AppliedValueFormula<Montant> impotsFutursPasifLTTotaux => () =>
@@ -99,7 +99,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 				{
 					// A Societe shows its equity through share capital, retained earnings and
 					// contributed surplus instead, so this heading is blank for it.
-					if (Entreprise.EntiteJuridique == EntiteJuridique.Societe)
+					if (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action)
 					{
 						return string.Empty;
 					}
@@ -107,14 +107,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 					// Heading depends on legal form, with " NÉGATIFS" appended when the initial
 					// other-equity cell is below zero. An unlisted form yields just the suffix or
 					// an empty string. Indivision and CoOperative share the same heading.
-					return $"{(Entreprise.EntiteJuridique == EntiteJuridique.Indivision ? "CAPITAL DES COPROPRIÉTAIRES" : Entreprise.EntiteJuridique == EntiteJuridique.Fiducie ? "CAPITAL DES FIDUCIAIRES" :  Entreprise.EntiteJuridique == EntiteJuridique.Organisme ? "ACTIFS NETS" : Entreprise.EntiteJuridique == EntiteJuridique.Proprietaire ? "CAPITAL DU PROPRIÉTAIRE" : (Entreprise.EntiteJuridique == EntiteJuridique.SociétéEnNomCollectif) || (Entreprise.EntiteJuridique == EntiteJuridique.SocieteEnCommandite) ? "CAPITAL DES ASSOCIÉS" : Entreprise.EntiteJuridique == EntiteJuridique.CoOperative ? "CAPITAL DES COPROPRIÉTAIRES" : Entreprise.EntiteJuridique == EntiteJuridique.Succession ? "CAPITAL DES HÉRITIERS" : string.Empty)}{(capitalProprietaireInitial.GetValue<Montant>() < Montant.Zero ? " NÉGATIFS" : string.Empty)}";
+					return $"{(Entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation ? "CAPITAL DES COPROPRIÉTAIRES" : Entreprise.EntiteJuridique == EntiteJuridique.Fiducie ? "CAPITAL DES FIDUCIAIRES" :  Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "ACTIFS NETS" : Entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires ? "CAPITAL DU PROPRIÉTAIRE" : (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Nom_Collectif) || (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Commandite) ? "CAPITAL DES ASSOCIÉS" : Entreprise.EntiteJuridique == EntiteJuridique.OSBL ? "CAPITAL DES COPROPRIÉTAIRES" : Entreprise.EntiteJuridique == EntiteJuridique.Succession ? "CAPITAL DES HÉRITIERS" : string.Empty)}{(capitalProprietaireInitial.GetValue<Montant>() < Montant.Zero ? " NÉGATIFS" : string.Empty)}";
 				};
 
 			AppliedValueFormula<Montant> section3bTotal => () =>
 				{
 					// Zero for a Societe. A Proprietaire reads section s300000 and every other
 					// non-Societe form reads s310000.
-					return Entreprise.EntiteJuridique == EntiteJuridique.Societe ? Montant.Zero : Entreprise.EntiteJuridique == EntiteJuridique.Proprietaire ? Chiffrier.Comparatif2("s300000") : Chiffrier.Comparatif2("s310000");
+					return Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ? Montant.Zero : Entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires ? Chiffrier.Comparatif2("s300000") : Chiffrier.Comparatif2("s310000");
 				};
 
 			AppliedValueFormula<Montant> section3Totaux => () =>
@@ -130,7 +130,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 			/// Only a Societe has share capital. Other forms report zero here, and their equity
 			/// goes to section3.
 			/// </summary>
-			AppliedValueFormula<Montant> section4Total => () => Entreprise.EntiteJuridique == EntiteJuridique.Societe ?
+			AppliedValueFormula<Montant> section4Total => () => Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ?
 					Chiffrier.Comparatif2(CapitalActionsSection) :
 					Montant.Zero;
 
@@ -155,7 +155,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 			/// <summary>
 			/// The contributed surplus comparative amount is shown only for a Societe.
 			/// </summary>
-			AppliedValueFormula<Montant> section6Total => () => Entreprise.EntiteJuridique == EntiteJuridique.Societe ?
+			AppliedValueFormula<Montant> section6Total => () => Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ?
 					Chiffrier.Comparatif2(SurplusApport) :
 					Montant.Zero;
 

@@ -144,7 +144,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         {
             // Retained earnings apply only to the Compagnie legal entity; every other entity gets
             // zero here rather than the comparative balance plus net result.
-            return Entreprise.EntiteJuridique == EntiteJuridique.Compagnie ? Chiffrier.Comparatif2(true, new string[] { BeneficeNonRepartisLignes }) + resultatBeneficeNetInitial.GetValue<Montant>() : Montant.Zero;
+            return Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ? Chiffrier.Comparatif2(true, new string[] { BeneficeNonRepartisLignes }) + resultatBeneficeNetInitial.GetValue<Montant>() : Montant.Zero;
         }
 
         private static Montant SommeAgregee(ICell capitauxPropres, ICell capitauxPropresAutres)

@@ -481,7 +481,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         {
                                             // Any nature other than Locatif, including Entreprise,
                                             // uses the income statement line.
-                                            return Entreprise.NatureActivites != NatureActivites.Locatif ? 
+                                            return Entreprise.NatureActivites != NatureActivites.Location ? 
                                                 Etat.GetCell(EtatTypes.Resultat, "main", LigneTypes.Benefice_Avant_Impots, LigneTypes.Courant).GetValue<Montant>() :
                                                     produitsCourant.GetValue<Montant>(Montant.Aggregate) - chargesCourant.GetValue<Montant>(Montant.Aggregate);
                                         })
@@ -489,7 +489,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Benefice_Comptable}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Entreprise.NatureActivites != NatureActivites.Locatif ?
+                                            return Entreprise.NatureActivites != NatureActivites.Location ?
                                                 Etat.GetCell(EtatTypes.Resultat, "main", LigneTypes.Benefice_Avant_Impots, LigneTypes.Precedent).GetValue<Montant>():
                                             produitsPrecedent.GetValue<Montant>(Montant.Aggregate) - chargesPrecedent.GetValue<Montant>(Montant.Aggregate);
                                         })

@@ -111,7 +111,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             // Activation follows the title check box of this note and is re-evaluated whenever
             // that box changes.
-            var activated = Etat.GetCell(NoteTypes.NC_Placements, (Section)"Main", "Titre", "CheckBox");
+            var activated = Etat.GetCell(NoteTypes.NC_Placements, "Main", "Titre", "CheckBox");
 
             this.provider.SetEtat(new Activated()
             {
@@ -130,13 +130,13 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // the same list of lines.
             var AutreItems = this.LignesAutres();
 
-            var ParticipationsFilialeCourant = Etat.GetCell(NoteTypes.NC_PlacementsFiliale, (Section)"Main", "Total", "Courant");
-            var ParticipationsCoentrepriseCourant = Etat.GetCell(NoteTypes.NC_PlacementsCoEntreprise, (Section)"Main", "Total", "Courant");
-            var ParticipationsSousInfluenceCourant = Etat.GetCell(NoteTypes.NC_PlacementsSousInfluence, (Section)"Main", "Total", "Courant");
+            var ParticipationsFilialeCourant = Etat.GetCell(NoteTypes.NC_PlacementsFiliale, "Main", "Total", "Courant");
+            var ParticipationsCoentrepriseCourant = Etat.GetCell(NoteTypes.NC_PlacementsCoEntreprise, "Main", "Total", "Courant");
+            var ParticipationsSousInfluenceCourant = Etat.GetCell(NoteTypes.NC_PlacementsSousInfluence, "Main", "Total", "Courant");
 
-            var ParticipationsFilialePrecedent = Etat.GetCell(NoteTypes.NC_PlacementsFiliale, (Section)"Main", "Total", "Precedent");
-            var ParticipationsCoentreprisePrecedent = Etat.GetCell(NoteTypes.NC_PlacementsCoEntreprise, (Section)"Main", "Total", "Precedent");
-            var ParticipationsSousInfluencePrecedent = Etat.GetCell(NoteTypes.NC_PlacementsSousInfluence, (Section)"Main", "Total", "Precedent");
+            var ParticipationsFilialePrecedent = Etat.GetCell(NoteTypes.NC_PlacementsFiliale, "Main", "Total", "Precedent");
+            var ParticipationsCoentreprisePrecedent = Etat.GetCell(NoteTypes.NC_PlacementsCoEntreprise, "Main", "Total", "Precedent");
+            var ParticipationsSousInfluencePrecedent = Etat.GetCell(NoteTypes.NC_PlacementsSousInfluence, "Main", "Total", "Precedent");
 
             this.provider.SetCell("Main.Titre.Titre", new Value<string>()
             {
@@ -211,16 +211,16 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // realisable-investments row are empty. If either one has content, the row is shown.
             this.provider.SetRow("Main.Total Autres", new Visibility(new AppliedVisibilityFormula(r =>
             {
-                var visibilityAutres = Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_Placements, (Section)"Main.Autres", "Item")).Invoke(r);
-                var visibilityPlacementsRealisables = Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(NoteTypes.NC_Placements, (Section)"Main", "Placements realisables")).Invoke(r);
+                var visibilityAutres = Visibility.Visible(VisibleState.Visible, 2, Etat.GetRow(NoteTypes.NC_Placements, "Main.Autres", "Item")).Invoke(r);
+                var visibilityPlacementsRealisables = Visibility.Visible(VisibleState.Visible, 1, Etat.GetRow(NoteTypes.NC_Placements, "Main", "Placements realisables")).Invoke(r);
 
                 return visibilityAutres == VisibleState.Hidden && visibilityPlacementsRealisables == VisibleState.Hidden ? VisibleState.Hidden : VisibleState.Visible;
             })));
 
             // The subtotal adds the Courant cells of every row in the Main.Autres section, which
             // includes the grouped agri-investment line.
-            this.provider.SetCell("Main.Total Autres.Courant", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Placements, (Section)"Main.Autres", "Courant", (a, b) => a + b)));
-            this.provider.SetCell("Main.Total Autres.Precedent", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Placements, (Section)"Main.Autres", "Precedent", (a, b) => a + b)));
+            this.provider.SetCell("Main.Total Autres.Courant", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Placements, "Main.Autres", "Courant", (a, b) => a + b)));
+            this.provider.SetCell("Main.Total Autres.Precedent", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Placements, "Main.Autres", "Precedent", (a, b) => a + b)));
 
             #endregion Total
 
@@ -238,8 +238,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             // The grand total is the other-investments subtotal plus the realisable-investments
             // row. It reads the rendered cells, so it follows what those cells display.
-            this.provider.SetCell("Main.Total.Courant", new Value<Montant>(() => Etat.GetCell(NoteTypes.NC_Placements, (Section)"Main", "Total Autres", "Courant").GetValue<Montant>() + Etat.GetCell(NoteTypes.NC_Placements, (Section)"Main", "Placements realisables", "Courant").GetValue<Montant>()));
-            this.provider.SetCell("Main.Total.Precedent", new Value<Montant>(() => Etat.GetCell(NoteTypes.NC_Placements, (Section)"Main", "Total Autres", "Precedent").GetValue<Montant>() + Etat.GetCell(NoteTypes.NC_Placements, (Section)"Main", "Placements realisables", "Precedent").GetValue<Montant>()));
+            this.provider.SetCell("Main.Total.Courant", new Value<Montant>(() => Etat.GetCell(NoteTypes.NC_Placements, "Main", "Total Autres", "Courant").GetValue<Montant>() + Etat.GetCell(NoteTypes.NC_Placements, "Main", "Placements realisables", "Courant").GetValue<Montant>()));
+            this.provider.SetCell("Main.Total.Precedent", new Value<Montant>(() => Etat.GetCell(NoteTypes.NC_Placements, "Main", "Total Autres", "Precedent").GetValue<Montant>() + Etat.GetCell(NoteTypes.NC_Placements, "Main", "Placements realisables", "Precedent").GetValue<Montant>()));
 
             #endregion Résumé
         }

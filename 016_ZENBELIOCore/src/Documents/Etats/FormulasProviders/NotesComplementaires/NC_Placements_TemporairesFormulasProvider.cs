@@ -88,7 +88,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         {
             #region IsActive
 
-            var activated = Etat.GetCell(NoteTypes.NC_Placements_Temporaires, (Section)"Main", "Titre", "CheckBox");
+            var activated = Etat.GetCell(NoteTypes.NC_Placements_Temporaires, "Main", "Titre", "CheckBox");
 
             // The note is active only while its title check box is ticked, and it updates when the
             // box changes.
@@ -131,8 +131,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             // The total adds the Courant cells of all rows in Main.Placements. An empty list gives
             // whatever the sum starts from.
-            this.provider.SetCell("Main.Placements.Total.Courant", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Placements_Temporaires, (Section)"Main.Placements", "Placements", "Courant", (a, b) => a + b)));
-            this.provider.SetCell("Main.Placements.Total.Precedent", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Placements_Temporaires, (Section)"Main.Placements", "Placements", "Precedent", (a, b) => a + b)));
+            this.provider.SetCell("Main.Placements.Total.Courant", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Placements_Temporaires, "Main.Placements", "Placements", "Courant", (a, b) => a + b)));
+            this.provider.SetCell("Main.Placements.Total.Precedent", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Placements_Temporaires, "Main.Placements", "Placements", "Precedent", (a, b) => a + b)));
 
             #endregion Total
         }

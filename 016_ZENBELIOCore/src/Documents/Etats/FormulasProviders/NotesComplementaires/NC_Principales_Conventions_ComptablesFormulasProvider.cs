@@ -93,7 +93,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                             {
                                 // Any legal form other than PersonneNaturelle, including ones
                                 // added later, falls into the plural "des associés" wording.
-                                var condPronoun = Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.PersonneNaturelle ? "du propriétaire" : "des associés";
+                                var condPronoun = Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Particulier_En_Affaires ? "du propriétaire" : "des associés";
                                 return
                                     string.Format(
                                             "{0} est une entreprise sans personnalité morale. "+

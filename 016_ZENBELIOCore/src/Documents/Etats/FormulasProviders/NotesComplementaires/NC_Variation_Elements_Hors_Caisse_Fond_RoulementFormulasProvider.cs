@@ -212,11 +212,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires {
     /// </summary>
     string AvancesLibelle() {
       switch (Entreprise.EntiteJuridique) {
-      case EntiteJuridique.SENCrl: return "Avances aux actionnaires";
-      case EntiteJuridique.SEC:
-      case EntiteJuridique.SENC:
-      case EntiteJuridique.SocieteEnParticipation:
-      case EntiteJuridique.AutresSocietes:
+      case EntiteJuridique.Societe_Nom_Collectif: return "Avances aux actionnaires";
+      case EntiteJuridique.Societe_Commandite:
+      case EntiteJuridique.Societe_Nom_Collectif:
+      case EntiteJuridique.Societe_Participation:
+      case EntiteJuridique.Societe_Capital_Action:
         return "Avances aux associés";
       default: return "Avances";
       }

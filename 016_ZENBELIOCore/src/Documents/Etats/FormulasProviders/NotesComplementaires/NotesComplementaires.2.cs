@@ -209,7 +209,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell("Main.Titre.NoNote", new Value<string> { Method = new AppliedValueFormula<string>(() => Orders.GetNoteNumberWithDot(NoteTypes.NC_Status_Constitutifs_Nature_Activites)) });
 
             // Main.Titre.Titre = if(isPPM = True ; 'STATUTS CONSTITUTIFS ET NATURE DES ACTIVITÉS'; 'NATURE DES ACTIVITÉS')
-            provider.SetCell("Main.Titre.Titre", new Value<string> { Method = new AppliedValueFormula<string>(() => Entreprise.EntiteJuridique == EntiteJuridique.PersonnelleMorale ? "STATUTS CONSTITUTIFS ET NATURE DES ACTIVITÉS" : "NATURE DES ACTIVITÉS") });
+            provider.SetCell("Main.Titre.Titre", new Value<string> { Method = new AppliedValueFormula<string>(() => Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ? "STATUTS CONSTITUTIFS ET NATURE DES ACTIVITÉS" : "NATURE DES ACTIVITÉS") });
 
             // Main.Texte.Libelle = GetStatus_Constitutifs_Nature_Activites()
             provider.SetCell("Main.Texte.Libelle", new Value<string> { Method = new AppliedValueFormula<string>(GetStatus_Constitutifs_Nature_Activites) });
@@ -231,7 +231,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         {
             switch(Entreprise.EntiteJuridique)
             {
-                case EntiteJuridique.Personnelle:
+                case EntiteJuridique.Particulier_En_Affaires:
                     // This takes the first owner returned, or default if there are none, so a
                     // business with no owners still gets a sentence. RaisonSociale must not be
                     // null because EndsWith is called on it. A period is added only when the name
@@ -239,13 +239,13 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     return string.Format("Cette entreprise est la propriété de {0} depuis {1}.", Proprietaires.GetProprietaire().FirstOrDefault(), string.Format(new LongDateStringFormatter(), "{0:LDO}", Entreprise.DateCreation)) + Environment.NewLine +
                            string.Format("Elle exploite {0}.", Entreprise.ResumeExploitation) + Environment.NewLine +
                            string.Format("La raison sociale utilisée est {0}{1}", Entreprise.RaisonSociale, !Entreprise.RaisonSociale.EndsWith(".") ? "." : "");
-                case EntiteJuridique.PersonnelleMorale:
+                case EntiteJuridique.Societe_Capital_Action:
                     // Only the date is formatted here; the sentence itself always ends with a
                     // period after the activity summary.
                     return string.Format("La société, constituée le {0} en vertu de la Partie IA de la Loi sur les compagnies du Québec et régie par la Loi sur les sociétés par actions du Québec, exploite {1}.", string.Format(new LongDateStringFormatter(), "{0:LDO}", Entreprise.DateCreation), Entreprise.ResumeExploitation);
-                case EntiteJuridique.Societe:
-                case EntiteJuridique.SocieteDarchitectes:
-                case EntiteJuridique.SocieteDingenieurs :
+                case EntiteJuridique.Societe_Capital_Action:
+                case EntiteJuridique.Societe_Nom_Collectif:
+                case EntiteJuridique.Societe_Nom_Collectif :
                     // For partnerships only the creation year is shown, not the full date. The
                     // three partnership kinds share the same paragraph.
                     return string.Format("Cette entreprise, constituée sous la forme d'une société civile en {0}, exploite {1}.", Entreprise.DateCreation.Year, Entreprise.ResumeExploitation) + Environment.NewLine +
