@@ -10,6 +10,7 @@ using ZENBELIO.Core.ImportExport.Export.TEDF;
 using ZENBELIO.Core.Lettres;
 using ZENBELIO.Core.Lettres.Conditions;
 using ZENBELIO.Core.Lettres.Variables;
+using ZENBELIO.Core.Lettres.Variables.Identification;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Core.Print;
 using ZENBELIO.Core.Print.Documents.Lettres;

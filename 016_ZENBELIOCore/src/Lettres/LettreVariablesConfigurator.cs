@@ -3,6 +3,7 @@ using ZENBELIO.Core.Lettres.Conditions;
 using ZENBELIO.Core.Lettres.Counters;
 using ZENBELIO.Core.Lettres.Modificators;
 using ZENBELIO.Core.Lettres.Variables;
+using ZENBELIO.Core.Lettres.Variables.Identification;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Managers.Lettres;
 using ZENBELIO.Data.Personnes;

@@ -23,6 +23,7 @@ namespace ZENBELIO.Core.Managers
     using ZENBELIO.Documents;
     using ZENBELIO.Data.Update;
     using ZENBELIO.Exceptions;
+    using FileLoadException = ZENBELIO.Exceptions.FileLoadException;
     using Ionic.Zip;
 
     /// <summary>

@@ -136,7 +136,7 @@ namespace ZENBELIO.Core.Managers
 						}
 
 						/* Ouvre le fichier de cabinet */
-						databaseManagerProvider.Reset();
+						databaseManagerProvider.Reset(true);
 						// The database is opened on a temporary copy so the shared file in the
 						// common folder stays unlocked for other workstations.
 						var dbFile = Path.GetTempFileName();

@@ -193,7 +193,7 @@ namespace ZENBELIO.Core.Managers
             get
             {
                 WaitLoaded();
-                return EntrepriseClient == null ? TypeComptabilite.NA : EntrepriseClient.Mandat.TypeComptabilite;
+                return EntrepriseClient == null ? TypeComptabilite.Balance_Verification : EntrepriseClient.Mandat.TypeComptabilite;
             }
         }
 

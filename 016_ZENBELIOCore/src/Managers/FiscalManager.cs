@@ -81,10 +81,10 @@ namespace ZENBELIO.Core.Managers
             InitializeCategories();
             // The filter string is passed to CeduleFiscale unchanged. The two regular schedules
             // share one filter, and the two rental schedules share another.
-            ceduleProvinciale = new CeduleFiscale(CeduleFiscaleType.Provincial, false, chiffrierProvider, "s175000/178350,s185000, 188100,282500");
-            ceduleFederale = new CeduleFiscale(CeduleFiscaleType.Federal, false, chiffrierProvider, "s175000/178350,s185000, 188100,282500");
-            ceduleProvincialeLocation = new CeduleFiscale(CeduleFiscaleType.Provincial, true, chiffrierProvider, "s840000");
-            ceduleFederaleLocation = new CeduleFiscale(CeduleFiscaleType.Federal, true, chiffrierProvider, "s840000");
+            ceduleProvinciale = new CeduleFiscale(CeduleFiscaleType.Provinciale, false, chiffrierProvider, "s175000/178350,s185000, 188100,282500");
+            ceduleFederale = new CeduleFiscale(CeduleFiscaleType.Federale, false, chiffrierProvider, "s175000/178350,s185000, 188100,282500");
+            ceduleProvincialeLocation = new CeduleFiscale(CeduleFiscaleType.Provinciale, true, chiffrierProvider, "s840000");
+            ceduleFederaleLocation = new CeduleFiscale(CeduleFiscaleType.Federale, true, chiffrierProvider, "s840000");
 
 
 

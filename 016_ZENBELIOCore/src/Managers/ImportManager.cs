@@ -223,7 +223,7 @@ namespace ZENBELIO.Core.Managers
                     foreach (ItemMapping itemMapping in importTask.Mapping)
                     {
                         ItemMapping currentItemMapping = itemMapping;
-                        IChiffrierItem target = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLigne | ChiffrierItemFlags.Ligne,
+                        IChiffrierItem target = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.LignesOptionelles | ChiffrierItemFlags.LignesAvecSousLignes,
                                                                                     (c) => c.NoSousLigneComplet == currentItemMapping.Destination)
                                                .FirstOrDefault();
                         if (target == null)
@@ -337,7 +337,7 @@ namespace ZENBELIO.Core.Managers
                         // on separate details.
                         if (flagCalc && importTasks.IndexOf(importTask) > 0)
                             LedgerBookCode = String.Format(String.Format("{0}-{1}", item.LedgerBookCode, importTask.Config.UserId));
-                        IChiffrierItem target = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLigne | ChiffrierItemFlags.Ligne,
+                        IChiffrierItem target = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.LignesOptionelles | ChiffrierItemFlags.LignesAvecSousLignes,
                                                                                     (c) => c.NoSousLigneComplet == currentMapping.Destination)
                                                .FirstOrDefault();
 
@@ -552,7 +552,7 @@ namespace ZENBELIO.Core.Managers
             foreach (ItemMapping mapping in importTask.LastImportedMapping)
             {
                 ItemMapping currentMapping = mapping;
-                IChiffrierItem target = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLigne | ChiffrierItemFlags.Ligne,
+                IChiffrierItem target = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.LignesOptionelles | ChiffrierItemFlags.LignesAvecSousLignes,
                                                                             (c) => c.NoSousLigneComplet == currentMapping.Destination)
                                        .FirstOrDefault();
 
@@ -594,7 +594,7 @@ namespace ZENBELIO.Core.Managers
                         string LedgerBookCode = currentMapping.ImportItemID;
                         if (taskId > 0)
                             LedgerBookCode = currentMapping.ImportItemID + "-" + importTask.Config.UserId;
-                        var subline = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLigne,
+                        var subline = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLignes,
                                                                     (c) => c.NoSousLigneComplet == currentMapping.Destination);
                         var detaildf = importationTarget.Details.Where(d => d.CodeGL == LedgerBookCode && (!(d is DetailStockAgricole))).ToList();
                         // Every balance-carrying detail on the sub-line is zeroed, not only those
@@ -640,7 +640,7 @@ namespace ZENBELIO.Core.Managers
             foreach (var item in sourceMapping)
             {
                 ItemMapping currentItemMapping = item;
-                IChiffrierItem target = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLigne | ChiffrierItemFlags.Ligne,
+                IChiffrierItem target = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.LignesOptionelles | ChiffrierItemFlags.LignesAvecSousLignes,
                                                                             (c) => c.NoSousLigneComplet == currentItemMapping.Destination)
                                        .FirstOrDefault();
 

@@ -23,8 +23,9 @@ namespace ZENBELIO.Core.Providers
         {
             get
             {
-                // With no client loaded, this reports TypeComptabilite.Non instead of throwing.
-                return _entrepriseClientManager.EntrepriseClient == null ? TypeComptabilite.Non : _entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite;
+                // With no client loaded, this reports TypeComptabilite.Balance_Verification (the enum has no
+                // "none" value) instead of throwing.
+                return _entrepriseClientManager.EntrepriseClient == null ? TypeComptabilite.Balance_Verification : _entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite;
             }
         }
 

@@ -30,23 +30,23 @@ namespace ZENBELIO.Core.Lettres.Modificators
 			string typeDalteRio = string.Empty;
 			switch (entrepriseClientManager.EntrepriseClient.Mandat.TypeDalteRio)
 			{
-				case TypeDalteRio.Consolide:
+				case TypeDalteRio.Consolides:
 					typeDalteRio = " consolidé";
 					break;
 
-                case TypeDalteRio.NonConsolide:
+                case TypeDalteRio.NonConsolides:
 					typeDalteRio = " non consolidé";
 					break;
 
-				case TypeDalteRio.Cumule:
+				case TypeDalteRio.Cumules:
 					typeDalteRio = " cumulé";
 					break;
 
-				case TypeDalteRio.Amende:
+				case TypeDalteRio.Amendes:
 					typeDalteRio = " amendé";
 					break;
 
-				case TypeDalteRio.Interimaire:
+				case TypeDalteRio.Interimaires:
                     typeDalteRio = " intérimaire";
 					break;
 

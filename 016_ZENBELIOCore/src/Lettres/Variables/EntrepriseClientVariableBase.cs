@@ -59,6 +59,11 @@ namespace ZENBELIO.Core.Lettres.Variables
             return string.Format(new LongDateStringFormatter(), "{0:LDO}", date);
         }
 
+        protected void OnTextChanged()
+        {
+            OnTextChanged(this, EventArgs.Empty);
+        }
+
         protected virtual void OnTextChanged(object sender, EventArgs e)
         {
             TextChanged.Raise(sender, e);

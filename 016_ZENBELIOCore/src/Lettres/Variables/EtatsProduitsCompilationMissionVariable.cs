@@ -138,7 +138,7 @@ namespace ZENBELIO.Core.Lettres.Variables
             // "à cette date"; otherwise the closing date is written out.
             if (doitAfficherUnBilan)
             {
-                if (EntrepriseClient.Mandat.TypeDalteRio != TypeDalteRio.PeriodeClose)
+                if (EntrepriseClient.Mandat.TypeDalteRio != TypeDalteRio.Standard)
                 {
                     messageEtat += " pour l'exercice clos à cette date";
                 }
@@ -147,7 +147,7 @@ namespace ZENBELIO.Core.Lettres.Variables
                     messageEtat += " de la période close à cette date";
                 }
             }
-            else if (EntrepriseClient.Mandat.TypeDalteRio != TypeDalteRio.PeriodeClose)
+            else if (EntrepriseClient.Mandat.TypeDalteRio != TypeDalteRio.Standard)
             {
                     messageEtat += " pour l'exercice se clôturant au [Identification.DateFinCourant]";
             }

@@ -136,7 +136,7 @@ namespace ZENBELIO.Core.Lettres.Variables
             // date" is added.
             if (doitAfficherUnBilan)
             {
-                if (EntrepriseClient.Mandat.TypeDalteRio != TypeDalteRio.PeriodeClose)
+                if (EntrepriseClient.Mandat.TypeDalteRio != TypeDalteRio.Standard)
                 {
                     messageEtat += " pour l'exercice clos à cette date";
                 }
@@ -150,7 +150,7 @@ namespace ZENBELIO.Core.Lettres.Variables
                 // bilan is always false here, so the entity name is always inserted into the
                 // period phrase.
                 resteMessage = bilan ? string.Empty : " de «[ucase:Identification.NomEntreprise]»";
-                if (EntrepriseClient.Mandat.TypeDalteRio != TypeDalteRio.PeriodeClose)
+                if (EntrepriseClient.Mandat.TypeDalteRio != TypeDalteRio.Standard)
                 {
                     messageEtat += " pour l'exercice" + resteMessage + " se clôturant au [Identification.DateFinCourant]";
                 }

@@ -40,19 +40,19 @@ namespace ZENBELIO.Core.Lettres.Variables
 
 			switch (EntrepriseClient.Mandat.TypeDalteRio)
 			{
-				case TypeDalteRio.Consolide:
+				case TypeDalteRio.Consolides:
 					return " consolidés";
 
-				case TypeDalteRio.NonConsolide:
+				case TypeDalteRio.NonConsolides:
                     return " non consolidés";
 
-				case TypeDalteRio.Cumule:
+				case TypeDalteRio.Cumules:
 					return " cumulés";
 
-				case TypeDalteRio.Amende:
+				case TypeDalteRio.Amendes:
 					return " amendés";
 
-				case TypeDalteRio.Interimaire:
+				case TypeDalteRio.Interimaires:
                     return " intérimaires";
 
 				// Any other type adds nothing, and the noun stands alone.

@@ -53,7 +53,7 @@ namespace ZENBELIO.Core.Print.Elements
 							case ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.NonConsolides:
 								message += " NON CONSOLIDÉES";
 								break;
-							case ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.Combines:
+							case ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.Cumules:
 								message += " CUMULÉES";
 								break;
 							case ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.Amendes:
@@ -74,7 +74,7 @@ namespace ZENBELIO.Core.Print.Elements
 							case ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.NonConsolides:
 								message += " NON CONSOLIDÉS";
 								break;
-							case ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.Combines:
+							case ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.Cumules:
 								message += " CUMULÉS";
 								break;
 							case ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.Amendes:

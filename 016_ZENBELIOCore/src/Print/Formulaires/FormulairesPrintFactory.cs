@@ -467,7 +467,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 																		)))
 																	}))
 																),
-															new ColumnsElement.Column(printWidth:0.13F),
+															new ColumnsElement.Column(printWidth:0.13F, element: null),
 															new ColumnsElement.Column(printWidth:0.27F,element: new ElementContainer()
 																	.Add(new EmptyRowElement(4))
 																	.Add(new ColumnsElement(new[]

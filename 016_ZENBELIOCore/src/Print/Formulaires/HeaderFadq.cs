@@ -15,7 +15,7 @@ namespace ZENBELIO.Core.Print.Formulaires
         private readonly string[] textLines;
         private readonly Font textFont;
 
-        public HeaderFadq(string[] textLines)
+        public HeaderFadq(params string[] textLines)
         {
             textFont = new Font(FontFamily.GenericSansSerif, 9F, FontStyle.Bold);
             this.textLines = textLines;

@@ -19,7 +19,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
             {
                 throw new ArgumentNullException(nameof(chiffrier));
             }
-            foreach (ISousLigne sousLigne in chiffrier.GetItems(ChiffrierItemFlags.SousLigne).OfType<ISousLigne>())
+            foreach (ISousLigne sousLigne in chiffrier.GetItems(ChiffrierItemFlags.SousLignes).OfType<ISousLigne>())
             {
                 string code = sousLigne.NoIGRF;
                 if (string.IsNullOrEmpty(code))

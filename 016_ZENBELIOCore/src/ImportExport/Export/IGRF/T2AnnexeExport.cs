@@ -128,7 +128,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 montant = celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne103, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne103, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -146,7 +146,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                     montant = celll.GetValue<Data.Types.Montant>();
                     if (montant != Data.Types.Montant.Zero)
                     {
-                        output.Add(string.Format(LineFormat, Ligne121, montant.ValueToString(MontantFormat)));
+                        output.Add(string.Format(LineFormat, Ligne121, montant.ToString(MontantFormat)));
                     }
                 }
             }
@@ -158,7 +158,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 montant = celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne123, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne123, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -169,7 +169,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 montant = celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne201, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne201, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -191,7 +191,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                     montant += celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne202, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne202, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -211,7 +211,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                     montant += celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne203, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne203, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -222,7 +222,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 montant = celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne224, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne224, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -233,7 +233,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 montant = celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne229, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne229, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -255,7 +255,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 if (montant != Data.Types.Montant.Zero)
                 {
                     output.Add(string.Format(LineFormat, Ligne601, libelle));
-                    output.Add(string.Format(LineFormat, Ligne291, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne291, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -271,7 +271,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 if ((montant != Data.Types.Montant.Zero) && (!string.IsNullOrEmpty(libelle)))
                 {
                     output.Add(string.Format(LineFormat, Ligne602, libelle));
-                    output.Add(string.Format(LineFormat, Ligne292, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne292, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -285,7 +285,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 montant = celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne300, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne300, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -303,7 +303,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                     montant += celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne301, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne301, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -321,7 +321,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                     montant += celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne302, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne302, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -332,7 +332,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 montant = celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne309, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne309, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -343,7 +343,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 montant = celll.GetValue<Data.Types.Montant>();
                 if (montant != Data.Types.Montant.Zero)
                 {
-                    output.Add(string.Format(LineFormat, Ligne313, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne313, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -365,7 +365,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 if (montant != Data.Types.Montant.Zero)
                 {
                     output.Add(string.Format(LineFormat, Ligne701, libelle));
-                    output.Add(string.Format(LineFormat, Ligne391, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne391, montant.ToString(MontantFormat)));
                 }
             }
 
@@ -381,7 +381,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                 if ((montant != Data.Types.Montant.Zero) && (!string.IsNullOrEmpty(libelle)))
                 {
                     output.Add(string.Format(LineFormat, Ligne702, libelle));
-                    output.Add(string.Format(LineFormat, Ligne392, montant.ValueToString(MontantFormat)));
+                    output.Add(string.Format(LineFormat, Ligne392, montant.ToString(MontantFormat)));
                 }
             }
         }

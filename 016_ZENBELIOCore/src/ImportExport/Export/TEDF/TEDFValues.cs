@@ -61,7 +61,7 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 
 		public string GetValue(CodeTEDF _Code, string _Format)
 		{
-			return _Values[_Code].ValueToString(_Format);
+			return _Values[_Code].ToString(_Format);
 		}
 
 		private void Add(CodeTEDF _Code, Montant _Value)

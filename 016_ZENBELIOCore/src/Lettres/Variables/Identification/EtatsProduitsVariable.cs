@@ -168,7 +168,7 @@ namespace ZENBELIO.Core.Lettres.Variables.Identification
 
             // Interim statements speak of the period ended at that date, all others of the fiscal
             // year closed at that date.
-            liste += EntrepriseClient.Mandat.TypeDalteRio == TypeDalteRio.PeriodeIntermediaire ? " de la période terminée à cette date" : " pour l'exercice clos à cette date";
+            liste += EntrepriseClient.Mandat.TypeDalteRio == TypeDalteRio.Interimaires ? " de la période terminée à cette date" : " pour l'exercice clos à cette date";
 
             // Trim removes the leading space added before the first fragment and the trailing one
             // after the date.

@@ -77,7 +77,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                 _raisonSociale = entreprise.RaisonSociale;
                 _documentTitle = documentTitle;
 
-                string dateFinexercice = ((entreprise.Mandat.TypeDalteRio == TypeDalteRio.FinanciersDePeriode) ? "Période terminée " : "Exercice terminé ") + "le ";
+                string dateFinexercice = ((entreprise.Mandat.TypeDalteRio == TypeDalteRio.Interimaires) ? "Période terminée " : "Exercice terminé ") + "le ";
 
                 string dateFIn = "";
 
@@ -85,9 +85,9 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                 // "Exercices terminés le <current end> et le <prior end>".
                 if (entreprise.Periodes.AnneeFlottante)
                 {
-                    dateFinexercice = ((entreprise.Mandat.TypeDalteRio == TypeDalteRio.FinanciersDePeriode) ? "Périodes terminées " : "Exercices terminés ") + "le ";
+                    dateFinexercice = ((entreprise.Mandat.TypeDalteRio == TypeDalteRio.Interimaires) ? "Périodes terminées " : "Exercices terminés ") + "le ";
                     dateFIn += ToLongDateStringOrdinal(entreprise.Periodes.Courant.Fin);
-                    if (!(entreprise.Mandat.TypeDalteRio == TypeDalteRio.FinanciersDePeriode) & withExerciceTermine )
+                    if (!(entreprise.Mandat.TypeDalteRio == TypeDalteRio.Interimaires) & withExerciceTermine )
                     {
                         dateFIn = dateFIn + " et le " + ToLongDateStringOrdinal(entreprise.Periodes.Precedent.Fin);
                     }

@@ -129,29 +129,29 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Chiffrier {
             // Bilan d'entrée
             new ColumnsInfos(MontantWidth, c => c.BilanDebit) {
                 Alignment = MontantAlignment,
-                VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Avance
+                VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Operation
             },
 
             new ColumnsInfos(MontantWidth, c => c.BilanCredit) {
                 Alignment = MontantAlignment,
-                VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Avance
+                VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Operation
             },
 
-            new ColumnsInfos(SpacerWidth) { VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Avance },
+            new ColumnsInfos(SpacerWidth) { VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Operation },
 
             // Opérations
-            new ColumnsInfos(MontantWidth, c => c.OperationDebit) { Alignment = StringAlignment.Far, VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Avance },
-            new ColumnsInfos(MontantWidth, c => c.OperationCredit) { Alignment = StringAlignment.Far, VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Avance },
-            new ColumnsInfos(SpacerWidth) { VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Avance },
+            new ColumnsInfos(MontantWidth, c => c.OperationDebit) { Alignment = StringAlignment.Far, VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Operation },
+            new ColumnsInfos(MontantWidth, c => c.OperationCredit) { Alignment = StringAlignment.Far, VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Operation },
+            new ColumnsInfos(SpacerWidth) { VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Operation },
 
             #endregion
 
             #region Entreprise avec comptabilité
 
             // Balance de vérification
-            new ColumnsInfos(MontantWidth, c => c.BalanceVerificationDebit) { Alignment = StringAlignment.Far,  VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.ParPartie },
-            new ColumnsInfos(MontantWidth, c => c.BalanceVerificationCredit) { Alignment = StringAlignment.Far, VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.ParPartie },
-            new ColumnsInfos(SpacerWidth) { VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.ParPartie },
+            new ColumnsInfos(MontantWidth, c => c.BalanceVerificationDebit) { Alignment = StringAlignment.Far,  VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Balance_Verification },
+            new ColumnsInfos(MontantWidth, c => c.BalanceVerificationCredit) { Alignment = StringAlignment.Far, VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Balance_Verification },
+            new ColumnsInfos(SpacerWidth) { VisibleFormula = v => v.TypeComptabilite == TypeComptabilite.Balance_Verification },
 
             #endregion
 

@@ -47,8 +47,8 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details
             // is.
             FeuilleDeTravail = true;
             Description = string.Empty;
-            entrepriseFont = new Font(Documents.Etats.Styles.Style.Default.Font.FontFamily, 16, FontStyle.Bold);
-            descriptionFont = new Font(Documents.Etats.Styles.Style.Default.Font.FontFamily, 12);
+            entrepriseFont = new Font(ZENBELIO.Documents.Etats.Styles.Style.Default.Font.FontFamily, 16, FontStyle.Bold);
+            descriptionFont = new Font(ZENBELIO.Documents.Etats.Styles.Style.Default.Font.FontFamily, 12);
         }
 
         public override int GetWidth(IPrintContext context)

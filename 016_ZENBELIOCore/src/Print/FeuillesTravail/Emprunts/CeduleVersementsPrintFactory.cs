@@ -504,21 +504,18 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Emprunts
         {
             switch (emprunt.Frequence)
             {
-                case Frequence.Mensuelle:
+                case Frequence.Mensuel:
                     return 0.02f;
-                case Frequence.BiMensuelle:
-                case Frequence.SemiMensuelle:
+                case Frequence.Bimensuel:
+                case Frequence.DeuxSemaines:
                     return 0.04125f;
-                case Frequence.Trimestrielle:
-                case Frequence.Quadrimestrielle:
+                case Frequence.Trimestriel:
+                case Frequence.QuatreMois:
                     return 0.085f;
-                case Frequence.SemiAnuelle:
+                case Frequence.Semestriel:
                     return 0.175f;
-                case Frequence.Annuelle:
-                case Frequence.AnnuelleDevancee:
+                case Frequence.Annuel:
                     return 0.35f;
-                case Frequence.Biannuelle:
-                    return 0.7f;
                 default:
                     throw new NotSupportedException();
             }

@@ -87,7 +87,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
         {
             int yOffset = 0;
             Rectangle entrepriseRect = new Rectangle(0, yOffset, context.Width, MeasureStringHeight(_Entreprise.RaisonSociale, _EntrepriseFont, context.Printer));
-            printer.DrawString(_EntrepriseFont, entrepriseRect, Brushes.Black, _Entreprise.RaisonSociale, StringAlignment.Center);
+            printer.DrawString(_EntrepriseFont, entrepriseRect, Brushes.Black, _Entreprise.RaisonSociale, StringAlignment.Center, StringAlignment.Near);
             yOffset += entrepriseRect.Height;
 
             // The summary options pick their own title. Any other option uses the general entry
@@ -106,19 +106,19 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
                 case EcritureType.Ajustement:
                     description = String.Format(DocumentDescriptionSpecific, "d'ajustement", ToLongDateStringOrdinal(_Entreprise.Periodes.Courant.Fin));
                     break;
-                case EcritureType.NonConformité:
+                case EcritureType.Non_Conformite:
                     description = String.Format(DocumentDescriptionSpecific, "de non-conformité", ToLongDateStringOrdinal(_Entreprise.Periodes.Courant.Fin));
                     break;
-                case EcritureType.Régularisation:
+                case EcritureType.Regularisation:
                     description = String.Format(DocumentDescriptionSpecific, "de régularisation", ToLongDateStringOrdinal(_Entreprise.Periodes.Courant.Fin));
                     break;
-                case EcritureType.Reclassification:
+                case EcritureType.Reclassement:
                     description = String.Format(DocumentDescriptionSpecific, "de reclassement", ToLongDateStringOrdinal(_Entreprise.Periodes.Courant.Fin));
                     break;
             }
 
             Rectangle dateRect = new Rectangle(0, yOffset, context.Width, MeasureStringHeight(description, _DescriptionFont, context.Printer));
-            printer.DrawString(_DescriptionFont, dateRect, Brushes.Black, description, StringAlignment.Center);
+            printer.DrawString(_DescriptionFont, dateRect, Brushes.Black, description, StringAlignment.Center, StringAlignment.Near);
             yOffset += dateRect.Height;
 
 
@@ -139,23 +139,23 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
             // In summary modes the code titles shift to 0, 70 and 125, which moves them off the
             // entry column offsets. "Codes" spans both code columns above the ZENBELIO and G-L titles.
             Rectangle headerColONE = new Rectangle(_Sommaire ? 0 : col1, yOffset, headerCol1, MeasureStringHeight(_HEADER_CODES, _DataHeaderFont, context.Printer));
-            printer.DrawString(_DataHeaderFont, headerColONE, Brushes.Black, _HEADER_CODES, StringAlignment.Center);
+            printer.DrawString(_DataHeaderFont, headerColONE, Brushes.Black, _HEADER_CODES, StringAlignment.Center, StringAlignment.Near);
             yOffset += headerColONE.Height;
 
 
             Rectangle headerColONETWO = new Rectangle(_Sommaire ? 0 : col1, yOffset, headerCol2, MeasureStringHeight(_HEADER_CODE_ZENBELIO, _DataHeaderFont, context.Printer));
-            printer.DrawString(_DataHeaderFont, headerColONETWO, Brushes.Black, _HEADER_CODE_ZENBELIO, StringAlignment.Center);
+            printer.DrawString(_DataHeaderFont, headerColONETWO, Brushes.Black, _HEADER_CODE_ZENBELIO, StringAlignment.Center, StringAlignment.Near);
 
             Rectangle headerColTWO = new Rectangle(_Sommaire ? 70 : col2, yOffset, headerCol3, MeasureStringHeight(_HEADER_CODE_GL, _DataHeaderFont, context.Printer));
-            printer.DrawString(_DataHeaderFont, headerColTWO, Brushes.Black, _HEADER_CODE_GL, StringAlignment.Center);
+            printer.DrawString(_DataHeaderFont, headerColTWO, Brushes.Black, _HEADER_CODE_GL, StringAlignment.Center, StringAlignment.Near);
 
             Rectangle headerColThree = new Rectangle(_Sommaire ? 125 : col3, yOffset, context.Width - headerCol5 - headerCol6, MeasureStringHeight(_HEADER_DESCRIPTION, _DataHeaderFont, context.Printer));
             printer.DrawString(_DataHeaderFont, headerColThree, Brushes.Black, _HEADER_DESCRIPTION);
             Rectangle headerColFOUR = new Rectangle(context.Width - headerCol5 - headerCol6, yOffset, headerCol5, MeasureStringHeight(_HEADER_DEBIT, _DataHeaderFont, context.Printer));
-            printer.DrawString(_DataHeaderFont, headerColFOUR, Brushes.Black, _HEADER_DEBIT, StringAlignment.Center);
+            printer.DrawString(_DataHeaderFont, headerColFOUR, Brushes.Black, _HEADER_DEBIT, StringAlignment.Center, StringAlignment.Near);
 
             Rectangle headerColFIVE = new Rectangle(context.Width - headerCol6, yOffset, headerCol6, MeasureStringHeight(_HEADER_CREDIT, _DataHeaderFont, context.Printer));
-            printer.DrawString(_DataHeaderFont, headerColFIVE, Brushes.Black, _HEADER_CREDIT, StringAlignment.Center);
+            printer.DrawString(_DataHeaderFont, headerColFIVE, Brushes.Black, _HEADER_CREDIT, StringAlignment.Center, StringAlignment.Near);
 
             // ZENBELIO, G-L, Description, Débit and Crédit share one row, so the offset advances only
             // once for all of them.
@@ -168,13 +168,13 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
             Rectangle headerTotalRect = new Rectangle(0, yOffset, context.Width - EcritureElement._WIDTH_DEBIT - EcritureElement._WIDTH_CREDIT, MeasureStringHeight(_HEADER_TOTAL, _DataHeaderFont, context.Printer));
             // "Total : " is right-aligned in the space left of the debit and credit columns, so it
             // ends just before the amounts.
-            printer.DrawString(_DataHeaderFont, headerTotalRect, Brushes.Black, _HEADER_TOTAL, StringAlignment.Far);
+            printer.DrawString(_DataHeaderFont, headerTotalRect, Brushes.Black, _HEADER_TOTAL, StringAlignment.Far, StringAlignment.Near);
 
             Rectangle headerTotalDebitRect = new Rectangle(context.Width - headerCol5 - headerCol6, yOffset, EcritureElement._WIDTH_DEBIT, MeasureStringHeight(_HEADER_DEBIT, _DataHeaderFont, context.Printer));
-            printer.DrawString(_DataHeaderFont, headerTotalDebitRect, Brushes.Black, _TotalDebit.ToString(), StringAlignment.Far);
+            printer.DrawString(_DataHeaderFont, headerTotalDebitRect, Brushes.Black, _TotalDebit.ToString(), StringAlignment.Far, StringAlignment.Near);
 
             Rectangle headerTotalCreditRect = new Rectangle(context.Width - headerCol6, yOffset, EcritureElement._WIDTH_CREDIT, MeasureStringHeight(_HEADER_CREDIT, _DataHeaderFont, context.Printer));
-            printer.DrawString(_DataHeaderFont, headerTotalCreditRect, Brushes.Black, _TotalCredit.ToString(), StringAlignment.Far);
+            printer.DrawString(_DataHeaderFont, headerTotalCreditRect, Brushes.Black, _TotalCredit.ToString(), StringAlignment.Far, StringAlignment.Near);
 
             // Two rules, 1 and 3 units under each total, form the double underline under the debit
             // and credit amounts.

@@ -340,7 +340,7 @@ namespace ZENBELIO.Core.Print.Formulaires.TEDF
 
                     d.Add(new ColumnsElement(new ColumnsElement.Column[]
                     {
-                        new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, new TextElement(sl.Libelle.Truncate(38), pdfBodyFont) { HorizontalAlignement = StringAlignment.Near }),
+                        new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, new TextElement(StringUtils.Truncate(sl.Libelle, 38), pdfBodyFont) { HorizontalAlignement = StringAlignment.Near }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, new TextElement(QtStockPrec.ToString("N0"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_QtStock2017.ToString("C0"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(StockPrecAggr.ToString("{0:#,###;(#,###);0} $"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
@@ -359,10 +359,10 @@ namespace ZENBELIO.Core.Print.Formulaires.TEDF
                         new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, new TextElement("Total de la catégorie :", pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Center }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, null),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, null),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_Somme2017.ToStringRound(), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far }),
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_Somme2017.ToString("N0"), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, null),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, null),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_Somme2016.ToStringRound(), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far })
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_Somme2016.ToString("N0"), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far })
                 }));
                 d.Add(new EtatSeparator(false) { Spacing = 3 });
             }
@@ -374,10 +374,10 @@ namespace ZENBELIO.Core.Print.Formulaires.TEDF
                         new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, new TextElement("Total :", pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Center }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, null),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, null),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_TT2017.ToStringRound(), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far }),
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_TT2017.ToString("N0"), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, null),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, null),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_TT2016.ToStringRound(), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far })
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_TT2016.ToString("N0"), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far })
             }));
             d.Add(new EtatSeparator(false) { Spacing = 3 });
 
@@ -437,13 +437,13 @@ namespace ZENBELIO.Core.Print.Formulaires.TEDF
 
                     d.Add(new ColumnsElement(new ColumnsElement.Column[]
                     {
-                        new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, new TextElement(sl.Libelle.Truncate(38), pdfBodyFont) { HorizontalAlignement = StringAlignment.Near }),
+                        new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, new TextElement(StringUtils.Truncate(sl.Libelle, 38), pdfBodyFont) { HorizontalAlignement = StringAlignment.Near }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, new TextElement(QtStockPrec.ToString("N0"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_QtStock2017.ToString("C0"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(StockPrecAggr.ToStringRound(), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(StockPrecAggr.ToString("N0"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, new TextElement(QtStockCourant.ToString("N0"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
 						new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_QtStock2016.ToString("C0"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
-						new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(StockCourantAggr.ToStringRound(), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
+						new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(StockCourantAggr.ToString("N0"), pdfBodyFont) { HorizontalAlignement = StringAlignment.Far }),
                     }));
                     d.Add(new EtatSeparator(false) { Spacing = 3 });
                 }
@@ -455,10 +455,10 @@ namespace ZENBELIO.Core.Print.Formulaires.TEDF
                         new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, new TextElement("Total de la catégorie :", pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Center }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, null),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, null),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_Somme2017.ToStringRound(), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far }),
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_Somme2017.ToString("N0"), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, null),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, null),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_Somme2016.ToStringRound(), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far })
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_Somme2016.ToString("N0"), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far })
                 }));
                 d.Add(new EtatSeparator(false) { Spacing = 3 });
             }
@@ -469,10 +469,10 @@ namespace ZENBELIO.Core.Print.Formulaires.TEDF
                         new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, new TextElement("Total :", pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Center }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, null),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, null),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_TT2017.ToStringRound(), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far }),
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_TT2017.ToString("N0"), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far }),
                         new ColumnsElement.Column(_WIDTH_QT_COMPILE_STOCKS, null),
                         new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, null),
-                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_TT2016.ToStringRound(), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far })
+                        new ColumnsElement.Column(_WIDTH_MONTANT_COMPILE_STOCKS, new TextElement(_TT2016.ToString("N0"), pdfMiniFont) { HorizontalAlignement = StringAlignment.Far, VerticalAlignement = StringAlignment.Far })
             }));
             d.Add(new EtatSeparator(false) { Spacing = 3 });
         }

@@ -7,8 +7,9 @@ using ZENBELIO.Data.Types;
 namespace ZENBELIO.Core.ImportExport.Import.TrialBalance.Parser
 {
     /// <summary>
-    /// Reads the accounts of a trial balance text file laid out as the configuration says. Each
-    /// column is cut at its separator, in order. A line becomes an account when every column is
+    /// Reads the accounts of a trial balance text file laid out as the configuration says, after
+    /// the header lines. Each column is cut at its separator, in order, or by its width when the
+    /// columns have fixed widths (the last one then takes the rest of the line). A line becomes an account when every column is
     /// found, the account code is not empty and each amount is empty or a number; other lines
     /// (titles, headers, totals) are skipped. A DebitCreditItem column holds a signed balance:
     /// positive is a debit, negative a credit.
@@ -36,6 +37,9 @@ namespace ZENBELIO.Core.ImportExport.Import.TrialBalance.Parser
             using (var reader = new StreamReader(fileName, Encoding.GetEncoding(AnsiCodePage), true))
             {
                 string line;
+                for (int i = 0; i < configuration.HeaderRowCount && reader.ReadLine() != null; i++)
+                {
+                }
                 while ((line = reader.ReadLine()) != null)
                 {
                     Item item = ReadLine(line);
@@ -56,15 +60,26 @@ namespace ZENBELIO.Core.ImportExport.Import.TrialBalance.Parser
                 bool last = i == configuration.ColumnInfos.Count - 1;
                 if (position > line.Length)
                     return null;
-                int end = line.IndexOf(column.Separator, position, StringComparison.Ordinal);
-                if (end < 0)
+                string text;
+                if (configuration.HasFixedColumnWidth)
                 {
-                    if (!last)
-                        return null;
-                    end = line.Length;
+                    int width = last ? line.Length - position : Math.Min(column.Width, line.Length - position);
+                    text = line.Substring(position, width);
+                    position += width;
                 }
-                string text = line.Substring(position, end - position).Trim().Trim('"').Trim();
-                position = end + column.Separator.Length;
+                else
+                {
+                    int end = line.IndexOf(column.Separator, position, StringComparison.Ordinal);
+                    if (end < 0)
+                    {
+                        if (!last)
+                            return null;
+                        end = line.Length;
+                    }
+                    text = line.Substring(position, end - position);
+                    position = end + column.Separator.Length;
+                }
+                text = text.Trim().Trim('"').Trim();
 
                 if (!SetValue(item, column.Type, text))
                     return null;
