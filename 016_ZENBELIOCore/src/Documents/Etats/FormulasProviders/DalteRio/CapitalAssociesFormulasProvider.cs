@@ -126,7 +126,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 						// Ledger lines are fetched once on first use and reused by every call of f
 						// for this partner's formula.
 						Func<Associe, Montant> f =
-							p => (p.PourcentageParts*Chiffrier.Courant(lignes ?? (lignes = Chiffrier.GetLignes(new[] { SoldeDebut }).ToArray()))).Round();
+							p => ((double)p.PourcentageParts*Chiffrier.Courant(lignes ?? (lignes = Chiffrier.GetLignes(new[] { SoldeDebut }).ToArray()))).Round();
 						// The first partner absorbs rounding: when the row is not manual, their
 						// share is the total minus every other partner's rounded share, so the row
 						// always sums exactly to the ledger balance. Example: 1000.00 split three
@@ -193,7 +193,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 							// account, so this row follows any change made there.
 							var benefice = beneficeResultats.GetValue<Montant>();
 							var prelevementsTotal = prelevementsCourant.GetValue<Montant>((m1, m2) => m1 + m2);
-							return (benefice - prelevementsTotal)*p.PourcentageParts + prelevementsAssocie.GetValue<Montant>();
+							return (benefice - prelevementsTotal)*(double)p.PourcentageParts + prelevementsAssocie.GetValue<Montant>();
 						};
 						// Only the first partner in the GetAssocies order takes the remainder, so
 						// that order must stay stable between calls.
@@ -238,7 +238,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 						// rounded per partner.
 						Func<Associe, Montant> f =
 							p => ((Chiffrier.Courant(lignesRevenus ?? (lignesRevenus = Chiffrier.GetLignes(new[] { RevenusLocation }).ToArray()))
-								- Chiffrier.Courant(lignesCharges ?? (lignesCharges = Chiffrier.GetLignes(new[] { ChargesLocation }).ToArray())))*p.PourcentageParts).Round();
+								- Chiffrier.Courant(lignesCharges ?? (lignesCharges = Chiffrier.GetLignes(new[] { ChargesLocation }).ToArray())))*(double)p.PourcentageParts).Round();
 						// First() throws when there are no partners, unlike FirstOrDefault used in
 						// the other rows.
 						if (Proprietaires.GetAssocies().First() != a)
@@ -304,7 +304,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 						// Extra manual rows entered under additions are subtracted from each
 						// partner's share of contributions so that they are not counted twice in
 						// the partner's total.
-						return new AppliedValueFormula<Montant>(() => (Chiffrier.Courant(Apports)*a.PourcentageParts).Round() - additionnel.GetValue<Montant>((m1, m2) => m1 + m2));
+						return new AppliedValueFormula<Montant>(() => (Chiffrier.Courant(Apports)*(double)a.PourcentageParts).Round() - additionnel.GetValue<Montant>((m1, m2) => m1 + m2));
 					},
 					Register = h => { Chiffrier.Handler(Apports).LignesChanged += h; ajoutAdditionnelAssocie.ValueChanged += h; },
 					Unregister = h => { Chiffrier.Handler(Apports).LignesChanged -= h; ajoutAdditionnelAssocie.ValueChanged -= h; },
@@ -518,7 +518,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 		/// </summary>
 		private static Montant CalculRetrait(Associe associe, Montant prelevements)
 		{
-			return (prelevements * associe.PourcentageRetraits - GetAdditionnel(associe)).Round();
+			return (prelevements * (double)associe.PourcentageRetraits - GetAdditionnel(associe)).Round();
 		}
 	}
 }

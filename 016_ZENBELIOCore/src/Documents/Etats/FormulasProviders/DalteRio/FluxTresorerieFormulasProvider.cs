@@ -539,7 +539,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             provider.SetCell<ZENBELIO.Data.Types.Montant>("main.Financement.Remboursement dette long terme.Precedent");
 
             // Mise de fond proprietaire
-            provider.SetCell("main.Financement.Mise de fond proprietaire.Libelle", new Value<string>(() => { return Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite || Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite ? "Mise de fonds des associés" : "Mise de fonds du propriétaire"; }));
+            provider.SetCell("main.Financement.Mise de fond proprietaire.Libelle", new Value<string>(() => { return Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite || Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Co_Exploitation ? "Mise de fonds des associés" : "Mise de fonds du propriétaire"; }));
 
             ICell miseDeFondsProprietaireAdditionnelCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Additionnel", "Courant");
             ICell miseDeFondsProprietaireCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Ajouts", "Apport du proprietaire", "Courant");
@@ -555,7 +555,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     case EntiteJuridique.Societe_Nom_Collectif:
                     case EntiteJuridique.Societe_Commandite:
                     case EntiteJuridique.Societe_Participation:
-                    case EntiteJuridique.Societe_Commandite: return miseDeFondsAssociesAdditionnelCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2) + miseDeFondsAssociesCourant.GetValue<ZENBELIO.Data.Types.Montant>();
+                    case EntiteJuridique.Co_Exploitation: return miseDeFondsAssociesAdditionnelCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2) + miseDeFondsAssociesCourant.GetValue<ZENBELIO.Data.Types.Montant>();
                     default: return Data.Types.Montant.Zero;
                 }
             }));
@@ -571,7 +571,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             }));
 
             // Retraits propriétaire
-            provider.SetCell("main.Financement.Retraits proprietaire.Libelle", new Value<string>(() => { return Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite || Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite ? "Retraits des associés" : "Retraits du propriétaire"; }));
+            provider.SetCell("main.Financement.Retraits proprietaire.Libelle", new Value<string>(() => { return Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite || Entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Co_Exploitation ? "Retraits des associés" : "Retraits du propriétaire"; }));
             ICell retraitsProprietaireCourant = Etat.GetCell(A.EtatTypes.CapitalProprietaire, "main.Deductions", "Courant");
             ICell retraitsAssociesCourant = Etat.GetCell(A.EtatTypes.CapitalAssocies, "main.Deductions", "Courant");
 
@@ -585,7 +585,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     case EntiteJuridique.Societe_Nom_Collectif:
                     case EntiteJuridique.Societe_Commandite:
                     case EntiteJuridique.Societe_Participation:
-                    case EntiteJuridique.Societe_Commandite: return -1 * retraitsAssociesCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
+                    case EntiteJuridique.Co_Exploitation: return -1 * retraitsAssociesCourant.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
                     default: return Data.Types.Montant.Zero;
                 }
             }));
@@ -599,7 +599,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     case EntiteJuridique.Societe_Nom_Collectif:
                     case EntiteJuridique.Societe_Commandite:
                     case EntiteJuridique.Societe_Participation:
-                    case EntiteJuridique.Societe_Commandite: return -1 * retraitsAssociesPrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
+                    case EntiteJuridique.Co_Exploitation: return -1 * retraitsAssociesPrecedent.GetValue<ZENBELIO.Data.Types.Montant>((m1, m2) => m1 + m2);
                     default: return Data.Types.Montant.Zero;
                 }
             }));

@@ -387,7 +387,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             Pourcentage pourc = p.PourcentageParts;
             Montant tdemp = prelevements.GetValue<Montant>(Montant.Aggregate);
             
-            return (attribuableEntreprise - totalDes)*pourc + tdemp;
+            return (attribuableEntreprise - totalDes)*(double)pourc + tdemp;
         }
         
         static Montant CalculRevenuNetAssocie(string mainTable, Associe a, ICell totalIncome, ICell totalDeduction)

@@ -524,14 +524,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Tableau}", LigneTypes.Benefice_Comptable, LigneTypes.Courant).GetValue<Montant>() *
-                                                    (_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Impots}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Tableau}", LigneTypes.Benefice_Comptable, LigneTypes.Precedent).GetValue<Montant>() *
-                                                    (_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
                                         })
                                             ));
 
@@ -554,14 +554,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Interets_Non_Deductibles, LigneTypes.Courant).GetValue<Montant>() *
-                                                    (_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Interets}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Interets_Non_Deductibles, LigneTypes.Precedent).GetValue<Montant>() *
-                                                    (_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
                                         })
                                             ));
 
@@ -577,14 +577,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Primes_Assurance_Non_Deductibles, LigneTypes.Courant).GetValue<Montant>() *
-                                                    (_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Primes}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Primes_Assurance_Non_Deductibles, LigneTypes.Precedent).GetValue<Montant>() *
-                                                    (_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
                                         })
                                             ));
 
@@ -611,18 +611,18 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                             // contribute nothing rather than turning the sign
                                             // around.
                                             return -1 * ((Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Fed, LigneTypes.Courant).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Fed, LigneTypes.Courant).GetValue<Montant>() * _TauxFedCourant.GetValue<Pourcentage>() : Montant.Zero) +
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Fed, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxFedCourant.GetValue<Pourcentage>() : Montant.Zero) +
                                                     (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Prov, LigneTypes.Courant).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Prov, LigneTypes.Courant).GetValue<Montant>() * _TauxProvCourant.GetValue<Pourcentage>() : Montant.Zero));
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Prov, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxProvCourant.GetValue<Pourcentage>() : Montant.Zero));
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Excedent_fiscal}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return -1 * ((Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Fed, LigneTypes.Precedent).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Fed, LigneTypes.Precedent).GetValue<Montant>() * _TauxFedPrecedent.GetValue<Pourcentage>() : Montant.Zero) +
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Fed, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxFedPrecedent.GetValue<Pourcentage>() : Montant.Zero) +
                                                     (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Prov, LigneTypes.Precedent).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Prov, LigneTypes.Precedent).GetValue<Montant>() * _TauxProvPrecedent.GetValue<Pourcentage>() : Montant.Zero));
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Fiscal_Prov, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxProvPrecedent.GetValue<Pourcentage>() : Montant.Zero));
                                         })
                                             ));
 
@@ -642,18 +642,18 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Fed, LigneTypes.Courant).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Fed, LigneTypes.Courant).GetValue<Montant>() * _TauxFedCourant.GetValue<Pourcentage>() : Montant.Zero) +
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Fed, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxFedCourant.GetValue<Pourcentage>() : Montant.Zero) +
                                                     (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Prov, LigneTypes.Courant).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Prov, LigneTypes.Courant).GetValue<Montant>() * _TauxProvCourant.GetValue<Pourcentage>() : Montant.Zero);
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Prov, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxProvCourant.GetValue<Pourcentage>() : Montant.Zero);
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Excedent_comptable}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Fed, LigneTypes.Precedent).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Fed, LigneTypes.Precedent).GetValue<Montant>() * _TauxFedPrecedent.GetValue<Pourcentage>() : Montant.Zero) +
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Fed, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxFedPrecedent.GetValue<Pourcentage>() : Montant.Zero) +
                                                     (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Prov, LigneTypes.Precedent).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Prov, LigneTypes.Precedent).GetValue<Montant>() * _TauxProvPrecedent.GetValue<Pourcentage>() : Montant.Zero);
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Excedent_Amortissement_Comptable_Prov, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxProvPrecedent.GetValue<Pourcentage>() : Montant.Zero);
                                         })
                                             ));
 
@@ -673,18 +673,18 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Fed, LigneTypes.Courant).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Fed, LigneTypes.Courant).GetValue<Montant>() * _TauxFedCourant.GetValue<Pourcentage>() : Montant.Zero) +
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Fed, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxFedCourant.GetValue<Pourcentage>() : Montant.Zero) +
                                                     (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Prov, LigneTypes.Courant).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Prov, LigneTypes.Courant).GetValue<Montant>() * _TauxProvCourant.GetValue<Pourcentage>() : Montant.Zero);
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Prov, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxProvCourant.GetValue<Pourcentage>() : Montant.Zero);
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Recuperation}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Fed, LigneTypes.Precedent).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Fed, LigneTypes.Precedent).GetValue<Montant>() * _TauxFedPrecedent.GetValue<Pourcentage>() : Montant.Zero) +
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Fed, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxFedPrecedent.GetValue<Pourcentage>() : Montant.Zero) +
                                                     (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Prov, LigneTypes.Precedent).GetValue<Montant>() > Montant.Zero ?
-                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Prov, LigneTypes.Precedent).GetValue<Montant>() * _TauxProvPrecedent.GetValue<Pourcentage>() : Montant.Zero);
+                                                    Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Recuperation_Amortissement_Prov, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxProvPrecedent.GetValue<Pourcentage>() : Montant.Zero);
                                         })
                                             ));
 
@@ -702,14 +702,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gains_Cession_Actifs, LigneTypes.Courant).GetValue<Montant>() *
-                                                    (_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Gains_Cession_Actifs}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gains_Cession_Actifs, LigneTypes.Precedent).GetValue<Montant>() *
-                                                    (_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
                                         })
                                             ));
 
@@ -726,14 +726,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Pertes_Cession_Actifs, LigneTypes.Courant).GetValue<Montant>() *
-                                                    (_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Pertes_Cession_Actifs}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Pertes_Cession_Actifs, LigneTypes.Precedent).GetValue<Montant>() *
-                                                    (_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
                                         })
                                             ));
 
@@ -752,15 +752,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Ecart}.{LigneTypes.Courant}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ecart_Net_Caisse_Fed, LigneTypes.Courant).GetValue<Montant>() * _TauxFedCourant.GetValue<Pourcentage>() +
-                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ecart_Net_Caisse_Prov, LigneTypes.Courant).GetValue<Montant>() * _TauxProvCourant.GetValue<Pourcentage>();
+                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ecart_Net_Caisse_Fed, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxFedCourant.GetValue<Pourcentage>() +
+                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ecart_Net_Caisse_Prov, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxProvCourant.GetValue<Pourcentage>();
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Ecart}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ecart_Net_Caisse_Fed, LigneTypes.Precedent).GetValue<Montant>() * _TauxFedPrecedent.GetValue<Pourcentage>() +
-                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ecart_Net_Caisse_Prov, LigneTypes.Precedent).GetValue<Montant>() * _TauxProvPrecedent.GetValue<Pourcentage>();
+                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ecart_Net_Caisse_Fed, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxFedPrecedent.GetValue<Pourcentage>() +
+                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ecart_Net_Caisse_Prov, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxProvPrecedent.GetValue<Pourcentage>();
                                         })
                                             ));
 
@@ -777,14 +777,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Frais_Non_Deductibles, LigneTypes.Courant).GetValue<Montant>() *
-                                                    (_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedCourant.GetValue<Pourcentage>() + _TauxProvCourant.GetValue<Pourcentage>());
                                         })
                                             ));
             provider.SetCell<Montant>(($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Frais_Non_Deductibles}.{LigneTypes.Precedent}"), new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Frais_Non_Deductibles, LigneTypes.Precedent).GetValue<Montant>() *
-                                                    (_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
+                                                    (double)(_TauxFedPrecedent.GetValue<Pourcentage>() + _TauxProvPrecedent.GetValue<Pourcentage>());
                                         })
                                             ));
 
@@ -802,15 +802,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Perte_Capital_Reportable}.{LigneTypes.Courant}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportable_Fed, LigneTypes.Courant).GetValue<Montant>() * _TauxFedCourant.GetValue<Pourcentage>() +
-                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportable_Prov, LigneTypes.Courant).GetValue<Montant>() * _TauxProvCourant.GetValue<Pourcentage>();
+                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportable_Fed, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxFedCourant.GetValue<Pourcentage>() +
+                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportable_Prov, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxProvCourant.GetValue<Pourcentage>();
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Perte_Capital_Reportable}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportable_Fed, LigneTypes.Precedent).GetValue<Montant>() * _TauxFedPrecedent.GetValue<Pourcentage>() +
-                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportable_Prov, LigneTypes.Precedent).GetValue<Montant>() * _TauxProvPrecedent.GetValue<Pourcentage>();
+                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportable_Fed, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxFedPrecedent.GetValue<Pourcentage>() +
+                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportable_Prov, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxProvPrecedent.GetValue<Pourcentage>();
                                         })
                                             ));
 
@@ -828,15 +828,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Perte_Capital_Reportee}.{LigneTypes.Courant}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportee_Fed, LigneTypes.Courant).GetValue<Montant>() * _TauxFedCourant.GetValue<Pourcentage>() +
-                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportee_Prov, LigneTypes.Courant).GetValue<Montant>() * _TauxProvCourant.GetValue<Pourcentage>();
+                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportee_Fed, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxFedCourant.GetValue<Pourcentage>() +
+                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportee_Prov, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxProvCourant.GetValue<Pourcentage>();
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Perte_Capital_Reportee}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportee_Fed, LigneTypes.Precedent).GetValue<Montant>() * _TauxFedPrecedent.GetValue<Pourcentage>() +
-                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportee_Prov, LigneTypes.Precedent).GetValue<Montant>() * _TauxProvPrecedent.GetValue<Pourcentage>();
+                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportee_Fed, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxFedPrecedent.GetValue<Pourcentage>() +
+                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Perte_Autre_Capital_Reportee_Prov, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxProvPrecedent.GetValue<Pourcentage>();
                                         })
                                             ));
 
@@ -855,15 +855,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Gain_Capital_Imposable}.{LigneTypes.Courant}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gain_Capital_Imposable_Fed, LigneTypes.Courant).GetValue<Montant>() * _TauxFedCourant.GetValue<Pourcentage>() +
-                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gain_Capital_Imposable_Prov, LigneTypes.Courant).GetValue<Montant>() * _TauxProvCourant.GetValue<Pourcentage>();
+                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gain_Capital_Imposable_Fed, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxFedCourant.GetValue<Pourcentage>() +
+                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gain_Capital_Imposable_Prov, LigneTypes.Courant).GetValue<Montant>() * (double)_TauxProvCourant.GetValue<Pourcentage>();
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Gain_Capital_Imposable}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
-                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gain_Capital_Imposable_Fed, LigneTypes.Precedent).GetValue<Montant>() * _TauxFedPrecedent.GetValue<Pourcentage>() +
-                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gain_Capital_Imposable_Prov, LigneTypes.Precedent).GetValue<Montant>() * _TauxProvPrecedent.GetValue<Pourcentage>();
+                                            return Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gain_Capital_Imposable_Fed, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxFedPrecedent.GetValue<Pourcentage>() +
+                                                   Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Gain_Capital_Imposable_Prov, LigneTypes.Precedent).GetValue<Montant>() * (double)_TauxProvPrecedent.GetValue<Pourcentage>();
                                         })
                                             ));
 
@@ -886,18 +886,18 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ristournes_Fed, LigneTypes.Courant).GetValue<Montant>() +
-                                                        Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Deductions_Ristournes_Fed, LigneTypes.Courant).GetValue<Montant>()) * _TauxFedCourant.GetValue<Pourcentage>() +
+                                                        Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Deductions_Ristournes_Fed, LigneTypes.Courant).GetValue<Montant>()) * (double)_TauxFedCourant.GetValue<Pourcentage>() +
                                                    (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ristournes_Prov, LigneTypes.Courant).GetValue<Montant>() +
-                                                       Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Deductions_Ristournes_Prov, LigneTypes.Courant).GetValue<Montant>()) * _TauxProvCourant.GetValue<Pourcentage>();
+                                                       Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Deductions_Ristournes_Prov, LigneTypes.Courant).GetValue<Montant>()) * (double)_TauxProvCourant.GetValue<Pourcentage>();
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Ristournes}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ristournes_Fed, LigneTypes.Precedent).GetValue<Montant>() +
-                                                        Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Deductions_Ristournes_Fed, LigneTypes.Precedent).GetValue<Montant>()) * _TauxFedPrecedent.GetValue<Pourcentage>() +
+                                                        Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Deductions_Ristournes_Fed, LigneTypes.Precedent).GetValue<Montant>()) * (double)_TauxFedPrecedent.GetValue<Pourcentage>() +
                                                    (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Ristournes_Prov, LigneTypes.Precedent).GetValue<Montant>() +
-                                                       Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Deductions_Ristournes_Prov, LigneTypes.Precedent).GetValue<Montant>()) * _TauxProvPrecedent.GetValue<Pourcentage>();
+                                                       Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Deductions_Ristournes_Prov, LigneTypes.Precedent).GetValue<Montant>()) * (double)_TauxProvPrecedent.GetValue<Pourcentage>();
                                         })
                                             ));
 
@@ -919,18 +919,18 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Encaissement_Fed, LigneTypes.Courant).GetValue<Montant>() +
-                                                        Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Deduction_Fed, LigneTypes.Courant).GetValue<Montant>()) * _TauxFedCourant.GetValue<Pourcentage>() +
+                                                        Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Deduction_Fed, LigneTypes.Courant).GetValue<Montant>()) * (double)_TauxFedCourant.GetValue<Pourcentage>() +
                                                    (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Encaissement_Prov, LigneTypes.Courant).GetValue<Montant>() +
-                                                       Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Deduction_Prov, LigneTypes.Courant).GetValue<Montant>()) * _TauxProvCourant.GetValue<Pourcentage>();
+                                                       Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Deduction_Prov, LigneTypes.Courant).GetValue<Montant>()) * (double)_TauxProvCourant.GetValue<Pourcentage>();
                                         })
                                             ));
             provider.SetCell<Montant>($"{BaliseTypes.Main}.{BaliseTypes.Tableau}.{LigneTypes.Agri}.{LigneTypes.Precedent}", new Value<Montant>(
                                         new AppliedValueFormula<Montant>(() =>
                                         {
                                             return (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Encaissement_Fed, LigneTypes.Precedent).GetValue<Montant>() +
-                                                        Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Deduction_Fed, LigneTypes.Precedent).GetValue<Montant>()) * _TauxFedPrecedent.GetValue<Pourcentage>() +
+                                                        Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Deduction_Fed, LigneTypes.Precedent).GetValue<Montant>()) * (double)_TauxFedPrecedent.GetValue<Pourcentage>() +
                                                    (Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Encaissement_Prov, LigneTypes.Precedent).GetValue<Montant>() +
-                                                       Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Deduction_Prov, LigneTypes.Precedent).GetValue<Montant>()) * _TauxProvPrecedent.GetValue<Pourcentage>();
+                                                       Etat.GetCell(NoteTypes.NC_Impots_Sur_Benefices, $"{BaliseTypes.Main}.{BaliseTypes.Chiffres}", LigneTypes.Agri_Deduction_Prov, LigneTypes.Precedent).GetValue<Montant>()) * (double)_TauxProvPrecedent.GetValue<Pourcentage>();
                                         })
                                             ));
 

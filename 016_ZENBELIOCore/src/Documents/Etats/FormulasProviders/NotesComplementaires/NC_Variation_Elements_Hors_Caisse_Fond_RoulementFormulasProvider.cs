@@ -207,16 +207,16 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires {
     Montant VariationInverse(string _selection) { return Chiffrier.Courant(_selection) - Chiffrier.Comparatif(_selection); }
 
     /// <summary>
-    /// Picks the caption for legal form: shareholders for SENCrl, partners for the partnership
-    /// forms and other companies, and a plain caption for every other form.
+    /// Picks the caption for legal form: shareholders for companies, partners for the partnership
+    /// forms and co-exploitation, and a plain caption for every other form.
     /// </summary>
     string AvancesLibelle() {
       switch (Entreprise.EntiteJuridique) {
-      case EntiteJuridique.Societe_Nom_Collectif: return "Avances aux actionnaires";
+      case EntiteJuridique.Societe_Capital_Action: return "Avances aux actionnaires";
       case EntiteJuridique.Societe_Commandite:
       case EntiteJuridique.Societe_Nom_Collectif:
       case EntiteJuridique.Societe_Participation:
-      case EntiteJuridique.Societe_Capital_Action:
+      case EntiteJuridique.Co_Exploitation:
         return "Avances aux associés";
       default: return "Avances";
       }

@@ -243,9 +243,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     // Only the date is formatted here; the sentence itself always ends with a
                     // period after the activity summary.
                     return string.Format("La société, constituée le {0} en vertu de la Partie IA de la Loi sur les compagnies du Québec et régie par la Loi sur les sociétés par actions du Québec, exploite {1}.", string.Format(new LongDateStringFormatter(), "{0:LDO}", Entreprise.DateCreation), Entreprise.ResumeExploitation);
-                case EntiteJuridique.Societe_Capital_Action:
                 case EntiteJuridique.Societe_Nom_Collectif:
-                case EntiteJuridique.Societe_Nom_Collectif :
+                case EntiteJuridique.Societe_Commandite:
+                case EntiteJuridique.Societe_Participation :
                     // For partnerships only the creation year is shown, not the full date. The
                     // three partnership kinds share the same paragraph.
                     return string.Format("Cette entreprise, constituée sous la forme d'une société civile en {0}, exploite {1}.", Entreprise.DateCreation.Year, Entreprise.ResumeExploitation) + Environment.NewLine +
