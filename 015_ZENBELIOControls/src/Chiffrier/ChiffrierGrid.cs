@@ -824,17 +824,17 @@ namespace ZENBELIO.Controls.Chiffrier
             totalWidth -= mrc(IGRFColumn, Chiffrier == null || this.Chiffrier.VisibilityOptions.AfficheIGRF, GridsStyle.IGRFColumnWidth);
             totalWidth -= mrc(TEDFColumn, Chiffrier == null || this.Chiffrier.VisibilityOptions.AfficheTEDF, GridsStyle.TEDFColumnWidth);
 
-            // Bilan and Opération columns show only for TypeComptabilite.Bilan, and Balance
-            // columns only for BalanceVerification. With no chiffrier, all three groups are
+            // Bilan and Opération columns show only for TypeComptabilite.Operation, and Balance
+            // columns only for Balance_Verification. With no chiffrier, all three groups are
             // hidden.
-            totalWidth -= mrc(BilanDebitColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Bilan, GridsStyle.MontantColumnWidth);
-            totalWidth -= mrc(BilanCreditColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Bilan, GridsStyle.MontantColumnWidth);
+            totalWidth -= mrc(BilanDebitColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Operation, GridsStyle.MontantColumnWidth);
+            totalWidth -= mrc(BilanCreditColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Operation, GridsStyle.MontantColumnWidth);
 
-            totalWidth -= mrc(BalanceDebitColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.BalanceVerification, GridsStyle.MontantColumnWidth);
-            totalWidth -= mrc(BalanceCreditColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.BalanceVerification, GridsStyle.MontantColumnWidth);
+            totalWidth -= mrc(BalanceDebitColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Balance_Verification, GridsStyle.MontantColumnWidth);
+            totalWidth -= mrc(BalanceCreditColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Balance_Verification, GridsStyle.MontantColumnWidth);
 
-            totalWidth -= mrc(OperationDebitColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Bilan, GridsStyle.MontantColumnWidth);
-            totalWidth -= mrc(OperationCreditColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Bilan, GridsStyle.MontantColumnWidth);
+            totalWidth -= mrc(OperationDebitColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Operation, GridsStyle.MontantColumnWidth);
+            totalWidth -= mrc(OperationCreditColumn, _chiffrier != null && _chiffrier.TypeComptabilite == TypeComptabilite.Operation, GridsStyle.MontantColumnWidth);
             totalWidth -= mrc(RegulDebitColumn, true, GridsStyle.MontantColumnWidth);
             totalWidth -= mrc(RegulCreditColumn, true, GridsStyle.MontantColumnWidth);
             totalWidth -= mrc(CourantDebitColumn, true, GridsStyle.MontantColumnWidth);

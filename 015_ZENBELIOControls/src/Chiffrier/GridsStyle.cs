@@ -316,16 +316,16 @@ namespace ZENBELIO.Controls.Chiffrier
         {
             switch (fontSize)
             {
-                case Core.Config.FontSize.Small:
+                case Core.Config.FontSize.Normal:
                     // For example, 144 DPI / 96 gives a ratio of 1.5.
                     DpiRatio = DummyGraphics.DpiX / DefaultDpi;
                     FontSize = 8;
                     break;
-                case Core.Config.FontSize.Medium:
+                case Core.Config.FontSize.Large:
                     DpiRatio = DummyGraphics.DpiX / DefaultDpi;
                     FontSize = 10;
                     break;
-                case Core.Config.FontSize.Large:
+                case Core.Config.FontSize.XLarge:
                     DpiRatio = DummyGraphics.DpiX / DefaultDpi;
                     FontSize = 11;
                     break;
@@ -338,7 +338,7 @@ namespace ZENBELIO.Controls.Chiffrier
         }
 
         /// <summary>
-        /// The defaults match the Small size: 8 pt and the current screen DPI.
+        /// The defaults match the Normal size: 8 pt and the current screen DPI.
         /// </summary>
         static GridsStyle()
         {

@@ -100,7 +100,7 @@ namespace ZENBELIO.Controls.Common
         private void _Control_TextChanged(object sender, EventArgs e)
         {
             Pourcentage parsed = default;
-            if (Pourcentage.TryParse(_Control.Text, ref parsed))
+            if (Pourcentage.TryParse(_Control.Text, out parsed))
             {
                 Pourcentage = parsed;
             }
@@ -113,7 +113,7 @@ namespace ZENBELIO.Controls.Common
         private void _Control_Leave(object sender, EventArgs e)
         {
             Pourcentage parsed = default;
-            if (Pourcentage.TryParse(_Control.Text, ref parsed))
+            if (Pourcentage.TryParse(_Control.Text, out parsed))
             {
                 Pourcentage = parsed;
             }

@@ -90,7 +90,7 @@ namespace ZENBELIO.Controls.Common
         private void _Control_TextChanged(object sender, EventArgs e)
         {
             Telephone parsed = default;
-            if (Telephone.TryParse(_Control.Text, ref parsed))
+            if (Telephone.TryParse(_Control.Text, out parsed))
             {
                 Telephone = parsed;
             }

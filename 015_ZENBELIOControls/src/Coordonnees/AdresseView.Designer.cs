@@ -142,7 +142,7 @@ namespace ZENBELIO.Controls.Coordonnees
             // 
             // _Region
             // 
-            this._Region.AdresseType = ZENBELIO.Data.Coordonnees.Adresses.AdresseType.Inconnu;
+            this._Region.AdresseType = ZENBELIO.Data.Coordonnees.Adresses.AdresseType.Autre;
             this._Region.Dock = System.Windows.Forms.DockStyle.Fill;
             this._Region.EtatsEtatsUnisProvider = null;
             this._Region.Location = new System.Drawing.Point(87, 74);

@@ -52,11 +52,11 @@ namespace ZENBELIO.Controls.Coordonnees
 
                 switch (_AdresseController.Model.AdresseType)
                 {
-                    case AdresseType.Canadienne:
+                    case AdresseType.CA:
                         _RegionLabel.Text = "Province";
                         _CodePostalLabel.Text = "Code Postal";
                         break;
-                    case AdresseType.UnitedStates:
+                    case AdresseType.US:
                         _RegionLabel.Text = "État";
                         _CodePostalLabel.Text = "Code Zip";
                         break;

@@ -95,7 +95,7 @@ namespace ZENBELIO.Controls.Coordonnees
             }
 
             // The list is rebuilt only when it currently shows this provider's entries.
-            if (_AdresseType == AdresseType.ENTITE_GOUVERNEMENTALE_CANADIENNE)
+            if (_AdresseType == AdresseType.CA)
             {
                 RebuildDropDown();
             }
@@ -119,7 +119,7 @@ namespace ZENBELIO.Controls.Coordonnees
                 etatsEtatsUnisProvider.ProviderNamesChanged += _EtatsEtatsUnisProvider_ProviderNamesChanged;
             }
 
-            if (_AdresseType == AdresseType.ENTITE_GOUVERNEMENTALE_AMERICAINE)
+            if (_AdresseType == AdresseType.US)
             {
                 RebuildDropDown();
             }
@@ -155,13 +155,13 @@ namespace ZENBELIO.Controls.Coordonnees
                 _RegionName = regionName;
                 switch (_AdresseType)
                 {
-                    case AdresseType.ENTITE_GOUVERNEMENTALE_CANADIENNE:
+                    case AdresseType.CA:
                         _Control.Text = ProvincesCanadienneProvider.GetName(ObjectUtils.Cast<Provinces_Canadienne>(_RegionName));
                         break;
-                    case AdresseType.ENTITE_GOUVERNEMENTALE_AMERICAINE:
+                    case AdresseType.US:
                         _Control.Text = EtatsEtatsUnisProvider.GetName(ObjectUtils.Cast<Etats_EtatsUnis>(_RegionName));
                         break;
-                    case AdresseType.ENTITE_AUTRE:
+                    case AdresseType.Autre:
                         _Control.Text = _RegionName.ToString();
                         break;
                     default:
@@ -193,7 +193,7 @@ namespace ZENBELIO.Controls.Coordonnees
 
             switch (_AdresseType)
             {
-                case AdresseType.ENTITE_GOUVERNEMENTALE_CANADIENNE:
+                case AdresseType.CA:
                     _Control.ButtonDropDown.Visible = true;
                     _Control.ReadOnly = true;
                     foreach (string name in _ProvincesCanadienneProvider.Names)
@@ -206,7 +206,7 @@ namespace ZENBELIO.Controls.Coordonnees
                         _Control.DropDownItems.Add(item);
                     }
                     break;
-                case AdresseType.ENTITE_GOUVERNEMENTALE_AMERICAINE:
+                case AdresseType.US:
                     _Control.ButtonDropDown.Visible = true;
                     _Control.ReadOnly = true;
                     foreach (string name in _EtatsEtatsUnisProvider.Names)
@@ -218,7 +218,7 @@ namespace ZENBELIO.Controls.Coordonnees
                     }
                     break;
                 // Free-text mode: no drop-down button, and the box is editable.
-                case AdresseType.ENTITE_AUTRE:
+                case AdresseType.Autre:
                     _Control.DropDownItems.Clear();
                     _Control.ButtonDropDown.Visible = false;
                     _Control.ReadOnly = false;
@@ -233,7 +233,7 @@ namespace ZENBELIO.Controls.Coordonnees
         /// </summary>
         private void _Control_PopupShowing(object sender, EventArgs e)
         {
-            if (_AdresseType == AdresseType.ENTITE_GOUVERNEMENTALE_CANADIENNE)
+            if (_AdresseType == AdresseType.CA)
             {
                 for (var i = 0; i < _Control.DropDownItems.Count; i++)
                 {
@@ -242,7 +242,7 @@ namespace ZENBELIO.Controls.Coordonnees
                     _Control.DropDownItems[i].Text = str;
                 }
             }
-            else if (_AdresseType == AdresseType.ENTITE_GOUVERNEMENTALE_AMERICAINE)
+            else if (_AdresseType == AdresseType.US)
             {
                 for (var i = 0; i < _Control.DropDownItems.Count; i++)
                 {

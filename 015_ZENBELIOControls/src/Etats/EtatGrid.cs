@@ -665,7 +665,7 @@ namespace ZENBELIO.Controls.Etats
                         currentCell.ValueChanged += (sender, e) =>
                         {
                             ResizeRow(gridRow, toString(currentCell.Value), font, gridCellWidth);
-                            gridCell.Invalidate();
+                            grid1.InvalidateCells();
                         };
                         gridCell.View = new IndentViewWrapper(new ManualViewWrapper(view, () => currentCell.IsManual), currentCell.Style.IndentPx * 3);
                         gridCell.ColumnSpan = columnsUsed;

@@ -64,7 +64,7 @@ namespace ZENBELIO.Controls.Lettres {
 				case ParagrapheAlignment.Right:
 					contentText.SelectionAlignment = HorizontalAlignment.Right;
 					break;
-				case ParagrapheAlignment.Justify:
+				case ParagrapheAlignment.Justified:
 					contentText.SelectionAlignment = HorizontalAlignment.Left; // Justified paragraphs do not exist, apply left
 					break;
 				default:

@@ -35,14 +35,14 @@ namespace ZENBELIO.Controls.Personnes
         public ActionnaireFonctionsEditor()
         {
             _AssignedControls = new Dictionary<ZENBELIO.Data.Personnes.AdministrateurFonctions, CheckBoxControl>();
-            // Personne is the starting value and is never given a checkbox.
-            _Fonctions = AdministrateurFonctions.Personne;
+            // Aucune is the starting value and is never given a checkbox.
+            _Fonctions = AdministrateurFonctions.Aucune;
             InitializeComponent();
         }
 
         /// <summary>
         /// Detaches handlers and removes all child checkboxes, then builds one checkbox per
-        /// provider name except Personne. With a null provider the editor is left empty.
+        /// provider name except Aucune. With a null provider the editor is left empty.
         /// </summary>
         void SetActionnaireFonctionsProvider(ZENBELIO.Data.Personnes.AdministrateurFonctionsProvider administrateurFonctionsProvider)
         {
@@ -59,7 +59,7 @@ namespace ZENBELIO.Controls.Personnes
                 foreach (string name in administrateurFonctionsProvider.MaleNames)
                 {
                     ZENBELIO.Data.Personnes.AdministrateurFonctions flag = administrateurFonctionsProvider.GetValue(name);
-                    if (flag != AdministrateurFonctions.Personne)
+                    if (flag != AdministrateurFonctions.Aucune)
                     {
                         CheckBoxControl chk = new CheckBoxControl();
                         // Two names that map to the same flag make Add throw ArgumentException.

@@ -498,7 +498,7 @@ namespace ZENBELIO.Controls.Personnes
             this._SignatureFilePath.MinimumSize = new System.Drawing.Size(30, 20);
             this._SignatureFilePath.Name = "_SignatureFilePath";
             this._SignatureFilePath.Path = "";
-            this._SignatureFilePath.PathType = ZENBELIO.Data.Controllers.Common.PathType.OpenFile;
+            this._SignatureFilePath.PathType = ZENBELIO.Data.Controllers.Common.PathType.File;
             this._SignatureFilePath.SaveFile = false;
             this._SignatureFilePath.Size = new System.Drawing.Size(369, 20);
             this._SignatureFilePath.TabIndex = 4;

@@ -61,7 +61,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 			// RowHeight is static, so this measurement applies to every instance and the last one
 			// constructed sets it. Heights follow the grid font, measured on a 20-digit sample
 			// with padding.
-			RowHeight = (int)DummyGraphics.MeasureString(" 12345678901234567890 ", this.GridsStyle.Font).Height;
+			RowHeight = (int)DummyGraphics.MeasureString(" 12345678901234567890 ", GridsStyle.Font).Height;
             // Each editor used by the grid is registered here. An editor added later needs the
             // same registration to end editing the same way.
             editorKeyEndEditHelper = new EditorKeyEndEditHelper(Grid);

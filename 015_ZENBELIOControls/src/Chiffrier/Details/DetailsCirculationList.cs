@@ -12,7 +12,6 @@ using SourceGrid3.Cells.Models;
 using SourceGrid3.Cells.Real;
 using SourceGrid3.Cells.Views;
 using Cell = SourceGrid3.Cells.Real.Cell;
-using ZENBELIO.Core.IoC;
 using System.Windows.Forms;
 using System.Drawing;
 using SourceGrid3.Cells.Editors;

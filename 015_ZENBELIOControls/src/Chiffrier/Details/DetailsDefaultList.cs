@@ -10,6 +10,7 @@ using Commons.Objects;
 using Commons.SourceGridExtensions.Cells.Models;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Real;
+using Real = SourceGrid3.Cells.Real;
 using ZENBELIO.Controls.Chiffrier.Editors;
 using SourceGrid3.Cells.Controllers;
 using SourceGrid3.Cells.Editors;
@@ -272,8 +273,8 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 
 			// Each change on the blank row calls CreateDetail and puts the typed amount on the new
 			// line, so a debit and a credit typed separately make two lines.
-			debitModel.ValueChanged += (sender, e) => Details.CreateDetail().Debit = e.Value;
-			creditModel.ValueChanged += (sender, e) => Details.CreateDetail().Credit = e.Value;
+			debitModel.ValueChanged += (sender, e) => ((DetailDefault)Details.CreateDetail()).Debit = e.Value;
+			creditModel.ValueChanged += (sender, e) => ((DetailDefault)Details.CreateDetail()).Credit = e.Value;
 
 			optionalMontantCellLeftBorder.Get(
 				Grid[index, CourantDebitColumnIndex] = new Real.Cell(),

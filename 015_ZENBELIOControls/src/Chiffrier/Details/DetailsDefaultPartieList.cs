@@ -13,6 +13,7 @@ using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Types;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Real;
+using SourceGrid3.Cells.Controllers;
 using SourceGrid3;
 using TextBox = DevComponents.DotNetBar.Controls.TextBoxX;
 

@@ -507,12 +507,12 @@ namespace ZENBELIO.Controls.Chiffrier.Details
             // expression. The columns after it take their share from what remains.
             availableWidth -= Grid.Columns[TAUX_COLUMN].Width = GridsStyle.TauxColumnWidth;
             int widthRemain = availableWidth;
-            // The acquisition date column is shown only when at least one row has a manual rate.
+            // The acquisition date column is shown only when at least one row has a monthly declining rate.
             // Otherwise its width is 0, which hides it. Any rate change must call ResizeColumns so
             // this check is run again.
             int tempWidth = (Details == null || !Details
                 .Any(d => d is DetailImmobilisation &&
-                    ((DetailImmobilisation) d).Taux.TauxType == TauxAmortissement.TauxAmortissementType.Manual))
+                    ((DetailImmobilisation) d).Taux.TauxType == TauxAmortissement.TauxAmortissementType.DegressifMensuel))
                 ? 0
                 : 60;
             var taux = Grid.Columns[DATE_ACQUISITION];
@@ -548,12 +548,12 @@ namespace ZENBELIO.Controls.Chiffrier.Details
             {
                 cell.AddController(new KeyDownController(Keys.Right, () =>
                 {
-                    // Right arrow skips the acquisition date column when no row has a manual rate,
+                    // Right arrow skips the acquisition date column when no row has a monthly declining rate,
                     // because that column then has zero width. The same check must stay in step
                     // with ResizeColumns and the Left handler below.
                     if (Details != null && Details.Any(d =>
                         d is DetailImmobilisation
-                        && ((DetailImmobilisation)d).Taux.TauxType == TauxAmortissement.TauxAmortissementType.Manual))
+                        && ((DetailImmobilisation)d).Taux.TauxType == TauxAmortissement.TauxAmortissementType.DegressifMensuel))
                     {
                         FocusCell(index, DATE_ACQUISITION);
                     }
@@ -623,7 +623,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                     // only while that column is visible, and otherwise goes back to the rate.
                     if (Details != null && Details.Any(d =>
                         d is DetailImmobilisation 
-                        && ((DetailImmobilisation)d).Taux.TauxType == TauxAmortissement.TauxAmortissementType.Manual))
+                        && ((DetailImmobilisation)d).Taux.TauxType == TauxAmortissement.TauxAmortissementType.DegressifMensuel))
                     {
                         FocusCell(index, DATE_ACQUISITION);
                     }

@@ -468,7 +468,7 @@ namespace ZENBELIO.Controls.Chiffrier.Regularisations {
 
         private void buttonItemPrintNonConformites_Click(object sender, EventArgs e)
         {
-            printManager.Print(regulPrintFactory.BuildDocumentRegul(new List<EcritureType> { EcritureType.NonConformite}));
+            printManager.Print(regulPrintFactory.BuildDocumentRegul(new List<EcritureType> { EcritureType.Non_Conformite}));
         }
 
         private void buttonItemPrintReclassement_Click(object sender, EventArgs e)

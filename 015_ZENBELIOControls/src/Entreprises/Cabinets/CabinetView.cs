@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ZENBELIO.Core.Messages;
 
 using ZENBELIO.Controls.Common;
 using ZENBELIO.Data;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using ZENBELIO.Core.Messages;
 
 using ZENBELIO.Controls.Common;
 using ZENBELIO.Data;

@@ -398,24 +398,24 @@ namespace ZENBELIO.Controls.Entreprises.Clients {
                 case EntiteJuridique.Fiducie:
                     title = "Fiduciaires";
                     break;
-                case EntiteJuridique.SociétéActions:
+                case EntiteJuridique.Societe_Capital_Action:
                     title = "Actionnaires";
                     break;
-                case EntiteJuridique.SENCActif:
-                case EntiteJuridique.SENCPassif:
-                case EntiteJuridique.ParticipationConjointeVolontaire:
+                case EntiteJuridique.Societe_Nom_Collectif:
+                case EntiteJuridique.Societe_Commandite:
+                case EntiteJuridique.Societe_Participation:
                     title = "Associés";
                     break;
-                case EntiteJuridique.OBNL:
+                case EntiteJuridique.OSBL:
                     title = "Administrateurs";
                     break;
-                case EntiteJuridique.Successions:
+                case EntiteJuridique.Succession:
                     title = "Sucesseurs";
                     break;
-                case EntiteJuridique.Copropriétés:
+                case EntiteJuridique.Co_Exploitation:
                     title = "Copropriétaires";
                     break;
-                case EntiteJuridique.Particulier:
+                case EntiteJuridique.Particulier_En_Affaires:
                     title = "Propriétaire";
                     break;
             }
@@ -1178,7 +1178,7 @@ namespace ZENBELIO.Controls.Entreprises.Clients {
             this._NatureActivites.MaximumSize = new System.Drawing.Size(2000, 20);
             this._NatureActivites.MinimumSize = new System.Drawing.Size(80, 20);
             this._NatureActivites.Name = "_NatureActivites";
-            this._NatureActivites.NatureActivites = ZENBELIO.Data.Entreprises.Clients.NatureActivites.Commerce;
+            this._NatureActivites.NatureActivites = ZENBELIO.Data.Entreprises.Clients.NatureActivites.Entreprise;
             this._NatureActivites.NatureActivitesProvider = null;
             this._NatureActivites.Size = new System.Drawing.Size(184, 20);
             this._NatureActivites.TabIndex = 32;
@@ -1186,7 +1186,7 @@ namespace ZENBELIO.Controls.Entreprises.Clients {
             // _EntiteJuridique
             // 
             this._EntiteJuridique.Anchor = ((System.Windows.Forms.AnchorStyles.Left));
-            this._EntiteJuridique.EntiteJuridique = ZENBELIO.Data.Entreprises.Clients.EntiteJuridique.Particulier;
+            this._EntiteJuridique.EntiteJuridique = ZENBELIO.Data.Entreprises.Clients.EntiteJuridique.Particulier_En_Affaires;
             this._EntiteJuridique.EntiteJuridiqueProvider = null;
             this._EntiteJuridique.Location = new System.Drawing.Point(133, 51);
             this._EntiteJuridique.Margin = new System.Windows.Forms.Padding(2);

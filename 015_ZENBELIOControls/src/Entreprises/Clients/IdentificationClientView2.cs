@@ -13,6 +13,7 @@ using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
 using ZENBELIO.Data.Fiscal;
 using ZENBELIO.Data.Fournisseurs;
 using ZENBELIO.Data.Personnes;
+using ProprietaireUnique = ZENBELIO.Data.Entreprises.Clients.Proprietaires.ProprietaireUnique;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -536,7 +536,7 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Mandat
             this._TypeRapport.Name = "_TypeRapport";
             this._TypeRapport.Size = new System.Drawing.Size(282, 20);
             this._TypeRapport.TabIndex = 0;
-            this._TypeRapport.TypeRapport = ZENBELIO.Data.Entreprises.Clients.Mandats.TypeRapport.AvisAuLecteur;
+            this._TypeRapport.TypeRapport = ZENBELIO.Data.Entreprises.Clients.Mandats.TypeRapport.Avis_Au_Lecteur;
             this._TypeRapport.TypeRapportProvider = null;
             // 
             // underlinedLabel1

@@ -375,7 +375,7 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Mandat
 			public TypeComptabiliteDisplayNameProvider()
 				: base(default(TypeComptabilite))
 			{
-				SetName(TypeComptabilite.BalanceVerification, "Balance de vérification");
+				SetName(TypeComptabilite.Balance_Verification, "Balance de vérification");
 				SetName(TypeComptabilite.Operation, "Opération");
 			}
 		}
@@ -403,7 +403,7 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Mandat
             {
 				SetName(TypeDalteRio.Standard, "Standard");
 				SetName(TypeDalteRio.Consolides, "Consolidés");
-				SetName(TypeDalteRio.Nonconsolides, "Non consolidés");
+				SetName(TypeDalteRio.NonConsolides, "Non consolidés");
 				SetName(TypeDalteRio.Cumules, "Cumulés");
 				SetName(TypeDalteRio.Amendes, "Amendés");
 				SetName(TypeDalteRio.Interimaires, "Intérimaires");

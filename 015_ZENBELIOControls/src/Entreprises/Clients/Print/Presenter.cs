@@ -6,7 +6,6 @@ using Commons;
 using ZENBELIO.Core;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Personnes;
-using ZENBELIO.Core.Services;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Documents;
 using ZENBELIO.Data;

@@ -143,15 +143,15 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Print
 				return string.Empty;
 			switch(this.entrepriseClientManager.EntrepriseClient.EntiteJuridique)
 			{
-				case EntiteJuridique.CooperativeTravailleur:
+				case EntiteJuridique.OSBL:
 					return "Imprimer actif net";
-				case EntiteJuridique.EntrepriseIndividuelle:
+				case EntiteJuridique.Particulier_En_Affaires:
 					return "Imprimer capital du propriétaire";
-				case EntiteJuridique.SocieteCommandite:
-				case EntiteJuridique.UnionSociete:
-				case EntiteJuridique.SocieteProfessionnelle:
+				case EntiteJuridique.Societe_Commandite:
+				case EntiteJuridique.Societe_Participation:
+				case EntiteJuridique.Co_Exploitation:
 					return "Imprimer capital des associés";
-				case EntiteJuridique.SocieteSNC:
+				case EntiteJuridique.Societe_Nom_Collectif:
 					return "Imprimer capital des propriétaires";
 				default:
 					return "Imprimer BNR";

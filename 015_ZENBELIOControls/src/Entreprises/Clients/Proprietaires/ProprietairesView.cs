@@ -12,6 +12,7 @@ using ZENBELIO.Data.Controllers.Entreprises.Clients.Proprietaires;
 using ZENBELIO.Data.Controllers.Personnes;
 using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
 using ZENBELIO.Data.Personnes;
+using ProprietaireUnique = ZENBELIO.Data.Entreprises.Clients.Proprietaires.ProprietaireUnique;
 
 namespace ZENBELIO.Controls.Entreprises.Clients.Proprietaires
 {

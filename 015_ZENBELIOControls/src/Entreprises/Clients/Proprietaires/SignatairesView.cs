@@ -11,6 +11,7 @@ using Commons;
 using Commons.SourceGridExtensions.Cells.Controllers;
 using Commons.SourceGridExtensions.Cells.Models;
 using ZENBELIO.Data.Personnes;
+using ProprietaireUnique = ZENBELIO.Data.Entreprises.Clients.Proprietaires.ProprietaireUnique;
 using SourceGrid3;
 using SourceGrid3.Cells;
 using SourceGrid3.Cells.Controllers;
