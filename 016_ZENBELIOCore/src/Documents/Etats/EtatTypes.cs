@@ -88,7 +88,7 @@ namespace ZENBELIO.Core.Documents.Etats
         /// </summary>
         public static readonly Document Bilan = new Document("Bilan", "Bilan")
         {
-            TypeSignataire = TypeSignataire.Financier,
+            TypeSignataire = TypeSignataire.Tous,
             PageSettings = DefaultPageSettings
         };
         #endregion

@@ -96,7 +96,7 @@ namespace ZENBELIO.Core.Documents.Etats
                         case (Int32)AdministrateurFonctions.Administrateur: return "Administrateur";
                         // Inconnu prints as blank rather than "Non définie", so an unset role
                         // leaves the cell empty.
-                        case (Int32)AdministrateurFonctions.Inconnu: return string.Empty;
+                        case (Int32)AdministrateurFonctions.Aucune: return string.Empty;
                         case (Int32)AdministrateurFonctions.Autre: return "Autre";
                         case (Int32)AdministrateurFonctions.President: return "Président";
                         case (Int32)AdministrateurFonctions.Secretaire: return "Secrétaire";

@@ -37,6 +37,29 @@ namespace ZENBELIO.Core.Documents.Etats
             provider.SetRow(rowId, new Items<TItem>(() => formula(null)));
 
         /// <summary>
+        /// An item formula that hands back the cell's formula for the item (the applicator form
+        /// of the ChiffrierFormulas *Formula(sousLigne) methods).
+        /// </summary>
+        public static IFormulasProvider SetCell<TReturn, TItem>(this IFormulasProvider provider, string cellId, ItemValueFormulaApplicator<TReturn, TItem> formula) =>
+            ((FormulasProvider)provider).SetCell(cellId, new ValueApplicator<TReturn, TItem>(formula));
+
+        /// <summary>
+        /// Applicator cells along a chain of calls, which hands back the IFormulasProvider view of
+        /// the FormulasProvider.
+        /// </summary>
+        public static IFormulasProvider SetCell<TReturn, TItem>(this IFormulasProvider provider, string cellId, ValueApplicator<TReturn, TItem> formula) =>
+            ((FormulasProvider)provider).SetCell(cellId, formula);
+
+        public static IFormulasProvider SetRow(this IFormulasProvider provider, string rowId, AppliedVisibilityFormula formula) =>
+            provider.SetRow(rowId, new Visibility(formula));
+
+        /// <summary>
+        /// The visibility of an item row whose items are set apart.
+        /// </summary>
+        public static IFormulasProvider SetRow<TItem>(this IFormulasProvider provider, string rowId, Visibility<TItem> visibilityFormula) =>
+            ((FormulasProvider)provider).SetRow(rowId, visibilityFormula, null);
+
+        /// <summary>
         /// A statement whose title is set by its template.
         /// </summary>
         public static IFormulasProvider SetEtat(this IFormulasProvider provider, Activated activatedFormula) =>

@@ -146,7 +146,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         {
             // Needs a client. Compares against the Mandat type directly rather than through the
             // TypeDalteRio getter with its default.
-            get { return _currentEntrepriseClient.Mandat.TypeDalteRio == TypeDalteRio.FinanciersInterimaires; }
+            get { return _currentEntrepriseClient.Mandat.TypeDalteRio == TypeDalteRio.Interimaires; }
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         public MethodeComptabilite MethodeComptabilite
         {
             // With no client, this defaults to ExerciceComplet.
-            get { return  _currentEntrepriseClient != null ? _currentEntrepriseClient.Mandat.MethodeComptabilite : MethodeComptabilite.ExerciceComplet; }
+            get { return  _currentEntrepriseClient != null ? _currentEntrepriseClient.Mandat.MethodeComptabilite : MethodeComptabilite.Exercice; }
         }
 
         public TypeRapport TypeRapport
@@ -194,7 +194,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         {
             // With no client, this defaults to FinanciersImpression, which has no case in
             // GetTypeDalteRioText and so yields an empty text.
-            get { return _currentEntrepriseClient != null ? _currentEntrepriseClient.Mandat.TypeDalteRio : TypeDalteRio.FinanciersImpression; }
+            get { return _currentEntrepriseClient != null ? _currentEntrepriseClient.Mandat.TypeDalteRio : TypeDalteRio.Standard; }
         }
 
         /// <summary>
@@ -218,7 +218,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
                 case TypeDalteRio.Amendes:
                     result = " amendé";
                     break;
-                case TypeDalteRio.FinanciersInterimaires:
+                case TypeDalteRio.Interimaires:
                     result = " intérimaire";
                     break;
             }

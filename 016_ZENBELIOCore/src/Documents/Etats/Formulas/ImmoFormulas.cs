@@ -119,10 +119,10 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 
         private static IEnumerable<ILigne> GetLignes(string selection)
         {
-            // Only general lines count. Other line types in the selection are ignored by every
+            // Only immobilisation lines count. Other line types in the selection are ignored by every
             // figure here.
             return Chiffrier.GetLignes(selection).Where(l => 
-                            l.Model.LigneType == LigneType.LigneGenerale);
+                            l.Model.LigneType == LigneType.Immobilisation);
         }
 
         public IEnumerable<ISousLigne> GetSousLignes(string selection)
@@ -583,14 +583,14 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 
         #region Type
         /// <summary>
-        /// Without a first detail the method is reported as NormalDegressif.
+        /// Without a first detail the method is reported as Degressif.
         /// </summary>
         public TauxAmortissementType Type(ISousLigne sl)
         {
             var detail = GetFirstDetail(sl);
             if (detail == null)
             {
-                return TauxAmortissementType.NormalDegressif;
+                return TauxAmortissementType.Degressif;
             }
             return detail.Taux.TauxType;
         }
@@ -611,11 +611,11 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
             var text = string.Empty;
             switch (type)
             {
-                case TauxAmortissementType.NormalDegressif:
-                case TauxAmortissementType.AccelereDegressif:
+                case TauxAmortissementType.Degressif:
+                case TauxAmortissementType.DegressifMensuel:
                     text = "dégressif";
                     break;
-                case TauxAmortissementType.NormalLineaire:
+                case TauxAmortissementType.Lineaire:
                     text = "linéaire";
                     break;
             }

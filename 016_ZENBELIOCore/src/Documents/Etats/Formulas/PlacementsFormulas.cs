@@ -72,11 +72,11 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
             if (!_lignesFound)
             {
                 _lignesPlacement.Clear();
-                // Only Revenu, AutreRevenu and Minimum lines are kept; details of other line types
+                // Only Placement, PlacementAvecCourtTerme and PlacementParts lines are kept; details of other line types
                 // are never counted.
-                _lignesPlacement.AddRange(_chiffrierManager.Chiffrier.Lignes.Where(l => l.Model.LigneType == LigneType.Revenu ||
-                                                                                       l.Model.LigneType == LigneType.AutreRevenu ||
-                                                                                       l.Model.LigneType == LigneType.Minimum));
+                _lignesPlacement.AddRange(_chiffrierManager.Chiffrier.Lignes.Where(l => l.Model.LigneType == LigneType.Placement ||
+                                                                                       l.Model.LigneType == LigneType.PlacementAvecCourtTerme ||
+                                                                                       l.Model.LigneType == LigneType.PlacementParts));
                 _lignesFound = true;
             }
 

@@ -7,7 +7,7 @@ using System.Linq;
 namespace ZENBELIO.Core.Documents.Etats.Formulas.Utilities
 {
     /// <summary>
-    /// Listens to lines of type Sous and forwards any sub-line or detail change to OnLignesChanged,
+    /// Listens to lines of type Immobilisation and forwards any sub-line or detail change to OnLignesChanged,
     /// so dependent formulas can be refreshed.
     /// </summary>
     internal class SousLignesChangedEventHandler : LignesChangedEventHandlerBase, ISousLignesChangedEventHandler
@@ -19,7 +19,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas.Utilities
 
         protected override void BindLignes(System.Collections.Generic.IEnumerable<ILigne> lignes)
         {
-            foreach (var ligne in lignes.Where(l => l.Model.LigneType == LigneType.Sous))
+            foreach (var ligne in lignes.Where(l => l.Model.LigneType == LigneType.Immobilisation))
             {
                 ligne.SousLigneAdded += OnLignesChanged;
                 ligne.SousLigneRemoved += OnLignesChanged;
@@ -42,7 +42,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas.Utilities
         /// </summary>
         protected override void UnbindLignes(System.Collections.Generic.IEnumerable<ILigne> lignes)
         {
-            foreach (var ligne in lignes.Where(l => l.Model.LigneType == LigneType.Sous))
+            foreach (var ligne in lignes.Where(l => l.Model.LigneType == LigneType.Immobilisation))
             {
                 ligne.SousLigneAdded -= OnLignesChanged;
                 ligne.SousLigneRemoved -= OnLignesChanged;

@@ -275,36 +275,36 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // never reacts to changes in the other.
             _ = _provider.SetCell("main.Total chiffre d'affaire.Courant",
                                     new Value<Montant>
-                                    (
-                                        () => chiffreAffaireAgricoleCourant.GetValue<Montant>((m1, m2) => m1 + m2) + chiffreAffaireEntrepriseCourant.GetValue<Montant>((m1, m2) => m1 + m2),
+                                    { Method = 
+                                        () => chiffreAffaireAgricoleCourant.GetValue<Montant>((m1, m2) => m1 + m2) + chiffreAffaireEntrepriseCourant.GetValue<Montant>((m1, m2) => m1 + m2), Register = 
                                         h =>
                                         {
                                             chiffreAffaireAgricoleCourant.ValueChanged += h;
                                             chiffreAffaireEntrepriseCourant.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             chiffreAffaireAgricoleCourant.ValueChanged -= h;
                                             chiffreAffaireEntrepriseCourant.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             _ = _provider.SetCell("main.Total chiffre d'affaire.Precedent",
                                     new Value<Montant>
-                                    (
-                                        () => chiffreAffaireAgricolePrecedent.GetValue<Montant>((m1, m2) => m1 + m2) + chiffreAffaireEntreprisePrecedent.GetValue<Montant>((m1, m2) => m1 + m2),
+                                    { Method = 
+                                        () => chiffreAffaireAgricolePrecedent.GetValue<Montant>((m1, m2) => m1 + m2) + chiffreAffaireEntreprisePrecedent.GetValue<Montant>((m1, m2) => m1 + m2), Register = 
                                         h =>
                                         {
                                             chiffreAffaireAgricolePrecedent.ValueChanged += h;
                                             chiffreAffaireEntreprisePrecedent.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             chiffreAffaireAgricolePrecedent.ValueChanged -= h;
                                             chiffreAffaireEntreprisePrecedent.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             #endregion
@@ -366,36 +366,36 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             _ = _provider.SetCell("main.Total produits vendus.Courant",
                                     new Value<Montant>
-                                    (
-                                        () => coutProduitsVendusAgricoleCourant.GetValue<Montant>((m1, m2) => m1 + m2) + coutProduitsVendusEntrepriseCourant.GetValue<Montant>((m1, m2) => m1 + m2),
+                                    { Method = 
+                                        () => coutProduitsVendusAgricoleCourant.GetValue<Montant>((m1, m2) => m1 + m2) + coutProduitsVendusEntrepriseCourant.GetValue<Montant>((m1, m2) => m1 + m2), Register = 
                                         h =>
                                         {
                                             coutProduitsVendusAgricoleCourant.ValueChanged += h;
                                             coutProduitsVendusEntrepriseCourant.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             coutProduitsVendusAgricoleCourant.ValueChanged -= h;
                                             coutProduitsVendusEntrepriseCourant.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             _ = _provider.SetCell("main.Total produits vendus.Precedent",
                                     new Value<Montant>
-                                    (
-                                        () => coutProduitsVendusAgricolePrecedent.GetValue<Montant>((m1, m2) => m1 + m2) + coutProduitsVendusEntreprisePrecedent.GetValue<Montant>((m1, m2) => m1 + m2),
+                                    { Method = 
+                                        () => coutProduitsVendusAgricolePrecedent.GetValue<Montant>((m1, m2) => m1 + m2) + coutProduitsVendusEntreprisePrecedent.GetValue<Montant>((m1, m2) => m1 + m2), Register = 
                                         h =>
                                         {
                                             coutProduitsVendusAgricolePrecedent.ValueChanged += h;
                                             coutProduitsVendusEntreprisePrecedent.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             coutProduitsVendusAgricolePrecedent.ValueChanged -= h;
                                             coutProduitsVendusEntreprisePrecedent.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             // Fetched here because the goods-sold totals and the work-in-progress subtotal further
@@ -461,40 +461,40 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             _ = _provider.SetCell("main.Total marchandises vendues.Courant",
                                     new Value<Montant>
-                                    (
-                                        () => coutMarchandisesVenduesAgricoleCourant.GetValue<Montant>((m1, m2) => m1 + m2) + coutMarchandisesVenduesEntrepriseCourant.GetValue<Montant>((m1, m2) => m1 + m2),
+                                    { Method = 
+                                        () => coutMarchandisesVenduesAgricoleCourant.GetValue<Montant>((m1, m2) => m1 + m2) + coutMarchandisesVenduesEntrepriseCourant.GetValue<Montant>((m1, m2) => m1 + m2), Register = 
                                         h =>
                                         {
                                             coutMarchandisesVenduesAgricoleCourant.ValueChanged += h;
                                             coutMarchandisesVenduesEntrepriseCourant.ValueChanged += h;
                                             totalProduitsVendusCourant.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             coutMarchandisesVenduesAgricoleCourant.ValueChanged -= h;
                                             coutMarchandisesVenduesEntrepriseCourant.ValueChanged -= h;
                                             totalProduitsVendusCourant.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             _ = _provider.SetCell("main.Total marchandises vendues.Precedent",
                                     new Value<Montant>
-                                    (
-                                        () => coutMarchandisesVenduesAgricolePrecedent.GetValue<Montant>((m1, m2) => m1 + m2) + coutMarchandisesVenduesEntreprisePrecedent.GetValue<Montant>((m1, m2) => m1 + m2),
+                                    { Method = 
+                                        () => coutMarchandisesVenduesAgricolePrecedent.GetValue<Montant>((m1, m2) => m1 + m2) + coutMarchandisesVenduesEntreprisePrecedent.GetValue<Montant>((m1, m2) => m1 + m2), Register = 
                                         h =>
                                         {
                                             coutMarchandisesVenduesAgricolePrecedent.ValueChanged += h;
                                             coutMarchandisesVenduesEntreprisePrecedent.ValueChanged += h;
                                             totalProduitsVendusPrecedent.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             coutMarchandisesVenduesAgricolePrecedent.ValueChanged -= h;
                                             coutMarchandisesVenduesEntreprisePrecedent.ValueChanged -= h;
                                             totalProduitsVendusPrecedent.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             ICell totalMarchandisesVenduesCourant = Etat.GetCell(EtatTypes.ChiffreAffaire, "main", "Total marchandises vendues", "Courant");
@@ -538,20 +538,20 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // can read a total row for the overhead section.
             _ = _provider.SetCell("main.Total frais generaux de fabrication.Courant",
                                     new Value<Montant>
-                                    (
-                                        () => fraisGenerauxFabricationCourant.GetValue<Montant>((m1, m2) => m1 + m2),
-                                        h => fraisGenerauxFabricationCourant.ValueChanged += h,
+                                    { Method = 
+                                        () => fraisGenerauxFabricationCourant.GetValue<Montant>((m1, m2) => m1 + m2), Register = 
+                                        h => fraisGenerauxFabricationCourant.ValueChanged += h, Unregister = 
                                         h => fraisGenerauxFabricationCourant.ValueChanged -= h
-                                    )
+                                    }
                           );
 
             _ = _provider.SetCell("main.Total frais generaux de fabrication.Precedent",
                                     new Value<Montant>
-                                    (
-                                        () => fraisGenerauxFabricationPrecedent.GetValue<Montant>((m1, m2) => m1 + m2),
-                                        h => fraisGenerauxFabricationPrecedent.ValueChanged += h,
+                                    { Method = 
+                                        () => fraisGenerauxFabricationPrecedent.GetValue<Montant>((m1, m2) => m1 + m2), Register = 
+                                        h => fraisGenerauxFabricationPrecedent.ValueChanged += h, Unregister = 
                                         h => fraisGenerauxFabricationPrecedent.ValueChanged -= h
-                                    )
+                                    }
                           );
 
             ICell totalFraisGenerauxFabricationCourant = Etat.GetCell(EtatTypes.ChiffreAffaire, "main", "Total frais generaux de fabrication", "Courant");
@@ -578,15 +578,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // one column. For example, 5 000 + 30 000 + 40 000 + 10 000 = 85 000.
             _ = _provider.SetCell("main.Soustotal produits en cours debut.Courant",
                                              new Value<Montant>
-                                             (
-                                                 () => produitsEnCoursDebutCourant.GetValue<Montant>() + totalMarchandisesVenduesCourant.GetValue<Montant>() + totalProduitsVendusCourant.GetValue<Montant>() + totalFraisGenerauxFabricationCourant.GetValue<Montant>(),
+                                             { Method = 
+                                                 () => produitsEnCoursDebutCourant.GetValue<Montant>() + totalMarchandisesVenduesCourant.GetValue<Montant>() + totalProduitsVendusCourant.GetValue<Montant>() + totalFraisGenerauxFabricationCourant.GetValue<Montant>(), Register = 
                                                  h =>
                                                  {
                                                      produitsEnCoursDebutCourant.ValueChanged += h;
                                                      totalMarchandisesVenduesCourant.ValueChanged += h;
                                                      totalProduitsVendusCourant.ValueChanged += h;
                                                      totalFraisGenerauxFabricationCourant.ValueChanged += h;
-                                                 },
+                                                 }, Unregister = 
                                                  h =>
                                                  {
                                                      produitsEnCoursDebutCourant.ValueChanged -= h;
@@ -594,20 +594,20 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                                                      totalProduitsVendusCourant.ValueChanged -= h;
                                                      totalFraisGenerauxFabricationCourant.ValueChanged -= h;
                                                  }
-                                             )
+                                             }
                                  );
 
             _ = _provider.SetCell("main.Soustotal produits en cours debut.Precedent",
                                               new Value<Montant>
-                                              (
-                                                  () => produitsEnCoursDebutPrecedent.GetValue<Montant>() + totalMarchandisesVenduesPrecedent.GetValue<Montant>() + totalProduitsVendusPrecedent.GetValue<Montant>() + totalFraisGenerauxFabricationPrecedent.GetValue<Montant>(),
+                                              { Method = 
+                                                  () => produitsEnCoursDebutPrecedent.GetValue<Montant>() + totalMarchandisesVenduesPrecedent.GetValue<Montant>() + totalProduitsVendusPrecedent.GetValue<Montant>() + totalFraisGenerauxFabricationPrecedent.GetValue<Montant>(), Register = 
                                                   h =>
                                                   {
                                                       produitsEnCoursDebutPrecedent.ValueChanged += h;
                                                       totalMarchandisesVenduesPrecedent.ValueChanged += h;
                                                       totalProduitsVendusPrecedent.ValueChanged += h;
                                                       totalFraisGenerauxFabricationPrecedent.ValueChanged += h;
-                                                  },
+                                                  }, Unregister = 
                                                   h =>
                                                   {
                                                       produitsEnCoursDebutPrecedent.ValueChanged -= h;
@@ -615,7 +615,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                                                       totalProduitsVendusPrecedent.ValueChanged -= h;
                                                       totalFraisGenerauxFabricationPrecedent.ValueChanged -= h;
                                                   }
-                                              )
+                                              }
                                   );
 
             #endregion
@@ -637,36 +637,36 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // For example, 85 000 + (-7 000) = 78 000 when the ledger balance is negative.
             _ = _provider.SetCell("main.Cout de fabrication.Courant",
                                     new Value<Montant>
-                                    (
-                                        () => produitsEnCoursFinCourant.GetValue<Montant>() + sousTotalProduitsEnCoursDebutCourant.GetValue<Montant>(),
+                                    { Method = 
+                                        () => produitsEnCoursFinCourant.GetValue<Montant>() + sousTotalProduitsEnCoursDebutCourant.GetValue<Montant>(), Register = 
                                         h =>
                                         {
                                             produitsEnCoursFinCourant.ValueChanged += h;
                                             sousTotalProduitsEnCoursDebutCourant.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             produitsEnCoursFinCourant.ValueChanged -= h;
                                             sousTotalProduitsEnCoursDebutCourant.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             _ = _provider.SetCell("main.Cout de fabrication.Precedent",
                                      new Value<Montant>
-                                     (
-                                         () => produitsEnCoursFinPrecedent.GetValue<Montant>() + sousTotalProduitsEnCoursDebutPrecedent.GetValue<Montant>(),
+                                     { Method = 
+                                         () => produitsEnCoursFinPrecedent.GetValue<Montant>() + sousTotalProduitsEnCoursDebutPrecedent.GetValue<Montant>(), Register = 
                                          h =>
                                          {
                                              produitsEnCoursFinPrecedent.ValueChanged += h;
                                              sousTotalProduitsEnCoursDebutPrecedent.ValueChanged += h;
-                                         },
+                                         }, Unregister = 
                                          h =>
                                          {
                                              produitsEnCoursFinPrecedent.ValueChanged -= h;
                                              sousTotalProduitsEnCoursDebutPrecedent.ValueChanged -= h;
                                          }
-                                     )
+                                     }
             );
 
             #endregion
@@ -687,36 +687,36 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // 000 = 82 000.
             _ = _provider.SetCell("main.Soustotal produits finis debut.Courant",
                                     new Value<Montant>
-                                    (
-                                        () => produitsFinisDebutCourant.GetValue<Montant>() + coutFabricationCourant.GetValue<Montant>(),
+                                    { Method = 
+                                        () => produitsFinisDebutCourant.GetValue<Montant>() + coutFabricationCourant.GetValue<Montant>(), Register = 
                                         h =>
                                         {
                                             produitsFinisDebutCourant.ValueChanged += h;
                                             coutFabricationCourant.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             produitsFinisDebutCourant.ValueChanged -= h;
                                             coutFabricationCourant.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             _ = _provider.SetCell("main.Soustotal produits finis debut.Precedent",
                                      new Value<Montant>
-                                     (
-                                         () => produitsFinisDebutPrecedent.GetValue<Montant>() + coutFabricationPrecedent.GetValue<Montant>(),
+                                     { Method = 
+                                         () => produitsFinisDebutPrecedent.GetValue<Montant>() + coutFabricationPrecedent.GetValue<Montant>(), Register = 
                                          h =>
                                          {
                                              produitsFinisDebutPrecedent.ValueChanged += h;
                                              coutFabricationPrecedent.ValueChanged += h;
-                                         },
+                                         }, Unregister = 
                                          h =>
                                          {
                                              produitsFinisDebutPrecedent.ValueChanged -= h;
                                              coutFabricationPrecedent.ValueChanged -= h;
                                          }
-                                     )
+                                     }
             );
 
             #endregion
@@ -738,36 +738,36 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // in TotalVisible, and it counts toward activating the annex.
             _ = _provider.SetCell("main.Grand total.Courant",
                                     new Value<Montant>
-                                    (
-                                        () => produitsFinisFinCourant.GetValue<Montant>() + sousTotalProduitsFinisDebutCourant.GetValue<Montant>(),
+                                    { Method = 
+                                        () => produitsFinisFinCourant.GetValue<Montant>() + sousTotalProduitsFinisDebutCourant.GetValue<Montant>(), Register = 
                                         h =>
                                         {
                                             produitsFinisFinCourant.ValueChanged += h;
                                             sousTotalProduitsFinisDebutCourant.ValueChanged += h;
-                                        },
+                                        }, Unregister = 
                                         h =>
                                         {
                                             produitsFinisFinCourant.ValueChanged -= h;
                                             sousTotalProduitsFinisDebutCourant.ValueChanged -= h;
                                         }
-                                    )
+                                    }
                           );
 
             _ = _provider.SetCell("main.Grand total.Precedent",
                                      new Value<Montant>
-                                     (
-                                         () => produitsFinisFinPrecedent.GetValue<Montant>() + sousTotalProduitsFinisDebutPrecedent.GetValue<Montant>(),
+                                     { Method = 
+                                         () => produitsFinisFinPrecedent.GetValue<Montant>() + sousTotalProduitsFinisDebutPrecedent.GetValue<Montant>(), Register = 
                                          h =>
                                          {
                                              produitsFinisFinPrecedent.ValueChanged += h;
                                              sousTotalProduitsFinisDebutPrecedent.ValueChanged += h;
-                                         },
+                                         }, Unregister = 
                                          h =>
                                          {
                                              produitsFinisFinPrecedent.ValueChanged -= h;
                                              sousTotalProduitsFinisDebutPrecedent.ValueChanged -= h;
                                          }
-                                     )
+                                     }
             );
 
             #endregion

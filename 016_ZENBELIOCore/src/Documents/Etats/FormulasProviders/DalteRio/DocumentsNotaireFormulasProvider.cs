@@ -127,14 +127,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                 // per row, so the row count is half the count, rounded away from zero. For
                 // example, 5 directors give 2.5, which rounds to 3 rows, and 4 directors give
                 // exactly 2 rows.
-                AdministrateurColonne[] ListeAdministrateur = new AdministrateurColonne[(int)Math.Round((float)Proprietaires.GetActionnaires().Where(a => a.Fonctions != AdministrateurFonctions.None).Count() / 2f, MidpointRounding.AwayFromZero)];
+                AdministrateurColonne[] ListeAdministrateur = new AdministrateurColonne[(int)Math.Round((float)Proprietaires.GetActionnaires().Where(a => a.Fonctions != AdministrateurFonctions.Aucune).Count() / 2f, MidpointRounding.AwayFromZero)];
                 var fonctionsProvider = new AdministrateurFonctionsProvider();
                 int compteur = 0; int ligne = 0;
                 // With no directors the array is empty, so the else branch shows two blank rows
                 // and the form still has room to write names by hand.
                 if (ListeAdministrateur.Count() > 0)
                 {
-                    foreach (Administrateur admin in Proprietaires.GetActionnaires().Where(a => a.Fonctions != AdministrateurFonctions.None))
+                    foreach (Administrateur admin in Proprietaires.GetActionnaires().Where(a => a.Fonctions != AdministrateurFonctions.Aucune))
                     {
                         // An even counter starts a new row in column 1 and leaves column 2 as
                         // empty strings. An odd counter fills column 2 and moves to the next row.

@@ -463,10 +463,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             // Remboursement location-acquisition
             provider.SetCell("main.Financement.Remboursement location-acquisition.Courant", new Value<ZENBELIO.Data.Types.Montant>(() =>
             {
-                // Only sub-lines under main or secondary sections are counted, so loose lines in
+                // Only sub-lines under obligation lines (long or short term) are counted, so other lines in
                 // the range add nothing.
                 return Chiffrier.GetLignes(ObligationLocationAcquisition).
-                       Where(l => l.Model.LigneType == LigneType.SectionPrincipale || l.Model.LigneType == LigneType.SectionSecondaire).
+                       Where(l => l.Model.LigneType == LigneType.Obligation || l.Model.LigneType == LigneType.CTObligationLocAcq).
                        SelectMany(l => l.SousLignes).
                        Select(sl =>
                        {

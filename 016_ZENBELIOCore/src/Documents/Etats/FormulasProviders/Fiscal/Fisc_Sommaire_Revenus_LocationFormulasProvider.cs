@@ -145,7 +145,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 
 					// The same personal-part amount on the declining-rate basis is used for both
 					// federal and provincial.
-					return Fiscal.GetPartiePersonnelle(PartieType.TauxDegressif);
+					return Fiscal.GetPartiePersonnelle(PartieType.Automobile);
 				}
 			});
 
@@ -158,7 +158,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 						return Montant.Zero;
 					}
 
-					return Fiscal.GetPartiePersonnelle(PartieType.TauxDegressif);
+					return Fiscal.GetPartiePersonnelle(PartieType.Automobile);
 				}
 			});
 
