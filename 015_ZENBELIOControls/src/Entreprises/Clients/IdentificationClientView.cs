@@ -40,7 +40,12 @@ namespace ZENBELIO.Controls.Entreprises.Clients {
             Agricole,
             ComptesBancaires,
             Fournisseurs,
-            PartiePersonnelle
+            PartiePersonnelle,
+            // Other names of the same tabs, as the navigation codes and the schedule use them;
+            // the depreciation classes are on the Fiscal tab.
+            Comptes = ComptesBancaires,
+            MainOeuvre = Fournisseurs,
+            Amortissements = Fiscal
         }
 
         private readonly EntrepriseClientController entrepriseClientController;
