@@ -101,59 +101,56 @@ namespace ZENBELIO.Core.Managers
         {
             // Builds the flag set from the client's current state on every call, with no caching.
             // So Contraintes and ChangeChiffrierContraintes always see the latest activity, legal
-            // form and cost-of-goods option. Each comparison contributes None when it does not
-            // match, so exactly one activity flag is set per known activity. A service activity
-            // also adds StatCommerciale. Several legal forms map to the same acompte flag, and
-            // OR-ing the same flag twice leaves the result unchanged.
-            return (_entrepriseClientProvider.EntrepriseClient.NatureActivites == NatureActivites.Commerciale
-                ? ChiffrierContraintes.NatureActiviteCommerciale
-                : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.NatureActivites == NatureActivites.PourSoiMême
-                       ? ChiffrierContraintes.NatureActivitePourSoiMême
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.NatureActivites == NatureActivites.Immobiliere
-                       ? ChiffrierContraintes.NatureActiviteImmobiliere
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.NatureActivites == NatureActivites.Service
-                       ? ChiffrierContraintes.NatureActiviteService | ChiffrierContraintes.StatCommerciale
-                       : ChiffrierContraintes.None)
+            // form and cost-of-goods option. Each comparison contributes Aucune when it does not
+            // match, so exactly one activity flag and one legal-form flag are set; the model keeps
+            // an item only when each of its constraint groups (activity, legal form, cost of goods
+            // sold, comprehensive income) shares a flag with these.
+            return (_entrepriseClientProvider.EntrepriseClient.NatureActivites == NatureActivites.Entreprise
+                ? ChiffrierContraintes.Entreprise
+                : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.NatureActivites == NatureActivites.Agricole
+                       ? ChiffrierContraintes.Agricole
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.NatureActivites == NatureActivites.Location
+                       ? ChiffrierContraintes.Location
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.NatureActivites == NatureActivites.Global
+                       ? ChiffrierContraintes.TouteNature
+                       : ChiffrierContraintes.Aucune)
 
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Enregistree
-                       ? ChiffrierContraintes.AcomptesProvisionnelEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Incorporee
-                       ? ChiffrierContraintes.AcomptesProvisionnelNonEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Personnelle
-                       ? ChiffrierContraintes.AcomptesProvisionnelEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Association
-                       ? ChiffrierContraintes.AcomptesProvisionnelNonEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.NonIncorporee
-                       ? ChiffrierContraintes.AcomptesProvisionnelEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.SansActionnaires
-                       ? ChiffrierContraintes.AcomptesProvisionnelEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.SansBut
-                       ? ChiffrierContraintes.AcomptesProvisionnelNonEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Enregistree
-                       ? ChiffrierContraintes.AcomptesProvisionnelEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.CoopératifNonIcop
-                       ? ChiffrierContraintes.AcomptesProvisionnelEnregistre
-                       : ChiffrierContraintes.None)
-                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.SocieteCivile
-                       ? ChiffrierContraintes.AcomptesProvisionnelEnregistre
-                       : ChiffrierContraintes.None)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires
+                       ? ChiffrierContraintes.Particulier
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Co_Exploitation
+                       ? ChiffrierContraintes.CoExploitation
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Nom_Collectif
+                       ? ChiffrierContraintes.NomCollectif
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Participation
+                       ? ChiffrierContraintes.Participation
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Capital_Action
+                       ? ChiffrierContraintes.CapitalAction
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Succession
+                       ? ChiffrierContraintes.Succession
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.OSBL
+                       ? ChiffrierContraintes.OSBL
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Fiducie
+                       ? ChiffrierContraintes.Fiducie
+                       : ChiffrierContraintes.Aucune)
+                   | (_entrepriseClientProvider.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Commandite
+                       ? ChiffrierContraintes.Commandite
+                       : ChiffrierContraintes.Aucune)
 
                    | (_entrepriseClientProvider.EntrepriseClient.Mandat.CoutMarchandisesVendues
-                       ? ChiffrierContraintes.StatCoutMarchandisesVendues
-                       : ChiffrierContraintes.StatMargeBrute)
+                       ? ChiffrierContraintes.CMV
+                       : ChiffrierContraintes.NotCMV)
 
-                   | ChiffrierContraintes.Validite;
+                   | ChiffrierContraintes.DefaultResultatsEtendus;
         }
 
         public void New()

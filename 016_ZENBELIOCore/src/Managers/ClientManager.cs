@@ -1566,14 +1566,14 @@ namespace ZENBELIO.Core.Managers
             // balance.
             var vd = chiffrierFormulas.GetLignes("s140000").Sum(ligne => ligne.BalanceVerificationDebit.Value);
             
-            if (this.entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.Commercial)
+            if (this.entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.Entreprise)
                 vd += chiffrierFormulas.GetLignes("s150000").Sum(ligne => ligne.Courant.Value);
 
             // The stock line pair depends on the nature of the activity and the mandate flags.
             // Commercial activity is checked before the cost-of-goods-sold flag.
             string noLigneStockDebut;
             string noLigneStockFin;
-            if (this.entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.Commercial)
+            if (this.entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.Entreprise)
             {
                 //Variation de stock
                 if (!this.entrepriseClientManager.EntrepriseClient.Mandat.CoutMarchandisesVendues)

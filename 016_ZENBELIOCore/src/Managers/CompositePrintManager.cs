@@ -95,7 +95,7 @@ namespace ZENBELIO.Core.Managers
 				EtatTypes.FraisAdministratifs,
 				EtatTypes.FraisFinanciers
 			};
-			if (entrepriseClientManager.EntrepriseClient.NatureActivites != NatureActivites.ConstructionSimple)
+			if (entrepriseClientManager.EntrepriseClient.NatureActivites != NatureActivites.Location)
 			{
 				etats.Add(EtatTypes.ResultatsLocatifs);
 			}
@@ -115,7 +115,7 @@ namespace ZENBELIO.Core.Managers
 				.Add(lettreFactory.BuildDocument(LettreTypes.RapportVerificateurCPA))
 				.Add(lettreFactory.BuildDocument(LettreTypes.NotesDalteRio))
 				.OpenTableOfContentEntry("ÉTATS FINANCIERS", true)
-				.Add(entrepriseClientManager.EntrepriseClient.NatureActivites != NatureActivites.ConstructionSimple
+				.Add(entrepriseClientManager.EntrepriseClient.NatureActivites != NatureActivites.Location
 					? etatFactory.BuildDocument(EtatTypes.Resultat)
 					: etatFactory.BuildDocument(EtatTypes.ResultatsLocatifs))
 				.Add(etatFactory.BuildDocument(EtatTypes.ResultatEtendu))

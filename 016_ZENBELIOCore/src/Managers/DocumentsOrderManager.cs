@@ -187,7 +187,7 @@ namespace ZENBELIO.Core.Managers
 
                 // Liste des notes limité par rapport au type de compagnie.
                 if (_entrepriseClientManager.EntrepriseClient != null &&
-                    _entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.SocieteMembreMutuelle)
+                    _entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.OSBL)
                 {
                     // Saved files can predate the mutual-member legal form or a switch to it. The
                     // note is appended at the end rather than after NC_Dettes_Long_Terme.
@@ -398,7 +398,7 @@ namespace ZENBELIO.Core.Managers
             }
 
             if (_entrepriseClientManager.EntrepriseClient != null &&
-                _entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.SocieteMembreMutuelle)
+                _entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.OSBL)
             {
                 retour.Insert(retour.IndexOf(NoteTypes.NC_Dettes_Long_Terme) + 1, NoteTypes.NC_Apports_Reportes);
             }

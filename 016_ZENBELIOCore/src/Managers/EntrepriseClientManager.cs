@@ -274,8 +274,8 @@ namespace ZENBELIO.Core.Managers
                 _entrepriseClient = new EntrepriseClient(_documentProvider)
                                         {
                                             IDDossier = idDossier,
-                                            EntiteJuridique = EntiteJuridique.SocieteParActions,
-                                            NatureActivites = NatureActivites.Commerciale
+                                            EntiteJuridique = EntiteJuridique.Societe_Capital_Action,
+                                            NatureActivites = NatureActivites.Entreprise
                                         };
                 _entrepriseClient.Periodes.Courant.Debut = new DateTime(int.Parse(activeYearProvider.Year), 1, 1);
                 _entrepriseClient.Periodes.Courant.Fin = new DateTime(int.Parse(activeYearProvider.Year), 12, 31);
@@ -384,7 +384,7 @@ namespace ZENBELIO.Core.Managers
         {
             get
             {
-                return EntrepriseClient == null ? EntiteJuridique.SocieteParActions : EntrepriseClient.EntiteJuridique;
+                return EntrepriseClient == null ? EntiteJuridique.Societe_Capital_Action : EntrepriseClient.EntiteJuridique;
             }
         }
     }

@@ -433,7 +433,7 @@ namespace ZENBELIO.Core.Managers
                 etatDescriptors.Insert(idx, new EtatDescriptor("ZENBELIO.Core.Documents.Etats.Models.NotesComplementaires.NC_Troupeau_Reproducteur.htm", NoteTypes.NC_Troupeau_Reproducteur, new NC_Troupeau_ReproducteurFormulasProvider().FormulasProvider) {  IsNote = true, Shortcut = "TR" });
             }
 
-            if (entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.SocieteEnCommandite)
+            if (entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Commandite)
             {
                 // `dluDescriptor` is assigned inside the array initializer in the same way, so
                 // NC_Apports_Reportes lands right after the long-term debt note. When the legal

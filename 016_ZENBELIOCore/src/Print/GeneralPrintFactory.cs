@@ -65,7 +65,7 @@ namespace ZENBELIO.Core.Print
 			document.Add(new TOCElement(document.GetTableOfContent()));
 			
 			// On imprime les signatures à la fin de pages titre pour les rapports
-			if (typeMandat == TypeRapport.Nmi || typeMandat == TypeRapport.Ncl)
+			if (typeMandat == TypeRapport.Notes_Etats_Financiers_APCI_AVEC_NOTE || typeMandat == TypeRapport.Notes_Etats_Financiers_APCI_STANDARD_AVEC_NOTE)
 			{
                 var signature = _signatureProvider.GetSignature(TypeSignature.ComptableSignataire).GetSignature();
 				document.Add(new SignatureBlockElement(signature, _entrepriseClientManager.EntrepriseClient.ComptableSignataire, _entrepriseClientManager.EntrepriseClient.SignatureDalteRio, true).GetBlockSignature());

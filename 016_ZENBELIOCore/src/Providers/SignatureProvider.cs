@@ -442,24 +442,24 @@ namespace ZENBELIO.Core.Providers
                     // statement gets the same suffix. Legal forms not listed give no suffix.
                     switch (_entrepriseClientManager.EntrepriseClient.EntiteJuridique)
                     {
-                        case EntiteJuridique.Copropriete:
+                        case EntiteJuridique.Co_Exploitation:
                             item.Text = ", copropriétaire";
                             break;
-                        case EntiteJuridique.SeulPropriétaire:
+                        case EntiteJuridique.Particulier_En_Affaires:
                             item.Text = ", propriétaire";
                             break;
-                        case EntiteJuridique.Commandite:
+                        case EntiteJuridique.Societe_Commandite:
                             item.Text = ", commandité";
                             break;
-                        case EntiteJuridique.SocieteDePersonnes:
-                        case EntiteJuridique.SoicieteEnCommandite:
+                        case EntiteJuridique.Societe_Nom_Collectif:
+                        case EntiteJuridique.Societe_Participation:
                             item.Text = ", associé";
                             break;
-                        case EntiteJuridique.Compagnie:
-                        case EntiteJuridique.CoopPrimaire:
+                        case EntiteJuridique.Societe_Capital_Action:
+                        case EntiteJuridique.OSBL:
                             item.Text = ", administrateur";
                             break;
-                        case EntiteJuridique.FiducieAgricole:
+                        case EntiteJuridique.Fiducie:
                             item.Text = ", fiduciaire";
                             break;
                         default:

@@ -61,7 +61,7 @@ namespace ZENBELIO.Core.Diagnostics.Chiffrier
                 return;
             if (EntrepriseClient.Mandat.MethodeComptabilite == Comptabilite)
                 return;
-            if (EntrepriseClient.EntiteJuridique == EntiteJuridique.StaticBNR)
+            if (EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Capital_Action)
                 return;
 
             // Zero-balance lines are left out on both sides, so a revenue or expense at zero

@@ -80,7 +80,7 @@ namespace ZENBELIO.Core.Diagnostics.Chiffrier
     {
       // With no client, or another activity type, the check produces nothing, so the run reports
       // success.
-      if (entrepriseClientManager.EntrepriseClient == null || entrepriseClientManager.EntrepriseClient.NatureActivites != Data.Entreprises.Clients.NatureActivites.DecClient) return;
+      if (entrepriseClientManager.EntrepriseClient == null || entrepriseClientManager.EntrepriseClient.NatureActivites != Data.Entreprises.Clients.NatureActivites.Agricole) return;
 
       // Covers every line of the worksheet, not a selection. The query is lazy and runs once for
       // each loop below.

@@ -42,7 +42,7 @@ namespace ZENBELIO.Core.Diagnostics.Etats
         {
             // Associations and this succession type have no capital statement, so nothing is
             // reported; a null client throws here.
-            if(_entrepriseClientManager.EntrepriseClient.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Association || _entrepriseClientManager.EntrepriseClient.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.SuccessionNonApparenteSansEmployeur)
+            if(_entrepriseClientManager.EntrepriseClient.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.OSBL || _entrepriseClientManager.EntrepriseClient.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Succession)
                 return;
 
             // Both capital statements are recomputed, whichever one is then read.
@@ -61,7 +61,7 @@ namespace ZENBELIO.Core.Diagnostics.Etats
 
         private string GetTypecapital()
         {
-            if(_entrepriseClientManager.EntrepriseClient.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Particulier)
+            if(_entrepriseClientManager.EntrepriseClient.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Particulier_En_Affaires)
                 return "du propriétaire";
             else
                 return "des associés";
@@ -85,7 +85,7 @@ namespace ZENBELIO.Core.Diagnostics.Etats
 
             string _Source = string.Empty;
 
-            if(_entrepriseClientManager.EntrepriseClient.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Particulier)
+            if(_entrepriseClientManager.EntrepriseClient.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Particulier_En_Affaires)
             {
                 _Source = "CP";
 

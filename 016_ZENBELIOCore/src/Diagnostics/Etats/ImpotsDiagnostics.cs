@@ -34,7 +34,7 @@ namespace ZENBELIO.Core.Diagnostics.Etats
         {
             // Skips entirely when there is no client, the entity is not a SocieteParActions, or
             // neither tax note is activated, so nothing at all is reported in those cases.
-            if (this.entrepriseClientManager.EntrepriseClient == null || this.entrepriseClientManager.EntrepriseClient.EntiteJuridique != EntiteJuridique.SocieteParActions || (!this.etatsManager.GetEtat(NoteTypes.NC_Impots_Sur_Benefices).Activated && !this.etatsManager.GetEtat(NoteTypes.NC_Actif_Passif_Impots_Futurs).Activated))
+            if (this.entrepriseClientManager.EntrepriseClient == null || this.entrepriseClientManager.EntrepriseClient.EntiteJuridique != EntiteJuridique.Societe_Capital_Action || (!this.etatsManager.GetEtat(NoteTypes.NC_Impots_Sur_Benefices).Activated && !this.etatsManager.GetEtat(NoteTypes.NC_Actif_Passif_Impots_Futurs).Activated))
             {
                 return;
             }

@@ -45,24 +45,23 @@ namespace ZENBELIO.Core.Diagnostics.Etats
             // test and so always reports success; any other form throws.
             switch (_entrepriseClientManager.EntrepriseClient.EntiteJuridique)
             {
-                case EntiteJuridique.EntrepriseIndividuelle:
+                case EntiteJuridique.Particulier_En_Affaires:
                     EtatFormulas.GetEtat(EtatTypes.CapitalProprietaire).Invalidate();
                     TestSoldeProprietaire(_results);
-                    goto case EntiteJuridique.DeclarationFiducie;
-                case EntiteJuridique.SocieteEnNomCollectif:
-                case EntiteJuridique.SocietePartenariatValeurImmobiliere:
-                case EntiteJuridique.SocietePartenariatValeurVariable:
-                case EntiteJuridique.SocieteAutre:
+                    goto case EntiteJuridique.Fiducie;
+                case EntiteJuridique.Societe_Nom_Collectif:
+                case EntiteJuridique.Societe_Participation:
+                case EntiteJuridique.Societe_Commandite:
+                case EntiteJuridique.Co_Exploitation:
                     EtatFormulas.GetEtat(EtatTypes.CapitalAssocies).Invalidate();
                     TestSoldeAssocies(_results);
-                    goto case EntiteJuridique.DeclarationFiducie;
-                case EntiteJuridique.SocieteParActions:
-                case EntiteJuridique.AutreOCDESC:
-                case EntiteJuridique.AutreNonOCDESC:
+                    goto case EntiteJuridique.Fiducie;
+                case EntiteJuridique.Societe_Capital_Action:
+                case EntiteJuridique.OSBL:
                     EtatFormulas.GetEtat(EtatTypes.BNR).Invalidate();
                     TestSoldeActionnaires(_results);
-                    goto case EntiteJuridique.DeclarationFiducie;
-                case EntiteJuridique.DeclarationFiducie:
+                    goto case EntiteJuridique.Fiducie;
+                case EntiteJuridique.Fiducie:
                     if (_results.Count == 0)
                     {
                         results.Add(_AllSuccess);

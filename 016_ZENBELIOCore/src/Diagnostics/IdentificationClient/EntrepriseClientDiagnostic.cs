@@ -50,7 +50,7 @@ namespace ZENBELIO.Core.Diagnostics.IdentificationClient
 
             // Applies only when the current period ends on or after 14 December 2021; earlier
             // year-ends keep the report type.
-            if (typeRapport == TypeRapport.MissionDExamenTexte && fin >= new System.DateTime(2021, 12, 14))
+            if (typeRapport == TypeRapport.Mission_Examen && fin >= new System.DateTime(2021, 12, 14))
             {
                 AddError("Pour se conformer à la norme canadienne pour services connexes (NCSC 4200) entrée en vigueur le 14 décembre 2021, veuillez changer le type de rapport pour Compilation", "ID");
             }

@@ -104,22 +104,22 @@ namespace ZENBELIO.Core.Lettres.Conditions
             // has just cleared, so it ends up null; legal forms without a case also leave it null.
             switch (_currentEntiteJuridique)
             {
-                case EntiteJuridique.ENTREPRISE:
+                case EntiteJuridique.Particulier_En_Affaires:
                     _currentSection = chiffrier.Sections["300000"];
                     break;
-                case EntiteJuridique.SENC:
-                case EntiteJuridique.SPLP:
-                case EntiteJuridique.SPM:
-                case EntiteJuridique.SENCREC:
+                case EntiteJuridique.Societe_Nom_Collectif:
+                case EntiteJuridique.Societe_Commandite:
+                case EntiteJuridique.Societe_Participation:
+                case EntiteJuridique.Co_Exploitation:
                     _currentSection = chiffrier.Sections["310000"];
                     break;
-                case EntiteJuridique.OBNL:
-                case EntiteJuridique.OBNLST:
+                case EntiteJuridique.Societe_Capital_Action:
+                case EntiteJuridique.OSBL:
                     _currentSection = chiffrier.Sections["330000"];
                     break;
-                case EntiteJuridique.OBSIA:
+                case EntiteJuridique.Fiducie:
                     break;
-                case EntiteJuridique.PERSPHYS:
+                case EntiteJuridique.Succession:
                     _currentSection = null;
                     break;
             }

@@ -77,7 +77,7 @@ namespace ZENBELIO.Core.Lettres.Conditions
             {
                 return false;
             }
-            return _currentEntrepriseClient.EntiteJuridique == EntiteJuridique.OBNL;
+            return _currentEntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Capital_Action;
         }
 
         public event EventHandler ResultChanged;

@@ -79,7 +79,7 @@ namespace ZENBELIO.Core.Lettres.Conditions
 
       // Only the quality-control report type returns false; any new report type added later will
       // return true.
-      return _currentEntrepriseClient.Mandat.TypeRapport != TypeRapport.ControleQualite;
+      return _currentEntrepriseClient.Mandat.TypeRapport != TypeRapport.Aucun;
     }
 
     #endregion Méthodes

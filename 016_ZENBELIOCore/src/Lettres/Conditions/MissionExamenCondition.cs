@@ -80,13 +80,13 @@ namespace ZENBELIO.Core.Lettres.Conditions
             {
                 // Report type Missing counts as a review mission, so a new mandate without a
                 // report type gets the review passages.
-                case TypeRapport.Missing:
+                case TypeRapport.Aucun:
                     isMission = true;
                     break;
-                case TypeRapport.FermetureExamen:
+                case TypeRapport.Mission_Examen:
                     isMission = true;
                     break;
-                case TypeRapport.ClotureExamen:
+                case TypeRapport.Mission_Examen_Informations_Financieres:
                     isMission = true;
                     break;                
             }

@@ -77,7 +77,7 @@ namespace ZENBELIO.Core.Lettres.Conditions
       if (_currentEntrepriseClient == null)
         return false;
 
-      return _currentEntrepriseClient.Mandat.TypeRapport != TypeRapport.VerificationCompilation;
+      return _currentEntrepriseClient.Mandat.TypeRapport != TypeRapport.Compilation;
     }
 
     #endregion Méthodes

@@ -77,9 +77,9 @@ namespace ZENBELIO.Core.Lettres.Variables
             {
                 switch (EntrepriseClient.EntiteJuridique)
                 {
-                    case EntiteJuridique.ProprietaireUnique:
+                    case EntiteJuridique.Particulier_En_Affaires:
                         return "Au propriétaire de";
-                    case EntiteJuridique.Corporation:
+                    case EntiteJuridique.Societe_Capital_Action:
                         // The examination report on financial information addresses directors;
                         // every other letter addresses shareholders.
                         if (!LettreTypes.RapportMissionExamenInfosFinancieres.Equals(document))
@@ -87,13 +87,13 @@ namespace ZENBELIO.Core.Lettres.Variables
 
                         return EntrepriseClient.Proprietaires.GetProprietaires().Count() <= 1 ? "À l'administrateur de" : "Aux administrateurs de";
 
-                    case EntiteJuridique.Partenariat:
-                    case EntiteJuridique.SociétéEnCommandite:
-                    case EntiteJuridique.SociétéEnNomCollectif:
-                    case EntiteJuridique.GroupeParent:
+                    case EntiteJuridique.Societe_Participation:
+                    case EntiteJuridique.Societe_Commandite:
+                    case EntiteJuridique.Societe_Nom_Collectif:
+                    case EntiteJuridique.Co_Exploitation:
                         return "Aux associés de";
 
-                    case EntiteJuridique.SuccessionDecedee:
+                    case EntiteJuridique.Succession:
                         return "Aux héritiers de la";
                     case EntiteJuridique.Fiducie:
                         return "Aux fiduciaires de la";

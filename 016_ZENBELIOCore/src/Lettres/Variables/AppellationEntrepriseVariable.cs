@@ -33,9 +33,9 @@ namespace ZENBELIO.Core.Lettres.Variables
             {
                 switch (EntrepriseClient.EntiteJuridique)
                 {
-                    case EntiteJuridique.Corporation:
+                    case EntiteJuridique.Societe_Capital_Action:
                         return "la société";
-                    case EntiteJuridique.SuccessionDecedee:
+                    case EntiteJuridique.Succession:
                         return "l'exécuteur";
                     case EntiteJuridique.Fiducie:
                         return "la fiducie";

@@ -41,20 +41,19 @@ namespace ZENBELIO.Core.Lettres.Variables
                 // in net assets rather than capital. A form with no case here gives an empty text.
                 switch (EntrepriseClient.EntiteJuridique)
                 {
-                    case EntiteJuridique.EntrepriseIndividuelle:
+                    case EntiteJuridique.Particulier_En_Affaires:
                         return "du capital du propriétaire";
 
-                    case EntiteJuridique.CoEntrepriseIndividuelle:
-                    case EntiteJuridique.CoOperative:
+                    case EntiteJuridique.Co_Exploitation:
                         return "du capital des copropriétaires";
 
 
                     // Both partnership variants share the same wording.
-                    case EntiteJuridique.Partnership:
-                    case EntiteJuridique.Partnership2020:
+                    case EntiteJuridique.Societe_Nom_Collectif:
+                    case EntiteJuridique.Societe_Participation:
                         return "du capital des associés";
 
-                    case EntiteJuridique.Corporation:
+                    case EntiteJuridique.Societe_Capital_Action:
                         return "du capital des actionnaires";
 
                     case EntiteJuridique.Succession:
@@ -63,7 +62,7 @@ namespace ZENBELIO.Core.Lettres.Variables
                     case EntiteJuridique.Fiducie:
                         return "du capital des fiduciaires";
 
-                    case EntiteJuridique.Association:
+                    case EntiteJuridique.OSBL:
                         return "de l'évolution des actifs nets";
                 }
             }

@@ -42,7 +42,7 @@ namespace ZENBELIO.Core.Print.Elements
 				string message = "ÉTATS FINANCIERS";
 				if (_entrepriseClient != null)
 				{
-					if (_entrepriseClient.Mandat.TypeRapport == ZENBELIO.Data.Entreprises.Clients.Mandats.TypeRapport.Etats)
+					if (_entrepriseClient.Mandat.TypeRapport == ZENBELIO.Data.Entreprises.Clients.Mandats.TypeRapport.Mission_Examen_Informations_Financieres)
 					{
 						message = "INFORMATIONS FINANCIÈRES";
 						switch (_entrepriseClient.Mandat.TypeDalteRio)
@@ -120,7 +120,7 @@ namespace ZENBELIO.Core.Print.Elements
 			_withBorders = withBorders;
 
 			// modification pour le nouveau format IF de l'APCI
-			_APCIFormat = entrepriseClient.Mandat.TypeRapport == Data.Entreprises.Clients.Mandats.TypeRapport.ValeurApci || entrepriseClient.Mandat.TypeRapport == Data.Entreprises.Clients.Mandats.TypeRapport.ValeurJugement;
+			_APCIFormat = entrepriseClient.Mandat.TypeRapport == Data.Entreprises.Clients.Mandats.TypeRapport.Notes_Etats_Financiers_APCI || entrepriseClient.Mandat.TypeRapport == Data.Entreprises.Clients.Mandats.TypeRapport.Notes_Etats_Financiers_APCI_STANDARD;
 		}
 
 		#region IPrintableElement Members

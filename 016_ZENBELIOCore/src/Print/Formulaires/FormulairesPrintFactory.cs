@@ -88,7 +88,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 														// financières" wording and every other value selects
 														// "états financiers", so all three must change
 														// together.
-														document.Add(new TextElement("CONSENTEMENT POUR LA TRANSMISSION ÉLECTRONIQUE DES " + (_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.InformationsFinancieres ? "INFORMATIONS FINANCIÈRES" : "ÉTATS FINANCIERS"), labelFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center });
+														document.Add(new TextElement("CONSENTEMENT POUR LA TRANSMISSION ÉLECTRONIQUE DES " + (_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.Mission_Examen_Informations_Financieres ? "INFORMATIONS FINANCIÈRES" : "ÉTATS FINANCIERS"), labelFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center });
 														document.Add(new EmptyRowElement(35));
 
 														// In this form only the first flag of
@@ -107,7 +107,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 															new EmptyRowElement(15),
 															new TextElement(institution, boldFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center},
 															new EmptyRowElement(15),
-															new TextElement($"les {(_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.InformationsFinancieres ? "informations financières préparées" : "états financiers préparés" )} pour le compte de l'entreprise ci-haut mentionnée.", standardFont),
+															new TextElement($"les {(_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.Mission_Examen_Informations_Financieres ? "informations financières préparées" : "états financiers préparés" )} pour le compte de l'entreprise ci-haut mentionnée.", standardFont),
 															new EmptyRowElement(15),
 															new TextElement("Seul le personnel chargé de l'analyse et du suivi financier de l'entreprise aura accès aux documents faisant l'objet de ce consentement.", standardFont),
 															new EmptyRowElement(15),
@@ -120,7 +120,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 														// format. A client with no current period fails
 														// here, during rendering.
 														document.Add(new SectionElement(new IElement[] {
-															new TextElement($"Les {(_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.InformationsFinancieres ? "informations financières" : "états financiers")} de mon entreprise, se terminant le", standardFont),
+															new TextElement($"Les {(_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.Mission_Examen_Informations_Financieres ? "informations financières" : "états financiers")} de mon entreprise, se terminant le", standardFont),
 															new EmptyRowElement(15),
 															new TextElement(string.Format(new LongDateStringFormatter(), "{0:LDO}", _entrepriseClientManager.EntrepriseClient.Periodes.Courant.Fin), boldFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center},
 															new EmptyRowElement(15),
@@ -148,7 +148,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 
 													document.PageBreak(new PageProperties {Margins = new System.Drawing.Printing.Margins()});
 														document.Add(new ImageElement(Resources.FinanciereAgricole));
-														document.Add(new TextElement("CONSENTEMENT POUR LA TRANSMISSION ÉLECTRONIQUE DES " + (_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.InformationsFinancieres ? "INFORMATIONS FINANCIÈRES" : "ÉTATS FINANCIERS"), labelFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center });
+														document.Add(new TextElement("CONSENTEMENT POUR LA TRANSMISSION ÉLECTRONIQUE DES " + (_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.Mission_Examen_Informations_Financieres ? "INFORMATIONS FINANCIÈRES" : "ÉTATS FINANCIERS"), labelFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center });
 														document.Add(new EmptyRowElement(35));
 
 														// The extra arguments 0 and false are passed only in
@@ -163,7 +163,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 														// instead centers the firm and institution names on
 														// lines of their own.
 														document.Add(new SectionElement(new IElement[] {
-															new JustifiedTextElement($"Le présent formulaire vise à obtenir un consentement autorisant la firme comptable {_commonDataManager.Cabinet.RaisonSociale} à transmettre, par voie électronique, à la Financière agricole du Québec les {(_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.InformationsFinancieres ? @"informations financières préparées" : @"états financiers préparés")} pour le compte de l'entreprise agricole ou forestière ci-haut mentionnée. ", standardFont),
+															new JustifiedTextElement($"Le présent formulaire vise à obtenir un consentement autorisant la firme comptable {_commonDataManager.Cabinet.RaisonSociale} à transmettre, par voie électronique, à la Financière agricole du Québec les {(_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.Mission_Examen_Informations_Financieres ? @"informations financières préparées" : @"états financiers préparés")} pour le compte de l'entreprise agricole ou forestière ci-haut mentionnée. ", standardFont),
 														new EmptyRowElement(15),
 														new JustifiedTextElement("Seul le personnel de La Financière agricole du Québec chargé de l'analyse et du suivi financier des entreprises agricoles ou forestières aura accès aux documents faisant l'objet de ce consentement. ", standardFont),
 														new EmptyRowElement(15),
@@ -173,7 +173,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 														document.Add(new EmptyRowElement(30));
 
 														document.Add(new SectionElement(new IElement[] {
-															new JustifiedTextElement($"Les {(_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.InformationsFinancieres ? @"informations financières" : @"états financiers")} de mon entreprise agricole ou forestière, se terminant le {string.Format(new LongDateStringFormatter(), "{0:LDO}", _entrepriseClientManager.EntrepriseClient.Periodes.Courant.Fin)}, peuvent être communiqués à La Financière agricole du Québec pour lui permettre d'effectuer l'analyse et le suivi de la situation financière de l'entreprise.", standardFont),
+															new JustifiedTextElement($"Les {(_entrepriseClientManager.EntrepriseClient.Mandat.TypeRapport == TypeRapport.Mission_Examen_Informations_Financieres ? @"informations financières" : @"états financiers")} de mon entreprise agricole ou forestière, se terminant le {string.Format(new LongDateStringFormatter(), "{0:LDO}", _entrepriseClientManager.EntrepriseClient.Periodes.Courant.Fin)}, peuvent être communiqués à La Financière agricole du Québec pour lui permettre d'effectuer l'analyse et le suivi de la situation financière de l'entreprise.", standardFont),
 															new EmptyRowElement(15),
 															new SignatureElement()
 														}, "3", "Consentement", 5));
@@ -400,7 +400,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 															// For a sole owner, Cast throws if the owner list
 															// holds any other owner type, even though the null
 															// check allows an empty list.
-															case EntiteJuridique.ProprietaireUnique:
+															case EntiteJuridique.Particulier_En_Affaires:
 																var proprietaireUnique = proprietaires.Cast<IProprietaireUnique>().FirstOrDefault();
 																if (proprietaireUnique != null)
 																	nas = (string)proprietaireUnique.NAS;
@@ -409,20 +409,20 @@ namespace ZENBELIO.Core.Print.Formulaires
 															// partner's SIN. First throws when the owner list is
 															// empty, and Cast throws on any owner that is not
 															// IAssocie.
-															case EntiteJuridique.SocieteIndividus:
-															case EntiteJuridique.Coproprietaires:
-															case EntiteJuridique.Cooperative:
-															case EntiteJuridique.SocieteParts:
+															case EntiteJuridique.Societe_Nom_Collectif:
+															case EntiteJuridique.Co_Exploitation:
+															case EntiteJuridique.Societe_Participation:
+															case EntiteJuridique.Societe_Commandite:
 																nasPartenaire = (string)proprietaires.Cast<IAssocie>().First().NAS;
 																break;
 															// Both the company and the family trust use
 															// NoIdentSociete, but each goes into a different
 															// box. Legal forms not listed leave every identifier
 															// blank.
-															case EntiteJuridique.Societe:
+															case EntiteJuridique.Societe_Capital_Action:
 																providential = entreprise.NumerosProvinciaux.NoIdentSociete;
 																break;
-															case EntiteJuridique.FiducieFamiliale:
+															case EntiteJuridique.Fiducie:
 																fiducie = entreprise.NumerosProvinciaux.NoIdentSociete;
 																break;
 														}
@@ -432,7 +432,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 															new ColumnsElement.Column(printWidth:0.37F, element: new ElementContainer()
 																	.Add(new ColumnsElement(new[]
 																	{
-																		new ColumnsElement.Column(0.07F, new CheckboxElement { Checked = (entreprise.EntiteJuridique == EntiteJuridique.ProprietaireUnique)}),
+																		new ColumnsElement.Column(0.07F, new CheckboxElement { Checked = (entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires)}),
 																		new ColumnsElement.Column(0.93f, new ElementContainer()
 																		.Add(new TextElement("Propriétaire unique", noticeFont))
 																		.Add(new ColumnsElement(new[]
@@ -451,7 +451,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 																	.Add(new EmptyRowElement(4))
 																	.Add(new ColumnsElement(new[]
 																	{
-																		new ColumnsElement.Column(0.07F, new CheckboxElement { Checked = (entreprise.EntiteJuridique == EntiteJuridique.Coproprietaires || entreprise.EntiteJuridique == EntiteJuridique.SocieteIndividus || entreprise.EntiteJuridique == EntiteJuridique.SocieteParts || entreprise.EntiteJuridique == EntiteJuridique.Cooperative) }),
+																		new ColumnsElement.Column(0.07F, new CheckboxElement { Checked = (entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation || entreprise.EntiteJuridique == EntiteJuridique.Societe_Nom_Collectif || entreprise.EntiteJuridique == EntiteJuridique.Societe_Commandite || entreprise.EntiteJuridique == EntiteJuridique.Societe_Participation) }),
 																		new ColumnsElement.Column(0.93f, new ElementContainer()
 																		.Add(new TextElement($"Copropriétaire ou société de personne{Environment.NewLine}(5 membres ou moins)", noticeFont))
 																		.Add(new ColumnsElement(new[]
@@ -484,13 +484,13 @@ namespace ZENBELIO.Core.Print.Formulaires
 																	.Add(new EmptyRowElement(4))
 																	.Add(new ColumnsElement(new[]
 																	{
-																		new ColumnsElement.Column(0.1F, new CheckboxElement { Checked = entreprise.EntiteJuridique == EntiteJuridique.Societe }),
+																		new ColumnsElement.Column(0.1F, new CheckboxElement { Checked = entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action }),
 																		new ColumnsElement.Column(0.9F, new TextElement("Société", noticeFont))
 																	}))
 																	.Add(new EmptyRowElement(4))
 																	.Add(new ColumnsElement(new[]
 																	{
-																		new ColumnsElement.Column(0.1F, new CheckboxElement { Checked = entreprise.EntiteJuridique == EntiteJuridique.FiducieFamiliale }),
+																		new ColumnsElement.Column(0.1F, new CheckboxElement { Checked = entreprise.EntiteJuridique == EntiteJuridique.Fiducie }),
 																		new ColumnsElement.Column(0.9F, new TextElement("Fiducie", noticeFont))
 																	}))
 																),

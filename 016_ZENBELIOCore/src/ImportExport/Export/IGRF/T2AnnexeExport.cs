@@ -137,7 +137,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
             // Meal and entertainment expenses are exported only for clients whose activity is
             // professional; for any other nature of activity the line is skipped even if the cell
             // has a value.
-            if (entrepriseClientManager.EntrepriseClient.NatureActivites == Data.Entreprises.Clients.NatureActivites.Professionnelle)
+            if (entrepriseClientManager.EntrepriseClient.NatureActivites == Data.Entreprises.Clients.NatureActivites.Entreprise)
             {
                 celll = etats.GetCell(EtatTypes.Fisc_Sommaire_Revenus, "main.Ajouts", "Frais Repas Representation", "Federal");
 

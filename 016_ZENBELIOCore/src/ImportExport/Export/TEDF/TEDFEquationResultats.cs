@@ -212,11 +212,11 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
                     {
                         // For these legal entity types the amount is reported under 100100 instead
                         // of 100108, sign-inverted either way.
-                        if (entreprise.EntiteJuridique.Equals(EntiteJuridique.AutreIndividu)
-                           || entreprise.EntiteJuridique.Equals(EntiteJuridique.SocietePersonnes)
-                           || entreprise.EntiteJuridique.Equals(EntiteJuridique.SocieteAgricoleParts)
-                           || entreprise.EntiteJuridique.Equals(EntiteJuridique.AutreEntreprise)
-                           || entreprise.EntiteJuridique.Equals(EntiteJuridique.Corporation))
+                        if (entreprise.EntiteJuridique.Equals(EntiteJuridique.Particulier_En_Affaires)
+                           || entreprise.EntiteJuridique.Equals(EntiteJuridique.Societe_Nom_Collectif)
+                           || entreprise.EntiteJuridique.Equals(EntiteJuridique.Societe_Participation)
+                           || entreprise.EntiteJuridique.Equals(EntiteJuridique.Co_Exploitation)
+                           || entreprise.EntiteJuridique.Equals(EntiteJuridique.Societe_Capital_Action))
                         {
                                 tedfs.Add((CodeTEDF)"100100", sl.CourantInverse.Round());                            
                         }

@@ -151,7 +151,7 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 					break;
 				case "100108":
 					// For these legal entity types the amount goes to 100100 instead of 100108.
-					if (entreprise.EntiteJuridique == EntiteJuridique.Coopérative || entreprise.EntiteJuridique == EntiteJuridique.SENC || entreprise.EntiteJuridique == EntiteJuridique.Individuelle || entreprise.EntiteJuridique == EntiteJuridique.CECI || entreprise.EntiteJuridique == EntiteJuridique.APHC)
+					if (entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action || entreprise.EntiteJuridique == EntiteJuridique.Societe_Nom_Collectif || entreprise.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires || entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation || entreprise.EntiteJuridique == EntiteJuridique.Societe_Participation)
 					{
 						Add("100100", item.CourantInverse.Round());
 					}

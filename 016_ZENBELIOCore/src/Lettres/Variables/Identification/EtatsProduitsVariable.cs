@@ -78,7 +78,7 @@ namespace ZENBELIO.Core.Lettres.Variables.Identification
             var liste = string.Empty;
             // Compilation and establishment engagements use the partitive "du/des/de l'" instead
             // of the definite article.
-            var anonyme = EntrepriseClient.Mandat.TypeRapport == TypeRapport.MissionCompilation || EntrepriseClient.Mandat.TypeRapport == TypeRapport.MissionEtablissement;
+            var anonyme = EntrepriseClient.Mandat.TypeRapport == TypeRapport.Compilation || EntrepriseClient.Mandat.TypeRapport == TypeRapport.Avis_Au_Lecteur;
             var bilanPart = false;
 
             //Le bilan.

@@ -115,10 +115,10 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                 {
                     switch (entreprise.Mandat.TypeRapport)
                     {
-                        case TypeRapport.ReuptureRapportCompilationNonVerifiee:
+                        case TypeRapport.Compilation:
                             _autresInfos = "(non audité - voir rapport de mission de compilation)";
                             break;
-                        case TypeRapport.ReuptureRapportMissionExAvis:
+                        case TypeRapport.Avis_Au_Lecteur:
                             // A current period ending on or after 15 December 2010 gets the
                             // "audité" wording, and an earlier one gets "vérifié".
                             if (entreprise.Periodes.Courant.Fin >= new DateTime(2010, 12, 15))
@@ -126,8 +126,8 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                             else
                                 _autresInfos = "(non vérifié - voir avis au lecteur)";
                             break;
-                        case TypeRapport.ReuptureRapportMissionExVerification:
-                        case TypeRapport.Inconnu:
+                        case TypeRapport.Mission_Examen:
+                        case TypeRapport.Aucun:
                             if (entreprise.Periodes.Courant.Fin >= new DateTime(2010, 12, 15))
                                 _autresInfos = "(non audité)";
                             else

@@ -287,7 +287,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
 
             // Only an SA gets the board-of-directors caption and a 20-unit spacer above the
             // signature.
-            if (((IEntrepriseClientProvider)_entrepriseClientManager).EntrepriseClient.EntiteJuridique == EntiteJuridique.Sa)
+            if (((IEntrepriseClientProvider)_entrepriseClientManager).EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Capital_Action)
             {
                 container.Add(new TextElement("POUR LE CONSEIL D'ADMINISTRATION,", Style.Default.Font));
 

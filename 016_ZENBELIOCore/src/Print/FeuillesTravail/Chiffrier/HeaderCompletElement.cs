@@ -34,7 +34,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Chiffrier
                 case NatureActivites.Entreprise:
                     _type = "entreprise";
                     break;
-                case NatureActivites.Locataire:
+                case NatureActivites.Location:
                     _type = "location";
                     break;
                 default:
