@@ -1,7 +1,5 @@
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Documents.Etats.Formulas.Chiffrier;
-using ZENBELIO.Core.Ex;
-using ZENBELIO.Documents.Etats.Core.Chiffriers;
 using ZENBELIO.Documents.Etats.Formules;
 
 namespace ZENBELIO.Documents.MissionExamen.Formulas {

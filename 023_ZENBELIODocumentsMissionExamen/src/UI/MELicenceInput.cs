@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using Commons;
 using ZENBELIO.Core.Config;
-using ZENBELIO.Core.Models;
 
 namespace ZENBELIO.Documents.MissionExamen.UI
 {
