@@ -54,10 +54,17 @@ namespace ZENBELIO.Core.Documents.Etats
             provider.SetRow(rowId, new Visibility(formula));
 
         /// <summary>
-        /// The visibility of an item row whose items are set apart.
+        /// The visibility of an item row, with its items or with items set apart.
         /// </summary>
-        public static IFormulasProvider SetRow<TItem>(this IFormulasProvider provider, string rowId, Visibility<TItem> visibilityFormula) =>
-            ((FormulasProvider)provider).SetRow(rowId, visibilityFormula, null);
+        public static IFormulasProvider SetRow<TItem>(this IFormulasProvider provider, string rowId, Visibility<TItem> visibilityFormula, Items<TItem> itemsFormula = null) =>
+            ((FormulasProvider)provider).SetRow(rowId, visibilityFormula, itemsFormula);
+
+        /// <summary>
+        /// A statement activated by a formula with its change-handler pair, its title set by its
+        /// template.
+        /// </summary>
+        public static IFormulasProvider SetEtat(this IFormulasProvider provider, ActivatedFormula activated, ApplyEventHandler register, ApplyEventHandler unregister) =>
+            provider.SetEtat(new Activated { Method = activated, Register = register, Unregister = unregister }, null);
 
         /// <summary>
         /// A statement whose title is set by its template.

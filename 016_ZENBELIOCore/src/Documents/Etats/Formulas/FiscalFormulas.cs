@@ -155,6 +155,23 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 			return list;
 		}
 
+		/// <summary>
+		/// The assets of both schedules (non-rental first) whose category is one of categories.
+		/// </summary>
+		public IEnumerable<ImmoFiscale> GetImmosByCategorie(params CategorieAmortissement[] categories)
+		{
+			return GetImmos().Where(i => categories.Contains(i.Categorie));
+		}
+
+		/// <summary>
+		/// Personal-use part of the vehicle expenses (automobile and truck), added back to income;
+		/// the same part applies to the federal and the provincial return.
+		/// </summary>
+		public Montant GetFraisDPAVehicules(bool federal)
+		{
+			return GetPartiePersonnelle(PartieType.Automobile, PartieType.Camion);
+		}
+
 		public IEnumerable<ImmoFiscale> GetImmosByCategorieID(params string[] categorieIds)
 		{
 			// Ids matching no category are silently ignored.
@@ -215,7 +232,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 		public Montant RecuperationProduitAutoFederal()
 		{
 			// First throws when the non-rental federal schedule holds no automobile asset.
-			return this.RecuperationProduitAuto((from i in GetImmosFederales(location: false)
+			return RecuperationProduitAuto((from i in GetImmosFederales(location: false)
 				where i is ImmoFiscaleAuto
 				select i).First());
 		}
@@ -223,7 +240,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 		public Montant RecuperationProduitAutoProvincial()
 		{
 			// First throws when the non-rental provincial schedule holds no automobile asset.
-			return this.RecuperationProduitAuto((from i in GetImmosProvinciales(location: false)
+			return RecuperationProduitAuto((from i in GetImmosProvinciales(location: false)
 				where i is ImmoFiscaleAuto
 				select i).First());
 		}

@@ -4,6 +4,8 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
     using ZENBELIO.Data.Entreprises.Clients;
     using ZENBELIO.Data.Entreprises.Clients.Proprietaires;
     using ZENBELIO.Data.Personnes;
+    using ZENBELIO.Data.Fiscal;
+    using ZENBELIO.Data.Types;
     using ProprietaireUnique = ZENBELIO.Data.Personnes.ProprietaireUnique;
     using System;
     using System.Collections.Generic;
@@ -18,6 +20,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         private IEntrepriseClient _currentEntrepriseClient;
         private IProprietaires _currentProprietaires;
         private readonly IEntrepriseClientManager _entrepriseClientManager;
+        private readonly IFiscalManager _fiscalManager;
         private readonly object _eventLock = new object();
 
         #region Events
@@ -27,6 +30,15 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         #endregion
 
         #region Constructors
+
+        /// <summary>
+        /// With the fiscal manager, the personal portion of the other expenses is also available.
+        /// </summary>
+        public ProprietairesFormulas(IEntrepriseClientManager entrepriseClientManager, IFiscalManager fiscalManager)
+            : this(entrepriseClientManager)
+        {
+            _fiscalManager = fiscalManager;
+        }
 
         public ProprietairesFormulas(IEntrepriseClientManager entrepriseClientManager)
         {
@@ -149,6 +161,29 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
             return _entrepriseClientManager.EntrepriseClient.Proprietaires.GetProprietaires()
                                            .Select(p => p as ProprietaireUnique)
                                            .Where(a => a != null);
+        }
+
+        #endregion
+
+        #region Portion personnelle
+
+        /// <summary>
+        /// The owner's personal portion of the expenses other than vehicles (those are added back
+        /// as Frais DPA), for the federal return.
+        /// </summary>
+        public Montant FedPortionPersonnelle() => PortionPersonnelle();
+
+        /// <summary>
+        /// Same portion for the provincial return: the personal parts do not depend on the
+        /// jurisdiction.
+        /// </summary>
+        public Montant ProvPortionPersonnelle() => PortionPersonnelle();
+
+        private Montant PortionPersonnelle()
+        {
+            return ((PartieType[])Enum.GetValues(typeof(PartieType)))
+                .Where(p => p != PartieType.Automobile && p != PartieType.Camion && p != PartieType.None)
+                .Aggregate(Montant.Zero, (m, p) => m + _fiscalManager.GetPartiePersonnelle(p));
         }
 
         #endregion

@@ -183,7 +183,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 
         /// <summary>
         /// Hidden when any non-string cell differs from the cell of row with the same model ID.
-        /// Each cell's Model must be a ModelItem or the cast throws.
+        /// Each cell's Model must be a StyleModelItem or the cast throws.
         /// </summary>
         public AppliedVisibilityFormula NotEquals(VisibleState state, IRow row)
         {
@@ -192,7 +192,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
                 // object.Equals treats two nulls as equal and uses the boxed value's own Equals,
                 // so an int 1 and a decimal 1 differ.
                 var cells = thisRow.Cells.Where(cell => cell.ValueType != typeof(string))
-                    .Select(cell => new { cell, otherCell = row.GetCell(((ZENBELIO.Documents.Etats.Modeles.ModelItem)cell.Model).ID) })
+                    .Select(cell => new { cell, otherCell = row.GetCell(((ZENBELIO.Documents.Etats.Modeles.StyleModelItem)cell.Model).ID) })
                     .Where(a => !object.Equals(a.cell.GetValue<object>(), a.otherCell.GetValue<object>()))
                     .Select(a => a.cell);
                 if (cells.Any())

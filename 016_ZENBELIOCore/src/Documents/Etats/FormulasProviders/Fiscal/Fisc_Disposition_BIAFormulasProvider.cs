@@ -304,8 +304,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 					{
 						Method = a => a == Proprietaires.GetAssocies().FirstOrDefault()
 										? new AppliedValueFormula<Montant>
-											{
-												Method = () =>
+											(
+												() =>
 													item.IsManual
 														? calculator(a)
 														: total.GetValue<Montant>() -
@@ -313,11 +313,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 															.Where(p => p != a)
 															.Select(calculator)
 															.Aggregate(Montant.Zero, (m1, m2) => m1 + m2)
-											}
+											)
 										: new AppliedValueFormula<Montant>
-											{
-												Method = () => calculator(a)
-											}
+											(
+												() => calculator(a)
+											)
 					});
 				}
 				{
@@ -330,8 +330,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 					{
 						Method = a => a == Proprietaires.GetAssocies().FirstOrDefault()
 										? new AppliedValueFormula<Montant>
-											{
-												Method = () =>
+											(
+												() =>
 													item.IsManual
 														? calculator(a)
 														: total.GetValue<Montant>() -
@@ -339,11 +339,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 															.Where(p => p != a)
 															.Select(calculator)
 															.Aggregate(Montant.Zero, (m1, m2) => m1 + m2)
-											}
+											)
 										: new AppliedValueFormula<Montant>
-											{
-												Method = () => calculator(a)
-											}
+											(
+												() => calculator(a)
+											)
 					});
 				}
 

@@ -112,7 +112,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                     {
                         Libelle = new AppliedValueFormula<string>(() => sl.Libelle),
                         Montant = new AppliedValueFormula<Montant>(() =>
-                            Fiscal.Disposition(sl, autreSociete: true))
+                            Fiscal.Disposition(sl, true))
                     });
 
                 // Rows are rebuilt whenever the fiscal fixed-asset list raises ImmosChanged.
@@ -187,7 +187,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                     {
                         Libelle = new AppliedValueFormula<string>(() => sl.Libelle),
                         Montant = new AppliedValueFormula<Montant>(() =>
-                            Fiscal.CoutDisposition(sl, autreSociete: true))
+                            Fiscal.CoutDisposition(sl, true))
                     });
 
                 // This uses the same ImmoSousLignes source as the proceeds section, so both

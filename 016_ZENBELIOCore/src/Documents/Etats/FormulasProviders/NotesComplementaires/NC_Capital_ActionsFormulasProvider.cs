@@ -157,7 +157,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // The subtotal and its spacer row follow the visibility of the redeemable-equity
             // items, so they disappear when that group has no lines.
             _provider.SetRow(new[] { "Main.Actions.Total RachetablesCapitauxPropres", "Empty RachetablesCapitauxPropres" },
-                new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, Formules.VisibleState.Visible, itemRachetableCPRow))
+                new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, itemRachetableCPRow))
             );
 
 
@@ -194,7 +194,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             // This applies the same rule to the other-shares group: the subtotal and spacer follow
             // its item rows.
             _provider.SetRow(new[] { "Main.Actions.Total AutresActions", "Empty AutresActions" },
-                new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, Formules.VisibleState.Visible, itemAutresActionsRow))
+                new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, itemAutresActionsRow))
             );
 
 
@@ -326,7 +326,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                     // the subtotal differs from the net total in either year. That happens when a
                     // short-term portion exists. With a zero short-term amount, the subtotal would
                     // just repeat the total.
-                    bool cItem = Visibility.Visible(VisibleState.Visible, VisibleState.Visible,
+                    bool cItem = Visibility.Visible(VisibleState.Visible,
                         Etat.GetRow(NoteTypes.NC_Capital_Actions, "Main.Actions.Rachetables", "Item"))(r) == VisibleState.Visible;
                     bool cTotal = stc.GetValue<Montant>() == gtc.GetValue<Montant>() &&
                            stp.GetValue<Montant>() == gtp.GetValue<Montant>();
@@ -340,7 +340,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             IRow itemRachetableRow = Etat.GetRow(NoteTypes.NC_Capital_Actions, "Main.Actions.Rachetables", "Item");
             _provider.SetRow(new[] { "Main.Actions.Rachetables.SousTotal Passif", "Main.Actions.Rachetables.Empty Rachetables" },
-                new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, Formules.VisibleState.Visible, itemRachetableRow))
+                new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, itemRachetableRow))
             );
 
             {

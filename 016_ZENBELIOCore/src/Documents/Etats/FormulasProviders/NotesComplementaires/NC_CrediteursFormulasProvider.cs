@@ -129,10 +129,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             // Subscribing and unsubscribing through the same handler on the _SECTIONS lines keeps
             // the item list in step with edits to the trial balance.
-            provider.SetRow("Main.Crediteurs.Item", new Values<TroisColonnesFormulas>(new Items<TroisColonnesFormulas>
+            provider.SetRow("Main.Crediteurs.Item", new Items<TroisColonnesFormulas>
             { Method   = itemsMapper.GetItems,
               Register = h => Chiffrier.Handler(_SECTIONS).LignesChanged += h,
-              Unregister = h => Chiffrier.Handler(_SECTIONS).LignesChanged -= h })); // service.Items
+              Unregister = h => Chiffrier.Handler(_SECTIONS).LignesChanged -= h }); // service.Items
 
             provider.SetCell("Main.Crediteurs.Item.Libelle", new ValueApplicator<string, TroisColonnesFormulas>
                 (new ItemValueFormulaApplicator<string, TroisColonnesFormulas>

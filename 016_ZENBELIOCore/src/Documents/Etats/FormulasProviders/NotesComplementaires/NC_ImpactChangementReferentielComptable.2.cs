@@ -114,11 +114,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 			// 12 500.
 			provider.SetCell("Main.Sous note immo corporelles.Total juste valeur.Final", new Value<Montant>(() => justeValeurFinal.GetValue<Montant>(Montant.Aggregate)));
 
-			provider.SetCell<string, CinqColonnesImmoFormulas>("Main.Sous note immo corporelles.Cout.Item.Libelle", new(new ItemValueFormulaApplicator<string, CinqColonnesImmoFormulas>(f => f.Libelle)));
-			provider.SetCell<Montant, CinqColonnesImmoFormulas>("Main.Sous note immo corporelles.Cout.Item.Initial", new(new ItemValueFormulaApplicator<Montant, CinqColonnesImmoFormulas>(f => f.Cout)));
+			provider.SetCell<string, CinqColonnesImmoFormulas>("Main.Sous note immo corporelles.Cout.Item.Libelle", new ValueApplicator<string, CinqColonnesImmoFormulas>(new ItemValueFormulaApplicator<string, CinqColonnesImmoFormulas>(f => f.Libelle)));
+			provider.SetCell<Montant, CinqColonnesImmoFormulas>("Main.Sous note immo corporelles.Cout.Item.Initial", new ValueApplicator<Montant, CinqColonnesImmoFormulas>(new ItemValueFormulaApplicator<Montant, CinqColonnesImmoFormulas>(f => f.Cout)));
 			// Cost lines show the same amount in both columns, so Initial and Final are both bound
 			// to the row's Cout.
-			provider.SetCell<Montant, CinqColonnesImmoFormulas>("Main.Sous note immo corporelles.Cout.Item.Final", new(new ItemValueFormulaApplicator<Montant, CinqColonnesImmoFormulas>(f => f.Cout)));
+			provider.SetCell<Montant, CinqColonnesImmoFormulas>("Main.Sous note immo corporelles.Cout.Item.Final", new ValueApplicator<Montant, CinqColonnesImmoFormulas>(new ItemValueFormulaApplicator<Montant, CinqColonnesImmoFormulas>(f => f.Cout)));
 
 			var coutInitial = Etat.GetCell(NoteTypes.NC_Impact_Changement_Referentiel_Comptable, "Main.Sous note immo corporelles.Cout", "Initial");
 			provider.SetCell<Montant>("Main.Sous note immo corporelles.Total cout.Initial", new(() => coutInitial.GetValue<Montant>(Montant.Aggregate)));

@@ -549,7 +549,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 return initial.GetValue<Montant>() + variation.GetValue<Montant>();
             });
             // The label comes from QuotePartLibelle and is not upper-cased here.
-            provider.SetCell<string>("Main.Resultats.Quote part.Libelle", () => QuotePartLibelle());
+            provider.SetCell<string>("Main.Resultats.Quote part.Libelle", QuotePartLibelle());
             provider.SetCell<Montant>("Main.Resultats.Quote part.Initial", () => Chiffrier.Comparatif2(QuotePart));
             provider.SetCell<Montant>("Main.Resultats.Quote part.Variation");
             provider.SetCell<Montant>("Main.Resultats.Quote part.Final", () =>

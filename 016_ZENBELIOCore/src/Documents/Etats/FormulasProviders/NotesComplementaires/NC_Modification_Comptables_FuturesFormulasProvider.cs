@@ -37,7 +37,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 		//--------------------------------------------------------------------------
 		void initialize()
 		{
-			var activated = Etat.GetCell( NoteTypes.NC_Modification_Comptables_Futures, "Main", "Titre", "CheckBox" );
+			var activated = Etat.GetCell( NoteTypes.NC_Modification_Future_Conventions_Comptables, "Main", "Titre", "CheckBox" );
 
 			// The note is active only while its title checkbox is ticked, and listeners follow
 			// that checkbox's ValueChanged event.
@@ -50,7 +50,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
 			// The note number is computed when the cell is read, so renumbering the notes changes
 			// it without rebuilding the provider.
-			provider.SetCell( "Main.Titre.NoNote", new Value<string>( new AppliedValueFormula<string>( () => Orders.GetNoteNumberWithDot( NoteTypes.NC_Modification_Comptables_Futures ) ) ) );
+			provider.SetCell( "Main.Titre.NoNote", new Value<string>( new AppliedValueFormula<string>( () => Orders.GetNoteNumberWithDot( NoteTypes.NC_Modification_Future_Conventions_Comptables ) ) ) );
 		}
 	}
 }

@@ -340,7 +340,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         /// </summary>
         private static ItemsMapper<Data.Chiffrier.ISousLigne, CinqColonnesStockFormulas> GetStocks(string selection)
         {
-            var sousLignes = new ItemsSorter<Data.Chiffrier.ISousLigne>(
+            GetItemsFunction<Data.Chiffrier.ISousLigne> sousLignes = new ItemsSorter<Data.Chiffrier.ISousLigne>(
                 () => Chiffrier.GetLignes(selection)
                     .SelectMany(l => l.SousLignes)).GetItems;
 

@@ -104,7 +104,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetRow("Main.Materiaux.Total",
                 new Visibility(r =>
                 {
-                    var materiaux = Visibility.Visible(VisibleState.Visible, VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item")).Invoke(r);
+                    var materiaux = Visibility.Visible(VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item")).Invoke(r);
                     var autres = Visibility.Visible(VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item")).Invoke(r);
                     return (materiaux == VisibleState.Visible && autres == VisibleState.Visible) ? VisibleState.Visible : VisibleState.Hidden;
                 }));
@@ -112,10 +112,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetRow("Main.Autres.Total",
                 new Visibility(r =>
                 {
-                    // Unlike the materials subtotal, this test passes NonEmpty for the materials
-                    // side; both must still come back Visible for the row to show.
-                    var materiaux = Visibility.Visible(VisibleState.Visible, VisibleState.NonEmpty, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item")).Invoke(r);
-                    var autres = Visibility.Visible(VisibleState.Visible, VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item")).Invoke(r);
+                    // Unlike the materials subtotal, this test asks only that the materials items
+                    // are not empty; both must still come back Visible for the row to show.
+                    var materiaux = Visibility.NotEmpty(VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Materiaux", "Item")).Invoke(r);
+                    var autres = Visibility.Visible(VisibleState.Visible, Etat.GetRow(NoteTypes.NC_Stocks, "Main.Autres", "Item")).Invoke(r);
                     return (materiaux == VisibleState.Visible && autres == VisibleState.Visible) ? VisibleState.Visible : VisibleState.Hidden;
                 }));
 
