@@ -1101,7 +1101,7 @@ namespace ZENBELIO.Core.Managers
             // app going idle.
             this.applicationStateChanger.SetApplicationState(
                                                         pendingOpen
-                                                            ? ApplicationState.ClientOpenedPendingClientOpen
+                                                            ? ApplicationState.Opening
                                                             : ApplicationState.NoClientOpened);
 
             // Clearing the path makes every path property return string.Empty again.

@@ -126,7 +126,7 @@ namespace ZENBELIO.Core.Managers
 				.Add(etatFactory.BuildDocument(EtatTypes.Bilan))
 				.Add(etatFactory.BuildDocument(EtatTypes.FluxTresorerie))
 				.Add(etatFactory.BuildDocument(notesOrderManager.OrderedNotes))
-				.Add(etatFactory.BuildDocument(EtatTypes.RenseignementsComplementaires, etats, PrintOptions.ExcluredVariables));
+				.Add(etatFactory.BuildDocument(EtatTypes.RenseignementsComplementaires, etats, PrintOptions.None));
 			return task;
 		}
 

@@ -95,7 +95,7 @@ namespace ZENBELIO.Core.Managers
                 // No personal-use part is created for Holding. Looking up Holding in
                 // partiePersonnelles or GetPartiePersonnelle therefore throws
                 // KeyNotFoundException.
-                if (partieType != PartieType.Holding)
+                if (partieType != PartieType.None)
                 {
                     CreatePartie(partieType);
                 }

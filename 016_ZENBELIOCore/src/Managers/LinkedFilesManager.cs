@@ -134,7 +134,7 @@ namespace ZENBELIO.Core.Managers
             }
 			WaitLoaded();
 
-            AddFile(sousLigne,file, LinkMethod.Original);
+            AddFile(sousLigne,file, LinkMethod.ExternalLink);
         }
 
 		/// <exception cref="ArgumentNullException"><paramref name="file" /> is null or an empty string.</exception>

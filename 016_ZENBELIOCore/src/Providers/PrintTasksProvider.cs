@@ -111,7 +111,7 @@ namespace ZENBELIO.Core.Providers
             _ecrituresReclassement = this.regulPrintFactory.BuildDocumentReclassement(new List<EcritureType> { EcritureType.Reclassement });
             // Both regularisation types go into one document, so entries without refinancing
             // impact print alongside ordinary regularisations.
-            _ecrituresRegularisations = this.regulPrintFactory.BuildDocumentRegul(new List<EcritureType> { EcritureType.Regularisation, EcritureType.RegularisationSansImpactRefinancement });
+            _ecrituresRegularisations = this.regulPrintFactory.BuildDocumentRegul(new List<EcritureType> { EcritureType.Regularisation, EcritureType.Ajustement });
 
             _sommaire = this.regulPrintFactory.BuildDocumentSommaire();
             _sommaireDesReguls = this.regulPrintFactory.BuildDocumentSommaireRegularisation();

@@ -52,14 +52,14 @@ namespace ZENBELIO.Core.Diagnostics.Chiffrier
         }
 
         /// <summary>
-        /// Skipped when there is no client, when the mandate uses the Comptabilite method, or for
+        /// Skipped when there is no client, when the mandate uses the Caisse method, or for
         /// the BNR legal entity.
         /// </summary>
         private void T2042_2125_776_Check(List<DiagnosticResult> internalresults)
         {
             if (EntrepriseClient == null)
                 return;
-            if (EntrepriseClient.Mandat.MethodeComptabilite == Comptabilite)
+            if (EntrepriseClient.Mandat.MethodeComptabilite == Caisse)
                 return;
             if (EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Capital_Action)
                 return;

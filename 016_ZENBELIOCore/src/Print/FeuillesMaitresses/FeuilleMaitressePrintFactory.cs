@@ -106,8 +106,8 @@ namespace ZENBELIO.Core.Print.FeuillesMaitresses
 			return CreateTask("Feuilles maîtresses",
 							  document =>
 							  {
-								  var bordersTop = new ElementBorders(new BorderSide(BorderStyle.Solid, Color.Black, BorderWeight.Normal));
-								  var bordersMonetaires = new ElementBorders(new BorderSide(BorderStyle.Solid, Color.Black, BorderWeight.Normal), new BorderSide(
+								  var bordersTop = new ElementBorders(new BorderSide(BorderStyle.Single, Color.Black, BorderWeight.Normal));
+								  var bordersMonetaires = new ElementBorders(new BorderSide(BorderStyle.Single, Color.Black, BorderWeight.Normal), new BorderSide(
 								  	BorderStyle.Double, Color.Black, BorderWeight.Normal), new BorderSide(BorderStyle.None, Color.Black), new BorderSide(
 								  	BorderStyle.None, Color.Black));
 								  var emptyRow = new EmptyRowElement(EmptyRowHeight);

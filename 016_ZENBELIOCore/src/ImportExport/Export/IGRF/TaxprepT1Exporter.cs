@@ -703,7 +703,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
                         }
                         else
                         {
-                            var coutAcquisitionTotal = (immo.Comptable.Details as Details<DetailImmobilisation>).Aggregate(Montant.Zero, (m, d) => m + d.Disposition);
+                            var coutAcquisitionTotal = (immo.Comptable.Details as Details<DetailImmobilisation>).Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.Disposition);
                             var coutDisposition = immo.CoutDisposition.Value > coutAcquisitionTotal.Value ? coutAcquisitionTotal.Value : immo.CoutDisposition.Value;
 
                             this.SetFieldValue("DisposisitionDescription" + itemId, "Dispositions de l'année");
@@ -1236,7 +1236,7 @@ namespace ZENBELIO.Core.ImportExport.Export.IGRF
         private double GetValueFiscale(ISousLigne sousLigne)
         {
             // Under accrual with CDA, only half of line 543200 is sent.
-            if (this.entrepriseClientManager.EntrepriseClient.Mandat.MethodeComptabilite == MethodeComptabilite.AccrualWithCDA && sousLigne.NoLigne == "543200")
+            if (this.entrepriseClientManager.EntrepriseClient.Mandat.MethodeComptabilite == MethodeComptabilite.Exercice && sousLigne.NoLigne == "543200")
             {
                 // 543200 Internet
                 // 50% des dépenses reliés à l'internet sont déductibles

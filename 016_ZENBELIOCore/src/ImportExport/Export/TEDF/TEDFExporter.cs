@@ -224,11 +224,11 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 					{
 						_Output.Append("\t\t\t\t\t<cause>").Append("PRI").AppendLine("</cause>");
 					}
-					if ((_RenseignementsAgri.Catastrophe.RevenusDepenses.Causes & RevenusDepenses.Cause.Rendement) == RevenusDepenses.Cause.Rendement)
+					if ((_RenseignementsAgri.Catastrophe.RevenusDepenses.Causes & RevenusDepenses.Cause.Rendements) == RevenusDepenses.Cause.Rendements)
 					{
 						_Output.Append("\t\t\t\t\t<cause>").Append("REN").AppendLine("</cause>");
 					}
-					if ((_RenseignementsAgri.Catastrophe.RevenusDepenses.Causes & RevenusDepenses.Cause.CoutsIntrants) == RevenusDepenses.Cause.CoutsIntrants)
+					if ((_RenseignementsAgri.Catastrophe.RevenusDepenses.Causes & RevenusDepenses.Cause.Couts) == RevenusDepenses.Cause.Couts)
 					{
 						_Output.Append("\t\t\t\t\t<cause>").Append("couts").AppendLine("</cause>");
 					}
@@ -278,27 +278,27 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 			if (_RenseignementsAgri.ConsommationGrains != 0)
 			{
 				_Output.AppendLine("\t\t\t<grain-consomme>");
-				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Oats) == ConsommationGrains.Oats)
+				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Avoine) == ConsommationGrains.Avoine)
 				{
 					_Output.Append("\t\t\t\t<code>").Append("102090").AppendLine("</code>");
 				}
-				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Barley) == ConsommationGrains.Barley)
+				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Orge) == ConsommationGrains.Orge)
 				{
 					_Output.Append("\t\t\t\t<code>").Append("102092").AppendLine("</code>");
 				}
-				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Wheat) == ConsommationGrains.Wheat)
+				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Ble) == ConsommationGrains.Ble)
 				{
 					_Output.Append("\t\t\t\t<code>").Append("102093").AppendLine("</code>");
 				}
-				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Alfalfa) == ConsommationGrains.Alfalfa)
+				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Feve_soja) == ConsommationGrains.Feve_soja)
 				{
 					_Output.Append("\t\t\t\t<code>").Append("102116").AppendLine("</code>");
 				}
-				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.HayCubesAndBricks) == ConsommationGrains.HayCubesAndBricks)
+				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Ble_panifiable) == ConsommationGrains.Ble_panifiable)
 				{
 					_Output.Append("\t\t\t\t<code>").Append("102119").AppendLine("</code>");
 				}
-				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Silage) == ConsommationGrains.Silage)
+				if ((_RenseignementsAgri.ConsommationGrains & ConsommationGrains.Mais) == ConsommationGrains.Mais)
 				{
 					_Output.Append("\t\t\t\t<code>").Append("102137").AppendLine("</code>");
 				}

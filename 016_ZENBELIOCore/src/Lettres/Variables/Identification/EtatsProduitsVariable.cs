@@ -34,7 +34,7 @@ namespace ZENBELIO.Core.Lettres.Variables.Identification
            
             // ImprimerAgri is not in this list, so toggling it alone raises no refresh even though
             // it changes the sentence.
-            if (propertyName == nameof(MandatOptionsImpression.ImprimerFlux) || propertyName == nameof(MandatOptionsImpression.ImprimerBilan) || propertyName == nameof(MandatOptionsImpression.BilanOuverture))
+            if (propertyName == nameof(IOptionsImpression.ImprimerFlux) || propertyName == nameof(IOptionsImpression.ImprimerBilan) || propertyName == nameof(IOptionsImpression.BilanOuverture))
             {
                 OnTextChanged(this, System.EventArgs.Empty);
             }

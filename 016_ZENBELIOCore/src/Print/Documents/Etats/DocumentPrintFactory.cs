@@ -138,7 +138,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
 
                         // Hidden rows still drive the model transitions above, so their sections
                         // open and close even when nothing from them is printed.
-                        if (((RowElement)row).IsVisible(VisibleState.Etat))
+                        if (((RowElement)row).IsVisible(VisibleState.PrintVisible))
                         {
                             if (row.HasPageBreakBefore)
                             {

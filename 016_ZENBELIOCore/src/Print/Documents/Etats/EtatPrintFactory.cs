@@ -99,17 +99,17 @@ namespace ZENBELIO.Core.Print.Documents.Etats
 
         public IPrintTask BuildDocument(OrderedDocuments orderedDocuments)
         {
-            return BuildDocument(orderedDocuments, PrintOptions.Default);
+            return BuildDocument(orderedDocuments, PrintOptions.None);
         }
 
         public IPrintTask BuildDocument(Document etatDocObj)
         {
-            return BuildDocument(etatDocObj, PrintOptions.Default);
+            return BuildDocument(etatDocObj, PrintOptions.None);
         }
 
         public IPrintTask BuildDocument(Document etatDocObj, IEnumerable<Document> documents)
         {
-            return BuildDocument(etatDocObj, documents, PrintOptions.Default);
+            return BuildDocument(etatDocObj, documents, PrintOptions.None);
         }
 
         public IPrintTask BuildDocument(OrderedDocuments orderedDocuments, PrintOptions printOptions)
@@ -165,17 +165,17 @@ namespace ZENBELIO.Core.Print.Documents.Etats
 
         IPrintTask IEtatPdfPrintFactory.BuildDocument(OrderedDocuments orderedDocuments)
         {
-            return ((IEtatPdfPrintFactory)this).BuildDocument(orderedDocuments, PrintOptions.Default);
+            return ((IEtatPdfPrintFactory)this).BuildDocument(orderedDocuments, PrintOptions.None);
         }
 
         IPrintTask IEtatPdfPrintFactory.BuildDocument(Document etatDocObj)
         {
-            return ((IEtatPdfPrintFactory)this).BuildDocument(etatDocObj, PrintOptions.Default);
+            return ((IEtatPdfPrintFactory)this).BuildDocument(etatDocObj, PrintOptions.None);
         }
 
         IPrintTask IEtatPdfPrintFactory.BuildDocument(Document etatDocObj, IEnumerable<Document> documents)
         {
-            return ((IEtatPdfPrintFactory)this).BuildDocument(etatDocObj, documents, PrintOptions.Default);
+            return ((IEtatPdfPrintFactory)this).BuildDocument(etatDocObj, documents, PrintOptions.None);
         }
 
         protected override void EtatEnd(Document mainDocument, PrintDocument document, Etat etat)

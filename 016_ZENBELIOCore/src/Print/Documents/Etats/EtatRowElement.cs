@@ -359,7 +359,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
             return new BorderSide(
                     style.Width > 0 ?  style.DoubleDash ? BorderStyle.Double : BorderStyle.Single : BorderStyle.None,
                     style.Color,
-                    style.Width < 1f ? BorderWeight.Thin : style.Width < 2 ? BorderWeight.Medium : BorderWeight.Heavy);
+                    style.Width < 1f ? BorderWeight.Thin : style.Width < 2 ? BorderWeight.Normal : BorderWeight.Bold);
         }
 
         private static StringAlignment GetVerticalAlignment(ZENBELIO.Documents.Etats.Styles.Style style)

@@ -96,7 +96,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.BalanceVerification
         ItemMapping mapping = importTask.Mapping.FirstOrDefault(m => m.ImportItemID == item.LedgerBookCode);
         // Only chart items with all three flags qualify; the first item whose full sub-line number
         // equals the mapped destination is shown.
-        IChiffrierItem destinationDescriptionEmprunt = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.Express | ChiffrierItemFlags.CommentDescription | ChiffrierItemFlags.Isolable, c => c.NoSousLigneComplet == mapping.Destination).FirstOrDefault();
+        IChiffrierItem destinationDescriptionEmprunt = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.LignesOptionelles | ChiffrierItemFlags.LignesAvecSousLignes, c => c.NoSousLigneComplet == mapping.Destination).FirstOrDefault();
         // A destination with no matching item prints an empty cell instead of failing the row.
         PrintRow(d, item.LedgerBookCode, item.Description, item.Debit, item.Credit, destinationDescriptionEmprunt == null ? "" : destinationDescriptionEmprunt.NoSousLigneComplet+" - "+destinationDescriptionEmprunt.Libelle);
       }    

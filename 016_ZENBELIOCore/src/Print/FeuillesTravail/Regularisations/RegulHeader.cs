@@ -54,7 +54,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
 
             _Entreprise = entreprise;
             this.ecritureType = ecritureType;
-            _Sommaire = sommaireOption != HeaderSommaireEnum.NonSommaire;
+            _Sommaire = sommaireOption != HeaderSommaireEnum.NotSommaire;
             _SommaireOption = sommaireOption;
             _TotalDebit = totalDebit;
             _TotalCredit = totalCredit;

@@ -72,11 +72,11 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
 
             public void BuildDocumentSommaireRegularisation(Document document)
             {
-                // This summary is always limited to Jaune and Rose, whatever filter the wrapper
+                // This summary is always limited to Regularisation and Ajustement, whatever filter the wrapper
                 // was built with.
                 List<EcritureType> filterRegul = new List<EcritureType>();
-                filterRegul.Add(EcritureType.Jaune);
-                filterRegul.Add(EcritureType.Rose);
+                filterRegul.Add(EcritureType.Ajustement);
+                filterRegul.Add(EcritureType.Regularisation);
 
                 document.CreatePage(GetPageProperties(entrepriseClientManager.EntrepriseClient, chiffrierManager.Chiffrier.Ecritures, filterRegul, true, true, false));
 
@@ -189,7 +189,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
 
                 page.Footer.Add(GetFooter());
 
-                page.Layout = PageLayout.Vertical;
+                page.Layout = PageLayout.Portrait;
                 page.Margins = Margins;
 
                 return page;
@@ -220,7 +220,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
                     new RegulHeader(
                         entreprise,
                         filter.Count == 1 ? (EcritureType?)filter.First() :
-                        (filter.Contains(EcritureType.Rose) && filter.Contains(EcritureType.Jaune) && filter.Count == 2) ? (EcritureType?)EcritureType.Rose : null,
+                        (filter.Contains(EcritureType.Regularisation) && filter.Contains(EcritureType.Ajustement) && filter.Count == 2) ? (EcritureType?)EcritureType.Regularisation : null,
                         ecritures.Where(e => filter.Any(et => et == e.EcritureType)).Select(e => e.TotalDebit).Aggregate(Montant.Zero, Montant.Aggregate),
                         ecritures.Where(e => filter.Any(et => et == e.EcritureType)).Select(e => e.TotalCredit).Aggregate(Montant.Zero, Montant.Aggregate),
                         HeaderSommaireEnum.NotSommaire,

@@ -28,7 +28,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
                // Unlike the short-term builder, this also requires the sub-line's model type to be
                // SectionDetteLongTerme, so other sections in the selection are ignored even when
                // they have details.
-               if (sousLigne.Details.Count() != 0 && sousLigne.Ligne.Model.LigneType == LigneType.SectionDetteLongTerme)
+               if (sousLigne.Details.Count() != 0 && sousLigne.Ligne.Model.LigneType == LigneType.DetteLongTerme)
                {
                   // Cast assumes every detail of such a sub-line is a DetailDetteLongTerme; any
                   // other type throws when enumerated.
