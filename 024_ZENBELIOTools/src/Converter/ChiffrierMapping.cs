@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Commons.Linq;
-
 using ZENBELIO.Data.Chiffrier;
-using ZENBELIO.Data.Controllers;
 
 using Client;
 

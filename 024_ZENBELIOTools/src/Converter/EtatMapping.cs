@@ -6,7 +6,6 @@ using ZENBELIO.Data.Dao.Personnes;
 using ZENBELIO.Data.Personnes;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
-using ZENBELIO.Tools.Models.EtatsModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -51,7 +51,7 @@ namespace ZENBELIO.Tools.GClients.Dao
             RegisterDatabaseFieldMapping("PasswordFADQ", "PasswordFadq");
             RegisterDatabaseFieldMapping("ConsentementTEDF", "ConsentementTedf");
             RegisterDatabaseFieldMapping("ConsentementAgriStabilite", "ConsentementAgriStabilite");
-            RegisterDatabaseFieldMapping("LettreMandat", "LettreMandat");
+            RegisterDatabaseFieldMapping("LettreMandat", "LettreAffirmation");
             RegisterDatabaseFieldMapping("LettreInfoDiff", "LettreInfoDiff");
             RegisterDatabaseFieldMapping("LettreMission", "LettreMission");
             RegisterDatabaseFieldMapping("ClicSequr", "ClicSequr");
@@ -66,9 +66,9 @@ namespace ZENBELIO.Tools.GClients.Dao
         /// <summary>
         /// Always returns a Client, even when no row matches; callers check IsNew.
         /// </summary>
-        public Client Load(string noDossier)
+        public Data.Client Load(string noDossier)
         {
-            Client client = new Client();
+            Data.Client client = new Data.Client();
 
             // Single quotes are doubled so the dossier number stays one SQL string literal, e.g.
             // AB'12 becomes AB''12.
@@ -78,7 +78,7 @@ namespace ZENBELIO.Tools.GClients.Dao
             return client;
         }
 
-        public void Save(Client client)
+        public void Save(Data.Client client)
         {
             base.Save(client);
         }

@@ -268,7 +268,9 @@ namespace ZENBELIO.Tools.GClients.Dao
                 return ((bool)o) ? "1" : "0";
             }
             
-            return o;
+            // A null property value is written as SQL NULL (Npgsql refuses a parameter whose
+            // value is null).
+            return o ?? DBNull.Value;
         }
 
         /// <summary>

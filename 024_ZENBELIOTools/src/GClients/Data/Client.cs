@@ -502,7 +502,7 @@ namespace ZENBELIO.Tools.GClients.Data
             }
         }
         /// <summary>
-        /// Column <c>LettreAffirmation</c>.
+        /// Column <c>LettreMandat</c>.
         /// </summary>
         public bool? LettreAffirmation
         {

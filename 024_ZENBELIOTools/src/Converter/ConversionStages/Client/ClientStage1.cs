@@ -2,7 +2,6 @@ using System;
 using ZENBELIO.Core.Extensions;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Core.Providers;
-using ZENBELIO.Data.Constants;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
 using ZENBELIO.Data.Personnes;

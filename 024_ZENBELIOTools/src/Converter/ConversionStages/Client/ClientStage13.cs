@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using ZENBELIO.Core.Managers;
-using ZENBELIO.Data.Feuilles;
 
 namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 {

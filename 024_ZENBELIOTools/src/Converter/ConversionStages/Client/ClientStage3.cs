@@ -11,6 +11,7 @@ using ZENBELIO.Data.Entreprises.Clients;
 using IChiffrierBase = ZENBELIO.Data.Chiffrier.IChiffrier;
 
 using Chiffrier;
+using Ligne = Chiffrier.Ligne;
 
 using ZENBELIO.Data.Fiscal;
 
