@@ -68,7 +68,6 @@ using ZENBELIO.Data.Update;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Factories;
-using ZENBELIO.Documents.Etats.Formulas;
 using ZENBELIO.Documents.Etats.Modeles.Factories;
 using ZENBELIO.Documents.Etats.Styles;
 using ZENBELIO.Documents.Factories;

@@ -10,7 +10,6 @@ using ZENBELIO.UI;
 using ZENBELIO.UI.Files;
 using ZENBELIO.ValueFinder;
 using Commons.Print;
-using ZENBELIO.Core.Printing.Grid;
 
 namespace ZENBELIO.Actions
 {

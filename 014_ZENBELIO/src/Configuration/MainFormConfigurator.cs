@@ -20,20 +20,14 @@ using ZENBELIO.UI.LinkedFiles;
 using ZENBELIO.Core.Diagnostics;
 using System.Drawing;
 using System.IO;
-using ZENBELIO.Core.Entreprises;
-using ZENBELIO.Core.Chiffriers;
 using ZENBELIO.Properties;
 using System.Drawing.Text;
 using System.Reflection;
 using Commons;
 using ZENBELIO.Core;
-using ZENBELIO.Core.Fiscal;
 using ZENBELIO.Core.Lettres;
 using ZENBELIO.Config.UI;
-using Commons.Misc;
-using Commons.DBI;
 using System.Diagnostics;
-using Commons.Server;
 using ZENBELIO.Documents.Questionnaires;
 using Commons.Activation;
 using ZENBELIO.Data.Chiffrier.Regularisations;
@@ -54,16 +48,11 @@ using ZENBELIO.Core.ImportExport.Import.TrialBalance;
 using ZENBELIO.Core.ImportExport.Export.IGRF;
 using ZENBELIO.UI.Export;
 using ZENBELIO.Core.Print;
-using ZENBELIO.Core.Print.FeuillesTravail.Comptable;
-using ZENBELIO.Core.Print.FeuillesTravail.InstitutionsFinancieres;
 using ZENBELIO.Core.Documents;
 using ZENBELIO.Controls;
 using Commons.Print;
 using System.Threading;
 
-using ZENBELIO.Core.Export;
-using ZENBELIO.ImportExport;
-using ZENBELIO.Documents.MissionExamen.Template;
 using ZENBELIO.Core.Print.FeuillesTravail.BalanceVerification;
 
 namespace ZENBELIO.Configuration
@@ -607,7 +596,7 @@ namespace ZENBELIO.Configuration
                 engagementQ.DropDownItems.Add(questionnaireCompilationDocument);
             }
 
-            foreach (string element in Examens2017List.getNames())
+            foreach (string element in ExamensList.getNames())
             {
                 if (element == "---")
                 {
@@ -615,7 +604,7 @@ namespace ZENBELIO.Configuration
                     engagementX.DropDownItems.Add(menuOffice);
                     continue;
                 }
-                ToolStripMenuItem questionnaireExamen2017Document = new ToolStripMenuItem(Examens2017List.getName(element));
+                ToolStripMenuItem questionnaireExamen2017Document = new ToolStripMenuItem(ExamensList.getName(element));
                 questionnaireExamen2017Document.Tag = element;
                 questionnaireExamen2017Document.Paint += new PaintEventHandler(this.questionnaireExamen2017Document_Paint);
                 questionnaireExamen2017Document.MouseDown += new MouseEventHandler(this.examen2017Form_MouseDown);
@@ -1498,7 +1487,7 @@ namespace ZENBELIO.Configuration
                 if (!File.Exists(declarationFile))
                 {
                     FileStream fs = File.Create(declarationFile);
-                    byte[] buf = Examens2017List.getResource(documentName);
+                    byte[] buf = ExamensList.getResource(documentName);
                     fs.Write(buf, 0, buf.Length);
                     fs.Flush();
                     fs.Close();
@@ -1731,12 +1720,12 @@ namespace ZENBELIO.Configuration
             string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
             if (File.Exists(declarationFile))
             {
-                item.Text = Examens2017List.getName(documentName);
+                item.Text = ExamensList.getName(documentName);
                 item.ToolTipText = declarationFile + "\r\nCliquez bouton droit pour supprimer...";
             }
             else
             {
-                item.Text = "* " + Examens2017List.getName(documentName);
+                item.Text = "* " + ExamensList.getName(documentName);
                 item.ToolTipText = "Le fichier n'a pas encore été créé...";
             }
         }

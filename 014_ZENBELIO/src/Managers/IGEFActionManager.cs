@@ -2,24 +2,13 @@ using System;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using ZENBELIO.Actions;
-using ZENBELIO.Components;
-using ZENBELIO.Components.Supports;
-using ZENBELIO.Data.Controllers.Modif;
-using ZENBELIO.Data.Dao.Modif;
-using ZENBELIO.Data.DataWrappers.Attributes;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.MissionExamen;
 using ZENBELIO.Properties;
-using ZENBELIO.Utils;
 using Commons.FormManagement.Action;
 using Commons.FormManagement;
 using ZENBELIO.Core.Managers;
-using ZENBELIO.Commons.Operations;
 using Commons.Activation;
-using ZENBELIO.Data.Converters;
-using ZENBELIO.Windows;
-using ZENBELIO.Data.Controllers.Maintenance;
-using ZENBELIO.Data.Converters.Extensions;
 
 namespace ZENBELIO.Managers
 {

@@ -25,10 +25,7 @@ using Commons.Print;
 using ZENBELIO.Controls.Print;
 using System.Linq;
 using System.Diagnostics;
-using Commons.SourceGrid.Plugins;
-using ZENBELIO.Core.Documents.Formulaires;
 using ZENBELIO.Data;
-using ZENBELIO.Core.Extensions;
 
 namespace ZENBELIO.Managers
 {

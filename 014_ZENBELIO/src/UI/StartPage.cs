@@ -8,16 +8,12 @@ using ZENBELIO.Core.Config;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Dao;
 using ZENBELIO.Managers;
-using ZENBELIO.Windows;
-using Action = ZENBELIO.Actions.Action;
 using Commons.FormManagement;
 using Commons.FormManagement.Action;
 using ZENBELIO.Properties;
 using ZENBELIO.Tools.Converter;
 using Commons.Utils;
-using Commons.Utils.Logging;
 using ZENBELIO.Controls;
-using Commons.FormManagement.Module;
 
 namespace ZENBELIO.UI
 {

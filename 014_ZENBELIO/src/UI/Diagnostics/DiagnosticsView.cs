@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using Commons.FormManagement;
 using ZENBELIO.Core.Diagnostics;
-using ZENBELIO.Core.Utils.Views;
 using ZENBELIO.Managers;
 using ZENBELIO.Core.Managers;
 using ZENBELIO;

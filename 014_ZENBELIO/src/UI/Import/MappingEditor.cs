@@ -4,7 +4,6 @@ namespace ZENBELIO.UI.Import
   using Commons.SourceGridExtensions;
   using Core.Managers;
   using SourceGrid3;
-  using SourceGrid3.Styles;
   using System;
   using System.ComponentModel;
   using System.Windows.Forms;

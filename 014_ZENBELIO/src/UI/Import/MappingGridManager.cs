@@ -22,7 +22,6 @@ namespace ZENBELIO.UI.Import
   using SourceGrid3.Cells.Controllers;
   using SourceGrid3.Cells.Real;
   using SourceGrid3.Cells.Views;
-  using SourceGrid3.CellTypes;
   using Commons.SourceGridExtensions.Cells.Controllers;
   using Style.Grids;
   using Grid = SourceGrid3.Grid;
@@ -338,35 +337,35 @@ namespace ZENBELIO.UI.Import
       var compteCell = new Cell();
       grid[rowIndex, GridCompteCell] = compteCell;
       this.cellView.Get(compteCell,
-        GridInitializers.Model(() => item.LedgerBookCode)
+        GridInitializers.Model<string>(() => item.LedgerBookCode)
       );
 
       // 2. La description
       var descriptionCell = new Cell();
       grid[rowIndex, GridDescriptionCell] = descriptionCell;
       this.cellView.Get(descriptionCell,
-        GridInitializers.Model(() => item.Description)
+        GridInitializers.Model<string>(() => item.Description)
       );
 
       // 3. Le débit
       var debitCell = new Cell();
       grid[rowIndex, GridDebitCell] = debitCell;
       this.cellView.Get(debitCell,
-        GridInitializers.Model(() => item.Debit)
+        GridInitializers.Model<Montant>(() => item.Debit)
       );
 
       // 4. Le crédit
       var creditCell = new Cell();
       grid[rowIndex, GridCreditCell] = creditCell;
       this.cellView.Get(creditCell,
-        GridInitializers.Model(() => item.Credit)
+        GridInitializers.Model<Montant>(() => item.Credit)
       );
 
       // 5. La destination
       var destinationCell = new Cell();
       grid[rowIndex, GridDestinationCell] = destinationCell;
       this.cellView.Get(destinationCell,
-        GridInitializers.Model(() =>
+        GridInitializers.Model<string>(() =>
                                {
                                  var itemMapping = this.importTask.Mapping.Get(item);
                                  // An item with no mapping shows an empty cell.
@@ -421,7 +420,7 @@ namespace ZENBELIO.UI.Import
       var stateCell = new SourceGrid3.Cells.Real.Image();
       grid[rowIndex, GridStateCell] = stateCell;
       this.cellView.Get(stateCell,
-        GridInitializers.Model(() => GetStateImage(this.importTask.GetItemState(item)))
+        GridInitializers.Model<System.Drawing.Image>(() => GetStateImage(this.importTask.GetItemState(item)))
       );
     }
 

@@ -7,7 +7,6 @@ namespace ZENBELIO.UI.Import
   using SourceGrid3;
   using SourceGrid3.Cells.Controllers;
   using SourceGrid3.Cells;
-  using SourceGrid3.Styles;
   using Commons;
   using ZENBELIO.Controls.Chiffrier;
   using Commons.SourceGridExtensions;
