@@ -5,14 +5,18 @@ using ZENBELIO.Data.Fiscal;
 namespace ZENBELIO.Controls.Fiscal
 {
     /// <summary>
-    /// The depreciation classes of the current client, read from the provider injected at start-up
+    /// The depreciation classes of the current client, read from the fiscal manager injected at start-up
     /// and shown in a CategorieAmortissementListView each time the control becomes visible.
     /// </summary>
     public class CategorieAmortissementListWrapper : UserControl
     {
         private CategorieAmortissementListView _List;
 
-        public static ICategoriesAmortissementProvider CategoriesAmortissementProvider { get; set; }
+        /// <summary>
+        /// Injected at start-up by name: Program.cs registers the fiscal manager, which provides the
+        /// categories, as "fiscalManager".
+        /// </summary>
+        public static ICategoriesAmortissementProvider FiscalManager { get; set; }
 
         public CategorieAmortissementListWrapper()
         {
@@ -22,9 +26,9 @@ namespace ZENBELIO.Controls.Fiscal
         protected override void OnVisibleChanged(EventArgs e)
         {
             base.OnVisibleChanged(e);
-            if (Visible && CategoriesAmortissementProvider != null)
+            if (Visible && FiscalManager != null)
             {
-                _List.CategorieAmortissementList = CategoriesAmortissementProvider.CategoriesAmortissement;
+                _List.CategorieAmortissementList = FiscalManager.CategoriesAmortissement;
             }
         }
 

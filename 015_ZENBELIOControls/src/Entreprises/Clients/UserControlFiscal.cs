@@ -20,8 +20,8 @@ namespace ZENBELIO.Controls.Entreprises.Clients
         }
 
         /// <summary>
-        /// Kept for the common wiring of the sections; the classes come from the injected provider
-        /// of CategorieAmortissementListWrapper, not from the client model.
+        /// Kept for the common wiring of the sections; the classes come from the fiscal manager
+        /// injected into CategorieAmortissementListWrapper, not from the client model.
         /// </summary>
         public EntrepriseClientController EntrepriseClientController { get; set; }
 
