@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using Form = System.Windows.Forms.Form;
 using Commons;
 using Commons.Activation;
 using Commons.DependencyInjection;
@@ -27,6 +28,7 @@ using ZENBELIO.Core.ImportExport.Export.TEDF;
 using ZENBELIO.Core.Lettres;
 using ZENBELIO.Core.Lettres.Conditions;
 using ZENBELIO.Core.Lettres.Variables;
+using ZENBELIO.Core.Lettres.Variables.Identification;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Core.Print;
 using ZENBELIO.Core.Print.Documents.Etats;
@@ -720,7 +722,7 @@ namespace ZENBELIO
                 .InjectDependencies<PlusieursEtatsCondition>()
 
                 //View
-                .InjectDependencies<LettreControl>()
+                .InjectDependencies<LettreView>()
                 .InjectDependencies<FeuilleMaitresseGrid>()
 
                 //Export

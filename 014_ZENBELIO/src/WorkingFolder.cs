@@ -49,10 +49,10 @@ namespace ZENBELIO
             if (!VerifyFileName(clientFileName))
                 return string.Empty;
 
-            string filePath1 = string.Format("{0}{1}", Path.Combine(this.configManager.Config.AppPaths[AppPaths.Dossiers], clientFileName), (object)this.clientManager.FileExtension);
+            string filePath1 = string.Format("{0}{1}", Path.Combine(this.configManager.Config.AppPaths[AppPaths.Clients], clientFileName), (object)this.clientManager.FileExtension);
             // The suffix is characters three and four of the year string, the last two of a
             // four-digit year. A shorter string makes Substring throw.
-            string filePath2 = string.Format("{0}.g{1}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.Dossiers], clientFileName), (object)this.activeYearProvider.LastYear.Substring(2, 2));
+            string filePath2 = string.Format("{0}.g{1}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.Clients], clientFileName), (object)this.activeYearProvider.LastYear.Substring(2, 2));
 
             if (File.Exists(filePath1))
                 return filePath1;
@@ -63,10 +63,10 @@ namespace ZENBELIO
             {
                 // Paths are data folder\year\name.gYY, tried for the current year before last
                 // year.
-                string filePath3 = string.Format("{0}\\{1}.g{2}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.ZENBELIOPro20DataPath], this.activeYearProvider.Year), (object)clientFileName, (object)this.activeYearProvider.Year.Substring(2, 2));
+                string filePath3 = string.Format("{0}\\{1}.g{2}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year), (object)clientFileName, (object)this.activeYearProvider.Year.Substring(2, 2));
                 if (File.Exists(filePath3))
                     return filePath3;
-                string filePath4 = string.Format("{0}\\{1}.g{2}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.ZENBELIOPro20DataPath], this.activeYearProvider.LastYear), (object)clientFileName, (object)this.activeYearProvider.LastYear.Substring(2, 2));
+                string filePath4 = string.Format("{0}\\{1}.g{2}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.LastYear), (object)clientFileName, (object)this.activeYearProvider.LastYear.Substring(2, 2));
                 if (File.Exists(filePath4))
                     return filePath4;
             }
@@ -78,16 +78,16 @@ namespace ZENBELIO
         {
             List<string> stringList = new List<string>();
             // Returning here also skips the ZENBELIO Pro 20 folders.
-            if (!Directory.Exists(this.configManager.Config.AppPaths[AppPaths.Dossiers]))
+            if (!Directory.Exists(this.configManager.Config.AppPaths[AppPaths.Clients]))
                 return stringList;
 
-            stringList.AddRange((IEnumerable<string>)Directory.GetFiles(this.configManager.Config.AppPaths[AppPaths.Dossiers], string.Format("*{0}", (object)this.clientManager.FileExtension)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
-            stringList.AddRange((IEnumerable<string>)Directory.GetFiles(this.configManager.Config.AppPaths[AppPaths.Dossiers], string.Format("*{0}", (object)this.clientManager.LastYearFileExtension)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
+            stringList.AddRange((IEnumerable<string>)Directory.GetFiles(this.configManager.Config.AppPaths[AppPaths.Clients], string.Format("*{0}", (object)this.clientManager.FileExtension)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
+            stringList.AddRange((IEnumerable<string>)Directory.GetFiles(this.configManager.Config.AppPaths[AppPaths.Clients], string.Format("*{0}", (object)this.clientManager.LastYearFileExtension)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
 
-            if (this.convertManager.IsZenbelio20Installed && Directory.Exists(this.configManager.Config.AppPaths[AppPaths.ZENBELIOPro20DataPath]))
+            if (this.convertManager.IsZenbelio20Installed && Directory.Exists(this.configManager.Config.AppPaths[AppPaths.OldClients]))
             {
-                string path1 = Path.Combine(this.configManager.Config.AppPaths[AppPaths.ZENBELIOPro20DataPath], this.activeYearProvider.LastYear);
-                string path2 = Path.Combine(this.configManager.Config.AppPaths[AppPaths.ZENBELIOPro20DataPath], this.activeYearProvider.Year);
+                string path1 = Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.LastYear);
+                string path2 = Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year);
 
                 if (Directory.Exists(path1))
                     stringList.AddRange((IEnumerable<string>)Directory.GetFiles(path1, string.Format("*g{0}", (object)this.activeYearProvider.LastYear.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());

@@ -92,7 +92,7 @@ namespace ZENBELIO.Actions
             try
             {
                 // While printing through Excel the open client is closed without any save prompt.
-                if (clientManager.ClientOpened && applicationStateChanger.CurrentState != ApplicationState.ImprimeViaExcel)
+                if (clientManager.ClientOpened && applicationStateChanger.CurrentState != ApplicationState.CrashClosing)
                 {
                     switch (MessageBox.Show(formManager.MainForm, "Voulez-vous enregister les changements effectués au dossier?", "ZENBELIO", MessageBoxButtons.YesNoCancel))
                     {
@@ -231,7 +231,7 @@ namespace ZENBELIO.Actions
                     result = MessageBox.Show(formManager.MainForm,
                                                string.Format(
                                               "Vous ne disposer pas des droits d'accès nécessaires pour ouvrir un dossier à l'emplacement:\r\n\r\n{0}",
-                                              configManager.Config.AppPaths[AppPaths.ClientsDirectory]),
+                                              configManager.Config.AppPaths[AppPaths.Clients]),
                                               "ZENBELIO", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     });
                     // The message shows the configured clients directory, not the path of the file
@@ -288,8 +288,8 @@ namespace ZENBELIO.Actions
                         // this year's new one are the same folder, the conversion is refused.
                         if (clientFileExtension == clientManager.FileExtension)
                         {
-                            var oldClientDir = new DirectoryInfo(configManager.Config.AppPaths[AppPaths.ClientsDirectory]);
-                            var newClientDir = new DirectoryInfo(Path.Combine(configManager.Config.AppPaths[AppPaths.ClientsDirectoryYears], activeYearProvider.Year));
+                            var oldClientDir = new DirectoryInfo(configManager.Config.AppPaths[AppPaths.OldClients]);
+                            var newClientDir = new DirectoryInfo(Path.Combine(configManager.Config.AppPaths[AppPaths.Clients], activeYearProvider.Year));
                             if (oldClientDir.FullName.Equals(newClientDir.FullName, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 formManager.MainForm.Invoke((MethodInvoker)delegate()
@@ -489,7 +489,7 @@ namespace ZENBELIO.Actions
                                     _clientManager.DecalerAnnee(formStatusReporter);
                                 }
 
-                                if (_sdtType == UI.Files.ZenbelioSaveDialog.SaveDialogType.COPY)
+                                if (_sdtType == UI.Files.ZenbelioSaveDialog.SaveDialogType.RENAME)
                                 {
                                     // The trimmed comparison is case-sensitive, so the same path
                                     // written with different case counts as a different file.

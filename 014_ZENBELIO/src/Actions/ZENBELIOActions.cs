@@ -83,7 +83,7 @@ namespace ZENBELIO.Actions
         {
             // The save prompt appears only for an open, writable file. With no client opened, or
             // in read-only state, the file is closed without asking.
-            if (clientManager.ClientOpened && applicationStateChanger.CurrentState != ZENBELIO.Core.Managers.ApplicationState.ReadOnly)
+            if (clientManager.ClientOpened && applicationStateChanger.CurrentState != ZENBELIO.Core.Managers.ApplicationState.ReadOnlyClientOpened)
             {
 
                 var result = MessageBox.Show(formManager.MainForm, "Voulez-vous enregister les changements effectués au dossier?", "ZENBELIO", MessageBoxButtons.YesNoCancel);
@@ -447,21 +447,21 @@ namespace ZENBELIO.Actions
                 if (entreprise == null) return true;
 
                 // Some etats apply only to certain clients. BNR is enabled only for
-                // CooperativeEnCommandite or SocieteParActions, and CapitalProprietaire only for
-                // EntrepriseIndividuelle. The frais and FaitsSaillants etats depend on
+                // Fiducie or Societe_Capital_Action, and CapitalProprietaire only for
+                // Particulier_En_Affaires. The frais and FaitsSaillants etats depend on
                 // NatureActivites. Types not listed are always enabled, and _etatFunc is called on
                 // every read of Enabled.
                 var etat = _etatFunc().Document;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.BNR) return entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.CooperativeEnCommandite || entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.SocieteParActions;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.CapitalAssocies) return entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.CommandditaireManager || entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.CommandditaireSuppleant || entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.SociandeCommandite || entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.SociandeCommanditeSuppleant;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.CapitalProprietaire) return entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.EntrepriseIndividuelle;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.EvolutionActifsNets) return entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.TrustFonciers;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisDeVente) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Annonceur;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisExploitation) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Annonceur;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisAdministratifs) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Annonceur;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FaitsSaillants) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Activities;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisFixes) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Activities;
-                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisVariables) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Activities;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.BNR) return entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Fiducie || entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Capital_Action;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.CapitalAssocies) return entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Nom_Collectif || entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Commandite || entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Societe_Participation || entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Co_Exploitation;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.CapitalProprietaire) return entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.Particulier_En_Affaires;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.EvolutionActifsNets) return entreprise.EntiteJuridique == Data.Entreprises.Clients.EntiteJuridique.OSBL;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisDeVente) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Entreprise;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisExploitation) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Entreprise;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisAdministratifs) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Entreprise;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FaitsSaillants) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Agricole;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisFixes) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Agricole;
+                if (etat == ZENBELIO.Core.Documents.Etats.EtatTypes.FraisVariables) return entreprise.NatureActivites == Data.Entreprises.Clients.NatureActivites.Agricole;
                 return true;
             }
         }
@@ -503,10 +503,10 @@ namespace ZENBELIO.Actions
 
                 var entreprise = entrepriseClientManager.EntrepriseClient;
                 // Unlike ShowEtatAction, having no client disables the action. Forms are offered
-                // only when the mandate report type is AuditReviewLimitéee or Compilation.
+                // only when the mandate report type is Mission_Examen or Compilation.
                 if (entreprise == null) return false;
 
-                return entreprise.Mandat.TypeRapport == Data.Entreprises.Clients.Mandats.TypeRapport.AuditReviewLimitéee || entreprise.Mandat.TypeRapport == Data.Entreprises.Clients.Mandats.TypeRapport.Compilation;
+                return entreprise.Mandat.TypeRapport == Data.Entreprises.Clients.Mandats.TypeRapport.Mission_Examen || entreprise.Mandat.TypeRapport == Data.Entreprises.Clients.Mandats.TypeRapport.Compilation;
             }
         }
     }
@@ -565,8 +565,8 @@ namespace ZENBELIO.Actions
                     catch (UnauthorizedAccessException)
                     {
                         // Missing access rights are reported to the user and not rethrown. The
-                        // message shows the APPUSERDATA path.
-                        MessageBox.Show(formManager.MainForm, String.Format("Vous ne disposer pas des droits d'accès nécessaires pour créer un dossier à l'emplacement:\r\n\r\n{0}", config.Config.AppPaths[ZENBELIO.Core.Config.AppPaths.APPUSERDATA]), "ZENBELIO", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                        // message shows the clients path.
+                        MessageBox.Show(formManager.MainForm, String.Format("Vous ne disposer pas des droits d'accès nécessaires pour créer un dossier à l'emplacement:\r\n\r\n{0}", config.Config.AppPaths[ZENBELIO.Core.Config.AppPaths.Clients]), "ZENBELIO", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                     }
                     // Navigation to "ID" happens whether or not New succeeded.
                     formManager.Navigate("ID");

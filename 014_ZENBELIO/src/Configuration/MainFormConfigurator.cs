@@ -5,6 +5,7 @@ using ZENBELIO.Managers;
 using Commons.FormManagement;
 using ZENBELIO.Core.Managers;
 using System.Windows.Forms;
+using Form = System.Windows.Forms.Form;
 using Commons.FormManagement.Screen;
 using ZENBELIO.Configuration;
 using ZENBELIO.Core.Config;
@@ -138,7 +139,7 @@ namespace ZENBELIO.Configuration
 
             // The main zone is the center area where all the views below are registered. The
             // navigation zone is created but no control is registered in it here.
-            var mainZone = new Zone(ZoneLocation.Center, true);
+            var mainZone = new Zone(ZoneLocation.Document, true);
             var navigationZone = new Zone(ZoneLocation.Left);
 
 
@@ -259,8 +260,8 @@ namespace ZENBELIO.Configuration
                     return;
                 }
 
-                // Trust clients get T2042. Every other activity type gets T2125.
-                DeclarationType type = this.entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.Fiducie ?
+                // Farm clients get T2042. Every other activity type gets T2125.
+                DeclarationType type = this.entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.Agricole ?
                     DeclarationType.T2042 : DeclarationType.T2125;
 
                 // The number of owners is passed to the dialog. This assumes a client is loaded,
@@ -295,7 +296,7 @@ namespace ZENBELIO.Configuration
                         else
                         {
                             config.UseUniqueFilename = true;
-                            config.ExportFolderPath = Path.Combine(Path.Combine(this.zenbelioConfigManager.Config.AppPaths[AppPaths.m_chiffrier], this.entrepriseClientManager.EntrepriseClient.IDDossier), this.activeYearProvider.Year);
+                            config.ExportFolderPath = Path.Combine(Path.Combine(this.zenbelioConfigManager.Config.AppPaths[AppPaths.Clients], this.entrepriseClientManager.EntrepriseClient.IDDossier), this.activeYearProvider.Year);
                         }
 
                         // The folder path is copied to the clipboard before exporting so it can be
@@ -932,7 +933,7 @@ namespace ZENBELIO.Configuration
             ToolStripMenuItem menuQuestionnairesActivation = new ToolStripMenuItem("Activer Formulaires de mission (ICCA)", null, (sender, e) =>
             {
                 string nomCabinetRC522 = (((ZENBELIO.Data.Entreprises.IEntreprise)actionManager.getCommonDataManager().Cabinet).RaisonSociale);
-                MELicenceInput finputs = new MELicenceInput(this.zenbelioConfigManager.Config.AppPaths.GetPath(AppPaths.m_directoryForms), nomCabinetRC522, this.activeYearProvider.Year, this.zenbelioConfigManager);
+                MELicenceInput finputs = new MELicenceInput(this.zenbelioConfigManager.Config.AppPaths.GetPath(AppPaths.CommonData), nomCabinetRC522, this.activeYearProvider.Year, this.zenbelioConfigManager);
                 ((Form)finputs).ShowDialog();
             });
             menuQuestionnairesActivation.Paint += new PaintEventHandler(this.questionnairesActivation_Paint);
@@ -1085,7 +1086,7 @@ namespace ZENBELIO.Configuration
                     // Closes every open view, then turns off saving and closing. "Version finale"
                     // stays enabled here, unlike StateNone, so final-version save and restore can
                     // still be reached.
-                    case ApplicationState.StateNonApplicable:
+                    case ApplicationState.Opening:
                         {
                             formManager.CloseAll();
 
@@ -1102,7 +1103,7 @@ namespace ZENBELIO.Configuration
                     // start page is shown, so it does not open on top of documents that are still
                     // loaded. Every command that needs a loaded file is turned off, including the
                     // toolbar Save and Close buttons and sending the folder.
-                    case ApplicationState.StateNone:
+                    case ApplicationState.NoClientOpened:
                         {
                             formManager.CloseAll();
                             actionManager.ShowStartPage(false);
@@ -1124,7 +1125,7 @@ namespace ZENBELIO.Configuration
                     // A file is loaded. This re-enables every item that a state without a file may
                     // have turned off. The T2042/2125 export is the only item whose state depends
                     // on client data: it is enabled only for the legal entity types listed.
-                    case ApplicationState.StateInfos:
+                    case ApplicationState.ClientOpened:
                         {
                             menuFichierSave.Enabled = true;
                             menuFichierSaveAs.Enabled = true;
@@ -1142,11 +1143,11 @@ namespace ZENBELIO.Configuration
                             // Reads the current client every time this state is entered. If the
                             // entity type changes afterwards, this item is not refreshed until the
                             // next state change.
-                            menuFichierExportT2042.Enabled = this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.Individu ||
-                                this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.SocieteEnCommandite ||
-                                this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.SocietePersonneMorale ||
-                                this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.SocieteParActionSimplifiee ||
-                                this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.TrustFiducie;
+                            menuFichierExportT2042.Enabled = this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires ||
+                                this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Commandite ||
+                                this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Nom_Collectif ||
+                                this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Participation ||
+                                this.entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.Fiducie;
                             menuFichierExportNCTexte.Enabled = true;
                             menuFichierExportTEDF.Enabled = true;
                             menuEtatToutesNotesComplementaires.Enabled = true;
@@ -1215,7 +1216,7 @@ namespace ZENBELIO.Configuration
                     // toolbar Save button are turned off, and "Version finale" is disabled. Clone
                     // and same-year conversion stay available so the file can still be written
                     // under a new name.
-                    case ApplicationState.StateSaveAs:
+                    case ApplicationState.ReadOnlyClientOpened:
                         {
                             menuFichierSave.Enabled = false;
                             menuFichierSaveAs.Enabled = false;
@@ -1595,7 +1596,7 @@ namespace ZENBELIO.Configuration
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             if (actionManager.getChiffrierPath().Length > 0)
             {
-                item.Enabled = MELicenceTool.isLicenced(this.zenbelioConfigManager.Config.AppPaths.GetPath(AppPaths.m_directoryForms), nomCabinet, this.activeYearProvider.Year);
+                item.Enabled = MELicenceTool.isLicenced(this.zenbelioConfigManager.Config.AppPaths.GetPath(AppPaths.CommonData), nomCabinet, this.activeYearProvider.Year);
             }
             else
             {
@@ -1627,7 +1628,7 @@ namespace ZENBELIO.Configuration
             {
                 if (actionManager.getChiffrierPath().Length > 0)
                 {
-                    if (MELicenceTool.isLicenced(this.zenbelioConfigManager.Config.AppPaths.GetPath(AppPaths.m_directoryForms), nomCabinet, this.activeYearProvider.Year))
+                    if (MELicenceTool.isLicenced(this.zenbelioConfigManager.Config.AppPaths.GetPath(AppPaths.CommonData), nomCabinet, this.activeYearProvider.Year))
                     {
                         tmsQuestionnaires.Enabled = true;
                         tmsQuestionnaires.ToolTipText = "";

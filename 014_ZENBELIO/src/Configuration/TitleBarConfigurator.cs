@@ -100,7 +100,7 @@ namespace ZENBELIO.Configuration
             // sociale R and IDDossier D the opened title reads "ZENBELIO Y R - R (D)". In read-only
             // state the variant ending in "(Lecture seule)" is used.
             _mainForm.Text = _currentEntrepriseClient != null ? 
-                   String.Format(_applicationStateChanger.CurrentState == ZENBELIO.Core.Managers.ApplicationState.ReadOnly ? FormatTitleOpenedReadOnly : FormatTitleOpened, _activeYearProvider.Year,_currentEntrepriseClient.RaisonSociale, _currentEntrepriseClient.IDDossier) :
+                   String.Format(_applicationStateChanger.CurrentState == ZENBELIO.Core.Managers.ApplicationState.ReadOnlyClientOpened ? FormatTitleOpenedReadOnly : FormatTitleOpened, _activeYearProvider.Year,_currentEntrepriseClient.RaisonSociale, _currentEntrepriseClient.IDDossier) :
                    String.Format(FormatTitleClosed, _activeYearProvider.Year, empty);
         }
     }

@@ -108,10 +108,10 @@ namespace ZENBELIO.Managers
             switch (System.Windows.Forms.MessageBox.Show(_formManager.MainForm, "Voulez-vous enregister les changements effectués au dossier?", "ZENBELIO", System.Windows.Forms.MessageBoxButtons.YesNoCancel))
             {
                 case System.Windows.Forms.DialogResult.Yes:
-                    e.Response = SaveOption.Save;
+                    e.Response = SaveOption.Yes;
                     break;
                 case System.Windows.Forms.DialogResult.No:
-                    e.Response = SaveOption.NoSave;
+                    e.Response = SaveOption.No;
                     break;
                 case System.Windows.Forms.DialogResult.Cancel:
                     e.Response = SaveOption.Cancel;

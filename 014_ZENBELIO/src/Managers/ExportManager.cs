@@ -158,10 +158,10 @@ namespace ZENBELIO.Managers
                 agricoleManager.RenseignementsAgri).Export(
                     XmlFilePath, parameters.DataType, parameters.DeclarationType);
 
-            // The PDF is produced only when the requested data includes BalanceBilan.
-            if ((parameters.DataType & DeclarationData.BalanceBilan) == DeclarationData.BalanceBilan)
+            // The PDF is produced only when the requested data includes the financial statements (E).
+            if ((parameters.DataType & TEDFDataType.E) == TEDFDataType.E)
             {
-                Commons.Print.IPdfPrintTask pdfPrintTask = printManager.PrintInstitutionsFinancieresPdf();
+                Commons.Print.IPdfPrintTask pdfPrintTask = (Commons.Print.IPdfPrintTask)printManager.PrintInstitutionsFinancieresPdf();
                 System.Drawing.Printing.PrinterSettings printerSettings = config.Config.Print.DefaultPrinterSettings;
                 Commons.Print.Documents.Document doc = new Commons.Print.Documents.Document(printerSettings.DefaultPageSettings.PaperSize) { Name = pdfPrintTask.Name };
                 pdfPrintTask.Print(doc);

@@ -134,14 +134,14 @@ namespace ZENBELIO.Managers
                             // The name is folder_task_year followed by seconds and milliseconds.
                             // For example, second 07 and millisecond 45 give the suffix "0745", so
                             // successive exports get different names.
-                            pdfPrintTask.FilePath = Path.Combine(config.Config.AppPaths.GetPath(AppPaths.PDF)
+                            pdfPrintTask.FilePath = Path.Combine(config.Config.AppPaths.GetPath(AppPaths.Pdf)
                                                                  , string.Format("{0}_{1}_{2}_{3}.pdf", entrepriseClientManager.EntrepriseClient.IDDossier, task.Name, activeYearProvider.Year, (DateTime.Now.ToString("ss") + DateTime.Now.Millisecond)));
                         }
                         else
                         {
                             // Without the timestamp, the same folder, task and year always give
                             // the same file name, so a new export replaces the previous file.
-                            pdfPrintTask.FilePath = Path.Combine(config.Config.AppPaths.GetPath(AppPaths.PDF)
+                            pdfPrintTask.FilePath = Path.Combine(config.Config.AppPaths.GetPath(AppPaths.Pdf)
                                                                  , string.Format("{0}_{1}_{2}.pdf", entrepriseClientManager.EntrepriseClient.IDDossier, task.Name, activeYearProvider.Year));
                         }
 
@@ -201,11 +201,11 @@ namespace ZENBELIO.Managers
 
                     try
                     {
-                        // The preview opens at 85% zoom, except at dpi._125, where the dialog
+                        // The preview opens at 85% zoom, except at dpi.Ecran125, where the dialog
                         // keeps its own zoom.
                         switch (SizeWinodws)
                         {
-                            case dpi._125:
+                            case dpi.Ecran125:
                                 break;
                             default:
                                 dialog.PrintPreviewControl.Zoom = Val_prev_zoom / 100;

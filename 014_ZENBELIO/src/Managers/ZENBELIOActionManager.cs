@@ -119,7 +119,7 @@ namespace ZENBELIO.Managers
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // While the application is loading, closing goes ahead without closing any client.
-            if (applicationStateChanger.CurrentState == ApplicationState.Loading) return; //return if loading
+            if (applicationStateChanger.CurrentState == ApplicationState.Opening) return; //return if loading
 
             // With no client open there is nothing to close, and the handler returns without
             // cancelling.

@@ -352,7 +352,7 @@ namespace ZENBELIO.UI
                                                         // Browsing starts in the default client folder, the
                                                         // same folder the name lookup in OpenClientFile
                                                         // uses.
-                                                        dialog.InitialDirectory = configManager.Config.AppPaths[AppPaths.DefaultClientPath];
+                                                        dialog.InitialDirectory = configManager.Config.AppPaths[AppPaths.Clients];
 
                                                         if (dialog.ShowDialog() != DialogResult.Cancel)
                                                         {

@@ -59,7 +59,7 @@ namespace ZENBELIO.Config.UI
 			_PathList.SelectedIndexChanged += _PathList_SelectedIndexChanged;
 
 			// Replaces the designer's File setting, so only folders can be picked here.
-			_PathControl.PathType = PathType.Directory;
+			_PathControl.PathType = PathType.Folder;
 			_PathControl.PathChanged += _PathControl_FilePathChanged;
             foreach (var value in Enum.GetValues(typeof(AppPaths)))
             {

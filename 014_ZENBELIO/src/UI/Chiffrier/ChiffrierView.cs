@@ -449,12 +449,12 @@ namespace ZENBELIO.UI.Chiffrier
 
 		private void _DetailImmo_Click(object sender, EventArgs e)
 		{
-			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.DetailImmobilisations));
+			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.Immobilisations_Details));
 		}
 
 		private void _Dettes_Click(object sender, EventArgs e)
 		{
-			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.Dettes));
+			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.Dettes_LongTerme));
 		}
 
 		private void _Placements_Click(object sender, EventArgs e)
@@ -464,17 +464,17 @@ namespace ZENBELIO.UI.Chiffrier
 
 		private void _ImmoCorporelles_Click(object sender, EventArgs e)
 		{
-			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.ImmobilisationsCorporelles));
+			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.Immobilisations_Corporelle));
 		}
 
 		private void _ActifsIncorporels_Click(object sender, EventArgs e)
 		{
-			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.ActifsIncorporels));
+			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.Immobilisations_Incorporel));
 		}
 
 		private void _AutresElements_Click(object sender, EventArgs e)
 		{
-			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.AutreElementsActif));
+			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.Immobilisations_AutreElement));
 		}
 
 		private void _Encaisse_Click(object sender, EventArgs e)
@@ -484,7 +484,7 @@ namespace ZENBELIO.UI.Chiffrier
 
 		private void _DetteCourtTerme_Click(object sender, EventArgs e)
 		{
-			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.EmpruntBancaire));
+			_printManager.Print(_detailPrintFactory.BuildDocument(DetailPrintType.Dettes_CourtTerme));
 		}
 
 		/// <summary>

@@ -526,7 +526,7 @@ namespace ZENBELIO.UI.Chiffrier
                     // follow detail edits, additions and removals without a rebuild. No details
                     // gives Montant.Zero; details with CoutAnP 1 000 and 2 500 show 3 500.
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.CoutAnP)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.CoutAnP)
                     );
                 }
             );
@@ -536,7 +536,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.CoutAcquisition)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.CoutAcquisition)
                     );
                 }
             );
@@ -546,7 +546,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.CoutDisposition)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.CoutDisposition)
                     );
                 }
             );
@@ -556,7 +556,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.CoutAnC)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.CoutAnC)
                     );
                 }
             );
@@ -566,7 +566,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.AmmSoldeAnP)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.AmmSoldeAnP)
                     );
                 }
             );
@@ -576,7 +576,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.AmmDepense)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.AmmDepense)
                     );
                 }
             );
@@ -586,7 +586,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.AmmDisposition)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.AmmDisposition)
                     );
                 }
             );
@@ -596,7 +596,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.AmmSoldeAnC)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.AmmSoldeAnC)
                     );
                 }
             );
@@ -606,7 +606,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.Disposition)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.Disposition)
                     );
                 }
             );
@@ -616,7 +616,7 @@ namespace ZENBELIO.UI.Chiffrier
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
-                        () => details.Aggregate(Montant.Zero, (m, d) => m + d.PerteGain)
+                        () => details.Aggregate<DetailImmobilisation, Montant>(Montant.Zero, (m, d) => m + d.PerteGain)
                     );
                 }
             );

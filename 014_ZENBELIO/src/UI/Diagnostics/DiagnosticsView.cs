@@ -27,11 +27,11 @@ namespace ZENBELIO.UI.Diagnostics
 		/// </summary>
 		private static Image GetImage(DiagnosticResult result){
 			switch (result.Result){
-				case Result.Erreur:
+				case Result.Error:
 					return Resources.CriticalError;
-				case Result.Alerte:
+				case Result.Warning:
 					return Resources.Warning1;
-				case Result.OK:
+				case Result.Success:
 					return Resources.Validate;
 				default:
 					// Any Result value without a mapped image throws here.
@@ -95,16 +95,16 @@ namespace ZENBELIO.UI.Diagnostics
 
 		private void RefreshResults() {
 			// No diagnostics are run while the application is closing.
-			if(this.applicationStateChanger.CurrentState == ApplicationState.Closing) {
+			if(this.applicationStateChanger.CurrentState == ApplicationState.CrashClosing) {
 				return;
 			}
 			this.Reset();
 			this.Run();
 			this.ShowFilteredResults();
 			// The counts always cover every result, whatever the filter buttons show.
-			this.buttonItemError.Text = String.Format("{0} Erreur(s)", _CurrentDiagnosticList.Count(r => r.Result == Result.Erreur));
-			this.buttonItemWarning.Text = String.Format("{0} Avertissement(s)", _CurrentDiagnosticList.Count(r => r.Result == Result.Alerte));
-			this.buttonItemSuccessful.Text = String.Format("{0} Réussi(s)", _CurrentDiagnosticList.Count(r => r.Result == Result.OK));
+			this.buttonItemError.Text = String.Format("{0} Erreur(s)", _CurrentDiagnosticList.Count(r => r.Result == Result.Error));
+			this.buttonItemWarning.Text = String.Format("{0} Avertissement(s)", _CurrentDiagnosticList.Count(r => r.Result == Result.Warning));
+			this.buttonItemSuccessful.Text = String.Format("{0} Réussi(s)", _CurrentDiagnosticList.Count(r => r.Result == Result.Success));
 		}
 
 		private void ShowFilteredResults() {
@@ -112,13 +112,13 @@ namespace ZENBELIO.UI.Diagnostics
 			// warnings, then passes, and each group is sorted by Group.
 			Reset();
 			if (this.buttonItemError.Checked) {
-				ShowResults(Result.Erreur);
+				ShowResults(Result.Error);
 			}
 			if (this.buttonItemWarning.Checked) {
-				ShowResults(Result.Alerte);
+				ShowResults(Result.Warning);
 			}
 			if (this.buttonItemSuccessful.Checked) {
-				ShowResults(Result.OK);
+				ShowResults(Result.Success);
 			}
 			AutoSize();
 		}

@@ -83,7 +83,7 @@ namespace ZENBELIO.UI.Entreprises {
 			this._entrepriseClientManager.EntrepriseClientChanged += this.OnEntrepriseClientManagerOnEntrepriseClientChanged;
 			this._agricoleManager.Changed += this.OnEntrepriseClientManagerOnEntrepriseClientChanged;
 
-			string pathAgfip = configManager.Config.AppPaths[Core.Config.AppPaths.APPCF400];
+			string pathAgfip = configManager.Config.AppPaths[Core.Config.AppPaths.CommonData];
 			string pathBase = string.Format("{0}\\{1}", actionManager.getChiffrierPath(), activeYearProvider.Year);
 			this.identificationClientView1.SetPathAgri(pathAgfip, pathBase);
 		}

@@ -531,8 +531,8 @@ namespace ZENBELIO.UI.Export
             // the only way out.
             ShowPanel(panelStageFinal);
 
-            // The PDF row is shown only when the RevDep flag is part of DataType.
-            panelDalteRio.Visible = (parameters.DataType & TEDFDataType.RevDep) == TEDFDataType.RevDep;
+            // The PDF row is shown only when the E flag is part of DataType.
+            panelDalteRio.Visible = (parameters.DataType & TEDFDataType.E) == TEDFDataType.E;
 
             buttonTerminer.Visible = true;
 
@@ -564,19 +564,19 @@ namespace ZENBELIO.UI.Export
         private void GenerateECheckedChanged(object sender, EventArgs e)
         {
             if (_Generate_E.Checked)
-                parameters.DataType = TEDFDataType.RevDep;
+                parameters.DataType = TEDFDataType.E;
         }
 
         private void GenerateACheckedChanged(object sender, EventArgs e)
         {
             if (_Generate_A.Checked)
-                parameters.DataType = TEDFDataType.Stock;
+                parameters.DataType = TEDFDataType.A;
         }
 
         private void GenerateEaCheckedChanged(object sender, EventArgs e)
         {
             if (_Generate_EA.Checked)
-                parameters.DataType = TEDFDataType.Both;
+                parameters.DataType = TEDFDataType.AE;
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace ZENBELIO.UI.Export
         private void GenerateNCheckedChanged(object sender, EventArgs e)
         {
             if (_Generate_N.Checked)
-                parameters.DeclarationType = TEDFDeclarationType.Nouvelle;
+                parameters.DeclarationType = TEDFDeclarationType.Nouveau;
         }
 
         private void GenerateMCheckedChanged(object sender, EventArgs e)
@@ -1363,7 +1363,7 @@ namespace ZENBELIO.UI.Export
             _PDFPath.MinimumSize = new Size(30, 20);
             _PDFPath.Name = "_PDFPath";
             _PDFPath.Path = "";
-            _PDFPath.PathType = PathType.Directory;
+            _PDFPath.PathType = PathType.Folder;
             _PDFPath.SaveFile = false;
             _PDFPath.Size = new Size(547, 20);
             _PDFPath.TabIndex = 8;

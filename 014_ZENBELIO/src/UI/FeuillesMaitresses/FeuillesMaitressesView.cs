@@ -43,15 +43,15 @@ namespace ZENBELIO.UI.FeuillesMaitresses
 
             public override string ToString()
             {
-                // Termine gives "✔ - ", NonApplicable "✘ - ", any other status "❑ - "; a finished
+                // Faite gives "✔ - ", NonTraitee "✘ - ", any other status "❑ - "; a finished
                 // sheet named Caisse shows as "✔ - Caisse".
                 var id = string.Empty;
                 switch(Feuille.Etat)
                 {
-                    case Statut.Termine:
+                    case Statut.Faite:
                         id = "✔ - ";
                         break;
-                    case Statut.NonApplicable:
+                    case Statut.NonTraitee:
                         id = "✘ - ";
                         break;
                     default:

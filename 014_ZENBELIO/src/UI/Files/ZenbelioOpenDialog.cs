@@ -63,7 +63,7 @@ namespace ZENBELIO.UI.Files
 			using OpenFileDialog openFileDialog = new OpenFileDialog();
 			openFileDialog.Filter = $"Fichiers client ZENBELIO (*{clientManager.FileExtension}) | *{clientManager.FileExtension}";
 			openFileDialog.Multiselect = false;
-			openFileDialog.InitialDirectory = configManager.Config.AppPaths[AppPaths.BASE_FOLDER];
+			openFileDialog.InitialDirectory = configManager.Config.AppPaths[AppPaths.Clients];
 			if (openFileDialog.ShowDialog() != DialogResult.Cancel)
 			{
 				FileName = openFileDialog.FileName;

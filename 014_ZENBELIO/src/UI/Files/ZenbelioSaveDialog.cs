@@ -92,7 +92,7 @@ namespace ZENBELIO.UI.Files
 			AutoCompleteStringCollection autoCompleteStringCollection = new AutoCompleteStringCollection();
 			// Completion lists the bare names of files in the base folder that carry the client
 			// extension, so a typed name maps back through SelectedFileName.
-			autoCompleteStringCollection.AddRange((from f in Directory.GetFiles(_configManager.Config.AppPaths[AppPaths.BASE_FOLDER], $"*{_clientManager.FileExtension}")
+			autoCompleteStringCollection.AddRange((from f in Directory.GetFiles(_configManager.Config.AppPaths[AppPaths.Clients], $"*{_clientManager.FileExtension}")
 				select Path.GetFileNameWithoutExtension(f)).ToArray());
 			textBoxXNomDossier.AutoCompleteCustomSource = autoCompleteStringCollection;
 		}
@@ -105,7 +105,7 @@ namespace ZENBELIO.UI.Files
 			saveFileDialog.Filter = $"Fichiers client ZENBELIO (*{_clientManager.FileExtension}) | *{_clientManager.FileExtension}";
 			saveFileDialog.DefaultExt = _clientManager.FileExtension;
 			saveFileDialog.AddExtension = true;
-			saveFileDialog.InitialDirectory = _configManager.Config.AppPaths[AppPaths.BASE_FOLDER];
+			saveFileDialog.InitialDirectory = _configManager.Config.AppPaths[AppPaths.Clients];
 			saveFileDialog.FileName = textBoxXNomDossier.Text;
 			// A browsed path replaces FileName as chosen and skips the overwrite prompt here,
 			// leaving that confirmation to the file dialog.
@@ -148,7 +148,7 @@ namespace ZENBELIO.UI.Files
 		/// Text is a bare name; the extension is appended, so "Dupont" becomes "&lt;base
 		/// folder&gt;\Dupont" plus the client extension.
 		/// </summary>
-		private string SelectedFileName => $"{Path.Combine(_configManager.Config.AppPaths[AppPaths.BASE_FOLDER], textBoxXNomDossier.Text)}{_clientManager.FileExtension}";
+		private string SelectedFileName => $"{Path.Combine(_configManager.Config.AppPaths[AppPaths.Clients], textBoxXNomDossier.Text)}{_clientManager.FileExtension}";
 
 		private void BtnOuvrirClick(object sender, EventArgs e)
 		{

@@ -103,7 +103,7 @@ namespace ZENBELIO.UI.Fiscal
             // The document is chosen from the current schedule type at click time and printed
             // immediately.
             var type = GetDocument();
-            _printManager.Print(_documentFactory.BuildDocument(type, PrintOptions.PrintImmediate));
+            _printManager.Print(_documentFactory.BuildDocument(type, PrintOptions.ForcePrint));
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace ZENBELIO.UI.Import
       if (chiffrierManager != null)
       {
         this.chiffrierItemEditor.ChiffrierItems = chiffrierManager.Chiffrier.GetItems(
-          ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.Dynamiques,
+          ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.LignesOptionelles,
           c => (c is ISousLigne && c is Data.Chiffrier.Regularisations.IRegularisable) || (c is ILigne && ((ILigne)c).AllowDynamic)
           );
       }
@@ -159,7 +159,7 @@ namespace ZENBELIO.UI.Import
 
       ILigne ligne = null;
       ISousLigne sousligne = null;
-      var chiffrierItem = this.chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.Lignes | ChiffrierItemFlags.SousLignes,
+      var chiffrierItem = this.chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.LignesOptionelles | ChiffrierItemFlags.LignesAvecSousLignes | ChiffrierItemFlags.SousLignes,
                                                  c => c.NoSousLigneComplet == itemMapping.Destination).FirstOrDefault();
       if (chiffrierItem == null)
       {

@@ -149,16 +149,16 @@ namespace ZENBELIO.UI.LinkedFiles
             InitializeFileList();
         }
 
-        private void BtnAddClick(object sender, EventArgs e) => Link(Data.Chiffrier.LinkedFiles.LinkMethod.Internal);
+        private void BtnAddClick(object sender, EventArgs e) => Link(Data.Chiffrier.LinkedFiles.LinkMethod.Copy);
 
         private void _LienExterne_Click(object sender, EventArgs e)
         {
-            Link(Data.Chiffrier.LinkedFiles.LinkMethod.External);
+            Link(Data.Chiffrier.LinkedFiles.LinkMethod.ExternalLink);
         }
 
         private void _Copy_Click(object sender, EventArgs e)
         {
-            Link(Data.Chiffrier.LinkedFiles.LinkMethod.External);
+            Link(Data.Chiffrier.LinkedFiles.LinkMethod.ExternalLink);
         }
 
         private void Link(LinkMethod linkMethod)
