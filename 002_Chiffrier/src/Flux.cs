@@ -11,7 +11,7 @@ namespace Chiffrier.Flux
     public class Flux
     {
         private List<Item> _Items = new List<Item>();
-        private int[] _OrdreNotes = new int[0];
+        private List<int> _OrdreNotes = new List<int>();
 
         public List<Item> Items
         {
@@ -22,10 +22,10 @@ namespace Chiffrier.Flux
         /// <summary>
         /// Note numbers in their display order.
         /// </summary>
-        public int[] OrdreNotes
+        public IEnumerable<int> OrdreNotes
         {
             get { return _OrdreNotes; }
-            set { _OrdreNotes = value; }
+            set { _OrdreNotes = new List<int>(value); }
         }
 
         /// <summary>

@@ -165,18 +165,18 @@ namespace ZENBELIO.Tools.Converter
                 {
                     // Values from the old parameters file only fill paths that are still empty, so
                     // paths already configured are never overwritten.
-                    if (string.IsNullOrEmpty(configManager.Config.AppPaths[AppPaths.Cabinet]))
-                        configManager.Config.AppPaths[AppPaths.Cabinet] = parameterChildNode.InnerText;
+                    if (string.IsNullOrEmpty(configManager.Config.AppPaths[AppPaths.OldCabinet]))
+                        configManager.Config.AppPaths[AppPaths.OldCabinet] = parameterChildNode.InnerText;
                 }
 
                 if (parameterChildNode.Name == "CheminCommonData")
                 {
-                    if (string.IsNullOrEmpty(configManager.Config.AppPaths[AppPaths.CommonApplicationData]))
-                        configManager.Config.AppPaths[AppPaths.CommonApplicationData] = parameterChildNode.InnerText;
+                    if (string.IsNullOrEmpty(configManager.Config.AppPaths[AppPaths.OldCommonData]))
+                        configManager.Config.AppPaths[AppPaths.OldCommonData] = parameterChildNode.InnerText;
                 }
 
-                if (parameterChildNode.Name == "BasePath" && string.IsNullOrEmpty(configManager.Config.AppPaths[AppPaths.CurrentUserDocuments]))
-                    configManager.Config.AppPaths[AppPaths.CurrentUserDocuments] = parameterChildNode.InnerText;
+                if (parameterChildNode.Name == "BasePath" && string.IsNullOrEmpty(configManager.Config.AppPaths[AppPaths.OldClients]))
+                    configManager.Config.AppPaths[AppPaths.OldClients] = parameterChildNode.InnerText;
             }
 
             // The flag is set only after a parameters file was found and loaded; a load failure
@@ -283,7 +283,7 @@ namespace ZENBELIO.Tools.Converter
 
             // The destination folder is written into the application paths before the stages run
             // so that they write there.
-            configManager.Config.AppPaths[AppPaths.CurrentUserAppData] = destinationFolder;
+            configManager.Config.AppPaths[AppPaths.CommonData] = destinationFolder;
 
             // Stages are resumed by ordinal string comparison of their Stage keys against the last
             // recorded stage, so keys must sort in execution order; every stage whose key is less

@@ -269,7 +269,7 @@ namespace ZENBELIO.Tools.GClients
                     // Only for a sole proprietorship: the database SIN, trimmed, goes to the first
                     // owner. It is applied only when it is non-blank, and the file's SIN is never
                     // written back.
-                    if (entrepriseClient.EntiteJuridique == EntiteJuridique.Individuelle)
+                    if (entrepriseClient.EntiteJuridique == EntiteJuridique.Particulier_En_Affaires)
                     {
                         var firstOwner = entrepriseClient.Proprietaires.GetProprietaires().First() as IProprietaireUnique;
                         if (!string.IsNullOrEmpty(dbClient.Nas) && dbClient.Nas.Trim().Length > 0)

@@ -438,12 +438,12 @@ namespace ZENBELIO.Tools.Converter.Converters
             // becomes 20. A stored 1.0 therefore becomes 100 %.
             if (_DetailOld.Taux > 1.001)
             {
-                Taux.TauxType = TauxAmortissement.TauxAmortissementType.Constant;
+                Taux.TauxType = TauxAmortissement.TauxAmortissementType.Lineaire;
                 Taux.Taux = (float)_DetailOld.Taux;
             }
             else
             {
-                Taux.TauxType = TauxAmortissement.TauxAmortissementType.Pourcentage;
+                Taux.TauxType = TauxAmortissement.TauxAmortissementType.Degressif;
                 Taux.Taux = (float)_DetailOld.Taux * 100;
             }
             _DetailNew.Taux = Taux;
@@ -458,7 +458,7 @@ namespace ZENBELIO.Tools.Converter.Converters
                 _DetailNew.AmmSoldeAnP = (Montant)_DetailOld.AmmCSoldeAnP;
             // When bit 16 is set in NombreManuel, the depreciation expense is copied even when it
             // is zero, preserving a manual zero.
-            if (_DetailOld.AmmCDepense != 0 || (_DetailOld.NombreManuel & 16) == 16)
+            if (_DetailOld.AmmCDepense != 0 || ((int)_DetailOld.NombreManuel & 16) == 16)
                 _DetailNew.AmmDepense = (Montant)_DetailOld.AmmCDepense;
             if (_DetailOld.AmmCDisposition != 0)
                 _DetailNew.AmmDisposition = (Montant)_DetailOld.AmmCDisposition;

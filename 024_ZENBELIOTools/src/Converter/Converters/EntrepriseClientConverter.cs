@@ -11,16 +11,15 @@ namespace ZENBELIO.Tools.Converter.Converters {
         public static EntiteJuridique ToEntiteJuridique(string old) {
             switch(old) {
                 case "Particulier en affaires":
-                    return EntiteJuridique.Particulier;
+                    return EntiteJuridique.Particulier_En_Affaires;
                 case "Co-exploitation":
-                    return EntiteJuridique.Coexploitation;
+                    return EntiteJuridique.Co_Exploitation;
                 case "Société en participation":
-                    return EntiteJuridique.SEP;
+                    return EntiteJuridique.Societe_Participation;
                 case "Société en nom collectif":
-                    return EntiteJuridique.SNC;
-                // The label "Société à capital-action" maps to EntiteJuridique.SENC.
+                    return EntiteJuridique.Societe_Nom_Collectif;
                 case "Société à capital-action":
-                    return EntiteJuridique.SENC;
+                    return EntiteJuridique.Societe_Capital_Action;
                 case "Succession":
                     return EntiteJuridique.Succession;
                 case "Fiducie":
@@ -37,14 +36,14 @@ namespace ZENBELIO.Tools.Converter.Converters {
         public static NatureActivites ToNatureActivites(string old) {
             switch(old) {
                 case "Agriculture":
-                    return NatureActivites.AGRICOLE;
+                    return NatureActivites.Agricole;
                 case "Entreprise commerciale":
                 case "Entreprise de services":
                 case "Entreprise de la construction":
                 case "Entreprise":
-                    return NatureActivites.ENTREPRISE;
+                    return NatureActivites.Entreprise;
                 case "Location":
-                    return NatureActivites.LOCATION;
+                    return NatureActivites.Location;
                 // OSBL is recognised but rejected with its own message, so callers can tell it
                 // apart from an unknown label.
                 case "OSBL":
@@ -63,37 +62,37 @@ namespace ZENBELIO.Tools.Converter.Converters {
                 case "Compilation":
                     return TypeRapport.Compilation;
                 case "Avis au lecteur":
-                    return TypeRapport.AvisAuLecteur;
+                    return TypeRapport.Avis_Au_Lecteur;
                 case "Rapport de mission d'examen":
-                    return TypeRapport.RapportMissionExamen;
+                    return TypeRapport.Mission_Examen;
                 case "Rapport de mission d'examen - États non consolidés":
-                    return TypeRapport.RapportMissionExamen;
+                    return TypeRapport.Mission_Examen;
                 case "Rapport de mission d'examen - Bilan d'ouverture":
-                    return TypeRapport.RapportMissionExamen;
+                    return TypeRapport.Mission_Examen;
                 // This variant goes to the real-estate review report rather than the plain review
                 // report.
                 case "Rapport de mission d'examen - Informations financières":
-                    return TypeRapport.RapportMissionExamenImmobiliere;
+                    return TypeRapport.Mission_Examen_Informations_Financieres;
                 case "Rapport de l'auditeur - CGA":
                 case "Rapport de l'auditeur - CA":
                 case "Rapport du vérificateur - CA":
                 case "Rapport du vérificateur - CPA":
                 case "Rapport du vérificateur - CGA":
-                    return TypeRapport.RapportAuditeur;
+                    return TypeRapport.Rapport_Verificateur_CPA;
                 case "Rapport de l'auditeur - États non consolidés":
                 case "Rapport du vérificateur - États non consolidés":
-                    return TypeRapport.RapportAuditeur;
+                    return TypeRapport.Rapport_Verificateur_CPA;
                 case "Rapport de l'auditeur - Bilan d'ouverture":
                 case "Rapport du vérificateur - Bilan d'ouverture":
-                    return TypeRapport.RapportAuditeur;
+                    return TypeRapport.Rapport_Verificateur_CPA;
                 case "Note aux états financier - APCI":
-                    return TypeRapport.NoteAPCI;
+                    return TypeRapport.Notes_Etats_Financiers_APCI;
                 case "Note aux états financier - APCI Standard":
-                    return TypeRapport.NoteAPCIStandard;
+                    return TypeRapport.Notes_Etats_Financiers_APCI_STANDARD;
                 case "Note aux états financiers - APCI (Avec Note)":
-                    return TypeRapport.NoteAPCIAvecNotes;
+                    return TypeRapport.Notes_Etats_Financiers_APCI_AVEC_NOTE;
                 case "Note aux états financiers - APCI Standard (Avec Note)":
-                    return TypeRapport.NoteAPCIAvecNotesStandard;
+                    return TypeRapport.Notes_Etats_Financiers_APCI_STANDARD_AVEC_NOTE;
                 default:
                     throw new ArgumentException("valeur inconnue", nameof(old));
             }

@@ -1,5 +1,4 @@
 using System;
-using ZENBELIO.Core.Extensions;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Core.Providers;
 using ZENBELIO.Data.Entreprises.Clients;
@@ -136,11 +135,11 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 
             entrepriseClient.ResumeExploitation = clientOld.entreprise.Exploite;
 
-            // "OSBL" in the activity field sets both nature and legal entity to OSBL, overriding
-            // the legacy legal-entity field.
+            // "OSBL" in the activity field sets the legal entity to OSBL (an enterprise activity),
+            // overriding the legacy legal-entity field.
             if (clientOld.entreprise.NatureActivites == "OSBL")
             {
-                entrepriseClient.NatureActivites = Data.Entreprises.Clients.NatureActivites.OSBL;
+                entrepriseClient.NatureActivites = Data.Entreprises.Clients.NatureActivites.Entreprise;
                 entrepriseClient.EntiteJuridique = Data.Entreprises.Clients.EntiteJuridique.OSBL;
             }
             else
@@ -185,12 +184,12 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
             entrepriseClient.NumerosProvinciaux.NoTVQ = clientOld.numeros.Provincial.NoTVQ ?? string.Empty;
 
             entrepriseClient.Mandat.TypeRapport = EntrepriseClientConverter.ToTypeRapport(clientOld.entreprise.TypeRapport);
-            // The legacy flags are booleans mapped to enums: true means complete accounting,
-            // accrual method and separate accumulated amortization; false gives the opposite
-            // choice.
-            entrepriseClient.Mandat.TypeComptabilite = clientOld.entreprise.BalanceDeVerification ? Data.Entreprises.Clients.Mandats.TypeComptabilite.Complete : Data.Entreprises.Clients.Mandats.TypeComptabilite.Partielle;
-            entrepriseClient.Mandat.MethodeComptabilite = clientOld.entreprise.MethodeComptabilite ? MethodeComptabilite.Comptabilite : MethodeComptabilite.Caisse;
-            entrepriseClient.Mandat.AmortissementCumule = clientOld.entreprise.ACC ? AmortissementCumule.Separees : AmortissementCumule.Cumulees;
+            // The legacy flags are booleans mapped to enums: true means trial-balance accounting,
+            // accrual method and accumulated amortization on the accounting basis; false gives the
+            // opposite choice.
+            entrepriseClient.Mandat.TypeComptabilite = clientOld.entreprise.BalanceDeVerification ? Data.Entreprises.Clients.Mandats.TypeComptabilite.Balance_Verification : Data.Entreprises.Clients.Mandats.TypeComptabilite.Operation;
+            entrepriseClient.Mandat.MethodeComptabilite = clientOld.entreprise.MethodeComptabilite ? MethodeComptabilite.Exercice : MethodeComptabilite.Caisse;
+            entrepriseClient.Mandat.AmortissementCumule = clientOld.entreprise.ACC ? AmortissementCumule.Comptable : AmortissementCumule.Fiscal;
             entrepriseClient.Mandat.CoutMarchandisesVendues = clientOld.entreprise.CMV;
             entrepriseClient.Mandat.TransformationFabrication = clientOld.entreprise.FabricationTransformation; 
             entrepriseClient.Mandat.MandatOptionsImpression.BilanOuverture = clientOld.entreprise.BilanOuverture;

@@ -79,20 +79,19 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
             // nothing after the status message.
             switch (entreprise.EntiteJuridique)
             {
-                case EntiteJuridique.Individu:
+                case EntiteJuridique.Particulier_En_Affaires:
                     this.CreateProprietaireUnique(clientOld);
                     break;
 
-                case EntiteJuridique.SenC:
-                case EntiteJuridique.SenQ:
-                case EntiteJuridique.SAS:
-                case EntiteJuridique.SoleProprietaire:
+                case EntiteJuridique.Societe_Commandite:
+                case EntiteJuridique.Societe_Nom_Collectif:
+                case EntiteJuridique.Societe_Participation:
+                case EntiteJuridique.Co_Exploitation:
                     this.CreateAssocies(clientOld);
                     break;
 
-                case EntiteJuridique.SA:
-                case EntiteJuridique.Soleil:
-                case EntiteJuridique.SC:
+                case EntiteJuridique.Societe_Capital_Action:
+                case EntiteJuridique.Fiducie:
                     this.CreateActionnaires(clientOld);
                     break;
             }

@@ -166,7 +166,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client {
 
                         // The boolean tells the converter whether the client keeps balance-sheet
                         // accounting, so amounts go to balance rather than operation columns.
-                        ChiffrierConverter.Fill(sousLigne, ligneOld, entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.BILAN, mapping.ConvertIfNotZero);
+                        ChiffrierConverter.Fill(sousLigne, ligneOld, entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.Balance_Verification, mapping.ConvertIfNotZero);
 
                         List<Chiffrier.Dette> dettesForLigneOld;
                         IEnumerable<Chiffrier.Dette> ieiDettesForLigneOld = dettes.TryGetValue(ligneOld.NoLigneAffiche, out dettesForLigneOld) ? dettesForLigneOld : Enumerable.Empty<Chiffrier.Dette>();
@@ -237,7 +237,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client {
                         // With DetailsAsSousLignes, each stock becomes its own sub-line on the new
                         // line, and sousLigne stays null for this path.
                         if(mapping.DetailsAsSousLignes) {
-                            ChiffrierConverter.Fill(ligneNew, ligneOld, stockOld, entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.BILAN, mapping.ConvertIfNotZero);
+                            ChiffrierConverter.Fill(ligneNew, ligneOld, stockOld, entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.Balance_Verification, mapping.ConvertIfNotZero);
                         } else {
                             IDetail detail = sousLigne.Details.CreateDetail();
 
@@ -350,7 +350,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client {
                             // Balance-sheet clients get the old balance as verification figures,
                             // and others get it as operation amounts. Both sides are overwritten
                             // together when either one differs.
-                            if (entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.BILAN) {
+                            if (entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.Balance_Verification) {
                                 if (sousLigne.BalanceVerificationDebit != (Data.Types.Montant)ligne2Old.BalanceDebit || sousLigne.BalanceVerificationCredit != (Data.Types.Montant)ligne2Old.BalanceCredit) {
                                     sousLigne.BalanceVerificationDebit = (Data.Types.Montant)ligne2Old.BalanceDebit;
                                     sousLigne.BalanceVerificationCredit = (Data.Types.Montant)ligne2Old.BalanceCredit;
@@ -363,7 +363,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client {
                             }
                             chiffrierMapping.RegisterMap(ligne2Old, sousLigne);
 
-                            ChiffrierConverter.Fill(sousLigne, ligne2Old, entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.BILAN, mapping.ConvertIfNotZero);
+                            ChiffrierConverter.Fill(sousLigne, ligne2Old, entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.Balance_Verification, mapping.ConvertIfNotZero);
                         }
                     }
                 }
@@ -416,7 +416,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client {
 
                     // Forces conversion even for zero amounts, unlike the mapped lines, which
                     // follow ConvertIfNotZero.
-                    ChiffrierConverter.Fill(sousLigne, ligneOld, entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.BILAN, true);
+                    ChiffrierConverter.Fill(sousLigne, ligneOld, entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabilite == Mandat.Balance_Verification, true);
                     chiffrierMapping.RegisterMap(ligneOld, sousLigne);
                     return true;
                 }

@@ -116,7 +116,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 		}
 
 		private static IEnumerable<Document> GetLettres() =>
-			typeof(Lettres.LettreTypes).GetFields(BindingFlags.Static | BindingFlags.Public)
+			typeof(Core.Lettres.LettreTypes).GetFields(BindingFlags.Static | BindingFlags.Public)
 				.Where((f) => typeof(Document).IsAssignableFrom(f.FieldType))
 				.Select(f => f.GetValue(null)).Cast<Document>();
 	}

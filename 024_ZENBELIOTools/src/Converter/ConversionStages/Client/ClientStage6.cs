@@ -85,10 +85,10 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 
 			// For this kind of business, the converted "Stocks" entry is replaced by the automatic
 			// stocks adjustment; First throws when no such setting exists.
-			if (this.entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.ServicesTresSpecialises)
+			if (this.entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.Agricole)
 			{
 				ecrituresNew.Remove(old_EStock);
-				this.regulAutoProvider.Items.First((setting) => setting.Tag == RegulAutoType.Stocks).Enabled = true;
+				this.regulAutoProvider.Items.First((setting) => setting.Tag == "Stocks").Enabled = true;
 			}
 		}
 		/// <summary>
@@ -103,7 +103,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 
 	        if (!chiffrier.Lignes.TryGetValue(mapping.NoLigne, out ILigne ligneNew))
 	        {
-	            if (clientOld.entreprise.NatureActivites == ((int)EntiteJuridique.SocieteEnCommun).ToString())
+	            if (clientOld.entreprise.NatureActivites == ((int)EntiteJuridique.Co_Exploitation).ToString())
 	            {
 	                // For joint companies, a missing 330500 is looked up under 338100; for any
 	                // other missing number, ligneNew stays null.

@@ -65,7 +65,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 						EtatMapping.OldCellID cellOld = etatMapping.getMapping(noEtatOld, rowNew.Id, cellNew.Id, this._chiffrierManager, this._entrepriseClientManager);
 
 						// Checkbox states are copied whether or not the old cell was manual.
-						if (cellNew.Id == EtatCellTypes.CheckBox)
+						if (cellNew.Id == "CheckBox")
 						{
 							cellNew.Value = EtatOldHelper.GetCheckBoxState(clientOld, noEtatOld, cellOld.NoLigne);
 						}

@@ -27,7 +27,7 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.CommonData {
         /// </summary>
         public void Execute(Cabinet.Cabinet cabinetOld, global::Client.InstitutionsFinancieres.Institution[] institutionsOld, IStatusReporter reporter) {
             reporter?.SetStatus("Conversion des comptables");
-            foreach(Comptable ancienComptable in cabinetOld.Comptables) {
+            foreach(Cabinet.Comptable ancienComptable in cabinetOld.Comptables) {
                 if(!string.IsNullOrEmpty(ancienComptable.Nom) || !string.IsNullOrEmpty(ancienComptable.Prenom)) {
                     // Accountants that ComptableBuilder cannot provide are skipped silently.
                     if(ComptableBuilder.TryGet(commonDataManager, ancienComptable.Nom, ancienComptable.Prenom, out IComptable comptable)) {
