@@ -1346,7 +1346,7 @@ namespace ZENBELIO.Configuration
         /// </summary>
         void launchQuestionnaireDocumentOffice(object documentName)
         {
-            Process.Start(actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName.ToString());
+            Process.Start(Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName.ToString()));
         }
 
         void printMarquages_MouseDown(object sender, MouseEventArgs e)

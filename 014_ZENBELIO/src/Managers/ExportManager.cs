@@ -128,9 +128,9 @@ namespace ZENBELIO.Managers
         }
         private string UniqueFilePath()
         {
-            // If the path has no backslash, LastIndexOf returns -1 and Remove(0) gives an empty
+            // If the path has no directory separator, LastIndexOf returns -1 and Remove(0) gives an empty
             // string, so the bare file name is relative to the current directory.
-            int ei = config.Config.Export.IGRFUniquePath.LastIndexOf("\\");
+            int ei = config.Config.Export.IGRFUniquePath.LastIndexOf(Path.DirectorySeparatorChar);
             return config.Config.Export.IGRFUniquePath.Remove(ei+1);
         }
         /// <summary>

@@ -606,7 +606,7 @@ namespace ZENBELIO.Managers
             {
                 // Quick Assist is looked for under the Windows system32 folder. If it is missing
                 // or fails to start, the web fallback is opened instead.
-                var quickassist = System.IO.Path.Combine(Environment.GetEnvironmentVariable("SystemRoot"), "system32\\quickassist.exe");
+                var quickassist = System.IO.Path.Combine(Environment.GetEnvironmentVariable("SystemRoot") ?? string.Empty, "system32\\quickassist.exe");
                 var url_fallback = "https://get.teamviewer.com/example-support";
                 if (System.IO.File.Exists(quickassist))
                 {
