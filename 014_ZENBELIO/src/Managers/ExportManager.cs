@@ -6,6 +6,7 @@ using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.ImportExport.Export.IGRF;
 using ZENBELIO.Core.ImportExport.Export.TEDF;
 using ZENBELIO.Core.Managers;
+using ZENBELIO.Export.NoteComplementaires;
 using ZENBELIO.Core.Providers;
 using ZENBELIO.Data.Chiffrier;
 
