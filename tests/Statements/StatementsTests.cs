@@ -160,6 +160,7 @@ namespace ZENBELIO.Tests.Statements
                 .Register(worksheet, "chiffrierManager")
                 .Register(noFile, "reportDao")
                 .Register(styles, "styleRepository")
+                .Register<ZENBELIO.Core.Providers.StaticTypeComptabiliteProvider>("typeComptabiliteProvider")
                 .Register<SimpleDataHeap>("reportDataHeap")
                 .Register<HTMLEtatModelFactory>("etatModelFactory")
                 .Register<IdentifierProvider>("identifierProvider")
@@ -186,16 +187,21 @@ namespace ZENBELIO.Tests.Statements
                 .Register<FiscalFormulas>("fiscal")
                 .Register<VisibilityFormulas>("visibility");
 
-            // Program.cs injects the statics of every formula provider before a client is loaded.
+            // Program.cs injects the statics of the worksheet details and of every formula provider
+            // before a client is loaded.
             var injector = new StaticDependenciesInjector(container);
+            foreach (var type in typeof(ZENBELIO.Data.Chiffrier.Details.DetailDetteLongTerme).Assembly.GetTypes().Where(t => t.Namespace == "ZENBELIO.Data.Chiffrier.Details"))
+                injector.InjectDependencies(type);
             foreach (var type in typeof(EtatTypes).Assembly.GetTypes().Where(t => t.Namespace != null
                 && (t.Namespace.StartsWith("ZENBELIO.Core.Documents.Etats.FormulasProviders") || t == typeof(AnneeFiscaleUniqueCellVisibilityProvider) || t == typeof(ImmoFormulas))))
                 injector.InjectDependencies(type);
 
+            // As ClientManager.New does for a new client file: the statements, then their order.
             etats = container.Resolve<IEtatsManager>();
-            container.Resolve<IDocumentsOrderManager>();
+            var orders = container.Resolve<IDocumentsOrderManager>();
             client.Set(entreprise);
             etats.New();
+            orders.New();
         }
 
         private sealed class ModelProviders : ITypeComptabiliteProvider, IEntiteJuridiqueProvider, ICategoriesAmortissementProvider, IPartiePersonnellesProvider
@@ -234,28 +240,28 @@ namespace ZENBELIO.Tests.Statements
             Solde("120100", 3000);     // créances
             Solde("215100", -2500);    // créditeurs
             Solde("321000", -1000);    // capital-actions catégorie A
-            Solde("331000", -4000);    // bénéfices non répartis au début
+            Solde("330500", -4500);    // bénéfices non répartis au début
 
             Assert.Equal(new Montant(8000), Cell(EtatTypes.Bilan, "main", "Sous total actifs court terme", "Courant"));
             Assert.Equal(new Montant(8000), Cell(EtatTypes.Bilan, "main", "Total Actif", "Courant"));
             Assert.Equal(new Montant(2500), Cell(EtatTypes.Bilan, "main", "Sous total passif CT", "Courant"));
-            // Equity: shares 1 000, retained earnings 4 000 plus the net income of the results
-            // statement (none here), so the sheet balances.
-            Assert.Equal(new Montant(5000), Cell(EtatTypes.Bilan, "main", "Sous total capitaux", "Courant"));
+            // Equity: shares 1 000 and retained earnings 4 500, so the sheet balances.
+            Assert.Equal(new Montant(5500), Cell(EtatTypes.Bilan, "main", "Sous total capitaux", "Courant"));
             Assert.Equal(Cell(EtatTypes.Bilan, "main", "Total Actif", "Courant"), Cell(EtatTypes.Bilan, "main", "Total Passif Capitaux", "Courant"));
         }
 
         [Fact]
         public void NetIncomeFlowsIntoRetainedEarnings()
         {
-            Solde("331000", -4000);
-            Solde("500200", -10000);   // produits
+            Solde("330500", -4000);    // solde au début
+            Solde("600100", -10000);   // ventes
             Solde("715000", 3000);     // loyer
 
-            var beneficeNet = Cell(EtatTypes.Resultat, "main", "Benefice net", "Courant");
-            Assert.NotEqual(Montant.Zero, beneficeNet);
-            Assert.Equal(new Montant(4000) + beneficeNet, Cell(EtatTypes.BNR, "main", "Solde fin", "Courant"));
-            Assert.Equal(new Montant(4000) + beneficeNet, Cell(EtatTypes.Bilan, "main.Capitaux", "Benefices non repartis", "Courant"));
+            Assert.Equal(new Montant(7000), Cell(EtatTypes.Resultat, "main", "Benefice net", "Courant"));
+            // The statement of retained earnings adds the net income of the results statement;
+            // the balance sheet reads the worksheet, whose net income line holds the same result.
+            Assert.Equal(new Montant(11000), Cell(EtatTypes.BNR, "main", "Solde fin", "Courant"));
+            Assert.Equal(new Montant(11000), Cell(EtatTypes.Bilan, "main.Capitaux", "Benefices non repartis", "Courant"));
         }
 
         [Fact]

@@ -15,7 +15,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
     public class BNRFormulasProvider
     {
         private const string Benefices = "s330000";
-        private const string Dividendes = "338000";
+        private const string SoldeDebut = "330500";
+        private const string OperationsApparentes = "331000";
+        private const string Dividendes = "333500,334500";
+        private const string Autres = "333000,335000,336000,336500";
 
         public static AnneesFormulas Annees { get; set; }
         public static ChiffrierFormulas Chiffrier { get; set; }
@@ -55,13 +58,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             _provider.SetFixedRow("main.PeriodeMois");
             _provider.SetFixedRow("main.Dollars");
 
-            // Solde debut: the worksheet holds the opening balance of retained earnings (net income
-            // is not closed into it), so both years are read from the accounts.
-            _provider.SetCell("main.Solde debut.Solde.Courant", new Value<Montant>(Chiffrier.CourantFormula(Benefices)) { Register = h => Chiffrier.Handler(Benefices).LignesChanged += h, Unregister = h => Chiffrier.Handler(Benefices).LignesChanged -= h });
-            _provider.SetCell("main.Solde debut.Solde.Precedent", new Value<Montant>(Chiffrier.ComparatifFormula(Benefices)) { Register = h => Chiffrier.Handler(Benefices).LignesChanged += h, Unregister = h => Chiffrier.Handler(Benefices).LignesChanged -= h });
-            // Related party operations are entered by the user.
-            _provider.SetCell<Montant>("main.Solde debut.Operation apparente.Courant");
-            _provider.SetCell<Montant>("main.Solde debut.Operation apparente.Precedent");
+            // Solde debut and the related party operations are read from their accounts.
+            Compte("main.Solde debut.Solde", SoldeDebut, false);
+            Compte("main.Solde debut.Operation apparente", OperationsApparentes, false);
 
             // Benefice net
             ICell resultatCourant = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice net", "Courant");
@@ -69,14 +68,25 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             _provider.SetCell("main.Benefice net.Courant", new Value<Montant>(new AppliedValueFormula<Montant>(resultatCourant.GetValue<Montant>)) { Register = h => resultatCourant.ValueChanged += h, Unregister = h => resultatCourant.ValueChanged -= h });
             _provider.SetCell("main.Benefice net.Precedent", new Value<Montant>(new AppliedValueFormula<Montant>(resultatPrecedent.GetValue<Montant>)) { Register = h => resultatPrecedent.ValueChanged += h, Unregister = h => resultatPrecedent.ValueChanged -= h });
 
-            // Dividendes declared in the period, shown as a deduction.
-            _provider.SetCell("main.Dividendes.Courant", new Value<Montant>(() => Chiffrier.Courant(Dividendes)) { Register = h => Chiffrier.Handler(Dividendes).LignesChanged += h, Unregister = h => Chiffrier.Handler(Dividendes).LignesChanged -= h });
-            _provider.SetCell("main.Dividendes.Precedent", new Value<Montant>(() => Chiffrier.Comparatif(Dividendes)) { Register = h => Chiffrier.Handler(Dividendes).LignesChanged += h, Unregister = h => Chiffrier.Handler(Dividendes).LignesChanged -= h });
-            _provider.SetRow("main.Dividendes", new Visibility(Visibility.NotEmpty(VisibleState.Visible, Etat.GetRow(EtatTypes.BNR, "main", "Dividendes"))));
+            // Dividendes declared in the period are debits of this credit account: inverted, they
+            // show positive and are deducted. The other movements keep the account's sign.
+            Compte("main.Dividendes", Dividendes, true);
+            Compte("main.Autres", Autres, false);
 
-            // Solde fin = opening balance + related party operations + net income - dividends.
+            // Solde fin = opening balance + related party operations + net income - dividends
+            // + other movements.
             SetSoldeFin("Courant");
             SetSoldeFin("Precedent");
+        }
+
+        /// <summary>
+        /// A line read from its accounts for both periods, inverted for debits of this credit
+        /// account.
+        /// </summary>
+        private void Compte(string ligne, string comptes, bool inverse)
+        {
+            _provider.SetCell(ligne + ".Courant", new Value<Montant>(inverse ? Chiffrier.CourantInverseFormula(comptes) : Chiffrier.CourantFormula(comptes)) { Register = h => Chiffrier.Handler(comptes).LignesChanged += h, Unregister = h => Chiffrier.Handler(comptes).LignesChanged -= h });
+            _provider.SetCell(ligne + ".Precedent", new Value<Montant>(inverse ? Chiffrier.ComparatifInverseFormula(comptes) : Chiffrier.ComparatifFormula(comptes)) { Register = h => Chiffrier.Handler(comptes).LignesChanged += h, Unregister = h => Chiffrier.Handler(comptes).LignesChanged -= h });
         }
 
         private void SetSoldeFin(string colonne)
@@ -85,15 +95,17 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             ICell operations = Etat.GetCell(EtatTypes.BNR, "main.Solde debut", "Operation apparente", colonne);
             ICell benefice = Etat.GetCell(EtatTypes.BNR, "main", "Benefice net", colonne);
             ICell dividendes = Etat.GetCell(EtatTypes.BNR, "main", "Dividendes", colonne);
+            ICell autres = Etat.GetCell(EtatTypes.BNR, "main", "Autres", colonne);
             _provider.SetCell("main.Solde fin." + colonne, new Value<Montant>
             {
-                Method = () => solde.GetValue<Montant>() + operations.GetValue<Montant>() + benefice.GetValue<Montant>() - dividendes.GetValue<Montant>(),
+                Method = () => solde.GetValue<Montant>() + operations.GetValue<Montant>() + benefice.GetValue<Montant>() - dividendes.GetValue<Montant>() + autres.GetValue<Montant>(),
                 Register = h =>
                 {
                     solde.ValueChanged += h;
                     operations.ValueChanged += h;
                     benefice.ValueChanged += h;
                     dividendes.ValueChanged += h;
+                    autres.ValueChanged += h;
                 },
                 Unregister = h =>
                 {
@@ -101,6 +113,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     operations.ValueChanged -= h;
                     benefice.ValueChanged -= h;
                     dividendes.ValueChanged -= h;
+                    autres.ValueChanged -= h;
                 }
             });
         }

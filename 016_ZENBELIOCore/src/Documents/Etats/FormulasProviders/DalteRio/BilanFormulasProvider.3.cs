@@ -26,26 +26,26 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             _provider.SetFixedRow("main.Dollars");
 
             // Actif à court terme
-            Ligne("main.Actif", "Encaisse", Encaisse, false);
-            Ligne("main.Actif", "Placements temporaires", PlacementsTemporaires, false);
-            Ligne("main.Actif", "Actifs transaction", ActifsTransaction, false);
-            Ligne("main.Actif", "Creances", Creances, false);
-            Ligne("main.Actif", "Taxe de vente", TaxeDeVente, false);
-            Ligne("main.Actif", "Avances actionnaires", AvancesActionnaires, false);
-            Ligne("main.Actif", "Impot a recevoir", ImpotRecevoir, false);
-            Ligne("main.Actif", "Stocks", Stocks, false);
-            Ligne("main.Actif", "Effets a recevoir", EffetsRecevoir, false);
-            Ligne("main.Actif", "Placements realisables CT", PlacementsRealisablesCT, false);
-            Ligne("main.Actif", "Frais payes d'avance", FraisPayesAvance, false);
-            Ligne("main.Actif", "Impots futurs actif CT", ImpotsFutursActifsCT, false);
+            Ligne("main.Actif", "Encaisse", Encaisse);
+            Ligne("main.Actif", "Placements temporaires", PlacementsTemporaires);
+            Ligne("main.Actif", "Actifs transaction", ActifsTransaction);
+            Ligne("main.Actif", "Creances", Creances);
+            Ligne("main.Actif", "Taxe de vente", TaxeDeVente);
+            Ligne("main.Actif", "Avances actionnaires", AvancesActionnaires);
+            Ligne("main.Actif", "Impot a recevoir", ImpotRecevoir);
+            Ligne("main.Actif", "Stocks", Stocks);
+            Ligne("main.Actif", "Effets a recevoir", EffetsRecevoir);
+            Ligne("main.Actif", "Placements realisables CT", PlacementsRealisablesCT);
+            Ligne("main.Actif", "Frais payes d'avance", FraisPayesAvance);
+            Ligne("main.Actif", "Impots futurs actif CT", ImpotsFutursActifsCT);
             SousTotal("Sous total actifs court terme", "main.Actif");
 
             // Autres actifs
-            Ligne("main.Autres actifs", "Troupeau reproducteur", TroupeauReproducteur, false);
-            Ligne("main.Autres actifs", "Placements", Placements, false);
-            Ligne("main.Autres actifs", "Effet a recevoir", EffetRecevoir, false);
-            Ligne("main.Autres actifs", "Actifs financiers echeance", ActifsFinanciersEcheance, false);
-            Ligne("main.Autres actifs", "Actifs financiers vente", ActifsFinanciersVente, false);
+            Ligne("main.Autres actifs", "Troupeau reproducteur", TroupeauReproducteur);
+            Ligne("main.Autres actifs", "Placements", Placements);
+            Ligne("main.Autres actifs", "Effet a recevoir", EffetRecevoir);
+            Ligne("main.Autres actifs", "Actifs financiers echeance", ActifsFinanciersEcheance);
+            Ligne("main.Autres actifs", "Actifs financiers vente", ActifsFinanciersVente);
             foreach (string colonne in Colonnes)
             {
                 ICell immos = Etat.GetCell(NoteTypes.NC_Immobilisations_Corporelles, "Main.Corporelles", "Total", "Valeur " + colonne);
@@ -55,92 +55,71 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     Unregister = h => immos.ValueChanged -= h
                 });
             }
-            Ligne("main.Autres actifs", "Materiel location", MaterielLocation, false);
-            Ligne("main.Autres actifs", "Biens loues", BiensLoues, false);
-            Ligne("main.Autres actifs", "Actifs incorporels", ActifsIncorporelsLibelle, false);
-            Ligne("main.Autres actifs", "Ecart acquisition", SectionEcartAcquisition, false);
-            Ligne("main.Autres actifs", "Impots futurs actif LT", ImpotsFutursActifsLt, false);
-            Ligne("main.Autres actifs", "Autres elements actifs", AutresElementsActifs, false);
+            Ligne("main.Autres actifs", "Materiel location", MaterielLocation);
+            Ligne("main.Autres actifs", "Biens loues", BiensLoues);
+            Ligne("main.Autres actifs", "Actifs incorporels", ActifsIncorporelsLibelle);
+            Ligne("main.Autres actifs", "Ecart acquisition", SectionEcartAcquisition);
+            Ligne("main.Autres actifs", "Impots futurs actif LT", ImpotsFutursActifsLt);
+            Ligne("main.Autres actifs", "Autres elements actifs", AutresElementsActifs);
             Somme("Total Actif", C("main", "Sous total actifs court terme"), S("main.Autres actifs"));
 
             // Passif à court terme
-            Ligne("main.Passif", "Emprunt bancaire", EmpruntBancaire, true);
-            Ligne("main.Passif", "Billets", Billets, true);
-            Ligne("main.Passif", "Avances", Avances, true);
-            Ligne("main.Passif", "Crediteurs et frais courus", CrediteursFraisCourus, true);
-            Ligne("main.Passif", "Avances actionnaires", CrediteursAvanceActionnaire, true);
-            Ligne("main.Passif", "Taxe de vente", CrediteursTaxeDeVente, true);
-            Ligne("main.Passif", "Dividendes", Dividendes, true);
-            Ligne("main.Passif", "Impot sur les benefices", ImpotBenefices, true);
-            Ligne("main.Passif", "Produits reportes", ProduitsReportes, true);
-            Ligne("main.Passif", "Obligations location-acquisition CT", ObligationsLocAcqCT, true);
-            Ligne("main.Passif", "Dette LT echeant", DetteLtEcheant, true);
-            Ligne("main.Passif", "Dette LT renegociable", DetteLtRenegociableProchainExercice, true);
-            Ligne("main.Passif", "Apports reportes echeant", ApportsReportesEcheant, true);
-            Ligne("main.Passif", "Actions rachetables CT", ActionsRachetablesCT, true);
-            Ligne("main.Passif", "Impots futurs passif CT", ImpotsFutursPassifCT, true);
+            Ligne("main.Passif", "Emprunt bancaire", EmpruntBancaire);
+            Ligne("main.Passif", "Billets", Billets);
+            Ligne("main.Passif", "Avances", Avances);
+            Ligne("main.Passif", "Crediteurs et frais courus", CrediteursFraisCourus);
+            Ligne("main.Passif", "Avances actionnaires", CrediteursAvanceActionnaire);
+            Ligne("main.Passif", "Taxe de vente", CrediteursTaxeDeVente);
+            Ligne("main.Passif", "Dividendes", Dividendes);
+            Ligne("main.Passif", "Impot sur les benefices", ImpotBenefices);
+            Ligne("main.Passif", "Produits reportes", ProduitsReportes);
+            Ligne("main.Passif", "Obligations location-acquisition CT", ObligationsLocAcqCT);
+            Ligne("main.Passif", "Dette LT echeant", DetteLtEcheant);
+            Ligne("main.Passif", "Dette LT renegociable", DetteLtRenegociableProchainExercice);
+            Ligne("main.Passif", "Apports reportes echeant", ApportsReportesEcheant);
+            Ligne("main.Passif", "Actions rachetables CT", ActionsRachetablesCT);
+            Ligne("main.Passif", "Impots futurs passif CT", ImpotsFutursPassifCT);
             SousTotal("Sous total passif CT", "main.Passif");
 
             // Passif à long terme
-            Ligne("main.Autres passifs", "Dette long terme", DetteLtRenegociable, true);
-            Ligne("main.Autres passifs", "Obligations location-acquisition", ObligationLocAcq, true);
-            Ligne("main.Autres passifs", "Actions rachetables", ActionsRachetablesLT, true);
-            Ligne("main.Autres passifs", "Subventions reportees", SubventionsReportees, true);
-            Ligne("main.Autres passifs", "Apports reportes", ApportsReportes, true);
-            Ligne("main.Autres passifs", "Provisions pour garanties", ProvisionsPourGaranties, true);
-            Ligne("main.Autres passifs", "Passif au titre des prestations", PassifPrestation, true);
-            Ligne("main.Autres passifs", "Impots futurs passif LT", ImpotsFutursPassifLt, true);
+            Ligne("main.Autres passifs", "Dette long terme", DetteLtRenegociable);
+            Ligne("main.Autres passifs", "Obligations location-acquisition", ObligationLocAcq);
+            Ligne("main.Autres passifs", "Actions rachetables", ActionsRachetablesLT);
+            Ligne("main.Autres passifs", "Subventions reportees", SubventionsReportees);
+            Ligne("main.Autres passifs", "Apports reportes", ApportsReportes);
+            Ligne("main.Autres passifs", "Provisions pour garanties", ProvisionsPourGaranties);
+            Ligne("main.Autres passifs", "Passif au titre des prestations", PassifPrestation);
+            Ligne("main.Autres passifs", "Impots futurs passif LT", ImpotsFutursPassifLt);
             SousTotal("Sous total passif LT", "main.Autres passifs");
 
-            // Capitaux propres: share capital and the retained earnings of the worksheet, to which
-            // the net income of the results statement is added.
-            Ligne("main.Capitaux", "Capital-actions", CapitalActions, true);
-            Ligne("main.Capitaux", "Billets actionnaires", BilletsActionnaires, true);
-            foreach (string colonne in Colonnes)
-            {
-                string col = colonne;
-                ICell resultat = Etat.GetCell(EtatTypes.Resultat, "main", "Benefice net", col);
-                _provider.SetCell("main.Capitaux.Benefices non repartis." + col, new Value<Montant>
-                {
-                    Method = () => Solde(Benefices, col, true) + resultat.GetValue<Montant>(),
-                    Register = h =>
-                    {
-                        Chiffrier.Handler(Benefices).LignesChanged += h;
-                        resultat.ValueChanged += h;
-                    },
-                    Unregister = h =>
-                    {
-                        Chiffrier.Handler(Benefices).LignesChanged -= h;
-                        resultat.ValueChanged -= h;
-                    }
-                });
-            }
+            // Capitaux propres: share capital and the retained earnings of the worksheet (its
+            // net income line already holds the result of the period).
+            Ligne("main.Capitaux", "Capital-actions", CapitalActions);
+            Ligne("main.Capitaux", "Billets actionnaires", BilletsActionnaires);
+            Ligne("main.Capitaux", "Benefices non repartis", Benefices);
+            Ligne("main.Capitaux", "Surplus d'apport", SurplusApport);
             SousTotal("Sous total capitaux", "main.Capitaux");
 
             Somme("Total Passif Capitaux", C("main", "Sous total passif CT"), C("main", "Sous total passif LT"), C("main", "Sous total capitaux"));
         }
 
-        private static Montant Solde(string comptes, string colonne, bool inverse)
+        private static Montant Solde(string comptes, string colonne)
         {
-            if (colonne == "Courant")
-            {
-                return inverse ? Chiffrier.CourantInverse(comptes) : Chiffrier.Courant(comptes);
-            }
-            return inverse ? Chiffrier.ComparatifInverse(comptes) : Chiffrier.Comparatif(comptes);
+            return colonne == "Courant" ? Chiffrier.Courant(comptes) : Chiffrier.Comparatif(comptes);
         }
 
         /// <summary>
-        /// One balance sheet line read from its accounts; credit balances (liabilities, equity)
-        /// are inverted so they show as positive amounts. Lines without amounts are hidden.
+        /// One balance sheet line read from its accounts, in the sign of its part of the worksheet
+        /// (the liability and equity lines are credit lines, shown positive).
         /// </summary>
-        private void Ligne(string section, string ligne, string comptes, bool inverse)
+        private void Ligne(string section, string ligne, string comptes)
         {
             foreach (string colonne in Colonnes)
             {
                 string col = colonne;
                 _provider.SetCell(section + "." + ligne + "." + col, new Value<Montant>
                 {
-                    Method = () => Solde(comptes, col, inverse),
+                    Method = () => Solde(comptes, col),
                     Register = h => Chiffrier.Handler(comptes).LignesChanged += h,
                     Unregister = h => Chiffrier.Handler(comptes).LignesChanged -= h
                 });
