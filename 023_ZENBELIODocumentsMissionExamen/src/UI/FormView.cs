@@ -277,6 +277,7 @@ namespace ZENBELIO.Documents.MissionExamen.UI
             // 
             this.etatGrid1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.etatGrid1.Location = new System.Drawing.Point(0, 55);
+            this.etatGrid1.MaximumGridWidth = 800;
             this.etatGrid1.Name = "etatGrid1";
             this.etatGrid1.Size = new System.Drawing.Size(935, 426);
             this.etatGrid1.TabIndex = 2;
