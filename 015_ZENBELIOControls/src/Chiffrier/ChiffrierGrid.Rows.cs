@@ -26,7 +26,8 @@ namespace ZENBELIO.Controls.Chiffrier
 
         /// <summary>
         /// Writes the section header row and the rows of its lignes, and returns the action that
-        /// sets their visibility. A click on the header's first cell folds or unfolds the section.
+        /// sets their visibility. An unfolded section shows its empty lignes too; folding follows
+        /// the empty-lines option, and a click on the header's first cell switches one section.
         /// </summary>
         private Action<bool, bool> CreateSectionRow(ISection section, ref int index)
         {
@@ -76,7 +77,8 @@ namespace ZENBELIO.Controls.Chiffrier
         /// <summary>
         /// Writes the ligne row and, unless it edits its single fixed sous-ligne itself, one row per
         /// sous-ligne plus the "nouvelle sous-ligne" row of a dynamic ligne. The returned action
-        /// takes the empty-lines option and whether the section is unfolded.
+        /// takes the empty-lines option and whether the section is unfolded: folded, only the rows
+        /// with amounts stay.
         /// </summary>
         private Action<bool, bool> CreateLigneRows(ILigne ligne, ref int index)
         {
@@ -93,7 +95,7 @@ namespace ZENBELIO.Controls.Chiffrier
                 _parentLigne[sousLigne] = ligne;
                 _ligneRows[sousLigne] = ligneRow;
                 index++;
-                return (forDisplay, sectionExpanded) => _rowVisibilityManager.SetVisible(ligneRow, sectionExpanded && (forDisplay || !ligne.IsEmpty()));
+                return (forDisplay, sectionExpanded) => _rowVisibilityManager.SetVisible(ligneRow, sectionExpanded || !ligne.IsEmpty());
             }
 
             CreateLigneTotalCells(ligne, index);
@@ -123,12 +125,12 @@ namespace ZENBELIO.Controls.Chiffrier
             Action apply = () =>
             {
                 var ligneEmpty = ligne.IsEmpty();
-                _rowVisibilityManager.SetVisible(ligneRow, lastSectionExpanded && (lastForDisplay || !ligneEmpty));
+                _rowVisibilityManager.SetVisible(ligneRow, lastSectionExpanded || !ligneEmpty);
                 foreach (var sousLigneRow in sousLigneRows)
                 {
                     ISousLigne sousLigne;
                     _sousLigneRows.TryGetValue(sousLigneRow, out sousLigne);
-                    _rowVisibilityManager.SetVisible(sousLigneRow, lastSectionExpanded && (lastForDisplay || sousLigne == null || !sousLigne.IsEmpty()));
+                    _rowVisibilityManager.SetVisible(sousLigneRow, lastSectionExpanded || sousLigne == null || !sousLigne.IsEmpty());
                 }
                 if (optionalRow != null) optionalRow(lastForDisplay, lastSectionExpanded, true, ligneEmpty);
             };
