@@ -62,8 +62,9 @@ namespace ZENBELIO.Documents.MissionExamen.Print.Element
                 // on the same line.
                 printer.DrawString(TitreRegular, box, brush, form.Document.Titre);
                 // Resets the origin to the top left before moving down one line for the page
-                // number.
+                // number; saved again so the final restore finds it on the PDF printer's stack too.
                 printer.RestoreState(state);
+                state = printer.SaveState();
                 printer.Translate(0, height);
                 // CurrentPageNumber starts at zero, so 1 is added; the first page prints "Page 1
                 // de N".
