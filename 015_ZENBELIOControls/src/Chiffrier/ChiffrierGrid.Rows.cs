@@ -35,7 +35,9 @@ namespace ZENBELIO.Controls.Chiffrier
             _sectionCollapseStates.Add(collapseState);
 
             var toggle = new CustomEvents();
-            _unmodifiableSectionCell.Get(grid1[index, ExpandColumn] = new Cell(), cell => cell.AddController(toggle));
+            // As in the schedule grid, the icon shows whether the section is unfolded.
+            _unmodifiableSectionCell.Get(grid1[index, ExpandColumn] = new Cell(), cell => cell.AddController(toggle),
+                GridInitializers.Model<System.Drawing.Image>(() => collapseState.Expanded ? GridsStyle.ExpandImage : GridsStyle.CollapseImage));
             _unmodifiableSectionCell.Get(grid1[index, SectionTitleColumn] = new Cell(), GridInitializers.Model<string>(() => section.NoSection));
             _unmodifiableSectionCell.Get(grid1[index, DescriptionColumn] = new Cell(),
                 GridInitializers.ColumnSpan(DescriptionColumnSpan),
@@ -66,6 +68,7 @@ namespace ZENBELIO.Controls.Chiffrier
                 apply();
                 grid1.Rows.ResumeLayout();
                 FocusVisibleRow();
+                invalidate();
             };
             return (forDisplay, metaSectionEmpty) =>
             {
