@@ -70,16 +70,20 @@ namespace ZENBELIO.Documents.MissionExamen.UI
             set
             {
                 formDocument = value;
-                form = value.Document == null ? null : missionExamenManager.GetForm(value.Document);
+                // The boxes are filled while no form is attached, so filling them writes nothing
+                // back (the default section stays a default).
+                form = null;
+                var shown = value.Document == null ? null : missionExamenManager.GetForm(value.Document);
 
                 etatGrid1.Etats = value.Etat == null ? null : new OrderedDocuments(value.Document, new[] { value });
                 etatGrid1.FocusDocument(value.Document);
 
-                txtSection.Text = form == null ? string.Empty : form.Section;
-                txtPreparedBy.Text = form == null ? string.Empty : form.PreparedBy;
-                txtRevisedBy.Text = form == null ? string.Empty : form.RevisedBy;
-                btnCopyValues.Enabled = form != null && form.CanCopyValue;
-                btnPrint.Enabled = form != null;
+                txtSection.Text = shown == null ? string.Empty : shown.Section;
+                txtPreparedBy.Text = shown == null ? string.Empty : shown.PreparedBy;
+                txtRevisedBy.Text = shown == null ? string.Empty : shown.RevisedBy;
+                btnCopyValues.Enabled = shown != null && shown.CanCopyValue;
+                btnPrint.Enabled = shown != null;
+                form = shown;
             }
         }
 
@@ -139,8 +143,6 @@ namespace ZENBELIO.Documents.MissionExamen.UI
         {
             if (form != null)
             {
-                // Commits the cell being edited before the worksheet is printed.
-                Validate();
                 printManager.Print(missionExamenManager.Print(formDocument));
             }
         }
