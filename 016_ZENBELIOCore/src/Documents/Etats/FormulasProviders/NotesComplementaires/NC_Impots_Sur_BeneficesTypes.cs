@@ -1,7 +1,8 @@
 namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 {
     /// <summary>
-    /// Section ids of the income tax note template. An id is the member name with spaces for underscores.
+    /// Section ids of the income tax note template. An id is the member name with spaces for underscores,
+    /// except the two sections of the tax income summary.
     /// </summary>
     internal static class BaliseTypes
     {
@@ -10,8 +11,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
         public const string Main = "Main";
         public const string Periode = "Periode";
         public const string Pertes = "Pertes";
-        public const string Sommaire_Ajouts = "Sommaire Ajouts";
-        public const string Sommaire_Deduction = "Sommaire Deduction";
+        // The additions and deductions sections of the tax income summary (Fisc_Sommaire_Revenus),
+        // whose rows the note reads.
+        public const string Sommaire_Ajouts = "main.Ajouts";
+        public const string Sommaire_Deduction = "main.Deductions";
         public const string Tableau = "Tableau";
     }
 
