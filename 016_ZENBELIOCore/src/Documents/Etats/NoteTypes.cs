@@ -72,6 +72,7 @@ namespace ZENBELIO.Core.Documents.Etats
 		public static readonly Document NC_Dettes_Long_Terme = new Document("NC_Dettes_Long_Terme", "DETTE À LONG TERME");
 		public static readonly Document NC_Ecart_Acquisition = new Document("NC_Ecart_Acquisition", "ÉCART D'ACQUISITION");
 		public static readonly Document NC_Effet_A_Recevoir = new Document("NC_Effet_A_Recevoir", "EFFET À RECEVOIR");
+		public static readonly Document NC_Elements_Extraordinaires = new Document("NC_Elements_Extraordinaires", "ÉLÉMENTS EXTRAORDINAIRES");
 		public static readonly Document NC_Emprunt_Bancaire = new Document("NC_Emprunt_Bancaire", "EMPRUNT BANCAIRE");
 		public static readonly Document NC_Engagements_Contractuels = new Document("NC_Engagements_Contractuels", "ENGAGEMENTS CONTRACTUELS");
 		public static readonly Document NC_Evenements_Posterieurs_Bilan = new Document("NC_Evenements_Posterieurs_Bilan", "ÉVÉNEMENT POSTÉRIEUR À LA DATE DU BILAN");
