@@ -49,7 +49,7 @@ namespace ZENBELIO.UI.Chiffrier
 
         public DetailsWrapper()
         {
-            MaxHeight = 220;
+            MaxHeight = 80;
         }
 
         /// <summary>
