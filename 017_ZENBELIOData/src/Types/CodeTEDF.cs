@@ -13,6 +13,7 @@ namespace ZENBELIO.Data.Types
 		private const string _FORMAT_FIRST = "{0}";
 
 		private string _First;
+		private string _Second;
 
 		private static readonly CodeTEDF _Empty = new CodeTEDF(string.Empty);
 
@@ -75,6 +76,14 @@ namespace ZENBELIO.Data.Types
 			set { _First = value; }
 		}
 
+		/// <summary>
+		/// The text after the first comma (the equations a code enters), empty when there is none.
+		/// </summary>
+		public string Second
+		{
+			get { return _Second ?? string.Empty; }
+		}
+
 		public string Full
 		{
 			get
@@ -95,9 +104,10 @@ namespace ZENBELIO.Data.Types
 
 		public void SetFull(string _Value)
 		{
-			// "A,B,C" keeps "A"; a string with no comma is kept whole.
+			// "A,B,C" keeps "A" (and "B" as Second); a string with no comma is kept whole.
 			string[] Elementsvalue = _Value.Split(',');
 			_First = Elementsvalue[0];
+			_Second = Elementsvalue.Length > 1 ? Elementsvalue[1] : string.Empty;
 		}
 
 		public bool IsMatch(CodeTEDF _Code)
