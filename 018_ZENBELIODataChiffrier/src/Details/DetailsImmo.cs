@@ -16,6 +16,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
 			// Half-year depreciation applies only when both this instance and the static provider
 			// enable it. The provider must be set before this is read.
 			get { return _DemieAnnuiteEnabled && _DemieAnnuiteProvider.DemieAnnuiteEnabled; }
+			set { _DemieAnnuiteEnabled = value; }
 		}
 		private TauxAmortissement _Default;
 		private TauxAmortissement? _Taux;
