@@ -13,7 +13,7 @@ using ZENBELIO.Documents.Managers.Lettres;
 namespace ZENBELIO.Tests.CoreData
 {
     /// <summary>
-    /// The 28 letter templates of 016 (resources/ZENBELIO.Core.Lettres.Modeles.*.xml), built by
+    /// The 28 letter templates embedded in 016 under the names LettresManager asks for, built by
     /// XmlLettreFactory and resolved against the names 016's LettreVariablesConfigurator registers.
     /// </summary>
     public class LettresModelesTests
@@ -84,7 +84,7 @@ namespace ZENBELIO.Tests.CoreData
                 foreach (var name in names)
                 {
                     Lettre lettre;
-                    using (var stream = File.OpenRead(Path.Combine(root, "resources", name)))
+                    using (var stream = typeof(ZENBELIO.Core.ResourceStreams).Assembly.GetManifestResourceStream(name))
                         lettre = new XmlLettreFactory().BuildLettre(stream, new Document(name, name), () => true);
 
                     Assert.Equal("titre", lettre.Paragraphes.First().Id);

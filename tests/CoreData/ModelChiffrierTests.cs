@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using ZENBELIO.Core;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Contraintes;
 using ZENBELIO.Data.Chiffrier.Details;
@@ -16,7 +17,7 @@ using ZENBELIO.Data.Fiscal;
 namespace ZENBELIO.Tests.CoreData
 {
     /// <summary>
-    /// The worksheet model shipped in 016 (resources/ZENBELIO.Core.ModelChiffrier.xml), built the way
+    /// The worksheet model embedded in 016 (ZENBELIO.Core.ModelChiffrier.xml), built the way
     /// the program builds it: ChiffrierModelFile, then the 018 factories.
     /// </summary>
     public class ModelChiffrierTests
@@ -87,20 +88,11 @@ namespace ZENBELIO.Tests.CoreData
             "868600", "868610", "900050", "900100", "900200", "900400", "900500", "900600"
         };
 
-        internal static Stream OpenResource(string name)
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "016_ZENBELIOCore")))
-                dir = dir.Parent;
-            Assert.NotNull(dir);
-            return File.OpenRead(Path.Combine(dir.FullName, "016_ZENBELIOCore", "resources", name));
-        }
-
         private static IChiffrier Build()
         {
             var providers = new Providers { TypeComptabilite = TypeComptabilite.Balance_Verification };
             ChiffrierModelFile modelFile;
-            using (var stream = OpenResource("ZENBELIO.Core.ModelChiffrier.xml"))
+            using (var stream = ResourceStreams.ModelChiffrier)
                 modelFile = new ChiffrierModelFile(stream);
             var factory = new ChiffrierFactory(new MetaSectionFactory(new SectionFactory(
                 new LigneFactory(new SousLigneFactory(), providers, providers, providers))));

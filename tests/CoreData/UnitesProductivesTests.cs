@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using ZENBELIO.Core;
 using ZENBELIO.Data.Agricole.UnitesProductives;
 
 namespace ZENBELIO.Tests.CoreData
@@ -10,7 +11,7 @@ namespace ZENBELIO.Tests.CoreData
         public void ListLoadsThroughUniteProductiveFile()
         {
             UniteProductive[] unites;
-            using (var stream = ModelChiffrierTests.OpenResource("ZENBELIO.Core.UnitesProductives.xml"))
+            using (var stream = ResourceStreams.UnitesProductives)
                 unites = new UniteProductiveFile(stream).GetUnitesProductives().ToArray();
 
             Assert.True(unites.Length > 20);
