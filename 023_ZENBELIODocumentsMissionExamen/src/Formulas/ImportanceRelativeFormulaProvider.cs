@@ -169,7 +169,7 @@ namespace ZENBELIO.Documents.MissionExamen.Formulas
                 // Only non-negative pre-tax profit is taxed; a loss passes through unchanged, so a
                 // loss of -50 000 stays -50 000 instead of shrinking. Example: 100 000 before tax
                 // gives 100 000 multiplied by (100 minus the rate cell) as the after-tax figure.
-                return ((Pourcentage)100 - tauxImpot.GetValue<Pourcentage>()) * montant;
+                return ((Pourcentage)100 - tauxImpot.GetValue<Pourcentage>()) * montant.Value;
             })));
 
             provider.SetCell<Montant>("main.Facteurs quantitatifs.Benefice apres impots.Precedent", new Value<Montant>(new AppliedValueFormula<Montant>(() =>
@@ -182,7 +182,7 @@ namespace ZENBELIO.Documents.MissionExamen.Formulas
 
                 // Same rule as the actual column, applied to the previous period: losses are
                 // returned untouched and only profits are reduced by the tax rate cell.
-                return ((Pourcentage)100 - tauxImpot.GetValue<Pourcentage>()) * montant;
+                return ((Pourcentage)100 - tauxImpot.GetValue<Pourcentage>()) * montant.Value;
             })));
 
             // The current after-tax figure is an input, so the estimated and normalised current
@@ -282,29 +282,29 @@ namespace ZENBELIO.Documents.MissionExamen.Formulas
             // or "Precedent". Example: 5% of a normalised profit of 83 000 gives 4 150.
             provider.SetCell<Montant>("main.Elements.Benefice apres impots normalise.ImportanceRelativePossible", new Value<Montant>(new AppliedValueFormula<Montant>(() =>
             {
-                return facteurBeneficeApresImpotsNormalise.GetValue<Pourcentage>() * facteursQuantitatifsBeneficeApresImpotsNormaliseCourant.GetValue<Montant>();
+                return facteurBeneficeApresImpotsNormalise.GetValue<Pourcentage>() * facteursQuantitatifsBeneficeApresImpotsNormaliseCourant.GetValue<Montant>().Value;
             })));
 
             // 1% of total assets; with assets of 1 200 000 this gives 12 000.
             provider.SetCell<Montant>("main.Elements.Actif.ImportanceRelativePossible", new Value<Montant>(new AppliedValueFormula<Montant>(() =>
             {
-                return facteurActif.GetValue<Pourcentage>() * facteursQuantitatifsActifCourant.GetValue<Montant>();
+                return facteurActif.GetValue<Pourcentage>() * facteursQuantitatifsActifCourant.GetValue<Montant>().Value;
             })));
 
             provider.SetCell<Montant>("main.Elements.Capitaux propres.ImportanceRelativePossible", new Value<Montant>(new AppliedValueFormula<Montant>(() =>
             {
-                return facteurCapitauxPropres.GetValue<Pourcentage>() * facteursQuantitatifsCapitauxPropresCourant.GetValue<Montant>();
+                return facteurCapitauxPropres.GetValue<Pourcentage>() * facteursQuantitatifsCapitauxPropresCourant.GetValue<Montant>().Value;
             })));
 
             provider.SetCell<Montant>("main.Elements.Chiffre affaire.ImportanceRelativePossible", new Value<Montant>(new AppliedValueFormula<Montant>(() =>
             {
                 // 2% of revenue; with revenue of 350 000 this gives 7 000.
-                return facteurChiffreAffaire.GetValue<Pourcentage>() * facteursQuantitatifsChiffreAffaireCourant.GetValue<Montant>();
+                return facteurChiffreAffaire.GetValue<Pourcentage>() * facteursQuantitatifsChiffreAffaireCourant.GetValue<Montant>().Value;
             })));
 
             provider.SetCell<Montant>("main.Elements.Benefice brut.ImportanceRelativePossible", new Value<Montant>(new AppliedValueFormula<Montant>(() =>
             {
-                return facteurBeneficeBrute.GetValue<Pourcentage>() * facteursQuantitatifsBeneficeBrut.GetValue<Montant>();
+                return facteurBeneficeBrute.GetValue<Pourcentage>() * facteursQuantitatifsBeneficeBrut.GetValue<Montant>().Value;
             })));
 
             // The "Other" row has a 5% factor defined above but no formula here, so its possible
