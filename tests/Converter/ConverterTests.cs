@@ -580,7 +580,7 @@ namespace ZENBELIO.Tests.Converter
             }
         }
 
-        private static void AssertConverted(ZENBELIO.Data.Entreprises.Clients.IEntrepriseClient client)
+        private static void AssertConverted(ZENBELIO.Data.Entreprises.Clients.IEntrepriseClient client, ZENBELIO.Data.Chiffrier.IChiffrier chiffrier)
         {
             Assert.Equal("Ferme Tremblay inc.", client.RaisonSociale);
             Assert.Equal("Lévis", client.InformationContact.Adresse.Ville);
@@ -593,6 +593,7 @@ namespace ZENBELIO.Tests.Converter
             Assert.Equal("815-30001-1234567", compte.NoCompte);
             Assert.Equal("Caisse Desjardins de Lévis", compte.Institution.RaisonSociale);
             Assert.Equal("Marie Roy", compte.Conseiller.PrenomNom);
+            Assert.Equal(new ZENBELIO.Data.Types.Montant(1500), chiffrier.Lignes["100100"].SousLignes.First().BalanceVerificationDebit);
         }
 
         [Fact]
@@ -622,6 +623,12 @@ namespace ZENBELIO.Tests.Converter
                 client.numeros.Federal.NoEntreprise = "123456789";
                 client.numeros.Provincial.NEQ = "1167891234";
                 client.numeros.Provincial.DateImmatriculation2 = "";
+                // Cash (old line 10010) with a balance typed in (column 7), carried to the new line
+                // 100100 of the trial balance.
+                client.entreprise.BalanceDeVerification = true;
+                var encaisse = new OldPlatform::Chiffrier.Ligne { NoLigne = 1, NoLigneAffiche = 10010, Libelle = "Encaisse", LibelleOriginal = "Encaisse", BalanceDebit = 1500 };
+                encaisse.ColonneManuel.Add(7);
+                client.chiffrier.Items.Add(encaisse);
                 // The old platform's automatic stock entry, replaced by the automatic adjustment
                 // for a farm.
                 client.chiffrier.Regularisations.Items.Add(new OldPlatform::Chiffrier.Regularisations.Regulisation { Description = "Stocks" });
@@ -645,11 +652,12 @@ namespace ZENBELIO.Tests.Converter
                 var convertManager = container.Resolve<ConvertManager>();
                 var clientManager = container.Resolve<IClientManager>();
                 var entrepriseClientManager = container.Resolve<IEntrepriseClientManager>();
+                var chiffrierManager = container.Resolve<IChiffrierManager>();
                 string destination = Directory.CreateDirectory(Path.Combine(root, "Clients")).FullName;
 
                 Assert.True(convertManager.RequiresConversion(clientFile));
                 Assert.True(convertManager.Convert(new ConvertOptions(clientFile, cabinetFile, commonFile, destination, false), null));
-                AssertConverted(entrepriseClientManager.EntrepriseClient);
+                AssertConverted(entrepriseClientManager.EntrepriseClient, chiffrierManager.Chiffrier);
                 clientManager.Save();
                 string newFile = clientManager.FilePath;
                 clientManager.Close();
@@ -660,7 +668,7 @@ namespace ZENBELIO.Tests.Converter
                 try
                 {
                     clientManager.Open(newFile, true, null);
-                    AssertConverted(entrepriseClientManager.EntrepriseClient);
+                    AssertConverted(entrepriseClientManager.EntrepriseClient, chiffrierManager.Chiffrier);
                 }
                 finally
                 {
