@@ -17,79 +17,97 @@ namespace ZENBELIO.Tests.Startup
     {
         private static readonly Assembly Zenbelio = typeof(RecentClientManager).Assembly;
 
-        /// <summary>
-        /// The settings of the shipped ZENBELIO.exe.config, as the program reads them when started
-        /// from its folder; the update/activation host is moved to the given port.
-        /// </summary>
-        private static void LoadShippedSettings(int port)
-        {
-            var settings = (System.Configuration.ApplicationSettingsBase)Zenbelio.GetType("ZENBELIO.Properties.Settings")
-                .GetProperty("Default", BindingFlags.Public | BindingFlags.Static).GetValue(null, null);
-            XDocument config = XDocument.Load(Zenbelio.Location + ".config");
-            foreach (XElement setting in config.Descendants("ZENBELIO.Properties.Settings").Elements("setting"))
-                settings[(string)setting.Attribute("name")] = setting.Element("value").Value;
-            Assert.StartsWith("http://127.0.0.1:8089/", (string)settings["www_upd"]);
-            settings["www_upd"] = ((string)settings["www_upd"]).Replace(":8089/", ":" + port + "/");
-        }
-
         // Jobs 1 and 4: Program.Main builds the container, configures the form manager and opens the
         // main window (menus, toolbar) with the start page over it; closing the window ends Main.
+        // Main runs in an application domain of its own, so the static set-up it makes (controllers'
+        // providers, crash handlers) stays out of the other tests.
         [Fact]
         public void MainOpensTheMainWindowWithItsMenusToolbarAndStartPage()
         {
-            int port = 19000 + new Random().Next(1000);
-            var server = LocalServers.Program.Start(port, Path.GetTempPath());
-            Type program = Zenbelio.GetType("ZENBELIO.Program");
-            FieldInfo formManagerField = program.GetField("formManager", BindingFlags.NonPublic | BindingFlags.Static);
+            var setup = new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(Zenbelio.Location) };
+            AppDomain domain = AppDomain.CreateDomain("ZENBELIO", null, setup);
+            string[] report;
             try
             {
-                LoadShippedSettings(port);
-                Exception failure = null;
-                var ui = new Thread(() =>
-                {
-                    try { program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); }
-                    catch (Exception e) { failure = e; }
-                }) { IsBackground = true };
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
-
-                Form main = null;
-                for (int i = 0; i < 600 && main == null && ui.IsAlive; i++)
-                {
-                    Thread.Sleep(200);
-                    var formManager = (IFormManager)formManagerField.GetValue(null);
-                    if (formManager != null && formManager.MainForm.IsHandleCreated && formManager.MainForm.Visible)
-                        main = formManager.MainForm;
-                }
-                Assert.Null(failure);
-                Assert.NotNull(main);
-
-                string[] menus = null;
-                int toolbarButtons = 0;
-                bool startPageShown = false;
-                main.Invoke((MethodInvoker)(() =>
-                {
-                    menus = main.MainMenuStrip.Items.Cast<ToolStripItem>().Select(item => item.Text).ToArray();
-                    toolbarButtons = AllControls(main).OfType<ToolStrip>().Where(strip => !(strip is MenuStrip))
-                        .Sum(strip => strip.Items.Count);
-                    startPageShown = Application.OpenForms.Cast<Form>().Any(form => form is StartPage && form.Visible);
-                    main.Close();
-                }));
-                Assert.True(ui.Join(TimeSpan.FromSeconds(60)), "Main did not return once the main window was closed.");
-                Assert.Null(failure);
-
-                Assert.Contains("&Fichier", menus);
-                Assert.True(toolbarButtons > 10, "toolbar buttons: " + toolbarButtons);
-                Assert.True(startPageShown);
+                var run = (StartUp)domain.CreateInstanceAndUnwrap(typeof(StartUp).Assembly.FullName, typeof(StartUp).FullName);
+                report = run.Run(19000 + new Random().Next(1000));
             }
             finally
             {
-                server.Stop();
-                // Main hooked its crash handlers for the whole process: unhook them for the other tests.
-                Application.ThreadException -= (ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(ThreadExceptionEventHandler),
-                    program.GetMethod("ApplicationThreadException", BindingFlags.NonPublic | BindingFlags.Static));
-                AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Delegate.CreateDelegate(typeof(UnhandledExceptionEventHandler),
-                    program.GetMethod("CurrentDomainUnhandledException", BindingFlags.NonPublic | BindingFlags.Static));
+                AppDomain.Unload(domain);
+            }
+
+            Assert.Equal("", report[0]);
+            Assert.Contains("&Fichier", report[1].Split('|'));
+            Assert.True(int.Parse(report[2]) > 10, "toolbar buttons: " + report[2]);
+            Assert.Equal("True", report[3]);
+        }
+
+        /// <summary>
+        /// Runs in the program's own domain: the shipped settings (the update and activation host on
+        /// a local stand-in), Program.Main on a UI thread, then what the main window shows.
+        /// </summary>
+        private class StartUp : MarshalByRefObject
+        {
+            public string[] Run(int port)
+            {
+                var server = LocalServers.Program.Start(port, Path.GetTempPath());
+                try
+                {
+                    var settings = (System.Configuration.ApplicationSettingsBase)Zenbelio.GetType("ZENBELIO.Properties.Settings")
+                        .GetProperty("Default", BindingFlags.Public | BindingFlags.Static).GetValue(null, null);
+                    // The values of the shipped ZENBELIO.exe.config, as the program reads them when
+                    // started as ZENBELIO.exe.
+                    foreach (XElement setting in XDocument.Load(Zenbelio.Location + ".config")
+                                 .Descendants("ZENBELIO.Properties.Settings").Elements("setting"))
+                        settings[(string)setting.Attribute("name")] = setting.Element("value").Value;
+                    string host = (string)settings["www_upd"];
+                    if (!host.StartsWith("http://127.0.0.1:8089/"))
+                        return new[] { "www_upd is " + host, "", "0", "False" };
+                    settings["www_upd"] = host.Replace(":8089/", ":" + port + "/");
+
+                    Type program = Zenbelio.GetType("ZENBELIO.Program");
+                    FieldInfo formManagerField = program.GetField("formManager", BindingFlags.NonPublic | BindingFlags.Static);
+                    Exception failure = null;
+                    var ui = new Thread(() =>
+                    {
+                        try { program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); }
+                        catch (Exception e) { failure = e; }
+                    }) { IsBackground = true };
+                    ui.SetApartmentState(ApartmentState.STA);
+                    ui.Start();
+
+                    Form main = null;
+                    for (int i = 0; i < 600 && main == null && ui.IsAlive; i++)
+                    {
+                        Thread.Sleep(200);
+                        var formManager = (IFormManager)formManagerField.GetValue(null);
+                        if (formManager != null && formManager.MainForm.IsHandleCreated && formManager.MainForm.Visible)
+                            main = formManager.MainForm;
+                    }
+                    if (main == null)
+                        return new[] { "no main window: " + failure, "", "0", "False" };
+
+                    string[] report = null;
+                    main.Invoke((MethodInvoker)(() =>
+                    {
+                        report = new[]
+                        {
+                            "",
+                            string.Join("|", main.MainMenuStrip.Items.Cast<ToolStripItem>().Select(item => item.Text)),
+                            AllControls(main).OfType<ToolStrip>().Where(strip => !(strip is MenuStrip)).Sum(strip => strip.Items.Count).ToString(),
+                            Application.OpenForms.Cast<Form>().Any(form => form is StartPage && form.Visible).ToString()
+                        };
+                        main.Close();
+                    }));
+                    if (!ui.Join(TimeSpan.FromSeconds(60)) || failure != null)
+                        report[0] = "Main did not end once the main window was closed: " + failure;
+                    return report;
+                }
+                finally
+                {
+                    server.Stop();
+                }
             }
         }
 
