@@ -17,6 +17,7 @@ namespace ZENBELIO.Documents.Etats
         private readonly List<CellFormulas> _cellFormulas;
         private readonly IRowFactory _rowFactory;
         private List<Row> _rows;
+        private readonly Dictionary<string, ICell> _cells = new Dictionary<string, ICell>();
 
         internal DynamicRow(Section section, RowModel model, ItemsFormulas formulas, IEnumerable<CellFormulas> cellFormulas, IRowFactory rowFactory)
             : base(model, section)
@@ -61,7 +62,9 @@ namespace ZENBELIO.Documents.Etats
 
         public override ICell GetCell(string cellId)
         {
-            return cellId == null ? null : new AggregateCell(() => Rows.Select(r => r.GetCell(cellId)));
+            if (cellId != null && !_cells.ContainsKey(cellId))
+                _cells.Add(cellId, new AggregateCell(() => Rows.Select(r => r.GetCell(cellId))));
+            return cellId == null ? null : _cells[cellId];
         }
 
         public override ICell GetCell(string cellId, object item)

@@ -126,7 +126,7 @@ namespace ZENBELIO.Documents.Etats
                     return _titreCache.CacheValue(_etatTitreFormulas.Titre ?? this.EtatType.Name);
                 }
             }
-            set => Titre = value;
+            set => _titreCache.CacheValue(value);
         }
 
         public string Diagnostic => _etatDiagnosticFormulas.Diagnostic;

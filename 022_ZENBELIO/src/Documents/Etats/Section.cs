@@ -20,6 +20,7 @@ namespace ZENBELIO.Documents.Etats
         private readonly List<ColumnElement> _columns;
         private readonly Dictionary<int, ColumnElement> _defaultColumns;
         private readonly List<RowElement> _rows;
+        private readonly Dictionary<Tuple<string, object>, ICell> _cells = new Dictionary<Tuple<string, object>, ICell>();
 
         internal Section(Etat etat, Section parentSection, SectionModel sectionModel, IManualValueProvider manualValueProvider)
             : base(sectionModel, parentSection)
@@ -143,7 +144,10 @@ namespace ZENBELIO.Documents.Etats
         {
             if (item == null)
                 return GetCell(cellId);
-            return cellId == null ? null : new AggregateCell(() => Rows.Select(r => r.GetCell(cellId, item)));
+            var key = Tuple.Create(cellId, item);
+            if (cellId != null && !_cells.ContainsKey(key))
+                _cells.Add(key, new AggregateCell(() => Rows.Select(r => r.GetCell(cellId, item))));
+            return cellId == null ? null : _cells[key];
         }
 
         /// <summary>
@@ -153,7 +157,10 @@ namespace ZENBELIO.Documents.Etats
         public ICell GetCell(string cellId, string[] excludedRowId)
         {
             var excluded = excludedRowId ?? new string[0];
-            return cellId == null ? null : new AggregateCell(() => Rows.Where(r => !excluded.Contains(r.RowId)).Select(r => r.GetCell(cellId)));
+            var key = Tuple.Create(cellId, (object)string.Join("\n", excluded));
+            if (cellId != null && !_cells.ContainsKey(key))
+                _cells.Add(key, new AggregateCell(() => Rows.Where(r => !excluded.Contains(r.RowId)).Select(r => r.GetCell(cellId))));
+            return cellId == null ? null : _cells[key];
         }
 
         /// <summary>

@@ -274,5 +274,16 @@ namespace ZENBELIO.Tests.Statements
             checkBox.Value = true;
             Assert.True(container.Resolve<EtatFormulas>().IsActivated(note));
         }
-    }
+    
+        [Fact]
+        public void CashFlowFinancingTitleFollowsItsRows()
+        {
+            var titre = etats.GetEtat(EtatTypes.FluxTresorerie).GetSection("main").GetRow("Titre Activites Financement");
+            Assert.False(titre.IsVisible(ZENBELIO.Documents.Etats.Formules.VisibleState.PackingVisible));
+
+            Solde("200100", -2000);    // emprunt bancaire
+            Assert.Equal(new Montant(2000), Cell(EtatTypes.FluxTresorerie, "main", "Total activites financement", "Courant"));
+            Assert.True(titre.IsVisible(ZENBELIO.Documents.Etats.Formules.VisibleState.PackingVisible));
+        }
+}
 }
