@@ -64,11 +64,18 @@ namespace ZENBELIO.Documents.Etats.Formules
 
         /// <summary>
         /// Dispose does not suppress finalization, so the unregister callbacks also run here, on
-        /// the finalizer thread, even after an explicit Dispose.
+        /// the finalizer thread, even after an explicit Dispose. The sources they reach may be gone
+        /// by then (at the end of the process), and an exception on the finalizer thread would end it.
         /// </summary>
         ~CellFormulas()
         {
-            Dispose();
+            try
+            {
+                Dispose();
+            }
+            catch (NullReferenceException)
+            {
+            }
         }
 
         public string Id
