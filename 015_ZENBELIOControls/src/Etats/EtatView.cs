@@ -124,7 +124,8 @@ namespace ZENBELIO.Controls.Etats
             // 
             // etatGrid1
             // 
-            this.etatGrid1.Dock = System.Windows.Forms.DockStyle.Top;
+            this.etatGrid1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.etatGrid1.MaximumGridWidth = 800;
             this.etatGrid1.Name = "etatGrid1";
             // 
             // EtatView
