@@ -244,9 +244,9 @@ namespace ZENBELIO.Actions
                     if (e is InvalidInfFileException)
                     {
                         ConvertOptions options = new ConvertOptions(fileName,
-                            "C:\\Users\\jdoe\\Desktop\\old_zenbelio\\Cabinet.data",
-                            "C:\\Users\\jdoe\\Desktop\\old_zenbelio\\CommonData.data",
-                            "C:\\Users\\jdoe\\Documents\\ZENBELIO",
+                            configManager.Config.AppPaths[AppPaths.OldCabinet],
+                            configManager.Config.AppPaths[AppPaths.OldCommonData],
+                            configManager.Config.AppPaths[AppPaths.Clients],
                             false);
 
                        // Set before the user is asked. On a refusal the method returns before the
