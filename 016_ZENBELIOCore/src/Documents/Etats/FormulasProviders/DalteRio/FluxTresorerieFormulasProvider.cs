@@ -778,10 +778,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             ICell insuffisanceTrésorerieCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Insuffisance tresorerie debut", "Courant");
             ICell totalActivitesExploitationCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites exploitation", "Courant");
             ICell totalActivitesInvestissementCourant = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main", "Total activites investissement", "Courant");
-            // Aggregates every value held under the long-term debt repayment cell and adds the
-            // repayment passed in. The total then stands for the financing flow that the residual
+            // Aggregates the current financing flows other than the long-term debt repayment and adds
+            // the repayment passed in. The total then stands for the financing flow that the residual
             // test uses.
-            ZENBELIO.Data.Types.Montant modeTheoriqueFlux = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Courant", "Remboursement dette long terme").GetValue<ZENBELIO.Data.Types.Montant>(ZENBELIO.Data.Types.Montant.Aggregate) + remboursementDette;
+            ZENBELIO.Data.Types.Montant modeTheoriqueFlux = Etat.GetCell(A.EtatTypes.FluxTresorerie, "main.Financement", "Courant", new[] { "Remboursement dette long terme" }).GetValue<ZENBELIO.Data.Types.Montant>(ZENBELIO.Data.Types.Montant.Aggregate) + remboursementDette;
             ZENBELIO.Data.Types.Montant totalAxctivitesExploitationCourant = totalActivitesExploitationCourant.GetValue<ZENBELIO.Data.Types.Montant>(ZENBELIO.Data.Types.Montant.Aggregate);
             ZENBELIO.Data.Types.Montant totalAxctivitesInvestissementCourant = totalActivitesInvestissementCourant.GetValue<ZENBELIO.Data.Types.Montant>(ZENBELIO.Data.Types.Montant.Aggregate);
             ZENBELIO.Data.Types.Montant ajustementFluxCourant = modeTheoriqueFlux + totalAxctivitesExploitationCourant + totalAxctivitesInvestissementCourant;
