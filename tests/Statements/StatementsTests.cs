@@ -285,5 +285,41 @@ namespace ZENBELIO.Tests.Statements
             Assert.Equal(new Montant(2000), Cell(EtatTypes.FluxTresorerie, "main", "Total activites financement", "Courant"));
             Assert.True(titre.IsVisible(ZENBELIO.Documents.Etats.Formules.VisibleState.PackingVisible));
         }
-}
+
+        /// <summary>
+        /// Every formula provider the EtatsManager names finds, in its template, each cell, row and
+        /// column it gives a formula to (EtatFactory takes the formulas it places out of the provider,
+        /// so what stays behind names an id the template lacks).
+        /// </summary>
+        [Fact]
+        public void EveryProviderFindsItsIds()
+        {
+            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(root.FullName, "016_ZENBELIOCore")))
+                root = root.Parent;
+            var manager = File.ReadAllText(Path.Combine(root.FullName, "016_ZENBELIOCore", "src", "Managers", "EtatsManager.cs"));
+            var factory = container.Resolve<IEtatFactory>();
+            var missing = new List<string>();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(manager,
+                "new EtatDescriptor\\(\"(?<file>[^\"]+)\", *(?<kind>EtatTypes|NoteTypes)\\.(?<type>\\w+), *new (?<cls>\\w+)\\((?<arg>[^)]*)\\)"))
+            {
+                var doc = (Document)(m.Groups["kind"].Value == "EtatTypes" ? typeof(EtatTypes) : typeof(NoteTypes)).GetField(m.Groups["type"].Value).GetValue(null);
+                var type = typeof(EtatTypes).Assembly.GetTypes().First(t => t.Name == m.Groups["cls"].Value);
+                var arg = m.Groups["arg"].Value.Trim();
+                var provider = arg == "" ? Activator.CreateInstance(type)
+                    : arg == "true" || arg == "false" ? Activator.CreateInstance(type, new object[] { arg == "true" })
+                    : arg.StartsWith("NoteTypes.") ? Activator.CreateInstance(type, typeof(NoteTypes).GetField(arg.Substring(10)).GetValue(null))
+                    : Activator.CreateInstance(type, container.Resolve<IManualValueProvider>());
+                var formulas = (ZENBELIO.Documents.Etats.Formules.FormulasProvider)type.GetProperty("FormulasProvider").GetValue(provider);
+                using (var stream = OpenResource(m.Groups["file"].Value))
+                    factory.BuildEtat(stream, formulas, doc);
+                missing.AddRange(formulas.Cells.Select(c => m.Groups["file"].Value + " cell " + c.Id));
+                missing.AddRange(formulas.Rows.Select(r => m.Groups["file"].Value + " row " + r.Id));
+                missing.AddRange(formulas.Columns.Select(c => m.Groups["file"].Value + " column " + c.Id));
+            }
+            // NC_Capital_Actions names two rows without their section (provider slip, see report).
+            const string capital = "ZENBELIO.Core.Documents.Etats.Models.NotesComplementaires.NC_Capital_Actions.htm row ";
+            Assert.Equal(new[] { capital + "Empty AutresActions", capital + "Empty RachetablesCapitauxPropres" }, missing.OrderBy(x => x).ToArray());
+        }
+    }
 }
