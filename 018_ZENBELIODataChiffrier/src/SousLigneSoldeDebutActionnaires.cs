@@ -48,11 +48,9 @@ namespace ZENBELIO.Data.Chiffrier
                         _result = Montant.Zero;
                         foreach (string s in Section.Split(','))
                         {
-                            // The "-" entry is checked against Sections but then read from Lignes,
-                            // so the code must exist under the same key in both.
                             if (s.StartsWith("-"))
                             {
-                                if (_chiffrier.Sections.Contains(s.Substring(1)))
+                                if (_chiffrier.Lignes.Contains(s.Substring(1)))
                                 {
                                     _result -= _chiffrier.Lignes[(s.Substring(1))].Comparatif;
                                 }

@@ -189,7 +189,9 @@ namespace ZENBELIO.Tests.Converter
                 .InjectDependencies<global::ZENBELIO.Core.Lettres.Conditions.IsNoteImpactChangementActivatedCondition>()
                 .InjectDependencies<global::ZENBELIO.Core.Lettres.Conditions.PlusieursEtatsCondition>()
                 .InjectDependencies<global::ZENBELIO.Core.ImportExport.Export.IGRF.TaxprepT1Exporter>()
-                .InjectDependencies<global::ZENBELIO.Core.ImportExport.Export.TEDF.TEDFValues>();
+                .InjectDependencies<global::ZENBELIO.Core.ImportExport.Export.TEDF.TEDFValues>()
+                .InjectDependencies<global::ZENBELIO.Documents.MissionExamen.Formulas.ImportanceRelativeFormulaProvider>()
+                .InjectDependencies<global::ZENBELIO.Documents.MissionExamen.Formulas.ComprehensionNatureEntiteFormulaProvider>();
         }
 
         private static IContainer Create(string root)
@@ -478,6 +480,7 @@ namespace ZENBELIO.Tests.Converter
             .Register<global::ZENBELIO.Core.Managers.LettresManager>("lettresManager")
             .Register<global::ZENBELIO.Core.Managers.EtatsManager>("etatsManager")
             .Register<global::ZENBELIO.Core.Managers.DocumentsOrderManager>("notesOrderManager")
+            .Register<global::ZENBELIO.Documents.MissionExamen.MissionExamenManager>("missionExamenManager")
             .Register<global::ZENBELIO.Core.Managers.RegulAutomatiqueManager>("regulAutoProvider")
             .Register<global::ZENBELIO.Core.Managers.ImportManager>("importManager")
             .Register<global::ZENBELIO.Documents.Managers.Lettres.DelegateLettreVariableResolver>("lettreVariableResolver")
@@ -508,6 +511,7 @@ namespace ZENBELIO.Tests.Converter
             .AddParameter("styleFile", "ZENBELIO.Core.Documents.Etats.Models.Styles.css")
 
             .Register<global::ZENBELIO.Core.Documents.Etats.Formulas.EtatFormulas>("etat")
+            .Register<global::ZENBELIO.Documents.MissionExamen.Formulas.FormFormulas>("form")
             .Register<global::ZENBELIO.Core.Documents.Etats.Formulas.ChiffrierFormulas>("chiffrier")
             .Register<global::ZENBELIO.Core.Documents.Etats.Formulas.ImmoFormulas>("immos")
             .Register<global::ZENBELIO.Core.Documents.Etats.Formulas.EntrepriseFormulas>("entreprise")
@@ -522,6 +526,7 @@ namespace ZENBELIO.Tests.Converter
 
             .Register<global::ZENBELIO.Core.Print.GeneralPrintFactory>("generalPrintFactory")
             .Register<global::ZENBELIO.Core.Print.Documents.Etats.EtatPrintFactory>("etatPrintFactory")
+            .Register<global::ZENBELIO.Documents.MissionExamen.Print.FormPrintFactory>("formPrintFactory")
             .Register<global::ZENBELIO.Core.Print.Documents.Lettres.LettrePrintFactory>("lettrePrintFactory")
             .Register<global::ZENBELIO.Core.Print.FeuillesTravail.Chiffrier.ChiffrierPrintFactory>("chiffrierPrintFactory")
             .Register<global::ZENBELIO.Core.Print.FeuillesTravail.Details.DetailPrintFactory>("detailPrintFactory")
@@ -538,6 +543,8 @@ namespace ZENBELIO.Tests.Converter
 
             container.Resolve<global::ZENBELIO.Core.Lettres.LettreVariablesConfigurator>().Configure();
             container.Resolve<global::ZENBELIO.Core.Documents.Etats.EtatsConfiguration>().Configure();
+            // Built with the program's action manager, it registers itself with the client manager.
+            container.Resolve<global::ZENBELIO.Documents.MissionExamen.MissionExamenManager>();
 
 
             var config = container.Resolve<IGEFConfigManager>();

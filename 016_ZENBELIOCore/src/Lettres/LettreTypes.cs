@@ -42,9 +42,6 @@ namespace ZENBELIO.Core.Lettres
             PageSettings = DefaultPageSettings
         };
 
-        /// <summary>
-        /// The id here matches the one used by Expert, so both documents share this identifier.
-        /// </summary>
         public static readonly Document Independance = new Document("Idenpendance", "Lettre d'indépendance")
         {
             TypeSignataire = TypeSignataire.Tous,
@@ -105,10 +102,7 @@ namespace ZENBELIO.Core.Lettres
             PageSettings = DefaultPageSettings
         };
 
-        /// <summary>
-        /// Uses the same id as Independance, not an id of its own.
-        /// </summary>
-        public static readonly Document Expert = new Document("Idenpendance", "Lettre expert comptable précédent")
+        public static readonly Document Expert = new Document("Expert", "Lettre expert comptable précédent")
         {
             TypeSignataire = TypeSignataire.Tous,
             PageSettings = DefaultPageSettings

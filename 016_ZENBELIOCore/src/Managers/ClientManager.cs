@@ -433,6 +433,7 @@ namespace ZENBELIO.Core.Managers
                 this.feuilleMaitresseManager.New();
                 this.notesOrderManager.New();
                 this.importManager.New();
+                this.managers.ForEach(m => m.New());
                 this.printTasksProvider.Initialize();
 
                 // WriteAccess and opened must be set before Save, since the save writes the .inf
@@ -1140,7 +1141,7 @@ namespace ZENBELIO.Core.Managers
         /// </summary>
         public void Register(IManager manager)
         {
-            // Registered managers join Load, Save and Close after the built-in managers. The list
+            // Registered managers join New, Load, Save and Close after the built-in managers. The list
             // is never cleared, so a manager stays registered across clients.
             this.managers.Add(manager);
         }

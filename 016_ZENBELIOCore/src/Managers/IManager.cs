@@ -2,6 +2,7 @@ namespace ZENBELIO.Core.Managers
 {
   public interface IManager
   {
+    void New();
     void Load();
     void Save();
     void Close();

@@ -339,6 +339,10 @@ namespace ZENBELIO.Tools.GClients
 
         #region IManager implementation
 
+        public void New()
+        {
+        }
+
         public void Load()
         {
         }
