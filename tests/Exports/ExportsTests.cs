@@ -274,6 +274,7 @@ namespace ZENBELIO.Tests.Exports
             string[] lines = File.ReadAllLines(files.Single(), System.Text.Encoding.GetEncoding("iso-8859-1"));
             Assert.Equal("[Tremblay Luc|0|1];;;", lines[0]);
             Assert.Contains("T2125.FinExercice;2023-12-31;;FinExercice", lines);
+            Assert.Contains("T2125.Ligne8000;10000;;8000", lines);
             Assert.Contains("T2125.Ligne8910;3000;;8910", lines);
             // Fields of the definition left without an amount are written as zero.
             Assert.Contains("T2125.Ligne8300;0;;8300", lines);
