@@ -76,13 +76,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                                                        // asset list, the same list as the provincial cell
                                                        // below, so both columns start from the same asset.
                                                        var item = Fiscal.GetImmosProvinciales(false).FirstOrDefault(i => i is ImmoFiscaleAuto);
+                                                       if (item == null) return Montant.Zero;
 
                                                        // When the vehicle has a current-year cost (CoutAnC)
                                                        // and its class is not PNA, the category line
                                                        // contributes zero proceeds, so only the "Autre" row
-                                                       // feeds the total. The item is not null-checked, so
-                                                       // a list without an ImmoFiscaleAuto throws here when
-                                                       // the cell is evaluated.
+                                                       // feeds the total; without a vehicle it is zero.
                                                        if (item.CoutAnC != Montant.Zero && !item.Categorie.PNA)
                                                        {
                                                            return Montant.Zero;    
@@ -116,6 +115,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                                                    {
                                                        
                                                        var item = Fiscal.GetImmosProvinciales(false).FirstOrDefault(i => i is ImmoFiscaleAuto);
+                                                       if (item == null) return Montant.Zero;
 
                                                        // Same rule as the federal column: zero when there
                                                        // is a current-year cost outside a PNA class.
@@ -173,6 +173,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                               new Value<Montant>(new AppliedValueFormula<Montant>(() =>
                                                                                       {
                                                                                       var item = Fiscal.GetImmosFederales(false).FirstOrDefault(i => i is ImmoFiscaleAuto);
+                                                                                      if (item == null) return Montant.Zero;
 
                                                                                       // No UCC is shown for the category when the vehicle
                                                                                       // has a current-year cost and its class is not PNA,
@@ -197,6 +198,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                               new Value<Montant>(new AppliedValueFormula<Montant>(() =>
                                                                                       {
                                                                                       var item = Fiscal.GetImmosProvinciales(false).FirstOrDefault(i => i is ImmoFiscaleAuto);
+                                                                                      if (item == null) return Montant.Zero;
 
                                                                                       if (item.CoutAnC != Montant.Zero && !item.Categorie.PNA)
                                                                                       {
@@ -299,10 +301,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             // For a PNA class, the whole federal result is non-taxable, and the taxable part below
             // becomes zero. The asset lookup is not null-checked.
             _provider.SetCell("main.Recuperation Non Imposable.Federal",
-                              new Value<Montant>(new AppliedValueFormula<Montant>(() => Fiscal.GetImmosFederales(false).FirstOrDefault(i => i is ImmoFiscaleAuto).Categorie.PNA ? federal.GetValue<Montant>() : Montant.Zero)));
+                              new Value<Montant>(new AppliedValueFormula<Montant>(() => Fiscal.GetImmosFederales(false).FirstOrDefault(i => i is ImmoFiscaleAuto)?.Categorie.PNA == true ? federal.GetValue<Montant>() : Montant.Zero)));
             // Provincial counterpart, using the provincial asset list.
             _provider.SetCell("main.Recuperation Non Imposable.Provincial",
-                              new Value<Montant>(new AppliedValueFormula<Montant>(() => Fiscal.GetImmosProvinciales(false).FirstOrDefault(i => i is ImmoFiscaleAuto).Categorie.PNA ? provincial.GetValue<Montant>() : Montant.Zero)));
+                              new Value<Montant>(new AppliedValueFormula<Montant>(() => Fiscal.GetImmosProvinciales(false).FirstOrDefault(i => i is ImmoFiscaleAuto)?.Categorie.PNA == true ? provincial.GetValue<Montant>() : Montant.Zero)));
 
             var federalImp = Etat.GetCell(EtatTypes.Fisc_Disposition_Auto, "main", "Recuperation Imposable", "Federal");
             var provincialImp = Etat.GetCell(EtatTypes.Fisc_Disposition_Auto, "main", "Recuperation Imposable", "Provincial");

@@ -1,0 +1,128 @@
+using System;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using Commons.DependencyInjection;
+using Commons.Print;
+using Commons.Print.Documents;
+using Xunit;
+using ZENBELIO.Core.Config;
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Core.Print.FeuillesTravail.Chiffrier;
+using ZENBELIO.Core.Print.FeuillesTravail.Regularisations;
+using ZENBELIO.Core.Print.Formulaires;
+using ZENBELIO.Core.Print.Formulaires.TEDF;
+using ZENBELIO.Data.Entreprises.Clients;
+using ZENBELIO.Tests.Converter;
+
+namespace ZENBELIO.Tests.Jobs
+{
+    /// <summary>
+    /// Print jobs 49-63 and 68 on a new client file, through the print managers and factories of
+    /// the program's container: each task is written into a document as PrintManager does.
+    /// </summary>
+    public class PrintImportTests
+    {
+        private static Document Run(IPrintTask task)
+        {
+            var document = new Document(new PaperSize("Letter", 850, 1100), null, null) { Name = task.Name };
+            task.Print(document);
+            return document;
+        }
+
+        private static void WithNewFile(Action<IContainer> job)
+        {
+            IContainer container = ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            clientManager.New(Path.Combine(ProgramContainer.ClientsDirectory, "PI" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25"));
+            try
+            {
+                job(container);
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+
+        [Fact]
+        public void PdfModeTurnsTheAccountingPrintIntoAPdfTask()
+        {
+            WithNewFile(container =>
+            {
+                var print = container.Resolve<IGEFConfigManager>().Config.Print;
+                var manager = container.Resolve<ICompositePrintManager>();
+                bool before = print.PdfPrintActivated;
+                try
+                {
+                    print.PdfPrintActivated = true;
+                    IPrintTask pdf = manager.PrintComptable();
+                    print.PdfPrintActivated = false;
+                    IPrintTask paper = manager.PrintComptable();
+                    Assert.IsAssignableFrom<IPdfPrintTask>(pdf);
+                    Assert.False(paper is IPdfPrintTask);
+                    Assert.True(Run(pdf).Pages.Count() > 1);
+                }
+                finally
+                {
+                    print.PdfPrintActivated = before;
+                }
+            });
+        }
+
+        [Fact]
+        public void FinancialInstitutionsPackagePrints()
+        {
+            WithNewFile(container =>
+            {
+                var task = container.Resolve<ICompositePrintManager>().PrintInstitutionsFinancieresPdf();
+                Assert.IsAssignableFrom<IPdfPrintTask>(task);
+                Assert.False(Run(task).Empty);
+            });
+        }
+
+        [Fact]
+        public void FederalAndProvincialTaxPrintsWithoutAVehicle()
+        {
+            WithNewFile(container =>
+            {
+                var manager = container.Resolve<ICompositePrintManager>();
+                Assert.False(Run(manager.PrintFiscaleFederale()).Empty);
+                Assert.False(Run(manager.PrintFiscaleProvinciale()).Empty);
+            });
+        }
+
+        [Fact]
+        public void SimplifiedRentalPrintForTheClient()
+        {
+            WithNewFile(container => Assert.False(Run(container.Resolve<ICompositePrintManager>().PrintLocationSimplifieClient()).Empty));
+        }
+
+        [Fact]
+        public void WorksheetAndEntriesPrint()
+        {
+            WithNewFile(container =>
+            {
+                Assert.False(Run(container.Resolve<ChiffrierPrintFactory>().BuildDocumentNormal()).Empty);
+                Assert.False(Run(container.Resolve<RegulPrintFactory>().BuildDocumentRegul()).Empty);
+            });
+        }
+
+        [Fact]
+        public void BankConsentLetterPrintsForTheAccount()
+        {
+            WithNewFile(container =>
+            {
+                var task = container.Resolve<FormulairesPrintFactory>().PrintConsentementBancaire(new CompteBancaire { NoCompte = "12345" });
+                Assert.Equal("Consentement_12345", task.Name);
+                Assert.False(Run(task).Empty);
+            });
+        }
+
+        [Fact]
+        public void TEDFEquationsPrint()
+        {
+            WithNewFile(container => Assert.False(Run(container.Resolve<TEDFPrintFactory>().PrintEquations()).Empty));
+        }
+    }
+}
