@@ -7,7 +7,9 @@ using Commons.Print;
 using Commons.Print.Documents;
 using Xunit;
 using ZENBELIO.Core.Config;
+using ZENBELIO.Controls.Print;
 using ZENBELIO.Core.Managers;
+using ZENBELIO.Core.Providers;
 using ZENBELIO.Core.Print.FeuillesTravail.Chiffrier;
 using ZENBELIO.Core.Print.FeuillesTravail.Regularisations;
 using ZENBELIO.Core.Print.Formulaires;
@@ -116,13 +118,43 @@ namespace ZENBELIO.Tests.Jobs
                 var task = container.Resolve<FormulairesPrintFactory>().PrintConsentementBancaire(new CompteBancaire { NoCompte = "12345" });
                 Assert.Equal("Consentement_12345", task.Name);
                 Assert.False(Run(task).Empty);
+                Assert.False(Run(container.Resolve<FormulairesPrintFactory>().PrintConsentementTEDF()).Empty);
+                Assert.False(Run(container.Resolve<FormulairesPrintFactory>().PrintConsentementFadq()).Empty);
             });
         }
 
         [Fact]
-        public void TEDFEquationsPrint()
+        public void LabourCostFormPrints()
         {
-            WithNewFile(container => Assert.False(Run(container.Resolve<TEDFPrintFactory>().PrintEquations()).Empty));
+            WithNewFile(container => Assert.False(Run(container.Resolve<FormulairesPrintFactory>().PrintFournisseurs()).Empty));
+        }
+
+        [Fact]
+        public void BatchDialogHandsBackTheProvidersSelectedTasks()
+        {
+            WithNewFile(container =>
+            {
+                var provider = container.Resolve<PrintTasksProvider>();
+                provider.Initialize();
+                provider.SetSelected(provider.Chiffrier, true);
+                using (var dialog = new PrintBatchDialog { Provider = provider })
+                {
+                    Assert.Contains(provider.Chiffrier, dialog.SelectedTasks);
+                    Assert.Equal(provider.Tasks.Where(provider.IsSelected), dialog.SelectedTasks);
+                }
+            });
+        }
+
+        [Fact]
+        public void TEDFPrints()
+        {
+            WithNewFile(container =>
+            {
+                var factory = container.Resolve<TEDFPrintFactory>();
+                Assert.False(Run(factory.PrintEquations()).Empty);
+                Assert.False(Run(factory.PrintCompileStocks()).Empty);
+                Assert.False(Run(factory.PrintCompileMontant()).Empty);
+            });
         }
     }
 }

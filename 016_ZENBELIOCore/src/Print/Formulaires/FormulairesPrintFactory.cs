@@ -212,9 +212,8 @@ namespace ZENBELIO.Core.Print.Formulaires
 														document.Add(new EmptyRowElement(100));
 
 														// Takes the first owner that can sign for the
-														// Mission letter type. FirstOrDefault returns null
-														// when no owner qualifies, and signataire.PrenomNom
-														// is later read without a null check.
+														// Mission letter type; with no owner that qualifies
+														// the name is left blank.
 														var signataire = _entrepriseClientManager.EntrepriseClient.Proprietaires.GetSignataires(LettreTypes.Mission).FirstOrDefault();
 
 														// Identification du client
@@ -235,7 +234,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 														// Consentement
 
 														document.Add(new SectionElement(new IElement[] {
-															new JustifiedTextElement($"{string.Format(Paragraphe1, signataire.PrenomNom, _commonDataManager.Cabinet.RaisonSociale)}", standardFont, 1.1F),
+															new JustifiedTextElement($"{string.Format(Paragraphe1, signataire?.PrenomNom, _commonDataManager.Cabinet.RaisonSociale)}", standardFont, 1.1F),
 															new EmptyRowElement(15),
 															new JustifiedTextElement(Paragraphe2, standardFont, 1.1F),
 															new EmptyRowElement(15),
