@@ -1,4 +1,4 @@
-namespace ZENBELIO.Core.Managers
+﻿namespace ZENBELIO.Core.Managers
 {
     using System;
     using System.Linq;
@@ -724,10 +724,12 @@ namespace ZENBELIO.Core.Managers
             lock (this.actionLock)
             {
                 // Saving under a new name moves the lock to the new path, and copies the Mappings
-                // folder into the new data folder. The old Mappings folder must exist, or
-                // Directory.GetFiles throws.
+                // folder, when there is one (a new file has none yet), into the new data folder.
                 if (!Equals(filePath, this.FilePath))
                 {
+                    // The new path is locked first (SaveAsAction reports a file locked by another
+                    // post), so a refused lock leaves the current file as it was.
+                    this.GetFileLock(filePath);
                     this.ReleaseFileLock(this.FilePath);
                     var oldDir = Path.Combine(this.ClientDataDirectory, "Mappings");
                     // Sets the new path, which also creates the new year's autosave and attachment
@@ -736,6 +738,7 @@ namespace ZENBELIO.Core.Managers
                     var dd = Path.Combine(this.ClientDataDirectory, "Mappings");
                     Directory.CreateDirectory(dd);
 
+                    if (Directory.Exists(oldDir))
                     foreach (var sourceFile in Directory.GetFiles(oldDir))
                         File.Copy(sourceFile, Path.Combine(dd, Path.GetFileName(sourceFile)), true);
                 }
