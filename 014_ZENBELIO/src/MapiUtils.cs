@@ -33,7 +33,10 @@ namespace ZENBELIO
         {
             if (Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX)
             {
-                var args = new List<string> { "--utf8", "--subject", subject, "--body", body };
+                // Mono drops an empty quoted argument, which would leave --body without its text.
+                var args = new List<string> { "--utf8", "--subject", subject };
+                if (!string.IsNullOrEmpty(body))
+                    args.AddRange(new[] { "--body", body });
                 foreach (string attachment in attachments)
                 {
                     args.Add("--attach");

@@ -50,6 +50,20 @@ namespace ZENBELIO.UI
             CreateHandle();
         }
 
+        /// <summary>
+        /// Hiding the shown dialog ends ShowDialog through its DialogResult: under Mono a modal
+        /// form ended by Hide leaves its owner and the other windows disabled.
+        /// </summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            if (!value && Modal && DialogResult == DialogResult.None)
+            {
+                DialogResult = DialogResult.OK;
+                return;
+            }
+            base.SetVisibleCore(value);
+        }
+
         public void SetStatus(string status)
         {
             if (InvokeRequired)
