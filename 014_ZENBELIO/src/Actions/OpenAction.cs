@@ -442,7 +442,7 @@ namespace ZENBELIO.Actions
     }
 
     /// <summary>
-    /// Shows the save dialog and then saves on a worker thread. In COPY mode it may also remove the
+    /// Shows the save dialog and then saves on a worker thread. In RENAME mode it may also remove the
     /// client's old folder and save again.
     /// </summary>
     internal class SaveAsAction : FormAction
