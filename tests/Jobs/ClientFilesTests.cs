@@ -86,6 +86,39 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         [Fact]
+        public void SameYearConversionSavesTheNextPeriodUnderAnotherName()
+        {
+            var clientManager = ClientManager;
+            string file = NewFileName(clientManager.FileExtension);
+            string converted = NewFileName(clientManager.FileExtension);
+            int year = int.Parse(Path.GetExtension(clientManager.FileExtension).Substring(2)) + 2000;
+            clientManager.New(file);
+            try
+            {
+                var periode = EntrepriseClientManager.EntrepriseClient.Periodes.Courant;
+                periode.Debut = new DateTime(year - 1, 4, 1);
+                periode.Fin = new DateTime(year, 3, 31);
+                clientManager.Save();
+
+                // SaveAsAction with the dialog's same-year box checked.
+                clientManager.SaveAs(converted);
+                clientManager.DecalerAnnee(null);
+                Assert.Equal(converted, clientManager.FilePath);
+                clientManager.Close();
+
+                clientManager.Open(converted, true, null);
+                Assert.Equal(new DateTime(year, 4, 1), EntrepriseClientManager.EntrepriseClient.Periodes.Courant.Debut);
+                Assert.Equal(new DateTime(year, 3, 31), EntrepriseClientManager.EntrepriseClient.Periodes.Precedent.Fin);
+                clientManager.Open(file, true, null);
+                Assert.Equal(new DateTime(year, 3, 31), EntrepriseClientManager.EntrepriseClient.Periodes.Courant.Fin);
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+
+        [Fact]
         public void FinalVersionIsRestored()
         {
             var clientManager = ClientManager;
