@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Commons.DependencyInjection;
+using Xunit;
+using ZENBELIO.Core.Documents.Etats;
+using ZENBELIO.Core.Lettres;
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Data.Entreprises.Clients.Mandats;
+using ZENBELIO.Documents;
+using ZENBELIO.Documents.Etats;
+using ZENBELIO.Documents.Lettres;
+using ZENBELIO.Tests.Converter;
+
+namespace ZENBELIO.Tests.Jobs
+{
+    /// <summary>
+    /// Jobs 37 to 45 on a new client file of the program's container (built like Program.Main):
+    /// the statements, schedules, notary documents, notes and tax schedules the screens show, and
+    /// the reports' wording. Jobs 46 and 48 are in tests/MissionExamen and tests/Core; the ICCA
+    /// questionnaires (47) open only behind the ICCA licence, their templates are in tests/Documents.
+    /// </summary>
+    public class DocumentsTests
+    {
+        private static void WithNewFile(Action<IContainer> job)
+        {
+            IContainer container = ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            clientManager.New(Path.Combine(ProgramContainer.ClientsDirectory, "DOC" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25"));
+            try
+            {
+                job(container);
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+
+        [Fact]
+        public void EveryStatementScheduleNoteAndTaxScheduleOfANewFileEvaluates()
+        {
+            WithNewFile(container =>
+            {
+                var etats = container.Resolve<IEtatsManager>();
+                var shown = new[] { EtatTypes.Resultat, EtatTypes.Bilan, EtatTypes.BNR, EtatTypes.FluxTresorerie, EtatTypes.ChiffreAffaire,
+                    EtatTypes.FraisFixes, EtatTypes.DocumentsNotaire, EtatTypes.Fisc_Sommaire_Revenus, EtatTypes.Fisc_Cedule_Federale,
+                    NoteTypes.NC_Capital_Actions, NoteTypes.NC_Dettes_Long_Terme };
+                Assert.All(shown, d => Assert.NotNull(etats.GetEtat(d)));
+
+                int built = 0;
+                foreach (Document document in new[] { typeof(EtatTypes), typeof(NoteTypes) }
+                    .SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static))
+                    .Where(f => f.FieldType == typeof(Document)).Select(f => (Document)f.GetValue(null)))
+                {
+                    Etat etat = etats.GetEtat(document);
+                    if (etat == null) continue;
+                    Assert.False(string.IsNullOrEmpty(etat.Titre), document.Id);
+                    foreach (Row row in etat.Rows)
+                        foreach (Cell cell in row.Cells)
+                            cell.GetValue<object>();
+                    built++;
+                }
+                Assert.True(built > 100, built.ToString());
+            });
+        }
+
+        [Fact]
+        public void ReaderNoticeAndCompilationReportSpaceTheStatementsTheyName()
+        {
+            WithNewFile(container =>
+            {
+                var lettres = container.Resolve<ILettresManager>();
+                var client = container.Resolve<IEntrepriseClientManager>().EntrepriseClient;
+
+                client.Mandat.TypeRapport = TypeRapport.Avis_Au_Lecteur;
+                Assert.Contains("la compilation du bilan de", lettres.GetLettre(LettreTypes.AvisLecteur)["p1"]["1"].ResolvedText);
+
+                client.Mandat.TypeRapport = TypeRapport.Compilation;
+                Assert.Contains("la direction, le bilan de", lettres.GetLettre(LettreTypes.Compilation)["p1"]["1"].ResolvedText);
+            });
+        }
+    }
+}
