@@ -134,5 +134,20 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.Empty(actions.Moves);
             });
         }
+
+        [Fact]
+        public void Fiscal_rate_typed_for_a_category_can_be_put_back_to_its_default()
+        {
+            var categorie = new ZENBELIO.Data.Fiscal.CategorieAmortissement("8", "Catégorie 8", new ZENBELIO.Data.Types.TauxAmortissement(0.2f), false, true);
+            var view = new ZENBELIO.Controls.Fiscal.CategorieAmortissementView { CategorieAmortissement = categorie };
+            var reset = view.Controls.OfType<DevComponents.DotNetBar.ButtonX>().Single();
+            Assert.False(reset.Enabled);
+
+            view.Controls.OfType<ZENBELIO.Controls.Common.TauxAmortissementControl>().Single().TauxAmortissement = new ZENBELIO.Data.Types.TauxAmortissement(0.25f);
+            Assert.True(categorie.IsTauxManuel);
+            Assert.True(reset.Enabled);
+            reset.PerformClick();
+            Assert.False(categorie.IsTauxManuel);
+        }
     }
 }

@@ -24,7 +24,9 @@ namespace ZENBELIO.Controls.Fiscal
             InitializeComponent();
             _Taux.TauxAmortissementChanged += (sender, e) =>
             {
-                if (categorieAmortissement != null && allowChanges) categorieAmortissement.Taux = _Taux.TauxAmortissement;
+                if (categorieAmortissement == null || !allowChanges) return;
+                categorieAmortissement.Taux = _Taux.TauxAmortissement;
+                _Reset.Enabled = categorieAmortissement.IsTauxManuel;
             };
             _Reset.Click += (sender, e) =>
             {
