@@ -14,7 +14,12 @@ using ZENBELIO.Core.Print.FeuillesTravail.Chiffrier;
 using ZENBELIO.Core.Print.FeuillesTravail.Regularisations;
 using ZENBELIO.Core.Print.Formulaires;
 using ZENBELIO.Core.Print.Formulaires.TEDF;
+using ZENBELIO.Data.Agricole.Contingents;
+using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Entreprises.Clients;
+using IDocumentsOrderManager = ZENBELIO.Documents.IDocumentsOrderManager;
+using ZENBELIO.Export.NoteComplementaires;
+using ZENBELIO.ValueFinder;
 using ZENBELIO.Tests.Converter;
 
 namespace ZENBELIO.Tests.Jobs
@@ -156,5 +161,54 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.False(Run(factory.PrintCompileMontant()).Empty);
             });
         }
-    }
+    
+        [Fact]
+        public void NotesExportToATextFile()
+        {
+            WithNewFile(container =>
+            {
+                string file = Path.Combine(Path.GetTempPath(), "nc-" + Guid.NewGuid().ToString("N") + ".txt");
+                var checkBox = (ZENBELIO.Documents.Etats.Cell)container.Resolve<IEtatsManager>().GetEtat(ZENBELIO.Core.Documents.Etats.NoteTypes.NC_Continuite_Exploitation).GetSection("Main").GetRow("Titre").GetCell("CheckBox");
+                checkBox.Value = true;
+                new NCExporter(container.Resolve<IDocumentsOrderManager>().OrderedNotes).Export(file);
+                Assert.Contains("CONTINUIT", File.ReadAllText(file).ToUpperInvariant());
+            });
+        }
+
+        [Fact]
+        public void FindAnAmountLeadsToTheWorksheetLine()
+        {
+            WithNewFile(container =>
+            {
+                var chiffrierManager = container.Resolve<IChiffrierManager>();
+                var sousLigne = chiffrierManager.Chiffrier.Lignes.SelectMany(l => l.SousLignes).OfType<SousLigneBase>().First();
+                sousLigne.ComparatifManuelDebit = 1234.56;
+                var results = new MontantFinder(chiffrierManager).GetResults(1234.56, MontantFindOptions.Double).ToList();
+                Assert.Contains(results, r => r.Source == sousLigne.NoLigne && r.Description == "Colonne comparatif au débit");
+                Assert.Empty(new MontantFinder(chiffrierManager).GetResults(617.28, 0).Where(r => r.Source == sousLigne.NoLigne && r.Description == "Colonne comparatif au débit"));
+            });
+        }
+    
+        [Fact]
+        public void FarmQuotasAreKeptWithTheClientFile()
+        {
+            var clientManager = ProgramContainer.Shared.Resolve<IClientManager>();
+            var agricoleManager = ProgramContainer.Shared.Resolve<IAgricoleManager>();
+            string file = Path.Combine(ProgramContainer.ClientsDirectory, "PI" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25");
+            clientManager.New(file);
+            ContingentType type = agricoleManager.Contingents.First().ContingentType;
+            agricoleManager.Contingents[type].Quantite = 12.5f;
+            clientManager.Save();
+            clientManager.Close();
+            clientManager.Open(file, true, null);
+            try
+            {
+                Assert.Equal(12.5f, agricoleManager.Contingents[type].Quantite);
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+}
 }
