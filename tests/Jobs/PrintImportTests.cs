@@ -210,5 +210,35 @@ namespace ZENBELIO.Tests.Jobs
                 clientManager.Close();
             }
         }
+
+        [Fact]
+        public void PdfModePrintWritesTheFileInThePdfFolder()
+        {
+            WithNewFile(container =>
+            {
+                var configManager = container.Resolve<ZENBELIOConfigManager>();
+                var print = configManager.Config.Print;
+                string pdfFolder = configManager.Config.AppPaths.GetPath(AppPaths.Pdf);
+                Directory.CreateDirectory(pdfFolder);
+                var before = Directory.GetFiles(pdfFolder, "*.pdf");
+                bool wasActivated = print.PdfPrintActivated;
+                print.PdfPrintActivated = true;
+                try
+                {
+                    new ZENBELIO.Managers.PrintManager(configManager, container.Resolve<EntrepriseClientManager>(), container.Resolve<Commons.Activation.IActivationManager>(), container.Resolve<IActiveYearProvider>())
+                        .Print(container.Resolve<ICompositePrintManager>().PrintComptable());
+                }
+                finally
+                {
+                    print.PdfPrintActivated = wasActivated;
+                }
+                string written = Directory.GetFiles(pdfFolder, "*.pdf").Except(before).Single();
+                Assert.Contains("Impression comptable", Path.GetFileName(written));
+                using (var pdf = PdfSharp.Pdf.IO.PdfReader.Open(written, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import))
+                {
+                    Assert.True(pdf.PageCount > 1);
+                }
+            });
+        }
 }
 }
