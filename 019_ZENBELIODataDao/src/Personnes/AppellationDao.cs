@@ -93,6 +93,10 @@ namespace ZENBELIO.Data.Dao.Personnes
         /// </summary>
         protected override void Save(Appellation value, Guid id)
         {
+            // The client's persons save their appellation into the common data, where it already
+            // stands once the common data has been loaded or saved.
+            if (Exists(id))
+                return;
             var infos = this.GetInstanceInformations(value);
             using (DbCommandCreator command = CreateCommand(INSERT_APPELLATION))
             {
