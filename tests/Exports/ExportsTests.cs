@@ -28,208 +28,23 @@ using ZENBELIO.Documents.Etats.Modeles.Factories;
 using ZENBELIO.Documents.Etats.Styles;
 using ZENBELIO.Core.ImportExport.Export.IGRF;
 
+using ZENBELIO.Tests.Statements;
+
 namespace ZENBELIO.Tests.Exports
 {
     /// <summary>
     /// The exports of the File menu (IGRF, T2042/T2125, TaxPrep Annexe 1) start behind the
     /// activation check of MainFormConfigurator, which shows a message box when the copy is not
     /// activated; these tests call the exporters behind it as ExportManager and the T2042/2125
-    /// action do. The client and worksheet are built as in tests/Statements (a sole proprietor),
-    /// with TaxprepT1Exporter registered and its statics injected as Program.cs does.
+    /// action do. The client and worksheet are those of the StatementsHarness, for a sole proprietor.
     /// </summary>
     public class ExportsTests
     {
-        private sealed class Client : IEntrepriseClientManager
-        {
-            public IEntrepriseClient EntrepriseClient { get; set; }
-            public event EventHandler EntrepriseClientChanged;
-            public void Set(IEntrepriseClient client) { EntrepriseClient = client; EntrepriseClientChanged?.Invoke(this, EventArgs.Empty); }
-            public TypeComptabilite TypeComptabilite { get { return TypeComptabilite.Balance_Verification; } }
-            public event EventHandler TypeComptabiliteChanged { add { } remove { } }
-            public IPersonneProvider PersonneProvider { get { return null; } }
-            public IPeriodeProvider PeriodeProvider { get { return null; } }
-            public event EventHandler NewDossierCreated { add { } remove { } }
-            public bool GestionClientPluginLoaded { get; set; }
-            public bool IsNew { get { return true; } }
-            public void New(string idDossier) { }
-            public void Load() { }
-            public void Save() { }
-            public void Close() { }
-            public void StartLoad() { }
-            public void FinishLoad() { }
-        }
+        private readonly StatementsHarness harness = new StatementsHarness(EntiteJuridique.Particulier_En_Affaires);
+        private DependencyInjectionContainer container { get { return harness.Container; } }
+        private IEntrepriseClientManager client { get { return harness.ClientManager; } }
 
-        private sealed class Worksheet : IChiffrierManager
-        {
-            public IChiffrier Chiffrier { get; set; }
-            public event EventHandler ChiffrierChanged { add { } remove { } }
-            public event EventHandler ContraintesChanged { add { } remove { } }
-            public void New() { }
-            public void Load() { }
-            public void Save() { }
-            public void Close() { }
-            public void DecalerAnnee(DateTime dateDebut) { }
-            public void StartLoad() { }
-            public void FinishLoad() { }
-        }
-
-        /// <summary>Nothing is read from or written to a client file.</summary>
-        private sealed class NoFile : IReportDao, INotesOrderDao, IPartiePersonnelleDao, ICategorieAmortissementDao, IImmoFiscaleDao, IDetailImmoFiscaleDao
-        {
-            public void Reset() { }
-            public void Load(IDataHeap dataHeap) { }
-            public void Save(IDataHeap dataHeap) { }
-            public void Save(IRowPageBreakManager rowPageBreakManager) { }
-            public void Load(IRowPageBreakManager rowPageBreakManager) { }
-            public IEnumerable<DocumentOrder> Load(IEnumerable<Document> documents) { return new DocumentOrder[0]; }
-            public void Save(IEnumerable<DocumentOrder> documents) { }
-            public void Update(IEnumerable<PartiePersonnelle> partiePersonnelles) { }
-            public void SaveAll(IEnumerable<PartiePersonnelle> partiePersonnelles) { }
-            public PartiePersonnelle Get(Guid id) { return null; }
-            public Guid Save(PartiePersonnelle value) { return Guid.Empty; }
-            public Guid GetId(PartiePersonnelle value) { return Guid.Empty; }
-            public bool Exists(Guid id) { return false; }
-            public void Load(CategorieAmortissement categorie) { }
-            public void Save(CategorieAmortissement categorie) { }
-            public void Fill(ImmoFiscale immofisc, CeduleFiscaleType type) { }
-            public void Save(ImmoFiscale immofisc, CeduleFiscaleType type) { }
-            ImmoFiscale Commons.Serialization.DAO.IDaoBase<ImmoFiscale>.Get(Guid id) { return null; }
-            public Guid Save(ImmoFiscale value) { return Guid.Empty; }
-            public Guid GetId(ImmoFiscale value) { return Guid.Empty; }
-            public void Fill(DetailImmoFiscale detail, CeduleFiscaleType type) { }
-            public void Save(DetailImmoFiscale detail, CeduleFiscaleType type) { }
-            DetailImmoFiscale Commons.Serialization.DAO.IDaoBase<DetailImmoFiscale>.Get(Guid id) { return null; }
-            public Guid Save(DetailImmoFiscale value) { return Guid.Empty; }
-            public Guid GetId(DetailImmoFiscale value) { return Guid.Empty; }
-        }
-
-        private sealed class Documents : IDocumentsProvider
-        {
-            public IEnumerable<Document> EtatsDocuments { get { return typeof(EtatTypes).GetFields().Select(f => (Document)f.GetValue(null)); } }
-            public IEnumerable<Document> NotesDocuments { get { return typeof(NoteTypes).GetFields().Select(f => (Document)f.GetValue(null)); } }
-            public IEnumerable<Document> LettresDocuments { get { return new Document[0]; } }
-            public IEnumerable<Document> AllDocuments { get { return EtatsDocuments.Concat(NotesDocuments); } }
-        }
-
-        private static Stream OpenResource(string name)
-        {
-            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "016_ZENBELIOCore")))
-                dir = dir.Parent;
-            Assert.NotNull(dir);
-            return File.OpenRead(Path.Combine(dir.FullName, "016_ZENBELIOCore", "resources", name));
-        }
-
-        private readonly Client client = new Client();
-        private readonly Worksheet worksheet = new Worksheet();
-        private readonly DependencyInjectionContainer container = new DependencyInjectionContainer();
-        private readonly IEtatsManager etats;
-
-        public ExportsTests()
-        {
-            var entreprise = new EntrepriseClient(new Documents());
-            entreprise.EntiteJuridique = EntiteJuridique.Particulier_En_Affaires;
-            entreprise.NatureActivites = NatureActivites.Entreprise;
-            entreprise.Periodes.Courant.Debut = new DateTime(2023, 1, 1);
-            entreprise.Periodes.Courant.Fin = new DateTime(2023, 12, 31);
-            entreprise.Periodes.Precedent.Debut = new DateTime(2022, 1, 1);
-            entreprise.Periodes.Precedent.Fin = new DateTime(2022, 12, 31);
-            entreprise.Mandat.MandatOptionsImpression.ImprimerBilan = true;
-            entreprise.Mandat.MandatOptionsImpression.ImprimerBnr = true;
-
-            ChiffrierModelFile modelFile;
-            using (var stream = OpenResource("ZENBELIO.Core.ModelChiffrier.xml"))
-                modelFile = new ChiffrierModelFile(stream);
-            var providers = new ModelProviders();
-            // As ChiffrierManager.CreateChiffrier does, the worksheet items get their ids from sequences.
-            Ligne.SequenceIDGenerator = new SequenceIDGenerator();
-            SousLigneBase.SequenceIDGenerator = new SequenceIDGenerator();
-            ZENBELIO.Data.Chiffrier.Details.Detail.SequenceIDGenerator = new SequenceIDGenerator();
-            worksheet.Chiffrier = new ChiffrierFactory(new MetaSectionFactory(new SectionFactory(new LigneFactory(new SousLigneFactory(), providers, providers, providers))))
-                .Create(providers, modelFile.SelectModel(ChiffrierContraintes.Tous), null);
-            // Lines open to the user's own sub-lines get one, as on import.
-            foreach (var ligne in worksheet.Chiffrier.Lignes.Where(l => l.AllowDynamic).ToList())
-                ligne.CreateSousLigne(ligne.Libelle);
-
-            var styles = new StyleRepository();
-            using (var css = OpenResource("ZENBELIO.Core.Documents.Etats.Models.Styles.css"))
-                new CSSStyleParser().Parse(styles, css);
-            var noFile = new NoFile();
-
-            // As Program.cs registers them (Documents, formulas and managers).
-            container
-                .Register(client, "entrepriseClientManager")
-                .Register(worksheet, "chiffrierManager")
-                .Register(noFile, "reportDao")
-                .Register(styles, "styleRepository")
-                .Register<ZENBELIO.Core.Providers.StaticTypeComptabiliteProvider>("typeComptabiliteProvider")
-                .Register<SimpleDataHeap>("reportDataHeap")
-                .Register<HTMLEtatModelFactory>("etatModelFactory")
-                .Register<IdentifierProvider>("identifierProvider")
-                .Register<DataHeapManualValueProvider>("manualValueProvider")
-                .Register<EtatFactory>("etatFactory")
-                .Register<CellFactory>("cellFactory")
-                .Register<RowFactory>("rowFactory")
-                .Register<ColumnFactory>("columnFactory")
-                .Register<RowPageBreakManager>("rowPageBreakManager")
-                .Register<AnneeFiscaleUniqueCellVisibilityProvider>("anneeFiscaleUniqueCellVisibilityProvider")
-                .Register<FiscalManager>("fiscalManager")
-                .Register<TaxprepT1Exporter>("taxprepT2042Exporter")
-                .Register<EtatsManager>("etatsManager")
-                .Register<DocumentsOrderManager>("notesOrderManager")
-                .Register<EtatFormulas>("etat")
-                .Register<ChiffrierFormulas>("chiffrier")
-                .Register<ImmoFormulas>("immos")
-                .Register<EntrepriseFormulas>("entreprise")
-                .Register<AnneesFormulas>("annees")
-                .Register<ProprietairesFormulas>("proprietaires")
-                .Register<OrderFormulas>("orders")
-                .Register<PlacementsFormulas>("placements")
-                .Register<DettesFormulas>("dettes")
-                .Register<ActionsFormulas>("actions")
-                .Register<FiscalFormulas>("fiscal")
-                .Register<VisibilityFormulas>("visibility");
-
-            // Program.cs injects the statics of the worksheet details and of every formula provider
-            // before a client is loaded.
-            var injector = new StaticDependenciesInjector(container);
-            foreach (var type in typeof(ZENBELIO.Data.Chiffrier.Details.DetailDetteLongTerme).Assembly.GetTypes().Where(t => t.Namespace == "ZENBELIO.Data.Chiffrier.Details"))
-                injector.InjectDependencies(type);
-            foreach (var type in typeof(EtatTypes).Assembly.GetTypes().Where(t => t.Namespace != null
-                && (t.Namespace.StartsWith("ZENBELIO.Core.Documents.Etats.FormulasProviders") || t == typeof(AnneeFiscaleUniqueCellVisibilityProvider) || t == typeof(ImmoFormulas))))
-                injector.InjectDependencies(type);
-            injector.InjectDependencies(typeof(TaxprepT1Exporter));
-
-            // As ClientManager.New does for a new client file: the statements, then their order.
-            etats = container.Resolve<IEtatsManager>();
-            var orders = container.Resolve<IDocumentsOrderManager>();
-            client.Set(entreprise);
-            container.Resolve<IFiscalManager>().New();
-            etats.New();
-            orders.New();
-        }
-
-        private sealed class ModelProviders : ITypeComptabiliteProvider, IEntiteJuridiqueProvider, ICategoriesAmortissementProvider, IPartiePersonnellesProvider
-        {
-            public TypeComptabilite TypeComptabilite { get { return TypeComptabilite.Balance_Verification; } }
-            public event EventHandler TypeComptabiliteChanged { add { } remove { } }
-            public EntiteJuridique EntiteJuridique { get { return EntiteJuridique.Societe_Capital_Action; } }
-            public IEnumerable<CategorieAmortissement> CategoriesAmortissement { get { return new CategorieAmortissement[0]; } }
-            public Dictionary<PartieType, PartiePersonnelle> PartiePersonnelles { get; } =
-                Enum.GetValues(typeof(PartieType)).Cast<PartieType>().ToDictionary(t => t, t => new PartiePersonnelle(t));
-        }
-
-        /// <summary>A trial balance amount on the first sub-line of the line.</summary>
-        private ISousLigne Solde(string noLigne, double montant)
-        {
-            var ligne = worksheet.Chiffrier.Lignes[noLigne];
-            var sousLigne = ligne.SousLignes.FirstOrDefault() ?? ligne.CreateSousLigne("Essai");
-            if (montant >= 0)
-                sousLigne.BalanceVerificationDebit = montant;
-            else
-                sousLigne.BalanceVerificationCredit = -montant;
-            return sousLigne;
-        }
+        private ISousLigne Solde(string noLigne, double montant) { return harness.Solde(noLigne, montant); }
 
         [Fact]
         public void IGRFFileHoldsTheWorksheetAmountsByCode()
@@ -238,7 +53,7 @@ namespace ZENBELIO.Tests.Exports
             Solde("715000", 3000);     // loyer, code 8910
             string file = Path.GetTempFileName();
 
-            new IGRFExporter(worksheet.Chiffrier).Export(file, client.EntrepriseClient);
+            new IGRFExporter(harness.Chiffrier).Export(file, client.EntrepriseClient);
 
             string[] lines = File.ReadAllLines(file);
             Assert.Contains("\"20231231\"", lines[0]);
