@@ -67,8 +67,9 @@ namespace ZENBELIO.UI.Chiffrier
             {
                 if (currentView != null)
                 {
-                    currentView.Details = null;
+                    // Hidden first: a view left without details must not paint its totals.
                     currentView.Visible = false;
+                    currentView.Details = null;
                 }
                 details = value;
                 currentView = details == null ? null : GetView(DetailType(details));
