@@ -52,7 +52,27 @@ namespace Commons.FormManagement.Template
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            return base.ProcessCmdKey(ref msg, keyData);
+            if (base.ProcessCmdKey(ref msg, keyData)) return true;
+            // Mono's ToolStripManager knows only the shortcut keys an item had when it joined its
+            // menu or while it was shown; keys set later on a drop-down or hidden item are found here.
+            ToolStripMenuItem item = findShortcutItem(this.mainMenu.Items, keyData);
+            if (item == null || !item.Enabled) return false;
+            item.PerformClick();
+            return true;
+        }
+
+        private static ToolStripMenuItem findShortcutItem(ToolStripItemCollection items, Keys keyData)
+        {
+            foreach (ToolStripItem entry in items)
+            {
+                ToolStripMenuItem item = entry as ToolStripMenuItem;
+                if (item == null) continue;
+                if (item.ShortcutKeys == keyData) return item;
+                if (!item.HasDropDownItems) continue;
+                ToolStripMenuItem found = findShortcutItem(item.DropDownItems, keyData);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         /// <summary>
