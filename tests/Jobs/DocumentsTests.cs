@@ -6,11 +6,15 @@ using System.Reflection;
 using Commons.DependencyInjection;
 using Xunit;
 using ZENBELIO.Core.Documents.Etats;
+using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Lettres;
 using ZENBELIO.Core.Managers;
+using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
+using ZENBELIO.Data.Types;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
+using ZENBELIO.Documents.Etats.Formules;
 using ZENBELIO.Documents.Lettres;
 using ZENBELIO.Tests.Converter;
 
@@ -64,6 +68,66 @@ namespace ZENBELIO.Tests.Jobs
                     built++;
                 }
                 Assert.True(built > 100, built.ToString());
+            });
+        }
+
+        private static void Credit(IContainer container, string noLigne, int montant)
+        {
+            container.Resolve<IChiffrierManager>().Chiffrier.Lignes[noLigne].SousLignes.First().BalanceVerificationCredit = new Montant(montant);
+        }
+
+        private static void Debit(IContainer container, string noLigne, int montant)
+        {
+            container.Resolve<IChiffrierManager>().Chiffrier.Lignes[noLigne].SousLignes.First().BalanceVerificationDebit = new Montant(montant);
+        }
+
+        [Fact]
+        public void OperatingExpensesScheduleHoldsTheWorksheetLinesAndFeedsTheIncomeStatement()
+        {
+            WithNewFile(container =>
+            {
+                container.Resolve<IEntrepriseClientManager>().EntrepriseClient.NatureActivites = NatureActivites.Entreprise;
+                var etat = container.Resolve<EtatFormulas>();
+                Debit(container, "732000", 1200);   // Télécommunications
+                Debit(container, "750000", 800);    // amortissement
+
+                Assert.Equal(new Montant(2000), etat.GetCell(EtatTypes.FraisExploitation, "main", "Total", "Courant").GetValue<Montant>());
+                Assert.Equal(new Montant(2000), etat.GetCell(EtatTypes.Resultat, "main.Frais", "Frais d'exploitation", "Courant").GetValue<Montant>());
+                Assert.True(etat.IsActivated(EtatTypes.FraisExploitation));
+            });
+        }
+
+        [Fact]
+        public void NotaryDocumentsCaptionEachValueAndNameTheReportType()
+        {
+            WithNewFile(container =>
+            {
+                var client = container.Resolve<IEntrepriseClientManager>().EntrepriseClient;
+                client.RaisonSociale = "Ferme Tremblay inc.";
+                client.Mandat.TypeRapport = TypeRapport.Avis_Au_Lecteur;
+                Etat etat = container.Resolve<IEtatsManager>().GetEtat(EtatTypes.DocumentsNotaire);
+
+                var rows = etat.Rows.Where(r => r.IsVisible(VisibleState.Visible))
+                    .Select(r => string.Join(" | ", r.Cells.Select(c => c.GetValue<object>())))
+                    .ToList();
+                Assert.Contains("Nom du client | Ferme Tremblay inc.", rows);
+                Assert.Contains("Type de rapport financier | Avis au lecteur", rows);
+                Assert.Contains(rows, r => r.StartsWith("Administrateurs"));
+            });
+        }
+
+        [Fact]
+        public void ShareCapitalNoteShowsTheSharesTypedAndSpacesItsTotal()
+        {
+            WithNewFile(container =>
+            {
+                var etat = container.Resolve<EtatFormulas>();
+                Credit(container, "321000", 100);   // actions de catégorie A
+                ((Cell)container.Resolve<IEtatsManager>().GetEtat(NoteTypes.NC_Capital_Actions).GetSection("Main").GetRow("Titre").GetCell("CheckBox")).Value = true;
+
+                Assert.Equal(new Montant(100), etat.GetCell(NoteTypes.NC_Capital_Actions, "Main.Actions", "Total AutresActions", "Courant").GetValue<Montant>());
+                Assert.True(etat.GetRow(NoteTypes.NC_Capital_Actions, "Main.Actions", "Empty AutresActions").IsVisible(VisibleState.Visible));
+                Assert.False(etat.GetRow(NoteTypes.NC_Capital_Actions, "Main.Actions", "Empty RachetablesCapitauxPropres").IsVisible(VisibleState.Visible));
             });
         }
 

@@ -95,7 +95,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                 a => Entreprise.DateSignatureEtatFinancier.Date.ToShortDateString());
 
                 provider.SetCell<string>("main.trTypeRapportFinancier.TypeRapportFinancier",
-                a => string.Format("{0}", Entreprise.TypeRapport.ToString()));
+                a => string.Format("{0}", new ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats.TypeRapportProvider().GetName(Entreprise.TypeRapport)));
 
                 provider.SetCell<string>("main.trAccountingInformation.DocAccountingName",
                a =>    string.Format("{0}", (Entreprise.ComptableSignataire != null ? Entreprise.ComptableSignataire.NomPrenom : "")));

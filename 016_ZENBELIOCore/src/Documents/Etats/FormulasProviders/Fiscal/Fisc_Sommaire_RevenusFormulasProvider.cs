@@ -32,7 +32,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
         private const string DotationBiensLoues = "561100, 749100";
         private const string DotationMaterielLocation = "560200, 748200";
         private const string CessionImmoCorporelles = "581800, 777000";
-        private const string CessionImmoCorporellesLocation = "82975";
+        private const string CessionImmoCorporellesLocation = "829750";
         private const string PerteElementExtraordinaire = "s796000";
         private const string InteretPenalite = "576400, 767000";
         private const string Dividendes = "575200, 761000";

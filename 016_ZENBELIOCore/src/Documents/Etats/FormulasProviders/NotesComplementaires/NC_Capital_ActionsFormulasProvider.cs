@@ -156,7 +156,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             IRow itemRachetableCPRow = Etat.GetRow(NoteTypes.NC_Capital_Actions, "Main.Actions", "Item RachetablesCapitauxPropres");
             // The subtotal and its spacer row follow the visibility of the redeemable-equity
             // items, so they disappear when that group has no lines.
-            _provider.SetRow(new[] { "Main.Actions.Total RachetablesCapitauxPropres", "Empty RachetablesCapitauxPropres" },
+            _provider.SetRow(new[] { "Main.Actions.Total RachetablesCapitauxPropres", "Main.Actions.Empty RachetablesCapitauxPropres" },
                 new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, itemRachetableCPRow))
             );
 
@@ -193,7 +193,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             IRow itemAutresActionsRow = Etat.GetRow(NoteTypes.NC_Capital_Actions, "Main.Actions", "Item AutresActions");
             // This applies the same rule to the other-shares group: the subtotal and spacer follow
             // its item rows.
-            _provider.SetRow(new[] { "Main.Actions.Total AutresActions", "Empty AutresActions" },
+            _provider.SetRow(new[] { "Main.Actions.Total AutresActions", "Main.Actions.Empty AutresActions" },
                 new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, itemAutresActionsRow))
             );
 
@@ -391,9 +391,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             );
 
 
-            ICell itemRachetables = Etat.GetCell(NoteTypes.NC_Capital_Actions, "Main.Actions.Rachetables.Item", "Libelle");
-            ICell itemRachetablesCP = Etat.GetCell(NoteTypes.NC_Capital_Actions, "Main.Actions.Rachetables.Item RachetablesCapitauxPropres", "Libelle");
-            ICell itemAutresActions = Etat.GetCell(NoteTypes.NC_Capital_Actions, "Main.Actions.Rachetables.Item AutresActions", "Libelle");
+            ICell itemRachetables = Etat.GetCell(NoteTypes.NC_Capital_Actions, "Main.Actions.Rachetables", "Item", "Libelle");
+            ICell itemRachetablesCP = Etat.GetCell(NoteTypes.NC_Capital_Actions, "Main.Actions", "Item RachetablesCapitauxPropres", "Libelle");
+            ICell itemAutresActions = Etat.GetCell(NoteTypes.NC_Capital_Actions, "Main.Actions", "Item AutresActions", "Libelle");
 
             _provider.SetCell("Main.Actions.Title AutresActions.Libelle", new Value<string>()
             {
