@@ -22,12 +22,13 @@ namespace ZENBELIO.Controls.Chiffrier.Details
         {
             Grid = new SourceGrid3.Grid { Dock = DockStyle.Fill, Name = "Grid" };
             Controls.Add(Grid);
+            RowHeight = (int)DummyGraphics.MeasureString(" 12345678901234567890 ", GridsStyle.Font).Height;
         }
 
         protected SourceGrid3.Grid Grid { get; private set; }
 
         /// <summary>
-        /// Height given by subclasses to their rows.
+        /// Row height of the form-like views: a 20-digit sample measured in the grid font.
         /// </summary>
         protected int RowHeight { get; set; }
 

@@ -40,6 +40,8 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
     public ChiffrierItemEditor()
       : base(typeof (string))
     {
+      // The text box is made at once: its items and selection are set before any edit starts.
+      _ = Control;
     }
 
     protected override Control CreateControl()
