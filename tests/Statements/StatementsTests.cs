@@ -130,9 +130,7 @@ namespace ZENBELIO.Tests.Statements
                 missing.AddRange(formulas.Rows.Select(r => m.Groups["file"].Value + " row " + r.Id));
                 missing.AddRange(formulas.Columns.Select(c => m.Groups["file"].Value + " column " + c.Id));
             }
-            // NC_Capital_Actions names two rows without their section (provider slip, see report).
-            const string capital = "ZENBELIO.Core.Documents.Etats.Models.NotesComplementaires.NC_Capital_Actions.htm row ";
-            Assert.Equal(new[] { capital + "Empty AutresActions", capital + "Empty RachetablesCapitauxPropres" }, missing.OrderBy(x => x).ToArray());
+            Assert.Empty(missing);
         }
     }
 }
