@@ -63,10 +63,10 @@ namespace ZENBELIO
             {
                 // Paths are data folder\year\name.gYY, tried for the current year before last
                 // year.
-                string filePath3 = string.Format("{0}\\{1}.g{2}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year), (object)clientFileName, (object)this.activeYearProvider.Year.Substring(2, 2));
+                string filePath3 = string.Format("{0}.g{1}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year, clientFileName), (object)this.activeYearProvider.Year.Substring(2, 2));
                 if (File.Exists(filePath3))
                     return filePath3;
-                string filePath4 = string.Format("{0}\\{1}.g{2}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.LastYear), (object)clientFileName, (object)this.activeYearProvider.LastYear.Substring(2, 2));
+                string filePath4 = string.Format("{0}.g{1}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.LastYear, clientFileName), (object)this.activeYearProvider.LastYear.Substring(2, 2));
                 if (File.Exists(filePath4))
                     return filePath4;
             }

@@ -104,8 +104,12 @@ namespace ZENBELIO.Tools.Converter
         /// </summary>
         private void DetectZenbelio20Params()
         {
-            string defaultProgramPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "ZENBELIO");
-            string defaultProgramPath2 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"ZENBELIO\ZENBELIO");
+            // Mono on Linux has no Program Files folder (an empty path): there the old program's
+            // folder is looked for under the local application data.
+            string programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+            if (programFiles.Length == 0) programFiles = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            string defaultProgramPath = Path.Combine(programFiles, "ZENBELIO");
+            string defaultProgramPath2 = Path.Combine(programFiles, "ZENBELIO", "ZENBELIO");
 
             string basePathDir = defaultProgramPath;
 
