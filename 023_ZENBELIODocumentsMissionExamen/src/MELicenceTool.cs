@@ -63,7 +63,7 @@ namespace ZENBELIO.Documents.MissionExamen
             bool bRet = false;
             if (SecurityUtils.IsDomainRenteza) bRet = true;
 
-            string licenceFilename = zenbelioCommonPath + "\\" + "icca" + year + ".lic";
+            string licenceFilename = Path.Combine(zenbelioCommonPath, "icca" + year + ".lic");
             if (File.Exists(licenceFilename))
             {
                 string contentFile = File.ReadAllText(licenceFilename);
@@ -90,7 +90,7 @@ namespace ZENBELIO.Documents.MissionExamen
         {
             string bRet = "";
 
-            string licenceFilename = zenbelioCommonPath + "\\" + "icca" + year + ".lic";
+            string licenceFilename = Path.Combine(zenbelioCommonPath, "icca" + year + ".lic");
             if (File.Exists(licenceFilename))
             {
                 string contentFile = File.ReadAllText(licenceFilename);
@@ -106,7 +106,7 @@ namespace ZENBELIO.Documents.MissionExamen
 
         public static void CreateLicence(string zenbelioCommonPath, string key, string year)
         {
-            string licenceFilename = zenbelioCommonPath + "\\" + "icca" + year + ".lic";
+            string licenceFilename = Path.Combine(zenbelioCommonPath, "icca" + year + ".lic");
 
             File.WriteAllText(licenceFilename, key);
         }

@@ -45,8 +45,8 @@ namespace DevComponents.Editors
         internal void Add(InputButtonSettings settings, Action click)
         {
             entries.Add(new KeyValuePair<InputButtonSettings, Action>(settings, click));
-            var button = new Button { Dock = DockStyle.Right, Width = ButtonWidth, TabStop = false, Cursor = Cursors.Default, FlatStyle = FlatStyle.Flat, Visible = false };
-            button.FlatAppearance.BorderSize = 0;
+            // A label, not a Button: Mono's button leaves no room for its text at this size.
+            var button = new Label { Dock = DockStyle.Right, Width = ButtonWidth, Cursor = Cursors.Default, TextAlign = ContentAlignment.MiddleCenter, Visible = false };
             button.Click += (s, e) => click();
             settings.Changed += (s, e) =>
             {
@@ -152,7 +152,6 @@ namespace DevComponents.DotNetBar.Controls
     public class TextBoxX : TextBox
     {
         private readonly InputButtons buttons;
-        private readonly Label watermark = new Label { ForeColor = SystemColors.GrayText, Visible = false, Cursor = Cursors.IBeam };
         private string watermarkText;
         private eWatermarkBehavior watermarkBehavior;
 
@@ -161,8 +160,6 @@ namespace DevComponents.DotNetBar.Controls
             buttons = new InputButtons(this);
             buttons.Changed += (s, e) => UpdateWatermark();
             AddButton(ButtonCustom, () => ButtonCustomClick?.Invoke(this, EventArgs.Empty));
-            watermark.MouseDown += (s, e) => Focus();
-            Controls.Add(watermark);
         }
 
         public ElementStyle Border { get; } = new ElementStyle();
@@ -177,12 +174,21 @@ namespace DevComponents.DotNetBar.Controls
         private void UpdateWatermark()
         {
             if (buttons == null) return; // still in TextBox's constructor
-            watermark.Text = watermarkText;
-            watermark.BackColor = BackColor;
-            watermark.Font = Font;
-            watermark.SetBounds(1, 1, Math.Max(0, ClientSize.Width - buttons.VisibleWidth - 2), Math.Max(0, ClientSize.Height - 2));
-            watermark.Visible = !string.IsNullOrEmpty(watermarkText) && TextLength == 0
-                                && (watermarkBehavior == eWatermarkBehavior.HideNonEmpty || !Focused);
+            Invalidate();
+        }
+
+        /// <summary>
+        /// The watermark is drawn over the box once it has painted, so clicks and double-clicks
+        /// reach the box itself.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            base.WndProc(ref m);
+            if (m.Msg != 0x000F || buttons == null || string.IsNullOrEmpty(watermarkText) || TextLength != 0
+                || (watermarkBehavior == eWatermarkBehavior.HideOnFocus && Focused)) return;
+            using (Graphics g = CreateGraphics())
+                TextRenderer.DrawText(g, watermarkText, Font, new Rectangle(1, 1, ClientSize.Width - buttons.VisibleWidth - 2, ClientSize.Height - 2),
+                    SystemColors.GrayText, BackColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
         }
 
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); UpdateWatermark(); }

@@ -1369,7 +1369,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (e.Button == MouseButtons.Left)
             {
                 if (!File.Exists(declarationFile))
@@ -1411,7 +1411,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (e.Button == MouseButtons.Left)
             {
                 if (!File.Exists(declarationFile))
@@ -1445,7 +1445,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (e.Button == MouseButtons.Left)
             {
                 if (!File.Exists(declarationFile))
@@ -1482,7 +1482,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (e.Button == MouseButtons.Left)
             {
                 if (!File.Exists(declarationFile))
@@ -1519,7 +1519,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (e.Button == MouseButtons.Left)
             {
                 if (!File.Exists(declarationFile))
@@ -1556,7 +1556,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (e.Button == MouseButtons.Left)
             {
                 if (!File.Exists(declarationFile))
@@ -1661,7 +1661,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (File.Exists(declarationFile))
             {
                 item.Text = AuditsList.GetName(documentName);
@@ -1681,7 +1681,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (File.Exists(declarationFile))
             {
                 item.Text = CompilationsList.getName(documentName);
@@ -1698,7 +1698,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (File.Exists(declarationFile))
             {
                 item.Text = ExamensList.getName(documentName);
@@ -1718,7 +1718,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (File.Exists(declarationFile))
             {
                 item.Text = ExamensList.getName(documentName);
@@ -1738,7 +1738,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (File.Exists(declarationFile))
             {
                 item.Text = IFPList.getName(documentName);
@@ -1758,7 +1758,7 @@ namespace ZENBELIO.Configuration
         {
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
             string documentName = item.Tag.ToString();
-            string declarationFile = actionManager.getChiffrierPath() + "\\" + activeYearProvider.Year + "\\" + documentName;
+            string declarationFile = Path.Combine(actionManager.getChiffrierPath(), activeYearProvider.Year, documentName);
             if (File.Exists(declarationFile))
             {
                 item.Text = RIF900List.getName(documentName);
