@@ -131,6 +131,10 @@ namespace ZENBELIO.Data.Dao.Entreprises
         /// </summary>
         protected override void Save(IInstitutionFinanciere value, Guid id)
         {
+            // A client file saves the institution it picked from the firm's data, where it already
+            // stands once the firm's data has been loaded or saved.
+            if (Exists(id))
+                return;
             InstanceInformations instanceInformations = GetInstanceInformations(value);
             using (DbCommandCreator command = CreateCommand(INSERT_INSTITUTION))
             {

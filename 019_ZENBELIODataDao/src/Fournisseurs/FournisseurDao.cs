@@ -148,6 +148,10 @@ namespace ZENBELIO.Data.Dao.Fournisseurs
         /// <param name="id">The Id of the saved instance.</param>
 		protected override void Save(IFournisseur value, Guid id)
 		{
+            // A client file saves the supplier it picked from the firm's data, where it already
+            // stands once the firm's data has been loaded or saved.
+            if (Exists(id))
+                return;
             var info = base.GetInstanceInformations(value);
 
             // Each kind writes only its own columns and sets the others to null, keeping the null

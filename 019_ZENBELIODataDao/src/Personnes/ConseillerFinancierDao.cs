@@ -90,6 +90,10 @@ namespace ZENBELIO.Data.Dao.Personnes
         /// </summary>
         protected override void Save(IConseillerFinancier value, Guid id)
         {
+            // A client file saves the adviser it picked from the firm's data, where it already
+            // stands once the firm's data has been loaded or saved.
+            if (Exists(id))
+                return;
             var infos = this.GetInstanceInformations(value);
             using (DbCommandCreator command = CreateCommand(INSERT_CONSEILLER_FINANCIER))
             {

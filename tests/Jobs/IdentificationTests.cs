@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using Commons.DependencyInjection;
+using Xunit;
+using ZENBELIO.Core.Config;
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Data.Dao.Entreprises;
+using ZENBELIO.Data.Dao.Fournisseurs;
+using ZENBELIO.Data.Dao.Personnes;
+using ZENBELIO.Data.Entreprises.Clients;
+using ZENBELIO.Data.Fournisseurs;
+using ZENBELIO.Data.Personnes;
+using ZENBELIO.Data.Types;
+using ZENBELIO.Tests.Converter;
+
+namespace ZENBELIO.Tests.Jobs
+{
+    /// <summary>
+    /// Jobs 21 to 25 and 80 (client identification and what it picks from the firm profile,
+    /// options) through the program's container, on new client files saved and opened again.
+    /// </summary>
+    public class IdentificationTests
+    {
+        private static string NewFileName()
+        {
+            return Path.Combine(ProgramContainer.ClientsDirectory, "ID" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25");
+        }
+
+        private static void SaveAndReopen(IClientManager clientManager, string file)
+        {
+            clientManager.Save();
+            clientManager.Close();
+            clientManager.Open(file, true, null);
+        }
+
+        /// <summary>
+        /// The firm profile read again from its file, as at the program's next start: its
+        /// accountants, institutions and suppliers are then the ones a client picks.
+        /// </summary>
+        private static void ReadCommonDataAgain(IContainer container)
+        {
+            var paths = container.Resolve<IGEFConfigManager>().Config.AppPaths;
+            paths.SetPath(AppPaths.CommonData, paths[AppPaths.CommonData]);
+        }
+
+        [Fact]
+        public void Accountant_bank_account_and_labour_supplier_picked_from_the_firm_come_back_with_the_client_file()
+        {
+            IContainer container = ProgramContainer.Shared;
+            var common = container.Resolve<ICommonDataManager>();
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+            var comptable = common.Cabinet.Comptables.CreateComptable();
+            comptable.Nom = "Gagnon" + tag;
+            var institution = common.Cabinet.InstitutionsFinancieres.Create();
+            institution.RaisonSociale = "Caisse " + tag;
+            var fournisseur = common.Cabinet.Fournisseurs.CreateEntreprise();
+            fournisseur.RaisonSociale = "Agence " + tag;
+            common.Save();
+            ReadCommonDataAgain(container);
+            comptable = common.Cabinet.Comptables.Single(c => c.Nom == "Gagnon" + tag);
+            institution = common.Cabinet.InstitutionsFinancieres.Single(i => i.RaisonSociale == "Caisse " + tag);
+            var picked = common.Cabinet.Fournisseurs.Single(f => f.NomFournisseur == "Agence " + tag);
+
+            // The client save writes these picks through the firm's DAOs: already in the firm's
+            // data, they are not inserted again (an insert fails, and the client save with it).
+            Assert.Null(Record.Exception(() => container.Resolve<IComptableDao>("commonComptableDao").Save(comptable)));
+            Assert.Null(Record.Exception(() => container.Resolve<IInstitutionFinanciereDao>("commonInstitutionFinanciereDao").Save(institution)));
+            Assert.Null(Record.Exception(() => container.Resolve<IFournisseurDao>("commonFournisseurDao").Save(picked)));
+
+            var clientManager = container.Resolve<IClientManager>();
+            var entrepriseClientManager = container.Resolve<IEntrepriseClientManager>();
+            string file = NewFileName();
+            clientManager.New(file);
+            try
+            {
+                var client = entrepriseClientManager.EntrepriseClient;
+                client.ComptableResponsable = comptable;
+                client.ComptesBancaires.Add(new CompteBancaire { NoCompte = "12345-001", Institution = institution });
+                client.FournisseursTravaux.Create(picked).Montant = new Montant(1500);
+
+                SaveAndReopen(clientManager, file);
+                client = entrepriseClientManager.EntrepriseClient;
+                Assert.Same(comptable, client.ComptableResponsable);
+                var compte = client.ComptesBancaires.Single();
+                Assert.Equal("12345-001", compte.NoCompte);
+                Assert.Same(institution, compte.Institution);
+                var travail = client.FournisseursTravaux.Single();
+                Assert.Same(picked, travail.Fournisseur);
+                Assert.Equal(1500, travail.Montant.Value);
+            }
+            finally { clientManager.Close(); }
+        }
+    }
+}
