@@ -132,6 +132,20 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         [Fact]
+        public void TaxSummaryAddsBackHalfTheMealsButNotTheRent()
+        {
+            WithNewFile(container =>
+            {
+                Debit(container, "714000", 3000);   // loyer
+                Debit(container, "715000", 1000);   // frais de représentation (50 %)
+                Debit(container, "715200", 200);    // frais de représentation non déductibles
+
+                var repas = container.Resolve<EtatFormulas>().GetCell(EtatTypes.Fisc_Sommaire_Revenus, "main.Ajouts", "Frais Repas Representation", "Federal");
+                Assert.Equal(new Montant(700), repas.GetValue<Montant>());
+            });
+        }
+
+        [Fact]
         public void ReaderNoticeAndCompilationReportSpaceTheStatementsTheyName()
         {
             WithNewFile(container =>
