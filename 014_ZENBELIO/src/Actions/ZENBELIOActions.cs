@@ -145,6 +145,7 @@ namespace ZENBELIO.Actions
 
         protected override void ExecuteInternal()
         {
+            bool restore = false;
             using (var formStatusReporter = new FormStatusReporter())
             {
                 // The work runs on a thread-pool thread while ShowDialog below keeps the status
@@ -156,16 +157,10 @@ namespace ZENBELIO.Actions
                     {
                         if (_clientManager.FinalExists())
                         {
-                            // Invoke blocks the worker until the user answers. An exception thrown
-                            // by LoadArchiveFinal inside it is rethrown on the worker and reaches
-                            // the catch below.
+                            // Invoke blocks the worker until the user answers.
                             formStatusReporter.Invoke(new Action(() =>
                             {
-                                if (MessageBox.Show("Cette action effacera la version de travail actuelle par la version finale." + Environment.NewLine + "Voulez-vous continuer?", "ZENBELIO", MessageBoxButtons.YesNo) == DialogResult.Yes)
-                                {
-                                    _clientManager.LoadArchiveFinal();
-                                    MessageBox.Show(@"Récupération effectuée avec succès.", "ZENBELIO", MessageBoxButtons.OK);
-                                }
+                                restore = MessageBox.Show("Cette action effacera la version de travail actuelle par la version finale." + Environment.NewLine + "Voulez-vous continuer?", "ZENBELIO", MessageBoxButtons.YesNo) == DialogResult.Yes;
                             }));
                         }
                         else
@@ -186,6 +181,18 @@ namespace ZENBELIO.Actions
                     }
                 });
                 formStatusReporter.ShowDialog(Owner);
+            }
+            // Restored once the status window is gone: closing the working version closes its
+            // views, which Mono refuses while a modal window disables the main form.
+            if (!restore) return;
+            try
+            {
+                _clientManager.LoadArchiveFinal();
+                MessageBox.Show(@"Récupération effectuée avec succès.", "ZENBELIO", MessageBoxButtons.OK);
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Erreur lors de l'enregistrement du fichier:" + Environment.NewLine + "Impossible d'enregistrer le fichier.");
             }
         }
     }
