@@ -50,7 +50,7 @@ namespace ZENBELIO.Tests.Exports
         public void IGRFFileHoldsTheWorksheetAmountsByCode()
         {
             Solde("600100", -10000);   // ventes, code 8000
-            Solde("715000", 3000);     // loyer, code 8910
+            Solde("714000", 3000);     // loyer, code 8910
             string file = Path.GetTempFileName();
 
             new IGRFExporter(harness.Chiffrier).Export(file, client.EntrepriseClient);
@@ -81,7 +81,7 @@ namespace ZENBELIO.Tests.Exports
         {
             client.EntrepriseClient.Proprietaires.Create(new ZENBELIO.Data.Personnes.Personne { Nom = "Tremblay", Prenom = "Luc" });
             Solde("600100", -10000);
-            Solde("715000", 3000);
+            Solde("714000", 3000);
             var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "zbexp-" + Guid.NewGuid().ToString("N"))).FullName;
 
             var files = container.Resolve<TaxprepT1Exporter>().Export(new T1ExportConfiguration { DeclarationType = DeclarationType.T2125, ExportFolderPath = dir });

@@ -68,7 +68,7 @@ namespace ZENBELIO.Tests.Statements
         {
             Solde("330500", -4000);    // solde au début
             Solde("600100", -10000);   // ventes
-            Solde("715000", 3000);     // loyer
+            Solde("714000", 3000);     // loyer
 
             Assert.Equal(new Montant(7000), Cell(EtatTypes.Resultat, "main", "Benefice net", "Courant"));
             // The statement of retained earnings adds the net income of the results statement;
