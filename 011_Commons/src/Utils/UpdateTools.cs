@@ -249,7 +249,8 @@ namespace Commons.Utils {
 		}
 
 		public static void ForceUpdate(DateTime dtWww) {
-			string strAppPath = ("file:///" + Process.GetCurrentProcess().MainModule.FileName);
+			// The program's own exe (under Mono the process's main module is the runtime, not the exe).
+			string strAppPath = ("file:///" + Application.ExecutablePath);
 			string urlPath = "";
 			urlPath = GetUpdateBaseURL() + m_strWwwFile;
 			// Syntaxe du programme d'appel : "<AppPath true/false>" (v1 = force update)
@@ -264,7 +265,9 @@ namespace Commons.Utils {
 			Application.DoEvents();
 			
 			if (oUpdExec.Start()) {
-				if (m_objAttachFrm.InvokeRequired) {
+				// A form whose window is gone (the splash screen once closed) cannot marshal the exit: the
+				// exit then runs here, as InvokeRequired answers on Windows for a form without a handle.
+				if (m_objAttachFrm.IsHandleCreated && m_objAttachFrm.InvokeRequired) {
 					m_objAttachFrm.Invoke(new MethodInvoker(delegate () {
 								Environment.Exit(0);
 						})
