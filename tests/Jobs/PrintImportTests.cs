@@ -1,12 +1,23 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
+using Commons;
 using Commons.DependencyInjection;
 using Commons.Print;
 using Commons.Print.Documents;
 using Xunit;
 using ZENBELIO.Core.Config;
+using ZENBELIO.Core.Documents.Etats;
+using ZENBELIO.Core.Print;
+using ZENBELIO.Core.Print.Documents.Etats;
+using ZENBELIO.Core.Print.FeuillesMaitresses;
+using ZENBELIO.Data.Chiffrier.Details;
+using ZENBELIO.Data.Personnes;
+using ZENBELIO.Documents.Lettres;
+using ZENBELIO.Documents.Signatures;
 using ZENBELIO.Controls.Print;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Core.Providers;
@@ -78,6 +89,40 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         [Fact]
+        public void AccountantSignatureShowsOnlyWithTheDigitalSignatureSwitchedOn()
+        {
+            WithNewFile(container =>
+            {
+                string image = Path.Combine(Path.GetTempPath(), "sig-" + Guid.NewGuid().ToString("N") + ".png");
+                using (var bitmap = new Bitmap(60, 20))
+                {
+                    bitmap.Save(image, ImageFormat.Png);
+                }
+                container.Resolve<IEntrepriseClientManager>().EntrepriseClient.ComptableSignataire = new Comptable { SignatureFilePath = image };
+                var print = container.Resolve<IGEFConfigManager>().Config.Print;
+                bool wasActivated = print.SignatureNumeriqueActivated, wasDomain = SecurityUtils.IsDomainRenteza;
+                var signature = container.Resolve<ISignatureProvider>().GetSignature(TypeSignature.ComptableSignataire);
+                try
+                {
+                    SecurityUtils.IsDomainRenteza = true;
+                    print.SignatureNumeriqueActivated = true;
+                    Assert.NotNull(((SignatureNumerique)signature.GetSignature()).Image);
+                    print.SignatureNumeriqueActivated = false;
+                    Assert.Null(((SignatureNumerique)signature.GetSignature()).Image);
+                    print.SignatureNumeriqueActivated = true;
+                    SecurityUtils.IsDomainRenteza = false;
+                    Assert.Null(((SignatureNumerique)signature.GetSignature()).Image);
+                }
+                finally
+                {
+                    print.SignatureNumeriqueActivated = wasActivated;
+                    SecurityUtils.IsDomainRenteza = wasDomain;
+                    ((IDisposable)signature).Dispose();
+                }
+            });
+        }
+
+        [Fact]
         public void FinancialInstitutionsPackagePrints()
         {
             WithNewFile(container =>
@@ -112,6 +157,67 @@ namespace ZENBELIO.Tests.Jobs
             {
                 Assert.False(Run(container.Resolve<ChiffrierPrintFactory>().BuildDocumentNormal()).Empty);
                 Assert.False(Run(container.Resolve<RegulPrintFactory>().BuildDocumentRegul()).Empty);
+            });
+        }
+
+        /// <summary>
+        /// The secondary (56) and fixed-asset (57) worksheets skip every line without details, so a
+        /// new file prints nothing; a detail on the line brings its schedule.
+        /// </summary>
+        [Fact]
+        public void SecondaryAndFixedAssetWorksheetsListTheLinesDetails()
+        {
+            WithNewFile(container =>
+            {
+                var provider = container.Resolve<PrintTasksProvider>();
+                provider.Initialize();
+                IPrintTask[] secondaires = { provider.Encaisse, provider.Placements, provider.DetailsImmobilisations, provider.EmpruntsBancaires };
+                IPrintTask[] immobilisations = { provider.ImmobilisationsCorporelles, provider.ActifsIncorporels, provider.AutresElementsActifs };
+                Assert.All(secondaires.Concat(immobilisations), task => Assert.True(Run(task).Empty));
+
+                var lignes = container.Resolve<IChiffrierManager>().Chiffrier.Lignes;
+                ((DetailDefault)lignes["100100"].SousLignes.First().Details.CreateDetail("Caisse")).Debit = 1500;
+                ((DetailCout)lignes["155100"].CreateSousLigne("Obligations").Details.CreateDetail("Obligation")).CoutAnP = 8000;
+                ((DetailImmobilisation)lignes["176900"].SousLignes.First().Details.CreateDetail("Tracteur")).CoutAnP = 50000;
+                lignes["200100"].CreateSousLigne("Marge").Details.CreateDetail("Marge de crédit");
+
+                Assert.All(secondaires, task => Assert.False(Run(task).Empty));
+                Assert.False(Run(provider.ImmobilisationsCorporelles).Empty);
+                Assert.True(Run(provider.ActifsIncorporels).Empty);
+            });
+        }
+
+        [Fact]
+        public void ClientPrintHasTheWorksheetAndItsEntries()
+        {
+            WithNewFile(container =>
+            {
+                var provider = container.Resolve<PrintTasksProvider>();
+                provider.Initialize();
+                IPrintTask[] client = { provider.Chiffrier, provider.EcritureRenversees, provider.EcrituresReclassement, provider.EcrituresRegularisation, provider.SommaireDesReguls };
+                Assert.Equal(new[] { "Chiffrier", "Écritures de renversement", "Écritures de reclassement", "Écritures de régularisation", "Sommaire des régularisations" }, client.Select(t => t.Name));
+                Assert.All(client, task => Assert.False(Run(task).Empty));
+            });
+        }
+
+        /// <summary>
+        /// The print buttons of the worksheet (notes, complete listing), lead sheets and tax
+        /// schedule screens.
+        /// </summary>
+        [Fact]
+        public void InScreenPrints()
+        {
+            WithNewFile(container =>
+            {
+                ((DetailDefault)container.Resolve<IChiffrierManager>().Chiffrier.Lignes["100100"].SousLignes.First().Details.CreateDetail("Caisse")).Debit = 1500;
+                var chiffrier = container.Resolve<ChiffrierPrintFactory>();
+                Assert.False(Run(chiffrier.BuildDocumentNormalWithNotes()).Empty);
+                Assert.True(Run(chiffrier.BuildDocumentComplet()).Pages.Count() > 1);
+                var feuilles = container.Resolve<IFeuilleMaitresseManager>().FeuillesMaitresses;
+                var feuillesMaitresses = container.Resolve<IFeuilleMaitressePrintFactory>();
+                Assert.False(Run(feuillesMaitresses.Build(feuilles)).Empty);
+                Assert.False(Run(feuillesMaitresses.BuildIndex(feuilles, container.Resolve<IEntrepriseClientManager>().EntrepriseClient)).Empty);
+                Assert.False(Run(container.Resolve<EtatPrintFactory>().BuildDocument(EtatTypes.Fisc_Cedule_Federale, PrintOptions.ForcePrint)).Empty);
             });
         }
 
