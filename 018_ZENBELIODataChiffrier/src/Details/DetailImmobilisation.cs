@@ -23,7 +23,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
             // Declining rate on net book value. Example: cost 10000, accumulated 4000, rate 0.2
             // give 1200. Net additions of 2000 add 2000 × 0.2 × 0.5 = 200 under the half-year
             // rule.
-            if (taux.TauxType == TauxAmortissement.TauxAmortissementType.Lineaire) {
+            if (taux.TauxType == TauxAmortissement.TauxAmortissementType.Degressif) {
 
                 Single coeffProrata = allowDemieAnnuite ? 0.5F : 1F;             // "Règle de la demi-annuité"
 

@@ -45,6 +45,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                 {
                     details.DetailAdded -= OnDetailAdded;
                     details.DetailRemoved -= OnDetailRemoved;
+                    details.DetailInserted -= OnDetailInserted;
                     details.DetailsChanged -= details_DetailsChanged;
                 }
                 details = value;
@@ -52,6 +53,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                 {
                     details.DetailAdded += OnDetailAdded;
                     details.DetailRemoved += OnDetailRemoved;
+                    details.DetailInserted += OnDetailInserted;
                     details.DetailsChanged += details_DetailsChanged;
                 }
                 OnDetailsChanged();
@@ -60,6 +62,19 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 
         protected virtual void OnDetailsChanged()
         {
+        }
+
+        /// <summary>
+        /// A detail put at a given place (a partial disposal's new line) rebuilds the view.
+        /// </summary>
+        private void OnDetailInserted(object sender, DetailEventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => OnDetailInserted(sender, e)));
+                return;
+            }
+            OnDetailsChanged();
         }
 
         protected virtual void details_DetailsChanged(object sender, EventArgs e)
