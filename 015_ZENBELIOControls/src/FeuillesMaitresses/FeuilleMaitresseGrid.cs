@@ -374,14 +374,14 @@ namespace ZENBELIO.Controls.FeuillesMaitresses
             headerCell.Get(grid1[0, ColumnRegularisations] = new Cell("Écritures"));
             headerCell.Get(grid1[0, ColumnRef] = new Cell("REF"));
             // The year is read at paint time, so PeriodeProvider must be set before the grid is
-            // first drawn.
+            // first drawn; while the client file closes there is no period and no year.
             headerCell.Get(grid1[0, ColumnCourant] = new Cell(), cell =>
             {
-                cell.Model.ValueModel = new DelegateModel<string>(() => PeriodeProvider.PeriodeCourante.Fin.Year);
+                cell.Model.ValueModel = new DelegateModel<string>(() => PeriodeProvider.PeriodeCourante?.Fin.Year);
             });
             headerCell.Get(grid1[0, ColumnComparatif] = new Cell(), cell =>
             {
-                cell.Model.ValueModel = new DelegateModel<string>(() => PeriodeProvider.PeriodePrecedente.Fin.Year);
+                cell.Model.ValueModel = new DelegateModel<string>(() => PeriodeProvider.PeriodePrecedente?.Fin.Year);
             });
             headerCell.Get(grid1[0, ColumnVariationPourcent] = new Cell("% Variation"));
             headerCell.Get(grid1[0, ColumnVariation] = new Cell("$ Variation"));
