@@ -72,8 +72,6 @@ namespace ZENBELIO.UI.Import
       // prefetch des items possibles
       if (chiffrierManager != null)
       {
-        // The editor's text box comes with its control: the control is made before the items go in.
-        _ = this.chiffrierItemEditor.Control;
         this.chiffrierItemEditor.ChiffrierItems = chiffrierManager.Chiffrier.GetItems(
           ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.LignesOptionelles,
           c => (c is ISousLigne && c is Data.Chiffrier.Regularisations.IRegularisable) || (c is ILigne && ((ILigne)c).AllowDynamic)

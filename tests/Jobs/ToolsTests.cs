@@ -1,0 +1,192 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Commons.DependencyInjection;
+using Commons.UI;
+using Commons.Utils;
+using Xunit;
+using ZENBELIO.Core.Config;
+using ZENBELIO.Core.Diagnostics;
+using ZENBELIO.Core.Diagnostics.Etats;
+using ZENBELIO.Core.ImportExport.Export.TEDF;
+using ZENBELIO.Core.ImportExport.Import.TrialBalance;
+using ZENBELIO.Core.Documents.Etats.Formulas;
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Core.Providers;
+using ZENBELIO.Data.Chiffrier.Details;
+using ZENBELIO.Managers;
+using ZENBELIO.Tests.Converter;
+using ZENBELIO.UI.Import;
+using ZENBELIO.ValueFinder;
+
+namespace ZENBELIO.Tests.Jobs
+{
+    /// <summary>
+    /// Jobs 2 (update check), 67 (TEDF declaration), 70 (trial balance import through its screen)
+    /// and 73 (diagnostics), through the program's own classes.
+    /// </summary>
+    public class ToolsTests
+    {
+        private static void WithNewFile(Action<IContainer> job)
+        {
+            IContainer container = ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            clientManager.New(Path.Combine(ProgramContainer.ClientsDirectory, "TO" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25"));
+            try
+            {
+                job(container);
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+
+        private static void Debit(IContainer container, string noLigne, double montant)
+        {
+            var sousLigne = container.Resolve<IChiffrierManager>().Chiffrier.Lignes[noLigne].SousLignes.First();
+            ((DetailDefault)sousLigne.Details.CreateDetail("Test")).Debit = montant;
+        }
+
+        /// <summary>
+        /// Job 2: for a user the activation server lets update, with the updater beside the program,
+        /// a package on the update server newer than the program brings the "Mise à jour" prompt
+        /// (answered "Non" here); an older one brings nothing.
+        /// </summary>
+        [Fact]
+        public void UpdateCheckOffersTheServersNewerPackage()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "upd-" + Guid.NewGuid().ToString("N"));
+            string served = Path.Combine(folder, "srv");
+            Directory.CreateDirectory(served);
+            File.WriteAllText(Path.Combine(served, "update.zip"), "package");
+            File.SetLastWriteTimeUtc(Path.Combine(served, "update.zip"), DateTime.UtcNow);
+            int port = 19000 + new Random().Next(1000);
+            var server = LocalServers.Program.Start(port, served);
+            var settings = (ApplicationSettingsBase)typeof(ExportManager).Assembly.GetType("ZENBELIO.Properties.Settings")
+                .GetProperty("Default").GetValue(null);
+            object wwwUpd = settings["www_upd"];
+            string previous = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = folder;
+                File.WriteAllText("AppUpdaterLaunch.exe", "updater");
+                string program = AppDomain.CurrentDomain.FriendlyName;
+                File.WriteAllText(program, "program");
+                settings["www_upd"] = "http://127.0.0.1:" + port + "/update/zenbelio/";
+                UpdateTools.initSettings(null, settings, 2025);
+                UpdateTools.InitActivationSettings(true);
+
+                int prompts = 0;
+                using (var timer = new Timer { Interval = 200 })
+                {
+                    timer.Tick += (sender, e) =>
+                    {
+                        foreach (var prompt in Application.OpenForms.OfType<MiseAJour>().ToList())
+                        {
+                            prompts++;
+                            prompt.DialogResult = DialogResult.No;
+                        }
+                    };
+                    timer.Start();
+
+                    File.SetLastWriteTimeUtc(program, DateTime.UtcNow.AddDays(-1));
+                    UpdateTools.AutoUpdate();
+                    Assert.Equal(1, prompts);
+
+                    File.SetLastWriteTimeUtc(program, DateTime.UtcNow.AddDays(1));
+                    UpdateTools.AutoUpdate();
+                    Assert.Equal(1, prompts);
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = previous;
+                settings["www_upd"] = wwwUpd;
+                UpdateTools.initSettings(null, settings, 2025);
+                UpdateTools.InitActivationSettings(false);
+                server.Stop();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// Job 67: the TEDF declaration writes the XML of the worksheet's TEDF amounts and, with the
+        /// financial statements, their PDF.
+        /// </summary>
+        [Fact]
+        public void TEDFDeclarationWritesTheXmlAndTheStatementsPdf()
+        {
+            WithNewFile(container =>
+            {
+                Debit(container, "100100", 1700);
+                // As Program.Main registers it.
+                var exportManager = new ExportManager(container.Resolve<IClientManager>(), container.Resolve<IAgricoleManager>(),
+                    container.Resolve<ZENBELIOConfigManager>(), container.Resolve<IEntrepriseClientManager>(), container.Resolve<IChiffrierManager>(),
+                    container.Resolve<ZENBELIO.Documents.IDocumentsOrderManager>(), container.Resolve<IActiveYearProvider>(),
+                    container.Resolve<ICompositePrintManager>(), container.Resolve<EtatFormulas>());
+                TEDFExportParams parameters = exportManager.GetParams();
+                parameters.DataType = TEDFDataType.AE;
+                parameters.DeclarationType = TEDFDeclarationType.Nouveau;
+                parameters.PathXML = parameters.PathPDF = Path.Combine(Path.GetTempPath(), "tedf-" + Guid.NewGuid().ToString("N"));
+
+                exportManager.ExportTEDF(parameters);
+
+                string xml = File.ReadAllText(exportManager.XmlFilePath);
+                Assert.Contains("<code>100081</code>", xml);
+                Assert.Contains("<valeur>1700</valeur>", xml);
+                Assert.Equal("%PDF", new string(File.ReadAllText(exportManager.PdfFilePath).Take(4).ToArray()));
+                Directory.Delete(parameters.PathXML, true);
+            });
+        }
+
+        /// <summary>
+        /// Job 70: a SimpleComptable trial balance opened in the import screen, its account mapped to
+        /// a worksheet line and imported, lands in the trial-balance column of that line.
+        /// </summary>
+        [Fact]
+        public void ImportedTrialBalanceLandsOnTheMappedLine()
+        {
+            WithNewFile(container =>
+            {
+                var importManager = container.Resolve<ImportManager>();
+                var chiffrierManager = container.Resolve<IChiffrierManager>();
+                string file = Path.Combine(Path.GetTempPath(), "bv-" + Guid.NewGuid().ToString("N") + ".csv");
+                File.WriteAllText(file, "GL;Description;Debit;Credit\r\n1000;Encaisse;1500.00;\r\n");
+                ImportTask task = importManager.Create(new ImportTaskConfig { UserId = importManager.DefaultUserId, ImporterId = "SimpleComptable", TrialBalanceFileName = file });
+
+                using (new ImportViewWrapper(importManager, chiffrierManager, null, null, null))
+                {
+                    Assert.False(importManager.IsMappingCompleted());
+                    task.AddOrReplace(new ItemMapping("1000") { NoLigne = "100100", Destination = chiffrierManager.Chiffrier.Lignes["100100"].SousLignes.First().NoSousLigneComplet });
+                    Assert.True(importManager.IsMappingCompleted());
+                    importManager.Import();
+                }
+
+                Assert.Contains(new MontantFinder(chiffrierManager).GetResults(1500, 0),
+                    r => r.Source == "100100" && r.Description == "Colonne balance de vérification au débit");
+                File.Delete(file);
+            });
+        }
+
+        /// <summary>
+        /// Job 73: a new file passes every diagnostic; an asset with nothing against it unbalances
+        /// the balance sheet, which the diagnostics report as an error.
+        /// </summary>
+        [Fact]
+        public void DiagnosticsReportAnUnbalancedBalanceSheet()
+        {
+            WithNewFile(container =>
+            {
+                var diagnosticManager = container.Resolve<DiagnosticManager>();
+                Assert.DoesNotContain(diagnosticManager.RunDiagnostics(), r => r.Result == Result.Error);
+
+                Debit(container, "100100", 1500);
+
+                Assert.Contains(diagnosticManager.RunDiagnostics<BilanDiagnostics>(), r => r.Result == Result.Error);
+            });
+        }
+    }
+}
