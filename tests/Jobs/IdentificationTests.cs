@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using Commons.DependencyInjection;
 using Xunit;
 using ZENBELIO.Core.Config;
@@ -90,6 +92,48 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.Equal(1500, travail.Montant.Value);
             }
             finally { clientManager.Close(); }
+        }
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
+        [Fact]
+        public void Options_window_saves_the_autosave_interval_in_the_configuration()
+        {
+            var configManager = (ZENBELIOConfigManager)ProgramContainer.Shared.Resolve<IGEFConfigManager>();
+            int before = configManager.Config.AutoSave.Interval;
+            int wanted = before == 15 ? 20 : 15;
+            try
+            {
+                using (var form = new Form())
+                {
+                    var view = new ZENBELIO.Config.UI.ZENBELIOConfigView(configManager) { Dock = DockStyle.Fill };
+                    form.Controls.Add(view);
+                    form.Show();
+                    Descendants(view).OfType<NumericUpDown>().Single().Value = wanted;
+                    Descendants(view).OfType<DevComponents.DotNetBar.ButtonX>().Single(b => b.Text == "Ok").PerformClick();
+                }
+                configManager.Load();
+                Assert.Equal(wanted, configManager.Config.AutoSave.Interval);
+            }
+            finally
+            {
+                configManager.Config.AutoSave.Interval = before;
+                configManager.Save();
+            }
+        }
+
+        [Fact]
+        public void About_names_the_year_the_program_works_on()
+        {
+            using (var about = new ZENBELIO.UI.AboutDialog(ProgramContainer.Shared.Resolve<IActiveYearProvider>()))
+                Assert.Contains(about.Controls.OfType<Label>(), l => l.Text.EndsWith(" 2025"));
         }
     }
 }

@@ -69,7 +69,7 @@ namespace ZENBELIO.Config.UI
             comboBoxAppLanguage = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
             comboBoxEfLanguage = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
 
-            var layout = new TableLayoutPanel { ColumnCount = 2, Dock = DockStyle.Fill, Padding = new Padding(8) };
+            var layout = new TableLayoutPanel { ColumnCount = 2, Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(8) };
             layout.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 220));
             layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             layout.Controls.Add(checkBoxAutoSave);
