@@ -320,6 +320,7 @@ namespace ZENBELIO.Controls.Entreprises.InstitutionsFinancieres
             this.flowLayoutPanel1.Controls.Add(this._Ajouter);
             this.flowLayoutPanel1.Dock = DockStyle.Bottom;
             this.flowLayoutPanel1.FlowDirection = FlowDirection.RightToLeft;
+            this.flowLayoutPanel1.WrapContents = false;
             this.flowLayoutPanel1.Location = new Point(0, 395);
             this.flowLayoutPanel1.Name = "flowLayoutPanel1";
             this.flowLayoutPanel1.Size = new Size(169, 30);
