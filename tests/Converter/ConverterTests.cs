@@ -4,6 +4,8 @@ using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using Commons.Activation;
 using Commons.DependencyInjection;
 using FileHandler.Serializers;
@@ -615,6 +617,48 @@ namespace ZENBELIO.Tests.Converter
             Assert.Equal(new ZENBELIO.Data.Types.Montant(1500), chiffrier.Lignes["100100"].SousLignes.First().BalanceVerificationDebit);
         }
 
+        private static OldPlatform::Client.Client OldClient()
+        {
+            var client = new OldPlatform::Client.Client();
+            client.identification.IdDossier = "TREMB01 ";
+            client.identification.NomEntreprise = "Ferme Tremblay inc.";
+            client.identification.Adresse = "12 rang Saint-Jean";
+            client.identification.Ville = "Lévis";
+            client.identification.Province = "Québec";
+            client.identification.CodePostal = "G6V 4Z2";
+            client.identification.Telephone = "418-555-0199";
+            client.identification.Courriel = "info@example.com";
+            client.entreprise.EntiteJuridique = "Société en nom collectif";
+            client.entreprise.NatureActivites = "Agriculture";
+            client.entreprise.TypeRapport = "Compilation";
+            client.entreprise.DateCreation = "1998-05-01";
+            client.entreprise.DateDebutCourant = new DateTime(2025, 1, 1);
+            client.entreprise.DateFinCourant = new DateTime(2025, 12, 31);
+            client.entreprise.DateDebutPrecedent = new DateTime(2024, 1, 1);
+            client.entreprise.DateFinPrecedent = new DateTime(2024, 12, 31);
+            client.numeros.Federal.NoEntreprise = "123456789";
+            client.numeros.Provincial.NEQ = "1167891234";
+            client.numeros.Provincial.DateImmatriculation2 = "";
+            // Cash (old line 10010) with a balance typed in (column 7), carried to the new line
+            // 100100 of the trial balance.
+            client.entreprise.BalanceDeVerification = true;
+            var encaisse = new OldPlatform::Chiffrier.Ligne { NoLigne = 1, NoLigneAffiche = 10010, Libelle = "Encaisse", LibelleOriginal = "Encaisse", BalanceDebit = 1500 };
+            encaisse.ColonneManuel.Add(7);
+            client.chiffrier.Items.Add(encaisse);
+            // The old platform's automatic stock entry, replaced by the automatic adjustment
+            // for a farm.
+            client.chiffrier.Regularisations.Items.Add(new OldPlatform::Chiffrier.Regularisations.Regulisation { Description = "Stocks" });
+            client.ComptesBancaires.Add(new OldPlatform::Client.InstitutionsFinancieres.CompteBancaire
+            {
+                NoCompte = "815-30001-1234567",
+                Institution = "Caisse Desjardins de Lévis",
+                Conseiller = "Marie Roy"
+            });
+            return client;
+        }
+
+        private static readonly OldPlatform::Cabinet.Cabinet OldCabinet = new OldPlatform::Cabinet.Cabinet { RaisonSociale = "Comptables Associés", Province = "Québec", CodePostal = "G6V 1A1" };
+
         [Fact]
         public void OldClientFileConvertsToAClientFileThatOpens()
         {
@@ -622,49 +666,11 @@ namespace ZENBELIO.Tests.Converter
             string old = Directory.CreateDirectory(Path.Combine(root, "old")).FullName;
             try
             {
-                var client = new OldPlatform::Client.Client();
-                client.identification.IdDossier = "TREMB01 ";
-                client.identification.NomEntreprise = "Ferme Tremblay inc.";
-                client.identification.Adresse = "12 rang Saint-Jean";
-                client.identification.Ville = "Lévis";
-                client.identification.Province = "Québec";
-                client.identification.CodePostal = "G6V 4Z2";
-                client.identification.Telephone = "418-555-0199";
-                client.identification.Courriel = "info@example.com";
-                client.entreprise.EntiteJuridique = "Société en nom collectif";
-                client.entreprise.NatureActivites = "Agriculture";
-                client.entreprise.TypeRapport = "Compilation";
-                client.entreprise.DateCreation = "1998-05-01";
-                client.entreprise.DateDebutCourant = new DateTime(2025, 1, 1);
-                client.entreprise.DateFinCourant = new DateTime(2025, 12, 31);
-                client.entreprise.DateDebutPrecedent = new DateTime(2024, 1, 1);
-                client.entreprise.DateFinPrecedent = new DateTime(2024, 12, 31);
-                client.numeros.Federal.NoEntreprise = "123456789";
-                client.numeros.Provincial.NEQ = "1167891234";
-                client.numeros.Provincial.DateImmatriculation2 = "";
-                // Cash (old line 10010) with a balance typed in (column 7), carried to the new line
-                // 100100 of the trial balance.
-                client.entreprise.BalanceDeVerification = true;
-                var encaisse = new OldPlatform::Chiffrier.Ligne { NoLigne = 1, NoLigneAffiche = 10010, Libelle = "Encaisse", LibelleOriginal = "Encaisse", BalanceDebit = 1500 };
-                encaisse.ColonneManuel.Add(7);
-                client.chiffrier.Items.Add(encaisse);
-                // The old platform's automatic stock entry, replaced by the automatic adjustment
-                // for a farm.
-                client.chiffrier.Regularisations.Items.Add(new OldPlatform::Chiffrier.Regularisations.Regulisation { Description = "Stocks" });
-                client.ComptesBancaires.Add(new OldPlatform::Client.InstitutionsFinancieres.CompteBancaire
-                {
-                    NoCompte = "815-30001-1234567",
-                    Institution = "Caisse Desjardins de Lévis",
-                    Conseiller = "Marie Roy"
-                });
-
-                var cabinet = new OldPlatform::Cabinet.Cabinet { RaisonSociale = "Comptables Associés", Province = "Québec", CodePostal = "G6V 1A1" };
-
                 string clientFile = Path.Combine(old, "Client.data");
                 string cabinetFile = Path.Combine(old, "Cabinet.data");
                 string commonFile = Path.Combine(old, "CommonData.data");
-                WriteObject(clientFile, "Client", client);
-                WriteObject(cabinetFile, "Cabinet", cabinet);
+                WriteObject(clientFile, "Client", OldClient());
+                WriteObject(cabinetFile, "Cabinet", OldCabinet);
                 WriteCommonData(commonFile);
 
                 IContainer container = ProgramContainer.Shared;
@@ -696,6 +702,64 @@ namespace ZENBELIO.Tests.Converter
             }
             finally
             {
+                try { Directory.Delete(root, true); } catch (IOException) { }
+            }
+        }
+
+        // Job 12 from the start page: the old platform's parameter file, in its program folder
+        // (under local application data on Mono, which has no Program Files), names its clients,
+        // cabinet and common data folders; the start page's folder-name box then lists and maps
+        // the old client files of the year, which convert with those folders as OpenAction passes
+        // them.
+        [Fact]
+        public void OldPlatformClientIsFoundFromItsParameterFileAndConverts()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "zbconv-" + Guid.NewGuid().ToString("N"));
+            IContainer container = ProgramContainer.Shared;
+            var paths = container.Resolve<IGEFConfigManager>().Config.AppPaths;
+            var oldPaths = new[] { AppPaths.OldClients, AppPaths.OldCabinet, AppPaths.OldCommonData };
+            string[] kept = oldPaths.Select(p => paths[p]).ToArray();
+            var clientManager = container.Resolve<IClientManager>();
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            try
+            {
+                string clientFile = Path.Combine(root, "old", "Clients", "2025", "TREMB01.g25");
+                Directory.CreateDirectory(Path.GetDirectoryName(clientFile));
+                Directory.CreateDirectory(Path.Combine(root, "old", "Cabinet"));
+                Directory.CreateDirectory(Path.Combine(root, "old", "CommonData"));
+                WriteObject(clientFile, "Client", OldClient());
+                WriteObject(Path.Combine(root, "old", "Cabinet", "Cabinet.data"), "Cabinet", OldCabinet);
+                WriteCommonData(Path.Combine(root, "old", "CommonData", "CommonData.data"));
+                Directory.CreateDirectory(Path.Combine(root, "data", "ZENBELIO"));
+                new XDocument(new XDeclaration("1.0", "utf-8", null), new XElement("Parametres",
+                    new XElement("BasePath", Path.Combine(root, "old", "Clients")),
+                    new XElement("CheminCabinet", Path.Combine(root, "old", "Cabinet")),
+                    new XElement("CheminCommonData", Path.Combine(root, "old", "CommonData")))).Save(Path.Combine(root, "data", "ZENBELIO", "Parametres.xml"));
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+                foreach (var p in oldPaths) paths[p] = string.Empty;
+
+                // A ConvertManager as the container builds it, reading the parameter file.
+                ConstructorInfo constructor = typeof(ConvertManager).GetConstructors()[0];
+                var convertManager = (ConvertManager)constructor.Invoke(constructor.GetParameters().Select(p => container.Resolve(p.ParameterType)).ToArray());
+                Assert.True(convertManager.IsZenbelio20Installed);
+
+                Type workingFolderType = typeof(ZENBELIO.Managers.RecentClientManager).Assembly.GetType("ZENBELIO.WorkingFolder");
+                object workingFolder = Activator.CreateInstance(workingFolderType, BindingFlags.Public | BindingFlags.Instance, null,
+                    new object[] { container.Resolve<IGEFConfigManager>(), convertManager, container.Resolve<IActiveYearProvider>(), clientManager }, null);
+                Assert.Contains("TREMB01", (System.Collections.Generic.List<string>)workingFolderType.GetMethod("GetFullClientList").Invoke(workingFolder, null));
+                string mapped = (string)workingFolderType.GetMethod("MapClientFileNameToFilePath").Invoke(workingFolder, new object[] { "TREMB01" });
+                Assert.Equal(clientFile, mapped);
+
+                Assert.True(convertManager.RequiresConversion(mapped));
+                string destination = Directory.CreateDirectory(Path.Combine(root, "Clients")).FullName;
+                Assert.True(convertManager.Convert(new ConvertOptions(mapped, paths[AppPaths.OldCabinet], paths[AppPaths.OldCommonData], destination, false), null));
+                AssertConverted(container.Resolve<IEntrepriseClientManager>().EntrepriseClient, container.Resolve<IChiffrierManager>().Chiffrier);
+            }
+            finally
+            {
+                clientManager.Close();
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+                for (int i = 0; i < oldPaths.Length; i++) paths[oldPaths[i]] = kept[i];
                 try { Directory.Delete(root, true); } catch (IOException) { }
             }
         }

@@ -1,5 +1,7 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
+using Commons;
 using Xunit;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Tests.Converter;
@@ -7,7 +9,7 @@ using ZENBELIO.Tests.Converter;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 11, 14, 16, 17 and 20 through the client manager of the program's container (new,
+    /// Jobs 10, 11, 14 to 18 and 20 through the client manager of the program's container (new,
     /// save, open and the lock are in tests/Core/ClientFileTests.cs).
     /// </summary>
     public class ClientFilesTests
@@ -173,6 +175,93 @@ namespace ZENBELIO.Tests.Jobs
             finally
             {
                 clientManager.AutosaveLoadRequest -= accept;
+                clientManager.Close();
+            }
+        }
+
+        // Job 15: Cloner... saves the open file under a new name (SaveAsAction in CLONE mode); the
+        // source file stays on disk as it was saved and opens apart from its clone.
+        [Fact]
+        public void CloneLeavesTheSourceFileAsItWas()
+        {
+            var clientManager = ClientManager;
+            string source = NewFileName(clientManager.FileExtension);
+            string clone = NewFileName(clientManager.FileExtension);
+            clientManager.New(source);
+            try
+            {
+                EntrepriseClientManager.EntrepriseClient.RaisonSociale = "Source inc.";
+                clientManager.Save();
+                clientManager.SaveAs(clone);
+                EntrepriseClientManager.EntrepriseClient.RaisonSociale = "Clone inc.";
+                clientManager.Save();
+                clientManager.Close();
+
+                clientManager.Open(source, true, null);
+                Assert.Equal("Source inc.", EntrepriseClientManager.EntrepriseClient.RaisonSociale);
+                clientManager.Open(clone, true, null);
+                Assert.Equal("Clone inc.", EntrepriseClientManager.EntrepriseClient.RaisonSociale);
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+
+        // Job 18: Fermer closes the file (after CloseAction's save prompt): the lock and the
+        // session's autosaves go, and the program returns to the no-file state.
+        [Fact]
+        public void CloseReleasesTheLockAndTheAutosaves()
+        {
+            var clientManager = ClientManager;
+            string file = NewFileName(clientManager.FileExtension);
+            clientManager.New(file);
+            clientManager.Autosave();
+            string autosaveDirectory = clientManager.ClientAutosaveDirectory;
+            Assert.Contains(Directory.GetFiles(autosaveDirectory), f => Path.GetExtension(f) != ".zip");
+
+            clientManager.Close();
+
+            Assert.False(clientManager.ClientOpened);
+            Assert.Equal(ApplicationState.NoClientOpened, ProgramContainer.Shared.Resolve<IApplicationStateChanger>().CurrentState);
+            Assert.False(File.Exists(LockFile(file)));
+            Assert.DoesNotContain(Directory.GetFiles(autosaveDirectory), f => Path.GetExtension(f) != ".zip");
+        }
+
+        // Job 10: a file of data version 1.53 (its sub-lines without the codeGL column, as
+        // tests/Dao/DataUpdateTests.cs makes one) is brought to 1.54 when it is opened, and opens
+        // with its trial balance.
+        [Fact]
+        public void FileOfAnOlderSchemaIsUpdatedWhenItIsOpened()
+        {
+            var clientManager = ClientManager;
+            string file = NewFileName(clientManager.FileExtension);
+            clientManager.New(file);
+            string chiffrierFile = Path.Combine(clientManager.ClientDataYearDirectory, clientManager.FileInformations.ChiffrierFile);
+            string latest = clientManager.FileInformations.Version;
+            clientManager.Close();
+            try
+            {
+                var inf = new InfFile();
+                inf.Read(file);
+                inf.SetValue("Versions", "Data", "1.53");
+                inf.Write(file);
+                using (var connection = new SQLiteConnection("Data Source=" + chiffrierFile + ";Version=3;"))
+                {
+                    connection.Open();
+                    using (var drop = new SQLiteCommand("ALTER TABLE SousLigne DROP COLUMN codeGL", connection))
+                        drop.ExecuteNonQuery();
+                }
+
+                clientManager.Open(file, true, null);
+
+                inf = new InfFile();
+                inf.Read(file);
+                Assert.Equal(latest, inf.GetValue("Versions", "Data", ""));
+                Assert.True(ProgramContainer.Shared.Resolve<IChiffrierManager>().Chiffrier.Lignes.TryGetValue("100100", out _));
+            }
+            finally
+            {
                 clientManager.Close();
             }
         }
