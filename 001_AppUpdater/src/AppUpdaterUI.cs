@@ -378,7 +378,11 @@ namespace AppUpdater
         public bool IsProcessOpen(string name)
         {
             foreach (Process clsProcess in Process.GetProcesses()) {
-                if (clsProcess.ProcessName.ToLower().Equals(name.ToLower())) {
+                string strName;
+                // Under Mono the name is read only when asked: a process that ended since the list
+                // was taken (the program closing for the update) has none and is not running.
+                try { strName = clsProcess.ProcessName; } catch (InvalidOperationException) { continue; }
+                if (strName.ToLower().Equals(name.ToLower())) {
                     string strPathApp = clsProcess.MainModule.FileName;
                     
                     if (strPathApp.Contains(Application.StartupPath)) {
