@@ -82,12 +82,14 @@ namespace ZENBELIO.Tests.Jobs
                 int prompts = 0;
                 using (var timer = new Timer { Interval = 200 })
                 {
+                    // Answers "Non" to the prompt; any other box (an error) is closed too, so the run never hangs.
                     timer.Tick += (sender, e) =>
                     {
-                        foreach (var prompt in Application.OpenForms.OfType<MiseAJour>().ToList())
+                        foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                         {
-                            prompts++;
-                            prompt.DialogResult = DialogResult.No;
+                            if (form is MiseAJour)
+                                prompts++;
+                            form.DialogResult = DialogResult.No;
                         }
                     };
                     timer.Start();
