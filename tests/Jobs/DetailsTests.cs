@@ -10,8 +10,12 @@ using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Types;
+using ZENBELIO.Core.Documents.Etats.Formulas;
+using ZENBELIO.Managers;
 using ZENBELIO.Tests.Converter;
+using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.UI.Chiffrier;
+using ZENBELIO.Controls.Chiffrier.Details;
 
 namespace ZENBELIO.Tests.Jobs
 {
@@ -26,6 +30,8 @@ namespace ZENBELIO.Tests.Jobs
             IContainer container = ProgramContainer.Shared;
             var clientManager = container.Resolve<IClientManager>();
             clientManager.New(Path.Combine(ProgramContainer.ClientsDirectory, "DT" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25"));
+            // The details views' static injections of Program.Main.
+            new StaticDependenciesInjector(container).InjectDependencies<DetailDetteLongTermeView>();
             try { work(container, container.Resolve<IChiffrierManager>().Chiffrier); }
             finally { clientManager.Close(); }
         }
@@ -74,6 +80,100 @@ namespace ZENBELIO.Tests.Jobs
 
                 Assert.Empty(errors);
                 Assert.Equal(75, details.OperationDebit.Value);
+            });
+        }
+
+        private static IEnumerable<Control> AllControls(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
+        }
+
+        private static ISousLigne SousLigne(IChiffrier chiffrier, string noLigne)
+        {
+            return chiffrier.Lignes[noLigne].SousLignes.First();
+        }
+
+        [Fact]
+        public void Bilan_off_by_one_rounding_unit_plans_and_writes_a_cent_move_between_expense_lines()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                SousLigne(chiffrier, "100100").BalanceVerificationDebit = new Montant(100.40);
+                SousLigne(chiffrier, "120100").BalanceVerificationDebit = new Montant(50.40);
+                SousLigne(chiffrier, "400050").BalanceVerificationCredit = new Montant(182.50);
+                SousLigne(chiffrier, "510200").BalanceVerificationDebit = new Montant(10.40);
+                SousLigne(chiffrier, "510600").BalanceVerificationDebit = new Montant(10.40);
+                SousLigne(chiffrier, "510800").BalanceVerificationDebit = new Montant(10.90);
+                var balancer = new BilanBalanceManager(container.Resolve<EtatFormulas>(), container.Resolve<IChiffrierManager>());
+
+                var actions = balancer.Balance();
+                Assert.True(actions.Possible);
+                var move = actions.Moves.Single();
+                Assert.Equal("510800", move.Source.NoLigne);
+                balancer.ApplyBalanceActions(actions);
+
+                // The cents go to the line below .5 through labelled details; the expenses keep their total.
+                Assert.Equal(10.51, SousLigne(chiffrier, "510200").Courant.Value, 2);
+                Assert.Equal(31.70, chiffrier.Lignes.Where(l => l.NoLigne.StartsWith("510")).Sum(l => l.SousLignes.Sum(sl => sl.Courant.Value)), 2);
+            });
+        }
+
+        private static DetailDetteLongTerme NewDebt(IChiffrier chiffrier, Montant solde, Montant rembourse)
+        {
+            var dette = (DetailDetteLongTerme)chiffrier.Lignes["250200"].CreateSousLigne("Hypothèque").Details.Single();
+
+            dette.SoldeAnP = solde;
+            dette.CapitalRembourse = rembourse;
+            return dette;
+        }
+
+        [Fact]
+        public void Debt_line_details_show_the_loan_rows()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                var dette = NewDebt(chiffrier, new Montant(80000), new Montant(15000));
+                var wrapper = new DetailsWrapper();
+                SourceGrid3.Grid grid = null;
+                var errors = Pumped(wrapper,
+                    () => wrapper.Details = chiffrier.Lignes["250200"].SousLignes.Single().Details,
+                    () => grid = AllControls(wrapper.Controls.OfType<DetailDetteLongTermeView>().Single()).OfType<SourceGrid3.Grid>().Single());
+
+                Assert.Empty(errors);
+                Assert.True(grid.Rows[0].Height > 5);
+                Assert.Equal(65000, dette.SoldeAnC.Value);
+            });
+        }
+
+        [Fact]
+        public void Fixed_asset_at_20_percent_depreciates_a_fifth_of_its_cost()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                var immo = (DetailImmobilisation)chiffrier.Lignes["176900"].SousLignes.First().Details.CreateDetail("Tracteur");
+                immo.Taux = TauxAmortissement.Parse("20 %");
+                immo.CoutAnP = new Montant(50000);
+                Assert.Equal(10000, immo.AmmDepense.Value);
+
+                immo.Taux = TauxAmortissement.Parse("5 ans");
+                Assert.Equal(10000, immo.AmmDepense.Value);
+            });
+        }
+
+        [Fact]
+        public void Debts_summary_counts_the_debts_and_totals_their_closing_balance()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                NewDebt(chiffrier, new Montant(80000), new Montant(15000));
+                var view = new DettesView(container.Resolve<IPeriodeProvider>(), container.Resolve<IChiffrierManager>());
+                SourceGrid3.Grid footer = null;
+                var errors = Pumped(view, () => view.Reset(),
+                    () => footer = AllControls(view).OfType<SourceGrid3.Grid>().Single(g => g.RowsCount > 2 && g[0, 0] != null && g[0, 0].DisplayText == "Nbre de dettes"));
+
+                Assert.Empty(errors);
+                Assert.Equal("1", footer[2, 0].DisplayText);
+                Assert.Equal(65000, ((Montant)footer[3, 3].Value).Value);
             });
         }
     }

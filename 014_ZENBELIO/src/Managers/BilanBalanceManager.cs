@@ -237,7 +237,7 @@ namespace ZENBELIO.Managers
             bool sourceVerificationManual = source.IsBalanceVerificationCreditManual();
             bool sourceVerificationDebitManual = source.IsBalanceVerificationDebitManual();
             bool sourceBVDebitDefault = source.UseBVDebitDefault;
-            bool sourceBVCreditDefault = source.UseBVDebitDefault;
+            bool sourceBVCreditDefault = source.UseBVCreditDefault;
 
             if (!sourceCota)
             {
