@@ -104,6 +104,94 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         [Fact]
+        public void Company_mandate_and_print_options_come_back_with_the_client_file()
+        {
+            IContainer container = ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            var entrepriseClientManager = container.Resolve<IEntrepriseClientManager>();
+            string file = NewFileName();
+            clientManager.New(file);
+            try
+            {
+                var client = entrepriseClientManager.EntrepriseClient;
+                client.DateCreation = new DateTime(2010, 3, 15);
+                client.NumerosProvinciaux.NoNEQ = "1170000001";
+                client.Mandat.ComptableUnique = !client.Mandat.ComptableUnique;
+                bool comptableUnique = client.Mandat.ComptableUnique;
+                client.Mandat.TransformationFabrication = true;
+                client.Mandat.MandatOptionsImpression.MentionText = "BROUILLON";
+                client.Mandat.MandatOptionsImpression.ImprimerBnr = false;
+
+                SaveAndReopen(clientManager, file);
+                client = entrepriseClientManager.EntrepriseClient;
+                Assert.Equal(new DateTime(2010, 3, 15), client.DateCreation);
+                Assert.Equal("1170000001", client.NumerosProvinciaux.NoNEQ);
+                Assert.Equal(comptableUnique, client.Mandat.ComptableUnique);
+                Assert.True(client.Mandat.TransformationFabrication);
+                Assert.Equal("BROUILLON", client.Mandat.MandatOptionsImpression.MentionText);
+                Assert.False(client.Mandat.MandatOptionsImpression.ImprimerBnr);
+            }
+            finally { clientManager.Close(); }
+        }
+
+        [Fact]
+        public void Shareholder_entered_as_a_person_comes_back_with_shares_function_and_signed_document()
+        {
+            IContainer container = ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            var entrepriseClientManager = container.Resolve<IEntrepriseClientManager>();
+            string file = NewFileName();
+            clientManager.New(file);
+            try
+            {
+                // As the owners screen does: the person from the person editor joins the client's
+                // persons, then becomes a shareholder.
+                var personne = new Personne { Prenom = "Jean", Nom = "Tremblay" };
+                personne.InformationContact.Adresse.Ville = "Rimouski";
+                entrepriseClientManager.PersonneProvider.Add(personne);
+                var proprietaires = entrepriseClientManager.EntrepriseClient.Proprietaires;
+                var actionnaire = (IActionnaire)proprietaires.Create(personne);
+                proprietaires.Add(actionnaire);
+                actionnaire.PourcentageParts = new Pourcentage(100);
+                actionnaire.Fonctions = AdministrateurFonctions.President;
+                var bilan = proprietaires.GetDocuments().First();
+                proprietaires.SetActivation(actionnaire, new[] { bilan }, true);
+
+                SaveAndReopen(clientManager, file);
+                proprietaires = entrepriseClientManager.EntrepriseClient.Proprietaires;
+                var back = (IActionnaire)proprietaires.GetSignataires().Single();
+                Assert.Equal("Tremblay", back.Nom);
+                Assert.Equal("Rimouski", back.InformationContact.Adresse.Ville);
+                Assert.Equal(new Pourcentage(100), back.PourcentageParts);
+                Assert.Equal(AdministrateurFonctions.President, back.Fonctions);
+                Assert.Equal(new[] { bilan.ToString() }, proprietaires.GetDocuments(back).Select(d => d.ToString()).ToArray());
+            }
+            finally { clientManager.Close(); }
+        }
+
+        [Fact]
+        public void Fiscal_rate_and_personal_share_come_back_with_the_client_file()
+        {
+            IContainer container = ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            var fiscal = container.Resolve<IFiscalManager>();
+            string file = NewFileName();
+            clientManager.New(file);
+            try
+            {
+                fiscal.CategoriesAmortissement.Single(c => c.Id == "8").Taux = new ZENBELIO.Data.Types.TauxAmortissement(0.25f);
+                fiscal.PartiePersonnelles[ZENBELIO.Data.Fiscal.PartieType.Automobile].Pourcentage = new Pourcentage(20);
+
+                SaveAndReopen(clientManager, file);
+                var categorie = fiscal.CategoriesAmortissement.Single(c => c.Id == "8");
+                Assert.True(categorie.IsTauxManuel);
+                Assert.Equal(new ZENBELIO.Data.Types.TauxAmortissement(0.25f), categorie.Taux);
+                Assert.Equal(new Pourcentage(20), fiscal.PartiePersonnelles[ZENBELIO.Data.Fiscal.PartieType.Automobile].Pourcentage);
+            }
+            finally { clientManager.Close(); }
+        }
+
+        [Fact]
         public void Options_window_saves_the_autosave_interval_in_the_configuration()
         {
             var configManager = (ZENBELIOConfigManager)ProgramContainer.Shared.Resolve<IGEFConfigManager>();
