@@ -114,15 +114,22 @@ namespace ZENBELIO.Actions
 
                 using (FormStatusReporter formStatusReporter = new FormStatusReporter())
                 {
-                    // Written by the worker and read only after ShowDialog returns; the dialog
-                    // stays up until the worker hides it in OpenAndConvert's finally block, so the
+                    // Written by the worker and read only after ShowDialog returns; the worker
+                    // hides the dialog, which ends ShowDialog, only once it is written, so the
                     // read comes after the write.
                     bool clientOpened = false;
                     ThreadPool.QueueUserWorkItem(obj =>
                     {
-                        clientOpened = OpenAndConvert(fileName, formStatusReporter);
-                        return;
-
+                        try
+                        {
+                            clientOpened = OpenAndConvert(fileName, formStatusReporter);
+                        }
+                        finally
+                        {
+                            // Always hides the progress dialog, which lets ShowDialog return, even
+                            // after a refusal or an exception.
+                            formStatusReporter.Invoke((Action)(formStatusReporter.Hide));
+                        }
                     });
                     // Blocks the UI thread, and its message loop keeps the Invoke calls made from
                     // the worker working while the dialog is shown.
@@ -367,12 +374,6 @@ namespace ZENBELIO.Actions
                                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 });
                 return false;
-            }
-            finally
-            {
-                // Always hides the progress dialog, which lets ShowDialog in ExecuteInternal
-                // return, even after a refusal or an exception.
-                formStatusReporter.Invoke((Action)(formStatusReporter.Hide));
             }
         }    
     }
