@@ -7,10 +7,12 @@ namespace Commons
 	{
 		/// <summary>
 		/// Casts the value to T (also called as value.Cast&lt;T&gt;()). A value of another convertible type (a number read from a
-		/// database column, for instance) is converted to T.
+		/// database column, for instance) is converted to T; a database null gives the default of T.
 		/// </summary>
 		public static T Cast<T>(this object value)
 		{
+			if (value is DBNull)
+				return default(T);
 			if (value is T || value == null)
 				return (T)value;
 			Type type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using Commons;
 using Xunit;
 using ZENBELIO.Core.Managers;
@@ -259,6 +260,31 @@ namespace ZENBELIO.Tests.Jobs
                 inf.Read(file);
                 Assert.Equal(latest, inf.GetValue("Versions", "Data", ""));
                 Assert.True(ProgramContainer.Shared.Resolve<IChiffrierManager>().Chiffrier.Lignes.TryGetValue("100100", out _));
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+
+        // A fixed asset typed without its acquisition date is saved with a null date and the
+        // file opens again with the asset.
+        [Fact]
+        public void FixedAssetWithoutAcquisitionDateIsOpenedAgain()
+        {
+            var clientManager = ClientManager;
+            string file = NewFileName(clientManager.FileExtension);
+            clientManager.New(file);
+            try
+            {
+                var details = ProgramContainer.Shared.Resolve<IChiffrierManager>().Chiffrier.Lignes["176900"].SousLignes.First().Details;
+                ((ZENBELIO.Data.Chiffrier.Details.DetailImmobilisation)details.CreateDetail("Tracteur")).CoutAcquisition = 50000;
+                clientManager.Save();
+                clientManager.Close();
+
+                clientManager.Open(file, true, null);
+                var tracteur = ProgramContainer.Shared.Resolve<IChiffrierManager>().Chiffrier.Lignes["176900"].SousLignes.First().Details.First();
+                Assert.Equal("Tracteur", tracteur.Description);
             }
             finally
             {
