@@ -176,5 +176,27 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.Equal(65000, ((Montant)footer[3, 3].Value).Value);
             });
         }
+
+        [Fact]
+        public void Details_panel_shows_every_kind_of_line_details()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                new StaticDependenciesInjector(container).InjectDependencies<DetailApportReporteView>().InjectDependencies<DetailObligationView>()
+                    .InjectDependencies<DetailsActionsRachetablesView>().InjectDependencies<DetailsImmobilisationList>().InjectDependencies<DetailsStockList>()
+                    .InjectDependencies<DetailsStockAgricoleList>().InjectDependencies<DetailsStockAgricoleReventeList>().InjectDependencies<DetailsPlacementList>()
+                    .InjectDependencies<DetailsPlacementAvecCourtTermeList>().InjectDependencies<DetailsPlacementPartsList>()
+                    .InjectDependencies<DetailsPlacementAvecJusteValeurList>().InjectDependencies<DetailsPlacementAvecGainLatentList>();
+                var byKind = chiffrier.Lignes
+                    .Select(l => l.SousLignes.FirstOrDefault() ?? (l.AllowDynamic ? l.CreateSousLigne("Essai") : null))
+                    .Where(sl => sl != null)
+                    .GroupBy(sl => sl.Details.GetType())
+                    .Select(g => g.First().Details).ToList();
+                var wrapper = new DetailsWrapper();
+                var errors = Pumped(wrapper, byKind.Select(d => (Action)(() => wrapper.Details = d)).ToArray());
+                Assert.True(byKind.Count > 15);
+                Assert.Empty(errors);
+            });
+        }
     }
 }
