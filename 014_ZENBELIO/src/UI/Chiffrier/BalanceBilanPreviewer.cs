@@ -60,7 +60,7 @@ namespace ZENBELIO.UI.Chiffrier
 
         private static string Describe(ISousLigne sousLigne)
         {
-            return sousLigne == null ? string.Empty : sousLigne.NoLigneUnique + " - " + sousLigne.Libelle;
+            return sousLigne == null ? string.Empty : sousLigne.NoSousLigneComplet + " - " + sousLigne.Libelle;
         }
 
         private void BtnOkClick(object sender, EventArgs e)

@@ -57,7 +57,7 @@ namespace ZENBELIO.UI.Chiffrier
                 Emprunt = new Emprunt { DateEmprunt = debut, DatePremierVersement = debut.AddMonths(1) };
             }
             if (sousLigne != null)
-                Text = "Calculateur d'emprunt - " + sousLigne.NoLigneUnique + " " + sousLigne.Libelle;
+                Text = "Calculateur d'emprunt - " + sousLigne.NoSousLigneComplet + " " + sousLigne.Libelle;
 
             textBoxDescription.Text = Emprunt.Description;
             if (Emprunt.DateEmprunt != DateTime.MinValue)

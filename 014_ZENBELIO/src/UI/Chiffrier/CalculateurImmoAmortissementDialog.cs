@@ -53,7 +53,7 @@ namespace ZENBELIO.UI.Chiffrier
                 DetailImmobilisation.DateAcquisition = entrepriseClientManager.EntrepriseClient.Periodes.Courant.Debut;
 
             Text = (creating ? "Nouvelle immobilisation - " : "Disposition d'immobilisation - ")
-                + sousLigne.NoLigneUnique + " " + sousLigne.Libelle;
+                + sousLigne.NoSousLigneComplet + " " + sousLigne.Libelle;
             textBoxDescription.Text = DetailImmobilisation.Description;
             if (DetailImmobilisation.DateAcquisition != DateTime.MinValue)
                 dateTimePickerAcquisition.Value = DetailImmobilisation.DateAcquisition;
