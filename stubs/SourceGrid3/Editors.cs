@@ -128,7 +128,7 @@ namespace SourceGrid3.Cells.Editors
     }
 
     /// <summary>An editor that shows a control over the cell while editing. The control is made once by
-    /// CreateControl; its PreviewKeyDown goes to the grid (Enter applies, Escape cancels, Tab moves on) and
+    /// CreateControl; its PreviewKeyDown, and that of the controls inside it, goes to the grid (Enter applies, Escape cancels, Tab moves on) and
     /// leaving it applies the edit.</summary>
     public abstract class EditorControlBase : EditorBase
     {
@@ -146,11 +146,19 @@ namespace SourceGrid3.Cells.Editors
                 {
                     _control = CreateControl();
                     _control.Visible = false;
-                    _control.PreviewKeyDown += ControlPreviewKeyDown;
+                    HookKeys(_control);
                     _control.Leave += (sender, e) => EndEdit(false);
                 }
                 return _control;
             }
+        }
+
+        /// <summary>The keys of the control and of every control inside it (a text box in a panel) go to the grid.</summary>
+        private void HookKeys(Control control)
+        {
+            control.PreviewKeyDown += ControlPreviewKeyDown;
+            control.ControlAdded += (sender, e) => HookKeys(e.Control);
+            foreach (Control child in control.Controls) HookKeys(child);
         }
 
         protected abstract Control CreateControl();
@@ -196,7 +204,8 @@ namespace SourceGrid3.Cells.Editors
             control.Visible = true;
             control.BringToFront();
             if (key != null) SendCharToEditor(key.Value);
-            if (!control.Focus()) control.SelectNextControl(null, true, true, true, true);
+            // A control inside the editor may have taken the focus already (while the typed key was put in).
+            if (!control.ContainsFocus && !control.Focus()) control.SelectNextControl(null, true, true, true, true);
             grid.Controller.OnEditStarted(cellContext, EventArgs.Empty);
             return true;
         }

@@ -89,6 +89,36 @@ namespace ZENBELIO.Tests.SourceGrid
             Assert.Equal(0, _changes);
         }
 
+        private sealed class Line : ZENBELIO.Data.Chiffrier.IChiffrierItem
+        {
+            public string NoLigne { get; set; }
+            public string Libelle { get; set; }
+            public string NoSousLigneComplet => NoLigne;
+            public string CodeGL => string.Empty;
+        }
+
+        /// <summary>Job 70: the trial-balance destination editor (a text box in a panel) keeps the keys
+        /// typed after the first one, and Enter in its text box ends the edit with the line typed.</summary>
+        [Fact]
+        public void DestinationLineTypedThenEnterIsWrittenToTheCell()
+        {
+            var editor = new ZENBELIO.Controls.Chiffrier.Editors.ChiffrierItemEditor
+            {
+                ChiffrierItems = new[] { new Line { NoLigne = "100100", Libelle = "Encaisse" }, new Line { NoLigne = "110100", Libelle = "Placements" } }
+            };
+            _grid[1, 0] = new Cell { Editor = editor };
+            Assert.True(_grid.Selection.Focus(new Position(1, 0)));
+
+            Raise(_grid, "OnKeyPress", new KeyPressEventArgs('1'));
+            var textBox = (TextBox)editor.Control.Controls[0];
+            Assert.True(textBox.Focused);
+            textBox.Text = "100100";
+            Raise(textBox, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
+
+            Assert.False(editor.IsEditing);
+            Assert.Equal("100100", new CellContext(_grid, new Position(1, 0)).GetDisplayText());
+        }
+
         [Fact]
         public void EndKeySkipsHiddenRowsAndHeadersTakeNoFocus()
         {
