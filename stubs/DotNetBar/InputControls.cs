@@ -210,6 +210,7 @@ namespace DevComponents.DotNetBar.Controls
         private readonly ContextMenuStrip itemsPopup = new ContextMenuStrip();
         private readonly ToolStripDropDown controlPopup = new ToolStripDropDown();
         private Control dropDownControl;
+        private ToolStripControlHost dropDownHost;
 
         public TextBoxDropDown()
         {
@@ -232,7 +233,8 @@ namespace DevComponents.DotNetBar.Controls
             {
                 dropDownControl = value;
                 controlPopup.Items.Clear();
-                if (value != null) controlPopup.Items.Add(new ToolStripControlHost(value) { AutoSize = false, Size = value.Size });
+                dropDownHost = value == null ? null : new ToolStripControlHost(value) { AutoSize = false };
+                if (value != null) controlPopup.Items.Add(dropDownHost);
             }
         }
 
@@ -246,7 +248,16 @@ namespace DevComponents.DotNetBar.Controls
         private void ShowDropDown()
         {
             PopupShowing?.Invoke(this, EventArgs.Empty);
-            if (dropDownControl != null) controlPopup.Show(this, 0, Height);
+            // The control may fill itself after being set (check boxes added later), so the popup
+            // takes its size as it is when opening; an auto-sized control grows to what it holds,
+            // which Mono leaves undone until it is laid out in the popup.
+            if (dropDownControl != null)
+            {
+                Size size = dropDownControl.Size, preferred = dropDownControl.PreferredSize;
+                if (dropDownControl.AutoSize) size = new Size(Math.Max(size.Width, preferred.Width), Math.Max(size.Height, preferred.Height));
+                dropDownHost.Size = size;
+                controlPopup.Show(this, 0, Height);
+            }
             else if (DropDownItems.Count > 0) itemsPopup.Show(this, 0, Height);
             else return;
             PopupOpen?.Invoke(this, EventArgs.Empty);
@@ -288,15 +299,21 @@ namespace DevComponents.DotNetBar.Controls
 
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
+            DrawItemText(this, e);
+            base.OnDrawItem(e);
+        }
+
+        /// <summary>Draws a row's text centred in its bounds, also when the row is lower than the font.</summary>
+        internal static void DrawItemText(ComboBox box, DrawItemEventArgs e)
+        {
             e.DrawBackground();
-            if (e.Index >= 0 && e.Index < Items.Count)
+            if (e.Index >= 0 && e.Index < box.Items.Count)
             {
-                Color color = (e.State & DrawItemState.Selected) != 0 ? SystemColors.HighlightText : ForeColor;
-                TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), e.Font ?? Font, e.Bounds, color,
+                Color color = (e.State & DrawItemState.Selected) != 0 ? SystemColors.HighlightText : box.ForeColor;
+                TextRenderer.DrawText(e.Graphics, box.GetItemText(box.Items[e.Index]), e.Font ?? box.Font, e.Bounds, color,
                     TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
             }
             e.DrawFocusRectangle();
-            base.OnDrawItem(e);
         }
     }
 

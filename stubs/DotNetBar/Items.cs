@@ -264,13 +264,20 @@ namespace DevComponents.DotNetBar
     public class ComboBoxItem : BaseItem
     {
         private readonly ToolStripComboBox combo = new ToolStripComboBox();
+        private bool opening;
 
         public ComboBoxItem()
         {
             combo.SelectedIndexChanged += (s, e) => SelectedIndexChanged?.Invoke(this, e);
-            combo.DropDown += (s, e) => ExpandChange?.Invoke(this, e);
-            combo.DropDownClosed += (s, e) => ExpandChange?.Invoke(this, e);
+            // Mono raises DropDown before DroppedDown turns true, so the list counts as expanded
+            // from DropDown until DropDownClosed.
+            combo.DropDown += (s, e) => { opening = true; ExpandChange?.Invoke(this, e); };
+            combo.DropDownClosed += (s, e) => { opening = false; ExpandChange?.Invoke(this, e); };
             combo.GotFocus += (s, e) => GotFocus?.Invoke(this, e);
+            // Rows are drawn here: Mono's own drawing leaves out a row's text when the row is lower
+            // than the bar's font, as ItemHeight 17 is under Mono's tool bar font.
+            combo.ComboBox.DrawMode = DrawMode.OwnerDrawFixed;
+            combo.ComboBox.DrawItem += (s, e) => Controls.ComboBoxEx.DrawItemText(combo.ComboBox, e);
         }
 
         public int ComboWidth { get => combo.Width; set => combo.Width = value; }
@@ -280,7 +287,7 @@ namespace DevComponents.DotNetBar
         public ComboBox.ObjectCollection Items => combo.Items;
         public int SelectedIndex { get => combo.SelectedIndex; set => combo.SelectedIndex = value; }
         public object SelectedItem { get => combo.SelectedItem; set => combo.SelectedItem = value; }
-        public bool Expanded => combo.DroppedDown;
+        public bool Expanded => opening || combo.DroppedDown;
         public bool PreventEnterBeep { get; set; }
         public string WatermarkText { get; set; }
 
