@@ -13,6 +13,9 @@ using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
 using ZENBELIO.Data.Fiscal;
+using ZENBELIO.Data.Types;
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Tests.Converter;
 
 namespace ZENBELIO.Tests.CoreData
 {
@@ -125,6 +128,32 @@ namespace ZENBELIO.Tests.CoreData
             foreach (var section in new[] { "165000", "170000", "175000", "178400", "185000", "185720", "840000" })
                 Assert.All(chiffrier.Sections[section], l => Assert.IsType<LigneImmobilisation>(l));
             Assert.All(new[] { "188100", "188300", "282500" }, no => Assert.IsType<LigneImmobilisation>(chiffrier.Lignes[no]));
+        }
+
+        // Job 27: a company's worksheet carries the net income on its retained-earnings line only
+        // (each equity section is kept to its legal forms), so its balance sheet balances.
+        [Fact]
+        public void CompanyWorksheetCarriesTheNetIncomeOnItsOwnEquityLineOnly()
+        {
+            var container = ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            clientManager.New(Path.Combine(ProgramContainer.ClientsDirectory, "MC" + Guid.NewGuid().ToString("N").Substring(0, 8) + clientManager.FileExtension));
+            try
+            {
+                container.Resolve<IEntrepriseClientManager>().EntrepriseClient.EntiteJuridique = EntiteJuridique.Societe_Capital_Action;
+                var chiffrier = container.Resolve<IChiffrierManager>().Chiffrier;
+                chiffrier.Lignes["400050"].SousLignes.First().BalanceVerificationCredit = new Montant(1000);
+                chiffrier.Lignes["100100"].SousLignes.First().BalanceVerificationDebit = new Montant(1000);
+
+                ILigne ligne;
+                Assert.Equal(new[] { "332500" }, new[] { "302000", "312500", "332500" }.Where(no => chiffrier.Lignes.TryGetValue(no, out ligne)));
+                var bilan = chiffrier.Sections.Where(s => string.CompareOrdinal(s.NoSection, "400000") < 0).SelectMany(s => s).ToList();
+                Assert.Equal(bilan.Aggregate(Montant.Zero, (m, l) => m + l.CourantDebit), bilan.Aggregate(Montant.Zero, (m, l) => m + l.CourantCredit));
+            }
+            finally
+            {
+                clientManager.Close();
+            }
         }
     }
 }
