@@ -233,7 +233,7 @@ namespace DevComponents.DotNetBar.Controls
             {
                 dropDownControl = value;
                 controlPopup.Items.Clear();
-                dropDownHost = value == null ? null : new ToolStripControlHost(value) { AutoSize = false };
+                dropDownHost = value == null ? null : new ToolStripControlHost(value) { AutoSize = false, ControlAlign = ContentAlignment.TopLeft };
                 if (value != null) controlPopup.Items.Add(dropDownHost);
             }
         }
@@ -245,18 +245,30 @@ namespace DevComponents.DotNetBar.Controls
 
         void IItemHost.RebuildItems() => DropDownItems.FillInto(itemsPopup.Items, false);
 
+        /// <summary>
+        /// The control's size, grown when it is auto-sized to hold its children at their preferred
+        /// sizes (Mono leaves children docked to the top out of the preferred width).
+        /// </summary>
+        private static Size DropDownSize(Control control)
+        {
+            Size size = control.Size;
+            if (!control.AutoSize) return size;
+            Size preferred = control.PreferredSize;
+            int width = control.Controls.Cast<Control>().Select(c => c.PreferredSize.Width + c.Margin.Horizontal).DefaultIfEmpty(0).Max() + control.Padding.Horizontal;
+            return new Size(Math.Max(size.Width, Math.Max(preferred.Width, width)), Math.Max(size.Height, preferred.Height));
+        }
+
         private void ShowDropDown()
         {
             PopupShowing?.Invoke(this, EventArgs.Empty);
-            // The control may fill itself after being set (check boxes added later), so the popup
-            // takes its size as it is when opening; an auto-sized control grows to what it holds,
-            // which Mono leaves undone until it is laid out in the popup.
             if (dropDownControl != null)
             {
-                Size size = dropDownControl.Size, preferred = dropDownControl.PreferredSize;
-                if (dropDownControl.AutoSize) size = new Size(Math.Max(size.Width, preferred.Width), Math.Max(size.Height, preferred.Height));
-                dropDownHost.Size = size;
+                // The popup keeps the control's own font (a control scaled by font is not scaled up
+                // by the popup's), and takes the control's size as it is when opening: the control may
+                // fill itself after being set (check boxes added later).
+                controlPopup.Font = dropDownControl.Font;
                 controlPopup.Show(this, 0, Height);
+                dropDownHost.Size = DropDownSize(dropDownControl);
             }
             else if (DropDownItems.Count > 0) itemsPopup.Show(this, 0, Height);
             else return;
