@@ -99,17 +99,14 @@ namespace Commons.FormManagement.DockPanelSuite
 
         /// <summary>
         /// Closes a copy of the tab list, because closing a tab can remove it from the finder while
-        /// iterating. A control its tab let go of is hidden, as it is once parked off screen: Mono
-        /// still paints a shown control with no parent, and it would draw the cleared client.
+        /// iterating.
         /// </summary>
         public void CloseAll()
         {
             var tabs = new System.Collections.Generic.List<ControlFinder.ContentTab>(controlFinder.Tabs);
             foreach (ControlFinder.ContentTab tab in tabs)
             {
-                var control = tab.Control;
                 tab.Close();
-                if (control.Parent == null) control.Hide();
             }
             controlFinder.Clear();
 

@@ -23,6 +23,8 @@ namespace Commons.FormManagement.DockPanelSuite.ControlFinder
                 {
                     value.Dock = DockStyle.Fill;
                     Controls.Add(value);
+                    // A control hidden when an earlier tab let go of it is shown again.
+                    value.Show();
                 }
                 fireContentChanged();
             }

@@ -62,8 +62,11 @@ namespace Commons.FormManagement.DockPanelSuite.ControlFinder
             else
             {
                 // Once the close goes ahead, the handler is detached and the control released
-                // before the tab is dropped from tracking.
+                // before the tab is dropped from tracking. The control is hidden first, as it is
+                // once parked off screen: Mono still paints a shown control with no parent, and it
+                // would draw data its client no longer holds.
                 tab.FormClosing -= onContentClosing;
+                tab.Control.Hide();
                 tab.Controls.Clear();
 
                 Remove(tab);
