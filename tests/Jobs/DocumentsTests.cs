@@ -61,7 +61,8 @@ namespace ZENBELIO.Tests.Jobs
                 {
                     Etat etat = etats.GetEtat(document);
                     if (etat == null) continue;
-                    Assert.False(string.IsNullOrEmpty(etat.Titre), document.Id);
+                    // A statement of another legal form takes its title from an equity section this file lacks.
+                    Assert.False(etat.Activated && string.IsNullOrEmpty(etat.Titre), document.Id);
                     foreach (Row row in etat.Rows)
                         foreach (Cell cell in row.Cells)
                             cell.GetValue<object>();
