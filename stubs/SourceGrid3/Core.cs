@@ -165,11 +165,12 @@ namespace SourceGrid3
         public List<MenuItem> MenuItems { get; }
     }
 
-    /// <summary>Where a linked control is kept: over the cell at Position.</summary>
+    /// <summary>Where a linked control is kept: over the cell at Position, with the width it was added with.</summary>
     public class LinkedControlValue
     {
         public LinkedControlValue(Position position) { Position = position; }
         public Position Position { get; set; }
+        internal int Width;
     }
 
     /// <summary>Controls the grid keeps placed over a cell, following scrolling and resizing.</summary>

@@ -4,6 +4,8 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevAge.ComponentModel;
 
@@ -212,7 +214,7 @@ namespace SourceGrid3.Cells.Editors
 
         public override bool ApplyEdit()
         {
-            if (!IsEditing) return false;
+            if (!IsEditing || !Validates(Control)) return false;
             _undone = false;
             object edited;
             try
@@ -226,6 +228,14 @@ namespace SourceGrid3.Cells.Editors
             if (!IsValidObject(edited, out object value)) return false;
             if (_undone) return true;
             return SetCellValue(EditCellContext, value);
+        }
+
+        /// <summary>Raises Validating on the control and the controls inside it, as losing the focus does; false when one cancels.</summary>
+        private static bool Validates(Control control)
+        {
+            var e = new CancelEventArgs();
+            typeof(Control).GetMethod("OnValidating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
+            return !e.Cancel && control.Controls.Cast<Control>().All(Validates);
         }
 
         internal override bool EndEdit(bool cancel)

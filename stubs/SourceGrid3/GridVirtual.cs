@@ -260,7 +260,15 @@ namespace SourceGrid3
             foreach (var pair in LinkedControls)
             {
                 if (pair.Key.Parent != this) Controls.Add(pair.Key);
-                var rect = PositionToDisplayRect(pair.Value.Position);
+                // The control takes the cell's area beside the cell's own text (a link stays shown and clickable),
+                // at the far end, at most as wide as it was added.
+                if (pair.Value.Width == 0) pair.Value.Width = pair.Key.Width;
+                var cell = PositionToDisplayRect(pair.Value.Position);
+                var context = new CellContext(this, pair.Value.Position);
+                string text = context.GetDisplayText();
+                int textWidth = string.IsNullOrEmpty(text) ? 0 : TextRenderer.MeasureText(text, context.Cell.View.GetDrawingFont(this)).Width;
+                int width = Math.Max(0, Math.Min(pair.Value.Width, cell.Width - textWidth));
+                var rect = new Rectangle(cell.Right - width, cell.Top, width, cell.Height);
                 if (pair.Key.Bounds != rect) pair.Key.Bounds = rect;
             }
         }

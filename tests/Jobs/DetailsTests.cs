@@ -160,6 +160,54 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
+        private static void Raise(Control control, string method, EventArgs e) =>
+            typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
+                .Invoke(control, new object[] { e });
+
+        /// <summary>Job 30: on a fixed-asset line's details, the half-year option leaves the calculator link
+        /// uncovered and a click on it asks for the calculator; a month-year typed without the date separator
+        /// in the acquisition column (shown for a "/mois" rate) is refused.</summary>
+        [Fact]
+        public void Fixed_asset_calculator_link_is_clickable_and_a_month_year_without_separator_is_refused()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                new StaticDependenciesInjector(container).InjectDependencies<DetailsImmobilisationList>();
+                var details = SousLigne(chiffrier, "176900").Details;
+                var immo = (DetailImmobilisation)details.CreateDetail("Tracteur");
+                immo.Taux = TauxAmortissement.Parse("2/mois");
+                var acquisition = immo.DateAcquisition;
+                var wrapper = new DetailsWrapper();
+                int requests = 0;
+                wrapper.CalculImmobilisationRequested += (sender, e) => requests++;
+                SourceGrid3.Grid grid = null;
+                Control covering = null;
+                var errors = Pumped(wrapper, () => wrapper.Details = details,
+                    () =>
+                    {
+                        grid = AllControls(wrapper).OfType<SourceGrid3.Grid>().Single();
+                        var link = System.Drawing.Point.Add(grid.PositionToDisplayRect(new SourceGrid3.Position(0, 0)).Location, new System.Drawing.Size(4, 4));
+                        covering = grid.GetChildAtPoint(link);
+                        Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, link.X, link.Y, 0));
+                        Raise(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, link.X, link.Y, 0));
+                    },
+                    () =>
+                    {
+                        Assert.True(grid.Selection.Focus(new SourceGrid3.Position(4, 4)));
+                        Raise(grid, "OnKeyPress", new KeyPressEventArgs('0'));
+                        var editor = (SourceGrid3.Cells.Editors.EditorControlBase)grid[4, 4].Editor;
+                        var textBox = (TextBox)editor.Control.Controls[0];
+                        textBox.Text = "042025";
+                        Raise(textBox, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
+                    });
+
+                Assert.Empty(errors);
+                Assert.Null(covering);
+                Assert.Equal(1, requests);
+                Assert.Equal(acquisition, immo.DateAcquisition);
+            });
+        }
+
         [Fact]
         public void Debts_summary_counts_the_debts_and_totals_their_closing_balance()
         {
