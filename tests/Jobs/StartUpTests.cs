@@ -21,12 +21,33 @@ using ZENBELIO.UI;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Start-up and help-menu jobs (6, 72, 77; 6 and 77 also through the status window) through the
+    /// Start-up and help-menu jobs (3, 6, 72, 77; 6 and 77 also through the status window) through the
     /// program's own classes and the program's container.
     /// </summary>
     public class StartUpTests
     {
         private static IClientManager ClientManager => ProgramContainer.Shared.Resolve<IClientManager>();
+
+        // Job 3: Program.sendAppError sends the error through the container's CrashManager to the
+        // "www_crash" receiver (here the local stand-in, which logs what it is posted).
+        [Fact]
+        public void CrashReportIsPostedToTheReceiver()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "zbcrash-" + Guid.NewGuid().ToString("N"))).FullName;
+            var server = LocalServers.Program.Start(18089, folder);
+            try
+            {
+                ProgramContainer.Shared.Resolve<CrashManager>().SendReport(new InvalidOperationException("Rapport d'essai"));
+                // The report is only written: the receiver logs it once the body has arrived.
+                for (int i = 0; i < 50 && !File.Exists(Path.Combine(folder, "crash-reports.log")); i++)
+                    Thread.Sleep(100);
+                Assert.Contains("erreur=Rapport d'essai&stack=", File.ReadAllText(Path.Combine(folder, "crash-reports.log")));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
 
         // Job 6: the start page's folder-name box lists the clients of the clients folder and maps
         // a typed folder name to its file, as WorkingFolder does for StartPage.OpenClientFile.
