@@ -24,16 +24,17 @@ namespace ZENBELIO.Tests.Jobs
     /// </summary>
     public class IdentificationTests
     {
-        private static string NewFileName()
+        /// <summary>
+        /// Runs the work on a new client file; the action it is given saves, closes and opens the
+        /// file again.
+        /// </summary>
+        private static void WithNewFile(Action<Action> work)
         {
-            return Path.Combine(ProgramContainer.ClientsDirectory, "ID" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25");
-        }
-
-        private static void SaveAndReopen(IClientManager clientManager, string file)
-        {
-            clientManager.Save();
-            clientManager.Close();
-            clientManager.Open(file, true, null);
+            var clientManager = ProgramContainer.Shared.Resolve<IClientManager>();
+            string file = Path.Combine(ProgramContainer.ClientsDirectory, "ID" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25");
+            clientManager.New(file);
+            try { work(() => { clientManager.Save(); clientManager.Close(); clientManager.Open(file, true, null); }); }
+            finally { clientManager.Close(); }
         }
 
         /// <summary>
@@ -70,18 +71,15 @@ namespace ZENBELIO.Tests.Jobs
             Assert.Null(Record.Exception(() => container.Resolve<IInstitutionFinanciereDao>("commonInstitutionFinanciereDao").Save(institution)));
             Assert.Null(Record.Exception(() => container.Resolve<IFournisseurDao>("commonFournisseurDao").Save(picked)));
 
-            var clientManager = container.Resolve<IClientManager>();
             var entrepriseClientManager = container.Resolve<IEntrepriseClientManager>();
-            string file = NewFileName();
-            clientManager.New(file);
-            try
+            WithNewFile(saveAndReopen =>
             {
                 var client = entrepriseClientManager.EntrepriseClient;
                 client.ComptableResponsable = comptable;
                 client.ComptesBancaires.Add(new CompteBancaire { NoCompte = "12345-001", Institution = institution });
                 client.FournisseursTravaux.Create(picked).Montant = new Montant(1500);
 
-                SaveAndReopen(clientManager, file);
+                saveAndReopen();
                 client = entrepriseClientManager.EntrepriseClient;
                 Assert.Same(comptable, client.ComptableResponsable);
                 var compte = client.ComptesBancaires.Single();
@@ -90,8 +88,7 @@ namespace ZENBELIO.Tests.Jobs
                 var travail = client.FournisseursTravaux.Single();
                 Assert.Same(picked, travail.Fournisseur);
                 Assert.Equal(1500, travail.Montant.Value);
-            }
-            finally { clientManager.Close(); }
+            });
         }
         private static IEnumerable<Control> Descendants(Control control)
         {
@@ -107,11 +104,8 @@ namespace ZENBELIO.Tests.Jobs
         public void Company_mandate_and_print_options_come_back_with_the_client_file()
         {
             IContainer container = ProgramContainer.Shared;
-            var clientManager = container.Resolve<IClientManager>();
             var entrepriseClientManager = container.Resolve<IEntrepriseClientManager>();
-            string file = NewFileName();
-            clientManager.New(file);
-            try
+            WithNewFile(saveAndReopen =>
             {
                 var client = entrepriseClientManager.EntrepriseClient;
                 client.DateCreation = new DateTime(2010, 3, 15);
@@ -122,7 +116,7 @@ namespace ZENBELIO.Tests.Jobs
                 client.Mandat.MandatOptionsImpression.MentionText = "BROUILLON";
                 client.Mandat.MandatOptionsImpression.ImprimerBnr = false;
 
-                SaveAndReopen(clientManager, file);
+                saveAndReopen();
                 client = entrepriseClientManager.EntrepriseClient;
                 Assert.Equal(new DateTime(2010, 3, 15), client.DateCreation);
                 Assert.Equal("1170000001", client.NumerosProvinciaux.NoNEQ);
@@ -130,19 +124,15 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.True(client.Mandat.TransformationFabrication);
                 Assert.Equal("BROUILLON", client.Mandat.MandatOptionsImpression.MentionText);
                 Assert.False(client.Mandat.MandatOptionsImpression.ImprimerBnr);
-            }
-            finally { clientManager.Close(); }
+            });
         }
 
         [Fact]
         public void Shareholder_entered_as_a_person_comes_back_with_shares_function_and_signed_document()
         {
             IContainer container = ProgramContainer.Shared;
-            var clientManager = container.Resolve<IClientManager>();
             var entrepriseClientManager = container.Resolve<IEntrepriseClientManager>();
-            string file = NewFileName();
-            clientManager.New(file);
-            try
+            WithNewFile(saveAndReopen =>
             {
                 // As the owners screen does: the person from the person editor joins the client's
                 // persons, then becomes a shareholder.
@@ -157,7 +147,7 @@ namespace ZENBELIO.Tests.Jobs
                 var bilan = proprietaires.GetDocuments().First();
                 proprietaires.SetActivation(actionnaire, new[] { bilan }, true);
 
-                SaveAndReopen(clientManager, file);
+                saveAndReopen();
                 proprietaires = entrepriseClientManager.EntrepriseClient.Proprietaires;
                 var back = (IActionnaire)proprietaires.GetSignataires().Single();
                 Assert.Equal("Tremblay", back.Nom);
@@ -165,30 +155,25 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.Equal(new Pourcentage(100), back.PourcentageParts);
                 Assert.Equal(AdministrateurFonctions.President, back.Fonctions);
                 Assert.Equal(new[] { bilan.ToString() }, proprietaires.GetDocuments(back).Select(d => d.ToString()).ToArray());
-            }
-            finally { clientManager.Close(); }
+            });
         }
 
         [Fact]
         public void Fiscal_rate_and_personal_share_come_back_with_the_client_file()
         {
             IContainer container = ProgramContainer.Shared;
-            var clientManager = container.Resolve<IClientManager>();
             var fiscal = container.Resolve<IFiscalManager>();
-            string file = NewFileName();
-            clientManager.New(file);
-            try
+            WithNewFile(saveAndReopen =>
             {
                 fiscal.CategoriesAmortissement.Single(c => c.Id == "8").Taux = new ZENBELIO.Data.Types.TauxAmortissement(0.25f);
                 fiscal.PartiePersonnelles[ZENBELIO.Data.Fiscal.PartieType.Automobile].Pourcentage = new Pourcentage(20);
 
-                SaveAndReopen(clientManager, file);
+                saveAndReopen();
                 var categorie = fiscal.CategoriesAmortissement.Single(c => c.Id == "8");
                 Assert.True(categorie.IsTauxManuel);
                 Assert.Equal(new ZENBELIO.Data.Types.TauxAmortissement(0.25f), categorie.Taux);
                 Assert.Equal(new Pourcentage(20), fiscal.PartiePersonnelles[ZENBELIO.Data.Fiscal.PartieType.Automobile].Pourcentage);
-            }
-            finally { clientManager.Close(); }
+            });
         }
 
         [Fact]

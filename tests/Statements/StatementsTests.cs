@@ -4,28 +4,14 @@ using System.IO;
 using System.Linq;
 using Commons.DependencyInjection;
 using Xunit;
+using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Core.Documents.Etats;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Core.Managers;
-using ZENBELIO.Data;
-using ZENBELIO.Data.Chiffrier;
-using ZENBELIO.Data.Chiffrier.Contraintes;
-using ZENBELIO.Data.Chiffrier.Factories;
-using ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations;
-using ZENBELIO.Data.Chiffrier.Model.File;
-using ZENBELIO.Data.Controllers.Personnes;
-using ZENBELIO.Data.Dao.Fiscal;
-using ZENBELIO.Data.Dao.Report;
-using ZENBELIO.Data.Entreprises;
-using ZENBELIO.Data.Entreprises.Clients;
-using ZENBELIO.Data.Entreprises.Clients.Mandats;
-using ZENBELIO.Data.Fiscal;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
 using ZENBELIO.Documents.Etats.Factories;
-using ZENBELIO.Documents.Etats.Modeles.Factories;
-using ZENBELIO.Documents.Etats.Styles;
 
 namespace ZENBELIO.Tests.Statements
 {
