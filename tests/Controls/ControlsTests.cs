@@ -281,11 +281,6 @@ namespace ZENBELIO.Tests.Controls
             "<tr id=\"Total\"><td id=\"Libelle\">Total</td><td id=\"Courant\"></td></tr>" +
             "</table></body></html>";
 
-        private class AllCellsVisible : ICellVisibilityProvider
-        {
-            public bool IsCellVisible(CellModel cell) { return true; }
-            public event EventHandler ConditionsChanged { add { } remove { } }
-        }
 
         /// <summary>The statement set-up of Program.cs on a two-row template.</summary>
         private static Etat BuildEtat(Document document)
@@ -294,7 +289,7 @@ namespace ZENBELIO.Tests.Controls
             identifierProvider.Add<int>(i => i.ToString());
             var styles = new StyleRepository();
             var manualValues = new DataHeapManualValueProvider(new SimpleDataHeap());
-            var visibility = new AllCellsVisible();
+            var visibility = new Templates.AllCellsVisible();
             var factory = new EtatFactory(new HTMLEtatModelFactory(), manualValues, visibility, new ColumnFactory(identifierProvider),
                 new RowFactory(identifierProvider, styles, manualValues, new RowPageBreakManager(), visibility, new CellFactory(identifierProvider, manualValues)));
             Etat etat = null;

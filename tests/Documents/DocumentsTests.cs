@@ -32,11 +32,6 @@ namespace ZENBELIO.Tests.Documents
 
         private const string Css = "/* montants */ td.Montant { text-align: right; width: 30%; font-weight: bold; border-bottom: 3px double #000 }";
 
-        private class AllCellsVisible : ICellVisibilityProvider
-        {
-            public bool IsCellVisible(CellModel cell) { return true; }
-            public event EventHandler ConditionsChanged { add { } remove { } }
-        }
 
         private static Stream Utf8(string text)
         {
@@ -53,7 +48,7 @@ namespace ZENBELIO.Tests.Documents
             var styles = new StyleRepository();
             new CSSStyleParser().Parse(styles, Utf8(Css));
             var manualValues = new DataHeapManualValueProvider(new SimpleDataHeap());
-            var visibility = new AllCellsVisible();
+            var visibility = new Templates.AllCellsVisible();
             var cellFactory = new CellFactory(identifierProvider, manualValues);
             var factory = new EtatFactory(new HTMLEtatModelFactory(), manualValues, visibility, new ColumnFactory(identifierProvider),
                 new RowFactory(identifierProvider, styles, manualValues, new RowPageBreakManager(), visibility, cellFactory));

@@ -5,10 +5,7 @@ using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Serialization;
 using System.Runtime.Remoting.Proxies;
-using System.Text;
 using Commons.Print.PrintEngines;
-using PdfSharp.Pdf.Content;
-using PdfSharp.Pdf.Content.Objects;
 using PdfSharp.Pdf.IO;
 using Xunit;
 using ZENBELIO.Core.Documents.Etats.Formulas;
@@ -38,11 +35,6 @@ namespace ZENBELIO.Tests.MissionExamen
     {
         private const string FacteursQuantitatifs = "main.Facteurs quantitatifs";
 
-        private class AllCellsVisible : ICellVisibilityProvider
-        {
-            public bool IsCellVisible(CellModel cell) { return true; }
-            public event EventHandler ConditionsChanged { add { } remove { } }
-        }
 
         /// <summary>
         /// An interface whose calls return null, but for the members given: the managers the forms
@@ -84,7 +76,7 @@ namespace ZENBELIO.Tests.MissionExamen
             using (var css = typeof(EtatFormulas).Assembly.GetManifestResourceStream("ZENBELIO.Core.Documents.Etats.Models.Styles.css"))
                 new CSSStyleParser().Parse(styles, css);
             var manualValues = new DataHeapManualValueProvider(heap);
-            var visibility = new AllCellsVisible();
+            var visibility = new Templates.AllCellsVisible();
             return new EtatFactory(new HTMLEtatModelFactory(), manualValues, visibility, new ColumnFactory(identifierProvider),
                 new RowFactory(identifierProvider, styles, manualValues, pageBreaks, visibility, new CellFactory(identifierProvider, manualValues)));
         }
@@ -193,7 +185,7 @@ namespace ZENBELIO.Tests.MissionExamen
             {
                 using (var pdf = PdfReader.Open(path, PdfDocumentOpenMode.Import))
                 {
-                    var text = PageText(pdf.Pages[0]);
+                    var text = Print.PrintTests.PageText(pdf.Pages[0]);
                     Assert.Contains("Feuille de travail", text);
                     Assert.Contains("420", text);
                     Assert.Contains("Seuil de signification", text);
@@ -205,23 +197,6 @@ namespace ZENBELIO.Tests.MissionExamen
             finally
             {
                 File.Delete(path);
-            }
-        }
-
-        private static string PageText(PdfSharp.Pdf.PdfPage page)
-        {
-            var text = new StringBuilder();
-            Collect(ContentReader.ReadContent(page), text);
-            return text.ToString();
-        }
-
-        private static void Collect(CSequence sequence, StringBuilder text)
-        {
-            foreach (CObject item in sequence)
-            {
-                if (item is CString) text.Append(((CString)item).Value);
-                else if (item is COperator) Collect(((COperator)item).Operands, text);
-                else if (item is CSequence) Collect((CSequence)item, text);
             }
         }
 

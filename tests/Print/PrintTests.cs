@@ -44,7 +44,8 @@ namespace ZENBELIO.Tests.Print
             return document;
         }
 
-        private static string PageText(PdfSharp.Pdf.PdfPage page)
+        /// <summary>The text a PDF page shows (the tests that print to PDF share it).</summary>
+        internal static string PageText(PdfSharp.Pdf.PdfPage page)
         {
             var text = new StringBuilder();
             Collect(ContentReader.ReadContent(page), text);

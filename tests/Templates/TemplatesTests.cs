@@ -18,15 +18,17 @@ namespace ZENBELIO.Tests.Templates
     /// The statement templates and the style sheet that 016 embeds (016_ZENBELIOCore/resources),
     /// read the way the program reads them: HTMLEtatModelFactory, CSSStyleParser, EtatFactory.
     /// </summary>
+    /// <summary>Shows every cell of a template (the tests that build statements share it).</summary>
+    internal sealed class AllCellsVisible : ICellVisibilityProvider
+    {
+        public bool IsCellVisible(CellModel cell) { return true; }
+        public event EventHandler ConditionsChanged { add { } remove { } }
+    }
+
     public class TemplatesTests
     {
         private const string Prefix = "ZENBELIO.Core.Documents.Etats.Models.";
 
-        private class AllCellsVisible : ICellVisibilityProvider
-        {
-            public bool IsCellVisible(CellModel cell) { return true; }
-            public event EventHandler ConditionsChanged { add { } remove { } }
-        }
 
         private static string Root
         {
