@@ -212,7 +212,8 @@ namespace ZENBELIO.UI.Chiffrier
             ResumeLayout(false);
         }
 
-        private static void AddRow(TableLayoutPanel panel, string caption, Control control)
+        /// <summary>A caption and its field on one row of a two-column layout (the fixed-asset calculator uses it too).</summary>
+        internal static void AddRow(TableLayoutPanel panel, string caption, Control control)
         {
             control.Dock = DockStyle.Fill;
             panel.Controls.Add(new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left });

@@ -138,12 +138,12 @@ namespace ZENBELIO.UI.Chiffrier
             var fields = new TableLayoutPanel { ColumnCount = 2, Dock = DockStyle.Fill, Padding = new Padding(6) };
             fields.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 190));
             fields.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
-            AddRow(fields, "Description", textBoxDescription);
-            AddRow(fields, "Date d'acquisition", dateTimePickerAcquisition);
-            AddRow(fields, "Taux d'amortissement", textBoxTaux);
-            AddRow(fields, "Coût", textBoxCout);
-            AddRow(fields, "Coût de disposition", textBoxCoutDisposition);
-            AddRow(fields, "Amortissement de disposition", textBoxAmmDisposition);
+            CalculateurEmpruntDialog.AddRow(fields, "Description", textBoxDescription);
+            CalculateurEmpruntDialog.AddRow(fields, "Date d'acquisition", dateTimePickerAcquisition);
+            CalculateurEmpruntDialog.AddRow(fields, "Taux d'amortissement", textBoxTaux);
+            CalculateurEmpruntDialog.AddRow(fields, "Coût", textBoxCout);
+            CalculateurEmpruntDialog.AddRow(fields, "Coût de disposition", textBoxCoutDisposition);
+            CalculateurEmpruntDialog.AddRow(fields, "Amortissement de disposition", textBoxAmmDisposition);
             fields.Controls.Add(checkBoxPartielle);
             fields.SetColumnSpan(checkBoxPartielle, 2);
             fields.Controls.Add(labelMessage);
@@ -167,13 +167,6 @@ namespace ZENBELIO.UI.Chiffrier
             StartPosition = FormStartPosition.CenterParent;
             Text = "Calculateur d'immobilisation";
             ResumeLayout(false);
-        }
-
-        private static void AddRow(TableLayoutPanel panel, string caption, Control control)
-        {
-            control.Dock = DockStyle.Fill;
-            panel.Controls.Add(new Label { Text = caption, AutoSize = true, Anchor = AnchorStyles.Left });
-            panel.Controls.Add(control);
         }
     }
 }
