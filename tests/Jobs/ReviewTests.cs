@@ -144,8 +144,9 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Job 48: the licence dialog's Fermer keeps the key typed in as icca<year>.lic in the
-        // common data folder, where the check reads it; a key that is not the firm's stays refused.
+        // Job 48: the licence dialog, shown modally as the ? menu does, closes through Fermer and gives the
+        // other windows back; Fermer keeps the key typed in as icca<year>.lic in the common data folder,
+        // where the check reads it; a key that is not the firm's stays refused.
         [Fact]
         public void LicenceDialogKeepsTheKeyInTheCommonDataFolderAndTheCheckStaysInForce()
         {
@@ -154,10 +155,16 @@ namespace ZENBELIO.Tests.Jobs
             try
             {
                 var config = (ZENBELIOConfigManager)ProgramContainer.Shared.Resolve<IGEFConfigManager>();
+                using (var mainWindow = new System.Windows.Forms.Form())
                 using (var input = new MELicenceInput(commonData, "Cabinet Tremblay", "2026", config))
+                using (var timer = new Timer { Interval = 300 })
                 {
+                    mainWindow.Show();
                     ((TextBox)typeof(MELicenceInput).GetField("txtLicence", Private).GetValue(input)).Text = "clé saisie";
-                    typeof(MELicenceInput).GetMethod("btnFermer_Click", Private).Invoke(input, new object[] { null, EventArgs.Empty });
+                    timer.Tick += (s, e) => { timer.Stop(); ((Button)typeof(MELicenceInput).GetField("btnFermer", Private).GetValue(input)).PerformClick(); };
+                    input.Shown += (s, e) => timer.Start();
+                    input.ShowDialog();
+                    Assert.True(mainWindow.Enabled);
                 }
                 Assert.Equal("clé saisie", File.ReadAllText(Path.Combine(commonData, "icca2026.lic")));
                 Assert.False(MELicenceTool.isLicenced(commonData, "Cabinet Tremblay", "2026"));

@@ -80,7 +80,7 @@ namespace ZENBELIO.Documents.MissionExamen.UI
             {
                 MELicenceTool.CreateLicence(path, txtLicence.Text, activeYear);
             }
-            Dispose();
+            Close();
         }
 
         /// <summary>
