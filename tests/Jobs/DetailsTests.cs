@@ -12,6 +12,7 @@ using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Managers;
+using ZENBELIO.Core.Documents.Etats;
 using ZENBELIO.Tests.Converter;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.UI.Chiffrier;
@@ -94,27 +95,32 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         [Fact]
-        public void Bilan_off_by_one_rounding_unit_plans_and_writes_a_cent_move_between_expense_lines()
+        public void Bilan_off_by_rounding_units_balances_once_the_cent_moves_are_written()
         {
             WithNewClient((container, chiffrier) =>
             {
-                SousLigne(chiffrier, "100100").BalanceVerificationDebit = new Montant(100.40);
-                SousLigne(chiffrier, "120100").BalanceVerificationDebit = new Montant(50.40);
-                SousLigne(chiffrier, "400050").BalanceVerificationCredit = new Montant(182.50);
-                SousLigne(chiffrier, "510200").BalanceVerificationDebit = new Montant(10.40);
-                SousLigne(chiffrier, "510600").BalanceVerificationDebit = new Montant(10.40);
-                SousLigne(chiffrier, "510800").BalanceVerificationDebit = new Montant(10.90);
-                var balancer = new BilanBalanceManager(container.Resolve<EtatFormulas>(), container.Resolve<IChiffrierManager>());
+                SousLigne(chiffrier, "100100").BalanceVerificationDebit = new Montant(300.40);
+                SousLigne(chiffrier, "120100").BalanceVerificationDebit = new Montant(100.40);
+                SousLigne(chiffrier, "215100").BalanceVerificationCredit = new Montant(142.55);
+                SousLigne(chiffrier, "600100").BalanceVerificationCredit = new Montant(300.50);
+                SousLigne(chiffrier, "710100").BalanceVerificationDebit = new Montant(10.25);
+                SousLigne(chiffrier, "714500").BalanceVerificationDebit = new Montant(10.80);
+                SousLigne(chiffrier, "719500").BalanceVerificationDebit = new Montant(10.30);
+                SousLigne(chiffrier, "714000").BalanceVerificationDebit = new Montant(10.90);
+                var etat = container.Resolve<EtatFormulas>();
+                Func<string, Montant> total = ligne => etat.GetCell(EtatTypes.Bilan, "main", ligne, "Courant").GetValue<Montant>();
+                var balancer = new BilanBalanceManager(etat, container.Resolve<IChiffrierManager>());
 
                 var actions = balancer.Balance();
                 Assert.True(actions.Possible);
-                var move = actions.Moves.Single();
-                Assert.Equal("510800", move.Source.NoLigne);
+                Assert.Equal(new[] { 0.21, 0.19, 0.07 }, actions.Moves.Select(m => Math.Round(m.Decimals.Value, 2)));
                 balancer.ApplyBalanceActions(actions);
 
-                // The cents go to the line below .5 through labelled details; the expenses keep their total.
-                Assert.Equal(10.51, SousLigne(chiffrier, "510200").Courant.Value, 2);
-                Assert.Equal(31.70, chiffrier.Lignes.Where(l => l.NoLigne.StartsWith("510")).Sum(l => l.SousLignes.Sum(sl => sl.Courant.Value)), 2);
+                // The cents go through labelled details; the expenses keep their total, and the
+                // retained earnings follow the results as shown, so the bilan balances.
+                Assert.Equal(10.51, SousLigne(chiffrier, "719500").Courant.Value, 2);
+                Assert.Equal(42.25, new[] { "710100", "714500", "719500", "714000" }.Sum(n => SousLigne(chiffrier, n).Courant.Value), 2);
+                Assert.Equal(total("Total Actif"), total("Total Passif Capitaux"));
             });
         }
 

@@ -58,7 +58,7 @@ namespace ZENBELIO.Tests.Statements
 
             Assert.Equal(new Montant(7000), Cell(EtatTypes.Resultat, "main", "Benefice net", "Courant"));
             // The statement of retained earnings adds the net income of the results statement;
-            // the balance sheet reads the worksheet, whose net income line holds the same result.
+            // the balance sheet shows its closing balance.
             Assert.Equal(new Montant(11000), Cell(EtatTypes.BNR, "main", "Solde fin", "Courant"));
             Assert.Equal(new Montant(11000), Cell(EtatTypes.Bilan, "main.Capitaux", "Benefices non repartis", "Courant"));
         }

@@ -92,11 +92,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             Ligne("main.Autres passifs", "Impots futurs passif LT", ImpotsFutursPassifLt);
             SousTotal("Sous total passif LT", "main.Autres passifs");
 
-            // Capitaux propres: share capital and the retained earnings of the worksheet (its
-            // net income line already holds the result of the period).
+            // Capitaux propres: share capital and the retained earnings at the end of the period as
+            // the statement of retained earnings shows them (opening balance and the net income of
+            // the results statement, each rounded as shown).
             Ligne("main.Capitaux", "Capital-actions", CapitalActions);
             Ligne("main.Capitaux", "Billets actionnaires", BilletsActionnaires);
-            Ligne("main.Capitaux", "Benefices non repartis", Benefices);
+            Somme("Capitaux.Benefices non repartis", new[] { Etat.GetCell(EtatTypes.BNR, "main", "Solde fin", "Courant"), Etat.GetCell(EtatTypes.BNR, "main", "Solde fin", "Precedent") });
             Ligne("main.Capitaux", "Surplus d'apport", SurplusApport);
             SousTotal("Sous total capitaux", "main.Capitaux");
 
