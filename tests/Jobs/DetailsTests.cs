@@ -151,6 +151,9 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
+        private static Montant Bilan(IContainer container, string section, string row) =>
+            container.Resolve<EtatFormulas>().GetCell(ZENBELIO.Core.Documents.Etats.EtatTypes.Bilan, section, row, "Courant").GetValue<Montant>();
+
         [Fact]
         public void Fixed_asset_at_20_percent_depreciates_a_fifth_of_its_cost()
         {
@@ -211,6 +214,25 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.Null(covering);
                 Assert.Equal(1, requests);
                 Assert.Equal(acquisition, immo.DateAcquisition);
+            });
+        }
+
+        /// <summary>Job 29: the current portion the loan calculator gives a debt stands on the current-liabilities
+        /// side of the Bilan and comes off the long-term debt.</summary>
+        [Fact]
+        public void Loan_current_portion_stands_with_the_current_liabilities()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                var dette = NewDebt(chiffrier, new Montant(50000), Montant.Zero);
+                dette.CapitalPortionCT1 = new Montant(9338.69);
+                SousLigne(chiffrier, "250200").BalanceVerificationCredit = new Montant(50000);
+                SousLigne(chiffrier, "100100").BalanceVerificationDebit = new Montant(50000);
+
+                Assert.Equal(9339, Bilan(container, "main.Passif", "Dette LT echeant").Value);
+                Assert.Equal(9339, Bilan(container, "main", "Sous total passif CT").Value);
+                Assert.Equal(40661, Bilan(container, "main.Autres passifs", "Dette long terme").Value);
+                Assert.Equal(Bilan(container, "main", "Total Actif"), Bilan(container, "main", "Total Passif Capitaux"));
             });
         }
 
