@@ -154,18 +154,29 @@ namespace ZENBELIO.Tests.Jobs
         private static Montant Bilan(IContainer container, string section, string row) =>
             container.Resolve<EtatFormulas>().GetCell(ZENBELIO.Core.Documents.Etats.EtatTypes.Bilan, section, row, "Courant").GetValue<Montant>();
 
+        /// <summary>Jobs 30 and 34: the depreciation the details compute is posted by the automatic entry
+        /// (expense debited, the asset's accumulated-depreciation sub-line credited) and the Bilan shows the
+        /// fixed assets net of it.</summary>
         [Fact]
         public void Fixed_asset_at_20_percent_depreciates_a_fifth_of_its_cost()
         {
             WithNewClient((container, chiffrier) =>
             {
-                var immo = (DetailImmobilisation)chiffrier.Lignes["176900"].SousLignes.First().Details.CreateDetail("Tracteur");
+                var sousLigne = chiffrier.Lignes["176900"].SousLignes.First();
+                var immo = (DetailImmobilisation)sousLigne.Details.CreateDetail("Tracteur");
                 immo.Taux = TauxAmortissement.Parse("20 %");
                 immo.CoutAnP = new Montant(50000);
                 Assert.Equal(10000, immo.AmmDepense.Value);
 
                 immo.Taux = TauxAmortissement.Parse("5 ans");
                 Assert.Equal(10000, immo.AmmDepense.Value);
+
+                sousLigne.BalanceVerificationDebit = new Montant(50000);
+                SousLigne(chiffrier, "321000").BalanceVerificationCredit = new Montant(50000);
+                var ac = chiffrier.Lignes["176900"].SousLignes.OfType<SousLigneAcImmo>().Single();
+                Assert.Equal(10000, ac.CourantCredit.Value);
+                Assert.Equal(40000, Bilan(container, "main.Autres actifs", "Immobilisations corporelles").Value);
+                Assert.Equal(Bilan(container, "main", "Total Actif"), Bilan(container, "main", "Total Passif Capitaux"));
             });
         }
 
