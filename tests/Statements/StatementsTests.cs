@@ -54,13 +54,14 @@ namespace ZENBELIO.Tests.Statements
         {
             Solde("330500", -4000);    // solde au début
             Solde("600100", -10000);   // ventes
+            Solde("400050", -2000);    // ventes diverses (job 37: a revenue line of every revenue section is read)
             Solde("714000", 3000);     // loyer
 
-            Assert.Equal(new Montant(7000), Cell(EtatTypes.Resultat, "main", "Benefice net", "Courant"));
+            Assert.Equal(new Montant(9000), Cell(EtatTypes.Resultat, "main", "Benefice net", "Courant"));
             // The statement of retained earnings adds the net income of the results statement;
             // the balance sheet shows its closing balance.
-            Assert.Equal(new Montant(11000), Cell(EtatTypes.BNR, "main", "Solde fin", "Courant"));
-            Assert.Equal(new Montant(11000), Cell(EtatTypes.Bilan, "main.Capitaux", "Benefices non repartis", "Courant"));
+            Assert.Equal(new Montant(13000), Cell(EtatTypes.BNR, "main", "Solde fin", "Courant"));
+            Assert.Equal(new Montant(13000), Cell(EtatTypes.Bilan, "main.Capitaux", "Benefices non repartis", "Courant"));
         }
 
         [Fact]
