@@ -87,6 +87,17 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
+        /// The accounting package prints the statements that are activated (DocumentPrintFactory):
+        /// a company with share capital gets its retained earnings, not a partners' capital statement.
+        /// </summary>
+        [Fact]
+        public void CompanyPrintsNoPartnersCapital()
+        {
+            Assert.True(etats.GetEtat(EtatTypes.BNR).Activated);
+            Assert.False(etats.GetEtat(EtatTypes.CapitalAssocies).Activated);
+        }
+
+        /// <summary>
         /// Every formula provider the EtatsManager names finds, in its template, each cell, row and
         /// column it gives a formula to (EtatFactory takes the formulas it places out of the provider,
         /// so what stays behind names an id the template lacks).

@@ -53,10 +53,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 			// donnees communes
 			this.provider.SetEtat(
 				new Activated {
-				Method = () => (Entreprise.ImprimerBnr && (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action
+				Method = () => (Entreprise.ImprimerBnr && (Entreprise.EntiteJuridique == EntiteJuridique.Societe_Nom_Collectif
 					|| Entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation
-					|| Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action
-					|| Entreprise.EntiteJuridique == EntiteJuridique.Co_Exploitation))
+					|| Entreprise.EntiteJuridique == EntiteJuridique.Societe_Participation
+					|| Entreprise.EntiteJuridique == EntiteJuridique.Societe_Commandite))
 				},
 				new Titre {
 				Method = () =>
