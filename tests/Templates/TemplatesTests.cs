@@ -57,8 +57,7 @@ namespace ZENBELIO.Tests.Templates
             Assert.Empty(names.Where(n => !File.Exists(Path.Combine(Resources, n))));
         }
 
-        [Fact]
-        public void EveryTemplateBuildsWithAStyleForEachRow()
+        private static EtatFactory Factory()
         {
             var styles = new StyleRepository();
             using (var css = File.OpenRead(Path.Combine(Resources, Prefix + "Styles.css")))
@@ -66,8 +65,14 @@ namespace ZENBELIO.Tests.Templates
             var identifierProvider = new IdentifierProvider();
             var manualValues = new DataHeapManualValueProvider(new SimpleDataHeap());
             var visibility = new AllCellsVisible();
-            var factory = new EtatFactory(new HTMLEtatModelFactory(), manualValues, visibility, new ColumnFactory(identifierProvider),
+            return new EtatFactory(new HTMLEtatModelFactory(), manualValues, visibility, new ColumnFactory(identifierProvider),
                 new RowFactory(identifierProvider, styles, manualValues, new RowPageBreakManager(), visibility, new CellFactory(identifierProvider, manualValues)));
+        }
+
+        [Fact]
+        public void EveryTemplateBuildsWithAStyleForEachRow()
+        {
+            var factory = Factory();
 
             var files = Directory.GetFiles(Resources, Prefix + "*.htm");
             Assert.True(files.Length > 90);
@@ -92,6 +97,23 @@ namespace ZENBELIO.Tests.Templates
                 }
             }
             Assert.Empty(failures);
+        }
+
+        /// <summary>
+        /// A printed row lays its cells side by side by their own widths (EtatRowElement): each row
+        /// of the capital-cost schedule has the cells and widths of its header, so every amount
+        /// stands under its column.
+        /// </summary>
+        [Fact]
+        public void CapitalCostScheduleRowsKeepTheHeaderColumns()
+        {
+            Etat etat;
+            using (var stream = File.OpenRead(Path.Combine(Resources, Prefix + "Fiscal.Fisc_Cedule.htm")))
+                etat = Factory().BuildEtat(stream, new FormulasProvider(), new Document("Fisc_Cedule", "Etat"));
+            var widths = etat.Rows.Select(r => string.Join(" ", r.Cells.Select(c => c.Width(VisibleState.Printer).ToString("0.000")))).ToList();
+
+            Assert.Equal(6, widths.Count);
+            Assert.All(widths, w => Assert.Equal(widths[0], w));
         }
     }
 }
