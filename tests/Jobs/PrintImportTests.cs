@@ -25,6 +25,8 @@ using ZENBELIO.Core.Print.FeuillesTravail.Chiffrier;
 using ZENBELIO.Core.Print.FeuillesTravail.Regularisations;
 using ZENBELIO.Core.Print.Formulaires;
 using ZENBELIO.Core.Print.Formulaires.TEDF;
+using ZENBELIO.Core.ImportExport.Export.TEDF;
+using ZENBELIO.Data.Types;
 using ZENBELIO.Data.Agricole.Contingents;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Entreprises.Clients;
@@ -256,11 +258,23 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
+        /// <summary>
+        /// Job 68: the TEDF prints; the balance-sheet equation takes the liabilities and the profit
+        /// credit-positive (the model's Passif and Avoir sections are PosteInverse).
+        /// </summary>
         [Fact]
         public void TEDFPrints()
         {
             WithNewFile(container =>
             {
+                var chiffrier = container.Resolve<IChiffrierManager>().Chiffrier;
+                ((DetailDefault)chiffrier.Lignes["100100"].SousLignes.First().Details.CreateDetail("Caisse")).Debit = 1000;
+                ((DetailDefault)chiffrier.Lignes["215100"].SousLignes.First().Details.CreateDetail("Fournisseur")).Credit = 400;
+                ((DetailDefault)chiffrier.Lignes["600100"].SousLignes.First().Details.CreateDetail("Ventes")).Credit = 600;
+                var equation = new TEDFEquationBilan(chiffrier);
+                Assert.Equal(new Montant(400), equation.Passif);
+                Assert.Equal(new Montant(600), equation.Benefice);
+                Assert.Equal(new Montant(600), equation.BeneficeCTB);
                 var factory = container.Resolve<TEDFPrintFactory>();
                 Assert.False(Run(factory.PrintEquations()).Empty);
                 Assert.False(Run(factory.PrintCompileStocks()).Empty);

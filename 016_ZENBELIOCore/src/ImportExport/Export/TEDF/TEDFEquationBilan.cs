@@ -10,7 +10,8 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
     /// (lines 1xxxxx), liabilities (2xxxxx) and equity (3xxxxx) without the year's profit lines.
     /// Benefice is the profit the balance sheet implies (assets - liabilities - equity), printed
     /// beside BeneficeCTB, the profit carried on the equity profit lines (as in
-    /// TEDFEquationResultats).
+    /// TEDFEquationResultats). The model marks the Passif and Avoir sections PosteInverse, so their
+    /// Courant is already credit-positive and every side sums Courant.
     /// </summary>
     public class TEDFEquationBilan
     {
@@ -24,10 +25,10 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 
         public TEDFEquationBilan(IChiffrier _chiffrier)
         {
-            Actif = Somme(SousLignes(_chiffrier, l => l.NoLigne.StartsWith("1")), false);
-            Passif = Somme(SousLignes(_chiffrier, l => l.NoLigne.StartsWith("2")), true);
-            Capitaux = Somme(SousLignes(_chiffrier, l => l.NoLigne.StartsWith("3") && !LignesBenefice.Contains(l.NoLigne)), true);
-            BeneficeCTB = Somme(SousLignes(_chiffrier, l => LignesBenefice.Contains(l.NoLigne)), true);
+            Actif = Somme(SousLignes(_chiffrier, l => l.NoLigne.StartsWith("1")));
+            Passif = Somme(SousLignes(_chiffrier, l => l.NoLigne.StartsWith("2")));
+            Capitaux = Somme(SousLignes(_chiffrier, l => l.NoLigne.StartsWith("3") && !LignesBenefice.Contains(l.NoLigne)));
+            BeneficeCTB = Somme(SousLignes(_chiffrier, l => LignesBenefice.Contains(l.NoLigne)));
         }
 
         private static IEnumerable<ISousLigne> SousLignes(IChiffrier _chiffrier, System.Func<ILigne, bool> _filtre)
@@ -35,11 +36,11 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
             return _chiffrier.Lignes.Where(l => l.NoLigne.Length == 6 && _filtre(l)).SelectMany(l => l.SousLignes);
         }
 
-        private static Montant Somme(IEnumerable<ISousLigne> _sousLignes, bool _inverse)
+        private static Montant Somme(IEnumerable<ISousLigne> _sousLignes)
         {
             Montant total = Montant.Zero;
             foreach (ISousLigne sl in _sousLignes)
-                total += _inverse ? sl.CourantInverse : sl.Courant;
+                total += sl.Courant;
             return total;
         }
     }
