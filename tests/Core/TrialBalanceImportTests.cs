@@ -62,7 +62,8 @@ namespace ZENBELIO.Tests.Core
         {
             Importer importer = ImporterFactory.Instance.Create("Avantage");
             string line = "1000".PadRight(7) + "Encaisse".PadRight(40) + "75.25".PadLeft(15) + "".PadLeft(18);
-            string file = Write("bv.txt", line + "\r\n");
+            // The title line, shorter than the code and description columns, is no account.
+            string file = Write("bv.txt", "BALANCE DE VERIFICATION AU 31/12/2025\r\n" + line + "\r\n");
 
             var item = importer.Import(file).Single();
 

@@ -9,7 +9,8 @@ namespace ZENBELIO.Core.ImportExport.Import.TrialBalance.Parser
     /// <summary>
     /// Reads the accounts of a trial balance text file laid out as the configuration says, after
     /// the header lines. Each column is cut at its separator, in order, or by its width when the
-    /// columns have fixed widths (the last one then takes the rest of the line). A line becomes an account when every column is
+    /// columns have fixed widths (the last one then takes the rest of the line; a column is found
+    /// when the line reaches its start). A line becomes an account when every column is
     /// found, the account code is not empty and each amount is empty or a number; other lines
     /// (titles, headers, totals) are skipped. A DebitCreditItem column holds a signed balance:
     /// positive is a debit, negative a credit.
@@ -65,7 +66,7 @@ namespace ZENBELIO.Core.ImportExport.Import.TrialBalance.Parser
                 {
                     int width = last ? line.Length - position : Math.Min(column.Width, line.Length - position);
                     text = line.Substring(position, width);
-                    position += width;
+                    position += column.Width;
                 }
                 else
                 {
