@@ -217,7 +217,16 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.True(Run(chiffrier.BuildDocumentComplet()).Pages.Count() > 1);
                 var feuilles = container.Resolve<IFeuilleMaitresseManager>().FeuillesMaitresses;
                 var feuillesMaitresses = container.Resolve<IFeuilleMaitressePrintFactory>();
-                Assert.False(Run(feuillesMaitresses.Build(feuilles)).Empty);
+                // The lead sheets (landscape) are previewed and printed on paper turned, as PrintManager
+                // prints with PDF mode off.
+                Document leadSheets = Run(feuillesMaitresses.Build(feuilles));
+                Assert.False(leadSheets.Empty);
+                var engine = new Commons.Print.PrintEngines.PrintDocumentEngine(leadSheets, new PrinterSettings(), 100);
+                var preview = new PreviewPrintController();
+                engine.PrintDocument.PrintController = preview;
+                engine.Print();
+                Assert.True(engine.PrintDocument.DefaultPageSettings.Landscape);
+                Assert.All(preview.GetPreviewPageInfo(), p => Assert.True(p.Image.Width > p.Image.Height));
                 Assert.False(Run(feuillesMaitresses.BuildIndex(feuilles, container.Resolve<IEntrepriseClientManager>().EntrepriseClient)).Empty);
                 Assert.False(Run(container.Resolve<EtatPrintFactory>().BuildDocument(EtatTypes.Fisc_Cedule_Federale, PrintOptions.ForcePrint)).Empty);
             });

@@ -1,4 +1,5 @@
 using System.Drawing.Printing;
+using System.Linq;
 using Commons.Print.Documents;
 using Commons.Print.Printers;
 
@@ -19,6 +20,10 @@ namespace Commons.Print.PrintEngines
             this.dpi = dpi;
             printDocument = new PrintDocument { PrinterSettings = printerSettings, DocumentName = document.Name ?? string.Empty };
             printDocument.DefaultPageSettings.PaperSize = document.PaperSize;
+            // Mono prints the whole document on one graphics context made from DefaultPageSettings,
+            // so the first page's orientation is set there too.
+            Page first = document.Pages.FirstOrDefault();
+            printDocument.DefaultPageSettings.Landscape = first != null && first.PageProperties.Layout == PageLayout.Landscape;
             printDocument.BeginPrint += (sender, e) => InitializeContext();
             printDocument.QueryPageSettings += OnQueryPageSettings;
             printDocument.PrintPage += OnPrintPage;
@@ -46,6 +51,13 @@ namespace Commons.Print.PrintEngines
             if (page != null)
             {
                 e.PageSettings.Landscape = page.PageProperties.Layout == PageLayout.Landscape;
+                // Mono's preview draws each page on its paper size whatever Landscape says: a
+                // landscape page is previewed on the paper turned.
+                if (e.PageSettings.Landscape && printDocument.PrintController.IsPreview)
+                {
+                    e.PageSettings.Landscape = false;
+                    e.PageSettings.PaperSize = new PaperSize(Document.PaperSize.PaperName, Document.PaperSize.Height, Document.PaperSize.Width);
+                }
             }
         }
 
