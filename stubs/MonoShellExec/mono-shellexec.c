@@ -15,6 +15,8 @@
  * when that fails does what the runtime meant to do: run
  * "xdg-open <file> [arguments]" (else gnome-open, else "kfmclient exec") in the
  * working directory, wait for it, and report failure if it exits non-zero.
+ * As Windows' shell does, an address with no scheme that starts with "www."
+ * (and is no file) is handed on as a web address, "http://www...".
  *
  * Build (no -lmono: the symbols come from the running mono executable):
  *   gcc -shared -fPIC -O2 -o libmono-profiler-shellexec.so mono-shellexec.c \
@@ -81,7 +83,7 @@ shell_execute (MonoObject *start_info, ProcInfo *proc_info)
 	MonoError error;
 	MonoObject *handle = start_info;
 	mono_bool ret;
-	char *file, *arguments, *directory, *handler, **extra = NULL;
+	char *file, *url, *arguments, *directory, *handler, **extra = NULL;
 	char *argv [64];
 	int argc = 0, i, status = 0;
 	pid_t pid;
@@ -96,6 +98,12 @@ shell_execute (MonoObject *start_info, ProcInfo *proc_info)
 	file = get_string (start_info, field_file_name);
 	if (file == NULL)
 		return ret;
+	if (strncasecmp (file, "www.", 4) == 0 && access (file, F_OK) != 0 && (url = malloc (strlen (file) + sizeof "http://")) != NULL) {
+		strcpy (url, "http://");
+		strcat (url, file);
+		free (file);
+		file = url;
+	}
 	arguments = get_string (start_info, field_arguments);
 	directory = get_string (start_info, field_directory);
 
