@@ -180,7 +180,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        private static void Raise(Control control, string method, EventArgs e) =>
+        internal static void Raise(Control control, string method, EventArgs e) =>
             typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
                 .Invoke(control, new object[] { e });
 

@@ -174,6 +174,45 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
+        /// Job 70: in the mapping grid, an account's destination typed in an edit started without a
+        /// keystroke (F2, or a click on the active cell) maps the line typed, not the line chosen
+        /// in the edit before.
+        /// </summary>
+        [Fact]
+        public void DestinationTypedAfterAnotherEditIsTheLineMapped()
+        {
+            WithNewFile(container =>
+            {
+                var importManager = container.Resolve<ImportManager>();
+                string file = Path.Combine(Path.GetTempPath(), "bv-" + Guid.NewGuid().ToString("N") + ".csv");
+                File.WriteAllText(file, "GL;Description;Debit;Credit\r\n1000;Encaisse;1500.00;\r\n1200;Clients;800.00;\r\n");
+                ImportTask task = importManager.Create(new ImportTaskConfig { UserId = importManager.DefaultUserId, ImporterId = "SimpleComptable", TrialBalanceFileName = file });
+
+                using (var form = new Form { Width = 1000 })
+                {
+                    var editor = new MappingEditor(task, container.Resolve<IChiffrierManager>(), null) { Dock = DockStyle.Fill };
+                    form.Controls.Add(editor);
+                    form.Show();
+                    var grid = (SourceGrid3.Grid)editor.Controls[0];
+                    foreach (var edit in new[] { Tuple.Create(3, "100100"), Tuple.Create(4, "120100") })
+                    {
+                        Assert.True(grid.Selection.Focus(new SourceGrid3.Position(edit.Item1, 4)));
+                        if (edit.Item1 == 3)
+                            DetailsTests.Raise(grid, "OnKeyPress", new KeyPressEventArgs('1'));
+                        else
+                            DetailsTests.Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.F2));
+                        var textBox = (TextBox)((SourceGrid3.Cells.Editors.EditorControlBase)grid[edit.Item1, 4].Editor).Control.Controls[0];
+                        textBox.Text = edit.Item2;
+                        DetailsTests.Raise(textBox, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
+                    }
+                }
+
+                Assert.Equal(new[] { "100100", "120100" }, task.Items.Select(i => task.Mapping.Get(i).NoLigne));
+                File.Delete(file);
+            });
+        }
+
+        /// <summary>
         /// Job 73: a new file passes every diagnostic; an asset with nothing against it unbalances
         /// the balance sheet, which the diagnostics report as an error.
         /// </summary>

@@ -103,6 +103,9 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
 
     public override void SetEditValue(object editValue)
     {
+      // an edit starts with no choice: the ledger selected in the previous edit is not sent again
+      editor.SelectedItem = null;
+
       // Any value that is not a string shows as empty text.
       editor.Text = editValue as string ?? string.Empty;
     }
