@@ -63,6 +63,14 @@ namespace Commons.Print.PrintEngines
 
         private void OnPrintPage(object sender, PrintPageEventArgs e)
         {
+            if (!printDocument.PrintController.IsPreview)
+            {
+                // A printer's page is drawn in hundredths of an inch through points, which is the
+                // same scale: Mono's PostScript printer graphics draws text in points whatever its
+                // page unit, so with Display the text came out 100/72 larger and further right.
+                e.Graphics.PageUnit = System.Drawing.GraphicsUnit.Point;
+                e.Graphics.ScaleTransform(72f / 100, 72f / 100);
+            }
             if (RemovePrinterHardMargins)
             {
                 e.Graphics.TranslateTransform(-e.PageSettings.HardMarginX, -e.PageSettings.HardMarginY);
