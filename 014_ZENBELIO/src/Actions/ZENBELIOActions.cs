@@ -165,7 +165,7 @@ namespace ZENBELIO.Actions
                         }
                         else
                         {
-                            MessageBox.Show(@"Aucune sauvegarde de la version finale existe.", "ZENBELIO", MessageBoxButtons.OK);
+                            formStatusReporter.Invoke(new Action(() => { MessageBox.Show(@"Aucune sauvegarde de la version finale existe.", "ZENBELIO", MessageBoxButtons.OK); }));
                         }
                     }
                     catch (Exception)
