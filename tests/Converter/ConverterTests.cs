@@ -50,6 +50,16 @@ namespace ZENBELIO.Tests.Converter
         public static string ClientsDirectory => Shared.Resolve<IGEFConfigManager>().Config.AppPaths[AppPaths.Clients];
 
         /// <summary>
+        /// The firm profile read again from its file, as at the program's next start: its
+        /// accountants, institutions and suppliers are then the ones a client picks.
+        /// </summary>
+        public static void ReadCommonDataAgain()
+        {
+            var paths = Shared.Resolve<IGEFConfigManager>().Config.AppPaths;
+            paths.SetPath(AppPaths.CommonData, paths[AppPaths.CommonData]);
+        }
+
+        /// <summary>
         /// Stands for 014's ApplicationStateChanger (a WinForms exe part): keeps the state.
         /// </summary>
         private sealed class ApplicationStateHolder : IApplicationStateChanger
@@ -610,10 +620,12 @@ namespace ZENBELIO.Tests.Converter
             Assert.Equal(ZENBELIO.Data.Entreprises.Clients.NatureActivites.Agricole, client.NatureActivites);
             Assert.Equal("123456789", client.NumerosFederaux.NoEntreprise);
             Assert.Equal("1167891234", client.NumerosProvinciaux.NoNEQ);
-            var compte = Assert.Single(client.ComptesBancaires);
-            Assert.Equal("815-30001-1234567", compte.NoCompte);
-            Assert.Equal("Caisse Desjardins de Lévis", compte.Institution.RaisonSociale);
-            Assert.Equal("Marie Roy", compte.Conseiller.PrenomNom);
+            Assert.Equal(new[] { "815-30001-1234567", "815-30001-7654321" }, client.ComptesBancaires.Select(c => c.NoCompte).OrderBy(n => n).ToArray());
+            foreach (var compte in client.ComptesBancaires)
+            {
+                Assert.Equal("Caisse Desjardins de Lévis", compte.Institution?.RaisonSociale);
+                Assert.Equal("Marie Roy", compte.Conseiller?.PrenomNom);
+            }
             Assert.Equal(new ZENBELIO.Data.Types.Montant(1500), chiffrier.Lignes["100100"].SousLignes.First().BalanceVerificationDebit);
         }
 
@@ -648,24 +660,31 @@ namespace ZENBELIO.Tests.Converter
             // The old platform's automatic stock entry, replaced by the automatic adjustment
             // for a farm.
             client.chiffrier.Regularisations.Items.Add(new OldPlatform::Chiffrier.Regularisations.Regulisation { Description = "Stocks" });
-            client.ComptesBancaires.Add(new OldPlatform::Client.InstitutionsFinancieres.CompteBancaire
-            {
-                NoCompte = "815-30001-1234567",
-                Institution = "Caisse Desjardins de Lévis",
-                Conseiller = "Marie Roy"
-            });
+            // Two accounts at one institution with one adviser.
+            foreach (string noCompte in new[] { "815-30001-1234567", "815-30001-7654321" })
+                client.ComptesBancaires.Add(new OldPlatform::Client.InstitutionsFinancieres.CompteBancaire
+                {
+                    NoCompte = noCompte,
+                    Institution = "Caisse Desjardins de Lévis",
+                    Conseiller = "Marie Roy"
+                });
             return client;
         }
 
         private static readonly OldPlatform::Cabinet.Cabinet OldCabinet = new OldPlatform::Cabinet.Cabinet { RaisonSociale = "Comptables Associés", Province = "Québec", CodePostal = "G6V 1A1" };
 
+        // Job 12: the converted client opens again with its firm's institution and adviser, read
+        // from the firm's data as at the program's next start (a firm of its own for the test).
         [Fact]
         public void OldClientFileConvertsToAClientFileThatOpens()
         {
             string root = Path.Combine(Path.GetTempPath(), "zbconv-" + Guid.NewGuid().ToString("N"));
             string old = Directory.CreateDirectory(Path.Combine(root, "old")).FullName;
+            var paths = ProgramContainer.Shared.Resolve<IGEFConfigManager>().Config.AppPaths;
+            string commonData = paths[AppPaths.CommonData];
             try
             {
+                paths.SetPath(AppPaths.CommonData, Directory.CreateDirectory(Path.Combine(root, "CommonData")).FullName);
                 string clientFile = Path.Combine(old, "Client.data");
                 string cabinetFile = Path.Combine(old, "Cabinet.data");
                 string commonFile = Path.Combine(old, "CommonData.data");
@@ -690,6 +709,7 @@ namespace ZENBELIO.Tests.Converter
                 Assert.Equal(Path.Combine(destination, "TREMB01.g25"), newFile);
                 Assert.False(convertManager.RequiresConversion(newFile));
 
+                ProgramContainer.ReadCommonDataAgain();
                 try
                 {
                     clientManager.Open(newFile, true, null);
@@ -702,6 +722,7 @@ namespace ZENBELIO.Tests.Converter
             }
             finally
             {
+                paths.SetPath(AppPaths.CommonData, commonData);
                 try { Directory.Delete(root, true); } catch (IOException) { }
             }
         }

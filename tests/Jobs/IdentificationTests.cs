@@ -37,16 +37,6 @@ namespace ZENBELIO.Tests.Jobs
             finally { clientManager.Close(); }
         }
 
-        /// <summary>
-        /// The firm profile read again from its file, as at the program's next start: its
-        /// accountants, institutions and suppliers are then the ones a client picks.
-        /// </summary>
-        private static void ReadCommonDataAgain(IContainer container)
-        {
-            var paths = container.Resolve<IGEFConfigManager>().Config.AppPaths;
-            paths.SetPath(AppPaths.CommonData, paths[AppPaths.CommonData]);
-        }
-
         [Fact]
         public void Accountant_bank_account_and_labour_supplier_picked_from_the_firm_come_back_with_the_client_file()
         {
@@ -60,7 +50,7 @@ namespace ZENBELIO.Tests.Jobs
             var fournisseur = common.Cabinet.Fournisseurs.CreateEntreprise();
             fournisseur.RaisonSociale = "Agence " + tag;
             common.Save();
-            ReadCommonDataAgain(container);
+            ProgramContainer.ReadCommonDataAgain();
             comptable = common.Cabinet.Comptables.Single(c => c.Nom == "Gagnon" + tag);
             institution = common.Cabinet.InstitutionsFinancieres.Single(i => i.RaisonSociale == "Caisse " + tag);
             var picked = common.Cabinet.Fournisseurs.Single(f => f.NomFournisseur == "Agence " + tag);

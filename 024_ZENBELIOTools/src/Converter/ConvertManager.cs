@@ -361,9 +361,10 @@ namespace ZENBELIO.Tools.Converter
 
             // Both markers are set to the last stage only after every stage has returned without
             // throwing, so a failure leaves the previous marker and the next run resumes from
-            // there.
+            // there. The firm's data that the stages changed is saved with its marker.
             commonDataManager.FileInformations.ConversionStage = _commonDataStages.Last().Stage;
             clientManager.FileInformations.ConversionStage = _clientStages.Last().Stage;
+            commonDataManager.Save();
             
             if (reporter != null) reporter.SetStatus("Fin de la conversion");
 
