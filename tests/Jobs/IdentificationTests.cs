@@ -148,6 +148,30 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
+        // Job 22: Supprimer hands the owners' list the person (ProprietairesController), who
+        // leaves the shareholders the file saves.
+        [Fact]
+        public void Shareholder_removed_with_Supprimer_does_not_come_back_with_the_client_file()
+        {
+            var entrepriseClientManager = ProgramContainer.Shared.Resolve<IEntrepriseClientManager>();
+            WithNewFile(saveAndReopen =>
+            {
+                var proprietaires = entrepriseClientManager.EntrepriseClient.Proprietaires;
+                foreach (string nom in new[] { "Tremblay", "Gagnon" })
+                {
+                    var personne = new Personne { Nom = nom };
+                    entrepriseClientManager.PersonneProvider.Add(personne);
+                    proprietaires.Create(personne);
+                }
+                saveAndReopen();
+                proprietaires = entrepriseClientManager.EntrepriseClient.Proprietaires;
+                proprietaires.Remove(proprietaires.GetSignataires().Single(p => p.Nom == "Tremblay"));
+
+                saveAndReopen();
+                Assert.Equal(new[] { "Gagnon" }, entrepriseClientManager.EntrepriseClient.Proprietaires.GetSignataires().Select(p => p.Nom).ToArray());
+            });
+        }
+
         [Fact]
         public void Fiscal_rate_and_personal_share_come_back_with_the_client_file()
         {

@@ -95,6 +95,12 @@ namespace ZENBELIO.Data.Entreprises.Clients.Proprietaires
 
         public void Remove(IPersonne _Proprietaire)
         {
+            // An owner given as a plain person (Supprimer) leaves the typed list first.
+            if (_Proprietaire is T typed && GetProprietaires().Contains(_Proprietaire))
+            {
+                Remove(typed);
+                return;
+            }
             lock (this)
             {
                 Signataires.Remove(_Proprietaire);
