@@ -2,8 +2,12 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Commons.DependencyInjection;
+using Commons.FormManagement;
+using Commons.FormManagement.ControlRepository;
+using Commons.FormManagement.DockPanelSuite;
 using Xunit;
 using ZENBELIO.Core.Config;
 using ZENBELIO.Core.Managers;
@@ -14,7 +18,10 @@ using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Fournisseurs;
 using ZENBELIO.Data.Personnes;
 using ZENBELIO.Data.Types;
+using ZENBELIO.Controls.Personnes;
 using ZENBELIO.Tests.Converter;
+using ZENBELIO.UI;
+using ZENBELIO.UI.Personnes;
 
 namespace ZENBELIO.Tests.Jobs
 {
@@ -170,6 +177,36 @@ namespace ZENBELIO.Tests.Jobs
                 saveAndReopen();
                 Assert.Equal(new[] { "Gagnon" }, entrepriseClientManager.EntrepriseClient.Proprietaires.GetSignataires().Select(p => p.Nom).ToArray());
             });
+        }
+
+        // Job 22: a title made with "+" in the person editor joins the firm's titles (which the
+        // firm's data saves and a contact's title is read back from), as in the firm profile.
+        [Fact]
+        public void Title_made_in_the_person_editor_joins_the_firms_titles()
+        {
+            var common = ProgramContainer.Shared.Resolve<ICommonDataManager>();
+            string complet = "Docteur " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var formManager = new FormManager(new BasicControlRepositoryFactory(), new DockPanelFormInitializer());
+            formManager.Configure(new ReviewTests.Configuration(manager => manager.AddModifier<Appellation, AppellationEditor>()));
+            // The title editor, modal, is filled in and accepted as the user does.
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var editor = Application.OpenForms.Cast<Form>().SelectMany(Descendants).OfType<AppellationEditor>().FirstOrDefault();
+                if (editor == null) return;
+                timer.Stop();
+                ((ZENBELIO.Controls.Common.TextControl)editor.Controls.Find("_Complet", true).Single()).Text = complet;
+                Descendants(editor).OfType<DevComponents.DotNetBar.ButtonX>().Single(b => b.Text == "OK").PerformClick();
+            };
+            using (formManager.MainForm)
+            using (timer)
+            using (var personneEditor = new PersonneEditor(formManager, common))
+            {
+                timer.Start();
+                var appellation = Descendants(personneEditor).OfType<AppellationControl>().Single();
+                typeof(AppellationControl).GetMethod("_Control_ButtonCustomClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(appellation, new object[] { null, EventArgs.Empty });
+            }
+            Assert.Contains(common.AppellationProvider.Values, a => a.Complet == complet);
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace ZENBELIO.Tests.Jobs
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        private sealed class Configuration : IFormManagerConfigurationProvider
+        internal sealed class Configuration : IFormManagerConfigurationProvider
         {
             private readonly Action<IConfigurableFormManager> configure;
 

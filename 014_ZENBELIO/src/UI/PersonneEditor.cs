@@ -5,6 +5,7 @@ using Commons.FormManagement;
 using Commons.FormManagement.ObjectManipulation;
 using DevComponents.DotNetBar;
 using ZENBELIO.Controls.Personnes;
+using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Personnes;
 
 namespace ZENBELIO.UI
@@ -17,14 +18,16 @@ namespace ZENBELIO.UI
     public class PersonneEditor : ObjectModifier
     {
         private readonly IFormManager formManager;
+        private readonly ICommonDataManager commonDataManager;
         private PersonneView view;
         private FlowLayoutPanel flowLayoutPanel1;
         private ButtonX btnCancel;
         private ButtonX btnOK;
 
-        public PersonneEditor(IFormManager formManager)
+        public PersonneEditor(IFormManager formManager, ICommonDataManager commonDataManager)
         {
             this.formManager = formManager;
+            this.commonDataManager = commonDataManager;
             InitializeComponent();
             btnOK.Click += BtnOkClick;
             btnCancel.Click += BtnCancelClick;
@@ -58,11 +61,13 @@ namespace ZENBELIO.UI
 
         /// <summary>
         /// A new title (Monsieur, Madame...) asked for from the title list goes to the form
-        /// manager's title editor.
+        /// manager's title editor; one made there joins the firm's titles, as in the firm profile.
         /// </summary>
         private void AppellationCreateRequest(object sender, AppellationEventArgs e)
         {
             e.Appellation = formManager.Create<Appellation>();
+            if (e.Appellation != null)
+                commonDataManager.AppellationProvider.Add(e.Appellation);
         }
 
         private void AppellationEditRequest(object sender, AppellationEventArgs e)
