@@ -8,6 +8,7 @@ using Commons;
 using Commons.DependencyInjection;
 using Commons.Print;
 using Commons.Print.Documents;
+using Commons.Print.PrintEngines;
 using Xunit;
 using ZENBELIO.Core.Config;
 using ZENBELIO.Core.Documents.Etats;
@@ -245,10 +246,46 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
+        // Jobs 26 and 59: a supplier's No. TVQ typed in the firm profile is that supplier's (the box
+        // follows the selected one), is saved with the firm and prints on the labour-cost form
+        // (TP-1086) of a client that paid the supplier.
         [Fact]
-        public void LabourCostFormPrints()
+        public void LabourCostFormPrintsTheSupplierTvqTypedInTheFirmProfile()
         {
-            WithNewFile(container => Assert.False(Run(container.Resolve<FormulairesPrintFactory>().PrintFournisseurs()).Empty));
+            WithNewFile(container =>
+            {
+                var common = container.Resolve<ICommonDataManager>();
+                string tag = Guid.NewGuid().ToString("N").Substring(0, 6), tvq = "1234567890TQ" + tag;
+                var agence = common.Cabinet.Fournisseurs.CreateEntreprise();
+                agence.RaisonSociale = "Agence " + tag;
+                var autre = common.Cabinet.Fournisseurs.CreateEntreprise();
+                // The address boxes of the view need the controllers' providers (set once per run).
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ZENBELIO.Tests.Controls.ControlsTests).TypeHandle);
+                using (var view = new ZENBELIO.Controls.Entreprises.Fournisseurs.EntrepriseFournisseurView())
+                {
+                    var noTvq = (ZENBELIO.Controls.Common.TextControl)view.Controls.Find("_NoTvq", true).Single();
+                    view.Fournisseur = agence;
+                    noTvq.Text = tvq;
+                    view.Fournisseur = autre;
+                    Assert.Equal(string.Empty, noTvq.Text);
+                }
+                common.Save();
+                ProgramContainer.ReadCommonDataAgain();
+                var picked = common.Cabinet.Fournisseurs.Single(f => f.NomFournisseur == "Agence " + tag);
+                container.Resolve<IEntrepriseClientManager>().EntrepriseClient.FournisseursTravaux.Create(picked).Montant = new ZENBELIO.Data.Types.Montant(2500);
+
+                string path = Path.Combine(Path.GetTempPath(), "zenbelio-tp1086-" + tag + ".pdf");
+                new PdfDocumentPrintEngine(new PrinterSettings(), Run(container.Resolve<FormulairesPrintFactory>().PrintFournisseurs())) { FilePath = path }.Print();
+                try
+                {
+                    using (var pdf = PdfSharp.Pdf.IO.PdfReader.Open(path, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import))
+                        Assert.Contains(tvq, string.Concat(pdf.Pages.Cast<PdfSharp.Pdf.PdfPage>().Select(Print.PrintTests.PageText)));
+                }
+                finally
+                {
+                    File.Delete(path);
+                }
+            });
         }
 
         [Fact]

@@ -37,10 +37,18 @@ namespace ZENBELIO.Controls.Entreprises.Fournisseurs
 
             // Must follow InitializeComponent: before it, _RaisonSociale is still null.
             _EntrepriseController.RaisonSocialeCtrl = _RaisonSociale;
+            _NoTvq.TextAccepted += _NoTvq_TextAccepted;
+        }
+
+        void _NoTvq_TextAccepted(object sender, EventArgs e)
+        {
+            if (_EntrepriseController.HasModel)
+                Fournisseur.TVQ = _NoTvq.Text;
         }
 
         void _EntrepriseController_ModelChanged(object sender, EventArgs e)
         {
+            _NoTvq.Text = _EntrepriseController.HasModel ? Fournisseur.TVQ : string.Empty;
             // Without a model, the child views are not updated.
             if (_EntrepriseController.HasModel)
             {
