@@ -309,6 +309,15 @@ namespace DevComponents.DotNetBar.Controls
         public string WatermarkText { get; set; }
         public eWatermarkBehavior WatermarkBehavior { get; set; }
 
+        /// <summary>A row picked from the list writes its text into the box, as Windows does, also when it is
+        /// the row still selected under a box cleared by code (Mono then leaves the box empty).</summary>
+        protected override void OnSelectionChangeCommitted(EventArgs e)
+        {
+            base.OnSelectionChangeCommitted(e);
+            if (DropDownStyle != ComboBoxStyle.DropDownList && SelectedIndex >= 0)
+                Text = GetItemText(SelectedItem);
+        }
+
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
             DrawItemText(this, e);

@@ -6,6 +6,9 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
+using Commons.FormManagement;
+using Commons.FormManagement.ControlRepository;
+using Commons.FormManagement.DockPanelSuite;
 using Commons.FormManagement.Navigation;
 using Ionic.Zip;
 using Xunit;
@@ -74,6 +77,38 @@ namespace ZENBELIO.Tests.Jobs
             finally
             {
                 clientManager.Close();
+            }
+        }
+
+        // Jobs 5 and 6: a client picked from the start page's "Choisir le nom du dossier" list is
+        // the name the open icon reads, the first one too, which the list keeps selected under the
+        // box the page empties once shown.
+        [Fact]
+        public void ClientPickedFromTheStartPageListIsTheNameTheOpenIconReads()
+        {
+            var container = ProgramContainer.Shared;
+            var clientManager = ClientManager;
+            clientManager.New(Path.Combine(ProgramContainer.ClientsDirectory, "SU" + Guid.NewGuid().ToString("N").Substring(0, 8) + clientManager.FileExtension));
+            clientManager.Save();
+            clientManager.Close();
+            var formManager = new FormManager(new BasicControlRepositoryFactory(), new DockPanelFormInitializer());
+            // No recent clients.
+            var recentClients = (RecentClientManager)FormatterServices.GetUninitializedObject(typeof(RecentClientManager));
+            typeof(RecentClientManager).GetField("recentClients", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(recentClients, new RecentClientCollection());
+            using (formManager.MainForm)
+            using (var startPage = new StartPage(container.Resolve<IGEFConfigManager>(), container.Resolve<ConvertManager>(), container.Resolve<IActiveYearProvider>(),
+                clientManager, formManager, null, recentClients, container.Resolve<IApplicationStateChanger>()))
+            {
+                startPage.Show();
+                for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                var box = (ComboBox)startPage.Controls.Find("comboBoxExNomDossierClient", true).Single();
+                Assert.Equal(string.Empty, box.Text);
+
+                // The first row of the open list clicked (the list Mono's combo box drops down).
+                box.DroppedDown = true;
+                object list = typeof(ComboBox).GetField("listbox_ctrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                list.GetType().GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                Assert.Equal(box.GetItemText(box.Items[0]), box.Text);
             }
         }
 
