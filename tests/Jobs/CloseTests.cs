@@ -29,7 +29,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        private static T Find<T>(Control control) where T : Control
+        internal static T Find<T>(Control control) where T : Control
         {
             foreach (Control child in control.Controls)
             {
@@ -39,7 +39,7 @@ namespace ZENBELIO.Tests.Jobs
             return null;
         }
 
-        private static void Pump()
+        internal static void Pump()
         {
             for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
         }

@@ -49,6 +49,19 @@ namespace Commons.FormManagement.DockPanelSuite
             public Pane(IDockContent content, FloatWindow floatWindow, bool show) : base(content, floatWindow, show) { }
             public Pane(IDockContent content, DockPane previousPane, DockAlignment alignment, double proportion, bool show) : base(content, previousPane, alignment, proportion, show) { }
             public Pane(IDockContent content, Rectangle floatWindowBounds, bool show) : base(content, floatWindowBounds, show) { }
+
+            // The tab shown or clicked takes the focus from the tab left, as the dock panel's focus
+            // manager does on Windows; under Mono, which runs no focus manager, the controls of the
+            // tab left raised no Leave and those of a tab shown again no Enter.
+            public override IDockContent ActiveContent
+            {
+                get { return base.ActiveContent; }
+                set
+                {
+                    if (value != null && value != ActiveContent && Contains(value.DockHandler.Form)) ActiveControl = value.DockHandler.Form;
+                    base.ActiveContent = value;
+                }
+            }
         }
 
         private sealed class Float : FloatWindow
