@@ -496,6 +496,10 @@ namespace SourceGrid3
             return base.IsInputKey(keyData);
         }
 
+        /// <summary>Typed characters go to the cells (they start an edit): Mono gives the characters a
+        /// control does not claim to the menus' mnemonics, without Alt.</summary>
+        protected override bool IsInputChar(char charCode) => true;
+
         /// <summary>Raised for every key pressed on the grid, before the cell controllers get it.</summary>
         public new event GridKeyEventHandler KeyDown;
         public new event GridKeyEventHandler KeyUp;
