@@ -68,10 +68,14 @@ namespace ZENBELIO.Controls.Etats
             etatGrid1.FocusDocument(document);
         }
 
+        /// <summary>
+        /// Shown again (its tab), the screen reads the statement's current values: the grid keeps
+        /// each cell's text until UpdateGrid.
+        /// </summary>
         protected override void OnVisibleChanged(EventArgs e)
         {
             base.OnVisibleChanged(e);
-            if (Visible && etatGrid1.Etats != null) etatGrid1.RefreshGrid();
+            if (Visible && etatGrid1.Etats != null) { etatGrid1.RefreshGrid(); etatGrid1.UpdateGrid(); }
         }
 
         #region Component Designer generated code
