@@ -88,13 +88,17 @@ namespace ZENBELIO.Tests.Statements
 
         /// <summary>
         /// The accounting package prints the statements that are activated (DocumentPrintFactory):
-        /// a company with share capital gets its retained earnings, not a partners' capital statement.
+        /// a company with share capital gets its retained earnings, not a partners' capital statement;
+        /// sales with no cost of sales, their revenue not printed in the annex (the default option),
+        /// give no revenue annex (jobs 51, 52 printed it with a blank title and no rows).
         /// </summary>
         [Fact]
         public void CompanyPrintsNoPartnersCapital()
         {
+            Solde("600100", -5000);    // ventes
             Assert.True(etats.GetEtat(EtatTypes.BNR).Activated);
             Assert.False(etats.GetEtat(EtatTypes.CapitalAssocies).Activated);
+            Assert.False(etats.GetEtat(EtatTypes.ChiffreAffaire).Activated);
         }
 
         /// <summary>
