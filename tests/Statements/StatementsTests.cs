@@ -102,6 +102,23 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
+        /// Job 37: the rows the results statement prints carry a French label or none, never
+        /// their row id: the expenses heading above the expenses, the subtotals unlabelled.
+        /// </summary>
+        [Fact]
+        public void ResultsPrintFrenchLabels()
+        {
+            Solde("600100", -5000);    // ventes
+            Solde("710100", 2000);     // salaires (frais d'administration)
+            Solde("765000", 500);      // intérêts et frais bancaires (frais financiers)
+
+            var labels = etats.GetEtat(EtatTypes.Resultat).Rows
+                .Where(r => r.IsVisible(ZENBELIO.Documents.Etats.Formules.VisibleState.PrintVisible) && r.Cells.Any())
+                .Select(r => (r.Cells.First().Value as string ?? "").Replace('\u00A0', ' ').Trim()).Where(l => l != "").ToList();
+            Assert.Equal(new[] { "CHIFFRE D'AFFAIRES", "FRAIS D'EXPLOITATION", "Frais d'administration (annexe A)", "Frais financiers (annexe B)", "BÉNÉFICE D'EXPLOITATION", "BÉNÉFICE NET" }, labels);
+        }
+
+        /// <summary>
         /// Every formula provider the EtatsManager names finds, in its template, each cell, row and
         /// column it gives a formula to (EtatFactory takes the formulas it places out of the provider,
         /// so what stays behind names an id the template lacks).
