@@ -35,6 +35,19 @@ namespace ZENBELIO.Tests.Statements
         [Fact]
         public void BalanceSheetTotalsTheWorksheet()
         {
+            // Every line of a company's worksheet that takes an amount (not the computed short-term
+            // portions and net income) is read by the Bilan, directly or through the results
+            // statement's net income: an amount on any of them against cash keeps it balanced.
+            foreach (var ligne in harness.Chiffrier.Sections.Where(s => s.NoSection != "300000" && s.NoSection != "310000")
+                .SelectMany(s => s).Where(l => l.SousLignes.All(sl => sl is ZENBELIO.Data.Chiffrier.RegularisableSousLigne)).ToList())
+            {
+                var sousLigne = harness.Solde(ligne.NoLigne, 1000);
+                var encaisse = harness.Solde("100100", -1000);
+                Assert.True(Cell(EtatTypes.Bilan, "main", "Total Actif", "Courant") == Cell(EtatTypes.Bilan, "main", "Total Passif Capitaux", "Courant"), ligne.NoLigne + " is left out of the Bilan");
+                sousLigne.BalanceVerificationDebit = Montant.Zero;
+                encaisse.BalanceVerificationCredit = Montant.Zero;
+            }
+
             Solde("114000", 5000);     // placements temporaires
             Solde("120100", 3000);     // créances
             Solde("215100", -2500);    // créditeurs

@@ -18,7 +18,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         private const string SoldeDebut = "330500";
         private const string OperationsApparentes = "331000";
         private const string Dividendes = "333500,334500";
-        private const string Autres = "333000,335000,336000,336500";
+        /// <summary>
+        /// Other movements, with the interest on shareholders' notes (337500) and the contributed
+        /// surplus and other capital section (s338000), which the opening balance
+        /// (SousLigneSoldeDebutActionnaires) counts with the retained earnings.
+        /// </summary>
+        private const string Autres = "333000,335000,336000,336500,337500,s338000";
 
         public static AnneesFormulas Annees { get; set; }
         public static ChiffrierFormulas Chiffrier { get; set; }

@@ -8,6 +8,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
     public partial class BilanFormulasProvider
     {
         private static readonly string[] Colonnes = { "Courant", "Precedent" };
+        private const string StocksLongTerme = "144000";
+        private const string ActifsIncorporels = ActifsIncorporelsLibelle + ", " + ImmoFormulas.ActifIncorporelsVenteSection;
+        private const string CumulResultatEtendu = "s339000, s900000";
 
         /// <summary>
         /// Balance sheet: short-term assets ("main.Actif"), other assets ("main.Autres actifs"),
@@ -42,22 +45,23 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 
             // Autres actifs
             Ligne("main.Autres actifs", "Troupeau reproducteur", TroupeauReproducteur);
+            Ligne("main.Autres actifs", "Stocks long terme", StocksLongTerme);
             Ligne("main.Autres actifs", "Placements", Placements);
+            Ligne("main.Autres actifs", "Placements filiale", PlacementsFiliale);
+            Ligne("main.Autres actifs", "Placements coentreprise", PlacementsCoentreprise);
+            Ligne("main.Autres actifs", "Placements sous influence", PlacementsSousInfluence);
             Ligne("main.Autres actifs", "Effet a recevoir", EffetRecevoir);
             Ligne("main.Autres actifs", "Actifs financiers echeance", ActifsFinanciersEcheance);
             Ligne("main.Autres actifs", "Actifs financiers vente", ActifsFinanciersVente);
+            // Fixed assets and rental buildings at their net value, from the fixed-asset note.
             foreach (string colonne in Colonnes)
             {
-                ICell immos = Etat.GetCell(NoteTypes.NC_Immobilisations_Corporelles, "Main.Corporelles", "Total", "Valeur " + colonne);
-                _provider.SetCell("main.Autres actifs.Immobilisations corporelles." + colonne, new Value<Montant>(() => immos.GetValue<Montant>())
-                {
-                    Register = h => immos.ValueChanged += h,
-                    Unregister = h => immos.ValueChanged -= h
-                });
+                Note("Immobilisations corporelles", "Main.Corporelles", colonne);
+                Note("Immeubles location", "Main.Location", colonne);
             }
             Ligne("main.Autres actifs", "Materiel location", MaterielLocation);
             Ligne("main.Autres actifs", "Biens loues", BiensLoues);
-            Ligne("main.Autres actifs", "Actifs incorporels", ActifsIncorporelsLibelle);
+            Ligne("main.Autres actifs", "Actifs incorporels", ActifsIncorporels);
             Ligne("main.Autres actifs", "Ecart acquisition", SectionEcartAcquisition);
             Ligne("main.Autres actifs", "Impots futurs actif LT", ImpotsFutursActifsLt);
             Ligne("main.Autres actifs", "Autres elements actifs", AutresElementsActifs);
@@ -99,6 +103,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             Ligne("main.Capitaux", "Billets actionnaires", BilletsActionnaires);
             Somme("Capitaux.Benefices non repartis", new[] { Etat.GetCell(EtatTypes.BNR, "main", "Solde fin", "Courant"), Etat.GetCell(EtatTypes.BNR, "main", "Solde fin", "Precedent") });
             Ligne("main.Capitaux", "Surplus d'apport", SurplusApport);
+            Ligne("main.Capitaux", "Ajustement emission", AjustementEmission);
+            Ligne("main.Capitaux", "Cumul resultat etendu", CumulResultatEtendu);
             SousTotal("Sous total capitaux", "main.Capitaux");
 
             Somme("Total Passif Capitaux", C("main", "Sous total passif CT"), C("main", "Sous total passif LT"), C("main", "Sous total capitaux"));
@@ -125,6 +131,16 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                     Unregister = h => Chiffrier.Handler(comptes).LignesChanged -= h
                 });
             }
+        }
+
+        private void Note(string ligne, string section, string colonne)
+        {
+            ICell immos = Etat.GetCell(NoteTypes.NC_Immobilisations_Corporelles, section, "Total", "Valeur " + colonne);
+            _provider.SetCell("main.Autres actifs." + ligne + "." + colonne, new Value<Montant>(() => immos.GetValue<Montant>())
+            {
+                Register = h => immos.ValueChanged += h,
+                Unregister = h => immos.ValueChanged -= h
+            });
         }
 
         private static ICell[] S(string section) => new[] { Etat.GetCell(EtatTypes.Bilan, section, "Courant"), Etat.GetCell(EtatTypes.Bilan, section, "Precedent") };
