@@ -9,6 +9,8 @@ using Xunit;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Details;
+using ZENBELIO.Data.Chiffrier.Regularisations;
+using ZENBELIO.Data.Chiffrier.Regularisations.Automatique;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Core.Documents.Etats.Formulas;
 using ZENBELIO.Managers;
@@ -162,6 +164,9 @@ namespace ZENBELIO.Tests.Jobs
         {
             WithNewClient((container, chiffrier) =>
             {
+                // The switch as a program just started has it: the shared container's switches keep what an
+                // earlier test's conversion or opened file left (ChiffrierDao.Load, ClientStage6 turn them off).
+                container.Resolve<IRegulAutoProvider>().Enable(EcritureDotationsAmortissement.RegulAutoSetting);
                 var sousLigne = chiffrier.Lignes["176900"].SousLignes.First();
                 var immo = (DetailImmobilisation)sousLigne.Details.CreateDetail("Tracteur");
                 immo.Taux = TauxAmortissement.Parse("20 %");
