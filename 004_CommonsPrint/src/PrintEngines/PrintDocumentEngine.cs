@@ -63,6 +63,8 @@ namespace Commons.Print.PrintEngines
 
         private void OnPrintPage(object sender, PrintPageEventArgs e)
         {
+            // Mono hands every printer page the same graphics: each page's transforms are undone after it.
+            System.Drawing.Drawing2D.GraphicsState state = e.Graphics.Save();
             if (!printDocument.PrintController.IsPreview)
             {
                 // A printer's page is drawn in hundredths of an inch through points, which is the
@@ -77,6 +79,7 @@ namespace Commons.Print.PrintEngines
             }
 
             PrintNextPage(new GraphicsPrinter(e.Graphics, dpi));
+            e.Graphics.Restore(state);
             e.HasMorePages = HasMorePages();
         }
     }
