@@ -226,7 +226,7 @@ namespace ZENBELIO.Tests.Jobs
                 var preview = new PreviewPrintController();
                 engine.PrintDocument.PrintController = preview;
                 engine.Print();
-                Assert.True(engine.PrintDocument.DefaultPageSettings.Landscape);
+                Assert.True(engine.PrintDocument.DefaultPageSettings.PaperSize.Width > engine.PrintDocument.DefaultPageSettings.PaperSize.Height);
                 Assert.All(preview.GetPreviewPageInfo(), p => Assert.True(p.Image.Width > p.Image.Height));
                 Assert.False(Run(feuillesMaitresses.BuildIndex(feuilles, container.Resolve<IEntrepriseClientManager>().EntrepriseClient)).Empty);
                 Assert.False(Run(container.Resolve<EtatPrintFactory>().BuildDocument(EtatTypes.Fisc_Cedule_Federale, PrintOptions.ForcePrint)).Empty);

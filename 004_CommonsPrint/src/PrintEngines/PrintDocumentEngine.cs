@@ -21,9 +21,10 @@ namespace Commons.Print.PrintEngines
             printDocument = new PrintDocument { PrinterSettings = printerSettings, DocumentName = document.Name ?? string.Empty };
             printDocument.DefaultPageSettings.PaperSize = document.PaperSize;
             // Mono prints the whole document on one graphics context made from DefaultPageSettings,
-            // so the first page's orientation is set there too.
+            // so the first page's paper is set there too.
             Page first = document.Pages.FirstOrDefault();
-            printDocument.DefaultPageSettings.Landscape = first != null && first.PageProperties.Layout == PageLayout.Landscape;
+            if (first != null && first.PageProperties.Layout == PageLayout.Landscape)
+                printDocument.DefaultPageSettings.PaperSize = TurnedPaper;
             printDocument.BeginPrint += (sender, e) => InitializeContext();
             printDocument.QueryPageSettings += OnQueryPageSettings;
             printDocument.PrintPage += OnPrintPage;
@@ -45,19 +46,21 @@ namespace Commons.Print.PrintEngines
             printDocument.Print();
         }
 
+        private PaperSize TurnedPaper
+        {
+            get { return new PaperSize(Document.PaperSize.PaperName, Document.PaperSize.Height, Document.PaperSize.Width); }
+        }
+
         private void OnQueryPageSettings(object sender, QueryPageSettingsEventArgs e)
         {
             Page page = CurrentPage;
             if (page != null)
             {
-                e.PageSettings.Landscape = page.PageProperties.Layout == PageLayout.Landscape;
-                // Mono's preview draws each page on its paper size whatever Landscape says: a
-                // landscape page is previewed on the paper turned.
-                if (e.PageSettings.Landscape && printDocument.PrintController.IsPreview)
-                {
-                    e.PageSettings.Landscape = false;
-                    e.PageSettings.PaperSize = new PaperSize(Document.PaperSize.PaperName, Document.PaperSize.Height, Document.PaperSize.Width);
-                }
+                // Mono's preview draws each page on its paper size whatever Landscape says, and its
+                // printer pages after the first came out turned back to portrait (cut after the
+                // 2025 column of a lead sheet): a landscape page is set on the paper turned.
+                e.PageSettings.Landscape = false;
+                e.PageSettings.PaperSize = page.PageProperties.Layout == PageLayout.Landscape ? TurnedPaper : Document.PaperSize;
             }
         }
 
