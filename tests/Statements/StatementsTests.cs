@@ -132,6 +132,21 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
+        /// Jobs 40, 44, 53: a client whose one asset is on 177000 Mobilier de bureau, none on 177900
+        /// Logiciels (the capital gain schedule moves the first after the second), opens the
+        /// fiscal summary and the income tax note: every cell of them reads.
+        /// </summary>
+        [Fact]
+        public void OfficeFurnitureAloneOpensTaxSummaryAndNotes()
+        {
+            var logiciels = harness.Chiffrier.Lignes["177900"];
+            logiciels.Remove(logiciels.SousLignes.First());
+            Solde("177000", 12000);    // mobilier de bureau
+            foreach (var document in new[] { EtatTypes.Fisc_Sommaire_Revenus, NoteTypes.NC_Impots_Sur_Benefices })
+                Assert.NotEmpty(etats.GetEtat(document).Rows.SelectMany(r => r.Cells).Select(c => c.Value).ToList());
+        }
+
+        /// <summary>
         /// Every formula provider the EtatsManager names finds, in its template, each cell, row and
         /// column it gives a formula to (EtatFactory takes the formulas it places out of the provider,
         /// so what stays behind names an id the template lacks).

@@ -85,6 +85,11 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas.Utilities
                 {
                     toMove.Add(item);
                 }
+                // A move after no remaining item leaves the items as they were.
+                if (toMove.Count > 0 && operation.OperationType == OrderOperationTypes.After && !items.Except(toMove).Any(i => operation.Destination(i)))
+                {
+                    continue;
+                }
                 foreach (var item in toMove)
                 {
                     items.Remove(item);
