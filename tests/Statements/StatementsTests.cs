@@ -147,6 +147,23 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
+        /// Jobs 38, 52: the annex's creditors and accrued charges add to the Bilan's "Créditeurs et
+        /// frais courus" (222300 among the creditors, 230100 once, among the accrued charges).
+        /// </summary>
+        [Fact]
+        public void PayablesAnnexAddsToBalanceSheet()
+        {
+            Solde("215100", -6200);    // fournisseurs
+            Solde("221100", -1100);    // TPS à payer (taxes de vente au Bilan)
+            Solde("222300", -400);     // créditeurs divers
+            Solde("230100", -300);     // intérêts courus
+            Solde("230500", -1500);    // autres frais courus
+
+            Assert.Equal(new Montant(8400), Cell(EtatTypes.Bilan, "main.Passif", "Crediteurs et frais courus", "Courant"));
+            Assert.Equal(new Montant(8400), Cell(EtatTypes.DebiteursCrediteurs, "main", "Total crediteurs", "Courant") + Cell(EtatTypes.DebiteursCrediteurs, "main", "Total frais courus", "Courant"));
+        }
+
+        /// <summary>
         /// Every formula provider the EtatsManager names finds, in its template, each cell, row and
         /// column it gives a formula to (EtatFactory takes the formulas it places out of the provider,
         /// so what stays behind names an id the template lacks).

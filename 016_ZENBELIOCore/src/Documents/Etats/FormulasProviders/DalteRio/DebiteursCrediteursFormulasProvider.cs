@@ -22,7 +22,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         /// Crediteurs includes 222300, which is also Divers; the sorter below relies on that
         /// overlap to move the 222300 lines after the others.
         /// </summary>
-        private const string Crediteurs = "s215000/217910/221100-221200/222300, 230100";
+        private const string Crediteurs = "s215000/217910/221100-221200";
         private const string FraisCourus = "s230000";
         private const string Divers = "222300";        
 
