@@ -9,6 +9,7 @@ using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Types;
 using ZENBELIO.Core.ImportExport.Export.IGRF;
+using ZENBELIO.Core.ImportExport.Export.TEDF;
 
 using ZENBELIO.Tests.Statements;
 
@@ -75,6 +76,35 @@ namespace ZENBELIO.Tests.Exports
             Assert.Contains("T2125.Ligne8910;3000;;8910", lines);
             // Fields of the definition left without an amount are written as zero.
             Assert.Contains("T2125.Ligne8300;0;;8300", lines);
+        }
+
+        /// <summary>
+        /// Job 68 on a farm client: the TEDF income equation reads every revenue and expense line
+        /// by the TEDF code the model gives it, so revenue less expenses is the worksheet's net
+        /// income (an extraordinary gain, in the expense range, by its sign-inverted code).
+        /// </summary>
+        [Fact]
+        public void TEDFIncomeEquationOfAFarmGivesTheNetIncome()
+        {
+            client.EntrepriseClient.NatureActivites = NatureActivites.Agricole;
+            Solde("400200", -10000);   // ventes de lait, code de l'unité productive
+            Solde("400050", -5000);
+            Solde("461100", -2000);
+            Solde("581800", -200);
+            Solde("796250", -300);
+            Solde("510200", 3000);
+            Solde("501200", 700);
+            Solde("575600", 800);
+            Solde("563200", 1000);
+            Solde("100200", 12500);
+            Solde("215100", -2000);
+
+            var equation = new TEDFEquationResultats(client.EntrepriseClient, harness.Chiffrier);
+
+            Assert.Equal(new Montant(17200), equation.Revenus);
+            Assert.Equal(new Montant(5200), equation.Depenses);
+            Assert.Equal(harness.Chiffrier.Lignes["302000"].Courant, equation.Benefice);
+            Assert.Equal(new Montant(12000), equation.Benefice);
         }
     }
 }
