@@ -174,18 +174,16 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 70: in the mapping grid, an account's destination typed in an edit started without a
-        /// keystroke (F2, or a click on the active cell) maps the line typed, not the line chosen
-        /// in the edit before.
+        /// Job 70: the mapping screen of a new file's trial balance with the accounts given (lines of
+        /// code;description;debit;credit), shown; the work gets the import task and the grid.
         /// </summary>
-        [Fact]
-        public void DestinationTypedAfterAnotherEditIsTheLineMapped()
+        private static void WithMappingGrid(string accounts, Action<ImportTask, SourceGrid3.Grid> work)
         {
             WithNewFile(container =>
             {
                 var importManager = container.Resolve<ImportManager>();
                 string file = Path.Combine(Path.GetTempPath(), "bv-" + Guid.NewGuid().ToString("N") + ".csv");
-                File.WriteAllText(file, "GL;Description;Debit;Credit\r\n1000;Encaisse;1500.00;\r\n1200;Clients;800.00;\r\n");
+                File.WriteAllText(file, "GL;Description;Debit;Credit\r\n" + accounts);
                 ImportTask task = importManager.Create(new ImportTaskConfig { UserId = importManager.DefaultUserId, ImporterId = "SimpleComptable", TrialBalanceFileName = file });
 
                 using (var form = new Form { Width = 1000 })
@@ -193,22 +191,60 @@ namespace ZENBELIO.Tests.Jobs
                     var editor = new MappingEditor(task, container.Resolve<IChiffrierManager>(), null) { Dock = DockStyle.Fill };
                     form.Controls.Add(editor);
                     form.Show();
-                    var grid = (SourceGrid3.Grid)editor.Controls[0];
-                    foreach (var edit in new[] { Tuple.Create(3, "100100"), Tuple.Create(4, "120100") })
-                    {
-                        Assert.True(grid.Selection.Focus(new SourceGrid3.Position(edit.Item1, 4)));
-                        if (edit.Item1 == 3)
-                            DetailsTests.Raise(grid, "OnKeyPress", new KeyPressEventArgs('1'));
-                        else
-                            DetailsTests.Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.F2));
-                        var textBox = (TextBox)((SourceGrid3.Cells.Editors.EditorControlBase)grid[edit.Item1, 4].Editor).Control.Controls[0];
-                        textBox.Text = edit.Item2;
-                        DetailsTests.Raise(textBox, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
-                    }
+                    work(task, (SourceGrid3.Grid)editor.Controls[0]);
+                }
+                File.Delete(file);
+            });
+        }
+
+        /// <summary>
+        /// Job 70: in the mapping grid, an account's destination typed in an edit started without a
+        /// keystroke (F2, or a click on the active cell) maps the line typed, not the line chosen
+        /// in the edit before.
+        /// </summary>
+        [Fact]
+        public void DestinationTypedAfterAnotherEditIsTheLineMapped()
+        {
+            WithMappingGrid("1000;Encaisse;1500.00;\r\n1200;Clients;800.00;\r\n", (task, grid) =>
+            {
+                foreach (var edit in new[] { Tuple.Create(3, "100100"), Tuple.Create(4, "120100") })
+                {
+                    Assert.True(grid.Selection.Focus(new SourceGrid3.Position(edit.Item1, 4)));
+                    if (edit.Item1 == 3)
+                        DetailsTests.Raise(grid, "OnKeyPress", new KeyPressEventArgs('1'));
+                    else
+                        DetailsTests.Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.F2));
+                    var textBox = (TextBox)((SourceGrid3.Cells.Editors.EditorControlBase)grid[edit.Item1, 4].Editor).Control.Controls[0];
+                    textBox.Text = edit.Item2;
+                    DetailsTests.Raise(textBox, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
                 }
 
                 Assert.Equal(new[] { "100100", "120100" }, task.Items.Select(i => task.Mapping.Get(i).NoLigne));
-                File.Delete(file);
+            });
+        }
+
+        /// <summary>
+        /// Job 70: Enter on an account's destination moves to the next account, up to the last, so
+        /// destinations typed one after the other map the accounts in order.
+        /// </summary>
+        [Fact]
+        public void EnterMovesToTheNextAccountsDestination()
+        {
+            var lignes = new[] { "100100", "120100", "250200", "600100" };
+            WithMappingGrid("1000;Encaisse;1500.00;\r\n1200;Clients;800.00;\r\n2500;Emprunt;;1300.00\r\n6000;Achats;;1000.00\r\n", (task, grid) =>
+            {
+                Assert.True(grid.Selection.Focus(new SourceGrid3.Position(3, 4)));
+                foreach (string ligne in lignes)
+                {
+                    var row = grid.Selection.ActivePosition.Row;
+                    DetailsTests.Raise(grid, "OnKeyPress", new KeyPressEventArgs('1'));
+                    var textBox = (TextBox)((SourceGrid3.Cells.Editors.EditorControlBase)grid[row, 4].Editor).Control.Controls[0];
+                    textBox.Text = ligne;
+                    DetailsTests.Raise(textBox, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Enter));
+                }
+
+                Assert.Equal(6, grid.Selection.ActivePosition.Row);
+                Assert.Equal(lignes, task.Items.Select(i => task.Mapping.Get(i)?.NoLigne));
             });
         }
 

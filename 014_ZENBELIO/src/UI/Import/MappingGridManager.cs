@@ -325,7 +325,7 @@ namespace ZENBELIO.UI.Import
         this.importTask.AddOrReplace(itemMapping);
         this.grid[rowIndex, GridStateCell].Value = GetStateImage(this.importTask.GetItemState(itemMapping.ImportItemID));
         this.grid[rowIndex, GridDestinationCell].Value = this.GetDestinationText(itemMapping);
-        if (rowIndex < this.importTask.Items.Count - 1)
+        if (rowIndex < HeaderRowCount + this.importTask.Items.Count - 1)
         {
           this.grid[rowIndex + 1, GridDestinationCell].Focus();
         }
