@@ -5,18 +5,24 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Commons.Activation;
 using Commons.DependencyInjection;
 using FileHandler.Serializers;
 using Xunit;
+using ZENBELIO.Controls.Chiffrier.Regularisations;
 using ZENBELIO.Core;
 using ZENBELIO.Core.Config;
 using ZENBELIO.Core.Documents.Etats;
 using ZENBELIO.Core.Lettres;
 using ZENBELIO.Core.Managers;
+using ZENBELIO.Data.Chiffrier.Regularisations;
+using ZENBELIO.Tests.Jobs;
 using ZENBELIO.Tools.Converter;
 using ZENBELIO.Tools.GClients;
+using ZENBELIO.UI.Chiffrier;
 
 namespace ZENBELIO.Tests.Converter
 {
@@ -719,6 +725,61 @@ namespace ZENBELIO.Tests.Converter
                 {
                     clientManager.Close();
                 }
+            }
+            finally
+            {
+                paths.SetPath(AppPaths.CommonData, commonData);
+                try { Directory.Delete(root, true); } catch (IOException) { }
+            }
+        }
+
+        // Job 12 with the Écritures tab shown: the conversion, on a worker thread as OpenAction runs
+        // it, creates the old file's adjusting entry while the tab lists the entries on the
+        // window's thread, and ends.
+        [Fact]
+        public void ConversionEndsWithTheEcrituresTabShown()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "zbconv-" + Guid.NewGuid().ToString("N"));
+            string old = Directory.CreateDirectory(Path.Combine(root, "old")).FullName;
+            IContainer container = ProgramContainer.Shared;
+            var paths = container.Resolve<IGEFConfigManager>().Config.AppPaths;
+            string commonData = paths[AppPaths.CommonData];
+            var chiffrierManager = container.Resolve<IChiffrierManager>();
+            try
+            {
+                paths.SetPath(AppPaths.CommonData, Directory.CreateDirectory(Path.Combine(root, "CommonData")).FullName);
+                WriteObject(Path.Combine(old, "Client.data"), "Client", OldClient());
+                WriteObject(Path.Combine(old, "Cabinet.data"), "Cabinet", OldCabinet);
+                WriteCommonData(Path.Combine(old, "CommonData.data"));
+                var options = new ConvertOptions(Path.Combine(old, "Client.data"), Path.Combine(old, "Cabinet.data"), Path.Combine(old, "CommonData.data"),
+                    Directory.CreateDirectory(Path.Combine(root, "Clients")).FullName, false);
+                object converted = null;
+                // As Program.Main injects it.
+                RegulAutoSettingListView.RegulAutoProvider = container.Resolve<IRegulAutoProvider>();
+                var window = new Thread(() =>
+                {
+                    using (var form = new Form())
+                    {
+                        var view = new RegularisationsView(null, chiffrierManager, null, null, null) { Dock = DockStyle.Fill };
+                        var settings = CloseTests.Find<RegulAutoSettingListView>(view);
+                        form.Controls.Add(view);
+                        form.Shown += (s, e) => ThreadPool.QueueUserWorkItem(_ =>
+                        {
+                            try { converted = container.Resolve<ConvertManager>().Convert(options, null); }
+                            catch (Exception ex) { converted = ex; }
+                            // Closed while the tab still follows its entries.
+                            container.Resolve<IClientManager>().Close();
+                            form.BeginInvoke((MethodInvoker)form.Close);
+                        });
+                        Application.Run(form);
+                        WorksheetTests.LetGoOfSettings(settings);
+                    }
+                }) { IsBackground = true };
+                window.SetApartmentState(ApartmentState.STA);
+                window.Start();
+
+                Assert.True(window.Join(TimeSpan.FromMinutes(2)), "the conversion did not end");
+                Assert.Equal(true, converted);
             }
             finally
             {

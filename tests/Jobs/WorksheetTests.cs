@@ -46,6 +46,16 @@ namespace ZENBELIO.Tests.Jobs
             clientManager.Open(file, true, null);
         }
 
+        /// <summary>
+        /// A closed list of automatic entries lets go of the container's settings, which outlive
+        /// it (a later conversion on a worker thread would call on its check boxes).
+        /// </summary>
+        internal static void LetGoOfSettings(RegulAutoSettingListView view)
+        {
+            foreach (var setting in RegulAutoSettingListView.RegulAutoProvider.Items)
+                setting.EnabledChanged -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), view, "SettingEnabledChanged");
+        }
+
         private static ISousLigne FirstSousLigne(IChiffrier chiffrier, string prefix)
         {
             return chiffrier.Lignes.Where(l => l.NoLigne.StartsWith(prefix)).SelectMany(l => l.SousLignes).First();
@@ -87,6 +97,7 @@ namespace ZENBELIO.Tests.Jobs
                     box.Checked = true;
                     Assert.Contains(chiffrier.Ecritures, e => e is EcritureVariationStocks);
                     form.Close();
+                    LetGoOfSettings(view);
                 }
             });
         }

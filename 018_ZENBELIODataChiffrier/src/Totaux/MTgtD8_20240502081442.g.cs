@@ -598,13 +598,14 @@ namespace ZENBELIO.Data.Chiffrier.Regularisations {
         }
         
         public IEcriture Create() {
+            Ecriture ecriture;
             lock (this) {
-                Ecriture ecriture = new Ecriture(this);
+                ecriture = new Ecriture(this);
                 ecriture.EcritureChanged += new System.EventHandler(this.EcritureEcritureChanged);
                 items.Add(ecriture);
-                this.EcritureAdded.Raise(this, new EcritureEventArgs(ecriture));
-                return ecriture;
             }
+            this.EcritureAdded.Raise(this, new EcritureEventArgs(ecriture));
+            return ecriture;
         }
         
         public void Insert(int index, IEcriture ecriture) {
