@@ -179,10 +179,10 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        // Job 22: a title made with "+" in the person editor joins the firm's titles (which the
-        // firm's data saves and a contact's title is read back from), as in the firm profile.
+        // Job 22: a title made with "+" in the person editor joins the firm's titles and is saved
+        // with the firm's data (a contact's title is read back from them at the next start).
         [Fact]
-        public void Title_made_in_the_person_editor_joins_the_firms_titles()
+        public void Title_made_in_the_person_editor_is_saved_with_the_firms_titles()
         {
             var common = ProgramContainer.Shared.Resolve<ICommonDataManager>();
             string complet = "Docteur " + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -206,6 +206,7 @@ namespace ZENBELIO.Tests.Jobs
                 var appellation = Descendants(personneEditor).OfType<AppellationControl>().Single();
                 typeof(AppellationControl).GetMethod("_Control_ButtonCustomClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(appellation, new object[] { null, EventArgs.Empty });
             }
+            ProgramContainer.ReadCommonDataAgain();
             Assert.Contains(common.AppellationProvider.Values, a => a.Complet == complet);
         }
 

@@ -5,6 +5,7 @@ using Commons.FormManagement;
 using Commons.FormManagement.ObjectManipulation;
 using DevComponents.DotNetBar;
 using ZENBELIO.Controls.Personnes;
+using ZENBELIO.Core.Managers;
 using ZENBELIO.Data.Personnes;
 
 namespace ZENBELIO.UI
@@ -17,14 +18,16 @@ namespace ZENBELIO.UI
     public class ComptableEditor : ObjectModifier
     {
         private readonly IFormManager formManager;
+        private readonly ICommonDataManager commonDataManager;
         private ComptableView view;
         private FlowLayoutPanel flowLayoutPanel1;
         private ButtonX btnCancel;
         private ButtonX btnOK;
 
-        public ComptableEditor(IFormManager formManager)
+        public ComptableEditor(IFormManager formManager, ICommonDataManager commonDataManager)
         {
             this.formManager = formManager;
+            this.commonDataManager = commonDataManager;
             InitializeComponent();
             btnOK.Click += BtnOkClick;
             btnCancel.Click += BtnCancelClick;
@@ -59,11 +62,17 @@ namespace ZENBELIO.UI
 
         /// <summary>
         /// A new title (Monsieur, Madame...) asked for from the title list goes to the form
-        /// manager's title editor.
+        /// manager's title editor; one made there joins the firm's titles, saved with the firm's
+        /// data as the firm profile saves them.
         /// </summary>
         private void AppellationCreateRequest(object sender, AppellationEventArgs e)
         {
             e.Appellation = formManager.Create<Appellation>();
+            if (e.Appellation != null)
+            {
+                commonDataManager.AppellationProvider.Add(e.Appellation);
+                commonDataManager.Save();
+            }
         }
 
         private void AppellationEditRequest(object sender, AppellationEventArgs e)

@@ -61,13 +61,17 @@ namespace ZENBELIO.UI
 
         /// <summary>
         /// A new title (Monsieur, Madame...) asked for from the title list goes to the form
-        /// manager's title editor; one made there joins the firm's titles, as in the firm profile.
+        /// manager's title editor; one made there joins the firm's titles, saved with the firm's
+        /// data as the firm profile saves them.
         /// </summary>
         private void AppellationCreateRequest(object sender, AppellationEventArgs e)
         {
             e.Appellation = formManager.Create<Appellation>();
             if (e.Appellation != null)
+            {
                 commonDataManager.AppellationProvider.Add(e.Appellation);
+                commonDataManager.Save();
+            }
         }
 
         private void AppellationEditRequest(object sender, AppellationEventArgs e)
