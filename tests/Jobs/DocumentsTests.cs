@@ -98,6 +98,25 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
+        /// <summary>
+        /// Job 37, "Afficher toutes les lignes": a business's results statement shows each gain or
+        /// loss line once (the farm section 581300 and the business one 775500 carry the same labels).
+        /// </summary>
+        [Fact]
+        public void ResultsShowEachGainLineOnce()
+        {
+            WithNewFile(container =>
+            {
+                var client = container.Resolve<IEntrepriseClientManager>().EntrepriseClient;
+                client.EntiteJuridique = EntiteJuridique.Societe_Capital_Action;
+                client.NatureActivites = NatureActivites.Entreprise;
+
+                var labels = container.Resolve<IEtatsManager>().GetEtat(EtatTypes.Resultat).Rows
+                    .Where(r => r.Cells.Any()).Select(r => r.Cells.First().GetValue<object>() as string).ToList();
+                Assert.Single(labels, "GAIN SUR RADIATION DE DETTES");
+            });
+        }
+
         [Fact]
         public void NotaryDocumentsCaptionEachValueAndNameTheReportType()
         {
