@@ -141,6 +141,8 @@ namespace ZENBELIO.Tests.Jobs
         {
             WithNewFile(container =>
             {
+                // A sale gives the tax summary an amount to print (a company prints no partners' statement).
+                container.Resolve<IChiffrierManager>().Chiffrier.Lignes["600100"].SousLignes.First().BalanceVerificationCredit = new Montant(1000);
                 var manager = container.Resolve<ICompositePrintManager>();
                 Assert.False(Run(manager.PrintFiscaleFederale()).Empty);
                 Assert.False(Run(manager.PrintFiscaleProvinciale()).Empty);

@@ -103,7 +103,8 @@ namespace ZENBELIO.Tests.Statements
         /// The accounting package prints the statements that are activated (DocumentPrintFactory):
         /// a company with share capital gets its retained earnings, not a partners' capital statement;
         /// sales with no cost of sales, their revenue not printed in the annex (the default option),
-        /// give no revenue annex (jobs 51, 52 printed it with a blank title and no rows).
+        /// give no revenue annex (jobs 51, 52 printed it with a blank title and no rows), nor a
+        /// partners' income statement (job 53 printed an empty "Établissement du revenu - Associés").
         /// </summary>
         [Fact]
         public void CompanyPrintsNoPartnersCapital()
@@ -112,6 +113,7 @@ namespace ZENBELIO.Tests.Statements
             Assert.True(etats.GetEtat(EtatTypes.BNR).Activated);
             Assert.False(etats.GetEtat(EtatTypes.CapitalAssocies).Activated);
             Assert.False(etats.GetEtat(EtatTypes.ChiffreAffaire).Activated);
+            Assert.False(etats.GetEtat(EtatTypes.Fisc_Etablissement_Revenu).Activated);
         }
 
         /// <summary>

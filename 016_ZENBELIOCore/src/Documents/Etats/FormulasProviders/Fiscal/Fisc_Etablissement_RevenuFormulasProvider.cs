@@ -45,7 +45,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 Method = delegate
                 {
                     // The worksheet is active only for these legal entity types.
-                    return Entreprise.EntiteJuridique == EntiteJuridique.Societe_Capital_Action ||
+                    return Entreprise.EntiteJuridique == EntiteJuridique.Societe_Commandite ||
                            Entreprise.EntiteJuridique == EntiteJuridique.Societe_Nom_Collectif ||
                            Entreprise.EntiteJuridique == EntiteJuridique.OSBL ||
                            Entreprise.EntiteJuridique == EntiteJuridique.Fiducie;
