@@ -115,5 +115,20 @@ namespace ZENBELIO.Tests.Templates
             Assert.Equal(6, widths.Count);
             Assert.All(widths, w => Assert.Equal(widths[0], w));
         }
+
+        /// <summary>
+        /// Jobs 44, 53: the tax summary's column header has the widths of its amount rows, so
+        /// Fédéral and Provincial stand over their amounts (not over the labels and the federal ones).
+        /// </summary>
+        [Fact]
+        public void TaxSummaryHeaderStandsOverItsColumns()
+        {
+            Etat etat;
+            using (var stream = File.OpenRead(Path.Combine(Resources, Prefix + "Fiscal.Fisc_Sommaire_Revenus.htm")))
+                etat = Factory().BuildEtat(stream, new FormulasProvider(), new Document("Fisc_Sommaire_Revenus", "Etat"));
+            Func<Row, string> widths = r => string.Join(" ", r.Cells.Select(c => c.Width(VisibleState.Printer).ToString("0.000")));
+
+            Assert.Equal(widths((Row)etat.GetSection("main").GetRow("Benefice Net")), widths(etat.Rows.First()));
+        }
     }
 }
