@@ -23,9 +23,8 @@ namespace Commons.Print
         }
 
         /// <summary>
-        /// The base dialog's private toolstrip is read by reflection; if the field is absent the
-        /// dialog keeps the stock print button and only the menu and key shortcuts reach the custom
-        /// print path.
+        /// The base dialog's private toolstrip is read by reflection; if the field is absent (Mono)
+        /// the stock toolbar's print button is joined to the custom print path.
         /// </summary>
         public PrintPreviewDialog()
         {
@@ -50,6 +49,11 @@ namespace Commons.Print
             FieldInfo fieldInfoPpc = t_PPD.GetField("toolStrip1", BindingFlags.Instance | BindingFlags.NonPublic);
             if (fieldInfoPpc == null)
             {
+                // Mono: the toolbar is a ToolBar in Controls whose print button only logs; the preview is
+                // drawn before it takes the focus (the page status window drawing it takes the focus away).
+                ToolBar toolBar = (ToolBar)Controls[0];
+                toolBar.ButtonClick += (s, e) => { if (e.Button == toolBar.Buttons[0]) PrintPreviewClick(s, e); };
+                Shown += delegate { PrintPreviewControl.Refresh(); PrintPreviewControl.Focus(); };
                 return;
             }
 
@@ -173,6 +177,8 @@ namespace Commons.Print
 
                 }
             }
+            // Mono leaves the focus on the closed print dialog: the keys go back to the preview.
+            PrintPreviewControl.Focus();
         }
 
         private int NumberOfPages()
