@@ -71,6 +71,24 @@ namespace ZENBELIO.Tests.Jobs
             Assert.Equal(1, navigation);
         }
 
+        // A letter typed in the main window where no control takes characters (a tab's container)
+        // opens no menu without Alt: "F" left Fichier shut.
+        [Fact]
+        public void LetterWithoutAltOpensNoMenu()
+        {
+            var formManager = new FormManager(new BasicControlRepositoryFactory(), new DockPanelFormInitializer());
+            var fichier = new ToolStripMenuItem("&Fichier");
+            fichier.DropDownItems.Add(new ToolStripMenuItem("&Ouvrir"));
+            formManager.Configure(new Configuration(manager => manager.MainMenu.Items.Add(fichier)));
+            using (formManager.MainForm)
+            {
+                formManager.MainForm.Show();
+                Message msg = Message.Create(formManager.MainForm.Handle, 0x0102, (IntPtr)'F', IntPtr.Zero); // WM_CHAR
+                Assert.False(formManager.MainForm.PreProcessMessage(ref msg));
+                Assert.False(fichier.DropDown.Visible);
+            }
+        }
+
         private static string NewClient(IClientManager clientManager)
         {
             string file = Path.Combine(ProgramContainer.ClientsDirectory, "RV" + Guid.NewGuid().ToString("N").Substring(0, 8) + clientManager.FileExtension);

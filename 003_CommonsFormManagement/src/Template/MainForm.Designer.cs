@@ -61,6 +61,13 @@ namespace Commons.FormManagement.Template
             return true;
         }
 
+        // Mono's menu takes a letter typed without Alt as its mnemonic where no control takes the
+        // characters (a tab's container): mnemonics here want Alt, as Windows' menus do.
+        protected override bool ProcessMnemonic(char charCode)
+        {
+            return (ModifierKeys & Keys.Alt) == Keys.Alt && base.ProcessMnemonic(charCode);
+        }
+
         private static ToolStripMenuItem findShortcutItem(ToolStripItemCollection items, Keys keyData)
         {
             foreach (ToolStripItem entry in items)
