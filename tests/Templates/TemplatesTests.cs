@@ -117,18 +117,34 @@ namespace ZENBELIO.Tests.Templates
         }
 
         /// <summary>
-        /// Jobs 44, 53: the tax summary's column header has the widths of its amount rows, so
-        /// Fédéral and Provincial stand over their amounts (not over the labels and the federal ones).
+        /// Jobs 40, 44, 53: a tax statement's column header and a fixed-asset note's year row have
+        /// the widths of their amount rows, so Fédéral, Provincial and the years stand over their
+        /// amounts (not over the labels or the neighbouring column).
         /// </summary>
         [Fact]
-        public void TaxSummaryHeaderStandsOverItsColumns()
+        public void HeadersStandOverTheirColumns()
         {
-            Etat etat;
-            using (var stream = File.OpenRead(Path.Combine(Resources, Prefix + "Fiscal.Fisc_Sommaire_Revenus.htm")))
-                etat = Factory().BuildEtat(stream, new FormulasProvider(), new Document("Fisc_Sommaire_Revenus", "Etat"));
+            var headers = new[]
+            {
+                "Fiscal.Fisc_Sommaire_Revenus main.Dollars", "Fiscal.Fisc_Sommaire_Revenus_Location main.Dollars",
+                "Fiscal.Fisc_Disposition_Auto main.Dollars", "Fiscal.Fisc_Disposition_BIA main.Dollars",
+                "Fiscal.Fisc_Gain_Capital main.Dollars", "Fiscal.Fisc_Gain_Capital_Residence main.Dollars",
+                "Fiscal.Fisc_Recup_Amortissement main.Dollars", "Fiscal.Fisc_Recup_Amortissement_Location main.Dollars",
+                "NotesComplementaires.NC_Immobilisations_Corporelles Main.Header.Periode Main.Corporelles.Item",
+                "NotesComplementaires.NC_Actifs_Incorporels Main.Amortis.Periode Main.Amortis.Item",
+                "NotesComplementaires.NC_Biens_Loue_Contrats_Location_Acquisition Main.Biens.Periode Main.Biens.Item",
+                "NotesComplementaires.NC_Materiel_Destine_Location Main.Materiel.Periode Main.Materiel.Item"
+            };
             Func<Row, string> widths = r => string.Join(" ", r.Cells.Select(c => c.Width(VisibleState.Printer).ToString("0.000")));
+            foreach (var parts in headers.Select(h => h.Split(' ')))
+            {
+                Etat etat;
+                using (var stream = File.OpenRead(Path.Combine(Resources, Prefix + parts[0] + ".htm")))
+                    etat = Factory().BuildEtat(stream, new FormulasProvider(), new Document(parts[0], "Etat"));
+                var header = parts.Length == 2 ? etat.Rows.First() : etat.Rows.First(r => r.Id == parts[1]);
 
-            Assert.Equal(widths((Row)etat.GetSection("main").GetRow("Benefice Net")), widths(etat.Rows.First()));
+                Assert.Equal(parts[0] + " " + widths(etat.Rows.First(r => r.Id == parts.Last())), parts[0] + " " + widths(header));
+            }
         }
     }
 }
