@@ -166,6 +166,19 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
+        /// Job 40: a company's stock on the worksheet's Stocks line (140000) is in the Stocks note,
+        /// whose total is the Bilan's Stocks.
+        /// </summary>
+        [Fact]
+        public void StocksNoteAddsToBalanceSheet()
+        {
+            Solde("140000", 8000);     // stocks
+
+            Assert.Equal(new Montant(8000), Cell(EtatTypes.Bilan, "main.Actif", "Stocks", "Courant"));
+            Assert.Equal(new Montant(8000), Cell(NoteTypes.NC_Stocks, "Main", "Total", "Courant"));
+        }
+
+        /// <summary>
         /// Every formula provider the EtatsManager names finds, in its template, each cell, row and
         /// column it gives a formula to (EtatFactory takes the formulas it places out of the provider,
         /// so what stays behind names an id the template lacks).

@@ -16,7 +16,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
     public class NC_Stocks_FormulaProvider
     {
         static readonly string LIGNE_STOCK_MATERIAUX = "141500-143000";
-        static readonly string LIGNE_STOCK_AUTRES = "143500";
+        static readonly string LIGNE_STOCK_AUTRES = "140000, 143500";
 
         readonly FormulasProvider provider;
 
@@ -127,8 +127,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
         /// <summary>
         /// Builds one section under "Main." plus the section name, fed by the trial-balance lines
-        /// matching the selection; the selection is either a range such as "141500-143000" or a
-        /// single account.
+        /// matching the selection; the selection is a range such as "141500-143000" or a list of
+        /// accounts.
         /// </summary>
         void BuildStockSection(string _Section, string _Selection)
         {
