@@ -117,8 +117,8 @@ namespace ZENBELIO.Tests.Templates
         }
 
         /// <summary>
-        /// Jobs 40, 44, 53: a tax statement's column header and a fixed-asset note's year row have
-        /// the widths of their amount rows, so Fédéral, Provincial and the years stand over their
+        /// Jobs 40, 44, 53: a tax statement's column header and a note's year row have the widths
+        /// of their amount rows, so Fédéral, Provincial and the years stand over their
         /// amounts (not over the labels or the neighbouring column).
         /// </summary>
         [Fact]
@@ -133,7 +133,12 @@ namespace ZENBELIO.Tests.Templates
                 "NotesComplementaires.NC_Immobilisations_Corporelles Main.Header.Periode Main.Corporelles.Item",
                 "NotesComplementaires.NC_Actifs_Incorporels Main.Amortis.Periode Main.Amortis.Item",
                 "NotesComplementaires.NC_Biens_Loue_Contrats_Location_Acquisition Main.Biens.Periode Main.Biens.Item",
-                "NotesComplementaires.NC_Materiel_Destine_Location Main.Materiel.Periode Main.Materiel.Item"
+                "NotesComplementaires.NC_Materiel_Destine_Location Main.Materiel.Periode Main.Materiel.Item",
+                "NotesComplementaires.NC_Actifs_Financiers_Vente Main.Actifs.Periode Main.Actifs.Item",
+                "NotesComplementaires.NC_Additionnelle_5Col Main.Tableau.Periode Main.Tableau.Item",
+                "NotesComplementaires.NC_Subventions_Reportees Main.Tableau.Periode Main.Tableau.Item",
+                "NotesComplementaires.NC_Troupeau_Reproducteur Main.Troupeau.Periode Main.Troupeau.Item",
+                "NotesComplementaires.NC_Effet_A_Recevoir Main.Periode Main.Effets.Total"
             };
             Func<Row, string> widths = r => string.Join(" ", r.Cells.Select(c => c.Width(VisibleState.Printer).ToString("0.000")));
             foreach (var parts in headers.Select(h => h.Split(' ')))
