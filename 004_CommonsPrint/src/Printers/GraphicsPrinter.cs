@@ -100,6 +100,7 @@ namespace Commons.Print.Printers
                 // NoClip lets glyphs run past the rectangle, and LineLimit keeps a partly visible
                 // last line from being drawn.
                 this.graphics.DrawString(text.TrimEnd(Space[0]), font, brush, layoutRectangle, format);
+                format.Dispose();
             }
             else
             {
@@ -205,6 +206,12 @@ namespace Commons.Print.Printers
                 tempWidth = width;
             }
 
+            // Each graphics is disposed before its bitmap: left to the finalizer, one could be
+            // deleted after its bitmap was freed.
+            regions[0].Dispose();
+            format.Dispose();
+            newGraphics.Dispose();
+
             // Height is measured again at 100 DPI so it is in the same hundredths-of-an-inch unit
             // as the width.
             bitmap.SetResolution(100f, 100f);
@@ -216,6 +223,8 @@ namespace Commons.Print.Printers
             var size2 = TextUtils.MeasureString(text, font, width, graphics);
 
             var height = size2.Height * dpiRatio;
+            newGraphics.Dispose();
+            bitmap.Dispose();
 
             SizeF size3 = new SizeF(tempWidth, height);
 
