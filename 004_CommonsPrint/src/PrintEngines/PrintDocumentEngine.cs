@@ -83,6 +83,10 @@ namespace Commons.Print.PrintEngines
 
             PrintNextPage(new GraphicsPrinter(e.Graphics, dpi));
             e.Graphics.Restore(state);
+            // Mono's preview never disposes a page's graphics and disposes the page's image when
+            // it closes: the finalizer then deleted the graphics of a freed image (SIGSEGV).
+            if (printDocument.PrintController.IsPreview)
+                e.Graphics.Dispose();
             e.HasMorePages = HasMorePages();
         }
     }
