@@ -128,7 +128,10 @@ namespace Commons.Print.PrintEngines
                             }
 
                             // Elements are laid out at 100 DPI on the PDF graphics.
-                            PrintNextPage(new XGraphicsPrinter(xGraphics, DpiResolution));
+                            using (XGraphicsPrinter printer = new XGraphicsPrinter(xGraphics, DpiResolution))
+                            {
+                                PrintNextPage(printer);
+                            }
                             i++;
                         }
                     }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Commons.Print.Printers
 {
-    public class XGraphicsPrinter : IPrinter
+    public class XGraphicsPrinter : IPrinter, IDisposable
     {
         private const string Space = " ";
         private const string NonBreakingSpace = "\u00A0";
@@ -15,6 +15,7 @@ namespace Commons.Print.Printers
         private readonly PdfSharp.Drawing.XGraphics graphics;
         private readonly float screenDpi;
         private readonly Graphics measureGraphics;
+        private readonly Bitmap measureBitmap;
 
         /// <summary>
         /// Non-world fonts are scaled by this factor when converted to world units, so a 12-unit
@@ -49,10 +50,19 @@ namespace Commons.Print.Printers
             this.graphics = graphics;
             this.graphics.SmoothingMode = PdfSharp.Drawing.XSmoothingMode.AntiAlias; 
             this.screenDpi = screenDpi;
-            this.measureGraphics = GdiAdapter.CreateMeasureGraphics(screenDpi);
+            this.measureGraphics = GdiAdapter.CreateMeasureGraphics(screenDpi, out this.measureBitmap);
         }
 
         public Graphics Graphics => measureGraphics;
+
+        /// <summary>
+        /// The measuring graphics is disposed before its bitmap.
+        /// </summary>
+        public void Dispose()
+        {
+            measureGraphics.Dispose();
+            measureBitmap.Dispose();
+        }
 
         public float Dpi => screenDpi;
 
@@ -216,6 +226,7 @@ namespace Commons.Print.Printers
                     graphics.DrawString(string.Join(Space, buffer), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), r, newStringFormat);
                 }
             }
+            if (convertedFont != font) convertedFont.Dispose();
         }
 
         public void Rotate(double angle)
@@ -249,7 +260,9 @@ namespace Commons.Print.Printers
             SizeF size = measureGraphics.MeasureString(text, font, width);
             // Mono's GDI+ rounds glyph widths; text that fits the width takes the width PDFsharp
             // draws it with.
-            double pdfWidth = graphics.MeasureString(text, GdiAdapter.ToXFont(ConvertFontToWorldUnits(font))).Width;
+            Font worldFont = ConvertFontToWorldUnits(font);
+            double pdfWidth = graphics.MeasureString(text, GdiAdapter.ToXFont(worldFont)).Width;
+            if (worldFont != font) worldFont.Dispose();
             return pdfWidth <= width ? new SizeF((float)pdfWidth, size.Height) : size;
         }
 
@@ -403,10 +416,10 @@ namespace Commons.Print.Printers
     /// </summary>
     internal static class GdiAdapter
     {
-        public static Graphics CreateMeasureGraphics(float dpi)
+        public static Graphics CreateMeasureGraphics(float dpi, out Bitmap bitmap)
         {
             PdfFontResolver.Register();
-            var bitmap = new Bitmap(1, 1);
+            bitmap = new Bitmap(1, 1);
             bitmap.SetResolution(dpi, dpi);
             Graphics graphics = Graphics.FromImage(bitmap);
             // Unhinted glyph widths, as PDF text has.
