@@ -778,7 +778,10 @@ namespace ZENBELIO.Tests.Converter
                 window.SetApartmentState(ApartmentState.STA);
                 window.Start();
 
-                Assert.True(window.Join(TimeSpan.FromMinutes(2)), "the conversion did not end");
+                // This thread pumps while it waits: views that earlier tests made on it still follow the shared client.
+                var end = DateTime.Now.AddMinutes(2);
+                while (!window.Join(10) && DateTime.Now < end) Application.DoEvents();
+                Assert.True(window.Join(0), "the conversion did not end");
                 Assert.Equal(true, converted);
             }
             finally
