@@ -756,32 +756,26 @@ namespace ZENBELIO.Tests.Converter
                 object converted = null;
                 // As Program.Main injects it.
                 RegulAutoSettingListView.RegulAutoProvider = container.Resolve<IRegulAutoProvider>();
-                var window = new Thread(() =>
+                // The window runs on this thread, the one X11 pump: views that earlier tests made on it still follow the shared client.
+                using (var form = new Form())
+                using (var timeout = new System.Windows.Forms.Timer { Interval = 120000 })
                 {
-                    using (var form = new Form())
+                    var view = new RegularisationsView(null, chiffrierManager, null, null, null) { Dock = DockStyle.Fill };
+                    var settings = CloseTests.Find<RegulAutoSettingListView>(view);
+                    form.Controls.Add(view);
+                    form.Shown += (s, e) => ThreadPool.QueueUserWorkItem(_ =>
                     {
-                        var view = new RegularisationsView(null, chiffrierManager, null, null, null) { Dock = DockStyle.Fill };
-                        var settings = CloseTests.Find<RegulAutoSettingListView>(view);
-                        form.Controls.Add(view);
-                        form.Shown += (s, e) => ThreadPool.QueueUserWorkItem(_ =>
-                        {
-                            try { converted = container.Resolve<ConvertManager>().Convert(options, null); }
-                            catch (Exception ex) { converted = ex; }
-                            // Closed while the tab still follows its entries.
-                            container.Resolve<IClientManager>().Close();
-                            form.BeginInvoke((MethodInvoker)form.Close);
-                        });
-                        Application.Run(form);
-                        WorksheetTests.LetGoOfSettings(settings);
-                    }
-                }) { IsBackground = true };
-                window.SetApartmentState(ApartmentState.STA);
-                window.Start();
-
-                // This thread pumps while it waits: views that earlier tests made on it still follow the shared client.
-                var end = DateTime.Now.AddMinutes(2);
-                while (!window.Join(10) && DateTime.Now < end) Application.DoEvents();
-                Assert.True(window.Join(0), "the conversion did not end");
+                        try { converted = container.Resolve<ConvertManager>().Convert(options, null); }
+                        catch (Exception ex) { converted = ex; }
+                        // Closed while the tab still follows its entries.
+                        container.Resolve<IClientManager>().Close();
+                        form.BeginInvoke((MethodInvoker)form.Close);
+                    });
+                    timeout.Tick += (s, e) => form.Close();
+                    timeout.Start();
+                    Application.Run(form);
+                    WorksheetTests.LetGoOfSettings(settings);
+                }
                 Assert.Equal(true, converted);
             }
             finally

@@ -46,10 +46,13 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 			// all of them are dropped, and Handler creates new ones on the next request. Each one
 			// is unsubscribed first, so an old handler cannot call back into
 			// HandlerLignesHandlersChanged and remove an entry with the same key from the rebuilt
-			// dictionary.
-			foreach (var lignesChangedEventHandler in _handlers.Values)
-				lignesChangedEventHandler.LignesHandlersChanged -= HandlerLignesHandlersChanged;
-			_handlers.Clear();
+			// dictionary. The lock keeps out a handler's finalizer that removes its entry meanwhile.
+			lock (_handlers)
+			{
+				foreach (var lignesChangedEventHandler in _handlers.Values)
+					lignesChangedEventHandler.LignesHandlersChanged -= HandlerLignesHandlersChanged;
+				_handlers.Clear();
+			}
 		}
 
 		~ChiffrierFormulas()
@@ -1820,6 +1823,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 		{
 			var liste = new ListeLignes(noLignes);
 			LignesChangedEventHandler handler;
+			lock (_handlers)
 				if (!_handlers.TryGetValue((string)liste, out handler))
 				{
 
@@ -1842,7 +1846,8 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 				// insertion. If it differs, Remove finds nothing and the entry stays in the
 				// dictionary.
 				h.LignesHandlersChanged -= HandlerLignesHandlersChanged;
-				_handlers.Remove((string)h.Liste);
+				lock (_handlers)
+					_handlers.Remove((string)h.Liste);
 			}
 		}
 

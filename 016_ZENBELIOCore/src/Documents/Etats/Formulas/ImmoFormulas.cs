@@ -93,16 +93,20 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         /// <summary>
         /// A new worksheet makes the cached handlers stale, because each was built with the
         /// previous _chiffrierManager.Chiffrier. Unsubscribing before clearing stops a dropped
-        /// handler from calling back into this instance.
+        /// handler from calling back into this instance. The lock keeps out a handler's finalizer
+        /// that removes its entry meanwhile.
         /// </summary>
         void ChiffrierManagerChiffrierChanged(object sender, EventArgs e)
         {
-            foreach (var handler in _handlers.Values)
+            lock (_handlers)
             {
-                handler.LignesHandlersChanged -= HandlerLignesHandlersChanged;
-            }
+                foreach (var handler in _handlers.Values)
+                {
+                    handler.LignesHandlersChanged -= HandlerLignesHandlersChanged;
+                }
 
-            _handlers.Clear();
+                _handlers.Clear();
+            }
         }
 
         /// <summary>
@@ -724,6 +728,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         {
             ISousLignesChangedEventHandler result;
             var liste = new ListeLignes(noLignes);
+            lock (_handlers)
             if (!_handlers.TryGetValue(liste, out result))
             {
                 // Built against the current worksheet; ChiffrierManagerChiffrierChanged discards
@@ -744,6 +749,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         {
             ISousLignesChangedEventHandler result;
             var liste = new ListeLignes(noLignes);
+            lock (_handlers)
             if (!_handlers.TryGetValue(liste, out result))
             {
                 result = new SousLignesChangedEventHandler(_entrepriseClientManager.EntrepriseClient, _chiffrierManager.Chiffrier, liste);
@@ -767,7 +773,8 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
                 if (!handler.HasListeners)
                 {
                     handler.LignesHandlersChanged -= HandlerLignesHandlersChanged;
-                    _handlers.Remove(handler.Liste);
+                    lock (_handlers)
+                        _handlers.Remove(handler.Liste);
                 }
             }
         }
