@@ -13,6 +13,7 @@ using ZENBELIO.Controls.Fiscal;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Documents;
 using ZENBELIO.Tests.Converter;
+using ZENBELIO.UI.Diagnostics;
 
 namespace ZENBELIO.Tests.Jobs
 {
@@ -25,7 +26,9 @@ namespace ZENBELIO.Tests.Jobs
         {
             public void Configure(IConfigurableFormManager manager)
             {
-                manager.RegisterControl<CeduleGrid>(new Zone(ZoneLocation.Document, true), "Cédule fiscale", false);
+                var zone = new Zone(ZoneLocation.Document, true);
+                manager.RegisterControl<DiagnosticsView>(zone, "Diagnostics", false);
+                manager.RegisterControl<CeduleGrid>(zone, "Cédule fiscale", false);
             }
         }
 
@@ -44,8 +47,9 @@ namespace ZENBELIO.Tests.Jobs
             for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
         }
 
-        // Job 18: closing the client closes its views (MainFormConfigurator's NoClientOpened state
-        // runs CloseAll); a shown cédule must not paint again once the client's period is gone.
+        // Jobs 18 and 73: closing the client closes its views (MainFormConfigurator's NoClientOpened state
+        // runs CloseAll); a shown cédule must not paint again once the client's period is gone, and the
+        // Diagnostics tab behind it, entered as the cédule closes, runs no diagnostics on the closed client.
         [Fact]
         public void ClosingTheClientClosesItsViewsWithoutPaintingThemOnTheClearedClient()
         {
@@ -53,7 +57,9 @@ namespace ZENBELIO.Tests.Jobs
             new StaticDependenciesInjector(container).InjectDependencies<CeduleGrid>();
             var clientManager = container.Resolve<IClientManager>();
             var state = container.Resolve<IApplicationStateChanger>();
-            var formManager = new FormManager(new BasicControlRepositoryFactory(), new DockPanelFormInitializer());
+            var views = new DependencyInjectionContainer(container);
+            var formManager = new FormManager(new DependencyInjectionControlRepositoryFactory(views), new DockPanelFormInitializer());
+            views.Register(formManager, "formManager");
             formManager.Configure(new Configuration());
             EventHandler closeViews = (s, e) => { if (state.CurrentState == ApplicationState.NoClientOpened) formManager.CloseAll(); };
             var errors = new List<Exception>();
@@ -70,6 +76,11 @@ namespace ZENBELIO.Tests.Jobs
                 grid.CategoriesAmortissementProvider = container.Resolve<IFiscalManager>();
                 grid.ObjectConvertionManager = container.Resolve<IObjectConvertionManager>();
                 grid.Cedule = container.Resolve<IFiscalManager>().CeduleProvinciale;
+                formManager.Show<DiagnosticsView>();
+                Pump();
+                // The cédule's tab is clicked again: it closes first, and the Diagnostics tab is entered.
+                formManager.Show<CeduleGrid>();
+                grid.Focus();
                 Pump();
                 clientManager.Close();
                 Pump();

@@ -94,8 +94,8 @@ namespace ZENBELIO.UI.Diagnostics
 		}
 
 		private void RefreshResults() {
-			// No diagnostics are run while the application is closing.
-			if(this.applicationStateChanger.CurrentState == ApplicationState.CrashClosing) {
+			// No diagnostics are run while the client's views are closing.
+			if(this.applicationStateChanger.CurrentState == ApplicationState.NoClientOpened || this.applicationStateChanger.CurrentState == ApplicationState.Opening) {
 				return;
 			}
 			this.Reset();
