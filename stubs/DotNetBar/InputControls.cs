@@ -71,18 +71,32 @@ namespace DevComponents.Editors
         }
     }
 
-    /// <summary>A numeric text box holding a double between MinValue and MaxValue; Up/Down step it by Increment when ShowUpDown.</summary>
-    public class DoubleInput : TextBoxX, ISupportInitialize
+    /// <summary>
+    /// A numeric box holding a double between MinValue and MaxValue; Up/Down step it by Increment when ShowUpDown.
+    /// Its text box and its buttons share its frame side by side: a text box lays its text out over its whole
+    /// width, so buttons inside it would hide the right-aligned number.
+    /// </summary>
+    public class DoubleInput : UserControl, ISupportInitialize
     {
+        private readonly TextBox box = new TextBox { Dock = DockStyle.Fill, BorderStyle = BorderStyle.None, TextAlign = HorizontalAlignment.Right };
+        private readonly InputButtons buttons;
         private double value, minValue = double.MinValue, maxValue = double.MaxValue;
         private bool showing;
 
         public DoubleInput()
         {
-            TextAlign = HorizontalAlignment.Right;
+            BorderStyle = BorderStyle.Fixed3D;
+            Controls.Add(box);
+            buttons = new InputButtons(this);
+            buttons.Add(ButtonCustom, () => ButtonCustomClick?.Invoke(this, EventArgs.Empty));
+            box.TextChanged += (s, e) => ReadText();
+            box.KeyDown += (s, e) => OnKeyDown(e);
+            box.Leave += (s, e) => ShowValue();
             ShowValue();
         }
 
+        public override Color BackColor { get => box.BackColor; set => box.BackColor = value; }
+        public InputButtonSettings ButtonCustom { get; } = new InputButtonSettings();
         public DevComponents.DotNetBar.ElementStyle BackgroundStyle { get; } = new DevComponents.DotNetBar.ElementStyle();
         public InputButtonSettings ButtonFreeText { get; } = new InputButtonSettings();
         public double Increment { get; set; } = 1;
@@ -104,30 +118,25 @@ namespace DevComponents.Editors
         }
 
         public event EventHandler ValueChanged;
+        public event EventHandler ButtonCustomClick;
 
         private void ShowValue()
         {
             showing = true;
-            Text = value.ToString(CultureInfo.CurrentCulture);
+            box.Text = value.ToString(CultureInfo.CurrentCulture);
             showing = false;
         }
 
         /// <summary>Typed text that reads as a number within range becomes the value.</summary>
-        protected override void OnTextChanged(EventArgs e)
+        private void ReadText()
         {
-            base.OnTextChanged(e);
-            if (showing || !double.TryParse(Text, NumberStyles.Float, CultureInfo.CurrentCulture, out double v)) return;
+            if (showing || !double.TryParse(box.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out double v)) return;
             if (v < minValue || v > maxValue || v == value) return;
             value = v;
             ValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        protected override void OnLeave(EventArgs e)
-        {
-            base.OnLeave(e);
-            ShowValue();
-        }
-
+        /// <summary>The text box's keys: Up/Down step the value, a button's shortcut runs it, others reach KeyDown.</summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {
             if (ShowUpDown && (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down))
@@ -136,6 +145,7 @@ namespace DevComponents.Editors
                 e.Handled = true;
                 return;
             }
+            if (buttons.HandleKey(e.KeyCode)) { e.Handled = true; return; }
             base.OnKeyDown(e);
         }
 

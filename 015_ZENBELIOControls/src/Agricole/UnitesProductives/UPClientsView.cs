@@ -92,6 +92,7 @@ namespace ZENBELIO.Controls.Agricole.UnitesProductives
                 AddRow(null);
             }
             _Rows.ResumeLayout();
+            if (_Rows.Controls.Count > 0) PlaceHeaders(_Rows.Controls[0]);
         }
 
         private void AddRow(UniteProductiveClient up)
@@ -102,9 +103,23 @@ namespace ZENBELIO.Controls.Agricole.UnitesProductives
             _Rows.Controls.Add(view);
         }
 
-        private void AddHeader(string text, int left, int width)
+        private void AddHeader(string text, string box)
         {
-            _Header.Controls.Add(new LabelX { Text = text, Location = new System.Drawing.Point(left, 0), Size = new System.Drawing.Size(width, 20) });
+            _Header.Controls.Add(new LabelX { Text = text, Name = box, Height = 20 });
+        }
+
+        /// <summary>
+        /// Each heading takes the left and width of its box in the first row: the row docks its boxes to
+        /// its edges, so where they stand follows the row's layout, not fixed positions.
+        /// </summary>
+        private void PlaceHeaders(Control row)
+        {
+            foreach (Control header in _Header.Controls)
+            {
+                Control box = row.Controls[header.Name];
+                header.Left = row.Left + box.Left;
+                header.Width = box.Width;
+            }
         }
 
         private void InitializeComponent()
@@ -118,14 +133,14 @@ namespace ZENBELIO.Controls.Agricole.UnitesProductives
             this._Header.Dock = System.Windows.Forms.DockStyle.Top;
             this._Header.Name = "_Header";
             this._Header.Size = new System.Drawing.Size(691, 20);
-            AddHeader("Agri", 2, 50);
-            AddHeader("TEDF", 52, 50);
-            AddHeader("Description", 102, 305);
-            AddHeader("Courant", 407, 65);
-            AddHeader("Précédent", 472, 65);
-            AddHeader("Rendement", 537, 80);
-            AddHeader("Prix unitaire", 617, 110);
-            AddHeader("Revenu", 727, 110);
+            AddHeader("Agri", "_Agri");
+            AddHeader("TEDF", "_Tedf");
+            AddHeader("Description", "_Description");
+            AddHeader("Courant", "_Courant");
+            AddHeader("Précédent", "_Precedent");
+            AddHeader("Rendement", "_Rendement");
+            AddHeader("Prix unitaire", "_Prix");
+            AddHeader("Revenu", "_Revenu");
             // 
             // _Rows
             // 
