@@ -151,5 +151,30 @@ namespace ZENBELIO.Tests.Templates
                 Assert.Equal(parts[0] + " " + widths(etat.Rows.First(r => r.Id == parts.Last())), parts[0] + " " + widths(header));
             }
         }
+
+        /// <summary>
+        /// Jobs 44, 53: the partners' income statement repeats its Associe cells once per partner;
+        /// the header has a cell for each column of the amount rows, so each name stands over that
+        /// partner's figures and Total over the total (the names stood one column to the right).
+        /// </summary>
+        [Fact]
+        public void PartnersNamesStandOverTheirFigures()
+        {
+            var formulas = new FormulasProvider();
+            formulas.SetColumn("main.Federal.associesCol", new Items<string>(() => new[] { "Luc Tremblay", "Julie Roy" }));
+            formulas.SetCell("main.Federal.Header.Associe", new Value<string, string>(a => a));
+            Etat etat;
+            using (var stream = File.OpenRead(Path.Combine(Resources, Prefix + "Fiscal.Fisc_Etablissement_Revenu.htm")))
+                etat = Factory().BuildEtat(stream, formulas, new Document("Fisc_Etablissement_Revenu", "Etat"));
+            var federal = etat.GetSection("main").GetSection("Federal");
+            Func<string, string> columns = id =>
+            {
+                var x = 0F;
+                return string.Join(" ", ((Row)federal.GetRow(id)).Cells.Select(c => c.Id + " ends at " + (x += c.Width(VisibleState.Printer)).ToString("0.000")).Skip(1));
+            };
+
+            Assert.Equal(columns("Part Perte Nette"), columns("Header"));
+            Assert.Equal(new object[] { "Fédéral", "Luc Tremblay", "Julie Roy", "Total" }, ((Row)federal.GetRow("Header")).Cells.Select(c => c.Value));
+        }
     }
 }
