@@ -64,18 +64,11 @@ namespace ZENBELIO.Documents.Etats.Formules
 
         /// <summary>
         /// Dispose does not suppress finalization, so the unregister callbacks also run here, on
-        /// the finalizer thread, even after an explicit Dispose. The sources they reach may be gone
-        /// by then (at the end of the process), and an exception on the finalizer thread would end it.
+        /// the finalizer thread, even after an explicit Dispose.
         /// </summary>
         ~CellFormulas()
         {
-            try
-            {
-                Dispose();
-            }
-            catch (NullReferenceException)
-            {
-            }
+            Dispose();
         }
 
         public string Id
@@ -395,15 +388,24 @@ namespace ZENBELIO.Documents.Etats.Formules
         }
 
         /// <summary>
-        /// The stored unregister delegates are kept, so every further call unregisters again.
+        /// The stored unregister delegates are kept, so every further call unregisters again. The
+        /// sources they reach may be gone by then (the statements of a closed client), and Dispose
+        /// also runs on the finalizer thread (this one's, or a cell's, row's or statement's), where
+        /// an exception would end the process.
         /// </summary>
         public void Dispose()
         {
-            if (_unregisterValueChangedHandler != null)
-                _unregisterValueChangedHandler(OnValueChanged);
+            try
+            {
+                if (_unregisterValueChangedHandler != null)
+                    _unregisterValueChangedHandler(OnValueChanged);
 
-            if (_unregisterValueListChangedHandler != null)
-                _unregisterValueListChangedHandler(OnValueListChanged);
+                if (_unregisterValueListChangedHandler != null)
+                    _unregisterValueListChangedHandler(OnValueListChanged);
+            }
+            catch (NullReferenceException)
+            {
+            }
         }
     }
 }
