@@ -92,7 +92,7 @@ namespace ZENBELIO.Controls.Agricole.UnitesProductives
                 AddRow(null);
             }
             _Rows.ResumeLayout();
-            if (_Rows.Controls.Count > 0) PlaceHeaders(_Rows.Controls[0]);
+            if (_Rows.Controls.Count > 0) PlaceHeaders((UPClientView)_Rows.Controls[0]);
         }
 
         private void AddRow(UniteProductiveClient up)
@@ -103,22 +103,23 @@ namespace ZENBELIO.Controls.Agricole.UnitesProductives
             _Rows.Controls.Add(view);
         }
 
-        private void AddHeader(string text, string box)
+        private void AddHeader(string text)
         {
-            _Header.Controls.Add(new LabelX { Text = text, Name = box, Height = 20 });
+            _Header.Controls.Add(new LabelX { Text = text, Height = 20 });
         }
 
         /// <summary>
-        /// Each heading takes the left and width of its box in the first row: the row docks its boxes to
-        /// its edges, so where they stand follows the row's layout, not fixed positions.
+        /// The headings take, in order, the widths of the first row's boxes, which the row docks side by
+        /// side from its left edge, so each heading stands over its box wherever the row's layout puts it.
         /// </summary>
-        private void PlaceHeaders(Control row)
+        private void PlaceHeaders(UPClientView row)
         {
-            foreach (Control header in _Header.Controls)
+            var widths = new[] { row.AgriWidth, row.TedfWidth, row.DescriptionWidth, row.CourantWidth, row.PrecedentWidth, row.RendementWidth, row.PrixWidth, row.RevenuWidth };
+            var left = row.Left + row.DisplayRectangle.Left;
+            for (int i = 0; i < widths.Length; i++)
             {
-                Control box = row.Controls[header.Name];
-                header.Left = row.Left + box.Left;
-                header.Width = box.Width;
+                _Header.Controls[i].SetBounds(left, 0, widths[i], 20);
+                left += widths[i];
             }
         }
 
@@ -133,14 +134,14 @@ namespace ZENBELIO.Controls.Agricole.UnitesProductives
             this._Header.Dock = System.Windows.Forms.DockStyle.Top;
             this._Header.Name = "_Header";
             this._Header.Size = new System.Drawing.Size(691, 20);
-            AddHeader("Agri", "_Agri");
-            AddHeader("TEDF", "_Tedf");
-            AddHeader("Description", "_Description");
-            AddHeader("Courant", "_Courant");
-            AddHeader("Précédent", "_Precedent");
-            AddHeader("Rendement", "_Rendement");
-            AddHeader("Prix unitaire", "_Prix");
-            AddHeader("Revenu", "_Revenu");
+            AddHeader("Agri");
+            AddHeader("TEDF");
+            AddHeader("Description");
+            AddHeader("Courant");
+            AddHeader("Précédent");
+            AddHeader("Rendement");
+            AddHeader("Prix unitaire");
+            AddHeader("Revenu");
             // 
             // _Rows
             // 
