@@ -36,7 +36,7 @@ namespace DevComponents.DotNetBar
     {
         private const int ArrowWidth = 14;
         private readonly ContextMenuStrip popup = new ContextMenuStrip();
-        private bool isChecked;
+        private bool isChecked, paintingFrame;
         private int mouseDownX = -1;
         private eButtonTextAlignment textAlignment;
 
@@ -98,9 +98,20 @@ namespace DevComponents.DotNetBar
             base.OnClick(e);
         }
 
+        /// <summary>Empty while the frame is painted, the caption being drawn after it.</summary>
+        public override string Text { get => paintingFrame ? string.Empty : base.Text; set => base.Text = value; }
+
+        /// <summary>
+        /// A button without image draws its own caption, clipped to the button as DotNetBar does:
+        /// Mono draws none that is taller than the button's inside (Supprimer, 20 px high).
+        /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
-            base.OnPaint(e);
+            paintingFrame = Image == null;
+            try { base.OnPaint(e); } finally { paintingFrame = false; }
+            if (Image == null)
+                TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter
+                    | (textAlignment == eButtonTextAlignment.Left ? TextFormatFlags.Left : textAlignment == eButtonTextAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.HorizontalCenter));
             if (SubItems.Count > 0)
             {
                 int x = Width - ArrowWidth / 2 - 3, y = Height / 2 - 1;

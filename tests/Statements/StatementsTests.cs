@@ -117,6 +117,30 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
+        /// Jobs 44, 53: a partnership's tax income is split by the partners' shares and the shares
+        /// add up to it; at 70 / 30 (the ratio 0.7 is kept as a float) the first partner had a
+        /// dollar less.
+        /// </summary>
+        [Fact]
+        public void PartnersSharesAddUpToTaxIncome()
+        {
+            var societe = new StatementsHarness(EntiteJuridique.Societe_Commandite);
+            var associes = (ZENBELIO.Data.Entreprises.Clients.Proprietaires.Associes)societe.ClientManager.EntrepriseClient.Proprietaires;
+            var marc = associes.TypedCreate(new ZENBELIO.Data.Personnes.Personne { Nom = "Lavoie", Prenom = "Marc" });
+            var anne = associes.TypedCreate(new ZENBELIO.Data.Personnes.Personne { Nom = "Roy", Prenom = "Anne" });
+            marc.PourcentageParts = Pourcentage.Parse("70");
+            anne.PourcentageParts = Pourcentage.Parse("30");
+            societe.Solde("100100", 32000);
+            societe.Solde("600100", -32000);    // ventes
+
+            var formulas = societe.Container.Resolve<EtatFormulas>();
+            Func<object, Montant> part = a => formulas.GetCell(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Part Perte Nette", "Associe", a).GetValue<Montant>();
+            Assert.Equal(new Montant(32000), formulas.GetCell(EtatTypes.Fisc_Sommaire_Revenus, "main", "Perte nette", "Federal").GetValue<Montant>());
+            Assert.Equal(new[] { new Montant(22400), new Montant(9600) }, new[] { part(marc), part(anne) });
+            Assert.Equal(new Montant(32000), formulas.GetCell(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Part Perte Nette", "Total").GetValue<Montant>());
+        }
+
+        /// <summary>
         /// Job 37: the rows the results statement prints carry a French label or none, never
         /// their row id: the expenses heading above the expenses, the subtotals unlabelled.
         /// </summary>

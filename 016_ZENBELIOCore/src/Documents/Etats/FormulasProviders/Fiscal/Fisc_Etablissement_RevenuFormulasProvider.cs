@@ -387,7 +387,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             Pourcentage pourc = p.PourcentageParts;
             Montant tdemp = prelevements.GetValue<Montant>(Montant.Aggregate);
             
-            return (attribuableEntreprise - totalDes)*(double)pourc + tdemp;
+            // Kept to the cent: the float ratio of 70 % (0.699999988) would leave 22,399.9996 of 32,000.
+            return ((attribuableEntreprise - totalDes)*(double)pourc).RemoveAccountantRound() + tdemp;
         }
         
         static Montant CalculRevenuNetAssocie(string mainTable, Associe a, ICell totalIncome, ICell totalDeduction)
