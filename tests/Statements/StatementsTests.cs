@@ -138,6 +138,9 @@ namespace ZENBELIO.Tests.Statements
             Assert.Equal(new Montant(32000), formulas.GetCell(EtatTypes.Fisc_Sommaire_Revenus, "main", "Perte nette", "Federal").GetValue<Montant>());
             Assert.Equal(new[] { new Montant(22400), new Montant(9600) }, new[] { part(marc), part(anne) });
             Assert.Equal(new Montant(32000), formulas.GetCell(EtatTypes.Fisc_Etablissement_Revenu, "main.Federal", "Part Perte Nette", "Total").GetValue<Montant>());
+            marc.PourcentageParts = Pourcentage.Parse("33.33");     // shares with cents: 10,665.60 and 21,334.40
+            anne.PourcentageParts = Pourcentage.Parse("66.67");
+            Assert.Equal(new[] { new Montant(10666), new Montant(21334) }, new[] { part(marc), part(anne) });
         }
 
         /// <summary>

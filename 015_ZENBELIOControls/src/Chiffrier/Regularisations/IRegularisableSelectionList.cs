@@ -159,7 +159,7 @@ namespace ZENBELIO.Controls.Chiffrier.Regularisations {
 					.Configure(this.grid1[index, EXPAND_COLUMN] = new Cell());
 				configLigne.Configure(this.grid1[index, SECTION_COLUMN] = new Cell()
 				, new Action<ICell>(cell => {
-					cell.ColumnSpan = 2;
+					cell.ColumnSpan = LIGNE_COLUMN - SECTION_COLUMN;
 				}));
 				configLigne.Configure(this.grid1[index, LIGNE_COLUMN] = new Cell((string.Format("{0} - {1}", ligne.NoLigne, ligne.Libelle)))
 				, new Action<ICell>(cell => {
@@ -203,7 +203,7 @@ namespace ZENBELIO.Controls.Chiffrier.Regularisations {
 				.Configure(this.grid1[index, 0] = new Cell());
 			if (startCell > 1) {
 				cellConfigurator.Configure(this.grid1[index, 1] = new Cell(), new Action<ICell>(cell => {
-					cell.ColumnSpan = startCell;
+					cell.ColumnSpan = startCell - 1;
 					})
 				);
 			}

@@ -387,8 +387,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             Pourcentage pourc = p.PourcentageParts;
             Montant tdemp = prelevements.GetValue<Montant>(Montant.Aggregate);
             
-            // Kept to the cent: the float ratio of 70 % (0.699999988) would leave 22,399.9996 of 32,000.
-            return ((attribuableEntreprise - totalDes)*(double)pourc).RemoveAccountantRound() + tdemp;
+            return (attribuableEntreprise - totalDes)*(double)pourc + tdemp;
         }
         
         static Montant CalculRevenuNetAssocie(string mainTable, Associe a, ICell totalIncome, ICell totalDeduction)
@@ -413,20 +412,25 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 0 : Math.Round(income.Value) - Math.Floor(income.Value);
 
             // Only the first partner in GetAssocies order gets the rounding remainder added back;
-            // every other partner gets the unrounded helper result. Reordering the partner list
-            // moves the remainder to someone else.
+            // every other partner gets the helper result rounded to the dollar. Reordering the
+            // partner list moves the remainder to someone else.
             bool isFirstPartner = Proprietaires.GetAssocies().FirstOrDefault() == a;
             // The helper gets the floored income, so the fraction dropped there is restored once
             // through roundFactor on the first partner. Example: 1234.60 is split as 1234 and the
-            // first partner gets Floor(share) + 1.
+            // first partner gets its share + 1.
             var result = ComputePartnerIncomeHelper(a, Math.Floor(income.Value), totalDeduction);
             if(!isFirstPartner)
             {
-                return result;
+                return Math.Round(result.Value);
             }
-            // The first partner's share is floored before the remainder is added, so its cents are
-            // dropped too.
-            return Math.Floor(result.Value) + roundFactor;
+            // The first partner's share also takes the cents that rounding the other shares left
+            // out, so the shares add up to the rounded income: 33.33 / 66.67 % of 32000 give 10666 and 21334.
+            double othersCents = Proprietaires.GetAssocies().Skip(1).Sum(o =>
+            {
+                var share = ComputePartnerIncomeHelper(o, Math.Floor(income.Value), totalDeduction).Value;
+                return share - Math.Round(share);
+            });
+            return Math.Round(result.Value + othersCents) + roundFactor;
         }
     }
 }
