@@ -56,8 +56,8 @@ namespace Chiffrier {
                 if (_Libelle == null) { _Libelle = ""; }
                 Stock VMavage = (Stock)obj;
                 // A line labelled "..." always sorts first. The other object's label is checked
-                // before this one's, so when both are "..." the result is -1, not 0.
-                if (VMavage.Libelle == "...") { return -1; }
+                // before this one's; when both are "..." the result is 0.
+                if (VMavage.Libelle == "...") { return Libelle == "..." ? 0 : -1; }
                 else if (Libelle == "...") { return 1; }
                 else {
                     // Uses the culture-sensitive string comparison. A null label on the other
