@@ -96,7 +96,7 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)((double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
@@ -150,7 +150,7 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)((double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
@@ -187,7 +187,7 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)((double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
@@ -224,7 +224,7 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)((double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
@@ -261,7 +261,7 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)((double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
