@@ -101,7 +101,7 @@ namespace Chiffrier
 							else {
 								// With Taux 0.3, opening cost 10000, opening depreciation 4000 and
 								// 2000 of additions: 6000*0.3 + 2000*0.3*0.5 = 2100.
-								AmmCDepense = Math.Round((CoutSoldeAnP - AmmCSoldeAnP) * Taux + (CoutDepense + CoutAjustement - CoutDisposition) * Taux * n, 0, MidpointRounding.AwayFromZero);
+								AmmCDepense = Math.Round((CoutSoldeAnP - AmmCSoldeAnP) * Taux + (CoutDepense - CoutAjustement - CoutDisposition) * Taux * n, 0, MidpointRounding.AwayFromZero);
 							}
 							// JourAnNORMALE is Dec 31 minus Jan 1, so 364 days, or 365 in a leap
 							// year. A period counts as short when its inclusive length is below
@@ -123,7 +123,7 @@ namespace Chiffrier
 							else {
 								// Straight-line over Taux years: opening cost 10000 over 5 years,
 								// plus 1000 of additions at half rate, gives 2000 + 100 = 2100.
-								AmmCDepense = Math.Round(CoutSoldeAnP / Taux + (CoutDepense + CoutAjustement - CoutDisposition) / Taux * n, 0, MidpointRounding.AwayFromZero);
+								AmmCDepense = Math.Round(CoutSoldeAnP / Taux + (CoutDepense - CoutAjustement - CoutDisposition) / Taux * n, 0, MidpointRounding.AwayFromZero);
 							}
 							TimeSpan JourSerieEnCours = datefincourant - datedebutcourant;
 							TimeSpan JourAnNORMALE = new DateTime(datefincourant.Year, 12, 31) - new DateTime(datefincourant.Year, 1, 1);
@@ -137,7 +137,7 @@ namespace Chiffrier
 				// reduced to the remaining room. The check runs even when the charge was entered
 				// manually.
 				if (AmmCSoldeAnP + AmmCDepense - AmmCDisposition > CoutSoldeAnC) {
-					AmmCDepense = CoutSoldeAnC - AmmCSoldeAnP;
+					AmmCDepense = CoutSoldeAnC - AmmCSoldeAnP + AmmCDisposition;
 				}
 				// A zero closing cost or a negative result forces the charge to 0.
 				if (CoutSoldeAnC == 0 | AmmCDepense < 0)
@@ -162,7 +162,7 @@ namespace Chiffrier
 							AmmCDepense = 0d;
 						}
 						else {
-							AmmCDepense = Math.Round((CoutSoldeAnP - AmmCSoldeAnP) * Taux + (CoutDepense + CoutAjustement - CoutDisposition) * Taux * n, 0, MidpointRounding.AwayFromZero);
+							AmmCDepense = Math.Round((CoutSoldeAnP - AmmCSoldeAnP) * Taux + (CoutDepense - CoutAjustement - CoutDisposition) * Taux * n, 0, MidpointRounding.AwayFromZero);
 						}
 						TimeSpan JourSerieEnCours = datefincourant - datedebutcourant;
 						TimeSpan JourAnNORMALE = new DateTime(datefincourant.Year, 12, 31) - new DateTime(datefincourant.Year, 1, 1);
@@ -177,7 +177,7 @@ namespace Chiffrier
 							AmmCDepense = 0d;
 						}
 						else {
-							AmmCDepense = Math.Round(CoutSoldeAnP / Taux + (CoutDepense + CoutAjustement - CoutDisposition) / Taux * n, 0, MidpointRounding.AwayFromZero);
+							AmmCDepense = Math.Round(CoutSoldeAnP / Taux + (CoutDepense - CoutAjustement - CoutDisposition) / Taux * n, 0, MidpointRounding.AwayFromZero);
 						}
 						TimeSpan JourSerieEnCours = datefincourant - datedebutcourant;
 						TimeSpan JourAnNORMALE = new DateTime(datefincourant.Year, 12, 31) - new DateTime(datefincourant.Year, 1, 1);
@@ -187,9 +187,11 @@ namespace Chiffrier
 					}
 				}
 			}
-			// AmmCDisposition is reset first, so a value kept under the AmmAjustement flag is lost
-			// unless that flag is set.
-			AmmCDisposition = 0;
+			// AmmCDisposition is reset first, unless the AmmAjustement flag keeps a value entered
+			// by hand.
+			if (!((NombreManuel & eNombreManuel.AmmAjustement) == eNombreManuel.AmmAjustement)) {
+				AmmCDisposition = 0;
+			}
 			if (AmmCSoldeAnP + AmmCDepense > CoutSoldeAnC) {
 				if (!((NombreManuel & eNombreManuel.AmmAjustement) == eNombreManuel.AmmAjustement)) {
 					// The charge is zeroed only when it was computed here. A manual charge stays
