@@ -50,7 +50,6 @@ namespace Commons.FormManagement.Action
         /// </summary>
         protected override void ExecuteInternal()
         {
-            Execute();
             if (obj.InvokeRequired)
             {
                 obj.Invoke(ExecuteDelegate, new object[] { });
