@@ -65,7 +65,11 @@ namespace Commons.FormManagement.DockPanelSuite.ControlFinder
         {
             base.Remove(content);
 
-            var control = controls[content];
+            Control control;
+            if (!controls.TryGetValue(content, out control))
+            {
+                return;
+            }
 
             controls.Remove(content);
             contents.Remove(control);
