@@ -41,6 +41,8 @@ namespace Commons.FormManagement.DockPanelSuite
                 dockPanel.Controls.Clear();
                 dockPanel.Dispose();
                 dockPanel = null;
+                managers.Clear();
+                activeContent = null;
             }
 
             dockPanel = new WeifenLuo.WinFormsUI.Docking.DockPanel
