@@ -152,7 +152,7 @@ namespace Commons.FormManagement.DockPanelSuite
             // If the target content is already active, nothing changes and no history entry is
             // added.
             var content = controlFinder.GetContent(control, inNewTab);
-            if (content == currentTab)
+            if (content == currentTab && currentDisplayed == control)
             {
                 return;
             }
