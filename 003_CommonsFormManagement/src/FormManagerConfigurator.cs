@@ -106,13 +106,15 @@ namespace Commons.FormManagement
         }
         
         /// <summary>
-        /// All hidden actions share one menu item, so every added handler is attached to the same
-        /// Click event; any shortcut registered here raises all of them.
+        /// Each hidden action gets its own menu item under the hidden host item, so a shortcut
+        /// registered here raises only its own handler.
         /// </summary>
         public void AddHiddenAction(ActionShortcut shortcut, EventHandler action)
         {
-            hiddenActions.Click += action;
-            shortcuts.RegisterMenuItem(hiddenActions, shortcut);
+            ToolStripMenuItem actionItem = new ToolStripMenuItem();
+            actionItem.Click += action;
+            hiddenActions.DropDownItems.Add(actionItem);
+            shortcuts.RegisterMenuItem(actionItem, shortcut);
         }
     }
 }
