@@ -103,12 +103,10 @@ namespace Commons.FormManagement.Navigation {
 
 			// Lengthens the matched prefix one character at a time, resuming from the last
 			// position. Stops when the whole request is used, the list end is reached, or a longer
-			// prefix selects the same row. Example: rows AB, AC, BA and request "AX": "A" selects
+			// prefix matches no row. Example: rows AB, AC, BA and request "AX": "A" selects
 			// AB, no row starts with "AX", the selection is unchanged and AB stays selected.
 			while (stateChanged && index < list.Items.Count
 				&& currentMatchingString.Length < request.Length) {
-				ListViewItem previousSelectedItem = selectedItem;
-
 				// Find the item matching the current character(s) in the request.
 				currentMatchingString = request.Substring(0, currentMatchingString.Length + 1);
 				// Binary search over the rows from the current index on, relying on the order set
@@ -143,9 +141,10 @@ namespace Commons.FormManagement.Navigation {
 					&& list.Items[index].Text.StartsWith(currentMatchingString, StringComparison.InvariantCultureIgnoreCase))
 					selectedItem = list.Items[index];
 
-				// The loop ends once a longer prefix leaves the selection unchanged, including
-				// when that prefix matches nothing.
-				stateChanged = !(previousSelectedItem == selectedItem);
+				// The loop ends once a longer prefix matches nothing; a prefix keeping the same
+				// row goes on, so a later exact match can still be reached.
+				stateChanged = index >= 0 && index < list.Items.Count
+					&& list.Items[index].Text.StartsWith(currentMatchingString, StringComparison.InvariantCultureIgnoreCase);
 			} // while
 
 			// The selection was cleared at the start, so a request matching nothing leaves no row
