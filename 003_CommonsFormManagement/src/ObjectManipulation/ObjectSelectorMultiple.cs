@@ -25,8 +25,10 @@ namespace Commons.FormManagement.ObjectManipulation {
 			if (Selected == null)
 				return new List<TObject>();
 
-			// Throws InvalidCastException when Selected holds a single object that is not itself
+			// Returns a one-element list when Selected holds a single object that is not itself
 			// an IEnumerable of TObject.
+			if (!(Selected is IEnumerable<TObject>))
+				return new List<TObject> { (TObject)Selected };
 			return (IEnumerable<TObject>)Selected;
 		} // GetSelectedMultiple
 	} // class ObjectSelectorMultiple
