@@ -78,6 +78,8 @@ namespace Commons.FormManagement.Template
         /// </summary>
         protected override void OnVisibleChanged(EventArgs e)
         {
+            base.OnVisibleChanged(e);
+
             if (this.Visible)
             {
                 this.view.Initialize();
