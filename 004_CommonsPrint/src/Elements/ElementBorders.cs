@@ -159,8 +159,8 @@ namespace Commons.Print.Elements
                     // The outer line is lengthened only at the corners whose adjacent side is also
                     // Double, so the two outer lines meet there; otherwise it stops at the corner
                     // of the rectangle.
-                    var bottomLeftExtended = new Point( (int)( ( left.BorderStyle == BorderStyle.Double ) ? ( rectangle.Left - ( 2 * left.Width ) ) : rectangle.Left ), (int)( rectangle.Bottom + ( 2 * bottom.Width ) ) );
-                    var bottomRightExtended = new Point( (int)( ( right.BorderStyle == BorderStyle.Double ) ? ( rectangle.Right + ( 2 * right.Width ) ) : rectangle.Right ), (int)( rectangle.Bottom + ( 2 * bottom.Width ) ) );
+                    var bottomLeftExtended = new Point( (int)( ( left.BorderStyle == BorderStyle.Double ) ? ( rectangle.Left - ( 2 * left.Width ) ) : rectangle.Left ), (int)Math.Ceiling( rectangle.Bottom + ( 2 * bottom.Width ) ) );
+                    var bottomRightExtended = new Point( (int)( ( right.BorderStyle == BorderStyle.Double ) ? Math.Ceiling( rectangle.Right + ( 2 * right.Width ) ) : rectangle.Right ), (int)Math.Ceiling( rectangle.Bottom + ( 2 * bottom.Width ) ) );
                     printer.DrawLine( bottom.Pen, bottomLeftExtended, bottomRightExtended );
                 }
             }
@@ -171,7 +171,7 @@ namespace Commons.Print.Elements
                 if ( top.BorderStyle == BorderStyle.Double )
                 {
                     var topLeftExtended = new Point( (int)( ( left.BorderStyle == BorderStyle.Double ) ? ( rectangle.Left - ( 2 * left.Width ) ) : rectangle.Left ), (int)( rectangle.Top - ( 2 * top.Width ) ) );
-                    var topRightExtended = new Point( (int)( ( right.BorderStyle == BorderStyle.Double ) ? ( rectangle.Right + ( 2 * right.Width ) ) : rectangle.Right ), (int)( rectangle.Top - ( 2 * top.Width ) ) );
+                    var topRightExtended = new Point( (int)( ( right.BorderStyle == BorderStyle.Double ) ? Math.Ceiling( rectangle.Right + ( 2 * right.Width ) ) : rectangle.Right ), (int)( rectangle.Top - ( 2 * top.Width ) ) );
                     printer.DrawLine( top.Pen, topLeftExtended, topRightExtended );
                 }
             }
@@ -182,7 +182,7 @@ namespace Commons.Print.Elements
                 if ( left.BorderStyle == BorderStyle.Double )
                 {
                     var topLeftExtended = new Point( (int)( rectangle.Left - ( 2 * left.Width ) ), (int)( ( top.BorderStyle == BorderStyle.Double ) ? ( rectangle.Top - ( 2 * top.Width ) ) : rectangle.Top ) );
-                    var bottomLeftExtended = new Point( (int)( rectangle.Left - ( 2 * left.Width ) ), (int)( ( bottom.BorderStyle == BorderStyle.Double ) ? ( rectangle.Bottom + ( 2 * bottom.Width ) ) : rectangle.Bottom ) );
+                    var bottomLeftExtended = new Point( (int)( rectangle.Left - ( 2 * left.Width ) ), (int)( ( bottom.BorderStyle == BorderStyle.Double ) ? Math.Ceiling( rectangle.Bottom + ( 2 * bottom.Width ) ) : rectangle.Bottom ) );
                     printer.DrawLine( left.Pen, topLeftExtended, bottomLeftExtended );
                 }
             }
@@ -192,8 +192,8 @@ namespace Commons.Print.Elements
                 printer.DrawLine( right.Pen, topRight, bottomRight );
                 if ( right.BorderStyle == BorderStyle.Double )
                 {
-                    var topRightExtended = new Point( (int)( rectangle.Right + ( 2 * right.Width ) ), (int)( ( top.BorderStyle == BorderStyle.Double ) ? ( rectangle.Top - ( 2 * top.Width ) ) : rectangle.Top ) );
-                    var bottomRightExtended = new Point( (int)( rectangle.Right + ( 2 * right.Width ) ), (int)( ( bottom.BorderStyle == BorderStyle.Double ) ? ( rectangle.Bottom + ( 2 * bottom.Width ) ) : rectangle.Bottom ) );
+                    var topRightExtended = new Point( (int)Math.Ceiling( rectangle.Right + ( 2 * right.Width ) ), (int)( ( top.BorderStyle == BorderStyle.Double ) ? ( rectangle.Top - ( 2 * top.Width ) ) : rectangle.Top ) );
+                    var bottomRightExtended = new Point( (int)Math.Ceiling( rectangle.Right + ( 2 * right.Width ) ), (int)( ( bottom.BorderStyle == BorderStyle.Double ) ? Math.Ceiling( rectangle.Bottom + ( 2 * bottom.Width ) ) : rectangle.Bottom ) );
                     printer.DrawLine( right.Pen, topRightExtended, bottomRightExtended );
                 }
             }
