@@ -115,15 +115,15 @@ namespace Commons.Print.PrintEngines
                             }
 
                             // The cover replaces the background on the first page only; both are
-                            // stretched to the full MediaBox.
+                            // stretched to the full page.
                             if (i == 1 && this.coverImage != null)
                             {
-                                xGraphics.DrawImage(this.coverImage, new XRect(0, 0, statementPage.MediaBox.Width, statementPage.MediaBox.Height),
+                                xGraphics.DrawImage(this.coverImage, new XRect(0, 0, statementPage.Width, statementPage.Height),
                                     new XRect(0, 0, this.coverImage.PixelWidth, this.coverImage.PixelHeight), XGraphicsUnit.Point);
                             }
                             else if (this.backgroundImage != null)
                             {
-                                xGraphics.DrawImage(this.backgroundImage, new XRect(0, 0, statementPage.MediaBox.Width, statementPage.MediaBox.Height),
+                                xGraphics.DrawImage(this.backgroundImage, new XRect(0, 0, statementPage.Width, statementPage.Height),
                                     new XRect(0, 0, this.backgroundImage.PixelWidth, this.backgroundImage.PixelHeight), XGraphicsUnit.Point);
                             }
 
