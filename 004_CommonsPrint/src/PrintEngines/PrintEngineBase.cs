@@ -44,7 +44,9 @@ namespace Commons.Print.PrintEngines
             this.pages = new Queue<Page>(this.Document.Pages.Skip(this.allPages ? 0 : this.fromPage - 1).Take(this.allPages ? this.pagesCount : this.toPage - this.fromPage + 1));
             this.context = new PrintContext(this.Document.Pages.Count(p => p.CountPage))
             {
-                CurrentPageNumber = this.fromPage - (this.allPages ?0 :this.pages.Take(this.fromPage).Count(p => !p.CountPage))
+                // Zero-based, as the footers read it: a range starts at the count of the counted
+                // pages before its first page.
+                CurrentPageNumber = this.fromPage - (this.allPages ?0 :1 + this.Document.Pages.Take(this.fromPage - 1).Count(p => !p.CountPage))
             };
         }
 
