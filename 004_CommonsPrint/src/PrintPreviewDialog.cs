@@ -153,6 +153,11 @@ namespace Commons.Print
                             MessageBox.Show(this, "La page de début doit être plus grande que 0.", "ZENBELIO", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
+                        if (innerPrintDocument.PrinterSettings.FromPage > NumberOfPages())
+                        {
+                            MessageBox.Show(this, "La page de début ne doit pas dépasser le nombre de pages.", "ZENBELIO", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                            return;
+                        }
 
                         // FromPage is one-based and the page index is zero-based, so page 3
                         // becomes index 2.
