@@ -68,8 +68,8 @@ namespace Commons.Print.Printers
             text = text ?? string.Empty;
             int height = (int)Math.Ceiling(font.GetHeight(this.Dpi));
             // Trailing spaces are trimmed before drawing, so the rectangle is shifted left by
-            // their measured width instead. For example, two trailing spaces at 4 px each move the
-            // text 8 px left.
+            // their measured width instead (half of it when centred, none when left-aligned). For
+            // example, two trailing spaces at 4 px each move right-aligned text 8 px left.
             if (text.EndsWith(Space))
             {
                 int trailingSpaces = 0;
@@ -82,7 +82,9 @@ namespace Commons.Print.Printers
                 }
 
                 float spaceWidth = this.graphics.MeasureString(Space, font).Width;
-                layoutRectangle.Offset((int)(-1 * trailingSpaces * spaceWidth), 0);
+                float shiftFactor = horizontalAlignment == StringAlignment.Far ? 1f
+                    : horizontalAlignment == StringAlignment.Center ? 0.5f : 0f;
+                layoutRectangle.Offset((int)(-shiftFactor * trailingSpaces * spaceWidth), 0);
             }
 
             if (!text.Contains(Tab))
@@ -192,7 +194,11 @@ namespace Commons.Print.Printers
 
             // If no characters, exit
             if (regions.Length == 0)
+            {
+                newGraphics.Dispose();
+                bitmap.Dispose();
                 return Size.Empty;
+            }
 
             // then the bounds!
             var boundsCan = regions[0].GetBounds(graphics);
