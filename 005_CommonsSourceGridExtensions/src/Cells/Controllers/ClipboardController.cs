@@ -25,14 +25,15 @@ namespace Commons.SourceGridExtensions.Cells.Controllers
                 switch (e.KeyCode)
                 {
                     case Keys.C:
-                        if (sender.GetDisplayText() != null)
+                        if (!string.IsNullOrEmpty(sender.GetDisplayText()))
                             Clipboard.SetText(sender.GetDisplayText());
                         break;
                     case Keys.X:
-                        if (sender.GetDisplayText() != null)
+                        if (!string.IsNullOrEmpty(sender.GetDisplayText()))
                             Clipboard.SetText(sender.GetDisplayText());
                         // Cut clears the cell even when there was no text to copy.
-                        sender.Cell.Editor.ClearCell(sender);
+                        if ((sender.Cell.Editor != null) && (sender.Cell.Editor.EnableEdit))
+                            sender.Cell.Editor.ClearCell(sender);
                         sender.Grid.Invalidate();
                         break;
                     case Keys.V:
