@@ -54,6 +54,7 @@ protected override void OnResize(System.EventArgs eventargs)
         CacheSize();
         this.ResizePanel();
     }
+    base.OnResize(eventargs);
 }
 
 /// <summary>
