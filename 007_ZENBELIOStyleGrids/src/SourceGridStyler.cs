@@ -62,7 +62,17 @@ namespace ZENBELIO.Style.Grids {
             // Header cells must not join the row selection, so they get the Unselectable
             // controller.
             cell.AddController(Unselectable.Default);
-            cell.View = headerStyle.View;
+            IView view = headerStyle.View;
+            if (view == null) {
+                SourceGrid3.Cells.Views.Cell headerView = new SourceGrid3.Cells.Views.Cell();
+                headerView.BackColor = headerStyle.BackColor;
+                headerView.ForeColor = headerStyle.TextColor;
+                headerView.Border = headerStyle.Border;
+                headerView.TextAlignment = headerStyle.TextAlignment;
+                headerView.WordWrap = headerStyle.WordWrap;
+                view = headerView;
+            }
+            cell.View = view;
             return cell;
         }
 
