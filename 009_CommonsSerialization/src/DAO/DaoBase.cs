@@ -155,7 +155,15 @@ namespace Commons.Serialization.DAO
 
                 // Load is expected to register the new instance, for example through
                 // PrepareInstance(id), so later calls find it in the repository.
-                return this.repository.Contains(id) ? this.repository[id] : this.Load(id);
+                lock (this.repository)
+                {
+                    if (this.repository.Contains(id))
+                    {
+                        return this.repository[id];
+                    }
+                }
+
+                return this.Load(id);
             }
         }
 
@@ -352,7 +360,10 @@ namespace Commons.Serialization.DAO
 
             // The instance is cached before its fields are filled, so records that refer back to
             // it while loading get this same object.
-            this.repository[id] = instance;
+            lock (this.repository)
+            {
+                this.repository[id] = instance;
+            }
 
             return instance;
         }
@@ -369,7 +380,10 @@ namespace Commons.Serialization.DAO
         {
             TU instance = this.PrepareInstance<TU>();
 
-            this.repository[id] = instance;
+            lock (this.repository)
+            {
+                this.repository[id] = instance;
+            }
 
             return instance;
         }
@@ -404,7 +418,10 @@ namespace Commons.Serialization.DAO
         protected void RegisterInstance(T instance, Guid id)
         {
             // Unlike PrepareInstance, this attaches an object that already exists.
-            this.repository.Register(id, instance);
+            lock (this.repository)
+            {
+                this.repository.Register(id, instance);
+            }
         }
 
         #endregion
