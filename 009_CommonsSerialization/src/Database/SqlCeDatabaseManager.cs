@@ -516,9 +516,11 @@ namespace Commons.Serialization.Database
 
                 if (!exists)
                 {
-                    // filename needs a directory part. For a bare name GetDirectoryName returns an
-                    // empty string, which CreateDirectory rejects.
-                    Directory.CreateDirectory(Path.GetDirectoryName(filename));
+                    // For a bare name GetDirectoryName returns an empty string, and no directory
+                    // is created.
+                    string directory = Path.GetDirectoryName(filename);
+                    if (!string.IsNullOrEmpty(directory))
+                        Directory.CreateDirectory(directory);
 
                     using (SqlCeEngine engine = new SqlCeEngine(connectionString))
                     {
