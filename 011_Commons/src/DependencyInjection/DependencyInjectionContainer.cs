@@ -413,6 +413,8 @@ namespace Commons.DependencyInjection
             instanciableType.Instance = FormatterServices.GetUninitializedObject(instanciableType.Type);
 
             Type[] unmetDependencyTypes = null;
+            try
+            {
             // The constructor with the most parameters is tried first; the first one whose
             // dependencies all resolve is used.
             foreach (ConstructorInfo constructor in (from c in instanciableType.Type.GetConstructors() orderby c.GetParameters().Count() descending select c))
@@ -446,11 +448,17 @@ namespace Commons.DependencyInjection
                                         select p).ToArray();
             }
 
-            // When no constructor succeeds, the uninitialized object stays cached in Instance, so
-            // later resolutions return it without retrying.
+            // When no constructor succeeds, the uninitialized object is dropped from Instance, so
+            // later resolutions try again.
             throw new InvalidOperationException(String.Format("Missing dependencies for object of type {0}:\n\n{1}",
                                                               instanciableType.Type, String.Join(Environment.NewLine, (from p in unmetDependencyTypes
                                                                                                                        select p.ToString()).ToArray())));
+            }
+            catch
+            {
+                instanciableType.Instance = null;
+                throw;
+            }
         }
 
         #endregion
