@@ -35,7 +35,7 @@ namespace Commons.Utils {
 
 		public delegate T Initializer();
 
-		private Dictionary<int, T> initializedObjects;
+		private volatile Dictionary<int, T> initializedObjects;
 
 		private readonly object createLock = new object();
 
@@ -52,7 +52,10 @@ namespace Commons.Utils {
 			if (!initializedObjects.ContainsKey(key)) {
 				lock (createLock) {
 					if (!initializedObjects.ContainsKey(key)) {
-						initializedObjects[key] = initializer();
+						T value = initializer();
+						Dictionary<int, T> updated = new Dictionary<int, T>(initializedObjects);
+						updated[key] = value;
+						initializedObjects = updated;
 					}
 				}
 			}
