@@ -388,13 +388,19 @@ namespace ZENBELIO.Data.Controllers.Coordonnees
         }
 
         /// <summary>
-        /// Unlike AdresseController, the Model_* handlers here do not marshal to the UI thread. The
-        /// control is written on whatever thread raised the model event.
+        /// Marshals to the thread of the phone control when needed, so the control is always written
+        /// on its own thread.
         /// </summary>
         void Model_TelephoneChanged(object sender, EventArgs e)
         {
             if (telephoneCtrl == null)
             {
+                return;
+            }
+
+            if (telephoneCtrl.InvokeRequired)
+            {
+                telephoneCtrl.Invoke((Action)(() => Model_TelephoneChanged(sender, e)));
                 return;
             }
 
@@ -562,8 +568,8 @@ namespace ZENBELIO.Data.Controllers.Coordonnees
         }
 
         /// <summary>
-        /// Like the other model handlers in this class, it writes on the calling thread with no
-        /// Invoke.
+        /// Like most of the other model handlers in this class, it writes on the calling thread with
+        /// no Invoke.
         /// </summary>
         private void ModelTelecopieurChanged(object sender, EventArgs e)
         {
