@@ -351,10 +351,10 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
 			set
 			{
 				readOnly = value;
-				// Uses the raw fields, not the properties, so both controls must be attached
-				// before this is set.
-				nimCtrl.ReadOnly = readOnly;
-				noDossierFadqCtrl.ReadOnly = readOnly;
+				// Uses the properties, so a control not yet attached falls back to the default
+				// control.
+				NIMCtrl.ReadOnly = readOnly;
+				NoDossierFADQCtrl.ReadOnly = readOnly;
 			}
 		}
 
@@ -440,6 +440,8 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
 			// Each control is set to null through its property, so its setter unhooks the UI
 			// handler.
 			IDDossierCtrl = null;
+			NoDossierFADQCtrl = null;
+			NIMCtrl = null;
 			NotesCtrl = null;
 			ResumeExploitationCtrl = null;
 			NatureActivitesCtrl = null;
