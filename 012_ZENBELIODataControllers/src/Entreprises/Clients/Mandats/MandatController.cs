@@ -423,8 +423,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 				}
 			}
 				// Writes from the interface are enabled again even when there is no model. The
-				// control handlers that test Model for null therefore ignore events, but the
-				// others do not check it.
+				// control handlers test Model for null and therefore ignore events.
 				this.AllowChangesFromUi = true;
 			// This is raised after the controls are refreshed, so listeners see the interface
 			// already matching the new model, or left as it was when the model is null.
@@ -620,9 +619,8 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		/// </summary>
 		void EtatsCumulesCtrlCheckedChanged(object sender, EventArgs e)
 		{
-			// This writes Cumules every time the event fires, whether the box was checked or
-			// unchecked; the value written does not depend on Checked.
-			if (this.AllowChangesFromUi && this.Model != null)
+			// This writes Cumules only when the box becomes checked.
+			if (this.AllowChangesFromUi && this.Model != null && etatsCumulesCtrl.Checked)
 			{
 				model.TypeDalteRio = TypeDalteRio.Cumules;
 			}
@@ -633,9 +631,9 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		/// </summary>
 		void EtatsStandardsCtrlCheckedChanged(object sender, EventArgs e)
 		{
-			// Like the other statement-type boxes, this writes its value on both checking and
-			// unchecking.
-			if (this.AllowChangesFromUi && this.Model != null)
+			// Like the other statement-type boxes, this writes its value only when the box
+			// becomes checked.
+			if (this.AllowChangesFromUi && this.Model != null && etatsStandardsCtrl.Checked)
 			{
 				model.TypeDalteRio = TypeDalteRio.Standard;
 			}
@@ -658,8 +656,8 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		/// </summary>
 		void EtatsConsolidesCtrlCheckedChanged(object sender, EventArgs e)
 		{
-			// This writes Consolides on every CheckedChanged, regardless of the new Checked state.
-			if (this.AllowChangesFromUi && this.Model != null)
+			// This writes Consolides only when the box becomes checked.
+			if (this.AllowChangesFromUi && this.Model != null && etatsConsolidesCtrl.Checked)
 			{
 				model.TypeDalteRio = TypeDalteRio.Consolides;
 			}
@@ -682,9 +680,8 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		/// </summary>
 		void EtatsNonConsolidesCtrlCheckedChanged(object sender, EventArgs e)
 		{
-			// This writes NonConsolides on every CheckedChanged, regardless of the new Checked
-			// state.
-			if (this.AllowChangesFromUi && this.Model != null)
+			// This writes NonConsolides only when the box becomes checked.
+			if (this.AllowChangesFromUi && this.Model != null && etatsNonConsolidesCtrl.Checked)
 			{
 				model.TypeDalteRio = TypeDalteRio.NonConsolides;
 			}
@@ -801,7 +798,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		{
 			// Only the box that becomes checked writes. When a click checks one box and unchecks
 			// its sibling, the model is assigned just once.
-			if (this.AllowChangesFromUi && caisseCtrl.Checked)
+			if (this.AllowChangesFromUi && this.Model != null && caisseCtrl.Checked)
 			{
 				model.MethodeComptabilite = MethodeComptabilite.Caisse;
 			}
@@ -812,7 +809,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		void ExerciceCtrlCheckedChanged(object sender, EventArgs e)
 		{
 			// Writes Exercice only when this box becomes checked; unchecking it writes nothing.
-			if (this.AllowChangesFromUi && exerciceCtrl.Checked)
+			if (this.AllowChangesFromUi && this.Model != null && exerciceCtrl.Checked)
 			{
 				model.MethodeComptabilite = MethodeComptabilite.Exercice;
 			}
@@ -855,7 +852,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		{
 			// Writes only when this box becomes checked, so the sibling's uncheck event adds no
 			// second assignment.
-			if (this.AllowChangesFromUi && balanceVerificationCtrl.Checked)
+			if (this.AllowChangesFromUi && this.Model != null && balanceVerificationCtrl.Checked)
 			{
 				model.TypeComptabilite = TypeComptabilite.Balance_Verification;
 			}
@@ -865,7 +862,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		/// </summary>
 		void OperationCtrlCheckedChanged(object sender, EventArgs e)
 		{
-			if (this.AllowChangesFromUi && operationCtrl.Checked)
+			if (this.AllowChangesFromUi && this.Model != null && operationCtrl.Checked)
 			{
 				model.TypeComptabilite = TypeComptabilite.Operation;
 			}
@@ -905,7 +902,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		void ComptableCtrlCheckedChanged(object sender, EventArgs e)
 		{
 			// Writes Comptable only when this box becomes checked.
-			if (this.AllowChangesFromUi && comptableCtrl.Checked)
+			if (this.AllowChangesFromUi && this.Model != null && comptableCtrl.Checked)
 			{
 				model.AmortissementCumule = AmortissementCumule.Comptable;
 			}
@@ -915,7 +912,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		/// </summary>
 		void FiscalCtrlCheckedChanged(object sender, EventArgs e)
 		{
-			if (this.AllowChangesFromUi && fiscalCtrl.Checked)
+			if (this.AllowChangesFromUi && this.Model != null && fiscalCtrl.Checked)
 			{
 				model.AmortissementCumule = AmortissementCumule.Fiscal;
 			}
@@ -1076,7 +1073,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		{
 			// Checking the unique box sets true; unchecking it writes nothing and leaves that to
 			// the multiple box.
-			if (this.AllowChangesFromUi && comptableUniqueCtrl.Checked)
+			if (this.AllowChangesFromUi && this.Model != null && comptableUniqueCtrl.Checked)
 			{
 				model.ComptableUnique = true;
 			}
@@ -1088,7 +1085,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
 		{
 			// Checking the multiple box is the only interface path that makes ComptableUnique
 			// false.
-			if (this.AllowChangesFromUi && comptableMultipleCtrl.Checked)
+			if (this.AllowChangesFromUi && this.Model != null && comptableMultipleCtrl.Checked)
 			{
 				model.ComptableUnique = false;
 			}
