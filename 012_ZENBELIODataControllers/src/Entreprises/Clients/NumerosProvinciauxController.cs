@@ -83,8 +83,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
         }
 
         /// <summary>
-        /// Setting this before all seven fields are assigned throws NullReferenceException, because
-        /// no field is null-checked here, unlike everywhere else in the class.
+        /// Fields that are not assigned are skipped, as everywhere else in the class.
         /// </summary>
         public bool ReadOnly
         {
@@ -92,13 +91,13 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
             set
             {
                 readOnly = value;
-                noEntrepriseCtrl.ReadOnly = readOnly;
-                noIdentSocieteCtrl.ReadOnly = readOnly;
-                noTvqCtrl.ReadOnly = readOnly;
-                noCompteEmployeurCtrl.ReadOnly = readOnly;
-                noCsstCtrl.ReadOnly = readOnly;
-                noNeqCtrl.ReadOnly = readOnly;
-                DateImmatriculationCtrl.ReadOnly = readOnly;
+                if (noEntrepriseCtrl != null) { noEntrepriseCtrl.ReadOnly = readOnly; }
+                if (noIdentSocieteCtrl != null) { noIdentSocieteCtrl.ReadOnly = readOnly; }
+                if (noTvqCtrl != null) { noTvqCtrl.ReadOnly = readOnly; }
+                if (noCompteEmployeurCtrl != null) { noCompteEmployeurCtrl.ReadOnly = readOnly; }
+                if (noCsstCtrl != null) { noCsstCtrl.ReadOnly = readOnly; }
+                if (noNeqCtrl != null) { noNeqCtrl.ReadOnly = readOnly; }
+                if (dateImmatriculationCtrl != null) { dateImmatriculationCtrl.ReadOnly = readOnly; }
             }
         }
 
