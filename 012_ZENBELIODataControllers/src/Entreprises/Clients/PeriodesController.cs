@@ -489,11 +489,9 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
 
                 // Au cas ou l'utilisateur ne met pas encore de l'année Precedent !!!!
                 model.Precedent.Debut = courantDebutCtrl.Date.AddYears(-1);
-                // This reads the end control after Courant.Fin was set above. The model's
-                // FinChanged handler has already written that end back into courantFinCtrl when it
-                // ran on this thread, so the previous end is the clamped current end shifted back
-                // one year.
-                model.Precedent.Fin = courantFinCtrl.Date.AddYears(-1);
+                // This uses the end computed above, so the previous end is the capped current end
+                // shifted back one year, whether or not an end control is bound.
+                model.Precedent.Fin = fin.AddYears(-1);
             }
         }
         private void CourantFinCtrlDateChanged(object sender, EventArgs e)
