@@ -361,6 +361,7 @@ namespace ZENBELIO.Data.Controllers.Personnes
         {
             // The flag stays lowered for the whole push, so change events raised by these
             // assignments are not written back to the model.
+            bool allowChanges = AllowChangesFromUi;
             AllowChangesFromUi = false;
             if (model != null)
             {
@@ -368,8 +369,8 @@ namespace ZENBELIO.Data.Controllers.Personnes
                 {
                     if (personneCtrl != null)
                     {
-                        // The model object itself is given as the person.
-                        personneCtrl.Personne = this.Model;
+                        // The model's person is given to the control.
+                        personneCtrl.Personne = ((IAdministrateur)this.Model).Personne;
                     }
                     if (fonctionCtrl != null)
                     {
@@ -383,7 +384,7 @@ namespace ZENBELIO.Data.Controllers.Personnes
                     }
                 }
             }
-            AllowChangesFromUi = true;
+            AllowChangesFromUi = allowChanges;
             // Raised after the flag is restored, so listeners that edit the controls do reach the
             // model.
             ModelChanged.Raise(this);
@@ -428,9 +429,10 @@ namespace ZENBELIO.Data.Controllers.Personnes
             {
                 // Lowered so the PersonneChanged raised by this assignment does not loop back into
                 // the model.
+                bool allowChanges = AllowChangesFromUi;
                 AllowChangesFromUi = false;
                 personneCtrl.Personne = ((IAdministrateur)model).Personne;
-                AllowChangesFromUi = true;
+                AllowChangesFromUi = allowChanges;
             }
         }
 
@@ -464,10 +466,11 @@ namespace ZENBELIO.Data.Controllers.Personnes
             }
             lock (ControllerLock)
             {
+                bool allowChanges = AllowChangesFromUi;
                 AllowChangesFromUi = false;
                 // The whole model is passed, and the control reads the roles from it.
                 fonctionCtrl.Administrateur = model;
-                AllowChangesFromUi = true;
+                AllowChangesFromUi = allowChanges;
             }
         }
 
@@ -504,9 +507,10 @@ namespace ZENBELIO.Data.Controllers.Personnes
             {
                 // Same echo guard as for the person: the control's PourcentageChanged finds the
                 // flag false and does nothing.
+                bool allowChanges = AllowChangesFromUi;
                 AllowChangesFromUi = false;
                 actionsCtrl.Pourcentage = (float)model.PourcentageParts;
-                AllowChangesFromUi = true;
+                AllowChangesFromUi = allowChanges;
             }
         }
 
