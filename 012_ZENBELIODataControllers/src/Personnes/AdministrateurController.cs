@@ -310,8 +310,8 @@ namespace ZENBELIO.Data.Controllers.Personnes
                 {
                     if (personneCtrl != null)
                     {
-                        // The board member itself is handed over as the person.
-                        personneCtrl.Personne = this.Model;
+                        // The board member's person is handed over to the control.
+                        personneCtrl.Personne = this.Model.Personne;
                     }
                     if (fonctionCtrl != null)
                     {
