@@ -295,6 +295,10 @@ namespace ZENBELIO.Data.Controllers.Personnes
                     {
                         _AbregeCtrl.Text = Model.Abbrege;
                     }
+                    if (_FemininCtrl != null)
+                    {
+                        _FemininCtrl.Checked = Model.Feminin;
+                    }
                 }
             }
             _AllowChangesFromUI = true;
