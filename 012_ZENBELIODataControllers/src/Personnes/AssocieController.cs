@@ -170,7 +170,7 @@ namespace ZENBELIO.Data.Controllers.Personnes
 				{
 					if (_PersonneCtrl != null)
 					{
-						_PersonneCtrl.Personne = _Model;
+						_PersonneCtrl.Personne = _Model.Personne;
 					}
 					if (_RetraitsCtrl != null)
 					{
