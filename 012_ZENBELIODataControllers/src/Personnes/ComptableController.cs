@@ -534,11 +534,18 @@ namespace ZENBELIO.Data.Controllers.Personnes
 				signatureImage.Dispose();
 				signatureImage = null;
 			}
-			// Empty, null or non-existent paths leave the preview without an image; a file that
-			// exists but is not a readable image makes Image.FromFile throw.
+			// Empty, null or non-existent paths, or a file that exists but is not a readable
+			// image, leave the preview without an image.
 			if ((model != null) && (!string.IsNullOrEmpty(model.SignatureFilePath)) && File.Exists(model.SignatureFilePath))
 			{
-				signatureImage = Image.FromFile(model.SignatureFilePath);
+				try
+				{
+					signatureImage = Image.FromFile(model.SignatureFilePath);
+				}
+				catch (OutOfMemoryException)
+				{
+					signatureImage = null;
+				}
 			}
 			if (previewSignature != null)
 			{
