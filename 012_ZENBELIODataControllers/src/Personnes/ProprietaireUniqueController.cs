@@ -131,9 +131,9 @@ namespace ZENBELIO.Data.Controllers.Personnes
                 {
                     if (this.personneCtrl != null)
                     {
-                        // Passes the owner model itself as the Personne shown. The later
-                        // PersonneChanged sync instead uses model.Personne.
-                        this.personneCtrl.Personne = this.model;
+                        // Passes the owner's Personne as the Personne shown, as the later
+                        // PersonneChanged sync also uses model.Personne.
+                        this.personneCtrl.Personne = this.model.Personne;
                     }
 
                     if (this.nasCtrl != null)
