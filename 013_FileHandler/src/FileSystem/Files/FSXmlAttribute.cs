@@ -82,8 +82,8 @@ namespace FileHandler.FileSystem.Files
 		public override string ToString()
 		{
 			// Concatenation writes null as nothing, so a null and an empty value both print as
-			// name="". The value is inserted without escaping.
-			return _Name + "=\"" + _Value + "\"";
+			// name="". The value is escaped for use inside the quotes.
+			return _Name + "=\"" + System.Security.SecurityElement.Escape(_Value) + "\"";
 		}
 	}
 }
