@@ -188,6 +188,7 @@ namespace FileHandler.FileSystem.Files
             if (obj is FSXmlAttributeCollection)
             {
                 FSXmlAttributeCollection attrc = (FSXmlAttributeCollection)obj;
+                if (_Names.Count != attrc._Names.Count) { return false; }
                 try
                 {
                     for (int i = 0; i < _Names.Count; i++)
