@@ -209,7 +209,7 @@ namespace FileHandler.FileSystem.Files
             
             // Recursively crawl of all main child nodes.
             foreach (XmlNode xn in doc.DocumentElement.ChildNodes)
-            { _ChildNodes.Add(ToFSXmlNode(this, xn)); }
+            { if (xn.NodeType == XmlNodeType.Element) _ChildNodes.Add(ToFSXmlNode(this, xn)); }
 
             OnDocReloaded();
         }
