@@ -130,6 +130,7 @@ namespace FileHandler.FileSystem.Files
 				FSXmlNodeCollection _coll = (FSXmlNodeCollection)obj;
 				try
 				{
+					if (_Childs.Count != _coll.Items.Count) return false;
 					for (int p_i = 0; p_i < _Childs.Count; p_i++) if (!this._Childs[p_i].Equals(_coll[p_i])) return false;
 					return true;
 				}
