@@ -28,7 +28,7 @@ namespace FileHandler.FileSystem.Files
 
 		public void Append(string[] _lines, string _path)
 		{
-			if (File.Exists(_path)) foreach (string p_line in _lines) File.AppendAllText(_path, p_line);
+			if (File.Exists(_path)) foreach (string p_line in _lines) File.AppendAllText(_path, p_line + System.Environment.NewLine);
 		}
 	}
 }
