@@ -167,8 +167,8 @@ namespace ZENBELIO.Actions
         /// </summary>
         private bool OpenAndConvert(string fileName, FormStatusReporter formStatusReporter)
         {
-            // An empty name throws ArgumentNullException, which is not an IOException, so it is
-            // not caught below and ends up on the worker thread.
+            // An empty name throws ArgumentNullException before the try below, so it is not caught
+            // there and ends up on the worker thread.
             if (string.IsNullOrEmpty(fileName))
             {
                 throw new ArgumentNullException("fileName");
@@ -364,7 +364,7 @@ namespace ZENBELIO.Actions
 
                 return true;
             }
-            catch (IOException ex)
+            catch (Exception ex)
             {
                 formManager.MainForm.Invoke((MethodInvoker)delegate()
                 {
