@@ -28,8 +28,8 @@ namespace ZENBELIO.Config.UI{
                 cntDisp++;
             }
             // ScreenId is 1-based and the list index is 0-based, so ScreenId 2 selects the second
-            // monitor. A stored id above the monitor count throws here.
-            comboBoxDefaultScreen.SelectedIndex = this.config.ScreenId - 1;
+            // monitor. A stored id above the monitor count falls back to the first monitor.
+            comboBoxDefaultScreen.SelectedIndex = this.config.ScreenId <= comboBoxDefaultScreen.Items.Count ? this.config.ScreenId - 1 : 0;
             // Handlers are attached only after the initial selections, so loading the saved values
             // does not show the restart warning.
             comboBoxDefaultScreen.SelectedIndexChanged += ComboBoxDefaultScreenSelectedIndexChanged;
