@@ -25,6 +25,7 @@ namespace ZENBELIO.Managers
         public void RegisterEvents()
         {
             _clientManager.AutosaveLoadRequest += ClientManagerAutosaveLoadRequest;
+            _formManager.Navigating += FormManagerNavigating;
         }
 
         /// <summary>
