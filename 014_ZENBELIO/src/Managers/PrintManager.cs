@@ -92,6 +92,7 @@ namespace ZENBELIO.Managers
             {
                 // Null entries are skipped and add no document.
                 if (task == null) continue;
+                watermarkPageLayer = null;
                 // The draft mention applies only when the client's print options hold a mention
                 // text and the task supports draft mode.
                 if (!String.IsNullOrEmpty(impression.MentionText) && task.SupportDraftMode)
