@@ -568,6 +568,7 @@ namespace ZENBELIO.Managers
         public void EnvoyerDossier()
         {
             var path = string.Empty;
+            Exception error = null;
 
             using (var formStatusReporter = new FormStatusReporter())
             {
@@ -576,8 +577,18 @@ namespace ZENBELIO.Managers
                 // the UI thread, and hiding it ends ShowDialog.
                 ThreadPool.QueueUserWorkItem(new WaitCallback(obj =>
                 {
-                    path = clientManager.CreateArchive();
-                    formStatusReporter.Invoke(new MethodInvoker(formStatusReporter.Hide));
+                    try
+                    {
+                        path = clientManager.CreateArchive();
+                    }
+                    catch (Exception exc)
+                    {
+                        error = exc;
+                    }
+                    finally
+                    {
+                        formStatusReporter.Invoke(new MethodInvoker(formStatusReporter.Hide));
+                    }
                 }));
                 // The status is set before ShowDialog, because ShowDialog blocks until the worker
                 // hides the form.
@@ -586,7 +597,12 @@ namespace ZENBELIO.Managers
             }
 
             // This runs after the dialog has closed, so path holds the archive created by the
-            // worker. If CreateArchive threw, the dialog would never be hidden.
+            // worker. If CreateArchive threw, the error is reported and nothing is sent.
+            if (error != null)
+            {
+                MessageBox.Show(formManager.MainForm, string.Format("Impossible de créer le fichier pour la demande d'assistance [{0}].", error.Message), "ZENBELIO", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             MapiUtils msg = new MapiUtils();
             try
             {
