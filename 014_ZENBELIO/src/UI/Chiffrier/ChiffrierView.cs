@@ -46,7 +46,8 @@ namespace ZENBELIO.UI.Chiffrier
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             SetStyle(ControlStyles.UserPaint, true);
 
-            GridsStyle.SetDpiSettings(configManager.Config.InterfaceOptionsConfig.TaillePolice);
+            if (configManager != null)
+                GridsStyle.SetDpiSettings(configManager.Config.InterfaceOptionsConfig.TaillePolice);
 			
 			InitializeComponent();
 			chiffrierGrid.DetailsDisplayRequested += ChiffrierGridDetailsDisplayRequested;
@@ -100,7 +101,7 @@ namespace ZENBELIO.UI.Chiffrier
 
 		/// <summary>
 		/// chiffrierManager, entrepriseClientManager and actionManager must not be null. The
-		/// handlers below dereference _chiffrierManager.Chiffrier on every toggle.
+		/// handlers below update _chiffrierManager.Chiffrier, when one is loaded, on every toggle.
 		/// </summary>
 		public ChiffrierView(IFormManager formManager, IPrintProvider printManager,
 			IChiffrierPrintFactory chiffrierPrintFactory, CeduleVersementsPrintFactory ceduleVersementsPrintFactory,
@@ -148,7 +149,8 @@ namespace ZENBELIO.UI.Chiffrier
 				{
 					// Setting this checkbox runs its own CheckedChanged handler as well.
 					chkAfficherSeulementMontants.Checked = btnAfficherVides.Checked;
-					_chiffrierManager.Chiffrier.VisibilityOptions.AfficherLignesVides = btnAfficherVides.Checked;
+					if (_chiffrierManager.Chiffrier != null)
+						_chiffrierManager.Chiffrier.VisibilityOptions.AfficherLignesVides = btnAfficherVides.Checked;
 					FireDisplayOptionChanged();
 				};
 			chkAfficherSeulementMontants.CheckedChanged += (sender, e) =>
@@ -158,13 +160,15 @@ namespace ZENBELIO.UI.Chiffrier
 			                                               		// current chiffrier's visibility options.
 			                                               		configManager.Config.InterfaceOptionsConfig.AfficherSeulementMontants = chkAfficherSeulementMontants.Checked;
 			                                               		btnAfficherVides.Checked = chkAfficherSeulementMontants.Checked;
-																_chiffrierManager.Chiffrier.VisibilityOptions.AfficherLignesVides = !chkAfficherSeulementMontants.Checked;
+																if (_chiffrierManager.Chiffrier != null)
+																	_chiffrierManager.Chiffrier.VisibilityOptions.AfficherLignesVides = !chkAfficherSeulementMontants.Checked;
 																FireDisplayOptionChanged();
 			                                               	};
 			chkAfficherGrandLivre.CheckedChanged += (sender, e) =>
 			                                              	{
 			                                              		configManager.Config.InterfaceOptionsConfig.AfficherGrandLivre = chkAfficherGrandLivre.Checked;
-			                                              		_chiffrierManager.Chiffrier.VisibilityOptions.AfficheCodeGL = chkAfficherGrandLivre.Checked;
+			                                              		if (_chiffrierManager.Chiffrier != null)
+			                                              			_chiffrierManager.Chiffrier.VisibilityOptions.AfficheCodeGL = chkAfficherGrandLivre.Checked;
 																FireDisplayOptionChanged();
 			                                              	};
 			chkAfficherIGRFTEDF.CheckedChanged += (sender, e) =>
@@ -172,20 +176,25 @@ namespace ZENBELIO.UI.Chiffrier
 			                                             		configManager.Config.InterfaceOptionsConfig.AfficherIGRFTEDF = chkAfficherIGRFTEDF.Checked;
 			                                             		// One checkbox drives both the IGRF and the TEDF
 			                                             		// flags.
-			                                             		_chiffrierManager.Chiffrier.VisibilityOptions.AfficheIGRF = chkAfficherIGRFTEDF.Checked;
-			                                             		_chiffrierManager.Chiffrier.VisibilityOptions.AfficheTEDF = chkAfficherIGRFTEDF.Checked;
+			                                             		if (_chiffrierManager.Chiffrier != null)
+			                                             		{
+			                                             			_chiffrierManager.Chiffrier.VisibilityOptions.AfficheIGRF = chkAfficherIGRFTEDF.Checked;
+			                                             			_chiffrierManager.Chiffrier.VisibilityOptions.AfficheTEDF = chkAfficherIGRFTEDF.Checked;
+			                                             		}
 																FireDisplayOptionChanged();
 			                                             	};
 			chkAfficherDetails.CheckedChanged += (sender, e) =>
 													{
 														configManager.Config.InterfaceOptionsConfig.AfficherDetails = chkAfficherDetails.Checked;
-														_chiffrierManager.Chiffrier.VisibilityOptions.AfficherDetails = chkAfficherDetails.Checked;
+														if (_chiffrierManager.Chiffrier != null)
+															_chiffrierManager.Chiffrier.VisibilityOptions.AfficherDetails = chkAfficherDetails.Checked;
 														FireDisplayOptionChanged();
 													};
             chkAfficherComparaison.CheckedChanged += (sender, e) =>
             {
                 configManager.Config.InterfaceOptionsConfig.AfficherComparaison = chkAfficherComparaison.Checked;
-                _chiffrierManager.Chiffrier.VisibilityOptions.AfficherComparatif = chkAfficherComparaison.Checked;
+                if (_chiffrierManager.Chiffrier != null)
+                    _chiffrierManager.Chiffrier.VisibilityOptions.AfficherComparatif = chkAfficherComparaison.Checked;
                 FireDisplayOptionChanged();
             };
 
@@ -237,13 +246,13 @@ namespace ZENBELIO.UI.Chiffrier
                 _chiffrierManager.Chiffrier.VisibilityOptions.AfficheIGRF = configManager.Config.InterfaceOptionsConfig.AfficherIGRFTEDF;
                 _chiffrierManager.Chiffrier.VisibilityOptions.AfficheCodeGL = configManager.Config.InterfaceOptionsConfig.AfficherGrandLivre;
                 _chiffrierManager.Chiffrier.VisibilityOptions.AfficherDetails = configManager.Config.InterfaceOptionsConfig.AfficherDetails;
-                _chiffrierManager.Chiffrier.VisibilityOptions.AfficheComparatif = configManager.Config.InterfaceOptionsConfig.AfficherComparaison;
+                _chiffrierManager.Chiffrier.VisibilityOptions.AfficherComparatif = configManager.Config.InterfaceOptionsConfig.AfficherComparaison;
 
                 chkAfficherSeulementMontants.Checked = !_chiffrierManager.Chiffrier.VisibilityOptions.AfficherLignesVides;
                 chkAfficherIGRFTEDF.Checked = _chiffrierManager.Chiffrier.VisibilityOptions.AfficheIGRF;
                 chkAfficherGrandLivre.Checked = _chiffrierManager.Chiffrier.VisibilityOptions.AfficheCodeGL;
                 chkAfficherDetails.Checked = _chiffrierManager.Chiffrier.VisibilityOptions.AfficherDetails;
-                chkAfficherComparaison.Checked = _chiffrierManager.Chiffrier.VisibilityOptions.AfficheComparatif;
+                chkAfficherComparaison.Checked = _chiffrierManager.Chiffrier.VisibilityOptions.AfficherComparatif;
             }   
 		}
 
