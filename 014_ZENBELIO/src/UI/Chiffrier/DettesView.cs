@@ -165,6 +165,7 @@ namespace ZENBELIO.UI.Chiffrier
         private void UnregisterEvents()
         {
             _currentChiffrier.LignesRegenerated -= CurrentChiffrierLignesRegenerated;
+            _currentChiffrier = null;
             CurrentChiffrierLignesRegenerated(this, EventArgs.Empty);
         }
 
@@ -192,6 +193,7 @@ namespace ZENBELIO.UI.Chiffrier
                 ligne.SousLigneRemoved += LigneChanged;
                 ligne.LigneChanged += LigneChanged;
             }
+            _mustRefresh = true;
         }
 
         /// <summary>
@@ -731,7 +733,7 @@ namespace ZENBELIO.UI.Chiffrier
             index++;
             _headerCell.Get(grid1[index, 0] = new SourceGrid3.Cells.Real.Cell());
             _headerCell.Get(grid1[index, 2] = new SourceGrid3.Cells.Real.Cell("Renégo. prochain ex."));
-            _montantUneditableCell.Get(
+            _montantCell.Get(
                 grid1[index, 3] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
