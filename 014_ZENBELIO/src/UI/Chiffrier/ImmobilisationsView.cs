@@ -177,6 +177,7 @@ namespace ZENBELIO.UI.Chiffrier
         private void UnregisterEvents()
         {
             _currentChiffrier.LignesRegenerated -= CurrentChiffrierLignesRegenerated;
+            _currentChiffrier = null;
             CurrentChiffrierLignesRegenerated(this, EventArgs.Empty);
         }
 
@@ -914,6 +915,14 @@ namespace ZENBELIO.UI.Chiffrier
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && _chiffrierManager != null)
+            {
+                _chiffrierManager.ChiffrierChanged -= ChiffrierManagerChiffrierChanged;
+                if (_currentChiffrier != null)
+                {
+                    UnregisterEvents();
+                }
             }
             base.Dispose(disposing);
         }
