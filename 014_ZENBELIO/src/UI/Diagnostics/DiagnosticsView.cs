@@ -19,7 +19,7 @@ namespace ZENBELIO.UI.Diagnostics
 		private readonly IApplicationStateChanger applicationStateChanger;
 		private readonly FormManager _FormManager;
 		private readonly DiagnosticManager _DiagnosticManager;
-		private IEnumerable<DiagnosticResult> _CurrentDiagnosticList;
+		private IEnumerable<DiagnosticResult> _CurrentDiagnosticList = Enumerable.Empty<DiagnosticResult>();
 		private Dictionary<DiagnosticResult, object[]> _Items;
 
 		/// <summary>
