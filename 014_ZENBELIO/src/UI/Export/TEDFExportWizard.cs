@@ -252,7 +252,7 @@ namespace ZENBELIO.UI.Export
         private void RevDepCausesItemCheck(object sender, ItemCheckEventArgs e)
         {
             for (int i = 0; i < _RevDepCauses.Items.Count; i++)
-                if (_RevDepCauses.GetItemChecked(i))
+                if (i == e.Index ? e.NewValue == CheckState.Checked : _RevDepCauses.GetItemChecked(i))
                 {
                     _RevDepProductions.Enabled = true;
                     _RevDepExplications.Enabled = true;
@@ -271,7 +271,7 @@ namespace ZENBELIO.UI.Export
         private void CausesUpItemCheck(object sender, ItemCheckEventArgs e)
         {
             for (int i = 0; i < _CausesUP.Items.Count; i++)
-                if (_CausesUP.GetItemChecked(i))
+                if (i == e.Index ? e.NewValue == CheckState.Checked : _CausesUP.GetItemChecked(i))
                 {
                     _UPProductions.Enabled = true;
                     _UPExplications.Enabled = true;
