@@ -109,6 +109,7 @@ namespace ZENBELIO.UI.FeuillesMaitresses
             this.formManager = formManager;
             this.wrappers = new List<FeuilleMaitresseWrapper>();
             this.feuilleMaitresseManager.Changed += FeuilleMaitresseManagerChanged;
+            this.Disposed += (s, args) => this.feuilleMaitresseManager.Changed -= FeuilleMaitresseManagerChanged;
             feuilleMaitresseGrid1.SousLigneFilesEditRequested += FeuilleMaitresseGrid1SousLigneFilesEditRequested;
             LoadFeuillesList();
         }
