@@ -38,17 +38,18 @@ namespace ZENBELIO.UI.Fiscal
         }
 
         /// <summary>
-        /// Object is set and the edits are copied back before the check. Without a
-        /// PartiePersonnelle the editor stays open, but the original already holds the edits.
+        /// Object is set before the check; the edits are copied back only with a PartiePersonnelle.
+        /// Without one the editor stays open and the original is left untouched.
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
             Object = partie;
+            if (partieClone.PartiePersonnelle == null)
+                return;
             partie.Montant = partieClone.Montant;
             partie.Pourcentage = partieClone.Pourcentage;
             partie.PartiePersonnelle = partieClone.PartiePersonnelle;
-            if (partie.PartiePersonnelle != null)
-                OnManipulationCompleted();
+            OnManipulationCompleted();
         }
 
         #region Overrides of ObjectModifier
