@@ -114,8 +114,8 @@ namespace ZENBELIO.UI.Import
         // The entry is removed first so that GetDestinationText below rebuilds the text instead of
         // returning the stale one.
         this.itemMappingDestinationCache.Remove(e.ItemMapping);
-        this.grid[e.MappingIndex + 1, GridDestinationCell].Value = this.GetDestinationText(e.ItemMapping);
-        this.grid[e.MappingIndex + 1, GridStateCell].Value = GetStateImage(this.importTask.GetItemState(e.ItemMapping.ImportItemID));
+        this.grid[e.MappingIndex + HeaderRowCount, GridDestinationCell].Value = this.GetDestinationText(e.ItemMapping);
+        this.grid[e.MappingIndex + HeaderRowCount, GridStateCell].Value = GetStateImage(this.importTask.GetItemState(e.ItemMapping.ImportItemID));
       }
     }
 
