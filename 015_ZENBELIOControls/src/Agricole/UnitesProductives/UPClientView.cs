@@ -262,7 +262,7 @@ namespace ZENBELIO.Controls.Agricole.UnitesProductives
             // Keeps _Revenu_ValueChanged from firing again when the box is refreshed from the
             // unit.
             _AllowChanges = false;
-            _Revenu.Value = _UPClient.ValeurCourant.Value;
+            _Revenu.Value = _UPClient.ValeurCourant.Value + this.Variation();
             _AllowChanges = true;
         }
 
@@ -331,9 +331,9 @@ namespace ZENBELIO.Controls.Agricole.UnitesProductives
         {
             if (_UPClient != null && _AllowChanges)
             {
-                // The typed revenue is stored on the unit, then read back from it.
-                _UPClient.ValeurCourant = (Montant)_Revenu.Value;
-                this.ShowRevenu();
+                // The box shows the unit's value adjusted by the stock variation, so the typed
+                // revenue is stored without that adjustment and the box keeps what was typed.
+                _UPClient.ValeurCourant = (Montant)(_Revenu.Value - this.Variation());
             }
         }
 
