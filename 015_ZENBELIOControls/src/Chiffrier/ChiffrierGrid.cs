@@ -182,7 +182,6 @@ namespace ZENBELIO.Controls.Chiffrier
             // Need to invalidate the grid when a value changes.
             _invalidateController.ValueChanged += InvalidateController_ValueChanged;
             grid1.Selection.FocusRowEntered += Selection_FocusRowEntered;
-            AffichageOptions.DisplayOptionChanged += AffichagePanelDisplayOptionChanged;
 
             _bilanTotal = null;
             _bvTotal = null;
@@ -746,11 +745,11 @@ namespace ZENBELIO.Controls.Chiffrier
             _handlers.Clear();
             // Keeps _adjustVisibility callable even when no chiffrier is set.
             _adjustVisibility = visibility => { };
-            if (_chiffrier == null)
-                return;
-
             if (grid1.Rows.Count > HeaderRowsCount)
                 grid1.Rows.RemoveRange(HeaderRowsCount, grid1.Rows.Count - HeaderRowsCount);
+
+            if (_chiffrier == null)
+                return;
 
             var rowCounts = GetRowsCount();
 
