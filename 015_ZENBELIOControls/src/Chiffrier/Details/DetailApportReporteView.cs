@@ -404,8 +404,11 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                 return;
             }
 
-            // Only the cell at row 7, column 1 is invalidated on change.
-            Grid.InvalidateCell(new Position(7, 1));
+            // The amount cells of every row are invalidated on change.
+            for (int row = SoldePrecedentRowIndex; row <= PortionCourtTermeRowIndex; row++)
+            {
+                Grid.InvalidateCell(new Position(row, ValueColumnIndex));
+            }
         }
 
         /// <summary>
