@@ -219,7 +219,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                                                   });
 
             // Checkbox cells get no unselectable controller, so they stay focusable even with no
-            // item loaded; their setters then throw NullReferenceException on toggle.
+            // item loaded; their setters then ignore the toggle.
             ObjectConfigurator<ICell> editableCheckBoxConfigurer =
                 new ObjectConfigurator<ICell>(cell =>
                 {
@@ -272,7 +272,11 @@ namespace ZENBELIO.Controls.Chiffrier.Details
             calculController.Click += (sender, e) =>
             {
                 // The calculator link is always selectable, so this handler runs even when no item
-                // is loaded; detailDetteLongTerme.Emprunt then throws NullReferenceException.
+                // is loaded; it then does nothing.
+                if (detailDetteLongTerme == null)
+                {
+                    return;
+                }
                 var eventArgs = new DettePortionCourtTermeEventArgs(detailDetteLongTerme.Emprunt);
                 OnCalculPortionCourtTermeRequested(eventArgs);
                 // A handler signals cancel or no result by leaving Emprunt null; nothing is
@@ -405,8 +409,9 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                                                         // Renegociable 12 000, shown checked. A zero closing
                                                         // balance stores zero and the box reads back
                                                         // unchecked.
-                                                        detailDetteLongTerme.Renegociable =
-                                                            value ? detailDetteLongTerme.SoldeAnC : Montant.Zero;
+                                                        if (detailDetteLongTerme != null)
+                                                            detailDetteLongTerme.Renegociable =
+                                                                value ? detailDetteLongTerme.SoldeAnC : Montant.Zero;
                                                     });
                                                      
                                                  });
@@ -425,7 +430,8 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                                                     () => detailDetteLongTerme != null && detailDetteLongTerme.ReporterNewEmpruntAuFt,
                                                     value =>
                                                     {
-                                                        detailDetteLongTerme.ReporterNewEmpruntAuFt = value;
+                                                        if (detailDetteLongTerme != null)
+                                                            detailDetteLongTerme.ReporterNewEmpruntAuFt = value;
                                                     });
                                                  });
             editableMontantConfigurer.Configure(Grid[CapitalRowIndex, VersementsStartColumnIndex + 0] = new Cell(),
@@ -665,10 +671,8 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                 Invoke(new MethodInvoker(() => DetailDetteLongTermeDetailChanged(sender, e)));
                 return;
             }
-            // Repaints only the cell at row 7, column 1, which is in the spacer row, not any of
-            // the value cells; other cells refresh on their own next repaint or through
-            // InvalidateCells after the calculator.
-            Grid.InvalidateCell(new Position(7, 1));
+            // Repaints every cell so the value cells show the item's current amounts.
+            Grid.InvalidateCells();
         }
 
         /// <summary>
