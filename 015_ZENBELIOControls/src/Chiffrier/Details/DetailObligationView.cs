@@ -213,6 +213,9 @@ namespace ZENBELIO.Controls.Chiffrier.Details {
 			// handler that leaves args.Emprunt null cancels the action, and nothing is written.
 			CustomEvents calculController = new CustomEvents();
 			calculController.Click += (sender, e) => {
+				if (detailObligation == null) {
+					return;
+				}
 				var args = new DettePortionCourtTermeEventArgs(detailObligation.Emprunt);
 				OnCalculPortionCourtTermeRequested(args);
 				if (args.Emprunt == null) {
