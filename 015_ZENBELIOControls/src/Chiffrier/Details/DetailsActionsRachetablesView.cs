@@ -190,7 +190,13 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                                                 // or missing description reads back as the
                                                 // placeholder, never as an empty string.
                                                 cell.Model.ValueModel = new DelegateModel<string>(() => detailActionsRachetables == null || string.IsNullOrEmpty(detailActionsRachetables.Description) ? "Description longue" : detailActionsRachetables.Description,
-                                                                                                  value => detailActionsRachetables.Description = value);
+                                                                                                  value =>
+                                                                                                      {
+                                                                                                          if(detailActionsRachetables != null)
+                                                                                                          {
+                                                                                                              detailActionsRachetables.Description = value;
+                                                                                                          }
+                                                                                                      });
 			                                   });
 
 			//Nbr actions rachetables
