@@ -224,7 +224,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 
 				cell =>
 				{
-					cell.AddController(new KeyDownController(Keys.Delete, () => detail.Credit = Montant.Zero));
+					cell.AddController(new KeyDownController(Keys.Delete, () => { }));
 
 					// With only a getter, this prior-period amount is shown but cannot be written
 					// back to the line.
@@ -239,7 +239,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 
 				cell =>
 				{
-					cell.AddController(new KeyDownController(Keys.Delete, () => detail.Credit = Montant.Zero));
+					cell.AddController(new KeyDownController(Keys.Delete, () => { }));
 
 					cell.Model.ValueModel = new DelegateModel<Montant>(
 						() => detail.ComparatifDebit
