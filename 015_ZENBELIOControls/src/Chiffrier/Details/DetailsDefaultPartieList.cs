@@ -285,14 +285,13 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 			Grid[index, ComparatifDebitColumnIndex] =
 				this.montantCellLeftBorder.Get(new Cell(),
 				                               cell => ((ICellVirtual)cell).AddController(new KeyDownController(Keys.Delete,
-				                                                                                               () => detail.Debit =
-					                                                                                               Montant.Zero)),
+				                                                                                               () => { })),
 				                               cell => ((ICellVirtual)cell).Model.ValueModel =
 				                                       new DelegateModel<Montant>(() => detail.ComparatifDebit));
 			Grid[index, ComparatifCreditColumnIndex] =
 				montantCell.Get(new Cell(),
 				                cell => ((ICellVirtual)cell).AddController(new KeyDownController(Keys.Delete,
-				                                                                                () => detail.Credit = Montant.Zero)),
+				                                                                                () => { })),
 				                cell => ((ICellVirtual)cell).Model.ValueModel =
 				                        new DelegateModel<Montant>(() => detail.ComparatifCredit));
 		}
