@@ -176,10 +176,12 @@ namespace ZENBELIO.Controls.Chiffrier.Details {
           // A RowInfo reports -1 once its row is no longer in the grid, so only rows still present
           // are removed; Remove works on the row's current index, not the one it had when created.
           if ( rowInfo.Index != -1 ) {
-            // The first detail row sits right after the headers; losing it lets subclasses clear
-            // whatever they took from the first detail.
+            // The first detail row sits right after the headers; losing it tells subclasses which
+            // detail now comes first, or none.
             if ( rowInfo.Index == HeaderRowsCount ) {
-              GetFirstDetail(null);
+              Grid.Rows.Remove(rowInfo.Index);
+              GetFirstDetail(_detailRows.Keys.FirstOrDefault(d => d != e.Detail && _detailRows[d].Any(r => r.Index == HeaderRowsCount)));
+              continue;
             }
             Grid.Rows.Remove(rowInfo.Index);
           }
