@@ -601,11 +601,11 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                         },
                         (value) =>
                         {
-                            // The typed text is split on the current culture's date separator and
-                            // read as month then year, so "03-2021" becomes March 2021 only when
-                            // that separator is "-". Input without a second part, or with
+                            // The typed text is split on "-" or the current culture's date separator
+                            // and read as month then year, so "03-2021" becomes March 2021.
+                            // Input without a second part, or with
                             // non-numeric parts, throws from the indexer or int.Parse.
-                            string[] parts = value.Split(System.Globalization.DateTimeFormatInfo.CurrentInfo.DateSeparator.ToCharArray());
+                            string[] parts = value.Split(("-" + System.Globalization.DateTimeFormatInfo.CurrentInfo.DateSeparator).ToCharArray());
                             // The day is always set to 1, because the cell shows and edits only
                             // month and year.
                             var d = new DateTime(int.Parse(parts[1]), int.Parse(parts[0]), 1);
@@ -801,7 +801,6 @@ namespace ZENBELIO.Controls.Chiffrier.Details
             };
             montantDecaisseModel.ValueChanged += (sender, e) => ((DetailImmobilisation)Details.CreateDetail()).MontantDecaisse = e.Value;
             coutDispositionModel.ValueChanged += (sender, e) => ((DetailImmobilisation)Details.CreateDetail()).CoutDisposition = e.Value;
-            amortissementPrecedentModel.ValueChanged += (sender, e) => ((DetailImmobilisation)Details.CreateDetail()).AmmSoldeAnP = e.Value;
             amortissementPrecedentModel.ValueChanged += (sender, e) => ((DetailImmobilisation)Details.CreateDetail()).AmmSoldeAnP = e.Value;
             amortissementDepenseModel.ValueChanged += (sender, e) => ((DetailImmobilisation)Details.CreateDetail()).AmmDepense = e.Value;
             amortissementDispositionModel.ValueChanged += (sender, e) => ((DetailImmobilisation)Details.CreateDetail()).AmmDisposition = e.Value;
