@@ -290,7 +290,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                 // selected.
                 cell.AddController(Unselectable.Default);
                 cell.View = GridsStyle.MontantBoldRowLeftBorderView;
-                cell.Model.ValueModel = new DelegateModel<int>(() => PeriodeProvider.PeriodeCourante.Fin.Year.ToString());
+                cell.Model.ValueModel = new DelegateModel<string>(() => PeriodeProvider.PeriodeCourante.Fin.Year.ToString());
             });
 
             quantiteCellLeftBorder.Get(Grid[index, ADM_QT_COL] = new SourceGrid3.Cells.Real.Cell(), cell =>
@@ -369,7 +369,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
             quantiteCellLeftBorder.Get(Grid[index, ANNEE_COL] = new SourceGrid3.Cells.Real.Cell(), cell =>
             {
                 cell.AddController(Unselectable.Default);
-                cell.Model.ValueModel = new DelegateModel<int>(() => PeriodeProvider.PeriodePrecedente.Fin.Year.ToString());
+                cell.Model.ValueModel = new DelegateModel<string>(() => PeriodeProvider.PeriodePrecedente.Fin.Year.ToString());
             });
 
             quantiteCellLeftBorder.Get(Grid[index, ADM_QT_COL] = new SourceGrid3.Cells.Real.Cell(), cell =>
@@ -434,7 +434,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
         {
             // The optional row is the blank entry row for adding an item. Every cell reads 0 until
             // something is typed.
-            DelegateModel<float> AdmCQtModel = new DelegateModel<float>(() => 0d);
+            DelegateModel<float> AdmCQtModel = new DelegateModel<float>(() => 0);
             // On a change, the typed value is written into the item returned by
             // Details.CreateDetail, at the matching period and part.
             AdmCQtModel.ValueChanged += (sender, e) => ((DetailStock)(Details.CreateDetail() as DetailStockAgricole)).Courant.Quantite = e.Value;
@@ -458,7 +458,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 
             // The prior period models match the current ones but write to Precedent or
             // NonAdmPrecedent.
-            DelegateModel<float> AdmPQtModel = new DelegateModel<float>(() => 0d);
+            DelegateModel<float> AdmPQtModel = new DelegateModel<float>(() => 0);
             AdmPQtModel.ValueChanged += (sender, e) => ((DetailStock)(Details.CreateDetail() as DetailStockAgricole)).Precedent.Quantite = e.Value;
 
             DelegateModel<Montant> AdmPPrixModel = new DelegateModel<Montant>(() => 0d);
@@ -467,7 +467,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
             DelegateModel<Montant> AdmPValeurModel = new DelegateModel<Montant>(() => 0d);
             AdmPValeurModel.ValueChanged += (sender, e) => ((DetailStock)(Details.CreateDetail() as DetailStockAgricole)).Precedent.Valeur = e.Value;
 
-            DelegateModel<float> NAdmPQtModel = new DelegateModel<float>(() => 0d);
+            DelegateModel<float> NAdmPQtModel = new DelegateModel<float>(() => 0);
             NAdmPQtModel.ValueChanged += (sender, e) => (Details.CreateDetail() as DetailStockAgricole).NonAdmPrecedent.Quantite = e.Value;
 
             DelegateModel<Montant> NAdmPPrixModel = new DelegateModel<Montant>(() => 0d);
