@@ -253,7 +253,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 					cell.View = GridsStyle.MontantBoldRowLeftBorderView;
 					// The year is read from PeriodeProvider each time it is drawn, like the header
 					// years.
-					cell.Model.ValueModel = new DelegateModel<int>(() => PeriodeProvider.PeriodeCourante.Fin.Year.ToString());
+					cell.Model.ValueModel = new DelegateModel<string>(() => PeriodeProvider.PeriodeCourante.Fin.Year.ToString());
 				}
 			);
 			quantiteCellLeftBorder.Get(Grid[index, AdmQtCol] = new Cell(),
@@ -352,7 +352,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 				 {
 					 cell.AddController(Unselectable.Default);
 					 // The second row shows the previous period's year.
-					 cell.Model.ValueModel = new DelegateModel<int>(() => PeriodeProvider.PeriodePrecedente.Fin.Year.ToString());
+					 cell.Model.ValueModel = new DelegateModel<string>(() => PeriodeProvider.PeriodePrecedente.Fin.Year.ToString());
 				 }
 			);
 			quantiteCellLeftBorder.Get(Grid[index, 4] = new Cell(), //Admissible
@@ -440,7 +440,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 		{
 			// When a value is entered, the handler passes it to a detail obtained from
 			// Details.CreateDetail(), into the matching field of the matching year and category.
-			DelegateModel<float> admCQtModel = new DelegateModel<float>(() => 0d /*Initialvalue*/);
+			DelegateModel<float> admCQtModel = new DelegateModel<float>(() => 0f /*Initialvalue*/);
 			admCQtModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).Courant.Quantite = e.Value;
 
@@ -452,7 +452,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 			admCValeurModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).Courant.Valeur = e.Value;
 
-			DelegateModel<float> nAdmCQtModel = new DelegateModel<float>(() => 0d /*Initialvalue*/);
+			DelegateModel<float> nAdmCQtModel = new DelegateModel<float>(() => 0f /*Initialvalue*/);
 			nAdmCQtModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).NonAdmCourant.Quantite = e.Value;
 
@@ -465,7 +465,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 				(Details.CreateDetail() as DetailStockAgricoleRevente).NonAdmCourant.Valeur = e.Value;
 
 
-			DelegateModel<float> revCQtModel = new DelegateModel<float>(() => 0d /*Initialvalue*/);
+			DelegateModel<float> revCQtModel = new DelegateModel<float>(() => 0f /*Initialvalue*/);
 			revCQtModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).ReventeCourant.Quantite = e.Value;
 
@@ -477,7 +477,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 			RevCValeurModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).ReventeCourant.Valeur = e.Value;
 
-			DelegateModel<float> AdmPQtModel = new DelegateModel<float>(() => 0d /*Initialvalue*/);
+			DelegateModel<float> AdmPQtModel = new DelegateModel<float>(() => 0f /*Initialvalue*/);
 			AdmPQtModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).Precedent.Quantite = e.Value;
 
@@ -489,7 +489,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 			AdmPValeurModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).Precedent.Valeur = e.Value;
 
-			DelegateModel<float> NAdmPQtModel = new DelegateModel<float>(() => 0d /*Initialvalue*/);
+			DelegateModel<float> NAdmPQtModel = new DelegateModel<float>(() => 0f /*Initialvalue*/);
 			NAdmPQtModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).NonAdmPrecedent.Quantite = e.Value;
 
@@ -502,7 +502,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details
 				(Details.CreateDetail() as DetailStockAgricoleRevente).NonAdmPrecedent.Valeur = e.Value;
 
 
-			DelegateModel<float> RevPQtModel = new DelegateModel<float>(() => 0d /*Initialvalue*/);
+			DelegateModel<float> RevPQtModel = new DelegateModel<float>(() => 0f /*Initialvalue*/);
 			RevPQtModel.ValueChanged += (sender, e) =>
 				(Details.CreateDetail() as DetailStockAgricoleRevente).ReventePrecedent.Quantite = e.Value;
 
