@@ -157,8 +157,8 @@ namespace ZENBELIO.Controls.Chiffrier.Details
           // The year headers are read through the static PeriodeProvider each time they display,
           // so it must be set before the grid is drawn; after that, changing periods takes effect
           // without rebuilding the header.
-          var anneeCourantModel = new DelegateModel<string>(() => PeriodeProvider.PeriodeCourante.Fin.Year);
-          var anneePrecedentModel = new DelegateModel<string>(() => PeriodeProvider.PeriodePrecedente.Fin.Year);
+          var anneeCourantModel = new DelegateModel<string>(() => PeriodeProvider.PeriodeCourante.Fin.Year.ToString());
+          var anneePrecedentModel = new DelegateModel<string>(() => PeriodeProvider.PeriodePrecedente.Fin.Year.ToString());
 
           // Cell (1,0) spans the delete, ledger and description columns, leaving the left part of
           // the year row blank.
@@ -295,11 +295,11 @@ namespace ZENBELIO.Controls.Chiffrier.Details
         {
           // The empty entry row always reads zero; its models hold no value of their own, and
           // typing into a cell only fires ValueChanged.
-          var courantQtModel = new DelegateModel<float>(() => 0d);
-          var courantPrixModel = new DelegateModel<float>(() => 0d);
+          var courantQtModel = new DelegateModel<float>(() => 0f);
+          var courantPrixModel = new DelegateModel<float>(() => 0f);
           var courantValeurModel = new DelegateModel<Data.Types.Montant>(() => 0d);
-          var precedentQtModel = new DelegateModel<float>(() => 0d);
-          var precedentPrixModel = new DelegateModel<float>(() => 0d);
+          var precedentQtModel = new DelegateModel<float>(() => 0f);
+          var precedentPrixModel = new DelegateModel<float>(() => 0f);
           var precedentValeurModel = new DelegateModel<Data.Types.Montant>(() => 0d);
 
           // Each handler calls CreateDetail again, so the first value typed in the empty row
