@@ -171,7 +171,7 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
             displayForm.Height = selector.Height;
 
 
-            var location = this.PointToScreen(new System.Drawing.Point(this.Location.X, this.Location.Y + this.Height));
+            var location = this.PointToScreen(new System.Drawing.Point(0, this.Height));
             // If the list would run past the bottom of the primary screen, it is flipped above the
             // text box, with a 4-pixel gap.
             if (location.Y + displayForm.Height > Screen.PrimaryScreen.WorkingArea.Height)
