@@ -40,7 +40,7 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
         {
             e.ConvertingStatus = ConvertingStatus.Standard;
             Montant result;
-            if (Montant.TryParse(e.Value.ToString(), out result))
+            if (e.Value != null && Montant.TryParse(e.Value.ToString(), out result))
             {
                 e.Value = result;
                 e.ConvertingStatus = ConvertingStatus.Completed;
