@@ -259,6 +259,7 @@ namespace ZENBELIO.Controls.Chiffrier.Regularisations {
             flowLayoutPanelEcritureList.Controls.Add(this.spacer);
 
             cmbAtteindre.Items.Clear();
+            ecritureControls.Clear();
 
             if (ecritures == null) {
                 return;
