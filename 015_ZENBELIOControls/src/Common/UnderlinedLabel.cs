@@ -31,12 +31,12 @@ namespace ZENBELIO.Controls.Common
 
             // Horizontal gradient from the panel text colour to the same colour at zero alpha, so
             // the line fades out to the right.
-            using (Brush pen = new LinearGradientBrush(e.ClipRectangle, ColorScheme.PanelText, Color.FromArgb(0, ColorScheme.PanelText), LinearGradientMode.Horizontal))
+            using (Brush pen = new LinearGradientBrush(this.ClientRectangle, ColorScheme.PanelText, Color.FromArgb(0, ColorScheme.PanelText), LinearGradientMode.Horizontal))
             {
                 using (var myPen = new Pen(pen))
                 {
-                    // Drawn on the bottom pixel row of the clip area.
-                    e.Graphics.DrawLine(myPen, 0, e.ClipRectangle.Height - 1, this.Width, e.ClipRectangle.Height - 1);
+                    // Drawn on the bottom pixel row of the control.
+                    e.Graphics.DrawLine(myPen, 0, this.ClientRectangle.Height - 1, this.Width, this.ClientRectangle.Height - 1);
                 }
             }
         }
