@@ -128,7 +128,7 @@ namespace ZENBELIO.Controls.Entreprises.Clients.ComptesBancaires
         /// </summary>
         private void _Numero_TextChanged(object sender, EventArgs e)
         {
-            if (_Compte == null)
+            if (_Compte == null && _AllowChanges)
             {
                 _Compte = new CompteBancaire();
                 _Compte.NoCompte = _Numero.Text;
