@@ -61,7 +61,8 @@ namespace ZENBELIO.Controls.Entreprises.Clients.ComptesBancaires
             }
 
 
-            AddNew();
+            if (_ComptesBancaires != null)
+                AddNew();
         }
 
 
