@@ -90,7 +90,8 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Fournisseurs
         /// </summary>
         private void _view_Created(object sender, FournisseurTravailEventArgs e)
         {
-            _Travaux.Add(e.Travail);
+            if (_Travaux != null)
+                _Travaux.Add(e.Travail);
 
             FournisseurTravailView _view = (FournisseurTravailView)sender;
             // Removing with a new delegate instance works because delegates compare by target and
@@ -104,7 +105,8 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Fournisseurs
 
         private void _view_Delete(object sender, FournisseurTravailEventArgs e)
         {
-            _Travaux.Remove(e.Travail);
+            if (_Travaux != null)
+                _Travaux.Remove(e.Travail);
             FournisseurTravailView _view = (FournisseurTravailView)sender;
             _TravauxPanel.Controls.Remove(_view);
         }
