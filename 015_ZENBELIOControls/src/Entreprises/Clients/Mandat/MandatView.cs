@@ -754,6 +754,7 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Mandat
             this.tableLayoutPanel3.Controls.Add(this._BilanOverture, 0, 1);
             this.tableLayoutPanel3.Controls.Add(this._ImprimerCedules, 0, 4);
             this.tableLayoutPanel3.Controls.Add(this._ImprimerBilan, 0, 2);
+            this.tableLayoutPanel3.Controls.Add(this._ImprimerFlux, 0, 3);
             this.tableLayoutPanel3.Controls.Add(this.underlinedLabel2, 0, 0);
             this.tableLayoutPanel3.Location = new System.Drawing.Point(2, 162);
             this.tableLayoutPanel3.Margin = new System.Windows.Forms.Padding(2);
