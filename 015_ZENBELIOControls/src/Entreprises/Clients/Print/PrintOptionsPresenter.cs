@@ -47,7 +47,7 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Print
 				// Each client change takes the new mandate's options and refreshes the view from
 				// them.
 				this.Initialize();
-				this.UpdateView();
+				this.PerformUpdateView();
 			}
 		}
 
