@@ -129,9 +129,8 @@ namespace ZENBELIO.Controls.Entreprises.Clients.Proprietaires
 				if (this._signataires != null)
 				{
 					this._groups = this.GetDocuments();
-					// Rows are sized from documents rather than groups. Each kept group holds at
-					// least one document of its own, so the groups always fit.
-					this.grid1.Redim((this._signataires).GetDocuments().Count() + 1, (this._signataires).GetSignataires().Count() + 1);
+					// Rows are sized from the kept groups, plus the header row.
+					this.grid1.Redim(this._groups.Count() + 1, (this._signataires).GetSignataires().Count() + 1);
 					int index = 0;
 					this.CreateHeaderRow(ref index, (this._signataires).GetSignataires());
 					foreach (DocumentGroup group in this._groups)
