@@ -61,7 +61,7 @@ namespace ZENBELIO.Controls.Etats
             if ((style.VerticalAlignement & ZENBELIO.Documents.Etats.Styles.VerticalAlignement.Haut) == ZENBELIO.Documents.Etats.Styles.VerticalAlignement.Haut)
             {
                 if ((style.HorizontalAlignement & ZENBELIO.Documents.Etats.Styles.HorizontalAlignement.Bord) == ZENBELIO.Documents.Etats.Styles.HorizontalAlignement.Bord)
-                    view.TextAlignment = ContentAlignment.BottomLeft;
+                    view.TextAlignment = ContentAlignment.TopLeft;
                 else if ((style.HorizontalAlignement & ZENBELIO.Documents.Etats.Styles.HorizontalAlignement.Droite) == ZENBELIO.Documents.Etats.Styles.HorizontalAlignement.Droite)
                     view.TextAlignment = ContentAlignment.TopCenter;
                 else if ((style.HorizontalAlignement & ZENBELIO.Documents.Etats.Styles.HorizontalAlignement.Gauche) == ZENBELIO.Documents.Etats.Styles.HorizontalAlignement.Gauche)
