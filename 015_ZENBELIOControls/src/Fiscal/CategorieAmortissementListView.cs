@@ -18,7 +18,9 @@ namespace ZENBELIO.Controls.Fiscal {
 			}
 			set {
 				// The setter replaces every view; a null value throws.
+				Control[] oldViews = this.flowLayoutPanel1.Controls.Cast<Control>().ToArray();
 				this.flowLayoutPanel1.Controls.Clear();
+				foreach ( Control oldView in oldViews ) oldView.Dispose();
 				this.flowLayoutPanel1.Controls.AddRange( value.Select( c => new CategorieAmortissementView{ CategorieAmortissement = c } ).ToArray() );
 			}
 		}
