@@ -406,31 +406,31 @@ namespace ZENBELIO.Controls.Fiscal
             _headerCellLeftBorder.Get(grid1[1, ColumnCoutInitial] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<string>(() => string.Format("Coût au\r\n{0}", PeriodeProvider.PeriodeCourante.Debut.ToShortDateString())));
             // Header totals add the asset and PNA amounts of every asset. They are computed when
-            // drawn, so edits show without a rebuild, and they need a schedule assigned.
+            // drawn, so edits show without a rebuild, and they read zero while no schedule is assigned.
             _headerCellLeftBorder.Get(grid1[2, ColumnCoutInitial] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutAnP + b.CoutAnPPNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutAnP + b.CoutAnPPNA)));
 
             _headerCell.Get(grid1[1, ColumnCoutAcquisition] = new Cell("Acquisition"));
             _headerCell.Get(grid1[2, ColumnCoutAcquisition] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutAcquisition + b.CoutAcquisitionPNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutAcquisition + b.CoutAcquisitionPNA)));
 
             _headerCell.Get(grid1[1, ColumnCoutAjustement] = new Cell("Ajustement"));
             _headerCell.Get(grid1[2, ColumnCoutAjustement] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutAjustement + b.CoutAjustementPNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutAjustement + b.CoutAjustementPNA)));
 
             _headerCell.Get(grid1[1, ColumnCoutDisposition] = new Cell("Disposition"));
             _headerCell.Get(grid1[2, ColumnCoutDisposition] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutDisposition + b.CoutDispositionPNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutDisposition + b.CoutDispositionPNA)));
 
              _headerCell.Get(grid1[1, ColumnCoutFinal] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<string>(() => string.Format("Coût au\r\n{0}", PeriodeProvider.PeriodeCourante.Fin.ToShortDateString())));
              _headerCell.Get(grid1[2, ColumnCoutFinal] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutAnC + b.CoutAnCPNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.CoutAnC + b.CoutAnCPNA)));
 
             _headerCellLeftBorder.Get(grid1[0, ColumnFnaccDebut] = new Cell());
             _headerCellLeftBorder.Get(grid1[1, ColumnFnaccDebut] = new Cell(),
@@ -438,35 +438,35 @@ namespace ZENBELIO.Controls.Fiscal
             // Opening tax value total: (cost + PNA cost) − balance − PNA balance, e.g. (1 000 +
             // 200) − 300 − 50 = 850.
             _headerCellLeftBorder.Get(grid1[2, ColumnFnaccDebut] = new Cell(),
-                cell => cell.Model.ValueModel = new DelegateModel<Montant>(() => _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + (b.CoutAnP + b.CoutAnPPNA) - b.AmmSoldeAnP - b.AmmSoldeAnPPNA)));
+                cell => cell.Model.ValueModel = new DelegateModel<Montant>(() => _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + (b.CoutAnP + b.CoutAnPPNA) - b.AmmSoldeAnP - b.AmmSoldeAnPPNA)));
 
             _headerCellLeftBorder.Get(grid1[1, ColumnAmortissementInitial] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<string>(() => string.Format("Solde au\r\n{0}", PeriodeProvider.PeriodeCourante.Debut.ToShortDateString())));
             _headerCellLeftBorder.Get(grid1[2, ColumnAmortissementInitial] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.AmmSoldeAnP + b.AmmSoldeAnPPNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.AmmSoldeAnP + b.AmmSoldeAnPPNA)));
 
             _headerCell.Get(grid1[1, ColumnAmortissementDpa] = new Cell("D.P.A. de l'année"));
             _headerCell.Get(grid1[2, ColumnAmortissementDpa] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.AmmDepense + b.AmmDepensePNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.AmmDepense + b.AmmDepensePNA)));
 
             _headerCell.Get(grid1[1, ColumnAmortissementAjustement] = new Cell("Ajustement"));
             _headerCell.Get(grid1[2, ColumnAmortissementAjustement] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.AmmAjustement + b.AmmAjustementPNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.AmmAjustement + b.AmmAjustementPNA)));
 
             _headerCell.Get(grid1[1, ColumnAmortissementFinal] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<string>(() => string.Format("Solde au\r\n{0}", PeriodeProvider.PeriodeCourante.Fin.ToShortDateString())));
             _headerCell.Get(grid1[2, ColumnAmortissementFinal] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<Montant>(() =>
-                    _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.AmmSoldeAnC + b.AmmSoldeAnCPNA)));
+                    _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + b.AmmSoldeAnC + b.AmmSoldeAnCPNA)));
 
             _headerCellLeftBorder.Get(grid1[0, ColumnFnaccFin] = new Cell());
             _headerCellLeftBorder.Get(grid1[1, ColumnFnaccFin] = new Cell(),
                 cell => cell.Model.ValueModel = new DelegateModel<string>(() => "Valeur fiscale de Fin"));
             _headerCellLeftBorder.Get(grid1[2, ColumnFnaccFin] = new Cell(),
-                cell => cell.Model.ValueModel = new DelegateModel<Montant>(() => _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + (b.CoutAnC + b.CoutAnCPNA) - b.AmmSoldeAnC - b.AmmSoldeAnCPNA)));
+                cell => cell.Model.ValueModel = new DelegateModel<Montant>(() => _cedule == null ? Montant.Zero : _cedule.Items.Aggregate(Montant.Zero, (a, b) => a + (b.CoutAnC + b.CoutAnCPNA) - b.AmmSoldeAnC - b.AmmSoldeAnCPNA)));
 
             // Row 1 holds two-line labels ("Coût au" and a date), so it gets twice the height of
             // one measured line.
