@@ -23,10 +23,6 @@ namespace ZENBELIO.Controls.Lettres {
 			}
 		}
 
-		~SignatureNumeriquePartControl() {
-			Dispose();
-		}
-
 		/// <summary>
 		/// A signature has no caret, so Up and Down always move to the neighbouring part.
 		/// </summary>
@@ -46,7 +42,7 @@ namespace ZENBELIO.Controls.Lettres {
 			base.OnPaint( e );
 			Signature signatureControl = signature.GetSignature();
 			signatureControl.TopOffset = part.Padding.Top;
-			signatureControl.Draw( e.Graphics, this.Bounds );
+			signatureControl.Draw( e.Graphics, this.ClientRectangle );
 		}
 
 		/// <summary>
