@@ -7,7 +7,7 @@ namespace ZENBELIO.Controls
     {
         public string Url
         {
-            get { return _WebBrowser.Url.ToString(); }
+            get { return _WebBrowser.Url == null ? string.Empty : _WebBrowser.Url.ToString(); }
             // Value must be an absolute URI; null or a relative string makes new Uri throw.
             set { _WebBrowser.Url = new Uri(value); }
         }
