@@ -56,7 +56,7 @@ namespace ZENBELIO.Core
 
         public void Start()
         {
-            if (!started)
+            if (!started || !timer.Enabled)
             {
                 started = true;
                 // Started is set even when disabled, so enabling later still goes through Start.
