@@ -64,8 +64,8 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
                 _currentEntrepriseClient.Mandat.MandatOptionsImpression.ImprimerChiffreAffaireDansAnnexeChiffreAffaireChanged -= Mandat_ImprimerChiffreAffaireDansAnnexeChiffreAffaireChanged;
                 _currentEntrepriseClient.Mandat.CoutMarchandisesVenduesChanged -= Mandat_CoutMarchandisesVenduesChanged;
                 _currentEntrepriseClient.NatureActivitesChanged -= MandatNatureActivites;
-                ImprimerRDChanged -= MandatImprimerRD;
-                ImprimerAgriChanged -= MandatImprimerAgri;
+                _currentEntrepriseClient.Mandat.MandatOptionsImpression.ImprimerRDChanged -= MandatImprimerRD;
+                _currentEntrepriseClient.Mandat.MandatOptionsImpression.ImprimerAgriChanged -= MandatImprimerAgri;
             }
             // When the manager has no client, the previous client stays in
             // _currentEntrepriseClient, so the getters keep returning its values.
@@ -79,8 +79,8 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
                 _currentEntrepriseClient.Mandat.MandatOptionsImpression.ImprimerChiffreAffaireDansAnnexeChiffreAffaireChanged += Mandat_ImprimerChiffreAffaireDansAnnexeChiffreAffaireChanged;
                 _currentEntrepriseClient.Mandat.CoutMarchandisesVenduesChanged += Mandat_CoutMarchandisesVenduesChanged;
                 _currentEntrepriseClient.NatureActivitesChanged += MandatNatureActivites;
-                ImprimerRDChanged += MandatImprimerRD;
-                ImprimerAgriChanged += MandatImprimerAgri;
+                _currentEntrepriseClient.Mandat.MandatOptionsImpression.ImprimerRDChanged += MandatImprimerRD;
+                _currentEntrepriseClient.Mandat.MandatOptionsImpression.ImprimerAgriChanged += MandatImprimerAgri;
             }
         }
 
