@@ -41,9 +41,9 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         public AppliedValueFormula<T> GetCellValue<T>(Document etatType, string sectionId, string rowId, string cellId, Object columnItem, Func<T, T, T> aggregator)
         {
             var cell = GetCell(etatType, sectionId, rowId, cellId, columnItem);
-            // Unlike the other overloads, this one does not invalidate before reading, so the
-            // value comes from whatever state the resolved cell already holds.
-            return new AppliedValueFormula<T>(() => { return cell.GetValue(aggregator); });
+            // Like the other overloads, this one invalidates before reading, so the value
+            // reflects the current statement data.
+            return new AppliedValueFormula<T>(() => { cell.Invalidate(); return cell.GetValue(aggregator); });
         }
 
         public AppliedValueFormula<T> GetCellValue<T>(Document etatType, string sectionId, string rowId, Object rowItem, string cellId)
