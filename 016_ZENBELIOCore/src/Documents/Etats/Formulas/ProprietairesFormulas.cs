@@ -131,7 +131,7 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         /// </summary>
         public IEnumerable<Associe> GetAssocies()
         {
-            if (_entrepriseClientManager.EntrepriseClient == null)
+            if (_entrepriseClientManager.EntrepriseClient == null || _entrepriseClientManager.EntrepriseClient.Proprietaires == null)
                 return new Associe[] { };
 
             return _entrepriseClientManager.EntrepriseClient.Proprietaires.GetProprietaires()
