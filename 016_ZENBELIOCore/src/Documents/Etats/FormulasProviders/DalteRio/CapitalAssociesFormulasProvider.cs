@@ -151,8 +151,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 							return f(a);
 						});
 					},
-					Register = h => { soldeDebutAssocie.ValueChanged += h; },
-					Unregister = h => { soldeDebutAssocie.ValueChanged -= h; },
+					Register = h => { Chiffrier.Handler(SoldeDebut).LignesChanged += h; soldeDebutAssocie.ValueChanged += h; },
+					Unregister = h => { Chiffrier.Handler(SoldeDebut).LignesChanged -= h; soldeDebutAssocie.ValueChanged -= h; },
 			});
 
 			this.provider.SetCell("main.Solde Debut.Courant", new Value<Montant> {
@@ -216,8 +216,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 							return f(a);
 						});
 					},
-					Register = h => { Chiffrier.Handler(AutresProduits).LignesChanged += h; deductionPrelevements.ValueChanged += h; deductionAdditionnel.ValueChanged += h; beneficeNetAssocie.ValueChanged += h; },
-					Unregister = h => { Chiffrier.Handler(AutresProduits).LignesChanged -= h; deductionPrelevements.ValueChanged -= h; deductionAdditionnel.ValueChanged -= h; beneficeNetAssocie.ValueChanged -= h; },
+					Register = h => { Chiffrier.Handler(AutresProduits).LignesChanged += h; deductionPrelevements.ValueChanged += h; deductionAdditionnel.ValueChanged += h; beneficeNetAssocie.ValueChanged += h; beneficeResultats.ValueChanged += h; },
+					Unregister = h => { Chiffrier.Handler(AutresProduits).LignesChanged -= h; deductionPrelevements.ValueChanged -= h; deductionAdditionnel.ValueChanged -= h; beneficeNetAssocie.ValueChanged -= h; beneficeResultats.ValueChanged -= h; },
 			});
 
 			this.provider.SetCell("main.Ajouts.Benefice net.Courant", new Value<Montant> {
@@ -317,6 +317,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 				Register = h => { apportAssocies.ValueChanged += h; },
 				Unregister = h => { apportAssocies.ValueChanged -= h; },
 			});
+			var ajoutAdditionnelPrecedent = Etat.GetCell(EtatTypes.CapitalAssocies, "main.Ajouts", "Additionnel", "Precedent");
 			this.provider.SetCell("main.Ajouts.Apport des associes.Precedent", new Value<Montant> {
 				Method = new AppliedValueFormula<Montant>(() => {
 					var additionnel = Etat.GetCell(EtatTypes.CapitalAssocies, "main.Ajouts", "Additionnel", "Precedent");
@@ -324,8 +325,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 					// prior-year column for the same reason.
 					return Chiffrier.ComparatifCredit(Apports) - additionnel.GetValue<Montant>((m1, m2) => m1 + m2);
 				}),
-				Register = h => { Chiffrier.Handler(Apports).LignesChanged += h; ajoutAdditionnelAssocie.ValueChanged += h; },
-				Unregister = h => { Chiffrier.Handler(Apports).LignesChanged -= h; ajoutAdditionnelAssocie.ValueChanged -= h; },
+				Register = h => { Chiffrier.Handler(Apports).LignesChanged += h; ajoutAdditionnelPrecedent.ValueChanged += h; },
+				Unregister = h => { Chiffrier.Handler(Apports).LignesChanged -= h; ajoutAdditionnelPrecedent.ValueChanged -= h; },
 			});
 
 			this.provider.SetCell("main.Deductions.Prelevement des associes.Libelle", new Value<string> {
