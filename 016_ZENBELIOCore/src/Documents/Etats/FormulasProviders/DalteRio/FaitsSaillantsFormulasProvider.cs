@@ -1156,27 +1156,27 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 					Etat.GetCell(EtatTypes.Bilan, "main", "Total Actif", "Courant").ValueChanged -= handler;
 				}
 			});
-			// For the prior year, total assets are read from the Ncecf column of the balance
-			// sheet, not from Precedent. The same column is subscribed so a change there
+			// For the prior year, total assets are read from the Precedent column of the balance
+			// sheet. The same column is subscribed so a change there
 			// recomputes the ratio.
 			provider.SetCell("main.Table Coefficients rendement.Rendement actif.Precedent", new Value<string>
 			{
 				Method = () =>
 				{
 					var benNet = Etat.GetCell(EtatTypes.FaitsSaillants, "main.Table Résultats exploitation", "Bénéfice net", "Precedent").GetValue<Montant>().Value;
-					var actifPrecedent = Etat.GetCell(EtatTypes.Bilan, "main", "Total Actif", "Ncecf").GetValue<Montant>().Value;
+					var actifPrecedent = Etat.GetCell(EtatTypes.Bilan, "main", "Total Actif", "Precedent").GetValue<Montant>().Value;
 					var rendementActif = actifPrecedent == 0 ? 0 : benNet / actifPrecedent;
 					return rendementActif != 0 ? string.Format("{0:0.00} %", rendementActif * 100) : "-";
 				},
 				Register = handler =>
 				{
 					Etat.GetCell(EtatTypes.FaitsSaillants, "main.Table Résultats exploitation", "Bénéfice net", "Precedent").ValueChanged += handler;
-					Etat.GetCell(EtatTypes.Bilan, "main", "Total Actif", "Ncecf").ValueChanged += handler;
+					Etat.GetCell(EtatTypes.Bilan, "main", "Total Actif", "Precedent").ValueChanged += handler;
 				},
 				Unregister = handler =>
 				{
 					Etat.GetCell(EtatTypes.FaitsSaillants, "main.Table Résultats exploitation", "Bénéfice net", "Precedent").ValueChanged -= handler;
-					Etat.GetCell(EtatTypes.Bilan, "main", "Total Actif", "Ncecf").ValueChanged -= handler;
+					Etat.GetCell(EtatTypes.Bilan, "main", "Total Actif", "Precedent").ValueChanged -= handler;
 				}
 			});
 			// The row is hidden when both years read as zero.
