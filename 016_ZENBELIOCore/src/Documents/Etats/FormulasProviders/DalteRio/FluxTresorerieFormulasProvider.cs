@@ -528,7 +528,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                 else if (variation > 0)
                     remboursement = variation - Dettes.NouvelEmprunt(Chiffrier.GetLignes(EmpruntsLongTerme).SelectMany(l => l.SousLignes));
                 else
-                    remboursement = Dettes.NouvelEmprunt(Chiffrier.GetLignes(EmpruntsLongTerme).SelectMany(l => l.SousLignes));
+                    remboursement = -1 * Dettes.NouvelEmprunt(Chiffrier.GetLignes(EmpruntsLongTerme).SelectMany(l => l.SousLignes));
 
                 // Adds the small residual from CalculerAjustementFlux to this repayment, so ending
                 // cash matches the s100000 balance when the gap is under 5. Larger gaps are left
