@@ -216,16 +216,13 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             {
                 Method = new AppliedVisibilityFormula(r =>
                 {
-                    // This reads the visibility of the "Titre autres produits" row, so that row's
-                    // formula is evaluated as part of this one.
-                    bool totalFFVisible = Etat.GetRow(EtatTypes.FraisFinanciers, "main", "Titre autres produits").IsVisible(VisibleState.VisibleAndActive);
                     bool courantVisible = Etat.GetRow(EtatTypes.FraisFinanciers, "main", "Frais financiers agricole").IsVisible(VisibleState.VisibleAndActive);
                     bool precedentVisible = Etat.GetRow(EtatTypes.FraisFinanciers, "main", "Frais financiers entreprise").IsVisible(VisibleState.VisibleAndActive);
 
-                    // The title of financial charges shows only when the "Titre autres produits"
-                    // row is visible and active and at least one of the two financial-charge item
-                    // rows is visible and active; otherwise it gets VisibleState.None.
-                    if (!totalFFVisible || !(courantVisible | precedentVisible))
+                    // The title of financial charges shows only when at least one of the two
+                    // financial-charge item rows is visible and active; otherwise it gets
+                    // VisibleState.None.
+                    if (!(courantVisible | precedentVisible))
                         return VisibleState.None;
 
                     return VisibleState.VisibleAndActive;
