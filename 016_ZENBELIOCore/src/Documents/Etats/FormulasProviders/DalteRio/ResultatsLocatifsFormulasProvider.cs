@@ -449,12 +449,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 					{
 						produitsCourant.ValueChanged += h;
 						chargesCourant.ValueChanged += h;
+						sousTotalImpotsCourant.ValueChanged += h;
 					},
 
 					Unregister = h =>
 					{
 						produitsCourant.ValueChanged -= h;
 						chargesCourant.ValueChanged -= h;
+						sousTotalImpotsCourant.ValueChanged -= h;
 					}
 				});
 
@@ -469,12 +471,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
 					{
 						produitsPrecedent.ValueChanged += h;
 						chargesPrecedent.ValueChanged += h;
+						sousTotalImpotsPrecedent.ValueChanged += h;
 					},
 
 					Unregister = h =>
 					{
 						produitsPrecedent.ValueChanged -= h;
 						chargesPrecedent.ValueChanged -= h;
+						sousTotalImpotsPrecedent.ValueChanged -= h;
 					}
 				});
 
