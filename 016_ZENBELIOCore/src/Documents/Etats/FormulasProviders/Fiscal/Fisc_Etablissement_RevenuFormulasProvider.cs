@@ -218,7 +218,19 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 new Value<Montant>
                 {
                     Method = () => CalculRevenuNetAvantAjustementTotal(totalPerteAgricoleDeductible,
-                        totalRevenuNet, totalPartagePreferentiel)
+                        totalRevenuNet, totalPartagePreferentiel),
+                    Register = delegate(System.EventHandler h)
+                    {
+                        totalPerteAgricoleDeductible.ValueChanged += h;
+                        totalRevenuNet.ValueChanged += h;
+                        totalPartagePreferentiel.ValueChanged += h;
+                    },
+                    Unregister = delegate(System.EventHandler h)
+                    {
+                        totalPerteAgricoleDeductible.ValueChanged -= h;
+                        totalRevenuNet.ValueChanged -= h;
+                        totalPartagePreferentiel.ValueChanged -= h;
+                    }
                 });
 
             provider.SetCell(mainTable + ".Revenu Additionnel Courant.Libelle", new Value<string>(()=>
