@@ -417,17 +417,16 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
             });
 
-            // The "cession" variable is reassigned before each pair of rows. The lambdas capture
-            // the variable itself, not its value, so by the time they are evaluated they read the
-            // last cell assigned, which is "Cession materiel location".
-            cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession biens loues", "Courant");
+            // Each pair of rows reads its own cell variable, because the lambdas capture the
+            // variable itself, not its value.
+            ICell cessionBiensLoues = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession biens loues", "Courant");
             _provider.SetCell("main.Ajouts.Perte Cession Biens Loues.Federal", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionBiensLoues.GetValue<Montant>() > Montant.Zero ? cessionBiensLoues.GetValue<Montant>() : Montant.Zero
             });
             _provider.SetCell("main.Ajouts.Perte Cession Biens Loues.Provincial", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionBiensLoues.GetValue<Montant>() > Montant.Zero ? cessionBiensLoues.GetValue<Montant>() : Montant.Zero
             });
 
             _provider.SetCell("main.Ajouts.Perte Cession Immo Corporelles.Federal", new Value<Montant>
@@ -453,37 +452,37 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 }
             });
 
-            cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession actifs incorporels", "Courant");
+            ICell cessionActifsIncorporels = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession actifs incorporels", "Courant");
             _provider.SetCell("main.Ajouts.Perte Cession Actifs Incorporels.Federal", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionActifsIncorporels.GetValue<Montant>() > Montant.Zero ? cessionActifsIncorporels.GetValue<Montant>() : Montant.Zero
             });
 
             _provider.SetCell("main.Ajouts.Perte Cession Actifs Incorporels.Provincial", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionActifsIncorporels.GetValue<Montant>() > Montant.Zero ? cessionActifsIncorporels.GetValue<Montant>() : Montant.Zero
             });
 
-            cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession autres actifs", "Courant");
+            ICell cessionAutresActifs = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession autres actifs", "Courant");
             _provider.SetCell("main.Ajouts.Perte Cession Autres Elements.Federal", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionAutresActifs.GetValue<Montant>() > Montant.Zero ? cessionAutresActifs.GetValue<Montant>() : Montant.Zero
             });
 
             _provider.SetCell("main.Ajouts.Perte Cession Autres Elements.Provincial", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionAutresActifs.GetValue<Montant>() > Montant.Zero ? cessionAutresActifs.GetValue<Montant>() : Montant.Zero
             });
 
-            cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession materiel location", "Courant");
+            ICell cessionMaterielLocation = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession materiel location", "Courant");
             _provider.SetCell("main.Ajouts.Perte Cession Materiel Location.Federal", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionMaterielLocation.GetValue<Montant>() > Montant.Zero ? cessionMaterielLocation.GetValue<Montant>() : Montant.Zero
             });
 
             _provider.SetCell("main.Ajouts.Perte Cession Materiel Location.Provincial", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() > Montant.Zero ? cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionMaterielLocation.GetValue<Montant>() > Montant.Zero ? cessionMaterielLocation.GetValue<Montant>() : Montant.Zero
             });
 
             // Debt write-off follows the same sign split. A positive value is added here, and a
@@ -895,8 +894,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 }
             });
 
-            // The same variable is reassigned again for the deduction rows, and the closure rule
-            // above applies here too.
+            // The deduction rows use the same per-cell variables, and the closure rule above
+            // applies here too.
             cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession placement", "Courant");
             _provider.SetCell("main.Deductions.Gain Cession Placements.Federal", new Value<Montant>
             {
@@ -908,14 +907,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
             });
 
-            cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession biens loues", "Courant");
+            cessionBiensLoues = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession biens loues", "Courant");
             _provider.SetCell("main.Deductions.Gain Cession Biens Loues.Federal", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionBiensLoues.GetValue<Montant>() < Montant.Zero ? -1 * cessionBiensLoues.GetValue<Montant>() : Montant.Zero
             });
             _provider.SetCell("main.Deductions.Gain Cession Biens Loues.Provincial", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionBiensLoues.GetValue<Montant>() < Montant.Zero ? -1 * cessionBiensLoues.GetValue<Montant>() : Montant.Zero
             });
 
             _provider.SetCell("main.Deductions.Gain Cession Immo Corporelles.Federal", new Value<Montant>
@@ -937,36 +936,36 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 }
             });
 
-            cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession actifs incorporels", "Courant");
+            cessionActifsIncorporels = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession actifs incorporels", "Courant");
             _provider.SetCell("main.Deductions.Gain Cession Actifs Incorporels.Federal", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionActifsIncorporels.GetValue<Montant>() < Montant.Zero ? -1 * cessionActifsIncorporels.GetValue<Montant>() : Montant.Zero
             });
 
             _provider.SetCell("main.Deductions.Gain Cession Actifs Incorporels.Provincial", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionActifsIncorporels.GetValue<Montant>() < Montant.Zero ? -1 * cessionActifsIncorporels.GetValue<Montant>() : Montant.Zero
             });
 
-            cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession autres actifs", "Courant");
+            cessionAutresActifs = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession autres actifs", "Courant");
             _provider.SetCell("main.Deductions.Gain Cession Autres Elements.Federal", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionAutresActifs.GetValue<Montant>() < Montant.Zero ? -1 * cessionAutresActifs.GetValue<Montant>() : Montant.Zero
             });
 
             _provider.SetCell("main.Deductions.Gain Cession Autres Elements.Provincial", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionAutresActifs.GetValue<Montant>() < Montant.Zero ? -1 * cessionAutresActifs.GetValue<Montant>() : Montant.Zero
             });
 
-            cession = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession materiel location", "Courant");
+            cessionMaterielLocation = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Cession materiel location", "Courant");
             _provider.SetCell("main.Deductions.Gain Cession Materiel Location.Federal", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionMaterielLocation.GetValue<Montant>() < Montant.Zero ? -1 * cessionMaterielLocation.GetValue<Montant>() : Montant.Zero
             });
             _provider.SetCell("main.Deductions.Gain Cession Materiel Location.Provincial", new Value<Montant>
             {
-                Method = () => cession.GetValue<Montant>() < Montant.Zero ? -1 * cession.GetValue<Montant>() : Montant.Zero
+                Method = () => cessionMaterielLocation.GetValue<Montant>() < Montant.Zero ? -1 * cessionMaterielLocation.GetValue<Montant>() : Montant.Zero
             });
 
             ICell libelleCell = Etat.GetCell(EtatTypes.FluxTresorerie, "main.Ajustements", "Gain radiation dette", "Libelle");
