@@ -388,14 +388,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 			{
 				var ajouts = Etat.GetCell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Sous Total Ajouts", "Federal");
 				var deductions = Etat.GetCell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Sous Total Deductions", "Federal");
+				var benefice = Etat.GetCell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Benefice Net", "Federal");
 
 				this._provider.SetCell<Montant>("main.Revenu net.Federal", new Value<Montant>
 				{
 					Method = () =>
 					{
-						// Net income is additions minus deductions. For example, 10 000 - 4 000
-						// gives 6 000, and 3 000 - 5 000 gives a loss of -2 000.
-						return ajouts.GetValue<Montant>() - deductions.GetValue<Montant>();
+						// Net income is the book profit plus additions minus deductions. For example,
+						// 0 + 10 000 - 4 000 gives 6 000, and 0 + 3 000 - 5 000 gives a loss of -2 000.
+						return benefice.GetValue<Montant>() + ajouts.GetValue<Montant>() - deductions.GetValue<Montant>();
 					}
 				});
 			}
@@ -403,12 +404,13 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
 			{
 				var ajouts = Etat.GetCell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Sous Total Ajouts", "Provincial");
 				var deductions = Etat.GetCell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Sous Total Deductions", "Provincial");
+				var benefice = Etat.GetCell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Benefice Net", "Provincial");
 
 				this._provider.SetCell<Montant>("main.Revenu net.Provincial", new Value<Montant>
 				{
 					Method = () =>
 					{
-						return ajouts.GetValue<Montant>() - deductions.GetValue<Montant>();
+						return benefice.GetValue<Montant>() + ajouts.GetValue<Montant>() - deductions.GetValue<Montant>();
 					}
 				});
 			}
