@@ -167,8 +167,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             provider.SetRow("Main.Misc.Sous Total", new Visibility(
                 Visibility.AnyVisible(VisibleState.Visible, Crediteurs_Row, Dette_Row, Additionnel_Row)));
 
-            // Free-entry amount added into the sub-total below; empty means it adds nothing beyond
-            // Montant.Zero.
+            // Free-entry amount subtracted from the sub-total below; empty means it removes nothing
+            // beyond Montant.Zero.
             provider.SetCell<Montant>("Main.Misc.Part actionnaires.Courant");
             // Reads the computed totals declared above, so the sub-total depends on them through
             // their ValueChanged events.
@@ -179,12 +179,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 Method = () =>
                 {
-                    // Net assets acquired: assets less liabilities, plus the "Part actionnaires"
-                    // amount. E.g. 500 - 300 + 0 gives 200. The summing overload on Part folds its
+                    // Net assets acquired: assets less liabilities, less the "Part actionnaires"
+                    // amount. E.g. 500 - 300 - 0 gives 200. The summing overload on Part folds its
                     // values together with a + b.
                     return TotalActif.GetValue<Montant>()
                         - TotalPassif.GetValue<Montant>()
-                        + Part.GetValue<Montant>((a, b) => a + b);
+                        - Part.GetValue<Montant>((a, b) => a + b);
                 },
                 Register = handler =>
                 {
