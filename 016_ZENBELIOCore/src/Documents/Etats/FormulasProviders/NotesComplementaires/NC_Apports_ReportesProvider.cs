@@ -60,14 +60,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 if(Entreprise.EntiteJuridique != EntiteJuridique.Fiducie)
                     return Montant.Zero;
 
-                // Sums the opening balance across every sub-line of the range. Each sub-line must
-                // carry a DetailApportReporte as its first detail. Aggregate has no seed, so the
-                // range needs at least one sub-line.
+                // Sums the opening balance across every sub-line of the range. Sub-lines without a
+                // first detail are skipped, and an empty range gives zero.
                 return Chiffrier
                 .GetLignes("287100-287200")
                 .SelectMany(l => l.SousLignes)
-                .Select(sl => ((ZENBELIO.Data.Chiffrier.Details.DetailApportReporte)sl.Details.FirstOrDefault()).SoldeAnP)
-                .Aggregate(Montant.Aggregate);
+                .Select(sl => (ZENBELIO.Data.Chiffrier.Details.DetailApportReporte)sl.Details.FirstOrDefault())
+                .Where(d => d != null)
+                .Select(d => d.SoldeAnP)
+                .Aggregate(Montant.Zero, Montant.Aggregate);
             }));
             // Declared with no formula, so the prior-year opening balance gets no computed value
             // here.
@@ -80,13 +81,15 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 if (Entreprise.EntiteJuridique != EntiteJuridique.Fiducie)
                     return Montant.Zero;
 
-                // Same rules as the opening balance: one DetailApportReporte first on each
-                // sub-line, and at least one sub-line.
+                // Same rules as the opening balance: sub-lines without a first detail are skipped,
+                // and an empty range gives zero.
                 return Chiffrier
                 .GetLignes("287100-287200")
                 .SelectMany(l => l.SousLignes)
-                .Select(sl => ((ZENBELIO.Data.Chiffrier.Details.DetailApportReporte)sl.Details.FirstOrDefault()).NewApport)
-                .Aggregate(Montant.Aggregate);
+                .Select(sl => (ZENBELIO.Data.Chiffrier.Details.DetailApportReporte)sl.Details.FirstOrDefault())
+                .Where(d => d != null)
+                .Select(d => d.NewApport)
+                .Aggregate(Montant.Zero, Montant.Aggregate);
             }));
             // Declared with no formula, like the prior-year opening balance.
             this.provider.SetCell<Montant>("Main.Tableau.Section haut.Apports recus.Precedent");
