@@ -339,7 +339,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             ));
 
             IRow itemRachetableRow = Etat.GetRow(NoteTypes.NC_Capital_Actions, "Main.Actions.Rachetables", "Item");
-            _provider.SetRow(new[] { "Main.Actions.Rachetables.SousTotal Passif", "Main.Actions.Rachetables.Empty Rachetables" },
+            _provider.SetRow(new[] { "Main.Actions.Rachetables.Total Passif", "Main.Actions.Rachetables.Empty Rachetables" },
                 new Formules.Visibility(Visibility.Visible(Formules.VisibleState.Visible, itemRachetableRow))
             );
 
