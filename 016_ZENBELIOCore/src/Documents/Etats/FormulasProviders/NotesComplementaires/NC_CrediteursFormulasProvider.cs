@@ -215,9 +215,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             #region Avances de l'actionnaire
 
-            // The pattern matches both the asset account and the liability account, but the
-            // amounts below read only the liability account. A matching asset line is therefore
-            // claimed by this row without adding to it.
+            // The pattern matches both the asset account and the liability account, and the
+            // amounts below net the liability account against the asset account read through
+            // its inverse, so a matching asset line is claimed by this row and counted in it.
             itemsMapper.AddSpecialCase(Chiffrier.IsMatchFormula(_AVANCES_AUX_ACTIONNAIRES_PRECEDENT),
                                        new TroisColonnesFormulas("AvancesAuxActionnaires")
                                        { Libelle = new AppliedValueFormula<string>(() =>
@@ -248,7 +248,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                                                                         // A negative balance is shown as zero rather than as
                                                                                         // a negative creditor. For example, -500 is shown as
                                                                                         // 0 and 1 200 stays 1 200.
-                                                                                        Montant montant = Chiffrier.Courant(_AVANCES_AUX_ACTIONNAIRES_PASSIF_PRECEDENT);
+                                                                                        Montant montant = Chiffrier.Courant(_AVANCES_AUX_ACTIONNAIRES_PASSIF_PRECEDENT) + Chiffrier.CourantInverse(_AVANCES_AUX_ACTIONNAIRES_ACTIF_PRECEDENT);
                                                                                               montant   = montant < Montant.Zero
                                                                                                               ? Montant.Zero
                                                                                                               : montant;
@@ -257,7 +257,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                                                                                     }),
                                          Precedent = new AppliedValueFormula<Montant>(() =>
                                                                                       {
-                                                                                          Montant montant = Chiffrier.Comparatif(_AVANCES_AUX_ACTIONNAIRES_PASSIF_PRECEDENT);
+                                                                                          Montant montant = Chiffrier.Comparatif(_AVANCES_AUX_ACTIONNAIRES_PASSIF_PRECEDENT) + Chiffrier.ComparatifInverse(_AVANCES_AUX_ACTIONNAIRES_ACTIF_PRECEDENT);
                                                                                                 montant   = montant < Montant.Zero
                                                                                                             ? Montant.Zero
                                                                                                             : montant;
@@ -343,7 +343,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             itemsMapper.AddSpecialCase(Chiffrier.IsMatchFormula(_DU_ACHAT_IMMO_COURANT_PRECEDENT),
                                        new TroisColonnesFormulas("_DU_ACHAT_IMMO")
-                                       { Libelle = new AppliedValueFormula<string>(() => Chiffrier.GetLignes(_DU_ACHAT_IMMO_LIBELLE).First().Libelle),
+                                       { Libelle = new AppliedValueFormula<string>(() => (Chiffrier.GetLignes(_DU_ACHAT_IMMO_LIBELLE).FirstOrDefault() ?? Chiffrier.GetLignes(_DU_ACHAT_IMMO_COURANT_PRECEDENT).First()).Libelle),
                                          Courant = Chiffrier.CourantFormula(_DU_ACHAT_IMMO_COURANT_PRECEDENT),
                                          Precedent = Chiffrier.ComparatifFormula(_DU_ACHAT_IMMO_COURANT_PRECEDENT) }); // Financement - Du achat immo
 
