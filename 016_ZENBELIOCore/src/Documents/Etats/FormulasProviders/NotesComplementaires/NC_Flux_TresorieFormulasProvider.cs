@@ -230,14 +230,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             if (Entreprise.EntiteJuridique != EntiteJuridique.Particulier_En_Affaires)
                 return Montant.Zero;
 
-            // Note the asymmetry: the agricultural expense line is taken as current, the company
-            // expense line as comparative, and the liability section as comparative minus current.
+            // Both expense lines, agricultural and company, are taken as current and subtracted,
+            // and the liability section as comparative minus current.
             return
                 Chiffrier.CourantInverse(_LIGNE_ACTIONS_CAPITAUX) +
                 Chiffrier.Courant(_LIGNE_DIVIDENDES_CAPITAUX) +
                 Chiffrier.Comparatif(_SECTION_DIVIDENDES_PASSIF) - Chiffrier.Courant(_SECTION_DIVIDENDES_PASSIF) -
-                Chiffrier.Courant(_LIGNE_DIVIDENDES_DEPENSE_AGRICOLE) +
-                Chiffrier.Comparatif(_LIGNE_DIVIDENDES_DEPENSE_ENTREPRISE);
+                Chiffrier.Courant(_LIGNE_DIVIDENDES_DEPENSE_AGRICOLE) -
+                Chiffrier.Courant(_LIGNE_DIVIDENDES_DEPENSE_ENTREPRISE);
         }
     }
 }
