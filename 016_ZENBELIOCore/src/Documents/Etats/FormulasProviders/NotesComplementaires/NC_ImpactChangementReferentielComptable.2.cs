@@ -169,7 +169,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 			return new ItemsMapper<ILigne, CinqColonnesImmoFormulas>(Chiffrier.GetLignesFormula("s175000"),
 				l => Immos.GetSousLignes(l).Select(sl => new CinqColonnesImmoFormulas(sl.NoLigneUnique) { Libelle = Immos.LibelleFormula(sl), Cout = Immos.Precedent2Formula(sl), Cumule = null, ValeurCourante = null, ValeurPrecedente = null }))
 					.AddSpecialCase(Chiffrier.IsMatchFormula("177700,177750,177800"), new CinqColonnesImmoFormulas("IMMO_CORPORELLES_INFORMATIQUE") { Libelle = new(() => "Matériel informatique"), Cout = Immos.Precedent2Formula("177700,177750,177800"), Cumule = null, ValeurCourante = null, ValeurPrecedente = null })
-					.AddSpecialCase(Chiffrier.IsMatchFormula("176900,176950,176960"), new CinqColonnesImmoFormulas("IMMO_CORPORELLES_EQUIPEMENT") { Libelle = new(() => Immos.GetSousLignes("176900-176950").First().Ligne.Libelle), Cout = Immos.Precedent2Formula("176900,176950,176960"), Cumule = null, ValeurCourante = null, ValeurPrecedente = null });
+					.AddSpecialCase(Chiffrier.IsMatchFormula("176900,176950,176960"), new CinqColonnesImmoFormulas("IMMO_CORPORELLES_EQUIPEMENT") { Libelle = new(() => Immos.GetSousLignes("176900,176950,176960").FirstOrDefault()?.Ligne.Libelle), Cout = Immos.Precedent2Formula("176900,176950,176960"), Cumule = null, ValeurCourante = null, ValeurPrecedente = null });
 		}
 	}
 }
