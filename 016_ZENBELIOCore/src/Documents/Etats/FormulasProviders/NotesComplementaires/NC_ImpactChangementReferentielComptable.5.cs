@@ -120,20 +120,21 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             {
                 Method = l =>
                 {
-                    var montant = Montant.Zero;
+                    Func<Montant> montant = () => Montant.Zero;
                     switch (l.NoLigne)
                     {
-                        case "776000": montant = variationCessionBiensLoues.GetValue<Montant>(); break;
-                        case "777000": montant = variationCessionImmoCorpo.GetValue<Montant>(); break;
-                        case "778000": montant = variationCessionActifIncorpo.GetValue<Montant>(); break;
-                        case "779000": montant = variationCessionAutreElemActif.GetValue<Montant>(); break;
-                        case "780000": montant = variationCessionMaterielLoc.GetValue<Montant>(); break;
-                        case "781000": montant = variationCessionRadiationDette.GetValue<Montant>(); break;
+                        case "776000": montant = variationCessionBiensLoues.GetValue<Montant>; break;
+                        case "777000": montant = variationCessionImmoCorpo.GetValue<Montant>; break;
+                        case "778000": montant = variationCessionActifIncorpo.GetValue<Montant>; break;
+                        case "779000": montant = variationCessionAutreElemActif.GetValue<Montant>; break;
+                        case "780000": montant = variationCessionMaterielLoc.GetValue<Montant>; break;
+                        case "781000": montant = variationCessionRadiationDette.GetValue<Montant>; break;
                     }
-                    // The amount is chosen once, when the applicator runs for a given sub-line,
-                    // and the closure captures that value. A sub-line number outside the six
-                    // listed keeps Montant.Zero and so never gets a note reference.
-                    return new AppliedValueFormula<string>(() => montant != Montant.Zero && sousNoteTitleSequenceItem.IsActivated ? sousNoteTitleSequenceItem.Text + "." : string.Empty);
+                    // The adjustment cell is chosen once, when the applicator runs for a given
+                    // sub-line, and its amount is read each time the formula is evaluated. A
+                    // sub-line number outside the six listed keeps Montant.Zero and so never
+                    // gets a note reference.
+                    return new AppliedValueFormula<string>(() => montant() != Montant.Zero && sousNoteTitleSequenceItem.IsActivated ? sousNoteTitleSequenceItem.Text + "." : string.Empty);
                 },
                 Register = h => sousNoteTitleSequenceItem.TextChanged += h,
                 Unregister = h => sousNoteTitleSequenceItem.TextChanged -= h,
