@@ -279,15 +279,14 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
       #region Aggragators
       /// <summary>
-      /// Years 1 to 5 read the capital portion through DetailDetteLongTerme, so every
-      /// DetailObligation under the obligation accounts must be one, or the cast throws when
-      /// Montant is read. Each amount is capital plus interest.
+      /// Years 1 to 5 read the capital portion straight from DetailObligation. Each amount is
+      /// capital plus interest.
       /// </summary>
-      static readonly Func<Montant, DetailObligation, Montant> Plus1 = (m, d) => m + ((DetailDetteLongTerme)d).CapitalPortionCT1 + d.InteretPortionCT1;
-      static readonly Func<Montant, DetailObligation, Montant> Plus2 = (m, d) => m + ((DetailDetteLongTerme)d).CapitalPortionCT2 + d.InteretPortionCT2;
-      static readonly Func<Montant, DetailObligation, Montant> Plus3 = (m, d) => m + ((DetailDetteLongTerme)d).CapitalPortionCT3 + d.InteretPortionCT3;
-      static readonly Func<Montant, DetailObligation, Montant> Plus4 = (m, d) => m + ((DetailDetteLongTerme)d).CapitalPortionCT4 + d.InteretPortionCT4;
-      static readonly Func<Montant, DetailObligation, Montant> Plus5 = (m, d) => m + ((DetailDetteLongTerme)d).CapitalPortionCT5 + d.InteretPortionCT5;
+      static readonly Func<Montant, DetailObligation, Montant> Plus1 = (m, d) => m + d.CapitalPortionCT1 + d.InteretPortionCT1;
+      static readonly Func<Montant, DetailObligation, Montant> Plus2 = (m, d) => m + d.CapitalPortionCT2 + d.InteretPortionCT2;
+      static readonly Func<Montant, DetailObligation, Montant> Plus3 = (m, d) => m + d.CapitalPortionCT3 + d.InteretPortionCT3;
+      static readonly Func<Montant, DetailObligation, Montant> Plus4 = (m, d) => m + d.CapitalPortionCT4 + d.InteretPortionCT4;
+      static readonly Func<Montant, DetailObligation, Montant> Plus5 = (m, d) => m + d.CapitalPortionCT5 + d.InteretPortionCT5;
       /// <summary>
       /// The later-years amount reads both portions straight from DetailObligation, with no cast.
       /// </summary>
