@@ -273,7 +273,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                         new TroisColonnesImmoMethodesFormulas("IMMO_CORPORELLES_LOCATION_INFORMATIQUE")
                         {
                             Libelle = new AppliedValueFormula<string>(() => "Matériel informatique"),
-                            Type = Immos.TypeTexteFormula(Immos.GetSousLignes("868500").First()),
+                            Type = Immos.TypeTexteFormula(Immos.GetSousLignes("868500-868600").FirstOrDefault(sl => sl.CourantDebit != Montant.Zero || sl.CourantCredit != Montant.Zero || sl.ComparatifCredit != Montant.Zero || sl.ComparatifDebit != Montant.Zero) ?? Immos.GetSousLignes("868500-868600").First()),
                             Taux = Immos.TauxTexteFormula(Immos.GetSousLignes("868500-868600").FirstOrDefault(sl => sl.CourantDebit != Montant.Zero || sl.CourantCredit != Montant.Zero || sl.ComparatifCredit != Montant.Zero || sl.ComparatifDebit != Montant.Zero))
                         }
                     );
