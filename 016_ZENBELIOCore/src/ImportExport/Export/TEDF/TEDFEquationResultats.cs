@@ -227,13 +227,12 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
                         break;
                     }
                     // Code 103868 writes its current amount straight into revenus_data, whatever
-                    // section is being gathered. A second sub-line with this code, or a second
-                    // pass that has not cleared the dictionary, makes Add throw on the duplicate
-                    // key.
+                    // section is being gathered. Several sub-lines with this code are summed under
+                    // one key.
                     case "103868":
                     {
                             //revenus
-                            revenus_data.Add((CodeTEDF)sl.NoTEDF, sl.Courant.Round());
+                            revenus_data[(CodeTEDF)sl.NoTEDF] = revenus_data.ContainsKey((CodeTEDF)sl.NoTEDF) ? revenus_data[(CodeTEDF)sl.NoTEDF] + sl.Courant.Round() : sl.Courant.Round();
                             // The prior-year amount is exported under 103867 only when it is
                             // positive; zero or negative comparatives are dropped.
                             if (sl.Comparatif > Montant.Zero)
@@ -247,7 +246,7 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
                     case "104114":
                     {
                         //revenus
-                            revenus_data.Add((CodeTEDF)sl.NoTEDF, sl.Courant.Round());
+                            revenus_data[(CodeTEDF)sl.NoTEDF] = revenus_data.ContainsKey((CodeTEDF)sl.NoTEDF) ? revenus_data[(CodeTEDF)sl.NoTEDF] + sl.Courant.Round() : sl.Courant.Round();
                             if (sl.Comparatif > Montant.Zero)
                             {
                                 tedfs.Add((CodeTEDF)"100108", sl.Comparatif.Round());
