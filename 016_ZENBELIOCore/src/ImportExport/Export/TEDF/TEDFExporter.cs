@@ -1,4 +1,5 @@
 using System.IO;
+using System.Security;
 using System.Text;
 using Commons;
 using ZENBELIO.Data.Agricole;
@@ -213,8 +214,8 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 					{
 						_Output.Append("\t\t\t\t\t<cause>").Append("MOR").AppendLine("</cause>");
 					}
-					_Output.Append("\t\t\t\t\t<explication>").Append(StringUtils.Truncate(_RenseignementsAgri.Catastrophe.Production.Explications, 200)).AppendLine("</explication>");
-					_Output.Append("\t\t\t\t\t<cat-production>").Append(StringUtils.Truncate(_RenseignementsAgri.Catastrophe.Production.Productions, 100)).AppendLine("</cat-production>");
+					_Output.Append("\t\t\t\t\t<explication>").Append(SecurityElement.Escape(StringUtils.Truncate(_RenseignementsAgri.Catastrophe.Production.Explications, 200))).AppendLine("</explication>");
+					_Output.Append("\t\t\t\t\t<cat-production>").Append(SecurityElement.Escape(StringUtils.Truncate(_RenseignementsAgri.Catastrophe.Production.Productions, 100))).AppendLine("</cat-production>");
 					_Output.AppendLine("\t\t\t\t</cat-unite-prod>");
 				}
 				if (_RenseignementsAgri.Catastrophe.RevenusDepenses.Causes != 0)
@@ -232,8 +233,8 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 					{
 						_Output.Append("\t\t\t\t\t<cause>").Append("couts").AppendLine("</cause>");
 					}
-					_Output.Append("\t\t\t\t\t<explication>").Append(StringUtils.Truncate(_RenseignementsAgri.Catastrophe.RevenusDepenses.Explications, 200)).AppendLine("</explication>");
-					_Output.Append("\t\t\t\t\t<cat-production>").Append(StringUtils.Truncate(_RenseignementsAgri.Catastrophe.RevenusDepenses.Productions, 100)).AppendLine("</cat-production>");
+					_Output.Append("\t\t\t\t\t<explication>").Append(SecurityElement.Escape(StringUtils.Truncate(_RenseignementsAgri.Catastrophe.RevenusDepenses.Explications, 200))).AppendLine("</explication>");
+					_Output.Append("\t\t\t\t\t<cat-production>").Append(SecurityElement.Escape(StringUtils.Truncate(_RenseignementsAgri.Catastrophe.RevenusDepenses.Productions, 100))).AppendLine("</cat-production>");
 					_Output.AppendLine("\t\t\t\t</cat-revenu-depense>");
 				}
 			}
