@@ -42,7 +42,10 @@ namespace ZENBELIO.Core.ImportExport.Import.TrialBalance
                 systemId = "ImportTask" + importManager.ImportTaskConfigs.Count;
             }
             Config = config;
-            LoadMapping();
+            if (this.importManager != null)
+            {
+                LoadMapping();
+            }
         }
 
 
@@ -121,8 +124,8 @@ namespace ZENBELIO.Core.ImportExport.Import.TrialBalance
         {
             get
             {
-                // This is true when debits and credits differ, for example 100.00 against 99.99.
-                return (Montant)Math.Abs(TotalDebit.Value - TotalCredit.Value) > Montant.Zero ? true : false;
+                // This is false when debits and credits differ, for example 100.00 against 99.99.
+                return (Montant)Math.Abs(TotalDebit.Value - TotalCredit.Value) > Montant.Zero ? false : true;
             }
         }
 
