@@ -35,8 +35,7 @@ namespace ZENBELIO.Core.Lettres.Conditions
         }
 
         /// <summary>
-        /// Unlike other conditions, switching client does not raise ResultChanged; listeners learn
-        /// of the new client only on the next print option change.
+        /// Switching client raises ResultChanged so listeners learn of the new client at once.
         /// </summary>
         private void EntrepriseClientManagerClientChanged(object sender, EventArgs e)
         {
@@ -48,6 +47,7 @@ namespace ZENBELIO.Core.Lettres.Conditions
             {
                 RegisterEventsEntrepriseClient(_currentEntrepriseClient);
             }
+            ResultChanged.Raise(this);
         }
 
         private void RegisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
