@@ -38,15 +38,15 @@ namespace ZENBELIO.Core.Lettres.Conditions
             _chiffrierManager = chiffrierManager;
             _entrepriseClientManager = entrepriseClientManager;
 
-            // The worksheet is hooked before the legal form is read, so at construction the
-            // section is chosen with the enum's default legal form.
-            if ((_currentChiffrier = _chiffrierManager.Chiffrier) != null)
-            {
-                RegisterEventsChiffrier(_currentChiffrier);
-            }
+            // The legal form is read before the worksheet is hooked, so at construction the
+            // section is chosen with the loaded client's legal form.
             if ((_currentEntrepriseClient = _entrepriseClientManager.EntrepriseClient) != null)
             {
                 _currentEntiteJuridique = _currentEntrepriseClient.EntiteJuridique;
+            }
+            if ((_currentChiffrier = _chiffrierManager.Chiffrier) != null)
+            {
+                RegisterEventsChiffrier(_currentChiffrier);
             }
             _entrepriseClientManager.EntrepriseClientChanged += EntrepriseClientManagerEntrepriseClientChanged;
             _chiffrierManager.ContraintesChanged += ChiffrierManagerContraintesChanged;
@@ -74,8 +74,8 @@ namespace ZENBELIO.Core.Lettres.Conditions
         }
 
         /// <summary>
-        /// A new worksheet is hooked with the legal form already cached; the section is not
-        /// reselected when only the client changes.
+        /// A new worksheet is hooked with the legal form already cached; the section is
+        /// reselected separately when only the client changes.
         /// </summary>
         private void ChiffrierManagerChiffrierChanged(object sender, EventArgs e)
         {
@@ -94,6 +94,11 @@ namespace ZENBELIO.Core.Lettres.Conditions
             if ((_currentEntrepriseClient = _entrepriseClientManager.EntrepriseClient) != null)
             {
                 _currentEntiteJuridique = _currentEntrepriseClient.EntiteJuridique;
+                if (_currentChiffrier != null)
+                {
+                    UnregisterEventsChiffrier();
+                    RegisterEventsChiffrier(_currentChiffrier);
+                }
             }
         }
 
