@@ -70,7 +70,8 @@ namespace ZENBELIO.Core.Lettres.Conditions
       entrepriseClient.EntiteJuridiqueChanged -= EntrepriseClientEntiteJuridiqueChanged;
       // Unsubscribing uses the cached collection rather than re-reading the client's Proprietaires
       // property, which may already point elsewhere.
-      UnregisterEventsProprietaires(_currentProprietaires);
+      if (_currentProprietaires != null)
+        UnregisterEventsProprietaires(_currentProprietaires);
       _currentProprietaires = null;
     }
 
@@ -111,7 +112,10 @@ namespace ZENBELIO.Core.Lettres.Conditions
 
       // The signer order comes from GetSignataires for this document; only the first one is
       // checked.
-      var premierSignataire = _currentEntrepriseClient.Proprietaires.GetSignataires(document).FirstOrDefault();
+      var proprietaires = _currentEntrepriseClient.Proprietaires;
+      if (proprietaires == null)
+        return true;
+      var premierSignataire = proprietaires.GetSignataires(document).FirstOrDefault();
       return premierSignataire == null || !premierSignataire.Appellation.Feminin;
     }
 
