@@ -64,12 +64,15 @@ namespace ZENBELIO.Core.Lettres.Conditions
     }
 
     /// <summary>
-    /// Only the legal-entity handler is detached here. _currentProprietaires stays as it was until
-    /// the new client's collection replaces it, and the old collection is not unsubscribed.
+    /// Detaches the legal-entity handler and the owners collection handlers, and clears
+    /// _currentProprietaires.
     /// </summary>
     private void UnregisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
     {
       entrepriseClient.EntiteJuridiqueChanged -= EntrepriseClientEntiteJuridiqueChanged;
+      if (_currentProprietaires != null)
+        UnregisterEventsProprietaires(_currentProprietaires);
+      _currentProprietaires = null;
     }
 
     private void EntrepriseClientEntiteJuridiqueChanged(object sender, EventArgs e)
