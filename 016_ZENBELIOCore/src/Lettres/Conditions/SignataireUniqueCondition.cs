@@ -67,6 +67,9 @@ namespace ZENBELIO.Core.Lettres.Conditions
     private void UnregisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
     {
       entrepriseClient.EntiteJuridiqueChanged -= EntrepriseClientEntiteJuridiqueChanged;
+      if (_currentProprietaires != null)
+        UnregisterEventsProprietaires(_currentProprietaires);
+      _currentProprietaires = null;
     }
 
     private void EntrepriseClientEntiteJuridiqueChanged(object sender, EventArgs e)
