@@ -28,11 +28,30 @@ namespace ZENBELIO.Core.Lettres.Variables
         protected override void RegisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
         {
             entrepriseClient.EntiteJuridiqueChanged += EntrepriseClientEntiteJuridiqueChanged;
+
+            if (_currentProprietaires != null)
+            {
+                _currentProprietaires.ProprietaireAdded -= CurrentProprietairesProprietaireAdded;
+                _currentProprietaires.ProprietaireRemoved -= CurrentProprietairesProprietaireRemoved;
+            }
+            _currentProprietaires = entrepriseClient.Proprietaires;
+            if (_currentProprietaires != null)
+            {
+                _currentProprietaires.ProprietaireAdded += CurrentProprietairesProprietaireAdded;
+                _currentProprietaires.ProprietaireRemoved += CurrentProprietairesProprietaireRemoved;
+            }
         }
 
         protected override void UnregisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
         {
             entrepriseClient.EntiteJuridiqueChanged -= EntrepriseClientEntiteJuridiqueChanged;
+
+            if (_currentProprietaires != null)
+            {
+                _currentProprietaires.ProprietaireAdded -= CurrentProprietairesProprietaireAdded;
+                _currentProprietaires.ProprietaireRemoved -= CurrentProprietairesProprietaireRemoved;
+                _currentProprietaires = null;
+            }
         }
 
         /// <summary>
