@@ -9,8 +9,8 @@ namespace ZENBELIO.Core.Lettres.Variables
     public sealed class ComptableSignataireCAAuditeurFullVariable : ComptableSignataireVariableBase
     {
         /// <summary>
-        /// Splits the groups on commas and rebuilds them with " auditeur" after each CPA entry, but
-        /// the value returned is RegroupementProfessionnel as it stands.
+        /// Splits the groups on commas and rebuilds them with " auditeur" after each CPA entry, and
+        /// returns the rebuilt text.
         /// </summary>
         private static string GetTitre(IComptable comptable)
         {
@@ -26,7 +26,7 @@ namespace ZENBELIO.Core.Lettres.Variables
                 }
             }
 
-            return comptable.RegroupementProfessionnel;
+            return retour;
         }
 
         public ComptableSignataireCAAuditeurFullVariable(IEntrepriseClientManager entrepriseClientManager)
