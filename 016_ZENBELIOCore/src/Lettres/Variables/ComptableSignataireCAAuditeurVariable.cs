@@ -9,12 +9,12 @@ namespace ZENBELIO.Core.Lettres.Variables
     public sealed class ComptableSignataireCAAuditeurVariable : ComptableSignataireVariableBase
     {
         /// <summary>
-        /// Rebuilds the comma-separated groups, adding " auditeur," after an item that contains
-        /// "CPA," or "C.P.A.,".
+        /// Rebuilds the comma-separated groups, adding " auditeur" after an item that contains
+        /// "CPA" or "C.P.A.".
         /// </summary>
         private static string GetTitre(IComptable comptable)
         {
-            // Split(',') removes every comma, so no item can contain "CPA," and the result is the
+            // Split(',') removes every comma, so items are matched without it and the result is the
             // groups rejoined with ", ".
             string[] titres = comptable.RegroupementProfessionnel.Split(',');
             string retour = "";
@@ -22,9 +22,9 @@ namespace ZENBELIO.Core.Lettres.Variables
             foreach (var item in titres)
             {
                 retour += (!String.IsNullOrEmpty(retour)) ? ", " + item : item;
-                if (item.ToUpper().Contains("CPA,") || item.ToUpper().Contains("C.P.A.,"))
+                if (item.ToUpper().Contains("CPA") || item.ToUpper().Contains("C.P.A."))
                 {
-                    retour += " auditeur,";
+                    retour += " auditeur";
                 }
             }
 
