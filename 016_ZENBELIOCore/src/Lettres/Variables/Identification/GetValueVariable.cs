@@ -61,6 +61,7 @@ namespace ZENBELIO.Core.Lettres.Variables.Identification
                 // The old part is unsubscribed first so a repeated Setup does not leave two
                 // handlers on different parts.
                 _part.TextChanged -= OnTextChanged;
+                _part = null;
             }
 
             // First throws when no letter document has the requested id.
