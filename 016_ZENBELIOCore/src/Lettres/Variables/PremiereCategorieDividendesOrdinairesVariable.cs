@@ -41,7 +41,7 @@ namespace ZENBELIO.Core.Lettres.Variables
                     {
                         if (cellule.Id == "categorie")
                         {
-                           catDividende = cellule.GetValue<string>().ToString();
+                           catDividende = cellule.GetValue<string>()?.ToString() ?? "";
                         }
                         else if (cellule.Id == "div_ordinaire")
                         {
