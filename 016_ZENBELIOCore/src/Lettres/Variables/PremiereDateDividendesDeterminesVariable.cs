@@ -41,7 +41,7 @@ namespace ZENBELIO.Core.Lettres.Variables
                     {
                         if (cellule.Id == "date")
                         {
-                            dateDividende = cellule.GetValue<string>().ToString();
+                            dateDividende = cellule.GetValue<string>()?.ToString() ?? "";
                         }
                         else if (cellule.Id == "div_deter")
                         {
