@@ -290,8 +290,14 @@ namespace ZENBELIO.Core.Managers
 				// Events are suspended while saving so the manager's own write does not mark the
 				// data stale and force a reload.
 				fileSystemWatcher.EnableRaisingEvents = false;
-				SaveInternal();
-				fileSystemWatcher.EnableRaisingEvents = true;
+				try
+				{
+					SaveInternal();
+				}
+				finally
+				{
+					fileSystemWatcher.EnableRaisingEvents = true;
+				}
 			}
 		}
 
@@ -307,14 +313,14 @@ namespace ZENBELIO.Core.Managers
 		/// <summary>
 		/// Rebuilds the shared file from scratch: delete, recreate the schema, write every
 		/// salutation and the cabinet, then switch the database back to the temporary copy. Any
-		/// failure is swallowed, so a failed save leaves no error.
+		/// failure switches the database back to the temporary copy and is passed to the caller.
 		/// </summary>
 		private void SaveToTemp()
 		{
 			/* Sauvegarde des document a propres */
+			var oldPath = databaseManagerProvider.Location;
 			try
 			{
-				var oldPath = databaseManagerProvider.Location;
 				databaseManagerProvider.Reset(false);
 				File.Delete(CommonDataFile);
 				databaseManagerProvider.Location = CommonDataFile;
@@ -328,7 +334,11 @@ namespace ZENBELIO.Core.Managers
 				databaseManagerProvider.Close();
 				databaseManagerProvider.Location = oldPath;
 			}
-			catch (Exception) { }
+			catch (Exception)
+			{
+				databaseManagerProvider.Location = oldPath;
+				throw;
+			}
 		}
 
 		void ComptablesComptableAdded(object sender, ComptableEventArgs e)
