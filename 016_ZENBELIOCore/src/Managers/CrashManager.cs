@@ -58,6 +58,7 @@ namespace ZENBELIO.Core.Managers
 				var stream = request.GetRequestStream();
 			    stream.Write(postArray, 0, postArray.Length);
 			    stream.Close();
+			    using (request.GetResponse()) { }
 			}
 			catch { }
 			// The event log entry is written even if the network send failed; failures there are
