@@ -692,6 +692,9 @@ namespace ZENBELIO.Core.Managers
                         {
                             foreach (Cell cell in row.Cells)
                             {
+                                if (string.IsNullOrEmpty(cell.Id))
+                                    continue;
+
                                 // The "Deductions" tests must come before the plain "Revenu
                                 // additionnel" tests. Otherwise the deduction row, whose Id also
                                 // contains "Revenu additionnel", would be taken as the current
@@ -942,7 +945,7 @@ namespace ZENBELIO.Core.Managers
                                 }
                                 // The check uses the exact runtime type of the value. Only
                                 // Pourcentage itself is spared, not other types.
-                                Type type = courant.Value.GetType();
+                                Type type = courant.Value != null ? courant.Value.GetType() : null;
                                 if (!typeof(ZENBELIO.Data.Types.Pourcentage).Equals(type))
                                 {
                                     if (courant.IsManual)
