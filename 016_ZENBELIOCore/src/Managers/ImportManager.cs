@@ -31,8 +31,9 @@ namespace ZENBELIO.Core.Managers
         IChiffrierManager chiffrierManager;
 
         /// <summary>
-        /// Yields "BV" for the first task and "BV-n", where n is the number of configs plus one,
-        /// once a task already uses "BV"; e.g. with two configs the next id is "BV-3".
+        /// Yields "BV" for the first task and "BV-n", where n starts at the number of configs plus
+        /// one and skips ids already used by a config, once a task already uses "BV"; e.g. with two
+        /// configs the next id is "BV-3" unless that id is taken.
         /// </summary>
         public string DefaultUserId
         {
@@ -47,7 +48,12 @@ namespace ZENBELIO.Core.Managers
                 {
                     return DefaultUserIdPrefix;
                 }
-                return String.Format("{0}-{1}", DefaultUserIdPrefix, importTaskConfigs.Count + 1);
+                int n = importTaskConfigs.Count + 1;
+                while (importTaskConfigs.Exists(c => c.UserId == String.Format("{0}-{1}", DefaultUserIdPrefix, n)))
+                {
+                    n++;
+                }
+                return String.Format("{0}-{1}", DefaultUserIdPrefix, n);
             }
         }
         List<ImportTask> importTasks = new List<ImportTask>();
@@ -277,12 +283,12 @@ namespace ZENBELIO.Core.Managers
                 {
                     importTasks.Add(task);
                 }
-                // When a source mapping is given, the task's own mapping is reconciled with the
-                // worksheet, its last mapping file is deleted, and the source mapping then
-                // replaces it.
+                // When a source mapping is given, it is reconciled with the worksheet, the task's
+                // last mapping file is deleted, and the source mapping then replaces the task's
+                // own mapping.
                 if (sourceMapping != null)
                 {
-                    OrganizeMapping(task.Mapping);
+                    OrganizeMapping(sourceMapping);
                     File.Delete(GetMappingPath(importTaskConfig.LastMappingFilename));
                     task.Mapping = sourceMapping;
                 }
@@ -597,10 +603,10 @@ namespace ZENBELIO.Core.Managers
                         var subline = chiffrierManager.Chiffrier.GetItems(ChiffrierItemFlags.SousLignes,
                                                                     (c) => c.NoSousLigneComplet == currentMapping.Destination);
                         var detaildf = importationTarget.Details.Where(d => d.CodeGL == LedgerBookCode && (!(d is DetailStockAgricole))).ToList();
-                        // Every balance-carrying detail on the sub-line is zeroed, not only those
-                        // whose GL code matches; a debt detail is cleared in the same field Import
+                        // Only the balance-carrying details whose GL code matches are zeroed; a
+                        // debt detail is cleared in the same field Import
                         // would have set, based on whether it has an opening balance.
-                        foreach (var detail in importationTarget.Details)
+                        foreach (var detail in detaildf)
                         {
                             if (detail is DetailDefault &&
                                 !(detail is DetailActions) &&
