@@ -323,7 +323,7 @@ namespace ZENBELIO.Core.Managers
         private LigneListenCount CreateLigneListenCount(ILigne ligne)
         {
             var ligneListenCount = new LigneListenCount(ligne);
-            ligne.SousLigneRemoved -= LigneSousLigneRemoved;
+            ligne.SousLigneRemoved += LigneSousLigneRemoved;
             return ligneListenCount;
         }
         #endregion
