@@ -70,14 +70,14 @@ namespace ZENBELIO.Core.Managers
         {
             lock (this)
             {
-                // Both entries are removed before rebuilding, so Build always recreates them
+                // Both entries are removed before rebuilding, so Build recreates the enabled ones
                 // fresh; depreciation is built first so inventory lands after it.
                 Clear();
 
-                // These run regardless of the Enabled flags; disabled settings do not stop Build
-                // from adding their entries.
-                BuildAmortissements();
-                BuildStocks();
+                // Only enabled settings have their entries added; disabled ones stay out of the
+                // list.
+                if (IsEnabled("Amortissements")) { BuildAmortissements(); }
+                if (IsEnabled("Stocks")) { BuildStocks(); }
             }
         }
 
