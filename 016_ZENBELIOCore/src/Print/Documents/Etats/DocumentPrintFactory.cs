@@ -151,6 +151,24 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                         }
                     }
 
+                    if (model != null)
+                    {
+                        if (model.Repeatable.End)
+                        {
+                            document.EndPageRepeatElements();
+                        }
+
+                        if (model.Repeatable.Stop)
+                        {
+                            document.RemoveLatestPageRepeatElements();
+                        }
+
+                        if (model.Unbreakable.End)
+                        {
+                            document.CloseUnbreakableSection();
+                        }
+                    }
+
                     // Repeated page elements never carry over to the next état.
                     document.ClearPageRepeatElements();
 
