@@ -498,7 +498,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
             {
                 if (this.cellWidths[i] < 0)
                 {
-                    this.cellWidths[i] = (this.GetTotalCellWidths(context) - absoluteCellsWidth) / relativeCellCount;
+                    this.cellWidths[i] = relativeCellCount > 0 ? (this.GetTotalCellWidths(context) - absoluteCellsWidth) / relativeCellCount : 0;
                 }
             }
 
