@@ -85,9 +85,9 @@ namespace ZENBELIO.Core.Print.Documents.Lettres
                                 printer.DrawJustifiedString(part.Font, rect, Brushes.Black, str2, 1.0f);
                                 break;
                         }
-                        // The next item starts below this one, after both paddings and the
+                        // The next item starts below this one, after the
                         // paragraph spacing.
-                        top += rect.Height + part.Padding.Top + part.Padding.Bottom + ParagrapheSpacing;
+                        top += rect.Height + ParagrapheSpacing;
                     }
                 }
             }
