@@ -144,17 +144,18 @@ namespace ZENBELIO.Core.Print.Elements
         }
 
         /// <summary>
-        /// Measures the description wrapped to the column width at the entry's indent.
+        /// Measures the description wrapped to the column width at the entry's indent, plus any
+        /// empty-row spacing below it.
         /// </summary>
         private int GetEntryHeight(TOCEntry entry, IPrintContext context)
         {
-            int x = LevelIndent * entry.Level;
+            int x = (LevelIndent * entry.Level) + 50;
 
-            var width = (int)Math.Ceiling(context.Width * DescriptionSpace - x);
+            var width = (int)(context.Width * DescriptionSpace - x);
 
             return MeasureStringHeight(entry.Description,
                                        TextFont,
-                                       width, context.Printer);
+                                       width, context.Printer) + (entry.HasEmptyRow ? 5 : 0);
         }
     }
 
