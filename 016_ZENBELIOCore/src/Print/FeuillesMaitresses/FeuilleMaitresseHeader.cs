@@ -67,9 +67,9 @@ namespace ZENBELIO.Core.Print.FeuillesMaitresses
       var boundaries = new Rectangle(0, 0, width, (Int32)FeuilleMaitresseHeader.NomEntrepriseFont.GetHeight(printer.Dpi));
       printer.DrawString(FeuilleMaitresseHeader.NomEntrepriseFont, boundaries, Brushes.Black, String.Format("{0} ({1})", _entrepriseClient.RaisonSociale, _entrepriseClient.IDDossier));
 
-      // This advance uses the font height without dpi while the box above uses the printer's dpi,
-      // so on a high-dpi printer the second line can start inside the first box.
-      cursor += (Int32)FeuilleMaitresseHeader.NomEntrepriseFont.GetHeight();
+      // This advance uses the printer's dpi, like the box above, so the second line starts below
+      // the first box.
+      cursor += (Int32)FeuilleMaitresseHeader.NomEntrepriseFont.GetHeight(printer.Dpi);
 
       boundaries = new Rectangle(0, cursor, width, (Int32)FeuilleMaitresseHeader.ExerciceTermineFont.GetHeight(printer.Dpi));
       printer.DrawString(FeuilleMaitresseHeader.ExerciceTermineFont, boundaries, Brushes.Black, String.Format("Exercice terminé le {0}", _entrepriseClient.Periodes.Courant.Fin.ToShortDateString()));
