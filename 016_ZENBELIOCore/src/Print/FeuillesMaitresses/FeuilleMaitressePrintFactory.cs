@@ -236,7 +236,7 @@ namespace ZENBELIO.Core.Print.FeuillesMaitresses
 														 new DataCellElement(feuille.TotalBV.ToString(), TextFont, ColumnMontantWidth, StringAlignment.Far, bordersMonetaires),
 
 														 // N° ecriture
-														 new DataCellElement(string.Empty, TextFont, ColumnNoteWidth),
+														 new DataCellElement(string.Empty, TextFont, ColumnNoEcritureWidth),
 														 new DataCellElement(feuille.TotalRegul.ToString(), TextFont, ColumnMontantWidth, StringAlignment.Far, bordersMonetaires),
 
 														 // Note
