@@ -134,7 +134,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details
                     {
                         // Width is the tighter side, so the height is scaled by ratioW while the
                         // whole band width and its left edge are kept.
-                        bounds = new Rectangle(bounds.X, bounds.Y, bounds.Width, (int)(bounds.Height / ratioW));
+                        bounds = new Rectangle(bounds.X, bounds.Y, bounds.Width, (int)(CabinetLogo.Height / ratioW));
                         printer.DrawImage(CabinetLogo, source, bounds);
                     }
                 }
