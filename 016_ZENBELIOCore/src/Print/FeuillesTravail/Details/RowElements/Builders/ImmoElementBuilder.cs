@@ -257,7 +257,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             thirdRow.Add(new DataCellElement("Amortissement", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
             thirdRow.Add(new DataCellElement(MontantToString(amm), Font8, 75, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
             thirdRow.Add(new DataCellElement("Différence", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
-            thirdRow.Add(new DataCellElement((coutAnC - coutAnC).ToString(), Font8, 75, StringAlignment.Far, TotalBorders));
+            thirdRow.Add(new DataCellElement((coutAnC - (coutAnP + coutAcquisition - amm - coutDisposition)).ToString(), Font8, 75, StringAlignment.Far, TotalBorders));
             thirdRow.Add(new DataCellElement(string.Empty, Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
 
             DataRowElement fourthRow = new DataRowElement { CellSpacing = CellSpacing, RowSpacing = RowSpacing };
