@@ -331,10 +331,10 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Emprunts
                     continue;
                 }
 
-                // From here on, each period is the previous one moved forward by one year. A
-                // period with no payments prints nothing but still advances.
-                exerciceFin = exerciceFin.AddYears(1);
-                exerciceDebut = exerciceDebut.AddYears(1);
+                // From here on, each period starts the day after the previous one ends and lasts
+                // one full year. A period with no payments prints nothing but still advances.
+                exerciceDebut = exerciceFin.AddDays(1);
+                exerciceFin = exerciceDebut.AddYears(1).AddDays(-1);
             }
 
             PrintGrandTotal(d, emprunt.TotalVersements, emprunt.TotalInterets, emprunt.TotalCapital);
