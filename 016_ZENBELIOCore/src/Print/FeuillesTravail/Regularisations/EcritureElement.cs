@@ -167,7 +167,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
             int descriptionHeight = MeasureStringHeight(_Ecriture.Description, _DesciptionFont, context.Width - _X_LIB_LIGNE_ECRITURE - _WIDTH_DEBIT - _WIDTH_CREDIT, context.Printer) + 1 + RegulSpacing;
             int maxHeight = maximumHeight - descriptionHeight;
 
-            List<ILigneEcriture> remainingRegulations = new List<ILigneEcriture>(_Ecriture.LignesEcriture);
+            List<ILigneEcriture> remainingRegulations = new List<ILigneEcriture>(_LignesEcritures);
 
             List<ILigneEcriture> regsToPrint = new List<ILigneEcriture>();
             List<ILigneEcriture> otherRegs = new List<ILigneEcriture>();
