@@ -129,6 +129,8 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
 			int LiWidth = context.Width - _WIDTH_NO_LIGNE - _WIDTH_GL - _WIDTH_DEBIT - _WIDTH_CREDIT;
 			if (_ligne != null)
 				return MeasureStringHeight(_ligne.Regularisable.Libelle, _DataFont, LiWidth, context.Printer) + LineSpacing;
+			else if (_ligneRegul != null)
+				return MeasureStringHeight(_ligneRegul.Libelle, _DataFont, LiWidth, context.Printer) + LineSpacing;
 			else
 				return MeasureStringHeight("Solde au début", _DataFont, LiWidth, context.Printer) + LineSpacing;
 		}
