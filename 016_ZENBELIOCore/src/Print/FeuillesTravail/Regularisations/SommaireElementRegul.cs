@@ -121,8 +121,11 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
             {
                 return ((int)MeasureStringHeight(_ligne.Regularisable.RegulLibelle, _DataFont, width, context.Printer) + LineSpacing);
             }
-            // Without a line, height is measured on this fixed text and not the label Print draws,
-            // so a longer label can overflow the reserved height.
+            if (_ligneRegul != null)
+            {
+                return ((int)MeasureStringHeight(_ligneRegul.RegulLibelle, _DataFont, width, context.Printer) + LineSpacing);
+            }
+            // Without a line or an adjustment, height is measured on this fixed text.
             return ((int)MeasureStringHeight("Solde au début", _DataFont, width, context.Printer) + LineSpacing);
         }
 
