@@ -82,6 +82,10 @@ namespace ZENBELIO.Core.Print.Formulaires.Elements
         public override void Print(IPrintContext context, IPrinter printer)
         {
             int identificationHeight = (int) _titleFont.GetHeight();
+            if (context.Printer != null)
+            {
+                identificationHeight = (int) _titleFont.GetHeight(context.Printer.Dpi);
+            }
             // Adds 10 units so the label does not touch the sides of its box.
             int identificationWidth = MeasureStringWidth(_identification, _titleFont, context.Printer) + 10;
             var identificationRectangle =
@@ -97,8 +101,7 @@ namespace ZENBELIO.Core.Print.Formulaires.Elements
                                StringAlignment.Center);
 
             // The frame starts below the title row and uses GetHeight, which measures the title at
-            // printer DPI, while this row uses screen height; the two can differ when they are not
-            // the same.
+            // printer DPI, as this row does.
             var outerRectangle = new Rectangle(0, identificationHeight, GetWidth(context), GetHeight(context) - identificationHeight);
 
             if (withBorders)
