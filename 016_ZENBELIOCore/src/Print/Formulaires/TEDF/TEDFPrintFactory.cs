@@ -259,8 +259,8 @@ namespace ZENBELIO.Core.Print.Formulaires.TEDF
             pageStyle.Header.Add(new ColumnsElement(new ColumnsElement.Column[]
             {
                 new ColumnsElement.Column(_WIDTH_DESCRIPTION_COMPILE_STOCKS, null),
-                new ColumnsElement.Column(0.336f, new TextElement("2016", pdfBodyFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center }),
-                new ColumnsElement.Column(0.336f, new TextElement("2017", pdfBodyFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center })
+                new ColumnsElement.Column(0.336f, new TextElement((_Entreprise.Periodes.Courant.Fin.Year - 1).ToString(), pdfBodyFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center }),
+                new ColumnsElement.Column(0.336f, new TextElement(_Entreprise.Periodes.Courant.Fin.Year.ToString(), pdfBodyFont) { HorizontalAlignement = StringAlignment.Center, VerticalAlignement = StringAlignment.Center })
             }));
 
             // The description column (0.328) plus two groups of 0.336 add up to the full page
