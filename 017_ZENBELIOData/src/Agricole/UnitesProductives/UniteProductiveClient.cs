@@ -146,7 +146,7 @@ namespace ZENBELIO.Data.Agricole.UnitesProductives
 		#region Data
 
 		/// <summary>
-		/// The list may change under lock(this), but Count, Contains and enumeration read it
+		/// The list may change under lock(this), but Count and Contains read it
 		/// without the lock.
 		/// </summary>
 		private List<UniteProductiveClient> _Items;
@@ -166,7 +166,10 @@ namespace ZENBELIO.Data.Agricole.UnitesProductives
 		/// </returns>
 		public IEnumerator<UniteProductiveClient> GetEnumerator()
 		{
-			return _Items.GetEnumerator();
+			lock (this)
+			{
+				return new List<UniteProductiveClient>(_Items).GetEnumerator();
+			}
 		}
 
 		/// <summary>
@@ -178,7 +181,7 @@ namespace ZENBELIO.Data.Agricole.UnitesProductives
 		/// <filterpriority>2</filterpriority>
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return _Items.GetEnumerator();
+			return GetEnumerator();
 		}
 		#region Events
 
