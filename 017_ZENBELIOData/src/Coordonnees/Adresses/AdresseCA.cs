@@ -37,9 +37,10 @@ namespace ZENBELIO.Data.Coordonnees.Adresses
             set
             {
                 // Only exact member names parse, and matching is case-sensitive. Other text throws
-                // ArgumentException, and null throws ArgumentNullException. This setter raises no
+                // ArgumentException, and null throws ArgumentNullException. This setter raises
                 // RegionChanged.
                 _Province = (Provinces_Canadienne)Enum.Parse(typeof(Provinces_Canadienne), value);
+                OnRegionChanged();
             }
         }
 
