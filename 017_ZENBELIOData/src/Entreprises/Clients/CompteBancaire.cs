@@ -56,12 +56,12 @@ namespace ZENBELIO.Data.Entreprises.Clients
         #region ToString
         public override string ToString()
         {
-            // The full form reads the institution's name, so it assumes an advisor is only ever
-            // set together with an institution.
+            // The full form reads the institution's name, which is left empty when an advisor is
+            // set without an institution.
             if (_Conseiller != null)
             {
                 return string.Format(_TOSTRING_FORMAT_FULL, _NoCompte,
-                    _Institution.RaisonSociale, _Conseiller.PrenomNom);
+                    _Institution != null ? _Institution.RaisonSociale : string.Empty, _Conseiller.PrenomNom);
             }
             else if (_Institution != null)
             {
