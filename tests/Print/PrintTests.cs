@@ -8,6 +8,7 @@ using Commons.Print;
 using Commons.Print.Documents;
 using Commons.Print.Elements;
 using Commons.Print.PrintEngines;
+using Commons.Print.Printers;
 using PdfSharp.Pdf.Content;
 using PdfSharp.Pdf.Content.Objects;
 using PdfSharp.Pdf.IO;
@@ -97,6 +98,46 @@ namespace ZENBELIO.Tests.Print
             Assert.Equal(document.Pages.Count(), pages.Length);
             var first = (Bitmap)pages[0].Image;
             Assert.Contains(Enumerable.Range(0, first.Width / 4).SelectMany(x => Enumerable.Range(0, first.Height / 8).Select(y => first.GetPixel(x, y))), c => c.R < 128);
+        }
+
+        /// <summary>Notes the page number that each page's body is printed with.</summary>
+        private sealed class PageNumberProbe : TextElement
+        {
+            private readonly List<int> numbers;
+
+            public PageNumberProbe(List<int> numbers) : base("Page", TextFont) { this.numbers = numbers; }
+
+            public override void Print(IPrintContext context, IPrinter printer)
+            {
+                numbers.Add(context.CurrentPageNumber);
+                base.Print(context, printer);
+            }
+        }
+
+        private static List<int> PrintedNumbers(PrinterSettings settings)
+        {
+            var numbers = new List<int>();
+            var document = new Document(Letter);
+            document.PageBreak(new PageProperties { Margins = new Margins(50, 50, 50, 50) }, false);
+            document.Add(new PageNumberProbe(numbers));
+            for (int i = 0; i < 2; i++)
+            {
+                document.PageBreak(new PageProperties { Margins = new Margins(50, 50, 50, 50) });
+                document.Add(new PageNumberProbe(numbers));
+            }
+            var engine = new PrintDocumentEngine(document, settings, 100);
+            engine.PrintDocument.PrintController = new PreviewPrintController();
+            engine.Print();
+            return numbers;
+        }
+
+        // Jobs 51 to 58: page 3 printed alone, after an uncounted cover page, carries the number it
+        // has when the whole document prints (the footers show it plus one).
+        [Fact]
+        public void PageRange_KeepsThePageNumbersOfTheWholePrint()
+        {
+            Assert.Equal(new[] { 0, 0, 1 }, PrintedNumbers(new PrinterSettings()));
+            Assert.Equal(new[] { 1 }, PrintedNumbers(new PrinterSettings { PrintRange = PrintRange.SomePages, FromPage = 3, ToPage = 3 }));
         }
 
         [Fact]

@@ -119,6 +119,21 @@ namespace ZENBELIO.Tests.SourceGrid
             Assert.Equal("100100", new CellContext(_grid, new Position(1, 0)).GetDisplayText());
         }
 
+        /// <summary>Job 27: Ctrl+C and Ctrl+X on a blank cell that has no editor (as a worksheet's
+        /// label cells) leave it as it was: nothing goes to the clipboard and nothing is cleared.</summary>
+        [Fact]
+        public void CopyAndCutOfABlankCellWithoutEditorLeaveIt()
+        {
+            _grid.Controller.AddController(new ClipboardController());
+            _grid[1, 0] = new Cell();
+            Assert.True(_grid.Selection.Focus(new Position(1, 0)));
+
+            Raise(_grid, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.C));
+            Raise(_grid, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.X));
+
+            Assert.True(string.IsNullOrEmpty(new CellContext(_grid, new Position(1, 0)).GetDisplayText()));
+        }
+
         [Fact]
         public void EndKeySkipsHiddenRowsAndHeadersTakeNoFocus()
         {
