@@ -132,8 +132,9 @@ namespace Commons.Print.Printers
                 text = string.Empty;
             }
             // Trailing spaces are counted and the rectangle is shifted left by their width,
-            // rounded up; three spaces of width 4 shift it 12 units.
-            if (text.EndsWith(Space) == true)
+            // rounded up; three spaces of width 4 shift it 12 units. Left-aligned text is not
+            // shifted, so it starts at the rectangle's left edge.
+            if (text.EndsWith(Space) == true && horizontalAlignment != StringAlignment.Near)
             {
                 int count = 0;
                 for (int i = text.Length - 1; i >= 0; i--)
