@@ -67,8 +67,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
         }
 
         /// <summary>
-        /// None of these fields is null-checked, so all five must be assigned before this is set,
-        /// or it throws NullReferenceException.
+        /// Fields that are not assigned are skipped, as everywhere else in the class.
         /// </summary>
         public bool ReadOnly
         {
@@ -76,11 +75,11 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients
             set
             {
                 readOnly = value;
-                noEntrepriseCtrl.ReadOnly = readOnly;
-                noTpsCtrl.ReadOnly = readOnly;
-                noCompteEmployeurCtrl.ReadOnly = readOnly;
-                noIdentSocieteCtrl.ReadOnly = readOnly;
-                dateImmatriculationCtrl.ReadOnly = readOnly;
+                if (noEntrepriseCtrl != null) { noEntrepriseCtrl.ReadOnly = readOnly; }
+                if (noTpsCtrl != null) { noTpsCtrl.ReadOnly = readOnly; }
+                if (noCompteEmployeurCtrl != null) { noCompteEmployeurCtrl.ReadOnly = readOnly; }
+                if (noIdentSocieteCtrl != null) { noIdentSocieteCtrl.ReadOnly = readOnly; }
+                if (dateImmatriculationCtrl != null) { dateImmatriculationCtrl.ReadOnly = readOnly; }
             }
         }
 
