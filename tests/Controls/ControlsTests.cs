@@ -355,5 +355,29 @@ namespace ZENBELIO.Tests.Controls
             lettre["note_1"].FirstPart().Text = "Note";
             Assert.Equal(4, paragraphes());
         }
+
+        [Fact]
+        public void Owner_rows_show_the_person_of_the_owner_they_are_given()
+        {
+            var personne = new ZENBELIO.Data.Personnes.Personne { Nom = "Tremblay", Prenom = "Jean" };
+            Func<Control, object> picked = row => Descendants(row).OfType<ZENBELIO.Controls.Personnes.PersonneControl>().Single().Personne;
+            Assert.Same(personne, picked(new ZENBELIO.Controls.Entreprises.Clients.Proprietaires.ActionnaireItemView(false) { Actionnaire = new ZENBELIO.Data.Personnes.Actionnaire(personne) }));
+            Assert.Same(personne, picked(new ZENBELIO.Controls.Entreprises.Clients.Proprietaires.AdministrateurItemView(false) { Administrateur = new ZENBELIO.Data.Personnes.Administrateur(personne) }));
+            Assert.Same(personne, picked(new ZENBELIO.Controls.Entreprises.Clients.Proprietaires.AssocieItemView(false) { Associe = new ZENBELIO.Data.Personnes.Associe(personne) }));
+            Assert.Same(personne, picked(new ZENBELIO.Controls.Entreprises.Clients.Proprietaires.ProprietaireUniqueView(false) { ProprietaireUnique = new ZENBELIO.Data.Personnes.ProprietaireUnique(personne) }));
+        }
+
+        [Fact]
+        public void Accountant_whose_signature_file_is_not_an_image_is_shown_and_edited()
+        {
+            string signature = Path.GetTempFileName();
+            File.WriteAllText(signature, "not an image");
+            var comptable = new ZENBELIO.Data.Personnes.Comptable { SignatureFilePath = signature };
+            var view = new ZENBELIO.Controls.Personnes.ComptableView();
+            view.Comptable = comptable;
+
+            Descendants(view).OfType<ZENBELIO.Controls.Common.TextControl>().Single(c => c.Name == "_NoPermisCPA").Text = "A1234";
+            Assert.Equal("A1234", comptable.NoPermis);
+        }
     }
 }
