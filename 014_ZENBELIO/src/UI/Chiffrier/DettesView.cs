@@ -786,6 +786,21 @@ namespace ZENBELIO.UI.Chiffrier
             {
                 components.Dispose();
             }
+            if (disposing && _chiffrierManager != null)
+            {
+                // Only the handlers go: the tracked lines stay, so what the view showed still reads.
+                _chiffrierManager.ChiffrierChanged -= ClientManagerClientChanged;
+                if (_currentChiffrier != null)
+                {
+                    _currentChiffrier.LignesRegenerated -= CurrentChiffrierLignesRegenerated;
+                }
+                foreach (ILigne ligne in _lignes)
+                {
+                    ligne.SousLigneAdded -= LigneChanged;
+                    ligne.SousLigneRemoved -= LigneChanged;
+                    ligne.LigneChanged -= LigneChanged;
+                }
+            }
             base.Dispose(disposing);
         }
 
