@@ -260,12 +260,17 @@ namespace ZENBELIO.Tests.Jobs
                 NewDebt(chiffrier, new Montant(80000), new Montant(15000));
                 var view = new DettesView(container.Resolve<IPeriodeProvider>(), container.Resolve<IChiffrierManager>());
                 SourceGrid3.Grid footer = null;
+                SourceGrid3.Grid debts = null;
                 var errors = Pumped(view, () => view.Reset(),
-                    () => footer = AllControls(view).OfType<SourceGrid3.Grid>().Single(g => g.RowsCount > 2 && g[0, 0] != null && g[0, 0].DisplayText == "Nbre de dettes"));
+                    () => footer = AllControls(view).OfType<SourceGrid3.Grid>().Single(g => g.RowsCount > 2 && g[0, 0] != null && g[0, 0].DisplayText == "Nbre de dettes"),
+                    () => debts = AllControls(view).OfType<SourceGrid3.Grid>().Single(g => g != footer));
 
                 Assert.Empty(errors);
                 Assert.Equal("1", footer[2, 0].DisplayText);
                 Assert.Equal(65000, ((Montant)footer[3, 3].Value).Value);
+                // The amount renegotiable next year is typed in, beside its heading.
+                int renego = Enumerable.Range(0, debts.RowsCount).Single(r => debts[r, 2] != null && debts[r, 2].DisplayText == "Renégo. prochain ex.");
+                Assert.NotNull(debts[renego, 3].Editor);
             });
         }
 
