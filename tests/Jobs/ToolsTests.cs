@@ -145,6 +145,37 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
+        /// Job 67: in the TEDF wizard's farm questions, with a disaster answered "Oui", checking a
+        /// cause opens its productions box, and unchecking the only cause checked closes it again.
+        /// </summary>
+        [Fact]
+        public void TEDFWizardCauseOpensItsDetailBoxes()
+        {
+            WithNewFile(container =>
+            {
+                var exportManager = new ExportManager(container.Resolve<IClientManager>(), container.Resolve<IAgricoleManager>(),
+                    container.Resolve<ZENBELIOConfigManager>(), container.Resolve<IEntrepriseClientManager>(), container.Resolve<IChiffrierManager>(),
+                    container.Resolve<ZENBELIO.Documents.IDocumentsOrderManager>(), container.Resolve<IActiveYearProvider>(),
+                    container.Resolve<ICompositePrintManager>(), container.Resolve<EtatFormulas>());
+                using (var wizard = new ZENBELIO.UI.Export.TEDFExportWizard(exportManager, container.Resolve<DiagnosticManager>(), null))
+                {
+                    Func<string, object> field = name => typeof(ZENBELIO.UI.Export.TEDFExportWizard)
+                        .GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(wizard);
+                    ((RadioButton)field("_CatastropheOui")).Checked = true;
+                    foreach (var pair in new[] { Tuple.Create("_RevDepCauses", "_RevDepProductions"), Tuple.Create("_CausesUP", "_UPProductions") })
+                    {
+                        var causes = (CheckedListBox)field(pair.Item1);
+                        var productions = (TextBox)field(pair.Item2);
+                        causes.SetItemChecked(0, true);
+                        Assert.True(productions.Enabled, pair.Item1);
+                        causes.SetItemChecked(0, false);
+                        Assert.False(productions.Enabled, pair.Item1);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
         /// Job 70: a SimpleComptable trial balance opened in the import screen, its account mapped to
         /// a worksheet line and imported, lands in the trial-balance column of that line.
         /// </summary>
