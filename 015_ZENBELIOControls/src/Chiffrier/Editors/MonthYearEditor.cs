@@ -11,15 +11,15 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
         }
 
         /// <summary>
-        /// Empty input is valid; otherwise the text must be month then year, split on the current
-        /// culture's date separator, such as "3/2024".
+        /// Empty input is valid; otherwise the text must be month then year, split on "-" or the
+        /// current culture's date separator, such as "3-2024" or "3/2024".
         /// </summary>
         protected override bool Validate(string p)
         {
             if (String.IsNullOrEmpty(p))
                 return true;
 
-            string[] arr = p.Split(System.Globalization.DateTimeFormatInfo.CurrentInfo.DateSeparator.ToCharArray());
+            string[] arr = p.Split(("-" + System.Globalization.DateTimeFormatInfo.CurrentInfo.DateSeparator).ToCharArray());
 
             // Parts after the second are ignored, so "3/2024/9" still passes.
             if (arr.Length < 2)
