@@ -134,7 +134,10 @@ namespace ZENBELIO.Controls.Chiffrier.Details
                 cell.AddController(new KeyDownController(Keys.Delete, () => detailActions.Description = string.Empty));
                 cell.Model.ValueModel = new DelegateModel<string>(
                     () => detailActions == null || string.IsNullOrEmpty(detailActions.Description) ? "Description longue" : detailActions.Description,
-                    value => detailActions.Description = value);
+                    value =>
+                    {
+                        if (detailActions != null) detailActions.Description = value;
+                    });
             });
 
             nonSelectableBg.Configure(Grid[0, 0] = new SourceGrid3.Cells.Real.Cell("Actions rachetées:"));
