@@ -233,6 +233,72 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
+        /// <summary>Job 28: Delete on a line's prior-period amounts, which are shown read-only, leaves the line's
+        /// current amounts as they are.</summary>
+        [Fact]
+        public void Delete_on_a_prior_period_amount_keeps_the_line_s_current_credit()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                var details = chiffrier.Lignes["100100"].SousLignes.Single().Details;
+                var detail = (DetailDefault)details.CreateDetail("Petite caisse");
+                detail.Credit = new Montant(40);
+                var wrapper = new DetailsWrapper();
+                SourceGrid3.Grid grid = null;
+                Action<int> delete = column =>
+                {
+                    Assert.True(grid.Selection.Focus(new SourceGrid3.Position(3, column)));
+                    Raise(grid, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                };
+                var errors = Pumped(wrapper, () => wrapper.Details = details,
+                    () => grid = AllControls(wrapper).OfType<SourceGrid3.Grid>().Single(),
+                    // The prior-period debit and credit columns.
+                    () => delete(5),
+                    () => delete(6));
+
+                Assert.Empty(errors);
+                Assert.Equal(40, detail.Credit.Value);
+            });
+        }
+
+        /// <summary>Job 30: an amount typed in the blank row of the fixed assets makes one new asset; once the
+        /// first asset is deleted, the calculator link asks for the asset that now comes first.</summary>
+        [Fact]
+        public void Fixed_asset_blank_row_makes_one_asset_and_the_calculator_follows_the_first_one()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                new StaticDependenciesInjector(container).InjectDependencies<DetailsImmobilisationList>();
+                var details = SousLigne(chiffrier, "176900").Details;
+                var tracteur = (DetailImmobilisation)details.CreateDetail("Tracteur");
+                int before = details.Count();
+                var wrapper = new DetailsWrapper();
+                DetailImmobilisation asked = null;
+                wrapper.CalculImmobilisationRequested += (sender, e) => asked = e.DetailImmobilisation;
+                SourceGrid3.Grid grid = null;
+                var errors = Pumped(wrapper, () => wrapper.Details = details,
+                    () =>
+                    {
+                        grid = AllControls(wrapper).OfType<SourceGrid3.Grid>().Single();
+                        // The previous depreciation balance (column 10) of the blank last row.
+                        grid[grid.RowsCount - 1, 10].Value = new Montant(1200);
+                    },
+                    () => details.Remove(tracteur),
+                    () =>
+                    {
+                        var link = System.Drawing.Point.Add(grid.PositionToDisplayRect(new SourceGrid3.Position(0, 0)).Location, new System.Drawing.Size(4, 4));
+                        Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, link.X, link.Y, 0));
+                        Raise(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, link.X, link.Y, 0));
+                    });
+
+                Assert.Empty(errors);
+                Assert.Equal(before, details.Count());
+                var added = details.Cast<DetailImmobilisation>().Single();
+                Assert.Equal(1200, added.AmmSoldeAnP.Value);
+                Assert.Same(added, asked);
+            });
+        }
+
         /// <summary>Job 29: the current portion the loan calculator gives a debt stands on the current-liabilities
         /// side of the Bilan and comes off the long-term debt.</summary>
         [Fact]
