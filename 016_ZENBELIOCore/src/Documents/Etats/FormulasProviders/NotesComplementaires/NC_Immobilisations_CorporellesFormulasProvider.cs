@@ -344,10 +344,10 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 				new TroisColonnesImmoMethodesFormulas("IMMO_CORPORELLES_EQUIPEMENT")
 				{
 					Libelle = new AppliedValueFormula<string>(
-						() => ((ILigneChiffrierInfos)Immos.GetSousLignes("176900-176950")
+						() => ((ILigneChiffrierInfos)Immos.GetSousLignes("176900,176950,176960")
 								.First().Ligne).Libelle),
-					Type = Immos.TypeTexteFormula(Immos.GetSousLignes("176900-176950").First()),
-					Taux = Immos.TauxTexteFormula(Immos.GetSousLignes("176900-176950")),
+					Type = Immos.TypeTexteFormula(Immos.GetSousLignes("176900,176950,176960").First()),
+					Taux = Immos.TauxTexteFormula(Immos.GetSousLignes("176900,176950,176960")),
 				});
 
 			var methodesSection = Etat.GetRow(NoteTypes.NC_Immobilisations_Corporelles, "Main.Methodes", "Titre");
@@ -486,7 +486,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 				new CinqColonnesImmoFormulas("IMMO_CORPORELLES_EQUIPEMENT")
 				{
 					Libelle = new AppliedValueFormula<string>(
-						() => ((ILigneChiffrierInfos)Immos.GetSousLignes("176900-176950")
+						() => ((ILigneChiffrierInfos)Immos.GetSousLignes("176900,176950,176960")
 								.First().Ligne).Libelle),
 					Cout = Immos.CoutFormula("176900,176950,176960"),
 					Cumule = Immos.CumuleFormula("176900,176950,176960"),
