@@ -196,9 +196,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                         Chiffrier.IsMatchFormula("176900,176950,176960"),
                         new TroisColonnesImmoMethodesFormulas("IMMO_CORPORELLES_EQUIPEMENT")
                         {
-                            Libelle = new AppliedValueFormula<string>(() => Immos.GetSousLignes("176900-176950").First().Ligne.Libelle),
-                            Type = Immos.TypeTexteFormula(Immos.GetSousLignes("176900-176950").First()),
-                            Taux = Immos.TauxTexteFormula(Immos.GetSousLignes("176900-176950"))
+                            Libelle = new AppliedValueFormula<string>(() => Immos.GetSousLignes("176900,176950,176960").First().Ligne.Libelle),
+                            Type = Immos.TypeTexteFormula(Immos.GetSousLignes("176900,176950,176960").First()),
+                            Taux = Immos.TauxTexteFormula(Immos.GetSousLignes("176900,176950,176960"))
                         }
                     );
             // The title shows only while at least one of its item rows is visible.
