@@ -144,6 +144,34 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
+        /// Job 44: a loss on the disposal of leased assets is added back on its own row of the tax
+        /// summary (each row read the last cash flow adjustment assigned, the rental equipment one).
+        /// </summary>
+        [Fact]
+        public void TaxSummaryAddsBackEachDisposalLoss()
+        {
+            Solde("776000", 1500);     // perte sur cession de biens loués
+
+            Assert.Equal(new Montant(1500), Cell(EtatTypes.Fisc_Sommaire_Revenus, "main.Ajouts", "Perte Cession Biens Loues", "Federal"));
+            Assert.Equal(Montant.Zero, Cell(EtatTypes.Fisc_Sommaire_Revenus, "main.Ajouts", "Perte Cession Materiel Location", "Federal"));
+        }
+
+        /// <summary>
+        /// Jobs 44, 54: the rental tax summary's net income starts from the rental profit of the
+        /// statements (it was only the additions less the deductions).
+        /// </summary>
+        [Fact]
+        public void RentalTaxIncomeStartsFromRentalProfit()
+        {
+            Solde("800100", -12000);   // loyers
+            Solde("820100", 2000);     // entretien et réparations
+
+            Assert.Equal(new Montant(10000), Cell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Benefice Net", "Federal"));
+            Assert.Equal(new Montant(10000), Cell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Revenu net", "Federal"));
+            Assert.Equal(new Montant(10000), Cell(EtatTypes.Fisc_Sommaire_Revenus_Location, "main", "Revenu net", "Provincial"));
+        }
+
+        /// <summary>
         /// Job 37: the rows the results statement prints carry a French label or none, never
         /// their row id: the expenses heading above the expenses, the subtotals unlabelled.
         /// </summary>
