@@ -100,6 +100,23 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
+        /// Job 37: a loan renewed at the same balance (10 000 at the start, 5 000 borrowed, 5 000
+        /// repaid) shows the 5 000 borrowed and the 5 000 repaid as an outflow (the repayment read
+        /// +5 000, so the loan was counted twice in the financing).
+        /// </summary>
+        [Fact]
+        public void CashFlowRepaysARenewedLoan()
+        {
+            var dette = (ZENBELIO.Data.Chiffrier.Details.DetailDetteLongTerme)harness.Chiffrier.Lignes["250200"].CreateSousLigne("Hypothèque").Details.Single();
+            dette.SoldeAnP = new Montant(10000);
+            dette.NewEmprunt = new Montant(5000);
+            dette.CapitalRembourse = new Montant(5000);
+
+            Assert.Equal(new Montant(5000), Cell(EtatTypes.FluxTresorerie, "main.Financement", "Emprunts long terme", "Courant"));
+            Assert.Equal(new Montant(-5000), Cell(EtatTypes.FluxTresorerie, "main.Financement", "Remboursement dette long terme", "Courant"));
+        }
+
+        /// <summary>
         /// The accounting package prints the statements that are activated (DocumentPrintFactory):
         /// a company with share capital gets its retained earnings, not a partners' capital statement;
         /// sales with no cost of sales, their revenue not printed in the annex (the default option),
