@@ -44,6 +44,7 @@ namespace ZENBELIO.Core.Lettres.Conditions
             {
                 RegisterEventsEntrepriseClient(_currentEntrepriseClient);
             }
+            ResultChanged.Raise(this);
         }
 
         private void RegisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
