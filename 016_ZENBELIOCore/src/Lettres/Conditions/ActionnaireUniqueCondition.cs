@@ -72,6 +72,11 @@ namespace ZENBELIO.Core.Lettres.Conditions
         private void UnregisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
         {
             entrepriseClient.EntiteJuridiqueChanged -= EntrepriseClientEntiteJuridiqueChanged;
+            if (currentProprietaires != null)
+            {
+                UnregisterEventsProprietaires(currentProprietaires);
+            }
+            currentProprietaires = null;
         }
 
         /// <summary>
