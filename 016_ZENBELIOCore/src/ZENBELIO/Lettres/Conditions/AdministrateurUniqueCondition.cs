@@ -73,6 +73,9 @@ namespace ZENBELIO.Lettres.Conditions
         private void UnregisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
         {
             entrepriseClient.EntiteJuridiqueChanged -= EntrepriseClientEntiteJuridiqueChanged;
+            if (_currentProprietaires != null)
+                UnregisterEventsProprietaires(_currentProprietaires);
+            _currentProprietaires = null;
         }
 
         /// <summary>
