@@ -35,7 +35,7 @@ namespace ZENBELIO.Core.Lettres.Variables
             if (ComptableSignataire == null)
                 return string.Empty;
 
-            return ComptableSignataire.Personne.Appellation.Complet;
+            return ComptableSignataire.Personne.Appellation?.Complet ?? string.Empty;
         }
     }
 }
