@@ -43,7 +43,7 @@ namespace ZENBELIO.Core.Lettres.Variables
                     {
                         if (cellule.Id == "nom_beneficiaires")
                         {
-                            nomBeneficaire = cellule.GetValue<string>().ToString();
+                            nomBeneficaire = cellule.GetValue<string>()?.ToString() ?? "";
                         }
                         else if (cellule.Id == "montant")
                         {
