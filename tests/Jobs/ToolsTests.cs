@@ -134,11 +134,21 @@ namespace ZENBELIO.Tests.Jobs
                 parameters.DeclarationType = TEDFDeclarationType.Nouveau;
                 parameters.PathXML = parameters.PathPDF = Path.Combine(Path.GetTempPath(), "tedf-" + Guid.NewGuid().ToString("N"));
 
+                // Disaster explanations typed with an ampersand or an angle bracket.
+                var catastrophe = container.Resolve<IAgricoleManager>().RenseignementsAgri.Catastrophe;
+                catastrophe.Enabled = true;
+                catastrophe.Production.Causes = ZENBELIO.Data.Agricole.Production.Cause.Climat;
+                catastrophe.Production.Explications = "Grêle & gel";
+                catastrophe.RevenusDepenses.Causes = ZENBELIO.Data.Agricole.RevenusDepenses.Cause.Prix;
+                catastrophe.RevenusDepenses.Explications = "Prix < coûts";
+
                 exportManager.ExportTEDF(parameters);
 
                 string xml = File.ReadAllText(exportManager.XmlFilePath);
                 Assert.Contains("<code>100081</code>", xml);
                 Assert.Contains("<valeur>1700</valeur>", xml);
+                Assert.Equal(new[] { "Grêle & gel", "Prix < coûts" },
+                    System.Xml.Linq.XDocument.Parse(xml).Descendants("explication").Select(e => e.Value).ToArray());
                 Assert.Equal("%PDF", new string(File.ReadAllText(exportManager.PdfFilePath).Take(4).ToArray()));
                 Directory.Delete(parameters.PathXML, true);
             });
