@@ -215,6 +215,36 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
+        /// Job 70: two trial balances whose bank accounts map to the same bank sub-line each keep
+        /// their own amount there when the import is run again.
+        /// </summary>
+        [Fact]
+        public void TwoTrialBalancesOnOneSubLineKeepTheirAmountsOnReimport()
+        {
+            WithNewFile(container =>
+            {
+                var importManager = container.Resolve<ImportManager>();
+                var comptesBancaires = container.Resolve<IChiffrierManager>().Chiffrier.Lignes["100200"];
+                var sousLigne = comptesBancaires.SousLignes.FirstOrDefault() ?? comptesBancaires.CreateSousLigne("Banque");
+                var files = new[] { "1500.00", "700.00" }.Select(debit =>
+                {
+                    string file = Path.Combine(Path.GetTempPath(), "bv-" + Guid.NewGuid().ToString("N") + ".csv");
+                    File.WriteAllText(file, "GL;Description;Debit;Credit\r\n1000;Encaisse;" + debit + ";\r\n");
+                    ImportTask task = importManager.Create(new ImportTaskConfig { UserId = importManager.DefaultUserId, ImporterId = "SimpleComptable", TrialBalanceFileName = file });
+                    task.AddOrReplace(new ItemMapping("1000") { NoLigne = "100200", Destination = sousLigne.NoSousLigneComplet });
+                    return file;
+                }).ToList();
+
+                importManager.Import();
+                importManager.Import();
+
+                Assert.Equal(new[] { 1500.0, 700.0 },
+                    sousLigne.Details.OfType<DetailDefault>().Where(d => d.CodeGL != null && d.CodeGL.StartsWith("1000")).Select(d => d.Debit.Value).ToArray());
+                files.ForEach(File.Delete);
+            });
+        }
+
+        /// <summary>
         /// Job 70: the mapping screen of a new file's trial balance with the accounts given (lines of
         /// code;description;debit;credit), shown; the work gets the import task and the grid.
         /// </summary>
