@@ -31,9 +31,9 @@ namespace ZENBELIO.Data.Coordonnees.Adresses
 			set
 			{
 				// Enum.Parse is case-sensitive. It throws for text that is not a member name or
-				// number of Etats_EtatsUnis. Unlike Etat, this setter does not raise
-				// RegionChanged.
+				// number of Etats_EtatsUnis. Like Etat, this setter raises RegionChanged.
 				this._Etat = Commons.ObjectUtils.Cast<Etats_EtatsUnis>(Enum.Parse(typeof(Etats_EtatsUnis), value));
+				OnRegionChanged();
 			}
 		}		
 
