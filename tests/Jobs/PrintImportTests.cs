@@ -24,6 +24,8 @@ using ZENBELIO.Core.Managers;
 using ZENBELIO.Core.Providers;
 using ZENBELIO.Core.Print.FeuillesTravail.Chiffrier;
 using ZENBELIO.Core.Print.FeuillesTravail.Regularisations;
+using ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders;
+using ZENBELIO.Data.Chiffrier.Regularisations;
 using ZENBELIO.Core.Print.Formulaires;
 using ZENBELIO.Core.Print.Formulaires.TEDF;
 using ZENBELIO.Core.ImportExport.Export.TEDF;
@@ -162,6 +164,20 @@ namespace ZENBELIO.Tests.Jobs
             {
                 Assert.False(Run(container.Resolve<ChiffrierPrintFactory>().BuildDocumentNormal()).Empty);
                 Assert.False(Run(container.Resolve<RegulPrintFactory>().BuildDocumentRegul()).Empty);
+
+                // An entry longer than two pages: what the first page leaves is split again into
+                // just its own lines, each part repeating the entry heading.
+                var chiffrier = container.Resolve<IChiffrierManager>().Chiffrier;
+                IEcriture ecriture = chiffrier.Ecritures.Create();
+                ecriture.Description = "Reclassement";
+                for (int i = 1; i <= 60; i++)
+                {
+                    ecriture.Create((DetailDefault)chiffrier.Lignes["100100"].SousLignes.First().Details.CreateDetail("Caisse " + i), 10, 0);
+                }
+                var context = new PrintContext(700, 1000, 1);
+                int heading = new EcritureElement(ecriture, new ILigneEcriture[0]).GetHeight(context);
+                var rest = new EcritureElement(ecriture).Split(context, 300, 1000).Last();
+                Assert.Equal(rest.GetHeight(context) + heading, rest.Split(context, 300, 1000).Sum(part => part.GetHeight(context)));
             });
         }
 
@@ -189,6 +205,16 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.All(secondaires, task => Assert.False(Run(task).Empty));
                 Assert.False(Run(provider.ImmobilisationsCorporelles).Empty);
                 Assert.True(Run(provider.ActifsIncorporels).Empty);
+
+                // A depreciation disposal above the opening balance floors the closing balance at
+                // zero: the balance sheet (50 000) is 2 000 short of the rolled-forward value.
+                var tracteur = (DetailImmobilisation)lignes["176900"].SousLignes.First().Details.Single();
+                tracteur.AmmSoldeAnP = 1000;
+                tracteur.AmmDisposition = 3000;
+                tracteur.AmmDepense = 0;
+                var builder = new ImmoElementBuilder();
+                var cells = builder.ListToVNC(builder.GetImmoLists(container.Resolve<IChiffrierManager>().Chiffrier, "s175000")).SelectMany(row => row);
+                Assert.Equal(new Montant(-2000).ToString(), cells.SkipWhile(cell => cell.Text != "Différence").ElementAt(1).Text);
             });
         }
 
