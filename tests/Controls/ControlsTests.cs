@@ -274,6 +274,24 @@ namespace ZENBELIO.Tests.Controls
             Assert.Equal("Ferme Tremblay inc.", ((IEntreprise)client).RaisonSociale);
         }
 
+        [Fact]
+        public void Bank_account_rows_make_an_account_only_from_a_typed_number()
+        {
+            // Job 23: a row that stops showing an account does not make a new, empty one.
+            var row = new ZENBELIO.Controls.Entreprises.Clients.ComptesBancaires.CompteBancaireView();
+            int created = 0;
+            row.CompteCreated += (sender, e) => created++;
+            row.Compte = new CompteBancaire { NoCompte = "12345-001" };
+            row.Compte = null;
+            Assert.Equal(0, created);
+            Assert.Null(row.Compte);
+
+            // With no client loaded, a number typed in the list reaches no missing collection.
+            var list = new ZENBELIO.Controls.Entreprises.Clients.ComptesBancaires.ComptesBancairesView { ComptesBancaires = null };
+            foreach (var numero in Descendants(list).OfType<TextBox>().Where(t => t.Name == "_Numero").ToList())
+                Assert.Null(Record.Exception(() => numero.Text = "12345-002"));
+        }
+
         private const string EtatTemplate =
             "<html><body id=\"Bilan\">" +
             "<table id=\"Main\"><col id=\"Libelle\"/><col id=\"Courant\"/>" +
