@@ -105,23 +105,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                         // before the new model's Begin flags, so nested sections stay balanced.
                         if (!ReferenceEquals(model, rowModel))
                         {
-                            if (model != null)
-                            {
-                                if (model.Repeatable.End)
-                                {
-                                    document.EndPageRepeatElements();
-                                }
-
-                                if (model.Repeatable.Stop)
-                                {
-                                    document.RemoveLatestPageRepeatElements();
-                                }
-
-                                if (model.Unbreakable.End)
-                                {
-                                    document.CloseUnbreakableSection();
-                                }
-                            }
+                            EndModel(document, model);
 
                             if (rowModel.Unbreakable.Begin)
                             {
@@ -151,23 +135,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                         }
                     }
 
-                    if (model != null)
-                    {
-                        if (model.Repeatable.End)
-                        {
-                            document.EndPageRepeatElements();
-                        }
-
-                        if (model.Repeatable.Stop)
-                        {
-                            document.RemoveLatestPageRepeatElements();
-                        }
-
-                        if (model.Unbreakable.End)
-                        {
-                            document.CloseUnbreakableSection();
-                        }
-                    }
+                    EndModel(document, model);
 
                     // Repeated page elements never carry over to the next état.
                     document.ClearPageRepeatElements();
@@ -185,6 +153,33 @@ namespace ZENBELIO.Core.Print.Documents.Etats
             }
 
             document.CloseTableOfContentEntry();
+        }
+
+        /// <summary>
+        /// Honours the End and Stop flags of the rows' model that is left, after the last row of
+        /// that model; a null model (before the first row) closes nothing.
+        /// </summary>
+        private static void EndModel(PrintDocument document, RowModel model)
+        {
+            if (model == null)
+            {
+                return;
+            }
+
+            if (model.Repeatable.End)
+            {
+                document.EndPageRepeatElements();
+            }
+
+            if (model.Repeatable.Stop)
+            {
+                document.RemoveLatestPageRepeatElements();
+            }
+
+            if (model.Unbreakable.End)
+            {
+                document.CloseUnbreakableSection();
+            }
         }
     }
 }
