@@ -292,32 +292,11 @@ namespace ZENBELIO.Tests.Controls
                 Assert.Null(Record.Exception(() => numero.Text = "12345-002"));
         }
 
-        /// <summary>The client manager the print options screen is given; setting the client raises its change.</summary>
-        private sealed class ClientManager : ZENBELIO.Core.Managers.IEntrepriseClientManager
-        {
-            private IEntrepriseClient client;
-            public IEntrepriseClient EntrepriseClient { get { return client; } set { client = value; EntrepriseClientChanged?.Invoke(this, EventArgs.Empty); } }
-            public event EventHandler EntrepriseClientChanged;
-            public event EventHandler NewDossierCreated { add { } remove { } }
-            public event EventHandler TypeComptabiliteChanged { add { } remove { } }
-            public ZENBELIO.Data.Controllers.Personnes.IPersonneProvider PersonneProvider { get { return null; } }
-            public IPeriodeProvider PeriodeProvider { get { return null; } }
-            public ZENBELIO.Data.Entreprises.Clients.Mandats.TypeComptabilite TypeComptabilite { get { return client.Mandat.TypeComptabilite; } }
-            public bool GestionClientPluginLoaded { get; set; }
-            public bool IsNew { get { return false; } }
-            public void New(string idDossier) { }
-            public void Load() { }
-            public void Save() { }
-            public void Close() { }
-            public void StartLoad() { }
-            public void FinishLoad() { }
-        }
-
         [Fact]
         public void Print_options_screen_shows_the_options_of_the_next_client()
         {
             // Job 21: once filled, the screen follows the options of the client opened next.
-            var manager = new ClientManager { EntrepriseClient = new EntrepriseClient(new NoDocuments()) };
+            var manager = new ZENBELIO.Tests.Core.LetterVariableTests.ClientManagerDouble { EntrepriseClient = new EntrepriseClient(new NoDocuments()) };
             using (var form = new Form())
             {
                 var view = new ZENBELIO.Controls.Entreprises.Clients.Print.PrintOptionsView { EntrepriseClientManager = manager };

@@ -18,7 +18,7 @@ namespace ZENBELIO.Tests.Core
     /// </summary>
     public class LetterVariableTests
     {
-        private sealed class ClientManagerDouble : IEntrepriseClientManager
+        internal sealed class ClientManagerDouble : IEntrepriseClientManager
         {
             private IEntrepriseClient client;
             public IEntrepriseClient EntrepriseClient
