@@ -64,6 +64,7 @@ namespace ZENBELIO.Data.Personnes
 			// Only the Internal reference is passed on, so the copy and the source share the same
 			// IPersonne instance; edits to names or contact on one show on the other.
 			pourcentageParts = tocopy.PourcentageParts;
+			Fonctions = tocopy.Fonctions;
 		}
 
 		#region Save/Load
