@@ -55,8 +55,9 @@ namespace ZENBELIO.Data.Personnes
 		/// <param name="_tocopy">Instance à copier.</param>
 		public ConseillerFinancier(ConseillerFinancier _tocopy) : base(_tocopy.Internal)
 		{
-			// UtiliserContactInstitutionFinanciere is not copied, so the copy starts at false.
+			// UtiliserContactInstitutionFinanciere is copied from the source instance.
 			_InstitutionFinanciere = _tocopy.InstitutionFinanciere;
+			UtiliserContactInstitutionFinanciere = _tocopy.UtiliserContactInstitutionFinanciere;
 		}
 
 		#region Save/Load
