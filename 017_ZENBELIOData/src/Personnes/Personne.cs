@@ -172,8 +172,17 @@ namespace ZENBELIO.Data.Personnes
 		public object Clone()
 		{
 			var personne = MemberwiseClone() as Personne;
-			// MemberwiseClone shares the appellation and the event subscriptions with the
-			// original; only the contact information is cloned separately.
+			// MemberwiseClone shares the appellation with the original; the event subscriptions
+			// are not copied and the contact information is cloned separately.
+			personne.AppellationChanged = null;
+			personne.NomChanged = null;
+			personne.PrenomChanged = null;
+			personne.NotesChanged = null;
+			personne.TitreChanged = null;
+			if (personne.appellation is not null)
+			{
+				personne.RegisterAppellationEvents();
+			}
 			personne.informationContact = informationContact.Clone().Cast<InformationsContact>();
 			return personne;
 		}
@@ -202,21 +211,26 @@ namespace ZENBELIO.Data.Personnes
 		/// </summary>
 		private void RegisterAppellationEvents()
 		{
-			// Adding the delegate value of AppellationChanged captures only the handlers present
-			// at that moment; handlers added later are not called for appellation edits.
-			appellation.AbbregeChanged += AppellationChanged;
-			appellation.CompletChanged += AppellationChanged;
-			appellation.FemininChanged += AppellationChanged;
+			// The forwarding handler reads AppellationChanged when raised, so handlers added later
+			// are also called for appellation edits.
+			appellation.AbbregeChanged += OnAppellationEdited;
+			appellation.CompletChanged += OnAppellationEdited;
+			appellation.FemininChanged += OnAppellationEdited;
 		}
+
+		/// <summary>
+		/// Relaie une modification de l'appellation.
+		/// </summary>
+		private void OnAppellationEdited(object sender, EventArgs e) => AppellationChanged?.Invoke(sender, e);
 
 		/// <summary>
 		/// Désalimente les notifications pour les changements d'appellations.
 		/// </summary>
 		private void UnregisterAppellationEvents()
 		{
-			appellation.AbbregeChanged -= AppellationChanged;
-			appellation.CompletChanged -= AppellationChanged;
-			appellation.FemininChanged -= AppellationChanged;
+			appellation.AbbregeChanged -= OnAppellationEdited;
+			appellation.CompletChanged -= OnAppellationEdited;
+			appellation.FemininChanged -= OnAppellationEdited;
 		}
 
 		#region Save/Load
