@@ -118,7 +118,7 @@ namespace ZENBELIO.Data.Types
 
 		public override bool Equals(object obj)
 		{
-			return CompareTo(obj) == 0;
+			return obj is CodeTEDF && CompareTo(obj) == 0;
 		}
 		
 		public override string ToString()
