@@ -10,7 +10,7 @@ namespace ZENBELIO.Data.Types
 		public static readonly Email Empty = (Email)string.Empty;
 
 		private const string _RegexExp = @"^[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?$";
-		private static readonly Regex _Regex = new Regex(_RegexExp);
+		private static readonly Regex _Regex = new Regex(_RegexExp, RegexOptions.IgnoreCase);
 
 		public static bool Validate(string _value)
 		{
