@@ -54,9 +54,12 @@ namespace ZENBELIO.Data.Types
 					s = s.Substring(0, s.Length - 1).Trim();
 			}
 
-			// The number is parsed with the invariant culture, so "2,5" fails and TryParse returns
-			// false.
-			return new TauxAmortissement(string.IsNullOrEmpty(s) ? 0F : float.Parse(s, CultureInfo.InvariantCulture),
+			// The number is read in the current culture, as ToString writes it, then with the
+			// invariant culture, as the chiffrier model writes it ("2,5" or "2.5" in French).
+			float taux;
+			if (!float.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out taux))
+				taux = string.IsNullOrEmpty(s) ? 0F : float.Parse(s, CultureInfo.InvariantCulture);
+			return new TauxAmortissement(taux,
 				isLineaire ? TauxAmortissementType.Lineaire : isDegressifMensuel ? TauxAmortissementType.DegressifMensuel : TauxAmortissementType.Degressif);
 		}
 
@@ -112,8 +115,8 @@ namespace ZENBELIO.Data.Types
 
 		public override string ToString()
 		{
-			// Uses the current culture for the number while Parse expects invariant; "1.5 ans" may
-			// not parse back in a comma culture.
+			// Uses the current culture for the number, as the user reads and types it; Parse reads
+			// it back.
 			return _Taux.ToString() + (_TauxAmortissementType == TauxAmortissementType.Degressif ? " %" : _TauxAmortissementType == TauxAmortissementType.DegressifMensuel ? " %/mois" : _Taux > 1 ? " ans" : " an");
 		}
 	}
