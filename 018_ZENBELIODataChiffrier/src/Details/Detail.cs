@@ -268,7 +268,8 @@ namespace ZENBELIO.Data.Chiffrier.Details
 
 		public void Dispose()
 		{
-			this._LignesEcriture.LigneEcritureChanged -= new EventHandler(this._LignesEcriture_LigneEcritureChanged);
+			if(this._LignesEcriture != null)
+				this._LignesEcriture.LigneEcritureChanged -= new EventHandler(this._LignesEcriture_LigneEcritureChanged);
 
 		}
 
