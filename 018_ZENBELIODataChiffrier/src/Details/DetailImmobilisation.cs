@@ -59,7 +59,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
                 // Example: a period from April to March with a September acquisition gives 12 − 9
                 // + 1 + 3 = 7 months.
                 if (debut <= dateAcquisition && dateAcquisition <= fin) {
-                    if (fin.Year == debut.Year) {
+                    if (dateAcquisition.Year == fin.Year) {
                         periodeMois = fin.Month - dateAcquisition.Month + 1;
                     }
                     else {
@@ -86,7 +86,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
                 depenseBienCourant = coutAnP / (float)taux;
 
                 if (coutDisposition > coutAcquisition) {
-                    depenseBienDispose = (coutAnP - ammSoldeAnP + coutAcquisition - coutDisposition + ammDisposition) * (float)taux;
+                    depenseBienDispose = (coutAnP - ammSoldeAnP + coutAcquisition - coutDisposition + ammDisposition) / (float)taux;
                     depenseBienCourant = 0;
                 }
                 else {
@@ -100,7 +100,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
 
             // On tronque ce montant pour que le mur des amortissements ne soit pas dépassé:
             if (ammSoldeAnP + montant - ammDisposition > coutAnC)
-                montant = coutAnC - ammSoldeAnP;
+                montant = coutAnC - ammSoldeAnP + ammDisposition;
 
             // Un montant négatif est ramené à zéro :
             if (montant < Montant.Zero)
