@@ -30,6 +30,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
     /// </summary>
     protected override void DecalerAnneeInternal(DateTime dateDebut)
     {
+      base.DecalerAnneeInternal(dateDebut);
       this.GainsLatents = Montant.Zero;
     }
 
