@@ -45,17 +45,16 @@ namespace ZENBELIO.Data.Chiffrier.Details
 			this.OnDetailAdded(item);
 		}
 		/// <summary>
-		/// A null index does nothing: nothing is inserted, subscribed or raised.
+		/// A null, negative or past-the-end index appends the item here, as the typed list does; it is still subscribed and raised.
 		/// </summary>
 		public virtual void InsertAtIndex(Int32? index, IDetail item) {
             if (item == null)
                 throw new ArgumentNullException("item");
-            if (index != null) {
-                this.addedDetails.Insert(index.Value, item);
-                item.DetailChanged += this.ItemDetailChanged;
-                this.OnDetailInserted(index, item
-                    );
-            }
+            var position = index == null || index.Value < 0 || index.Value > this.addedDetails.Count ? this.addedDetails.Count : index.Value;
+            this.addedDetails.Insert(position, item);
+            item.DetailChanged += this.ItemDetailChanged;
+            this.OnDetailInserted(index, item
+                );
         }
 		/// <summary>
 		/// The item is detached before its entries are deleted, so those deletions do not bubble as
