@@ -10,7 +10,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
   /// </summary>
   public class Emprunt
   {
-    private readonly List<Versement> versements = new List<Versement>();
+    private List<Versement> versements = new List<Versement>();
     private DateTime datePremierVersement;
     private double capitalEmprunte;
     private double versement;
@@ -193,7 +193,9 @@ namespace ZENBELIO.Data.Chiffrier.Details
 
     public Emprunt Clone()
     {
-      return (Emprunt)MemberwiseClone();
+      var clone = (Emprunt)MemberwiseClone();
+      clone.versements = new List<Versement>(versements);
+      return clone;
     }
 
     public IEnumerable<Versement> GetVersementsForOneYear(DateTime dateDebut)
@@ -421,8 +423,8 @@ namespace ZENBELIO.Data.Chiffrier.Details
       if (emprunt.capitalEmprunte == 0 || emprunt.dureeMois == 0) return 0;
 
       var nombreVersements = emprunt.GetNombreVersementParAnnee();
-      // Truncated: 18 months at Annuel gives 1 payment, while NbPaiements rounds up to 2.
-      var totalPaiements = (int)(nombreVersements * (emprunt.DureeMois / 12d));
+      // Same count as the schedule: 18 months at Annuel gives 2 payments.
+      var totalPaiements = emprunt.NbPaiements();
       var tauxVersement = emprunt.Taux / nombreVersements;
 
       if (tauxVersement > 0)
