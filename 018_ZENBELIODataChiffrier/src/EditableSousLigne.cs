@@ -114,6 +114,9 @@ namespace ZENBELIO.Data.Chiffrier {
 
 		public override void Dispose() {
 			base.Dispose();
+			if (_details == null) {
+				return;
+			}
 			Details.DetailAdded -= DetailSousLigneChanged;
 			Details.DetailRemoved -= DetailSousLigneChanged;
 			Details.DetailInserted -= DetailSousLigneChanged;
