@@ -20,13 +20,13 @@ namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
 
 		/// <summary>
 		/// Caps depreciation so the closing balance does not pass the closing cost. For example,
-		/// cost 1000, opening balance 700, expense 400: 1100 &gt; 1000, so it returns 300. If the
-		/// opening balance alone is over cost (1200 against 1000), the result is negative (-200).
+		/// cost 1000, opening balance 700, expense 400: 1100 &gt; 1000, so it returns -100. If the
+		/// opening balance alone is over cost (1200 against 1000), the result is -200 less the expense.
 		/// </summary>
 		public static Montant CalculateAmmAjustement(Montant _CoutFin, Montant _AmmDepense, Montant _AmmSoldeIni)
 		{
 			if (_AmmSoldeIni + _AmmDepense > _CoutFin)
-				return _CoutFin - _AmmSoldeIni;
+				return _CoutFin - _AmmSoldeIni - _AmmDepense;
 			else
 				return Montant.Zero;
 		}
