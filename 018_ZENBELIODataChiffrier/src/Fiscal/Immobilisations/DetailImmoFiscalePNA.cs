@@ -72,8 +72,9 @@ namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
 
         protected override Montant GetCoutAnCPNA()
         {
-            // Same rule at 25%. When _CoutAnC is set, both parts return the full stored value.
-            return _CoutAnC ?? Details.DetailImmobilisation.CalculateCoutFin(base.GetCoutAnP() + base.GetCoutAjustement(),
+            // A stored _CoutAnC is the deductible part's own closing cost (GetCoutAnC returns it
+            // unscaled), so the PNA part stays 25% of the computed closing cost.
+            return Details.DetailImmobilisation.CalculateCoutFin(base.GetCoutAnP() + base.GetCoutAjustement(),
                 base.GetCoutAcquisition(), base.GetCoutDisposition())*0.25;
         }
     }
