@@ -225,7 +225,7 @@ namespace ZENBELIO.Data.Chiffrier
 		/// </summary>
 		public Montant BalanceVerificationDebit
 		{
-			get { return this.Aggregate(Montant.Zero, (m, s) => m + s.BalanceVerificationDebit); }
+			get { return _balanceVerificationDebit ?? this.Aggregate(Montant.Zero, (m, s) => m + s.BalanceVerificationDebit); }
 			set { _balanceVerificationDebit = value; }
 		}
 
@@ -235,7 +235,7 @@ namespace ZENBELIO.Data.Chiffrier
 		/// </summary>
 		public Montant BalanceVerificationCredit
 		{
-			get { return this.Aggregate(Montant.Zero, (m, s) => m + s.BalanceVerificationCredit); }
+			get { return _balanceVerificationCredit ?? this.Aggregate(Montant.Zero, (m, s) => m + s.BalanceVerificationCredit); }
 			set { _balanceVerificationCredit = value; }
 		}
 
