@@ -89,6 +89,7 @@ namespace ZENBELIO.Data.Chiffrier
                 // The partner is removed from the line first, then the item itself below. An
                 // unpaired item is only removed.
                 _relatedSousLigne.Remove(result);
+                _relatedSousLigne.Remove(item);
                 base.Remove(result);
             }
 
