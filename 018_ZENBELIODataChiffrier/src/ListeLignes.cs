@@ -185,6 +185,17 @@ namespace ZENBELIO.Data.Chiffrier
                                 // mais tout de même pertinente parce qu'on a parfois acces a la propriete Lignes plus bas
                                 ended = string.Compare(secEn.Current.NoLigne, part.To) > 0;
                             }
+                            if (!ended)
+                            {
+                                var lastEn = section.Lignes.GetEnumerator();
+                                while (!ended && lastEn.MoveNext())
+                                {
+                                    if (!started && !(started = string.Compare(lastEn.Current.NoLigne, part.From) >= 0))
+                                        continue;
+                                    if (!(ended = string.Compare(lastEn.Current.NoLigne, part.To) > 0))
+                                        partMatchingLignes.Add(lastEn.Current);
+                                }
+                            }
                         }
                     }
                 }
