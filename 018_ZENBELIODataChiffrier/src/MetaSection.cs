@@ -64,7 +64,10 @@ namespace ZENBELIO.Data.Chiffrier
 
         ~MetaSection()
         {
-            Dispose();
+            if (_sections != null)
+            {
+                Dispose();
+            }
         }
 
         #endregion
