@@ -195,9 +195,10 @@ namespace ZENBELIO.Data.Chiffrier.Regularisations.Automatique {
         }
 
         protected override void OnDetailAdded(object sender, DetailEventArgs e) {
-            // The detail is cast to DetailStock; a detail of another type passes null to
-            // AddDetail.
-            AddDetail(e.Detail as DetailStock);
+            // The detail is cast to DetailStock; a detail of another type is skipped.
+            var detail = e.Detail as DetailStock;
+            if (detail != null)
+                AddDetail(detail);
             base.OnDetailAdded(sender, e);
         }
 
