@@ -197,7 +197,10 @@ namespace ZENBELIO.Data.Chiffrier
 		/// </summary>
 		~Section()
 		{
-			Dispose();
+			if (_items != null)
+			{
+				Dispose();
+			}
 		}
 		#endregion Constructeur
 
