@@ -137,7 +137,8 @@ namespace ZENBELIO.Data.Chiffrier
 
         public void Dispose()
         {
-            _chiffrier.ChiffrierChanged -= this.ChiffrierChiffrierChanged;
+            if (_chiffrier != null)
+                _chiffrier.ChiffrierChanged -= this.ChiffrierChiffrierChanged;
         }
 
         #endregion
