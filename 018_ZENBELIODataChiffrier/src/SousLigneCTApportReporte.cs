@@ -82,7 +82,10 @@ namespace ZENBELIO.Data.Chiffrier
         /// </summary>
         ~SousLigneCTApportReporte()
         {
-            this.Dispose();
+            if (this._chiffrier != null)
+            {
+                this.Dispose();
+            }
         }
 
         #endregion
