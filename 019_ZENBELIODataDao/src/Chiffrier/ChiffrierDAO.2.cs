@@ -327,39 +327,6 @@ namespace ZENBELIO.Data.Dao.Chiffrier
 
                     #endregion
 
-                    #region Emprunt
-
-                    // Each loan row is attached to the detail registered under its detailId, and
-                    // only when that detail is a long-term debt or an obligation. A detail is
-                    // found only if its pass has already run and registered it. Rows for any other
-                    // detail kind, or for an unregistered id, leave nothing behind.
-                    using (var command = databaseManagerProvider.CreateCommand(SELECT_EMPRUNT))
-                    using (var reader = command.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            // Get is used here rather than the indexer. The as-casts below
-                            // tolerate any detail type, or a null detail, because both casts then
-                            // yield null.
-                            IDetail detail = detailIdRepository.Get(reader["detailId"].Cast<Guid>());
-                            DetailDetteLongTerme detailDetteLongTerme = detail as DetailDetteLongTerme;
-                            DetailObligation detailObligation = detail as DetailObligation;
-
-                            if (detailDetteLongTerme != null)
-                            {
-                                detailDetteLongTerme.Emprunt = new Emprunt(reader["dateEmprunt"].Cast<DateTime>(), reader["datePremierVersement"].Cast<DateTime>(), reader["capitalEmprunte"].Cast<double>(), reader["capitalFin"].Cast<double>(),
-                                                                           reader["tauxInteret"].Cast<double>(), reader["duree"].Cast<int>(), (Frequence)reader["frequence"].Cast<int>());
-                            }
-                            else if(detailObligation != null)
-                            {
-                                detailObligation.Emprunt = new Emprunt(reader["dateEmprunt"].Cast<DateTime>(), reader["datePremierVersement"].Cast<DateTime>(), reader["capitalEmprunte"].Cast<double>(), reader["capitalFin"].Cast<double>(),
-                                                                       reader["tauxInteret"].Cast<double>(), reader["duree"].Cast<int>(), (Frequence)reader["frequence"].Cast<int>());
-                            }
-                        }
-                    }
-
-                    #endregion
-
                     #region DetailImmobilisation
 
                     using (var command = databaseManagerProvider.CreateCommand(SELECT_DETAILS_IMMOBILISATION))
@@ -382,7 +349,6 @@ namespace ZENBELIO.Data.Dao.Chiffrier
                             detail.CoutDisposition = reader["coutDisposition"].Cast<double>();
                             detail.DateAcquisition = DBNull.Value.Equals(reader["dateAcquisition"]) ? DateTime.MinValue :
                                                                  reader["dateAcquisition"].Cast<DateTime>();
-                            detail.DateAcquisition = reader["dateAcquisition"].Cast<DateTime>();
                             detail.AmmSoldeAnP = reader["ammSoldeAnP"].Cast<double>();
                             // A null expense leaves AmmDepense at whatever value the newly created
                             // detail already holds.
@@ -435,6 +401,39 @@ namespace ZENBELIO.Data.Dao.Chiffrier
                             detail.InteretPortionCT5 = reader["interetPortion5"].Cast<double>();
                             detail.InteretPortionCTAutre = reader["interetPortionAutre"].Cast<double>();
                             _LogDAO.Fill(detail.Log, LogType.Detail, detail.InstanceID);
+                        }
+                    }
+
+                    #endregion
+
+                    #region Emprunt
+
+                    // Each loan row is attached to the detail registered under its detailId, and
+                    // only when that detail is a long-term debt or an obligation. A detail is
+                    // found only if its pass has already run and registered it. Rows for any other
+                    // detail kind, or for an unregistered id, leave nothing behind.
+                    using (var command = databaseManagerProvider.CreateCommand(SELECT_EMPRUNT))
+                    using (var reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            // Get is used here rather than the indexer. The as-casts below
+                            // tolerate any detail type, or a null detail, because both casts then
+                            // yield null.
+                            IDetail detail = detailIdRepository.Get(reader["detailId"].Cast<Guid>());
+                            DetailDetteLongTerme detailDetteLongTerme = detail as DetailDetteLongTerme;
+                            DetailObligation detailObligation = detail as DetailObligation;
+
+                            if (detailDetteLongTerme != null)
+                            {
+                                detailDetteLongTerme.Emprunt = new Emprunt(reader["dateEmprunt"].Cast<DateTime>(), reader["datePremierVersement"].Cast<DateTime>(), reader["capitalEmprunte"].Cast<double>(), reader["capitalFin"].Cast<double>(),
+                                                                           reader["tauxInteret"].Cast<double>(), reader["duree"].Cast<int>(), (Frequence)reader["frequence"].Cast<int>());
+                            }
+                            else if(detailObligation != null)
+                            {
+                                detailObligation.Emprunt = new Emprunt(reader["dateEmprunt"].Cast<DateTime>(), reader["datePremierVersement"].Cast<DateTime>(), reader["capitalEmprunte"].Cast<double>(), reader["capitalFin"].Cast<double>(),
+                                                                       reader["tauxInteret"].Cast<double>(), reader["duree"].Cast<int>(), (Frequence)reader["frequence"].Cast<int>());
+                            }
                         }
                     }
 
