@@ -510,6 +510,7 @@ namespace ZENBELIO.Data.Dao.Chiffrier
 													.AddParameter("@portionCourtTerme", DbTypeConvertion.ToDbType(details.PortionCourtTerme))
 													.ExecuteNonQuery();
 											}
+											this._LogDAO.Save(((Detail)details).Log, LogType.Detail, ((Detail)details).InstanceID);
 										}
 									}
 									#endregion
