@@ -125,9 +125,11 @@ namespace ZENBELIO.Data.Dao.Coordonnees.Adresses
             {
                 using (var command = CreateCommand(SELECT_ADRESSE))
                 {
-                    // Only the command is disposed; the reader returned by ExecuteReader is left
-                    // open.
-                    return command.AddParameter("@Id", id).ExecuteReader().Read();
+                    // The reader returned by ExecuteReader is disposed along with the command.
+                    using (var reader = command.AddParameter("@Id", id).ExecuteReader())
+                    {
+                        return reader.Read();
+                    }
                 }
             }
         }
