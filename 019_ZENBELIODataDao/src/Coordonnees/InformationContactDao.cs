@@ -146,8 +146,11 @@ namespace ZENBELIO.Data.Dao.Coordonnees
             {
                 using (var command = CreateCommand(SELECT_INFORMATION_CONTACT))
                 {
-                    // The reader is not disposed here; only the command is.
-                    return command.AddParameter("@Id", id).ExecuteReader().Read();
+                    // The reader is disposed along with the command.
+                    using (var reader = command.AddParameter("@Id", id).ExecuteReader())
+                    {
+                        return reader.Read();
+                    }
                 }
             }
         }
