@@ -124,12 +124,13 @@ namespace ZENBELIO.Data.Dao.Entreprises
         }
 
         /// <summary>
-        /// True when a row has the id. The reader is not disposed here.
+        /// True when a row has the id. The reader is disposed before returning.
         /// </summary>
         public override bool Exists(Guid id)
         {
             using (DbCommandCreator command = CreateCommand(SELECT_COMPTE_BANCAIRE))
-                return command.AddParameter("@Id", id).ExecuteReader().Read();
+            using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                return reader.Read();
         }
     }
 }
