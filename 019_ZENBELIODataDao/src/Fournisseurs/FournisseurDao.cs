@@ -203,7 +203,10 @@ namespace ZENBELIO.Data.Dao.Fournisseurs
             {   
                using (DbCommandCreator command = base.CreateCommand(SELECT_FOURNISSEUR))
                {
-                   return command.AddParameter("@Id", id).ExecuteReader().Read();
+                   using (System.Data.IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                   {
+                       return reader.Read();
+                   }
                }
             }
         }
