@@ -125,17 +125,17 @@ namespace ZENBELIO.Data.Dao.Report
                         // Each CLR type gets its own table, named after the original type rather
                         // than the stored type, so a Montant value has its own table even though
                         // it is stored as a double.
-                        var originalType = value.Value.GetType();
+                        var originalType = (value.Value ?? value.ConvertedValue).GetType();
                         var replacedValue = Convert(value.Value);
                         var replacedConvertedValue = Convert(value.ConvertedValue);
 
                         string tableName;
                         if (!reverseDataMapping.TryGetValue(originalType, out tableName))
                         {
-                            // Calling value.Value.GetType() above throws on a null value, and the
+                            // The converted value gives the type when the value is null, and the
                             // column type is taken from the first value of that type that is
                             // saved.
-                            tableName = createDataTable(originalType, replacedValue.GetType());
+                            tableName = createDataTable(originalType, (replacedValue ?? replacedConvertedValue).GetType());
                         }
 
                         using (var command = databaseManagerProvider.CreateCommand(InsertString(tableName)))
@@ -226,13 +226,15 @@ namespace ZENBELIO.Data.Dao.Report
                 {
                     while (reader.Read())
                     {
-                        if (!dataMapping.ContainsKey(ObjectUtils.Cast<string>(reader["tableName"])))
+                        var mappedTableName = ObjectUtils.Cast<string>(reader["tableName"]);
+                        var mappedType = Type.GetType(ObjectUtils.Cast<string>(reader["dataType"]));
+                        if (mappedType != null && !dataMapping.ContainsKey(mappedTableName))
                         {
                             // Type.GetType returns null when a stored type name no longer
-                            // resolves; the table is still mapped, but its values cannot be
+                            // resolves; such a table is skipped, as its values cannot be
                             // converted back.
-                            dataMapping.Add(ObjectUtils.Cast<string>(reader["tableName"]),
-                                            Type.GetType(ObjectUtils.Cast<string>(reader["dataType"])));
+                            dataMapping.Add(mappedTableName, mappedType);
+                            reverseDataMapping[mappedType] = mappedTableName;
                         }
                     }
                 }
