@@ -13,15 +13,15 @@ namespace ZENBELIO.Data.Update.Helpers
         private const string DirectoryKey = "Directory";
         private const string ClientFile = "Client";
         private const string ChiffrierFile = "Chiffrier";
-        private const string DefaultClientFile = @"\client.data";
-        private const string DefaultChiffrierFile = @"\chiffrier.data";
+        private const string DefaultClientFile = @"client.data";
+        private const string DefaultChiffrierFile = @"chiffrier.data";
 
         public static string GetClientFile(string fileName)
         {
             InfFile fileInfos = GetInfFile(fileName);
 
-            // The default file names start with a separator; Path.Combine keeps only the rooted
-            // part when the second argument is rooted, so the root directory can be dropped.
+            // The default file names are relative; Path.Combine keeps only the rooted
+            // part when the second argument is rooted, so a relative name stays under the root directory.
             return Path.Combine(GetRootDirectory(fileName, fileInfos), fileInfos.GetValue(FilesSection, ClientFile, DefaultClientFile));
         }
 
