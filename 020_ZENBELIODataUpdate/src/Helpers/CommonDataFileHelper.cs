@@ -10,7 +10,7 @@ namespace ZENBELIO.Data.Update.Helpers
     {
         private const string FilesSection = "Files";
         private const string CommonDataFile = "CommonData";
-        private const string DefaultCommonDataFile = @"\common.data";
+        private const string DefaultCommonDataFile = "common.data";
 
         public static string GetCommonDataFile(string fileName)
         {
