@@ -179,12 +179,12 @@ namespace ZENBELIO.Data.Validators.Personnes
 
         #region Functions
         /// <summary>
-        /// Restores only the listed fields from the model before the contact part; Titre is not
-        /// restored.
+        /// Restores only the listed fields from the model before the contact part.
         /// </summary>
         public override void Rollback()
         {
             _WorkModel.Appellation = _Model.Appellation;
+            _WorkModel.Titre = _Model.Titre;
             _WorkModel.Nom = _Model.Nom;
             _WorkModel.Prenom = _Model.Prenom;
             _WorkModel.Notes = _Model.Notes;
@@ -193,12 +193,12 @@ namespace ZENBELIO.Data.Validators.Personnes
         }
 
         /// <summary>
-        /// Copies the listed fields to the model, then commits the contact part; Titre is not
-        /// copied.
+        /// Copies the listed fields to the model, then commits the contact part.
         /// </summary>
         public override void Commit()
         {
             _Model.Appellation = _WorkModel.Appellation;
+            _Model.Titre = _WorkModel.Titre;
             _Model.Nom = _WorkModel.Nom;
             _Model.Prenom = _WorkModel.Prenom;
             _Model.Notes = _WorkModel.Notes;
