@@ -236,6 +236,7 @@ namespace ZENBELIO.Data.Validators
             try
             {
                 _Type.GetMethod(_method.Name).Invoke(_WorkModel, new object[] { _value });
+                this._InputValues.Remove(_property);
             }
             catch (Exception ex)
             {
