@@ -22,7 +22,7 @@ namespace ZENBELIO.Data.Managers.Lettres
 
         ~AppliedVariable()
         {
-            _variable.TextChanged -= OnTextChanged;
+            if (_variable != null) _variable.TextChanged -= OnTextChanged;
         }
 
         private void OnTextChanged(object sender, EventArgs e)
