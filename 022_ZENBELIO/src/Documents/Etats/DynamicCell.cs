@@ -161,6 +161,7 @@ namespace ZENBELIO.Documents.Etats
         private void ColumnColumnsChanged(object sender, EventArgs e)
         {
             this.ClearCells();
+            this.isValueDirty = true;
         }
 
         private void CreateCells()
