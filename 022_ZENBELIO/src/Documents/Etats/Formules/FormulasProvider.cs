@@ -295,10 +295,12 @@ namespace ZENBELIO.Documents.Etats.Formules
         private CellFormulas GetOrAddCell(string id)
         {
             CellFormulas cellFormulas;
+            // TryGetValue takes the entry out, so it is put back.
             if (!cells.TryGetValue(id, out cellFormulas))
             {
-                cells.Add(cellFormulas = new CellFormulas(id));
+                cellFormulas = new CellFormulas(id);
             }
+            cells.Add(cellFormulas);
             return cellFormulas;
         }
 
@@ -307,8 +309,9 @@ namespace ZENBELIO.Documents.Etats.Formules
             ItemsFormulas itemsFormulas;
             if (!rows.TryGetValue(id, out itemsFormulas))
             {
-                rows.Add(itemsFormulas = new ItemsFormulas(id));
+                itemsFormulas = new ItemsFormulas(id);
             }
+            rows.Add(itemsFormulas);
             return itemsFormulas;
         }
 
@@ -317,8 +320,9 @@ namespace ZENBELIO.Documents.Etats.Formules
             ItemsFormulas itemsFormulas;
             if (!columns.TryGetValue(id, out itemsFormulas))
             {
-                columns.Add(itemsFormulas = new ItemsFormulas(id));
+                itemsFormulas = new ItemsFormulas(id);
             }
+            columns.Add(itemsFormulas);
             return itemsFormulas;
         }
 
