@@ -488,8 +488,10 @@ namespace ZENBELIO.Documents.Etats
         public override void Dispose()
         {
             base.Dispose();
-            ClearCells();
-            _cellFormulas.Clear();
+            if (_cells != null)
+                ClearCells();
+            if (_cellFormulas != null)
+                _cellFormulas.Clear();
             _parentSection = null;
         }
     }
