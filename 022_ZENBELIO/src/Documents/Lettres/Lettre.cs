@@ -291,8 +291,9 @@ namespace ZENBELIO.Documents.Lettres
                     _paragraphes.Add(newParagraphe);
                 }
             }
-            // Unlike AddParagraphe, this does not subscribe ParagrapheTextChanged, so text changes
-            // of inserted paragraphs are not forwarded to the letter's TextChanged.
+            // As in AddParagraphe, ParagrapheTextChanged is subscribed outside the lock, so text
+            // changes of inserted paragraphs are forwarded to the letter's TextChanged.
+            newParagraphe.TextChanged += ParagrapheTextChanged;
             ParagrapheAdded.Raise(this, new ParagrapheEventArgs(newParagraphe));
         }
 
