@@ -67,6 +67,11 @@ namespace ZENBELIO.Documents.Lettres
                     _resolver.TextChanged -= ResolverTextChanged;
                 }
                 _resolver = null;
+                foreach (var resolver in _resolvers)
+                {
+                    resolver.TextChanged -= ResolverTextChanged;
+                }
+                _resolvers.Clear();
                 TextChanged.Raise(this);
             }
         }
@@ -170,6 +175,11 @@ namespace ZENBELIO.Documents.Lettres
                 _resolver.TextChanged -= ResolverTextChanged;
             }
             _resolver = null;
+            foreach (var resolver in _resolvers)
+            {
+                resolver.TextChanged -= ResolverTextChanged;
+            }
+            _resolvers.Clear();
             TextChanged.Raise(this);
         }
 
