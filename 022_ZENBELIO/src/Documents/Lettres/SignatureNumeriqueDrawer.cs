@@ -19,15 +19,15 @@ namespace ZENBELIO.Documents.Lettres
 
         public void DrawSignature(Image image, IPrinter printer, int width, bool withSignature)
         {
-            // The line sits 2 above the image height, or at 48 with no image; the image is not
-            // capped at 50 here, unlike in GetHeight.
-            var signatureHeight = (image == null ? DefaultHeight : image.Height) - BottomPadding;
+            // The line sits at the image height capped at 50, or at 50 with no image, leaving
+            // the 2 of padding below as in GetHeight.
+            var signatureHeight = (image == null ? DefaultHeight : System.Math.Min(DefaultHeight, image.Height));
             var lineWidth = System.Math.Min(LineWidth, width);
 
             if (withSignature && image != null)
             {
                 //Pas d'agrandissement des images numeriques
-                lineWidth = (image.Height < signatureHeight ? image.Width : (int)((float) signatureHeight/image.Height*image.Width));
+                lineWidth = (image.Height <= signatureHeight ? image.Width : (int)((float) signatureHeight/image.Height*image.Width));
                 var maxSignatureHeight = System.Math.Min(signatureHeight, image.Height);
                 var bmpFileToPrint = new Bitmap(lineWidth, maxSignatureHeight);
                 using (var graphics = Graphics.FromImage(bmpFileToPrint))
