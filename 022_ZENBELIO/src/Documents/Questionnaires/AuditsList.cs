@@ -104,6 +104,7 @@ namespace ZENBELIO.Documents.Questionnaires
                 "A410c.doc",
                 "A420c.doc",
                 "A426c.doc",
+                "A430c.doc",
                 "A436c.doc",
                 "A505c.doc",
                 "A510c.doc",
