@@ -50,7 +50,7 @@ namespace ZENBELIO.Documents.Signatures
             // with rect.X 50 and padding 0, the line runs to 330.
             if (AlignRight)
             {
-                from.X = rect.Width - MaxWidth;
+                from.X = rect.Right - MaxWidth;
                 to.X = rect.Right - LineRightPadding;
             }
             else
@@ -72,7 +72,7 @@ namespace ZENBELIO.Documents.Signatures
 
             if (AlignRight)
             {
-                from.X = rect.Width - MaxWidth;
+                from.X = rect.Right - MaxWidth;
                 to.X = rect.Right - LineRightPadding;
             }
             else
