@@ -108,7 +108,7 @@ namespace ZENBELIO.Documents.Signatures
                 return;
             }
 
-            // Shrinks along the axis that overflows most and keeps the aspect ratio. 400x100 gives
+            // Shrinks along the axis that overflows most in proportion and keeps the aspect ratio. 400x100 gives
             // 280x70. 200x300 gives 80x120.
             int widthDelta = Image.Width - MaxWidth;
             int heightDelta = Image.Height - MaxHeight;
@@ -120,7 +120,7 @@ namespace ZENBELIO.Documents.Signatures
                 imageWidth = Image.Width;
                 imageHeight = Image.Height;
             }
-            else if (widthDelta > heightDelta)
+            else if (Image.Width * (float)MaxHeight > Image.Height * (float)MaxWidth)
             {
                 imageWidth = MaxWidth;
                 imageHeight = Image.Height - (int)(widthDelta / ratio);
