@@ -65,7 +65,7 @@ namespace ZENBELIO.Documents.Signatures
                 throw new ArgumentNullException("printer");
             // Measuring stores the text size in fields. LineRightPadding, LineBottomPadding and
             // Draw therefore use the size from the last GetHeight call.
-            Size size = printer.MeasureString(text, font, int.MaxValue, 1.0f);
+            Size size = font == null ? Size.Empty : printer.MeasureString(text, font, int.MaxValue, 1.0f);
             textHeight = size.Height;
             textWidth = size.Width;
             return GetHeight();
@@ -79,7 +79,7 @@ namespace ZENBELIO.Documents.Signatures
             // This sets the hint on the caller's Graphics, so its later text rendering changes
             // too.
             graphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
-            SizeF size = graphics.MeasureString(text, font, new PointF(0, 0), StringFormat.GenericTypographic);
+            SizeF size = font == null ? SizeF.Empty : graphics.MeasureString(text, font, new PointF(0, 0), StringFormat.GenericTypographic);
             textHeight = (int)size.Height;
             textWidth = (int)size.Width;
             return GetHeight();
