@@ -33,7 +33,7 @@ namespace ZENBELIO.Tools.Converter.Builders
             // Without a TVQ the supplier is treated as an individual.
             if (string.IsNullOrEmpty(fournisseurOld.TVQ))
             {
-                if (cabinet.Fournisseurs.Particuliers.Any(fp => fp.NAS == fournisseurOld.NAS))
+                if (!string.IsNullOrEmpty(fournisseurOld.NAS) && cabinet.Fournisseurs.Particuliers.Any(fp => fp.NAS == fournisseurOld.NAS))
                 {
                     return cabinet.Fournisseurs.Particuliers.First(fp => fp.NAS == fournisseurOld.NAS);
                 }
@@ -73,9 +73,8 @@ namespace ZENBELIO.Tools.Converter.Builders
             try
             {
                 // The implicit conversion from string validates and throws ValidationException on
-                // a bad code; a null CodePostal throws NullReferenceException here, which is not
-                // caught.
-                codePostal = fournisseurOld.CodePostal.Trim();
+                // a bad code; a null CodePostal is treated as empty.
+                codePostal = (fournisseurOld.CodePostal ?? string.Empty).Trim();
             }
             catch (ValidationException)
             {
