@@ -26,6 +26,8 @@ namespace ZENBELIO.Tools.Converter.Builders
         /// </summary>
         public static void FillName(IPersonne _Personne, string _Name)
         {
+            // "Nom,Prénom" without a space after the comma is read as "Nom, Prénom".
+            if (!_Name.Contains(", ")) _Name = _Name.Replace(",", ", ");
             string[] names = _Name.Split(_SPLIT_CHARS, StringSplitOptions.None);
 
             if (names.Length == 1)
@@ -78,7 +80,7 @@ namespace ZENBELIO.Tools.Converter.Builders
 
             if (nomComplet.Contains(','))
             {
-                string[] names = nomComplet.Split(_SPLIT_CHARS, StringSplitOptions.RemoveEmptyEntries);
+                string[] names = nomComplet.Split(new string[] { ",", " " }, StringSplitOptions.RemoveEmptyEntries);
 
                 return PersonneClientBuilder.TryGet(manager, names.Length >= 1 ? names[0] : string.Empty, names.Length >= 2 ? names[1] : string.Empty, out personne);
             }
