@@ -220,7 +220,7 @@ namespace ZENBELIO.Tools.Converter
             add(new[] { 12550, 12560, 12570, 12580 }, l(125500, true));
             add(new[] { 12600, 12610 }, l(126000, true));
             add(new[] { 13010, 13020, 13030, 13040, 13050, 13060 }, l(130100, true));
-            add(new[] { 13720, 137340, 13760 }, l(137200, true));
+            add(new[] { 13720, 13740, 13760 }, l(137200, true));
             add(14020, l(140200, true, true));
             add(14040, l(140400, true, true));
             add(14060, l(140600, true, true));
