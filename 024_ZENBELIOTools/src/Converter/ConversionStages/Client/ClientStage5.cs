@@ -94,10 +94,10 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 									Paragraphe currentParagraphe = paragraphe;
 									while (cellIt.MoveNext())
 									{
-										// Each row group writes into the first part of the same
-										// paragraph, so a later manual group overwrites an earlier
-										// one.
-										ParagraphePart part = paragraphe.FirstPart();
+										// Each row group writes into the first part of the current
+										// paragraph; a manual group then moves on to the next
+										// paragraph.
+										ParagraphePart part = currentParagraphe.FirstPart();
 										var rows = cellIt.Current;
 										if (rows.Any((r) => EtatOldHelper.IsCellManuel(clientOld, noLettre, r, ColumnID)))
 										{
