@@ -50,9 +50,12 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.CommonData {
                         comptable.InformationContact.Adresse.Region = ProvinceConverter.ToProvince(ancienComptable.Province).ToString();
                         comptable.InformationContact.Adresse.Ville = ancienComptable.Ville ?? string.Empty;
                         // This relies on the implicit string-to-Telephone conversion, unlike the
-                        // fax and phone number for the firm, which use TryParse; a bad number can
-                        // throw here.
-                        comptable.InformationContact.Telephone = ancienComptable.Telephone ?? string.Empty;
+                        // fax and phone number for the firm, which use TryParse; a bad number is
+                        // skipped here.
+                        try {
+                            comptable.InformationContact.Telephone = ancienComptable.Telephone ?? string.Empty;
+                        }
+                        catch(ValidationException) { }
                     }
                 }
             }
