@@ -269,13 +269,21 @@ namespace ZENBELIO.Tools.Converter
 
         public bool ConvertExisting(ConvertOptions options, IStatusReporter reporter)
         {
+            if (File.Exists(options.ClientDestination))
+            {
+                if (reporter != null) reporter.SetStatus("Ouverture de l'entreprise partiellement convertie");
+
+                clientManager.Open(options.ClientDestination, true, reporter);
+            }
+            else throw new ArgumentException("Le fichier spécifié est introuvable");
+
             // The stored client source name is resolved against the folder of the client being
             // resumed, matching the relative paths saved by Convert.
             Client.Client clientOld = Chargement.ChargerClientFromPath(GetConversionFileName(Path.GetDirectoryName(options.ClientDestination), clientManager.FileInformations.ConversionClientFile), false);
 
             Chargement.Unlock();
         
-            return ConvertExisting(options, reporter, false, clientOld);
+            return ConvertExisting(options, reporter, true, clientOld);
         }
 
         public void ConvertCabinet(string cabinetSourceFile, string commonSourceFile, string destinationFolder)
@@ -306,8 +314,8 @@ namespace ZENBELIO.Tools.Converter
             string baseFileName = options.ClientDestination;
             string baseDirectory = Path.GetDirectoryName(baseFileName);
 
-            // Convert already opened the new client, so only a resume opens the file here, and it
-            // must exist.
+            // Callers normally open the new client first; the file is opened here only when it is
+            // not yet open, and it must exist.
             if (!isClientOpened)
             {
                 if (File.Exists(baseFileName))
