@@ -522,9 +522,9 @@ namespace ZENBELIO.Tools.Converter.Converters
 
             // Après avoir arrondi le prix, il est nécessaire de recalculer la quantité pour qu'elle soit corrélé par rapport au prix
             stockSubDetail.Prix = prix;
-            // The quantity is recomputed from the rounded price, so it can gain decimals the old
-            // quantity did not have.
-            stockSubDetail.Quantite = (float)(valeur / prix.Value);
+            // The quantity is recomputed from the rounded price when it is non-zero, so it can gain
+            // decimals the old quantity did not have. A zero price keeps the old quantity.
+            stockSubDetail.Quantite = prix.Value == 0 ? (float)quantite : (float)(valeur / prix.Value);
             // La valeur ne doit pas être spécifié pour laisser le model calculer ce champ
             stockSubDetail.Valeur = null;
         }
