@@ -8,10 +8,11 @@ namespace ZENBELIO.Tools.Converter.Converters {
         public static bool TryParse(string oldTelephone, out Telephone telephone) {
             telephone = Telephone.Empty;
             try {
-                // The assignment below always runs afterwards, so the legacy blank pattern is
-                // passed to the Telephone conversion like any other value.
+                // The legacy blank pattern yields Telephone.Empty; any other value is
+                // passed to the Telephone conversion.
                 if(oldTelephone == OldEmptyTelephone) {
                     telephone = Telephone.Empty;
+                    return true;
                 }
                 telephone = oldTelephone;
                 return true;
