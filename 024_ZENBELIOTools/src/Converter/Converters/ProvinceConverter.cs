@@ -44,13 +44,13 @@ namespace ZENBELIO.Tools.Converter.Converters {
                     case 'T':
                         return Provinces_Canadienne.TERRITOIRES_DU_NORD_OUEST;
                     // Names starting with N are told apart by their other letters: B means New
-                    // Brunswick, W means Northwest Territories, E means Nova Scotia, and otherwise
-                    // Nunavut. A name with both B and W gives New Brunswick, since B is checked
-                    // first.
+                    // Brunswick, W or the code NT means Northwest Territories, E or S means Nova
+                    // Scotia, and otherwise Nunavut. A name with both B and W gives New Brunswick,
+                    // since B is checked first.
                     case 'N':
                         if(!province.ToUpper().Contains('B')) {
-                            if(!province.ToUpper().Contains('W')) {
-                                if(!province.ToUpper().Contains('E')) {
+                            if(!province.ToUpper().Contains('W') && province.Trim().ToUpper() != "NT") {
+                                if(!province.ToUpper().Contains('E') && !province.ToUpper().Contains('S')) {
                                     return Provinces_Canadienne.NUNAVUT;
                                 }
                                 return Provinces_Canadienne.NOUVELLE_ECOSSE;
