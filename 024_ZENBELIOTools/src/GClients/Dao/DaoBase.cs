@@ -139,7 +139,7 @@ namespace ZENBELIO.Tools.GClients.Dao
 
                 using (var cmd = new NpgsqlCommand(String.Format(ExistFormat, PrimaryKey, TableName, dataObject.Id), connection))
                 {
-                    return cmd.ExecuteNonQuery() == 1;
+                    return cmd.ExecuteScalar() != null;
                 }
             }
             finally
