@@ -31,6 +31,7 @@ namespace Logging
             }
             if (!File.Exists(logPath))
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(logPath));
                 File.CreateText(logPath).Close();
             }
             else
@@ -99,6 +100,7 @@ namespace Logging
             }
             if (!File.Exists(logPath))
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(logPath));
                 File.CreateText(logPath).Close();
             }
             else
