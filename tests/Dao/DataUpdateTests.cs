@@ -100,5 +100,40 @@ namespace ZENBELIO.Tests.Dao
             Assert.Equal(manager.LatestClientVersion(), Version(infFile));
             Assert.False(File.Exists(chiffrierFile));
         }
+
+        [Fact]
+        public void FileWithoutFileNamesIsUpdatedInItsOwnFolder()
+        {
+            // A settings file that names no data files: the default names are used, under the
+            // client's year folder for the chiffrier and beside the settings file for the firm.
+            Directory.CreateDirectory(folder);
+            var inf = new InfFile();
+            inf.SetValue("Versions", "Data", "1.53");
+            inf.SetValue("Files", "Directory", "2025");
+            inf.Write(infFile);
+            var database = new SqlCeDatabaseManager(chiffrierFile);
+            database.InitializeDatabase("CREATE TABLE SousLigne (id uniqueidentifier NOT NULL PRIMARY KEY, noLigne nvarchar(50))");
+            database.Close();
+            string cabinetInf = Path.Combine(folder, "Cabinet.info");
+            new InfFile().Write(cabinetInf);
+            string commonFile = Path.Combine(folder, "common.data");
+            database = new SqlCeDatabaseManager(commonFile);
+            database.InitializeDatabase("CREATE TABLE Personne (id uniqueidentifier NOT NULL PRIMARY KEY, nom nvarchar(50))");
+            database.Close();
+
+            IDataUpdateManager manager = new DataUpdateManager();
+            manager.UpdateClient(infFile);
+            manager.UpdateCabinet(cabinetInf);
+
+            Assert.Equal("1.54", Version(infFile));
+            database = new SqlCeDatabaseManager(chiffrierFile);
+            using (DbCommandCreator select = database.CreateCommand("SELECT codeGL FROM SousLigne"))
+                select.ExecuteNonQuery();
+            database.Close();
+            database = new SqlCeDatabaseManager(commonFile);
+            using (DbCommandCreator select = database.CreateCommand("SELECT Notes, titre FROM Personne"))
+                select.ExecuteNonQuery();
+            database.Close();
+        }
     }
 }

@@ -133,6 +133,77 @@ namespace ZENBELIO.Tests.Data
             Assert.Equal("Rimouski", adresse.Ville);
             Assert.Equal("QUEBEC", adresse.Region);
         }
+
+        [Fact]
+        public void ValidatorShowsTheValueTypedAfterARefusedOne()
+        {
+            var validator = ValidatorFactory.GetValidator<Adresse, AdresseValidator>(new Adresse());
+
+            Assert.ThrowsAny<Exception>(() => validator.Region = "ATLANTIDE");
+            validator.Region = "ONTARIO";
+            Assert.Equal("ONTARIO", validator.Region);
+        }
+    }
+
+    public class PersonneTests
+    {
+        [Fact]
+        public void TitleEditedThroughTheValidatorIsCommittedAndRolledBack()
+        {
+            var personne = new Personne { Nom = "Roy", Prenom = "Marie" };
+            var validator = new ZENBELIO.Data.Validators.Personnes.PersonneValidator(personne);
+
+            validator.Titre = "Présidente";
+            validator.Rollback();
+            Assert.Equal(string.Empty, validator.Titre);
+            validator.Titre = "Présidente";
+            validator.Commit();
+            Assert.Equal("Présidente", personne.Titre);
+        }
+
+        [Fact]
+        public void AppellationEditsReachLaterListenersAndCopyEditsLeaveTheOriginalQuiet()
+        {
+            var personne = new Personne { Appellation = new Appellation("Madame", "Mme", true) };
+            int appellations = 0, noms = 0;
+            personne.AppellationChanged += (sender, e) => appellations++;
+            personne.NomChanged += (sender, e) => noms++;
+
+            personne.Appellation.Abbrege = "Mme.";
+            Assert.Equal(1, appellations);
+            var copie = (Personne)personne.Clone();
+            copie.Nom = "Tremblay";
+            Assert.Equal(0, noms);
+            Assert.Equal(string.Empty, personne.Nom);
+        }
+
+        [Fact]
+        public void EmailWithCapitalsIsAccepted()
+        {
+            Email email = "Marie.Roy@Exemple.ca";
+            Assert.Equal("Marie.Roy@Exemple.ca", email.ToString());
+        }
+    }
+
+    public class TauxAmortissementTests
+    {
+        [Fact]
+        public void FrenchUserSeesAndTypesAFrenchRateThatReadsBack()
+        {
+            var previous = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-CA");
+            try
+            {
+                var taux = new TauxAmortissement(2.5f, TauxAmortissement.TauxAmortissementType.Lineaire);
+                Assert.Equal("2,5 ans", taux.ToString());
+                TauxAmortissement lu;
+                Assert.True(TauxAmortissement.TryParse(taux.ToString(), out lu));
+                Assert.Equal(taux, lu);
+                // As the chiffrier model writes it.
+                Assert.Equal(taux, TauxAmortissement.Parse("2.5 ans"));
+            }
+            finally { Thread.CurrentThread.CurrentCulture = previous; }
+        }
     }
 
     public class SignatairesTests
