@@ -215,6 +215,8 @@ namespace ZENBELIO.Data.Chiffrier
         {
             // Detaches from the owned collection. It does not delete the entries; PrepareForDelete
             // does.
+            if (this.lignesEcriture == null)
+                return;
             this.lignesEcriture.LigneEcritureAdded -= this.EcritureSousLigneChanged;
             this.lignesEcriture.LigneEcritureRemoved -= this.EcritureSousLigneChanged;
             this.lignesEcriture.LigneEcritureChanged -= this.EcritureSousLigneChanged;
