@@ -361,5 +361,113 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.Empty(errors);
             });
         }
+
+        /// <summary>Job 30: the fixed-asset depreciation. A "/mois" rate counts the months from the acquisition
+        /// to the end of a period that spans two years (an acquisition in February of the end year gives 2
+        /// months, not 14); a rate in years divides the net base when disposals pass acquisitions; the cap
+        /// brings the closing accumulated depreciation to the closing cost, disposals' depreciation included.</summary>
+        [Fact]
+        public void Fixed_asset_depreciation_counts_months_divides_by_years_and_caps_at_the_cost()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                var details = SousLigne(chiffrier, "176900").Details;
+
+                var vendu = (DetailImmobilisation)details.CreateDetail("Camion");
+                vendu.Taux = TauxAmortissement.Parse("5 ans");
+                vendu.CoutAnP = new Montant(10000);
+                vendu.AmmSoldeAnP = new Montant(4000);
+                vendu.CoutDisposition = new Montant(2000);
+                vendu.AmmDisposition = new Montant(800);
+                // (10000 - 4000 - 2000 + 800) / 5
+                Assert.Equal(960, vendu.AmmDepense.Value);
+
+                var remplace = (DetailImmobilisation)details.CreateDetail("Outillage");
+                remplace.Taux = TauxAmortissement.Parse("2 ans");
+                remplace.CoutAnP = new Montant(10000);
+                remplace.AmmSoldeAnP = new Montant(9500);
+                remplace.CoutAcquisition = new Montant(1000);
+                remplace.CoutDisposition = new Montant(1000);
+                remplace.AmmDisposition = new Montant(950);
+                Assert.Equal(1450, remplace.AmmDepense.Value);
+                Assert.Equal(remplace.CoutAnC, remplace.AmmSoldeAnC);
+
+                var periode = container.Resolve<IEntrepriseClientManager>().EntrepriseClient.Periodes.Courant;
+                periode.Debut = new DateTime(2023, 4, 1);
+                periode.Fin = new DateTime(2024, 3, 31);
+                var achete = (DetailImmobilisation)details.CreateDetail("Ordinateur");
+                achete.Taux = TauxAmortissement.Parse("2/mois");
+                achete.CoutAcquisition = new Montant(10000);
+                achete.DateAcquisition = new DateTime(2024, 2, 15);
+                // 10000 × 2 % × 2 months (February and March)
+                Assert.Equal(400, achete.AmmDepense.Value);
+            });
+        }
+
+        /// <summary>Job 29: the loan calculator works on a copy of the loan, so what is changed in it leaves the
+        /// loan's own schedule as it was; 18 months paid yearly makes 2 payments, and the payment is sized for
+        /// 2 (it was sized for 1, the whole loan and its interest in the first payment).</summary>
+        [Fact]
+        public void Loan_copy_leaves_the_loan_s_schedule_and_the_payment_is_sized_for_every_payment()
+        {
+            var emprunt = new Emprunt(new DateTime(2023, 1, 1), new DateTime(2023, 2, 1), 12000, 0, 0.06, 12, Frequence.Mensuel);
+            Assert.Equal(12000, emprunt.TotalCapital, 2);
+            var copie = emprunt.Clone();
+            copie.CapitalEmprunte = 30000;
+            Assert.Equal(30000, copie.TotalCapital, 2);
+            Assert.Equal(12000, emprunt.TotalCapital, 2);
+
+            var annuel = new Emprunt(new DateTime(2023, 1, 1), new DateTime(2024, 1, 1), 10000, 0, 0.10, 18, Frequence.Annuel);
+            var versements = annuel.Versements.ToList();
+            Assert.Equal(2, versements.Count);
+            Assert.All(versements, v => Assert.Equal(annuel.Versement, v.Capital + v.Interet, 1));
+            Assert.Equal(0, versements.Last().Solde, 2);
+        }
+
+        /// <summary>Job 28: a detail inserted with no place, or past the end of the list, goes at the end, and
+        /// the sub-line and the other listeners are told of it as of any insert (nothing was told for no
+        /// place, and past the end threw once the detail was already in the list).</summary>
+        [Fact]
+        public void Detail_inserted_without_a_place_or_past_the_end_goes_last_and_is_told()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                var sousLigne = SousLigne(chiffrier, "100100");
+                var details = sousLigne.Details;
+                var premier = details.CreateDetail("Petite caisse");
+                var told = new List<IDetail>();
+                details.DetailInserted += (sender, e) => told.Add(e.Detail);
+                var sansPlace = new DetailDefault(details, sousLigne);
+                var apresFin = new DetailDefault(details, sousLigne);
+
+                details.InsertAtIndex(null, sansPlace);
+                details.InsertAtIndex(5, apresFin);
+
+                Assert.Equal(new IDetail[] { premier, sansPlace, apresFin }, details.ToArray());
+                Assert.Equal(new IDetail[] { sansPlace, apresFin }, told);
+            });
+        }
+
+        /// <summary>Job 28: at the year's rollover a placement with unrealized gains clears its fair value as well
+        /// as its gains, both being the closing year's figures (the fair value stayed).</summary>
+        [Fact]
+        public void Year_rollover_clears_a_placement_s_fair_value_and_unrealized_gains()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                var ligne = chiffrier.Lignes["152000"];
+                var sousLigne = ligne.SousLignes.FirstOrDefault() ?? ligne.CreateSousLigne("Actions");
+                var placement = (DetailPlacementAvecGainLatent)sousLigne.Details.CreateDetail("Actions");
+                placement.CoutAnP = new Montant(10000);
+                placement.JusteValeur = new Montant(12000);
+                placement.GainsLatents = new Montant(2000);
+
+                placement.DecalerAnnee(new DateTime(2024, 1, 1));
+
+                Assert.Equal(10000, placement.CoutAnP.Value);
+                Assert.Equal(Montant.Zero, placement.JusteValeur);
+                Assert.Equal(Montant.Zero, placement.GainsLatents);
+            });
+        }
     }
 }

@@ -283,5 +283,36 @@ namespace ZENBELIO.Tests.Statements
             }
             Assert.Empty(missing);
         }
+
+        /// <summary>
+        /// The capital cost allowance schedule: an expense typed over what is left to depreciate
+        /// (cost 10 000, opening depreciation 7 000, expense 4 000) is taken back by the adjustment
+        /// (-1 000), so the closing depreciation is the closing cost (the adjustment read +3 000 and
+        /// the closing 14 000). An asset whose cost is split 75 / 25 keeps its non-deductible closing
+        /// cost at a quarter when its deductible closing cost is typed (it became the typed amount).
+        /// </summary>
+        [Fact]
+        public void TaxScheduleCapsDepreciationAtCostAndKeepsTheNonDeductiblePart()
+        {
+            var sousLigne = harness.Chiffrier.Lignes["176900"].SousLignes.First();
+            var detail = (ZENBELIO.Data.Chiffrier.Details.DetailImmobilisation)sousLigne.Details.CreateDetail("Tracteur");
+            detail.CoutAnP = new Montant(10000);
+            detail.AmmSoldeAnP = new Montant(7000);
+            detail.AmmDepense = new Montant(1000);      // the harness has no period to compute it
+            var immo = container.Resolve<IFiscalManager>().CeduleFederale.Items.Single(i => i.Comptable == sousLigne);
+            var fiscal = immo.Items.Single();
+            fiscal.AmmDepense = new Montant(4000);
+
+            Assert.Equal(new Montant(-1000), fiscal.AmmAjustement);
+            Assert.Equal(new Montant(10000), fiscal.AmmSoldeAnC);
+            Assert.Equal(new Montant(10000), immo.AmmSoldeAnC);
+
+            var pna = new ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations.ImmoFiscalePNA(sousLigne, null).Items.Single();
+            detail.CoutAnP = new Montant(20000);
+            Assert.Equal(new Montant(15000), pna.CoutAnC);
+            Assert.Equal(new Montant(5000), pna.CoutAnCPNA);
+            pna.CoutAnC = new Montant(15000);
+            Assert.Equal(new Montant(5000), pna.CoutAnCPNA);
+        }
     }
 }
