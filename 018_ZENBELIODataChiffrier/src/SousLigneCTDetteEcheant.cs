@@ -140,7 +140,8 @@ namespace ZENBELIO.Data.Chiffrier
 
         public void Dispose()
         {
-            _chiffrier.ChiffrierChanged -= ChiffrierChiffrierChanged;
+            if (_chiffrier != null)
+                _chiffrier.ChiffrierChanged -= ChiffrierChiffrierChanged;
         }
     }
 
