@@ -762,7 +762,10 @@ namespace ZENBELIO.Data.Chiffrier
 		~Ligne()
 		{
 			// Dispose only detaches this line from its sub-lines' change events.
-			Dispose();
+			if (_items != null)
+			{
+				Dispose();
+			}
 		}
 
 		#region Objet
