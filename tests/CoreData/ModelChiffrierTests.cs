@@ -155,5 +155,18 @@ namespace ZENBELIO.Tests.CoreData
                 clientManager.Close();
             }
         }
+
+        // Job 27: the worksheet totals take a row range up to its last section, so the income
+        // side "400001-999999" counts the amounts of section 900000 (other comprehensive income).
+        [Fact]
+        public void WorksheetTotalsCountTheLinesOfTheLastSection()
+        {
+            var chiffrier = Build();
+            var ligne = chiffrier.Lignes["900050"];
+            (ligne.SousLignes.FirstOrDefault() ?? ligne.CreateSousLigne("Gains")).BalanceVerificationDebit = new Montant(250);
+
+            Assert.Contains(ligne, new ListeLignes("900050-900600").GetMatchingLignes(chiffrier));
+            Assert.Equal(250, new ZENBELIO.Data.Chiffrier.Totaux.CourantTotal(chiffrier).ResultatDebit.Value);
+        }
     }
 }

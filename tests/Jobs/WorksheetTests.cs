@@ -103,6 +103,23 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         [Fact]
+        public void Automatic_stock_entry_takes_a_line_per_stock_detail_only()
+        {
+            WithNewClient((container, clientManager, file) =>
+            {
+                var chiffrier = container.Resolve<IChiffrierManager>().Chiffrier;
+                var entry = chiffrier.Ecritures.OfType<EcritureVariationStocks>().Single();
+                int lines = entry.LignesEcriture.Count();
+
+                // 150200 is watched by the stock entry but holds plain details.
+                chiffrier.Lignes["150200"].SousLignes.First().Details.CreateDetail("Marchandises");
+                Assert.Equal(lines, entry.LignesEcriture.Count());
+                chiffrier.Lignes["140200"].SousLignes.First().Details.CreateDetail("Énergie");
+                Assert.Equal(lines + 1, entry.LignesEcriture.Count());
+            });
+        }
+
+        [Fact]
         public void Lead_sheet_totals_its_lines_and_keeps_its_preparer()
         {
             WithNewClient((container, clientManager, file) =>
