@@ -38,6 +38,9 @@ namespace ZENBELIO.Data.Managers.Lettres
 
         ~ConditionalResolver()
         {
+            // A constructor that threw on a null part left the relay unset.
+            if (_relay == null)
+                return;
             _condition.ResultChanged -= _relay.Handle;
             _truePart.TextChanged -= _relay.Handle;
             if (_falsePart != null)
