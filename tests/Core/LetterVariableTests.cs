@@ -8,7 +8,10 @@ using ZENBELIO.Core.Providers;
 using ZENBELIO.Data.Controllers.Personnes;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
+using ZENBELIO.Data.Managers.Lettres;
 using ZENBELIO.Documents;
+using ZENBELIO.Documents.Lettres;
+using ZENBELIO.Documents.Managers.Lettres;
 
 namespace ZENBELIO.Tests.Core
 {
@@ -86,6 +89,111 @@ namespace ZENBELIO.Tests.Core
             var variable = new IdentificationVilleVariable(new ClientManagerDouble());
 
             Assert.Equal(string.Empty, variable.GetText(null));
+        }
+
+        /// <summary>
+        /// A condition, a counter and a variable as the letter configurator registers them: one
+        /// shared instance each for every letter.
+        /// </summary>
+        private sealed class SharedSource : ICondition, ICounter, IVariable
+        {
+            public bool Result;
+            public int Number;
+            public string Text;
+            private EventHandler resultChanged, countChanged, textChanged;
+            public int Handlers
+            {
+                get { lock (this) return new[] { resultChanged, countChanged, textChanged }.Sum(h => h == null ? 0 : h.GetInvocationList().Length); }
+            }
+            public bool GetResult(Document document) { return Result; }
+            public int Count(Document document) { return Number; }
+            public string GetText(Document document) { return Text; }
+            public event EventHandler ResultChanged { add { lock (this) resultChanged += value; } remove { lock (this) resultChanged -= value; } }
+            public event EventHandler CountChanged { add { lock (this) countChanged += value; } remove { lock (this) countChanged -= value; } }
+            public event EventHandler TextChanged { add { lock (this) textChanged += value; } remove { lock (this) textChanged -= value; } }
+            public void RaiseResult() { resultChanged?.Invoke(this, EventArgs.Empty); }
+            public void RaiseCount() { countChanged?.Invoke(this, EventArgs.Empty); }
+            public void RaiseText() { textChanged?.Invoke(this, EventArgs.Empty); }
+        }
+
+        private sealed class NoGetValue : IGetValueVariableFactory
+        {
+            public IVariable BuildGetValue(string @params) { throw new NotSupportedException(@params); }
+        }
+
+        private static SharedSource UseSharedSource()
+        {
+            var source = new SharedSource { Result = true, Number = 2, Text = "Tremblay" };
+            var resolver = new DelegateLettreVariableResolver(new NoGetValue());
+            resolver.AddCondition("c", source);
+            resolver.AddCounter("n", source);
+            resolver.AddVariable("Nom", source);
+            resolver.AddVariable("Ville", new SharedSource { Text = "Lévis" });
+            ParagraphePart.LettreVariableResolver = resolver;
+            return source;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void Repaint(ParagraphePart part, int times)
+        {
+            for (int i = 0; i < times; i++)
+                Assert.NotNull(part.ResolvedText);
+        }
+
+        /// <summary>
+        /// Jobs 41-43: a letter paragraph shown again and again (each paint reads ResolvedText)
+        /// still follows its condition, counter and variable, and the resolvers built by the
+        /// earlier reads are let go instead of staying hooked on the shared instances.
+        /// </summary>
+        [Fact]
+        public void RepaintedParagraphFollowsItsVariablesWithoutKeepingOldResolvers()
+        {
+            var source = UseSharedSource();
+            var part = new ParagraphePart("1", new Document("Mission", "Lettre de mission")) { DefaultText = "[c?\"Madame\":\"Monsieur\"] [Nom][n*\"!\"]" };
+            int changes = 0;
+            part.ResolvedTextChanged += (s, e) => changes++;
+
+            Repaint(part, 50);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.InRange(source.Handlers, 3, 30);
+
+            Assert.Equal("Madame Tremblay!!", part.ResolvedText);
+            source.Result = false;
+            source.RaiseResult();
+            Assert.Equal(1, changes);
+            source.Number = 3;
+            source.RaiseCount();
+            Assert.Equal(2, changes);
+            source.Text = "Roy";
+            source.RaiseText();
+            Assert.Equal(3, changes);
+            Assert.Equal("Monsieur Roy!!!", part.ResolvedText);
+        }
+
+        /// <summary>
+        /// Jobs 41-43: once the user retypes a paragraph, or restores its default text, it follows
+        /// the variables of the text it shows, no longer those of the text it had.
+        /// </summary>
+        [Fact]
+        public void EditedParagraphFollowsTheVariablesOfItsNewText()
+        {
+            var source = UseSharedSource();
+            var part = new ParagraphePart("1", new Document("Mission", "Lettre de mission")) { DefaultText = "[Ville]" };
+            Assert.Equal("Lévis", part.ResolvedText);
+            int changes = 0;
+            part.ResolvedTextChanged += (s, e) => changes++;
+
+            part.Text = "Monsieur [Nom]";
+            Assert.Equal("Monsieur Tremblay", part.ResolvedText);
+            source.RaiseText();
+            Assert.Equal(1, changes);
+
+            part.RestoreDefaultText();
+            Assert.Equal("Lévis", part.ResolvedText);
+            source.RaiseText();
+            Assert.Equal(1, changes);
         }
     }
 }
