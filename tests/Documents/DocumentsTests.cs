@@ -123,6 +123,42 @@ namespace ZENBELIO.Tests.Documents
             Assert.Equal(60, etat.GetSection("Main").GetRow("Item").GetCell("Courant").GetValue<int>((a, b) => a + b));
         }
 
+        [Fact]
+        public void Dynamic_column_cell_sums_the_new_columns_after_the_items_change()
+        {
+            var items = new[] { 1, 2, 3 };
+            EventHandler itemsChanged = null;
+            var etat = BuildEtat(e =>
+            {
+                var provider = new FormulasProvider();
+                provider.SetColumn("Main.Courant", new Items<int>(() => items) { Register = h => itemsChanged += h, Unregister = h => itemsChanged -= h });
+                provider.SetCell("Main.Total.Courant", new Value<int, int>(i => i * 10));
+                return provider;
+            });
+            var total = etat.GetSection("Main").GetRow("Total").GetCell("Courant");
+            Assert.Equal(60, total.GetValue<int>((a, b) => a + b));
+
+            items = new[] { 1, 2, 3, 4 };
+            itemsChanged(null, EventArgs.Empty);
+            Assert.Equal(100, total.GetValue<int>((a, b) => a + b));
+        }
+
+        [Fact]
+        public void Row_given_a_visibility_and_then_fixed_keeps_both()
+        {
+            var etat = BuildEtat(e =>
+            {
+                var provider = new FormulasProvider();
+                provider.SetRow("Main.Item", new Visibility(r => VisibleState.Hidden));
+                provider.SetFixedRow("Main.Item");
+                return provider;
+            });
+            var item = etat.Rows.Single(r => r.Id == "Main.Item");
+
+            Assert.True(item.IsFixedRow);
+            Assert.False(item.IsVisible(VisibleState.PrintVisible));
+        }
+
         private class NoGetValue : IGetValueVariableFactory
         {
             public IVariable BuildGetValue(string @params) { throw new NotSupportedException(@params); }
@@ -175,6 +211,21 @@ namespace ZENBELIO.Tests.Documents
             lettre["note_1"].FirstPart().Text = "Note";
             Assert.True(lettre["note_1"].IsManual);
             Assert.NotNull(lettre["note_2"]);
+        }
+
+        [Fact]
+        public void Letter_forwards_the_text_of_manual_paragraphs_added_after_the_first()
+        {
+            Paragraphe.RowPageBreakManager = new RowPageBreakManager();
+            ParagraphePart.LettreVariableResolver = new DelegateLettreVariableResolver(new NoGetValue());
+            var lettre = new XmlLettreFactory().BuildLettre(Utf8(Letter), new Document("Mission", "Lettre de mission"), () => true);
+            lettre["note_1"].FirstPart().Text = "Note";
+            int changes = 0;
+            lettre.TextChanged += (s, e) => changes++;
+
+            lettre["note_2"].FirstPart().Text = "Deuxième note";
+            Assert.Equal(1, changes);
+            Assert.Equal(new[] { "titre", "p1", "note_1", "note_2", "note_3" }, lettre.Paragraphes.Select(p => p.Id));
         }
 
         [Fact]
