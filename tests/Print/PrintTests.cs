@@ -187,5 +187,60 @@ namespace ZENBELIO.Tests.Print
             Assert.Equal(2, document.Pages.Count());
             Assert.Same(first, document.Pages.Last().First());
         }
+        /// <summary>
+        /// A digital signature image is shrunk to fit the 280 by 120 a signature is given, keeping
+        /// its shape.
+        /// </summary>
+        [Fact]
+        public void SignatureImage_FitsTheSignatureBox()
+        {
+            bool wasDomain = Commons.SecurityUtils.IsDomainRenteza;
+            Commons.SecurityUtils.IsDomainRenteza = true;
+            try
+            {
+                using (var bitmap = new Bitmap(10, 10))
+                using (var graphics = Graphics.FromImage(bitmap))
+                using (var signature = new ZENBELIO.Documents.Signatures.SignatureNumerique { Image = new Bitmap(400, 200) })
+                    Assert.Equal(120, signature.GetHeight(graphics));
+            }
+            finally
+            {
+                Commons.SecurityUtils.IsDomainRenteza = wasDomain;
+            }
+        }
+
+        /// <summary>
+        /// A text signature with its text but no font measures as no text, on screen and on a
+        /// printer, as it draws.
+        /// </summary>
+        [Fact]
+        public void TextSignatureWithoutFont_MeasuresAsEmpty()
+        {
+            using (var bitmap = new Bitmap(10, 10))
+            using (var graphics = Graphics.FromImage(bitmap))
+            using (var signature = new ZENBELIO.Documents.Signatures.SignatureTexte { Text = "Jean Tremblay, CPA" })
+            {
+                Assert.Equal(30, signature.GetHeight(graphics));
+                Assert.Equal(30, signature.GetHeight(new GraphicsPrinter(graphics, 96)));
+            }
+        }
+
+        /// <summary>
+        /// A right-aligned signature line ends at the right of its box and starts 280 before it,
+        /// wherever the box sits.
+        /// </summary>
+        [Fact]
+        public void RightAlignedSignatureLine_StaysInItsBox()
+        {
+            using (var bitmap = new Bitmap(600, 60))
+            using (var graphics = Graphics.FromImage(bitmap))
+            using (var signature = new ZENBELIO.Documents.Signatures.SignatureTexte { AlignRight = true })
+            {
+                graphics.Clear(Color.White);
+                signature.Draw(graphics, new Rectangle(300, 0, 280, 50));
+                Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(400, 48).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(100, 48).ToArgb());
+            }
+        }
     }
 }
