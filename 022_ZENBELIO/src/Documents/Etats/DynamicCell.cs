@@ -208,6 +208,9 @@ namespace ZENBELIO.Documents.Etats
 
         public override void Dispose()
         {
+            // A constructor that threw on a null argument left the column unset.
+            if (this._column == null)
+                return;
             base.Dispose();
             this._containerRow = null;
             this._containerColumn = null;
