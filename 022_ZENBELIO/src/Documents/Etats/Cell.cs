@@ -366,6 +366,9 @@ namespace ZENBELIO.Documents.Etats
         /// </summary>
         public override void Dispose()
         {
+            // A constructor that threw on a null argument left the manual value unset.
+            if (this.manualValue == null)
+                return;
             this.containerColumn = null;
             this.valueCache = null;
             this.Formulas.ValueChanged -= FormulaValueChanged;
