@@ -229,6 +229,9 @@ namespace ZENBELIO.Documents.Etats
 
         public override void Dispose()
         {
+            // A constructor that threw on a null argument left the lists unset.
+            if (_rows == null)
+                return;
             foreach (var column in _columns)
                 column.ColumnsChanged -= OnColumnsChanged;
             foreach (var row in _rows)
