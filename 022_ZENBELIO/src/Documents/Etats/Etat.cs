@@ -384,6 +384,9 @@ namespace ZENBELIO.Documents.Etats
         /// </summary>
         public void Dispose()
         {
+            // A constructor that threw on a null argument left the sections unset.
+            if (sections == null)
+                return;
             foreach (var section in sections)
             {
                 section.RowsChanged -= SectionRowsChanged;
