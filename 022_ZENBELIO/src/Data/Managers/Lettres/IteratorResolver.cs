@@ -29,6 +29,9 @@ namespace ZENBELIO.Data.Managers.Lettres
 
         ~IteratorResolver()
         {
+            // A constructor that threw on a null argument left the relay unset.
+            if (_relay == null)
+                return;
             _counter.CountChanged -= _relay.Handle;
             _content.TextChanged -= _relay.Handle;
         }
