@@ -21,7 +21,7 @@ namespace ZENBELIO.Data.Managers.Lettres
 
         ~ModifiedResolver()
         {
-            _innerResolver.TextChanged -= InnerResolverTextChanged;
+            if (_innerResolver != null) _innerResolver.TextChanged -= InnerResolverTextChanged;
         }
 
         private void InnerResolverTextChanged(object sender, EventArgs e)
