@@ -22,7 +22,7 @@ namespace ZENBELIO.Documents.Managers.Lettres
 
         ~CompositeText()
         {
-            _parts.ForEach(p => p.TextChanged -= PartTextChanged);
+            if (_parts != null) _parts.ForEach(p => p.TextChanged -= PartTextChanged);
         }
 
         private void PartTextChanged(object sender, EventArgs e)
