@@ -842,5 +842,87 @@ namespace ZENBELIO.Tests.Converter
                 try { Directory.Delete(root, true); } catch (IOException) { }
             }
         }
+
+        // Job 12 on old files with gaps: an accountant's phone the new type refuses, two
+        // individual suppliers without a NAS (one without a postal code), a partner written
+        // "Nom,Prénom", the old blank fax pattern and a stock counted but without a value. The
+        // converted client, once closed, is then opened again through ConvertExisting.
+        [Fact]
+        public void OldFilesWithGapsConvertAndTheClientResumes()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "zbconv-" + Guid.NewGuid().ToString("N"));
+            string old = Directory.CreateDirectory(Path.Combine(root, "old")).FullName;
+            IContainer container = ProgramContainer.Shared;
+            var paths = container.Resolve<IGEFConfigManager>().Config.AppPaths;
+            string commonData = paths[AppPaths.CommonData];
+            var clientManager = container.Resolve<IClientManager>();
+            try
+            {
+                paths.SetPath(AppPaths.CommonData, Directory.CreateDirectory(Path.Combine(root, "CommonData")).FullName);
+                var client = OldClient();
+                client.identification.Telecopieur = "   .   .";
+                client.associes.Items.Add(new OldPlatform::Client.Associes.Associe { Nom = "Roy,Marie", PourcentParts = 100 });
+                client.chiffrier.Items.Add(new OldPlatform::Chiffrier.Ligne { NoLigne = 2, NoLigneAffiche = 14200, Libelle = "Céréales", LibelleOriginal = "Céréales", BalanceDebit = 500 });
+                client.chiffrier.Stocks.Items.Add(new OldPlatform::Chiffrier.Stock { NoLigne = 2, NoLigneAffiche = 14200, Libelle = "Orge", LibelleOriginal = "Orge", AdmC_Qt = 10 });
+                var cabinet = new OldPlatform::Cabinet.Cabinet { RaisonSociale = "Comptables Associés", Province = "Québec", CodePostal = "G6V 1A1" };
+                cabinet.Comptables.Add(new OldPlatform::Cabinet.Comptable { Nom = "Gagnon", Prenom = "Luc", Telephone = "555-0199" });
+                cabinet.fournisseurs.Items.Add(new OldPlatform::Cabinet.Fournisseur { Nom = "Roy,Paul", NAS = "" });
+                cabinet.fournisseurs.Items.Add(new OldPlatform::Cabinet.Fournisseur { Nom = "Côté, Anne", NAS = "", CodePostal = "G6V 1A1" });
+                WriteObject(Path.Combine(old, "Client.data"), "Client", client);
+                WriteObject(Path.Combine(old, "Cabinet.data"), "Cabinet", cabinet);
+                WriteCommonData(Path.Combine(old, "CommonData.data"));
+
+                var convertManager = container.Resolve<ConvertManager>();
+                var entrepriseClientManager = container.Resolve<IEntrepriseClientManager>();
+                var chiffrierManager = container.Resolve<IChiffrierManager>();
+                string destination = Directory.CreateDirectory(Path.Combine(root, "Clients")).FullName;
+                Assert.True(convertManager.Convert(new ConvertOptions(Path.Combine(old, "Client.data"), Path.Combine(old, "Cabinet.data"), Path.Combine(old, "CommonData.data"), destination, false), null));
+
+                AssertConverted(entrepriseClientManager.EntrepriseClient, chiffrierManager.Chiffrier);
+                Assert.Equal(new[] { "Côté", "Roy" }, container.Resolve<ICommonDataManager>().Cabinet.Fournisseurs.Particuliers.Select(f => f.Nom).OrderBy(n => n).ToArray());
+                var associe = Assert.Single(entrepriseClientManager.EntrepriseClient.Proprietaires.GetProprietaires());
+                Assert.Equal(("Roy", "Marie"), (associe.Nom, associe.Prenom));
+                Assert.DoesNotContain(convertManager.EventLog, e => e.Source == "Entreprise - Télécopieur");
+                var orge = Assert.Single(chiffrierManager.Chiffrier.Lignes["142000"].SousLignes.SelectMany(s => s.Details).OfType<ZENBELIO.Data.Chiffrier.Details.DetailStock>());
+                Assert.Equal(10f, orge.Courant.Quantite);
+
+                clientManager.Save();
+                string newFile = clientManager.FilePath;
+                clientManager.Close();
+                Assert.True(convertManager.ConvertExisting(new ConvertOptions(newFile), null));
+                Assert.Equal(newFile, clientManager.FilePath);
+                Assert.Equal("Ferme Tremblay inc.", entrepriseClientManager.EntrepriseClient.RaisonSociale);
+            }
+            finally
+            {
+                clientManager.Close();
+                paths.SetPath(AppPaths.CommonData, commonData);
+                try { Directory.Delete(root, true); } catch (IOException) { }
+            }
+        }
+
+        // The old province names and codes that start with N.
+        [Theory]
+        [InlineData("Nova Scotia", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NOUVELLE_ECOSSE)]
+        [InlineData("NS", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NOUVELLE_ECOSSE)]
+        [InlineData("Nouvelle-Écosse", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NOUVELLE_ECOSSE)]
+        [InlineData("NT", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.TERRITOIRES_DU_NORD_OUEST)]
+        [InlineData("Northwest Territories", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.TERRITOIRES_DU_NORD_OUEST)]
+        [InlineData("Nunavut", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NUNAVUT)]
+        [InlineData("NU", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NUNAVUT)]
+        [InlineData("NB", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.NOUVEAU_BRUNSWICK)]
+        [InlineData("Saskatchewan", ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne.SASKATCHEWAN)]
+        public void OldProvinceNamesAndCodesConvert(string province, ZENBELIO.Data.Coordonnees.Adresses.Provinces_Canadienne expected)
+        {
+            Assert.Equal(expected, ZENBELIO.Tools.Converter.Converters.ProvinceConverter.ToProvince(province));
+        }
+
+        // The old line 13740 goes with the other lines of its group.
+        [Fact]
+        public void OldLine13740GoesToItsGroupsLine()
+        {
+            var mapping = new ChiffrierMapping();
+            Assert.All(new[] { 13720, 13740, 13760 }, l => Assert.Equal("137200", mapping.GetMapping(l).NoLigne));
+        }
     }
 }
