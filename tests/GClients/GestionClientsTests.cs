@@ -154,5 +154,30 @@ namespace ZENBELIO.Tests.GClients
                 Execute("DELETE FROM clients WHERE \"ID\"=@id", ("id", id));
             }
         }
+
+        // A numbers row saved as new for a client that already has one (another workstation made
+        // the first link meanwhile) updates that row.
+        [Fact]
+        public void NewNumbersRowOfAClientThatHasOneUpdatesIt()
+        {
+            int id = new Random().Next(100000, int.MaxValue);
+            Execute("INSERT INTO clients (\"ID\", \"nodossier\") VALUES (@id, @no)", ("id", id), ("no", "GC" + id));
+            Execute("INSERT INTO clientnumeros (\"ClientID\", \"FedNoEntreprise\") VALUES (@id, '111111111')", ("id", id));
+            try
+            {
+                using (var locator = new ZENBELIO.Tools.GClients.Locator.DaoServiceLocator())
+                {
+                    Assert.True(locator.Initialize(ConnectionString));
+                    locator.Lookup<ZENBELIO.Tools.GClients.Dao.IClientNumerosDao>().Save(new ZENBELIO.Tools.GClients.Data.ClientNumeros { Id = id, InDBOnly = true, FedNoEntreprise = "123456789", Annule = false });
+                }
+
+                Assert.Equal("123456789", Scalar("SELECT \"FedNoEntreprise\" FROM clientnumeros WHERE \"ClientID\"=@id", id));
+            }
+            finally
+            {
+                Execute("DELETE FROM clientnumeros WHERE \"ClientID\"=@id", ("id", id));
+                Execute("DELETE FROM clients WHERE \"ID\"=@id", ("id", id));
+            }
+        }
     }
 }
