@@ -53,7 +53,7 @@ namespace ZENBELIO.Tests.Dao
         }
 
         /// <summary>A chiffrier of the model, built by the factories Program.cs registers.</summary>
-        private static Chiffrier NewChiffrier(Providers providers)
+        private static Chiffrier NewChiffrier(Providers providers, string xml = Model)
         {
             // Instance ids come from the sequences ChiffrierManager installs before it builds a chiffrier.
             Ligne.SequenceIDGenerator = new SequenceIDGenerator();
@@ -62,7 +62,7 @@ namespace ZENBELIO.Tests.Dao
             var client = new EntrepriseClient(new ClientDaoTests.NoDocuments());
             var factory = new ChiffrierFactory(new MetaSectionFactory(new SectionFactory(
                 new LigneFactory(new SousLigneFactory(), providers, providers, providers))));
-            var model = new ChiffrierModelFile(new MemoryStream(Encoding.UTF8.GetBytes(Model))).SelectModel(ChiffrierContraintes.Tous);
+            var model = new ChiffrierModelFile(new MemoryStream(Encoding.UTF8.GetBytes(xml))).SelectModel(ChiffrierContraintes.Tous);
             return factory.Create(client.Mandat, model, client);
         }
 
@@ -114,6 +114,31 @@ namespace ZENBELIO.Tests.Dao
             Assert.Equal(100, lignes[0].InputDebit.Value.Value, 2);
             Assert.Same(loadedClient, lignes[1].Regularisable);
             Assert.Equal(100, lignes[1].InputCredit.Value.Value, 2);
+        }
+
+        [Fact]
+        public void ObligationLoanSavedThroughTheDaoLoadsBack()
+        {
+            const string model =
+                "<Chiffrier><MetaSection ModelID=\"P\" Titre=\"Passif\"><Section ModelID=\"S2\" Titre=\"Passif a long terme\">" +
+                "<Ligne ModelID=\"2500\" Libelle=\"Obligations\" Type=\"Obligation\"><SousLigne ModelID=\"2500\" Libelle=\"Obligations\" /></Ligne>" +
+                "</Section></MetaSection></Chiffrier>";
+            var providers = new Providers();
+            Chiffrier chiffrier = NewChiffrier(providers, model);
+            var obligation = (DetailObligation)SousLigne(chiffrier, "2500").Details.CreateDetail();
+            obligation.Emprunt = new Emprunt(new DateTime(2025, 1, 15), new DateTime(2025, 2, 15), 50000, 0, 0.05, 60, Frequence.Mensuel);
+
+            Dao(true).Save(chiffrier, providers);
+
+            Chiffrier loaded = NewChiffrier(new Providers(), model);
+            Dao(false).Load(loaded, new Providers());
+
+            Emprunt emprunt = ((DetailObligation)SousLigne(loaded, "2500").Details.Single()).Emprunt;
+            Assert.NotNull(emprunt);
+            Assert.Equal(new DateTime(2025, 1, 15), emprunt.DateEmprunt);
+            Assert.Equal(50000, emprunt.CapitalEmprunte, 2);
+            Assert.Equal(60, emprunt.DureeMois);
+            Assert.Equal(Frequence.Mensuel, emprunt.Frequence);
         }
     }
 }
