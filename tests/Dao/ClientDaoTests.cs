@@ -8,10 +8,13 @@ using ZENBELIO.Data.Dao.Coordonnees;
 using ZENBELIO.Data.Dao.Coordonnees.Adresses;
 using ZENBELIO.Data.Dao.Entreprises;
 using ZENBELIO.Data.Dao.Personnes;
+using ZENBELIO.Data.Dao.Report;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
 using ZENBELIO.Data.Personnes;
+using ZENBELIO.Data.Types;
 using ZENBELIO.Documents;
+using ZENBELIO.Documents.Etats;
 
 namespace ZENBELIO.Tests.Dao
 {
@@ -126,6 +129,28 @@ namespace ZENBELIO.Tests.Dao
             Assert.Equal("Lucie", owner.Prenom);
             Assert.Equal("Rimouski", owner.InformationContact.Adresse.Ville);
             Assert.Equal(0.6, (double)owner.PourcentageParts, 5);
+        }
+
+        [Fact]
+        public void ReportCellWithOnlyAConvertedValueSavesAndLoadsBack()
+        {
+            var heap = new SimpleDataHeap();
+            heap.Set("BIL", "A1", (Montant)125.5);
+            heap.SetConverted("BIL", "A1", (Montant)80);
+            heap.Delete("BIL", "A1");
+            heap.Set("BIL", "A2", (Montant)40);
+
+            var clientDb = Open("client.data");
+            clientDb.InitializeDatabase(CreateScript("database_client_create.sql"));
+            new ReportDao(clientDb).Save(heap);
+            clientDb.Close();
+
+            var loaded = new SimpleDataHeap();
+            new ReportDao(Open("client.data")).Load(loaded);
+
+            Assert.Null(loaded.Get("BIL", "A1"));
+            Assert.Equal(80, loaded.GetConverted<Montant>("BIL", "A1").Value, 2);
+            Assert.Equal(40, loaded.Get<Montant>("BIL", "A2").Value, 2);
         }
     }
 }
