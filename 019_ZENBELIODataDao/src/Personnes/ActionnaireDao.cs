@@ -141,13 +141,14 @@ namespace ZENBELIO.Data.Dao.Personnes
 
         #region Public methods
         /// <summary>
-        /// Only tests whether a row exists; the reader is not disposed here, only the command.
+        /// Only tests whether a row exists; the reader and the command are disposed.
         /// </summary>
         public override bool Exists(Guid id)
         {
             using (DbCommandCreator command = CreateCommand(SELECT_ACTIONNAIRE))
             {
-                return command.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
             }
         }
         #endregion
