@@ -197,7 +197,8 @@ namespace ZENBELIO.Data.Dao.Personnes
             lock(this)
             using (DbCommandCreator command = CreateCommand(SELECT_COMPTABLE))
             {
-                return command.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
             }
         }
         #endregion
