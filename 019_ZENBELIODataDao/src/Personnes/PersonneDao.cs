@@ -216,9 +216,9 @@ namespace ZENBELIO.Data.Dao.Personnes
             {   
                using (DbCommandCreator command = base.CreateCommand(SELECT_PERSONNE))
                {
-                   // The reader is not disposed here; only the command is, so the reader closes
-                   // when the command or connection does.
-                   return command.AddParameter("@Id", id).ExecuteReader().Read();
+                   // The reader is disposed with the command.
+                   using (System.Data.IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                       return reader.Read();
                }
             }
 
