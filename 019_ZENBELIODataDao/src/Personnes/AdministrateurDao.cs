@@ -128,13 +128,14 @@ namespace ZENBELIO.Data.Dao.Personnes
 
         #region Public methods
         /// <summary>
-        /// Row existence only; the reader itself is left to the garbage collector.
+        /// Row existence only; the reader is disposed with the command.
         /// </summary>
         public override bool Exists(Guid id)
         {
             using (DbCommandCreator command = base.CreateCommand(SelectAdministrateur))
             {
-                return command.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
             }
         }
         #endregion
