@@ -109,14 +109,15 @@ namespace ZENBELIO.Data.Dao.Personnes
 
         #region Public methods
         /// <summary>
-        /// Row existence only, under a lock on this instance; the reader is not disposed here.
+        /// Row existence only, under a lock on this instance; the reader is disposed with the command.
         /// </summary>
         public override bool Exists(Guid id)
         {
             lock(this)
             using (DbCommandCreator command = CreateCommand(SELECT_CONSEILLER_FINANCIER))
             {
-                return command.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
             }
         }
         #endregion
