@@ -140,7 +140,8 @@ namespace ZENBELIO.Data.Dao.Personnes
 		{
 			using (DbCommandCreator command = CreateCommand(SELECT_ASSOCIE))
 			{
-				return command.AddParameter("@Id", id).ExecuteReader().Read();
+				using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+					return reader.Read();
 			}
 		}
 		#endregion
