@@ -151,7 +151,8 @@ namespace ZENBELIO.Data.Dao.Personnes
             // Unlike the other DAOs, Exists takes no lock here.
             using (DbCommandCreator command = base.CreateCommand(SELECT_PROPRIETAIRE_UNIQUE))
             {
-                return command.AddParameter("@Id", id).ExecuteReader().Read();
+                using (System.Data.IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
             }
         }
     }
