@@ -130,12 +130,13 @@ namespace ZENBELIO.Data.Dao.Entreprises
         }
 
         /// <summary>
-        /// The reader is never disposed here; true means at least one row has this id.
+        /// True means at least one row has this id.
         /// </summary>
         public override bool Exists(Guid id)
         {
             using (DbCommandCreator dbCommand = CreateCommand(SELECT_MANDAT))
-                return dbCommand.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = dbCommand.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
         }
     }
 }
