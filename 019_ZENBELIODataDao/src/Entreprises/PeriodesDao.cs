@@ -87,12 +87,13 @@ namespace ZENBELIO.Data.Dao.Entreprises
         }
 
 		/// <summary>
-		/// Returns whether a Periodes row exists for id; the reader is not disposed.
+		/// Returns whether a Periodes row exists for id.
 		/// </summary>
 		public override bool Exists(Guid id)
         {
             using (DbCommandCreator dbCommand = CreateCommand(SELECT_PERIODES))
-                return dbCommand.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = dbCommand.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
         }
 	}
 }
