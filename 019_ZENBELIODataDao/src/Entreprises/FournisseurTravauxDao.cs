@@ -112,13 +112,14 @@ namespace ZENBELIO.Data.Dao.Entreprises
         }
 
         /// <summary>
-        /// True when a row has the id; the reader is left open.
+        /// True when a row has the id.
         /// </summary>
         public override bool Exists(Guid id)
         {
             lock (this)
             using (DbCommandCreator command = CreateCommand(SELECT_TRAVAIL))
-                return command.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = command.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
         }
     }
 }
