@@ -91,12 +91,13 @@ namespace ZENBELIO.Data.Dao.Entreprises
         }
 
         /// <summary>
-        /// True if a row with this id exists; the reader is not explicitly closed.
+        /// True if a row with this id exists.
         /// </summary>
         public override bool Exists(Guid id)
         {
             using (DbCommandCreator dbCommand = CreateCommand(SELECT_NUMEROS))
-                return dbCommand.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = dbCommand.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
         }
     }
 }
