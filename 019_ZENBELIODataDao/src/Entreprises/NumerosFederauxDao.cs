@@ -82,12 +82,13 @@ namespace ZENBELIO.Data.Dao.Entreprises
         }
 
         /// <summary>
-        /// Reuses the select query; returns whether any row matches, leaving the reader undisposed.
+        /// Reuses the select query; returns whether any row matches.
         /// </summary>
         public override bool Exists(Guid id)
         {
             using (DbCommandCreator dbCommand = CreateCommand(SELECT_NUMEROS))
-                return dbCommand.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = dbCommand.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
         }
     }
 }
