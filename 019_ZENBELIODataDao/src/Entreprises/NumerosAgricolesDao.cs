@@ -75,7 +75,8 @@ namespace ZENBELIO.Data.Dao.Entreprises
         public override bool Exists(Guid id)
         {
             using (DbCommandCreator dbCommand = CreateCommand(SELECT_NUMEROS))
-                return dbCommand.AddParameter("@Id", id).ExecuteReader().Read();
+                using (IDataReader reader = dbCommand.AddParameter("@Id", id).ExecuteReader())
+                    return reader.Read();
         }
     }
 }
