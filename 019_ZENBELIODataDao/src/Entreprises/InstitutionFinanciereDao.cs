@@ -161,8 +161,8 @@ namespace ZENBELIO.Data.Dao.Entreprises
             {
                 using (DbCommandCreator command = CreateCommand(SELECT_INSTITUTION))
                 {
-                    IDataReader result = command.AddParameter("@Id", id).ExecuteReader();
-                    return result.Read();
+                    using (IDataReader result = command.AddParameter("@Id", id).ExecuteReader())
+                        return result.Read();
                 }
             }
         }
