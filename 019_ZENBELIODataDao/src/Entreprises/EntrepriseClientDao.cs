@@ -353,8 +353,8 @@ namespace ZENBELIO.Data.Dao.Entreprises
         {
             using (DbCommandCreator command = CreateCommand(SELECT_ENTREPRISE_CLIENT))
             {
-                IDataReader result = command.AddParameter("@Id", id).ExecuteReader();
-                return result.Read();
+                using (IDataReader result = command.AddParameter("@Id", id).ExecuteReader())
+                    return result.Read();
             }
         }
 
