@@ -122,8 +122,8 @@ namespace ZENBELIO.Data.Dao.Entreprises
             {
                 using (DbCommandCreator command = CreateCommand(SELECT_ENTREPRISE))
                 {
-                    IDataReader result = command.AddParameter("@Id", id).ExecuteReader();
-                    return result.Read();
+                    using (IDataReader result = command.AddParameter("@Id", id).ExecuteReader())
+                        return result.Read();
                 }
             }
         }
