@@ -11,37 +11,20 @@ namespace ZENBELIO.Data.Managers.Lettres
     {
         private readonly IVariable _variable;
         private readonly ZENBELIO.Documents.Document _document;
-        private readonly Relay _relay;
+        private readonly WeakRelay<AppliedVariable> _relay;
 
         public AppliedVariable(IVariable variable, ZENBELIO.Documents.Document document)
         {
             // Storing the field inside the test assigns it and rejects null in one step.
             if ((_variable = variable) == null) throw new ArgumentNullException(nameof(variable));
             if ((_document = document) == null) throw new ArgumentNullException(nameof(document));
-            _relay = new Relay(this);
+            _relay = new WeakRelay<AppliedVariable>(this, (owner, sender, e) => owner.OnTextChanged(sender, e));
             variable.TextChanged += _relay.Handle;
         }
 
         ~AppliedVariable()
         {
             if (_relay != null) _variable.TextChanged -= _relay.Handle;
-        }
-
-        private sealed class Relay
-        {
-            private readonly WeakReference<AppliedVariable> _owner;
-
-            public Relay(AppliedVariable owner)
-            {
-                _owner = new WeakReference<AppliedVariable>(owner);
-            }
-
-            public void Handle(object sender, EventArgs e)
-            {
-                AppliedVariable owner;
-                if (_owner.TryGetTarget(out owner))
-                    owner.OnTextChanged(sender, e);
-            }
         }
 
         private void OnTextChanged(object sender, EventArgs e)

@@ -14,7 +14,7 @@ namespace ZENBELIO.Data.Managers.Lettres
         private readonly IAppliedVariableResolver _falsePart;
         private readonly bool _inverted;
         private readonly ZENBELIO.Documents.Document _document;
-        private readonly Relay _relay;
+        private readonly WeakRelay<ConditionalResolver> _relay;
 
         public ConditionalResolver(ICondition condition, IAppliedVariableResolver truePart, IAppliedVariableResolver falsePart, bool inverted, ZENBELIO.Documents.Document document)
         {
@@ -28,7 +28,7 @@ namespace ZENBELIO.Data.Managers.Lettres
 
             // The shared condition holds only a relay, which reaches this resolver through a
             // weak reference, so the finalizer below can run once nothing else holds it.
-            _relay = new Relay(this);
+            _relay = new WeakRelay<ConditionalResolver>(this, (owner, sender, e) => owner.OnTextChanged(sender, e));
             condition.ResultChanged += _relay.Handle;
             truePart.TextChanged += _relay.Handle;
 
@@ -45,23 +45,6 @@ namespace ZENBELIO.Data.Managers.Lettres
             _truePart.TextChanged -= _relay.Handle;
             if (_falsePart != null)
                 _falsePart.TextChanged -= _relay.Handle;
-        }
-
-        private sealed class Relay
-        {
-            private readonly WeakReference<ConditionalResolver> _owner;
-
-            public Relay(ConditionalResolver owner)
-            {
-                _owner = new WeakReference<ConditionalResolver>(owner);
-            }
-
-            public void Handle(object sender, EventArgs e)
-            {
-                ConditionalResolver owner;
-                if (_owner.TryGetTarget(out owner))
-                    owner.OnTextChanged(sender, e);
-            }
         }
 
         private void OnTextChanged(object sender, EventArgs e)

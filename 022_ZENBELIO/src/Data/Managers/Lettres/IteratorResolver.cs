@@ -13,7 +13,7 @@ namespace ZENBELIO.Data.Managers.Lettres
         private readonly ICounter _counter;
         private readonly IAppliedVariableResolver _content;
         private readonly ZENBELIO.Documents.Document _document;
-        private readonly Relay _relay;
+        private readonly WeakRelay<IteratorResolver> _relay;
 
         public IteratorResolver(ICounter counter, IAppliedVariableResolver content, ZENBELIO.Documents.Document document)
         {
@@ -21,7 +21,7 @@ namespace ZENBELIO.Data.Managers.Lettres
             if ((_content = content) == null) throw new ArgumentNullException(nameof(content));
             if ((_document = document) == null) throw new ArgumentNullException(nameof(document));
 
-            _relay = new Relay(this);
+            _relay = new WeakRelay<IteratorResolver>(this, (owner, sender, e) => owner.OnTextChanged(sender, e));
             counter.CountChanged += _relay.Handle;
             content.TextChanged += _relay.Handle;
 
@@ -34,23 +34,6 @@ namespace ZENBELIO.Data.Managers.Lettres
                 return;
             _counter.CountChanged -= _relay.Handle;
             _content.TextChanged -= _relay.Handle;
-        }
-
-        private sealed class Relay
-        {
-            private readonly WeakReference<IteratorResolver> _owner;
-
-            public Relay(IteratorResolver owner)
-            {
-                _owner = new WeakReference<IteratorResolver>(owner);
-            }
-
-            public void Handle(object sender, EventArgs e)
-            {
-                IteratorResolver owner;
-                if (_owner.TryGetTarget(out owner))
-                    owner.OnTextChanged(sender, e);
-            }
         }
 
         private void OnTextChanged(object sender, EventArgs e)
