@@ -157,6 +157,19 @@ namespace ZENBELIO.Data.Chiffrier
                     }
                     else
                     {
+                        // Adds a section's lignes from From to To, and marks the range started and ended.
+                        void ScanLignes(ISection scanned)
+                        {
+                            var ligEn = scanned.Lignes.GetEnumerator();
+                            while (!ended && ligEn.MoveNext())
+                            {
+                                if (!started && !(started = string.Compare(ligEn.Current.NoLigne, part.From) >= 0))
+                                    continue;
+                                if (!(ended = string.Compare(ligEn.Current.NoLigne, part.To) > 0))
+                                    partMatchingLignes.Add(ligEn.Current);
+                            }
+                        }
+
                         var secEn = chiffrier.Sections.GetEnumerator();
                         if (secEn.MoveNext())
                         {
@@ -167,18 +180,9 @@ namespace ZENBELIO.Data.Chiffrier
                             while (!ended && secEn.MoveNext())
                             {
                                 if (started || string.Compare(secEn.Current.NoLigne, part.From) > 0)
-                                {
-                                    var ligEn = section.Lignes.GetEnumerator();
-                                    while (!ended && ligEn.MoveNext())
-                                    {
-                                        if (!started && !(started = string.Compare(ligEn.Current.NoLigne, part.From) >= 0))
-                                            continue;
-                                        if (!(ended = string.Compare(ligEn.Current.NoLigne, part.To) > 0))
-                                            partMatchingLignes.Add(ligEn.Current);
-                                    }
-                                }
+                                    ScanLignes(section);
                                 // The previous section is kept for the next pass; the last
-                                // section's lignes are never scanned by this loop.
+                                // section's lignes are scanned after this loop.
                                 section = secEn.Current;
 
                                 // On fait ca en dernier parce que parfois on saute directement a une section plus loin,
@@ -186,16 +190,7 @@ namespace ZENBELIO.Data.Chiffrier
                                 ended = string.Compare(secEn.Current.NoLigne, part.To) > 0;
                             }
                             if (!ended)
-                            {
-                                var lastEn = section.Lignes.GetEnumerator();
-                                while (!ended && lastEn.MoveNext())
-                                {
-                                    if (!started && !(started = string.Compare(lastEn.Current.NoLigne, part.From) >= 0))
-                                        continue;
-                                    if (!(ended = string.Compare(lastEn.Current.NoLigne, part.To) > 0))
-                                        partMatchingLignes.Add(lastEn.Current);
-                                }
-                            }
+                                ScanLignes(section);
                         }
                     }
                 }
