@@ -65,7 +65,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             Ligne("main.Autres actifs", "Ecart acquisition", SectionEcartAcquisition);
             Ligne("main.Autres actifs", "Impots futurs actif LT", ImpotsFutursActifsLt);
             Ligne("main.Autres actifs", "Autres elements actifs", AutresElementsActifs);
-            Somme("Total Actif", C("main", "Sous total actifs court terme"), S("main.Autres actifs"));
+            Somme("Total Actif", CellulesLigne("main", "Sous total actifs court terme"), CellulesSection("main.Autres actifs"));
 
             // Passif à court terme
             Ligne("main.Passif", "Emprunt bancaire", EmpruntBancaire);
@@ -107,7 +107,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             Ligne("main.Capitaux", "Cumul resultat etendu", CumulResultatEtendu);
             SousTotal("Sous total capitaux", "main.Capitaux");
 
-            Somme("Total Passif Capitaux", C("main", "Sous total passif CT"), C("main", "Sous total passif LT"), C("main", "Sous total capitaux"));
+            Somme("Total Passif Capitaux", CellulesLigne("main", "Sous total passif CT"), CellulesLigne("main", "Sous total passif LT"), CellulesLigne("main", "Sous total capitaux"));
         }
 
         private static Montant Solde(string comptes, string colonne)
@@ -143,11 +143,11 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
             });
         }
 
-        private static ICell[] S(string section) => new[] { Etat.GetCell(EtatTypes.Bilan, section, "Courant"), Etat.GetCell(EtatTypes.Bilan, section, "Precedent") };
+        private static ICell[] CellulesSection(string section) => new[] { Etat.GetCell(EtatTypes.Bilan, section, "Courant"), Etat.GetCell(EtatTypes.Bilan, section, "Precedent") };
 
-        private static ICell[] C(string section, string ligne) => new[] { Etat.GetCell(EtatTypes.Bilan, section, ligne, "Courant"), Etat.GetCell(EtatTypes.Bilan, section, ligne, "Precedent") };
+        private static ICell[] CellulesLigne(string section, string ligne) => new[] { Etat.GetCell(EtatTypes.Bilan, section, ligne, "Courant"), Etat.GetCell(EtatTypes.Bilan, section, ligne, "Precedent") };
 
-        private void SousTotal(string ligne, string section) => Somme(ligne, S(section));
+        private void SousTotal(string ligne, string section) => Somme(ligne, CellulesSection(section));
 
         /// <summary>
         /// A "main" total: the sum of the given cells (index 0 for the current period, 1 for the
