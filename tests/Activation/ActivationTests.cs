@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ZENBELIO.Tests.Activation
 {
-    // Job 74: activation against the activation server, here the local stand-in that refuses every key.
+    // Activation against the activation server, here the local stand-in that refuses every key.
     public class ActivationTests : IDisposable
     {
         private readonly int port = 19000 + new Random().Next(1000);

@@ -8,7 +8,7 @@ namespace ZENBELIO.Tests.AppUpdater
 {
     public class AppUpdaterTests
     {
-        // Job 76: started with (exe path, date, URL), the updater downloads the zip and unzips it over its folder.
+        // Started with (exe path, date, URL), the updater downloads the zip and unzips it over its folder.
         [Fact]
         public void DownloadsTheZipAndUnzipsItOverTheInstallFolder()
         {

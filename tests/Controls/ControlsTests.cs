@@ -277,7 +277,7 @@ namespace ZENBELIO.Tests.Controls
         [Fact]
         public void Bank_account_rows_make_an_account_only_from_a_typed_number()
         {
-            // Job 23: a row that stops showing an account does not make a new, empty one.
+            // A row that stops showing an account does not make a new, empty one.
             var row = new ZENBELIO.Controls.Entreprises.Clients.ComptesBancaires.CompteBancaireView();
             int created = 0;
             row.CompteCreated += (sender, e) => created++;
@@ -295,7 +295,7 @@ namespace ZENBELIO.Tests.Controls
         [Fact]
         public void Print_options_screen_shows_the_options_of_the_next_client()
         {
-            // Job 21: once filled, the screen follows the options of the client opened next.
+            // Once filled, the screen follows the options of the client opened next.
             var manager = new ZENBELIO.Tests.Core.LetterVariableTests.ClientManagerDouble { EntrepriseClient = new EntrepriseClient(new NoDocuments()) };
             using (var form = new Form())
             {

@@ -679,7 +679,7 @@ namespace ZENBELIO.Tests.Converter
 
         private static readonly OldPlatform::Cabinet.Cabinet OldCabinet = new OldPlatform::Cabinet.Cabinet { RaisonSociale = "Comptables Associés", Province = "Québec", CodePostal = "G6V 1A1" };
 
-        // Job 12: the converted client opens again with its firm's institution and adviser, read
+        // The converted client opens again with its firm's institution and adviser, read
         // from the firm's data as at the program's next start (a firm of its own for the test).
         [Fact]
         public void OldClientFileConvertsToAClientFileThatOpens()
@@ -733,7 +733,7 @@ namespace ZENBELIO.Tests.Converter
             }
         }
 
-        // Job 12 with the Écritures tab shown: the conversion, on a worker thread as OpenAction runs
+        // With the Écritures tab shown: the conversion, on a worker thread as OpenAction runs
         // it, creates the old file's adjusting entry while the tab lists the entries on the
         // window's thread, and ends.
         [Fact]
@@ -785,7 +785,7 @@ namespace ZENBELIO.Tests.Converter
             }
         }
 
-        // Job 12 from the start page: the old platform's parameter file, in its program folder
+        // From the start page: the old platform's parameter file, in its program folder
         // (under local application data on Mono, which has no Program Files), names its clients,
         // cabinet and common data folders; the start page's folder-name box then lists and maps
         // the old client files of the year, which convert with those folders as OpenAction passes
@@ -843,7 +843,7 @@ namespace ZENBELIO.Tests.Converter
             }
         }
 
-        // Job 12 on old files with gaps: an accountant's phone the new type refuses, two
+        // On old files with gaps: an accountant's phone the new type refuses, two
         // individual suppliers without a NAS (one without a postal code), a partner written
         // "Nom,Prénom", the old blank fax pattern and a stock counted but without a value. The
         // converted client, once closed, is then opened again through ConvertExisting.

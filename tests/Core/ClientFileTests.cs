@@ -10,7 +10,7 @@ using ZENBELIO.Tests.Converter;
 namespace ZENBELIO.Tests.Core
 {
     /// <summary>
-    /// Jobs 9 to 20: client files created, saved, closed and opened again through the client
+    /// Client files created, saved, closed and opened again through the client
     /// manager of the program's container (built like Program.Main, shared by the whole run).
     /// </summary>
     public class ClientFileTests

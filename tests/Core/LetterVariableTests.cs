@@ -16,7 +16,7 @@ using ZENBELIO.Documents.Managers.Lettres;
 namespace ZENBELIO.Tests.Core
 {
     /// <summary>
-    /// Jobs 41-43, letters: a letter variable shows the current client's data and tells the letter
+    /// Letters: a letter variable shows the current client's data and tells the letter
     /// to refresh when that data or the client itself changes.
     /// </summary>
     public class LetterVariableTests
@@ -141,7 +141,7 @@ namespace ZENBELIO.Tests.Core
         }
 
         /// <summary>
-        /// Jobs 41-43: a letter paragraph shown again and again (each paint reads ResolvedText)
+        /// A letter paragraph shown again and again (each paint reads ResolvedText)
         /// still follows its condition, counter and variable, and the resolvers built by the
         /// earlier reads are let go instead of staying hooked on the shared instances.
         /// </summary>
@@ -173,7 +173,7 @@ namespace ZENBELIO.Tests.Core
         }
 
         /// <summary>
-        /// Jobs 41-43: once the user retypes a paragraph, or restores its default text, it follows
+        /// Once the user retypes a paragraph, or restores its default text, it follows
         /// the variables of the text it shows, no longer those of the text it had.
         /// </summary>
         [Fact]

@@ -7,7 +7,7 @@ using ZENBELIO.Core.ImportExport.Import.TrialBalance;
 namespace ZENBELIO.Tests.Core
 {
     /// <summary>
-    /// Job 70, import of a trial balance: the importer chosen by its id reads the accounts of the
+    /// Import of a trial balance: the importer chosen by its id reads the accounts of the
     /// exported file; the mappings account -> worksheet line are kept in a file between imports.
     /// </summary>
     public class TrialBalanceImportTests : IDisposable

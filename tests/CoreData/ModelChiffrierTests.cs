@@ -130,7 +130,7 @@ namespace ZENBELIO.Tests.CoreData
             Assert.All(new[] { "188100", "188300", "282500" }, no => Assert.IsType<LigneImmobilisation>(chiffrier.Lignes[no]));
         }
 
-        // Job 27: a company's worksheet carries the net income on its retained-earnings line only
+        // A company's worksheet carries the net income on its retained-earnings line only
         // (each equity section is kept to its legal forms), so its balance sheet balances.
         [Fact]
         public void CompanyWorksheetCarriesTheNetIncomeOnItsOwnEquityLineOnly()
@@ -156,7 +156,7 @@ namespace ZENBELIO.Tests.CoreData
             }
         }
 
-        // Job 27: the worksheet totals take a row range up to its last section, so the income
+        // The worksheet totals take a row range up to its last section, so the income
         // side "400001-999999" counts the amounts of section 900000 (other comprehensive income).
         [Fact]
         public void WorksheetTotalsCountTheLinesOfTheLastSection()

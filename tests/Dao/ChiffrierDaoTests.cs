@@ -20,7 +20,7 @@ using ZENBELIO.Data.Fiscal;
 namespace ZENBELIO.Tests.Dao
 {
     /// <summary>
-    /// Jobs 13 and 10 for the trial balance: lines, details and an adjusting entry are saved by
+    /// Saving and opening the trial balance: lines, details and an adjusting entry are saved by
     /// ChiffrierDao into a new chiffrier database and read back into a new chiffrier of the same model.
     /// </summary>
     public class ChiffrierDaoTests : IDisposable

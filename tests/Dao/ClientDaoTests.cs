@@ -19,7 +19,7 @@ using ZENBELIO.Documents.Etats;
 namespace ZENBELIO.Tests.Dao
 {
     /// <summary>
-    /// Jobs 9, 13 and 10: a client is saved through the DAOs into new client and common databases
+    /// A client is saved through the DAOs into new client and common databases
     /// built by the create scripts, then read back by a fresh set of DAOs.
     /// </summary>
     public class ClientDaoTests : IDisposable

@@ -9,7 +9,7 @@ using ZENBELIO.Data.Update;
 namespace ZENBELIO.Tests.Dao
 {
     /// <summary>
-    /// Job 10: a client file of an older data version is brought to the latest one when it is opened.
+    /// A client file of an older data version is brought to the latest one when it is opened.
     /// </summary>
     public class DataUpdateTests : IDisposable
     {

@@ -79,7 +79,7 @@ namespace ZENBELIO.Tests.Exports
         }
 
         /// <summary>
-        /// Job 68 on a farm client: the TEDF income equation reads every revenue and expense line
+        /// On a farm client: the TEDF income equation reads every revenue and expense line
         /// by the TEDF code the model gives it, so revenue less expenses is the worksheet's net
         /// income (an extraordinary gain, in the expense range, by its sign-inverted code).
         /// </summary>

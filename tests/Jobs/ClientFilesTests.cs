@@ -10,7 +10,7 @@ using ZENBELIO.Tests.Converter;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 10, 11, 14 to 18 and 20 through the client manager of the program's container (new,
+    /// Client files through the client manager of the program's container (new,
     /// save, open and the lock are in tests/Core/ClientFileTests.cs).
     /// </summary>
     public class ClientFilesTests
@@ -180,7 +180,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Job 15: Cloner... saves the open file under a new name (SaveAsAction in CLONE mode); the
+        // Cloner... saves the open file under a new name (SaveAsAction in CLONE mode); the
         // source file stays on disk as it was saved and opens apart from its clone.
         [Fact]
         public void CloneLeavesTheSourceFileAsItWas()
@@ -209,7 +209,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Job 18: Fermer closes the file (after CloseAction's save prompt): the lock and the
+        // Fermer closes the file (after CloseAction's save prompt): the lock and the
         // session's autosaves go, and the program returns to the no-file state.
         [Fact]
         public void CloseReleasesTheLockAndTheAutosaves()
@@ -229,7 +229,7 @@ namespace ZENBELIO.Tests.Jobs
             Assert.DoesNotContain(Directory.GetFiles(autosaveDirectory), f => Path.GetExtension(f) != ".zip");
         }
 
-        // Job 10: a file of data version 1.53 (its sub-lines without the codeGL column, as
+        // A file of data version 1.53 (its sub-lines without the codeGL column, as
         // tests/Dao/DataUpdateTests.cs makes one) is brought to 1.54 when it is opened, and opens
         // with its trial balance.
         [Fact]

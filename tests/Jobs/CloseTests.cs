@@ -18,7 +18,7 @@ using ZENBELIO.UI.Diagnostics;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Job 18 (Fichier > Fermer) through the program's container and form manager.
+    /// Fichier > Fermer through the program's container and form manager.
     /// </summary>
     public class CloseTests
     {
@@ -47,7 +47,7 @@ namespace ZENBELIO.Tests.Jobs
             for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
         }
 
-        // Jobs 18 and 73: closing the client closes its views (MainFormConfigurator's NoClientOpened state
+        // Closing the client closes its views (MainFormConfigurator's NoClientOpened state
         // runs CloseAll); a shown cédule must not paint again once the client's period is gone, and the
         // Diagnostics tab behind it, entered as the cédule closes, runs no diagnostics on the closed client.
         [Fact]

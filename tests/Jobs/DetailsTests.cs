@@ -23,7 +23,7 @@ using ZENBELIO.Controls.Chiffrier.Details;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 28 to 33 (line details, calculators, summary grids, balancing, adjusting entries)
+    /// Line details, calculators, summary grids, balancing and adjusting entries
     /// through the program's container, on new client files.
     /// </summary>
     public class DetailsTests
@@ -156,7 +156,7 @@ namespace ZENBELIO.Tests.Jobs
         private static Montant Bilan(IContainer container, string section, string row) =>
             container.Resolve<EtatFormulas>().GetCell(ZENBELIO.Core.Documents.Etats.EtatTypes.Bilan, section, row, "Courant").GetValue<Montant>();
 
-        /// <summary>Jobs 30 and 34: the depreciation the details compute is posted by the automatic entry
+        /// <summary>The depreciation the details compute is posted by the automatic entry
         /// (expense debited, the asset's accumulated-depreciation sub-line credited) and the Bilan shows the
         /// fixed assets net of it.</summary>
         [Fact]
@@ -189,7 +189,7 @@ namespace ZENBELIO.Tests.Jobs
             typeof(Control).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
                 .Invoke(control, new object[] { e });
 
-        /// <summary>Job 30: on a fixed-asset line's details, the half-year option leaves the calculator link
+        /// <summary>On a fixed-asset line's details, the half-year option leaves the calculator link
         /// uncovered and a click on it asks for the calculator; a month-year typed without the date separator
         /// in the acquisition column (shown for a "/mois" rate) is refused.</summary>
         [Fact]
@@ -233,7 +233,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        /// <summary>Job 28: Delete on a line's prior-period amounts, which are shown read-only, leaves the line's
+        /// <summary>Delete on a line's prior-period amounts, which are shown read-only, leaves the line's
         /// current amounts as they are.</summary>
         [Fact]
         public void Delete_on_a_prior_period_amount_keeps_the_line_s_current_credit()
@@ -261,7 +261,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        /// <summary>Job 30: an amount typed in the blank row of the fixed assets makes one new asset; once the
+        /// <summary>An amount typed in the blank row of the fixed assets makes one new asset; once the
         /// first asset is deleted, the calculator link asks for the asset that now comes first.</summary>
         [Fact]
         public void Fixed_asset_blank_row_makes_one_asset_and_the_calculator_follows_the_first_one()
@@ -299,7 +299,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        /// <summary>Job 29: the current portion the loan calculator gives a debt stands on the current-liabilities
+        /// <summary>The current portion the loan calculator gives a debt stands on the current-liabilities
         /// side of the Bilan and comes off the long-term debt.</summary>
         [Fact]
         public void Loan_current_portion_stands_with_the_current_liabilities()
@@ -362,7 +362,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        /// <summary>Job 30: the fixed-asset depreciation. A "/mois" rate counts the months from the acquisition
+        /// <summary>The fixed-asset depreciation. A "/mois" rate counts the months from the acquisition
         /// to the end of a period that spans two years (an acquisition in February of the end year gives 2
         /// months, not 14); a rate in years divides the net base when disposals pass acquisitions; the cap
         /// brings the closing accumulated depreciation to the closing cost, disposals' depreciation included.</summary>
@@ -404,7 +404,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        /// <summary>Job 29: the loan calculator works on a copy of the loan, so what is changed in it leaves the
+        /// <summary>The loan calculator works on a copy of the loan, so what is changed in it leaves the
         /// loan's own schedule as it was; 18 months paid yearly makes 2 payments, and the payment is sized for
         /// 2 (it was sized for 1, the whole loan and its interest in the first payment).</summary>
         [Fact]
@@ -424,7 +424,7 @@ namespace ZENBELIO.Tests.Jobs
             Assert.Equal(0, versements.Last().Solde, 2);
         }
 
-        /// <summary>Job 28: a detail inserted with no place, or past the end of the list, goes at the end, and
+        /// <summary>A detail inserted with no place, or past the end of the list, goes at the end, and
         /// the sub-line and the other listeners are told of it as of any insert (nothing was told for no
         /// place, and past the end threw once the detail was already in the list).</summary>
         [Fact]
@@ -448,7 +448,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        /// <summary>Job 28: at the year's rollover a placement with unrealized gains clears its fair value as well
+        /// <summary>At the year's rollover a placement with unrealized gains clears its fair value as well
         /// as its gains, both being the closing year's figures (the fair value stayed).</summary>
         [Fact]
         public void Year_rollover_clears_a_placement_s_fair_value_and_unrealized_gains()

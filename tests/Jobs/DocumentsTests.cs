@@ -21,10 +21,10 @@ using ZENBELIO.Tests.Converter;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 37 to 45 on a new client file of the program's container (built like Program.Main):
+    /// Statements, schedules, notes and letters on a new client file of the program's container (built like Program.Main):
     /// the statements, schedules, notary documents, notes and tax schedules the screens show, and
-    /// the reports' wording. Jobs 46 and 48 are in tests/MissionExamen and tests/Core; the ICCA
-    /// questionnaires (47) open only behind the ICCA licence, their templates are in tests/Documents.
+    /// the reports' wording. The review forms and the licence dialog are in tests/MissionExamen and tests/Core; the ICCA
+    /// questionnaires open only behind the ICCA licence, their templates are in tests/Documents.
     /// </summary>
     public class DocumentsTests
     {
@@ -99,7 +99,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 37, "Afficher toutes les lignes": a business's results statement shows each gain or
+        /// "Afficher toutes les lignes": a business's results statement shows each gain or
         /// loss line once (the farm section 581300 and the business one 775500 carry the same labels).
         /// </summary>
         [Fact]

@@ -26,8 +26,8 @@ using ZENBELIO.UI.Personnes;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 21 to 25 and 80 (client identification and what it picks from the firm profile,
-    /// options) through the program's container, on new client files saved and opened again.
+    /// Client identification, what it picks from the firm profile and its options, through
+    /// the program's container, on new client files saved and opened again.
     /// </summary>
     public class IdentificationTests
     {
@@ -155,7 +155,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        // Job 22: Supprimer hands the owners' list the person (ProprietairesController), who
+        // Supprimer hands the owners' list the person (ProprietairesController), who
         // leaves the shareholders the file saves.
         [Fact]
         public void Shareholder_removed_with_Supprimer_does_not_come_back_with_the_client_file()
@@ -179,7 +179,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        // Job 22: a title made with "+" in the person editor joins the firm's titles and is saved
+        // A title made with "+" in the person editor joins the firm's titles and is saved
         // with the firm's data (a contact's title is read back from them at the next start).
         [Fact]
         public void Title_made_in_the_person_editor_is_saved_with_the_firms_titles()

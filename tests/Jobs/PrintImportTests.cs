@@ -41,7 +41,7 @@ using ZENBELIO.Tests.Converter;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Print jobs 49-63 and 68 on a new client file, through the print managers and factories of
+    /// Printing on a new client file, through the print managers and factories of
     /// the program's container: each task is written into a document as PrintManager does.
     /// </summary>
     public class PrintImportTests
@@ -274,7 +274,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        // Jobs 26 and 59: a supplier's No. TVQ typed in the firm profile is that supplier's (the box
+        // A supplier's No. TVQ typed in the firm profile is that supplier's (the box
         // follows the selected one), is saved with the firm and prints on the labour-cost form
         // (TP-1086) of a client that paid the supplier.
         [Fact]
@@ -333,7 +333,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 68: the TEDF prints; the balance-sheet equation takes the liabilities and the profit
+        /// The TEDF prints; the balance-sheet equation takes the liabilities and the profit
         /// credit-positive (the model's Passif and Avoir sections are PosteInverse).
         /// </summary>
         [Fact]

@@ -22,7 +22,7 @@ using ZENBELIO.Tests.Converter;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Keys and review engagement: F12, F8 and F5 (jobs 4, 27, 72), the review forms' mandate rule
+    /// Keys and review engagement: F12, F8 and F5, the review forms' mandate rule
     /// (46), the ICCA questionnaire documents (47) and licence entry (48).
     /// </summary>
     public class ReviewTests
@@ -44,7 +44,7 @@ namespace ZENBELIO.Tests.Jobs
             return form.PreProcessMessage(ref msg);
         }
 
-        // Jobs 4, 27 and 72: MainFormConfigurator gives F12 (Accueil) and F8 (Chiffrier) to items of
+        // MainFormConfigurator gives F12 (Accueil) and F8 (Chiffrier) to items of
         // the menus' drop-downs once the menus are built, and F5 (Navigation) to a hidden action;
         // a key pressed in the main window runs the item that holds it.
         [Fact]
@@ -96,7 +96,7 @@ namespace ZENBELIO.Tests.Jobs
             return file;
         }
 
-        // Job 46: F5's MSS and MCN open the review forms only on a review or compilation
+        // F5's MSS and MCN open the review forms only on a review or compilation
         // engagement; on a notice to reader the action stays off.
         [Fact]
         public void ReviewFormsOpenOnlyOnReviewAndCompilationEngagements()
@@ -124,7 +124,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Job 47: a questionnaire's menu item reads its document in the client's year folder: a
+        // A questionnaire's menu item reads its document in the client's year folder: a
         // star while it is not written, its name once it is, and a right click deletes it.
         [Fact]
         public void QuestionnaireItemFollowsItsDocumentInTheClientsYearFolder()
@@ -162,7 +162,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Job 48: the licence dialog, shown modally as the ? menu does, closes through Fermer and gives the
+        // The licence dialog, shown modally as the ? menu does, closes through Fermer and gives the
         // other windows back; Fermer keeps the key typed in as icca<year>.lic in the common data folder,
         // where the check reads it; a key that is not the firm's stays refused.
         [Fact]

@@ -31,7 +31,7 @@ namespace ZENBELIO.Tests.Jobs
     {
         private static IClientManager ClientManager => ProgramContainer.Shared.Resolve<IClientManager>();
 
-        // Job 3: Program.sendAppError sends the error through the container's CrashManager to the
+        // Program.sendAppError sends the error through the container's CrashManager to the
         // "www_crash" receiver (here the local stand-in, which logs what it is posted).
         [Fact]
         public void CrashReportIsPostedToTheReceiver()
@@ -52,7 +52,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Job 6: the start page's folder-name box lists the clients of the clients folder and maps
+        // The start page's folder-name box lists the clients of the clients folder and maps
         // a typed folder name to its file, as WorkingFolder does for StartPage.OpenClientFile.
         [Fact]
         public void ClientIsFoundByItsFolderName()
@@ -80,7 +80,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Jobs 5 and 6: a client picked from the start page's "Choisir le nom du dossier" list is
+        // A client picked from the start page's "Choisir le nom du dossier" list is
         // the name the open icon reads, the first one too, which the list keeps selected under the
         // box the page empties once shown.
         [Fact]
@@ -112,7 +112,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Jobs 6 and 77: opening a client or preparing it for support runs behind the status window
+        // Opening a client or preparing it for support runs behind the status window
         // shown over the main window; once the worker hides it, the main window and the start page
         // it owns take input again.
         [Fact]
@@ -133,7 +133,7 @@ namespace ZENBELIO.Tests.Jobs
             }
         }
 
-        // Job 77: "Envoyer le dossier courant" attaches the archive CreateArchive makes: the whole
+        // "Envoyer le dossier courant" attaches the archive CreateArchive makes: the whole
         // data folder under the client's name and the client file at the root.
         [Fact]
         public void ArchiveForSupportHoldsTheDataFolderAndTheClientFile()
@@ -166,7 +166,7 @@ namespace ZENBELIO.Tests.Jobs
             public void Add(NavigationItem item) => Items.Add(item);
         }
 
-        // Job 72: the F5 "Navigation" list holds the codes of the handlers in the order the main form
+        // The F5 "Navigation" list holds the codes of the handlers in the order the main form
         // configurator registers them; FormManager.Navigate gives a code to the first handler that
         // accepts it, which must be the handler that lists it (the chiffrier lines take the rest).
         [Fact]

@@ -90,7 +90,7 @@ namespace ZENBELIO.Tests.Jobs
                 .Where(c => c != null).Select(c => c.DisplayText);
         }
 
-        // Job 37: the Bilan tab, left open while 120100 goes from 15,000 to 16,000 on the worksheet's
+        // The Bilan tab, left open while 120100 goes from 15,000 to 16,000 on the worksheet's
         // tab, shows 16,000 once its tab is clicked again.
         [Fact]
         public void StatementTabFollowsTheTrialBalanceChangedOnAnotherTab()
@@ -118,7 +118,7 @@ namespace ZENBELIO.Tests.Jobs
             });
         }
 
-        // Jobs 71 and 72: a go-to (F5 with a line number, Atteindre of Trouver un montant) started on
+        // A go-to (F5 with a line number, Atteindre of Trouver un montant) started on
         // another tab brings the worksheet's tab up on the line asked for, as ChiffrierView's
         // displayer does: the line first, then the tab.
         [Fact]

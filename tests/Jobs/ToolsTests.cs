@@ -24,8 +24,8 @@ using ZENBELIO.ValueFinder;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 2 (update check), 67 (TEDF declaration), 70 (trial balance import through its screen)
-    /// and 73 (diagnostics), through the program's own classes.
+    /// The update check, the TEDF declaration, the trial balance import through its screen
+    /// and the diagnostics, through the program's own classes.
     /// </summary>
     public class ToolsTests
     {
@@ -51,7 +51,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 2: for a user the activation server lets update, with the updater beside the program,
+        /// For a user the activation server lets update, with the updater beside the program,
         /// a package on the update server newer than the program brings the "Mise à jour" prompt
         /// (answered "Non" here); an older one brings nothing.
         /// </summary>
@@ -115,7 +115,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 67: the TEDF declaration writes the XML of the worksheet's TEDF amounts and, with the
+        /// The TEDF declaration writes the XML of the worksheet's TEDF amounts and, with the
         /// financial statements, their PDF.
         /// </summary>
         [Fact]
@@ -155,7 +155,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 67: in the TEDF wizard's farm questions, with a disaster answered "Oui", checking a
+        /// In the TEDF wizard's farm questions, with a disaster answered "Oui", checking a
         /// cause opens its productions box, and unchecking the only cause checked closes it again.
         /// </summary>
         [Fact]
@@ -186,7 +186,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 70: a SimpleComptable trial balance opened in the import screen, its account mapped to
+        /// A SimpleComptable trial balance opened in the import screen, its account mapped to
         /// a worksheet line and imported, lands in the trial-balance column of that line.
         /// </summary>
         [Fact]
@@ -215,7 +215,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 70: two trial balances whose bank accounts map to the same bank sub-line each keep
+        /// Two trial balances whose bank accounts map to the same bank sub-line each keep
         /// their own amount there when the import is run again.
         /// </summary>
         [Fact]
@@ -245,7 +245,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 70: the mapping screen of a new file's trial balance with the accounts given (lines of
+        /// The mapping screen of a new file's trial balance with the accounts given (lines of
         /// code;description;debit;credit), shown; the work gets the import task and the grid.
         /// </summary>
         private static void WithMappingGrid(string accounts, Action<ImportTask, SourceGrid3.Grid> work)
@@ -269,7 +269,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 70: in the mapping grid, an account's destination typed in an edit started without a
+        /// In the mapping grid, an account's destination typed in an edit started without a
         /// keystroke (F2, or a click on the active cell) maps the line typed, not the line chosen
         /// in the edit before.
         /// </summary>
@@ -295,7 +295,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 70: Enter on an account's destination moves to the next account, up to the last, so
+        /// Enter on an account's destination moves to the next account, up to the last, so
         /// destinations typed one after the other map the accounts in order.
         /// </summary>
         [Fact]
@@ -320,7 +320,7 @@ namespace ZENBELIO.Tests.Jobs
         }
 
         /// <summary>
-        /// Job 73: a new file passes every diagnostic; an asset with nothing against it unbalances
+        /// A new file passes every diagnostic; an asset with nothing against it unbalances
         /// the balance sheet, which the diagnostics report as an error.
         /// </summary>
         [Fact]

@@ -19,7 +19,7 @@ using ZENBELIO.Tests.Converter;
 namespace ZENBELIO.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 21 to 36 (worksheet: firm profile, balancing, automatic entries, lead sheets,
+    /// The worksheet (firm profile, balancing, automatic entries, lead sheets,
     /// linked files) through the program's container, on new client files.
     /// </summary>
     public class WorksheetTests

@@ -28,8 +28,8 @@ using PrintDocument = Commons.Print.Documents.Document;
 namespace ZENBELIO.Tests.MissionExamen
 {
     /// <summary>
-    /// Review-engagement forms (job 46: MSS, MCN built by MissionExamenManager from the templates
-    /// 023 embeds) and the ICCA licence check (job 48).
+    /// Review-engagement forms (MSS, MCN built by MissionExamenManager from the templates
+    /// 023 embeds) and the ICCA licence check.
     /// </summary>
     public class MissionExamenTests
     {

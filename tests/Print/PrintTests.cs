@@ -131,7 +131,7 @@ namespace ZENBELIO.Tests.Print
             return numbers;
         }
 
-        // Jobs 51 to 58: page 3 printed alone, after an uncounted cover page, carries the number it
+        // Page 3 printed alone, after an uncounted cover page, carries the number it
         // has when the whole document prints (the footers show it plus one).
         [Fact]
         public void PageRange_KeepsThePageNumbersOfTheWholePrint()

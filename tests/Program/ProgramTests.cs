@@ -13,7 +13,7 @@ namespace ZENBELIO.Tests.Startup
 {
     public class ProgramTests
     {
-        // Job 5: the recent-client list as RecentClientManager writes RecentClient.xml and reads it
+        // The recent-client list as RecentClientManager writes RecentClient.xml and reads it
         // back: the four most recently opened files, newest first, one entry per file.
         [Fact]
         public void RecentClientsKeepTheFourLatestFilesAcrossASaveAndLoad()

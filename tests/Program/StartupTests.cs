@@ -32,7 +32,7 @@ namespace ZENBELIO.Tests.Startup
             settings["www_upd"] = ((string)settings["www_upd"]).Replace(":8089/", ":" + port + "/");
         }
 
-        // Jobs 1 and 4: Program.Main builds the container, configures the form manager and opens the
+        // Program.Main builds the container, configures the form manager and opens the
         // main window (menus, toolbar) with the start page over it; closing the window ends Main.
         [Fact]
         public void MainOpensTheMainWindowWithItsMenusToolbarAndStartPage()

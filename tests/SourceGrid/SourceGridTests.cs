@@ -97,7 +97,7 @@ namespace ZENBELIO.Tests.SourceGrid
             public string CodeGL => string.Empty;
         }
 
-        /// <summary>Job 70: the trial-balance destination editor (a text box in a panel) keeps the keys
+        /// <summary>The trial-balance destination editor (a text box in a panel) keeps the keys
         /// typed after the first one, and Enter in its text box ends the edit with the line typed.</summary>
         [Fact]
         public void DestinationLineTypedThenEnterIsWrittenToTheCell()
@@ -119,7 +119,7 @@ namespace ZENBELIO.Tests.SourceGrid
             Assert.Equal("100100", new CellContext(_grid, new Position(1, 0)).GetDisplayText());
         }
 
-        /// <summary>Job 27: Ctrl+C and Ctrl+X on a blank cell that has no editor (as a worksheet's
+        /// <summary>Ctrl+C and Ctrl+X on a blank cell that has no editor (as a worksheet's
         /// label cells) leave it as it was: nothing goes to the clipboard and nothing is cleared.</summary>
         [Fact]
         public void CopyAndCutOfABlankCellWithoutEditorLeaveIt()

@@ -67,7 +67,7 @@ namespace ZENBELIO.Tests.Statements
         {
             Solde("330500", -4000);    // solde au début
             Solde("600100", -10000);   // ventes
-            Solde("400050", -2000);    // ventes diverses (job 37: a revenue line of every revenue section is read)
+            Solde("400050", -2000);    // ventes diverses (a revenue line of every revenue section is read)
             Solde("714000", 3000);     // loyer
 
             Assert.Equal(new Montant(9000), Cell(EtatTypes.Resultat, "main", "Benefice net", "Courant"));
@@ -100,7 +100,7 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
-        /// Job 37: a loan renewed at the same balance (10 000 at the start, 5 000 borrowed, 5 000
+        /// A loan renewed at the same balance (10 000 at the start, 5 000 borrowed, 5 000
         /// repaid) shows the 5 000 borrowed and the 5 000 repaid as an outflow (the repayment read
         /// +5 000, so the loan was counted twice in the financing).
         /// </summary>
@@ -120,8 +120,8 @@ namespace ZENBELIO.Tests.Statements
         /// The accounting package prints the statements that are activated (DocumentPrintFactory):
         /// a company with share capital gets its retained earnings, not a partners' capital statement;
         /// sales with no cost of sales, their revenue not printed in the annex (the default option),
-        /// give no revenue annex (jobs 51, 52 printed it with a blank title and no rows), nor a
-        /// partners' income statement (job 53 printed an empty "Établissement du revenu - Associés").
+        /// give no revenue annex (once printed with a blank title and no rows), nor a
+        /// partners' income statement (once printed as an empty "Établissement du revenu - Associés").
         /// </summary>
         [Fact]
         public void CompanyPrintsNoPartnersCapital()
@@ -134,7 +134,7 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
-        /// Jobs 44, 53: a partnership's tax income is split by the partners' shares and the shares
+        /// A partnership's tax income is split by the partners' shares and the shares
         /// add up to it; at 70 / 30 (the ratio 0.7 is kept as a float) the first partner had a
         /// dollar less.
         /// </summary>
@@ -161,7 +161,7 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
-        /// Job 44: a loss on the disposal of leased assets is added back on its own row of the tax
+        /// A loss on the disposal of leased assets is added back on its own row of the tax
         /// summary (each row read the last cash flow adjustment assigned, the rental equipment one).
         /// </summary>
         [Fact]
@@ -174,7 +174,7 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
-        /// Jobs 44, 54: the rental tax summary's net income starts from the rental profit of the
+        /// The rental tax summary's net income starts from the rental profit of the
         /// statements (it was only the additions less the deductions).
         /// </summary>
         [Fact]
@@ -189,7 +189,7 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
-        /// Job 37: the rows the results statement prints carry a French label or none, never
+        /// The rows the results statement prints carry a French label or none, never
         /// their row id: the expenses heading above the expenses, the subtotals unlabelled.
         /// </summary>
         [Fact]
@@ -206,7 +206,7 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
-        /// Jobs 40, 44, 53: a client whose one asset is on 177000 Mobilier de bureau, none on 177900
+        /// A client whose one asset is on 177000 Mobilier de bureau, none on 177900
         /// Logiciels (the capital gain schedule moves the first after the second), opens the
         /// fiscal summary and the income tax note: every cell of them reads.
         /// </summary>
@@ -221,7 +221,7 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
-        /// Jobs 38, 52: the annex's creditors and accrued charges add to the Bilan's "Créditeurs et
+        /// The annex's creditors and accrued charges add to the Bilan's "Créditeurs et
         /// frais courus" (222300 among the creditors, 230100 once, among the accrued charges).
         /// </summary>
         [Fact]
@@ -238,7 +238,7 @@ namespace ZENBELIO.Tests.Statements
         }
 
         /// <summary>
-        /// Job 40: a company's stock on the worksheet's Stocks line (140000) is in the Stocks note,
+        /// A company's stock on the worksheet's Stocks line (140000) is in the Stocks note,
         /// whose total is the Bilan's Stocks.
         /// </summary>
         [Fact]

@@ -117,7 +117,7 @@ namespace ZENBELIO.Tests.Templates
         }
 
         /// <summary>
-        /// Jobs 40, 44, 53: a tax statement's column header and a note's year row have the widths
+        /// A tax statement's column header and a note's year row have the widths
         /// of their amount rows, so Fédéral, Provincial and the years stand over their
         /// amounts (not over the labels or the neighbouring column).
         /// </summary>
@@ -153,7 +153,7 @@ namespace ZENBELIO.Tests.Templates
         }
 
         /// <summary>
-        /// Jobs 44, 53: the partners' income statement repeats its Associe cells once per partner;
+        /// The partners' income statement repeats its Associe cells once per partner;
         /// the header has a cell for each column of the amount rows, so each name stands over that
         /// partner's figures and Total over the total (the names stood one column to the right).
         /// </summary>
