@@ -322,18 +322,18 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 			{
 				if (!(immobilisation is ImmoFiscaleAuto))
 				{
-					Montant a = FNACC(immobilisation);
-					Montant a2 = this.DispositionAvecDisponibleVente(immobilisation.Comptable);
-					Montant value = immobilisation.CoutDisposition;
+					Montant fnacc = FNACC(immobilisation);
+					Montant disposition = this.DispositionAvecDisponibleVente(immobilisation.Comptable);
+					Montant coutDisposition = immobilisation.CoutDisposition;
 					if (immobilisation.CoutAnC == Montant.Zero)
 					{
-						result += ((!(a2 < value)) ? value : a2);
+						result += ((!(disposition < coutDisposition)) ? coutDisposition : disposition);
 						continue;
 					}
-					if (a != Montant.Zero && a < a2)
+					if (fnacc != Montant.Zero && fnacc < disposition)
 					{
-						Montant value2 = immobilisation.CoutAnP + immobilisation.CoutAcquisition;
-						result += ((!(value < value2)) ? value2 : value);
+						Montant coutAnPEtAcquisition = immobilisation.CoutAnP + immobilisation.CoutAcquisition;
+						result += ((!(coutDisposition < coutAnPEtAcquisition)) ? coutAnPEtAcquisition : coutDisposition);
 					}
 				}
 			}
@@ -378,13 +378,13 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
 			{
 				return Montant.Zero;
 			}
-			Montant val = details.Aggregate(Montant.Zero, (Montant m, DetailImmobilisation d) => m + d.Disposition);
-			Montant val2 = details.Aggregate(Montant.Zero, (Montant m, DetailImmobilisation d) => m + d.CoutDisposition);
-			if (!gainSeulement && val < val2)
+			Montant disposition = details.Aggregate(Montant.Zero, (Montant m, DetailImmobilisation d) => m + d.Disposition);
+			Montant coutDisposition = details.Aggregate(Montant.Zero, (Montant m, DetailImmobilisation d) => m + d.CoutDisposition);
+			if (!gainSeulement && disposition < coutDisposition)
 			{
 				return Montant.Zero;
 			}
-			return forDisposition ? val : val2;
+			return forDisposition ? disposition : coutDisposition;
 		}
 	}
 }

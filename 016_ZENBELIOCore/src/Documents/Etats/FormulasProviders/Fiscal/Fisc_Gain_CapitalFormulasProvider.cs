@@ -282,9 +282,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                 {
                     // The gain is total proceeds minus total costs. A negative result is a capital
                     // loss, and the labels of the Gain row read that sign.
-                    Montant x = produitsFed.GetValue<Montant>() - cout.GetValue<Montant>();
+                    Montant gain = produitsFed.GetValue<Montant>() - cout.GetValue<Montant>();
 
-                    return x;
+                    return gain;
                 })));
 
             ICell produitsProv = Etat.GetCell(EtatTypes.Fisc_Gain_Capital, "main.Produits Disposition", "Total", "Provincial");
@@ -293,8 +293,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
             _provider.SetCell<Montant>(@"main.Gain.Provincial", new Value<Montant>(
                 new AppliedValueFormula<Montant>(() =>
                 {
-                    Montant x = produitsProv.GetValue<Montant>() - coutProv.GetValue<Montant>();
-                    return x;
+                    Montant gain = produitsProv.GetValue<Montant>() - coutProv.GetValue<Montant>();
+                    return gain;
                 })));
 
             #endregion Gain en capital/perte
