@@ -63,7 +63,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 // Sums the opening balance across every sub-line of the range. Sub-lines without a
                 // first detail are skipped, and an empty range gives zero.
                 return Chiffrier
-                .GetLignes("287100-287200")
+                .GetLignes(ApportsReportes)
                 .SelectMany(l => l.SousLignes)
                 .Select(sl => (ZENBELIO.Data.Chiffrier.Details.DetailApportReporte)sl.Details.FirstOrDefault())
                 .Where(d => d != null)
@@ -84,7 +84,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
                 // Same rules as the opening balance: sub-lines without a first detail are skipped,
                 // and an empty range gives zero.
                 return Chiffrier
-                .GetLignes("287100-287200")
+                .GetLignes(ApportsReportes)
                 .SelectMany(l => l.SousLignes)
                 .Select(sl => (ZENBELIO.Data.Chiffrier.Details.DetailApportReporte)sl.Details.FirstOrDefault())
                 .Where(d => d != null)
@@ -96,7 +96,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
 
             // Five free-entry rows with a "..." label and zero amounts by default. Changing the
             // range changes how many rows both the subtotal and the visibility rules cover.
-            this.provider.SetRow("Main.Tableau.Section haut.Item", new Items<int>(() => Enumerable.Range(0, 5)));
+            this.provider.SetRow("Main.Tableau.Section haut.Item", new Items<int>(() => Enumerable.Range(0, LignesSectionHaut)));
             this.provider.SetCell("Main.Tableau.Section haut.Item.Libelle", new Value<string>(() => "..."));
             this.provider.SetCell("Main.Tableau.Section haut.Item.Courant", new Value<Montant>(() => Montant.Zero));
             this.provider.SetCell("Main.Tableau.Section haut.Item.Precedent", new Value<Montant>(() => Montant.Zero));
@@ -113,12 +113,12 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires
             this.provider.SetCell("Main.Tableau.Section bas.Dotation.Libelle", new Value<string>(() => "Dotation aux amortissements"));
             // The amortization line comes from account 605600 through the inverse formulas for
             // both years.
-            this.provider.SetCell("Main.Tableau.Section bas.Dotation.Courant", new Value<Montant>(Chiffrier.CourantInverseFormula("605600")));
-            this.provider.SetCell("Main.Tableau.Section bas.Dotation.Precedent", new Value<Montant>(Chiffrier.ComparatifInverseFormula("605600")));
+            this.provider.SetCell("Main.Tableau.Section bas.Dotation.Courant", new Value<Montant>(Chiffrier.CourantInverseFormula(DotationAmortissement)));
+            this.provider.SetCell("Main.Tableau.Section bas.Dotation.Precedent", new Value<Montant>(Chiffrier.ComparatifInverseFormula(DotationAmortissement)));
 
             // Five free-entry rows for the lower section, with the same defaults as the upper
             // ones.
-            this.provider.SetRow("Main.Tableau.Section bas.Item", new Items<int>(() => Enumerable.Range(0, 5)));
+            this.provider.SetRow("Main.Tableau.Section bas.Item", new Items<int>(() => Enumerable.Range(0, LignesSectionBas)));
             this.provider.SetCell("Main.Tableau.Section bas.Item.Libelle", new Value<string>(() => "..."));
             this.provider.SetCell("Main.Tableau.Section bas.Item.Courant", new Value<Montant>(() => Montant.Zero));
             this.provider.SetCell("Main.Tableau.Section bas.Item.Precedent", new Value<Montant>(() => Montant.Zero));
