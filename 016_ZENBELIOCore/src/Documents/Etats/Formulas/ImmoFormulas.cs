@@ -546,13 +546,12 @@ namespace ZENBELIO.Core.Documents.Etats.Formulas
         /// </summary>
         public DetailImmobilisation GetFirstDetail(ISousLigne sl)
         {
-            var details = sl;
-            if (!(details.Details is DetailsImmo))
+            if (!(sl.Details is DetailsImmo))
             {
                 return null;
             }
 
-            var immoDetails = from DetailImmobilisation imo in details.Details
+            var immoDetails = from DetailImmobilisation imo in sl.Details
                               select imo;
 
             if (immoDetails.Count() > 0)
