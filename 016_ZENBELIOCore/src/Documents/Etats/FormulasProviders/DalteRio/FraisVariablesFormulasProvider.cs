@@ -69,7 +69,6 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         /// </summary>
         private const string STABILISATION_REVENUS_COURANT_PRECEDENT = "541400-" + STABILISATION_REVENUS_LIBELLE;
 
-        //Bug 12-02-2013 mantis 1701
         private const string FRAIS_REPRESENTATION_LIBELLE = "543200";
         /// <summary>
         /// Comma list, not a range: only these two lines are merged under a fixed label.
@@ -90,7 +89,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
         /// </summary>
         private const string VARIATION_STOCK_INTRANT_COURANT = "470500-470600";
 
-        // #3462 TPS-CIRI : Exclure les dépenses d'élevage et la paille
+        // TPS-CIRI : Exclure les dépenses d'élevage et la paille
         private const string DEPENSES_ELEVAGE = "511700";
         /// <summary>
         /// In the sorter, the straw line is moved after the breeding-expenses line so the two
@@ -255,7 +254,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                                         Courant = Chiffrier.CourantFormula(ALIMENTS_SUPPLEMENTS_COURANT_PRECEDENT),
                                         Precedent = Chiffrier.ComparatifFormula(ALIMENTS_SUPPLEMENTS_COURANT_PRECEDENT)
                                     })
-                //#3974 : Ajoutées les deux sous-lignes manquantes dans le "Par défaut"
+                //Ajoutées les deux sous-lignes manquantes dans le "Par défaut"
                 .AddSpecialCase(Chiffrier.IsMatchFormula(SEMENCES_ET_PLANTS),
                                 new TroisColonnesFormulas("SEMENCES_ET_PLANTS")
                                     {
@@ -304,7 +303,6 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.DalteRio
                                     Courant = Chiffrier.CourantFormula(STABILISATION_REVENUS_COURANT_PRECEDENT),
                                     Precedent = Chiffrier.ComparatifFormula(STABILISATION_REVENUS_COURANT_PRECEDENT)
                                 })
-                //Bug 12-02-2013 mantis 1701
                     .AddSpecialCase(Chiffrier.IsMatchFormula(FRAIS_REPRESENTATION_COURANT_PRECEDENT),
                                 new TroisColonnesFormulas("FRAIS_REPRESENTATION")
                                 {
