@@ -235,7 +235,7 @@ namespace ZENBELIO.Controls.Chiffrier.Details {
       });
       ICell dcell;
       Grid[index, DeleteColumn] = dcell = new SourceGrid3.Cells.Real.Button() {
-        Image = (System.Drawing.Image)GridsStyle.DeleteImage,
+        Image = GridsStyle.DeleteImage,
         View = SourceGrid3.Cells.Views.Button.Default
       };
       var configurator2 = new ObjectConfigurator<ICell>(baseConfigurator, cell => {

@@ -143,7 +143,7 @@ namespace ZENBELIO.Controls.Chiffrier.Regularisations
             // Typing a line number in the blank row adds a line posted to that item.
             var nouvelle = new SourceGrid3.Cells.Real.Cell { View = GridsStyle.OptionalRowView, Editor = chiffrierItemEditor };
             var nouvelleModel = new DelegateModel<string>(() => "No ligne");
-            nouvelleModel.ValueChanged += (sender, e) => AddLigne(e.Value as string);
+            nouvelleModel.ValueChanged += (sender, e) => AddLigne(e.Value);
             nouvelle.Model.ValueModel = nouvelleModel;
             var enter = new CustomEvents();
             enter.FocusEntered += (sender, e) => chiffrierItemEditor.ChiffrierItems = GetAvailableItems();
