@@ -286,10 +286,10 @@ namespace ZENBELIO.Controls.Chiffrier
             grid.Selection.EnableMultiSelection = false;
             if (grid.Selection is Selection)
             {
-                Selection txtsens = (Selection)grid.Selection;
-                txtsens.Border = RectangleBorder.NoBorder;
-                txtsens.FocusBackColor = SelectionFocusColor;
-                txtsens.BackColor = SelectionColor;
+                Selection selection = (Selection)grid.Selection;
+                selection.Border = RectangleBorder.NoBorder;
+                selection.FocusBackColor = SelectionFocusColor;
+                selection.BackColor = SelectionColor;
             }
         }
 
@@ -301,10 +301,10 @@ namespace ZENBELIO.Controls.Chiffrier
             grid.Selection.EnableMultiSelection = false;
             if (grid.Selection is Selection)
             {
-                Selection txtsens = (Selection)grid.Selection;
-                txtsens.Border = RectangleBorder.NoBorder;
-                txtsens.FocusBackColor = SelectionFocusColor;
-                txtsens.BackColor = SelectionColor;
+                Selection selection = (Selection)grid.Selection;
+                selection.Border = RectangleBorder.NoBorder;
+                selection.FocusBackColor = SelectionFocusColor;
+                selection.BackColor = SelectionColor;
             }
         }
 
