@@ -219,11 +219,11 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
             // On veut recevoir au textbox seulement les NumPad et le key allant de 0 a 9 et le backspace "\b"
             bool validKey = false;
             // On verifie si c'est 0 a 9 ou NumPad 0 a 9
-            if ((int)e.KeyCode >= 48 && (int)e.KeyCode <= 57)
+            if ((int)e.KeyCode >= (int)Keys.D0 && (int)e.KeyCode <= (int)Keys.D9)
             {
                 validKey = true;
             }
-            else if ((int)e.KeyCode >= 96 && (int)e.KeyCode <= 105)
+            else if ((int)e.KeyCode >= (int)Keys.NumPad0 && (int)e.KeyCode <= (int)Keys.NumPad9)
             {
                 // Numeric keypad keys 96 to 105 are shifted down by 48 to become the character
                 // codes of '0' to '9'.
@@ -231,7 +231,7 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
                 validKey = true;
             }
             //On vérifie si c'est backspace
-            if (keyValue == 8)
+            if (keyValue == (int)Keys.Back)
             {
                 validKey = true;
             }
@@ -244,7 +244,7 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
             //Le textbox va devoir gérer le input maintenant donc on va le focusé
             this.Focus();
             //Backspace est une touche spéciale, sendkeys doit le simuler au lieu de le direct ajouté au texte
-            if (e.KeyValue == 8)
+            if (e.KeyValue == (int)Keys.Back)
             {
                 SendKeys.Send("{BS}");
                 // TextLength is read before the simulated backspace is processed, so a length of 1
