@@ -170,7 +170,7 @@ namespace ZENBELIO.Core.Managers
                 importTaskConfigs.Clear();
                 foreach (var task in importTasks)
                 {
-                    importTaskConfigs.Add((ImportTaskConfig)task.Config);
+                    importTaskConfigs.Add(task.Config);
                     task.SaveMapping();
                 }
 
@@ -306,7 +306,7 @@ namespace ZENBELIO.Core.Managers
                 // The task's amounts are subtracted from the worksheet before it leaves the list,
                 // because the ledger-code suffix depends on its index.
                 CleanUpWorkSheet(importTask, true);
-                ImportTaskConfig taskConfig = (ImportTaskConfig)importTask.Config;
+                ImportTaskConfig taskConfig = importTask.Config;
                 taskConfig.TrialBalanceFileName = string.Empty;
                 // Relies on tasks and configs sharing the same index order.
                 importTaskConfigs[importTasks.IndexOf(importTask)] = taskConfig;

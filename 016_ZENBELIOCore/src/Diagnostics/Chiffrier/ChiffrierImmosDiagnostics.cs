@@ -54,7 +54,7 @@ namespace ZENBELIO.Core.Diagnostics.Chiffrier
                 // Accumulated amortization above cost is an error; equal values pass.
                 if (detail.CoutAnC < detail.AmmSoldeAnC)
                 {
-                    results.Add(new DiagnosticResult(Result.Error, GroupName, ((ISousLigne)detail.Parent.SousLigne).NoSousLigneComplet, string.Format(DecriptionCoutSoldeDetailFail, ((ISousLigne)detail.Parent.SousLigne).Libelle, ((ISousLigne)detail.Parent.SousLigne).NoLigne)));
+                    results.Add(new DiagnosticResult(Result.Error, GroupName, detail.Parent.SousLigne.NoSousLigneComplet, string.Format(DecriptionCoutSoldeDetailFail, detail.Parent.SousLigne.Libelle, detail.Parent.SousLigne.NoLigne)));
                 }
             }
         }

@@ -26,9 +26,7 @@ namespace ZENBELIO.Core.Diagnostics.IdentificationClient
              var _entrepriseClient = entrepriseClientManager.EntrepriseClient;
              ZENBELIO.Data.Entreprises.Clients.NatureActivites natureActivite = _entrepriseClient.NatureActivites;
              var entrepireJuridique = _entrepriseClient.EntiteJuridique;
-             // Cast with as: if the client is not an IEntrepriseClient, reading NumerosAgricoles
-             // throws.
-             var numeroDeCompte = (_entrepriseClient as ZENBELIO.Data.Entreprises.Clients.IEntrepriseClient);
+             var numeroDeCompte = _entrepriseClient;
              var typeRapport = _entrepriseClient.Mandat.TypeRapport;
              var fin = entrepriseClientManager.EntrepriseClient.Periodes.Courant.Fin;
 

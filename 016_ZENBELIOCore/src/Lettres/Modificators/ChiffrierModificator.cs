@@ -37,7 +37,7 @@ namespace ZENBELIO.Core.Lettres.Modificators
 			if (ligne == null) return string.Empty;
 
 			// Negative amounts show in parentheses and zero shows as 0.
-			return debit ? ((ILigneChiffrier)ligne).CourantDebit.ToString("{0:#,###.##;(#,###.##);0}") + NonBreakingSpace + "$" : ((ILigneChiffrier)ligne).CourantCredit.ToString("{0:#,###.##;(#,###.##);0}") + NonBreakingSpace + "$";
+			return debit ? ligne.CourantDebit.ToString("{0:#,###.##;(#,###.##);0}") + NonBreakingSpace + "$" : ligne.CourantCredit.ToString("{0:#,###.##;(#,###.##);0}") + NonBreakingSpace + "$";
 		}
 
 		#endregion

@@ -50,7 +50,7 @@ namespace ZENBELIO.Core.Lettres.Variables
             // left empty rather than showing zeros.
             if (chiffrierManager.Chiffrier.Lignes.FirstOrDefault(l => l.NoLigne == "333500") == null) return string.Empty; 
 
-            Montant dividendeCategorieA = ((ZENBELIO.Data.Chiffrier.ILigneChiffrier)chiffrierManager.Chiffrier.Lignes.FirstOrDefault(l => l.NoLigne == "333500")).CourantDebit;
+            Montant dividendeCategorieA = chiffrierManager.Chiffrier.Lignes.FirstOrDefault(l => l.NoLigne == "333500").CourantDebit;
 
             StringBuilder stringListDividenCategorieA = new StringBuilder();
             // Every owner is cast to IActionnaire, so this list expects every owner to be a

@@ -53,7 +53,7 @@ namespace ZENBELIO.Core.Print.Formulaires
                 printer.DrawString(xxxSmalFont, new Point(0, 0), brush, "Réservé FADQ");
                 // The label's measured height plus 1 pixel moves the box below the "Réservé FADQ"
                 // label.
-                printer.Translate(0, (int)(printer.MeasureString("Réservé FADQ", xxxSmalFont, context.Width, 1).Height + 1));
+                printer.Translate(0, printer.MeasureString("Réservé FADQ", xxxSmalFont, context.Width, 1).Height + 1);
                 var bounds = new Rectangle(0, 0, RectangleWidth, RectangleHeight);
                 printer.DrawRectangle(Pens.Black, bounds);
                 // This 2-pixel shift only insets the "N° client" caption. The rectangle has

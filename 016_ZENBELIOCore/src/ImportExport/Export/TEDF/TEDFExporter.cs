@@ -85,18 +85,18 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 			{
 				_Output.AppendLine("\t\t<preparateur>");
 				_Output.AppendLine("\t\t\t<nom-personne>");
-				_Output.Append("\t\t\t\t<prenom>").Append(StringUtils.Truncate(((IPersonne)_Client.ComptableSignataire).Prenom, 15)).AppendLine("</prenom>");
-				_Output.Append("\t\t\t\t<nom-famille>").Append(StringUtils.Truncate(((IPersonne)_Client.ComptableSignataire).Nom, 20)).AppendLine("</nom-famille>");
+				_Output.Append("\t\t\t\t<prenom>").Append(StringUtils.Truncate(_Client.ComptableSignataire.Prenom, 15)).AppendLine("</prenom>");
+				_Output.Append("\t\t\t\t<nom-famille>").Append(StringUtils.Truncate(_Client.ComptableSignataire.Nom, 20)).AppendLine("</nom-famille>");
 				_Output.AppendLine("\t\t\t</nom-personne>");
 				// The first three digits are taken as the area code and the rest as the local
 				// number, so a stored number with fewer than three digits would make Substring
 				// throw.
-				if ((string)((IPersonne)_Client.ComptableSignataire).InformationContact.Telephone != (string)Telephone.Empty)
+				if ((string)_Client.ComptableSignataire.InformationContact.Telephone != (string)Telephone.Empty)
 				{
 					_Output.AppendLine("\t\t\t<no-telephone-ca>");
-					_Output.Append("\t\t\t\t<indicatif-regional-ca>").Append(((IPersonne)_Client.ComptableSignataire).InformationContact.Telephone.GetDigits().Substring(0, 3))
+					_Output.Append("\t\t\t\t<indicatif-regional-ca>").Append(_Client.ComptableSignataire.InformationContact.Telephone.GetDigits().Substring(0, 3))
 						.AppendLine("</indicatif-regional-ca>");
-					_Output.Append("\t\t\t\t<no-local-ca>").Append(((IPersonne)_Client.ComptableSignataire).InformationContact.Telephone.GetDigits().Substring(3))
+					_Output.Append("\t\t\t\t<no-local-ca>").Append(_Client.ComptableSignataire.InformationContact.Telephone.GetDigits().Substring(3))
 						.AppendLine("</no-local-ca>");
 					_Output.AppendLine("\t\t\t</no-telephone-ca>");
 				}

@@ -96,9 +96,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
 
                     foreach (Row row in etat.Rows)
                     {
-                        // Every row is assumed to be a RowElement; any other Row type throws
-                        // InvalidCastException here.
-                        RowModel rowModel = ((RowElement)row).Model;
+                        RowModel rowModel = row.Model;
                         
                         // Section markers are applied only when the model changes between
                         // consecutive rows. The previous model's End and Stop flags are honoured
@@ -122,7 +120,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
 
                         // Hidden rows still drive the model transitions above, so their sections
                         // open and close even when nothing from them is printed.
-                        if (((RowElement)row).IsVisible(VisibleState.PrintVisible))
+                        if (row.IsVisible(VisibleState.PrintVisible))
                         {
                             if (row.HasPageBreakBefore)
                             {

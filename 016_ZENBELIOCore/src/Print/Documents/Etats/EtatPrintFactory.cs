@@ -116,7 +116,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
         {
             // The sequence is lazy, so GetEtat results are produced when the print task runs, not
             // when it is created.
-            IEnumerable<Etat> etats = ((IEnumerable<DocumentEtat>)orderedDocuments).Select(e => e.Etat);
+            IEnumerable<Etat> etats = orderedDocuments.Select(e => e.Etat);
         
 
             return new PrintTask(orderedDocuments.MainDocument.Name, document => BuildDocument(document, etats, orderedDocuments.MainDocument, printOptions));
@@ -144,7 +144,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
         /// </summary>
         IPrintTask IEtatPdfPrintFactory.BuildDocument(OrderedDocuments orderedDocuments, PrintOptions printOptions)
         {
-            IEnumerable<Etat> etats = ((IEnumerable<DocumentEtat>)orderedDocuments).Select(e => e.Etat);
+            IEnumerable<Etat> etats = orderedDocuments.Select(e => e.Etat);
 
             return new PdfPrintTask(orderedDocuments.MainDocument.Name, document => BuildDocument(document, etats, orderedDocuments.MainDocument, printOptions));
         }
@@ -242,7 +242,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
             {
                 // More than four owners in the capital or income état switches the page to
                 // landscape.
-                if (((IEntrepriseClientProvider)_entrepriseClientManager).EntrepriseClient.Proprietaires.GetProprietaires().Count() > 4)
+                if (_entrepriseClientManager.EntrepriseClient.Proprietaires.GetProprietaires().Count() > 4)
                 {
                     return PageLayout.Landscape;
                 }
@@ -258,7 +258,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
         
             // Exercice termine and the note complement are each shown if any one of the états
             // requires them.
-            pageProperties.Header.Add(GetHeader(((IEntrepriseClientProvider)_entrepriseClientManager).EntrepriseClient, documentTitle, 
+            pageProperties.Header.Add(GetHeader(_entrepriseClientManager.EntrepriseClient, documentTitle, 
                 etats.Any(e => e.WithExerciceTermine), 
                 etats.Any(et => et.IsNote)));
         }
@@ -287,7 +287,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
 
             // Only an SA gets the board-of-directors caption and a 20-unit spacer above the
             // signature.
-            if (((IEntrepriseClientProvider)_entrepriseClientManager).EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Capital_Action)
+            if (_entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.Societe_Capital_Action)
             {
                 container.Add(new TextElement("POUR LE CONSEIL D'ADMINISTRATION,", Style.Default.Font));
 

@@ -198,7 +198,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                    widthPadding = 0;
                 }
                 
-                Rectangle rectangle = new Rectangle((int)(visibleCellX + cell.Style.IndentPx), visibleCellY, (int)(cellWidth - cell.Style.IndentPx), width);
+                Rectangle rectangle = new Rectangle((int)(visibleCellX + cell.Style.IndentPx), visibleCellY, cellWidth - cell.Style.IndentPx, width);
                 visibleCellX += cellWidth + this.CellSpacing;
 
                 Rectangle printerRectangle = new Rectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
@@ -527,12 +527,12 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                         if ((cell.Style.Alignement != Alignement.Justify) && ((GetHorizontalAlignement(cell.Style) != StringAlignment.Near) || (this.cellsCount != 1)))
                         {
                             // No justification needed
-                            cellHeight = MeasureStringHeight(this.cellValues[cellNumber], cell.Style.Font, (int)(this.cellWidths[cellNumber] - cell.Style.IndentPx), NormalLineSpacing, context.Printer);
+                            cellHeight = MeasureStringHeight(this.cellValues[cellNumber], cell.Style.Font, this.cellWidths[cellNumber] - cell.Style.IndentPx, NormalLineSpacing, context.Printer);
                         }
                         else
                         {
-                            this.MeasureJustifiedStringHeight(this.cellValues[cellNumber], cell.Style.Font, (int)(this.cellWidths[cellNumber] - cell.Style.IndentPx - 4), NormalLineSpacing, context.Printer);
-                            cellHeight = this.MeasureJustifiedStringHeight(this.cellValues[cellNumber], cell.Style.Font, (int)(this.cellWidths[cellNumber] - cell.Style.IndentPx - 4), NormalLineSpacing, context.Printer);
+                            this.MeasureJustifiedStringHeight(this.cellValues[cellNumber], cell.Style.Font, this.cellWidths[cellNumber] - cell.Style.IndentPx - 4, NormalLineSpacing, context.Printer);
+                            cellHeight = this.MeasureJustifiedStringHeight(this.cellValues[cellNumber], cell.Style.Font, this.cellWidths[cellNumber] - cell.Style.IndentPx - 4, NormalLineSpacing, context.Printer);
                         }
 
                         // A cell is never shorter than the height set in its style, even when its

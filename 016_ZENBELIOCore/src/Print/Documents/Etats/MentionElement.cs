@@ -50,8 +50,8 @@ namespace ZENBELIO.Core.Print.Documents.Etats
             double angleA = Math.Acos((Math.Pow(pageWidth, 2) + Math.Pow(lecn, 2) - Math.Pow(pageHeight, 2)) / (2 * pageWidth * lecn)) * (180 / Math.PI);
             // Together, the two translations add up to pageHeight, moving the origin to the
             // bottom-left corner.
-            printer.Translate(0, (float)(pageHeight - ((PageBase)context.CurrentPage).PageProperties.Margins.Bottom));
-            printer.Translate(0, ((float)((PageBase)context.CurrentPage).PageProperties.Margins.Bottom));
+            printer.Translate(0, (float)(pageHeight - context.CurrentPage.PageProperties.Margins.Bottom));
+            printer.Translate(0, ((float)context.CurrentPage.PageProperties.Margins.Bottom));
             // A negative angle turns the text upward along the diagonal.
             printer.Rotate(-angleA);
 

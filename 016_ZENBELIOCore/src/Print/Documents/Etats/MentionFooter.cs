@@ -38,7 +38,7 @@ namespace ZENBELIO.Core.Print.Documents.Etats
                 // DateTime.Now is read twice, so date and time can straddle midnight in the same
                 // footer.
                 printer.DrawString(new Font(Style.Default.Font.FontFamily, 8), 
-                    new Rectangle(0, 0, context.Width, ((PageBase)context.CurrentPage).PageProperties.Margins.Bottom), 
+                    new Rectangle(0, 0, context.Width, context.CurrentPage.PageProperties.Margins.Bottom), 
                     textBrush, 
                     $"[Imprimé le {ToLongDateStringOrdinal(DateTime.Now)} à {DateTime.Now.ToString("HH:mm")}]", 
                     StringAlignment.Center, 

@@ -41,7 +41,7 @@ namespace ZENBELIO.Core.Print.Documents.Lettres
                 // below it.
                 if (_comptable.Cabinet != null)
                 {
-                    cabinet = ((ZENBELIO.Data.Entreprises.EntrepriseWrapper)_comptable.Cabinet).RaisonSociale + " par";
+                    cabinet = _comptable.Cabinet.RaisonSociale + " par";
                 }
                 // When a professional grouping is set, it is appended after the name, separated by
                 // a comma.

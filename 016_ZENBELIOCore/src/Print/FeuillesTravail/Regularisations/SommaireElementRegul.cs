@@ -119,14 +119,14 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
 
             if (_ligne != null)
             {
-                return ((int)MeasureStringHeight(_ligne.Regularisable.RegulLibelle, _DataFont, width, context.Printer) + LineSpacing);
+                return (MeasureStringHeight(_ligne.Regularisable.RegulLibelle, _DataFont, width, context.Printer) + LineSpacing);
             }
             if (_ligneRegul != null)
             {
-                return ((int)MeasureStringHeight(_ligneRegul.RegulLibelle, _DataFont, width, context.Printer) + LineSpacing);
+                return (MeasureStringHeight(_ligneRegul.RegulLibelle, _DataFont, width, context.Printer) + LineSpacing);
             }
             // Without a line or an adjustment, height is measured on this fixed text.
-            return ((int)MeasureStringHeight("Solde au début", _DataFont, width, context.Printer) + LineSpacing);
+            return (MeasureStringHeight("Solde au début", _DataFont, width, context.Printer) + LineSpacing);
         }
 
         public override void Print(IPrintContext context, IPrinter printer)
@@ -151,7 +151,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
                 CodeGL = _ligneRegul.RegulCodeGL;
             }
             // Row height follows the wrapped label so every column in the row shares it.
-            int height = (int)MeasureStringHeight(libelle, _DataFont, width, context.Printer) + 1;
+            int height = MeasureStringHeight(libelle, _DataFont, width, context.Printer) + 1;
 
             var noLigneRectangle = new Rectangle(_X_NO_LIGNE_ECRITURE, 0, _WIDTH_NO_LIGNE, height);
             // Index is shown counting from 1.

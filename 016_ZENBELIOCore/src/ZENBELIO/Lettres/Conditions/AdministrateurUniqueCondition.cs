@@ -120,7 +120,7 @@ namespace ZENBELIO.Lettres.Conditions
             if (_currentProprietaires == null)
                 return false;
 
-            return ((ISignataires)_currentProprietaires).GetSignataires(
+            return _currentProprietaires.GetSignataires(
                 LettreTypes.AdoptionDalteRio).Count() <= 1;
         }
 
