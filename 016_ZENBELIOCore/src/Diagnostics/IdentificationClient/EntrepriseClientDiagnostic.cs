@@ -26,7 +26,6 @@ namespace ZENBELIO.Core.Diagnostics.IdentificationClient
              var _entrepriseClient = entrepriseClientManager.EntrepriseClient;
              ZENBELIO.Data.Entreprises.Clients.NatureActivites natureActivite = _entrepriseClient.NatureActivites;
              var entrepireJuridique = _entrepriseClient.EntiteJuridique;
-             var numeroDeCompte = _entrepriseClient;
              var typeRapport = _entrepriseClient.Mandat.TypeRapport;
              var fin = entrepriseClientManager.EntrepriseClient.Periodes.Courant.Fin;
 
@@ -35,12 +34,12 @@ namespace ZENBELIO.Core.Diagnostics.IdentificationClient
             if (natureActivite == ZENBELIO.Data.Entreprises.Clients.NatureActivites.Agricole)
             {
                  
-                if (string.IsNullOrEmpty(numeroDeCompte.NumerosAgricoles.NIM))
+                if (string.IsNullOrEmpty(_entrepriseClient.NumerosAgricoles.NIM))
                 {
                     AddError("Le numéro de NIM est manquant.", "ID");
                 }
 
-                if (string.IsNullOrEmpty(numeroDeCompte.NumerosAgricoles.FADQ))
+                if (string.IsNullOrEmpty(_entrepriseClient.NumerosAgricoles.FADQ))
                 {
                     AddError("Le numéro de FADQ est manquant.", "ID");
                 }
