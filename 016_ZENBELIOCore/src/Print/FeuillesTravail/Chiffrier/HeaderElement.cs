@@ -119,8 +119,8 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Chiffrier
                 {
                     var text = LabelsMontant[i];
                     var labelRect = new Rectangle(montantX, currentY, 150, rowHeight);
-                    var debitLabelRect = new Rectangle(montantX, currentY + rowHeight, 75, rowHeight);
-                    var creditLabelRect = new Rectangle(montantX + 75, currentY + rowHeight, 75, rowHeight);
+                    var debitLabelRect = new Rectangle(montantX, currentY + rowHeight, MontantWidth, rowHeight);
+                    var creditLabelRect = new Rectangle(montantX + MontantWidth, currentY + rowHeight, MontantWidth, rowHeight);
                     printer.FillRectangle(Brushes.LightGray, labelRect);
                     printer.FillRectangle(Brushes.LightGray, debitLabelRect);
                     printer.FillRectangle(Brushes.LightGray, creditLabelRect);
@@ -149,8 +149,8 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Chiffrier
             if (Columns[6].IsVisible(_visibilityOptions))
             {
                 // Bilan
-                PrintIfNotZero(printer, _bilanTotal.TotalDebit, new Rectangle(totalX, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _bilanTotal.TotalCredit, new Rectangle(totalX + 75, row1, 75, rowHeight));
+                PrintIfNotZero(printer, _bilanTotal.TotalDebit, new Rectangle(totalX, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _bilanTotal.TotalCredit, new Rectangle(totalX + MontantWidth, row1, MontantWidth, rowHeight));
                 totalX += 153;
             }
             // Opération and Balance de vérification use four rows: the total without withdrawals,
@@ -159,44 +159,44 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Chiffrier
             {
                 // Op
                 PrintIfNotZero(printer, _opTotal.TotalSansPrelevementsDebit, new Rectangle(totalX, row1, 74, rowHeight));
-                PrintIfNotZero(printer, _opTotal.PrelevementsDebit, new Rectangle(totalX, row2, 75, rowHeight));
-                PrintIfNotZero(printer, _opTotal.TotalDebit, new Rectangle(totalX, row3, 75, rowHeight));
-                PrintIfNotZero(printer, _opTotal.TotalDebitDiff, new Rectangle(totalX, row4, 75, rowHeight));
-                PrintIfNotZero(printer, _opTotal.TotalSansPrelevementsCredit, new Rectangle(totalX + 75, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _opTotal.PrelevementsCredit, new Rectangle(totalX + 75, row2, 75, rowHeight));
-                PrintIfNotZero(printer, _opTotal.TotalCredit, new Rectangle(totalX + 75, row3, 75, rowHeight));
-                PrintIfNotZero(printer, _opTotal.TotalCreditDiff, new Rectangle(totalX + 75, row4, 75, rowHeight));
+                PrintIfNotZero(printer, _opTotal.PrelevementsDebit, new Rectangle(totalX, row2, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _opTotal.TotalDebit, new Rectangle(totalX, row3, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _opTotal.TotalDebitDiff, new Rectangle(totalX, row4, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _opTotal.TotalSansPrelevementsCredit, new Rectangle(totalX + MontantWidth, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _opTotal.PrelevementsCredit, new Rectangle(totalX + MontantWidth, row2, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _opTotal.TotalCredit, new Rectangle(totalX + MontantWidth, row3, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _opTotal.TotalCreditDiff, new Rectangle(totalX + MontantWidth, row4, MontantWidth, rowHeight));
                 totalX += 153;
             }
             if (Columns[12].IsVisible(_visibilityOptions))
             {
                 // Balance de vérification
-                PrintIfNotZero(printer, _bvTotal.TotalSansPrelevementsDebit, new Rectangle(totalX, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _bvTotal.PrelevementsDebit, new Rectangle(totalX, row2, 75, rowHeight));
-                PrintIfNotZero(printer, _bvTotal.TotalDebit, new Rectangle(totalX, row3, 75, rowHeight));
-                PrintIfNotZero(printer, _bvTotal.TotalDebitDiff, new Rectangle(totalX, row4, 75, rowHeight));
-                PrintIfNotZero(printer, _bvTotal.TotalSansPrelevementsCredit, new Rectangle(totalX + 75, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _bvTotal.PrelevementsCredit, new Rectangle(totalX + 75, row2, 75, rowHeight));
-                PrintIfNotZero(printer, _bvTotal.TotalCredit, new Rectangle(totalX + 75, row3, 75, rowHeight));
-                PrintIfNotZero(printer, _bvTotal.TotalCreditDiff, new Rectangle(totalX + 75, row4, 75, rowHeight));
+                PrintIfNotZero(printer, _bvTotal.TotalSansPrelevementsDebit, new Rectangle(totalX, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _bvTotal.PrelevementsDebit, new Rectangle(totalX, row2, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _bvTotal.TotalDebit, new Rectangle(totalX, row3, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _bvTotal.TotalDebitDiff, new Rectangle(totalX, row4, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _bvTotal.TotalSansPrelevementsCredit, new Rectangle(totalX + MontantWidth, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _bvTotal.PrelevementsCredit, new Rectangle(totalX + MontantWidth, row2, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _bvTotal.TotalCredit, new Rectangle(totalX + MontantWidth, row3, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _bvTotal.TotalCreditDiff, new Rectangle(totalX + MontantWidth, row4, MontantWidth, rowHeight));
                 totalX += 153;
             }
             if (Columns[15].IsVisible(_visibilityOptions))
             {
                 // Régul
-                PrintIfNotZero(printer, _regulTotal.TotalDebit, new Rectangle(totalX, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _regulTotal.TotalCredit, new Rectangle(totalX + 75, row1, 75, rowHeight));
+                PrintIfNotZero(printer, _regulTotal.TotalDebit, new Rectangle(totalX, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _regulTotal.TotalCredit, new Rectangle(totalX + MontantWidth, row1, MontantWidth, rowHeight));
                 totalX += 153;
             }
             if (Columns[18].IsVisible(_visibilityOptions))
             {
                 // Courant
-                PrintIfNotZero(printer, _courantTotal.BilanDebit, new Rectangle(totalX, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _courantTotal.BilanDebitDiff, new Rectangle(totalX, row2, 75, rowHeight));
-                PrintIfNotZero(printer, _courantTotal.ResultatDebit, new Rectangle(totalX, row4, 75, rowHeight));
-                PrintIfNotZero(printer, _courantTotal.BilanCredit, new Rectangle(totalX + 75, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _courantTotal.BilanCreditDiff, new Rectangle(totalX + 75, row2, 75, rowHeight));
-                PrintIfNotZero(printer, _courantTotal.ResultatCredit, new Rectangle(totalX + 75, row4, 75, rowHeight));
+                PrintIfNotZero(printer, _courantTotal.BilanDebit, new Rectangle(totalX, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _courantTotal.BilanDebitDiff, new Rectangle(totalX, row2, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _courantTotal.ResultatDebit, new Rectangle(totalX, row4, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _courantTotal.BilanCredit, new Rectangle(totalX + MontantWidth, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _courantTotal.BilanCreditDiff, new Rectangle(totalX + MontantWidth, row2, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _courantTotal.ResultatCredit, new Rectangle(totalX + MontantWidth, row4, MontantWidth, rowHeight));
 
                 // In Courant and Comparatif, row3 carries a grey "Résultat" caption. It separates
                 // the balance-sheet figures in rows 1–2 from the result figures in row 4.
@@ -210,12 +210,12 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Chiffrier
             if (Columns[21].IsVisible(_visibilityOptions))
             {
                 // Comparatif
-                PrintIfNotZero(printer, _comparatifTotal.BilanDebit, new Rectangle(totalX, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _comparatifTotal.BilanDebitDiff, new Rectangle(totalX, row2, 75, rowHeight));
-                PrintIfNotZero(printer, _comparatifTotal.ResultatDebit, new Rectangle(totalX, row4, 75, rowHeight));
-                PrintIfNotZero(printer, _comparatifTotal.BilanCredit, new Rectangle(totalX + 75, row1, 75, rowHeight));
-                PrintIfNotZero(printer, _comparatifTotal.BilanCreditDiff, new Rectangle(totalX + 75, row2, 75, rowHeight));
-                PrintIfNotZero(printer, _comparatifTotal.ResultatCredit, new Rectangle(totalX + 75, row4, 75, rowHeight));
+                PrintIfNotZero(printer, _comparatifTotal.BilanDebit, new Rectangle(totalX, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _comparatifTotal.BilanDebitDiff, new Rectangle(totalX, row2, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _comparatifTotal.ResultatDebit, new Rectangle(totalX, row4, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _comparatifTotal.BilanCredit, new Rectangle(totalX + MontantWidth, row1, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _comparatifTotal.BilanCreditDiff, new Rectangle(totalX + MontantWidth, row2, MontantWidth, rowHeight));
+                PrintIfNotZero(printer, _comparatifTotal.ResultatCredit, new Rectangle(totalX + MontantWidth, row4, MontantWidth, rowHeight));
 
                 var resultatRect = new Rectangle(totalX, row3, 150, rowHeight);
                 printer.FillRectangle(Brushes.LightGray, resultatRect);

@@ -134,7 +134,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Emprunts
                             VerticalAlignement = StringAlignment.Center
                         }),
                     new ColumnsElement.Column(
-                        0.20f,
+                        WidthHeaderFieldValue,
                         new TextElement(emprunt.DureeCaption, HeaderFont)
                         {
                             HorizontalAlignement = StringAlignment.Far,
@@ -151,7 +151,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Emprunts
                             VerticalAlignement = StringAlignment.Center
                         }),
                     new ColumnsElement.Column(
-                        0.20f,
+                        WidthHeaderFieldValue,
                         new TextElement(emprunt.Taux.ToString("P3"), HeaderFont)
                         {
                             HorizontalAlignement = StringAlignment.Far,
@@ -167,7 +167,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Emprunts
                             VerticalAlignement = StringAlignment.Center
                         }),
                     new ColumnsElement.Column(
-                        0.20f,
+                        WidthHeaderFieldValue,
                         new TextElement(emprunt.Versement.ToString("C"), HeaderFont)
                         {
                             HorizontalAlignement = StringAlignment.Far,
@@ -186,7 +186,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Emprunts
                             VerticalAlignement = StringAlignment.Center
                         }),
                     new ColumnsElement.Column(
-                        0.20f,
+                        WidthHeaderFieldValue,
                         new TextElement(emprunt.DateEmprunt.ToShortDateString(), HeaderFont)
                         {
                             HorizontalAlignement = StringAlignment.Far,
@@ -202,7 +202,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Emprunts
                             VerticalAlignement = StringAlignment.Center
                         }),
                     new ColumnsElement.Column(
-                        0.20f,
+                        WidthHeaderFieldValue,
                         new TextElement(emprunt.Versements.Last().Date.ToShortDateString(), HeaderFont)
                         {
                             HorizontalAlignement = StringAlignment.Far,

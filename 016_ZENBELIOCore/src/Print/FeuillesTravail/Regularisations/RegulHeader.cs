@@ -138,18 +138,18 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Regularisations
 
             // In summary modes the code titles shift to 0, 70 and 125, which moves them off the
             // entry column offsets. "Codes" spans both code columns above the ZENBELIO and G-L titles.
-            Rectangle headerColONE = new Rectangle(_Sommaire ? 0 : col1, yOffset, headerCol1, MeasureStringHeight(_HEADER_CODES, _DataHeaderFont, context.Printer));
+            Rectangle headerColONE = new Rectangle(_Sommaire ? SommaireElement._X_NO_LIGNE_ECRITURE : col1, yOffset, headerCol1, MeasureStringHeight(_HEADER_CODES, _DataHeaderFont, context.Printer));
             printer.DrawString(_DataHeaderFont, headerColONE, Brushes.Black, _HEADER_CODES, StringAlignment.Center, StringAlignment.Near);
             yOffset += headerColONE.Height;
 
 
-            Rectangle headerColONETWO = new Rectangle(_Sommaire ? 0 : col1, yOffset, headerCol2, MeasureStringHeight(_HEADER_CODE_ZENBELIO, _DataHeaderFont, context.Printer));
+            Rectangle headerColONETWO = new Rectangle(_Sommaire ? SommaireElement._X_NO_LIGNE_ECRITURE : col1, yOffset, headerCol2, MeasureStringHeight(_HEADER_CODE_ZENBELIO, _DataHeaderFont, context.Printer));
             printer.DrawString(_DataHeaderFont, headerColONETWO, Brushes.Black, _HEADER_CODE_ZENBELIO, StringAlignment.Center, StringAlignment.Near);
 
-            Rectangle headerColTWO = new Rectangle(_Sommaire ? 70 : col2, yOffset, headerCol3, MeasureStringHeight(_HEADER_CODE_GL, _DataHeaderFont, context.Printer));
+            Rectangle headerColTWO = new Rectangle(_Sommaire ? SommaireElement._X_GL_LIGNE_ECRITURE : col2, yOffset, headerCol3, MeasureStringHeight(_HEADER_CODE_GL, _DataHeaderFont, context.Printer));
             printer.DrawString(_DataHeaderFont, headerColTWO, Brushes.Black, _HEADER_CODE_GL, StringAlignment.Center, StringAlignment.Near);
 
-            Rectangle headerColThree = new Rectangle(_Sommaire ? 125 : col3, yOffset, context.Width - headerCol5 - headerCol6, MeasureStringHeight(_HEADER_DESCRIPTION, _DataHeaderFont, context.Printer));
+            Rectangle headerColThree = new Rectangle(_Sommaire ? SommaireElement._X_LIB_LIGNE_ECRITURE : col3, yOffset, context.Width - headerCol5 - headerCol6, MeasureStringHeight(_HEADER_DESCRIPTION, _DataHeaderFont, context.Printer));
             printer.DrawString(_DataHeaderFont, headerColThree, Brushes.Black, _HEADER_DESCRIPTION);
             Rectangle headerColFOUR = new Rectangle(context.Width - headerCol5 - headerCol6, yOffset, headerCol5, MeasureStringHeight(_HEADER_DEBIT, _DataHeaderFont, context.Printer));
             printer.DrawString(_DataHeaderFont, headerColFOUR, Brushes.Black, _HEADER_DEBIT, StringAlignment.Center, StringAlignment.Near);

@@ -25,11 +25,11 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
       {
          // The empty first cell sits above the description column of the detail rows.
          headerRow.Add(new DataCellElement());
-         headerRow.Add(new DataCellElement("Débit", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement("Crédit", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement("Débit", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement("Crédit", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
          headerRow.Add(new DataCellElement("Taux intérêt", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement("Montant autorisé", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement("Date de renouvellement", Font8Bold, 85, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement("Montant autorisé", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement("Date de renouvellement", Font8Bold, WidthDate, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
          headerRow.Add(new DataCellElement("Garantie", Font8Bold, WidthText, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
       }
 
@@ -66,9 +66,9 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
          {
             CellSpacing = CellSpacing,
             RowSpacing = RowSpacing
-         }.Adding(new DataCellElement()).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.Debit)), Font8, 75, StringAlignment.Far, TotalBorders)).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.Credit)), Font8, 75, StringAlignment.Far, TotalBorders)).Adding(new DataCellElement(string.Empty, Font8, 75, StringAlignment.Far, TotalBorders))
-            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.MontantAutorise)), Font8, 75, StringAlignment.Far, TotalBorders))
-            .Adding(new DataCellElement(string.Empty, Font8, 85, StringAlignment.Center, ElementBorders.DefaultNoneAllSides))
+         }.Adding(new DataCellElement()).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.Debit)), Font8, WidthMontant, StringAlignment.Far, TotalBorders)).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.Credit)), Font8, WidthMontant, StringAlignment.Far, TotalBorders)).Adding(new DataCellElement(string.Empty, Font8, 75, StringAlignment.Far, TotalBorders))
+            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.MontantAutorise)), Font8, WidthMontant, StringAlignment.Far, TotalBorders))
+            .Adding(new DataCellElement(string.Empty, Font8, WidthDate, StringAlignment.Center, ElementBorders.DefaultNoneAllSides))
             .Adding(new DataCellElement(string.Empty, Font8, WidthText, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
       }
 
@@ -85,11 +85,11 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             // A detail without its own description falls back to the sub-line label, so every row
             // still has a caption.
             item.Add(new DataCellElement(string.IsNullOrEmpty(detail.Description) ? list.Sousligne.Libelle : detail.Description, Font8));
-            item.Add(new DataCellElement(MontantToString(detail.Debit), Font8, 75, StringAlignment.Far));
-            item.Add(new DataCellElement(MontantToString(detail.Credit), Font8, 75, StringAlignment.Far));
+            item.Add(new DataCellElement(MontantToString(detail.Debit), Font8, WidthMontant, StringAlignment.Far));
+            item.Add(new DataCellElement(MontantToString(detail.Credit), Font8, WidthMontant, StringAlignment.Far));
             item.Add(new DataCellElement(detail.TauxInteret, Font8, 75, StringAlignment.Far));
-            item.Add(new DataCellElement(MontantToString(detail.MontantAutorise), Font8, 75, StringAlignment.Far));
-            item.Add(new DataCellElement(detail.DateRenouvellement.ToShortDateString(), Font8, 85, StringAlignment.Center));
+            item.Add(new DataCellElement(MontantToString(detail.MontantAutorise), Font8, WidthMontant, StringAlignment.Far));
+            item.Add(new DataCellElement(detail.DateRenouvellement.ToShortDateString(), Font8, WidthDate, StringAlignment.Center));
             item.Add(new DataCellElement(detail.Garantie, Font8, WidthText));
             list2.Add(item);
          }

@@ -55,18 +55,18 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
          header.Add(new DataCellElement());
          // The opening and closing balance labels embed the current period's start and end dates,
          // with a line break so the date prints on its own line.
-         header.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Debut.ToShortDateString()}", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         header.Add(new DataCellElement("Nouveaux emprunts", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         header.Add(new DataCellElement("Capital remboursé", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         header.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Fin.ToShortDateString()}", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Debut.ToShortDateString()}", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement("Nouveaux emprunts", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement("Capital remboursé", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Fin.ToShortDateString()}", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
          // The five forecast columns are labelled with the calendar years following the period
          // end; for a period ending 2023-06-30 they read 2024 through 2028. They line up with
          // CapitalPortionCT1 through CapitalPortionCT5 in that order.
-         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(1).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(2).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(3).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(4).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(5).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(1).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(2).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(3).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(4).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         header.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(5).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
          list.Add(header);
          return list;
       }
@@ -74,15 +74,15 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
       protected override void FillHeaderRow(DataRowElement headerRow, IEntrepriseClient entreprise)
       {
          headerRow.Add(new DataCellElement());
-         headerRow.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Debut.ToShortDateString()}", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement("Nouveaux emprunts", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement("Capital remboursé", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Fin.ToShortDateString()}", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(1).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(2).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(3).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(4).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(5).Year.ToString(), Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Debut.ToShortDateString()}", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement("Nouveaux emprunts", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement("Capital remboursé", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Fin.ToShortDateString()}", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(1).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(2).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(3).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(4).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+         headerRow.Add(new DataCellElement(entreprise.Periodes.Courant.Fin.AddYears(5).Year.ToString(), Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
       }
 
       /// <summary>
@@ -95,13 +95,13 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
          {
             CellSpacing = CellSpacing,
             RowSpacing = RowSpacing
-         }.Adding(new DataCellElement()).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.SoldeAnP)), Font8Bold, 75, StringAlignment.Far, TotalBorders)).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.NewEmprunt)), Font8Bold, 75, StringAlignment.Far, TotalBorders)).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalRembourse)), Font8Bold, 75, StringAlignment.Far, TotalBorders))
-            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.SoldeAnC)), Font8Bold, 75, StringAlignment.Far, TotalBorders))
-            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT1)), Font8Bold, 75, StringAlignment.Far, TotalBorders))
-            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT2)), Font8Bold, 75, StringAlignment.Far, TotalBorders))
-            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT3)), Font8Bold, 75, StringAlignment.Far, TotalBorders))
-            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT4)), Font8Bold, 75, StringAlignment.Far, TotalBorders))
-            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT5)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
+         }.Adding(new DataCellElement()).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.SoldeAnP)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders)).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.NewEmprunt)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders)).Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalRembourse)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders))
+            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.SoldeAnC)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders))
+            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT1)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders))
+            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT2)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders))
+            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT3)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders))
+            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT4)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders))
+            .Adding(new DataCellElement(MontantToString(list.Aggregate(ZENBELIO.Data.Types.Montant.Zero, (a, b) => a + b.CapitalPortionCT5)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
       }
 
       public IEnumerable<DataRowElement> ListToContent(DetteLongTermeDetailList list)
@@ -115,15 +115,15 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             {
                CellSpacing = CellSpacing,
                RowSpacing = RowSpacing
-            }.Adding(new DataCellElement(list.Sousligne.Libelle, Font8)).Adding(new DataCellElement(MontantToString(detail.SoldeAnP), Font8, 75, StringAlignment.Far))
-               .Adding(new DataCellElement(MontantToString(detail.NewEmprunt), Font8, 75, StringAlignment.Far))
-               .Adding(new DataCellElement(MontantToString(detail.CapitalRembourse), Font8, 75, StringAlignment.Far))
-               .Adding(new DataCellElement(MontantToString(detail.SoldeAnC), Font8, 75, StringAlignment.Far))
-               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT1), Font8, 75, StringAlignment.Far))
-               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT2), Font8, 75, StringAlignment.Far))
-               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT3), Font8, 75, StringAlignment.Far))
-               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT4), Font8, 75, StringAlignment.Far))
-               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT5), Font8, 75, StringAlignment.Far));
+            }.Adding(new DataCellElement(list.Sousligne.Libelle, Font8)).Adding(new DataCellElement(MontantToString(detail.SoldeAnP), Font8, WidthMontant, StringAlignment.Far))
+               .Adding(new DataCellElement(MontantToString(detail.NewEmprunt), Font8, WidthMontant, StringAlignment.Far))
+               .Adding(new DataCellElement(MontantToString(detail.CapitalRembourse), Font8, WidthMontant, StringAlignment.Far))
+               .Adding(new DataCellElement(MontantToString(detail.SoldeAnC), Font8, WidthMontant, StringAlignment.Far))
+               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT1), Font8, WidthMontant, StringAlignment.Far))
+               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT2), Font8, WidthMontant, StringAlignment.Far))
+               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT3), Font8, WidthMontant, StringAlignment.Far))
+               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT4), Font8, WidthMontant, StringAlignment.Far))
+               .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT5), Font8, WidthMontant, StringAlignment.Far));
             list2.Add(item);
          }
          return list2;

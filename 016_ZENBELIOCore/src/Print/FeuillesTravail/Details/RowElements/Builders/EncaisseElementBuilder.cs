@@ -44,10 +44,10 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             // The empty first cell lines up with the description column of the detail rows; the
             // header must keep the same five-cell order as the detail and total rows.
             headerRow.Add(new DataCellElement());
-            headerRow.Add(new DataCellElement("Débit", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            headerRow.Add(new DataCellElement("Crédit", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            headerRow.Add(new DataCellElement("Dépôts en circulation", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            headerRow.Add(new DataCellElement("Chèques en circulation", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            headerRow.Add(new DataCellElement("Débit", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            headerRow.Add(new DataCellElement("Crédit", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            headerRow.Add(new DataCellElement("Dépôts en circulation", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            headerRow.Add(new DataCellElement("Chèques en circulation", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
         }
 
         public DataRowElement ListToContent(IEnumerable<EncaisseDetailList> list)
@@ -58,10 +58,10 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             allRow.Add(new DataCellElement());
             // Each total starts from Montant.Zero, so an empty input yields a totals row of zeros
             // rather than failing.
-            allRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (a, b) => a + b.Debit)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            allRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (a, b) => a + b.Credit)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            allRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (a, b) => a + b.DepotsCirculation)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            allRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (a, b) => a + b.ChequesCirculation)), Font8Bold, 75, StringAlignment.Far, TotalBorders));            
+            allRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (a, b) => a + b.Debit)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            allRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (a, b) => a + b.Credit)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            allRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (a, b) => a + b.DepotsCirculation)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            allRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (a, b) => a + b.ChequesCirculation)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));            
             return allRow;
         }
 
@@ -77,12 +77,12 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
                 // An entry with no description (null or empty) falls back to the sub-line's label,
                 // so the first column is never blank.
                 detailRow.Add(new DataCellElement(string.IsNullOrEmpty(detail.Description) ? list.Sousligne.Libelle : detail.Description, Font8, null, StringAlignment.Near, ElementBorders.DefaultSingleThinAllSides));
-                detailRow.Add(new DataCellElement(MontantToString(detail.Debit), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                detailRow.Add(new DataCellElement(MontantToString(detail.Credit), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                detailRow.Add(new DataCellElement(MontantToString(detail.Debit), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                detailRow.Add(new DataCellElement(MontantToString(detail.Credit), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
                 // Only DetailCirculation entries carry deposit and cheque amounts; every other
                 // detail prints zero in these two columns so each row still has five cells.
-                detailRow.Add(new DataCellElement(MontantToString(detail is DetailCirculation ? ((DetailCirculation)detail).Depots : Montant.Zero), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                detailRow.Add(new DataCellElement(MontantToString(detail is DetailCirculation ? ((DetailCirculation)detail).Cheques : Montant.Zero), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                detailRow.Add(new DataCellElement(MontantToString(detail is DetailCirculation ? ((DetailCirculation)detail).Depots : Montant.Zero), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                detailRow.Add(new DataCellElement(MontantToString(detail is DetailCirculation ? ((DetailCirculation)detail).Cheques : Montant.Zero), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
                 detailRows.Add(detailRow);
             }
             return detailRows;

@@ -96,19 +96,19 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
 
             // Column dates come from the current period, start and end. The line break keeps each
             // header within 75 wide.
-            bottomRow.Add(new DataCellElement($"Coût au \r\n{entreprise.Periodes.Courant.Debut.ToShortDateString()}", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            bottomRow.Add(new DataCellElement("Acquisition", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            bottomRow.Add(new DataCellElement("Disposition", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            bottomRow.Add(new DataCellElement($"Coût au \r\n{entreprise.Periodes.Courant.Fin.ToShortDateString()}", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement($"Coût au \r\n{entreprise.Periodes.Courant.Debut.ToShortDateString()}", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement("Acquisition", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement("Disposition", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement($"Coût au \r\n{entreprise.Periodes.Courant.Fin.ToShortDateString()}", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
 
-            bottomRow.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Debut.ToShortDateString()}", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            bottomRow.Add(new DataCellElement("Dépense", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            bottomRow.Add(new DataCellElement("Disposition", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            bottomRow.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Fin.ToShortDateString()}", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Debut.ToShortDateString()}", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement("Dépense", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement("Disposition", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement($"Solde au \r\n{entreprise.Periodes.Courant.Fin.ToShortDateString()}", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
 
-            bottomRow.Add(new DataCellElement("VNC", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            bottomRow.Add(new DataCellElement("Disposition", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
-            bottomRow.Add(new DataCellElement("Perte (gain)", Font8Bold, 75, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement("VNC", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement("Disposition", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
+            bottomRow.Add(new DataCellElement("Perte (gain)", Font8Bold, WidthMontant, StringAlignment.Center, ElementBorders.DefaultSingleThinAllSides));
             list.Add(bottomRow);
 
             return list;
@@ -131,21 +131,21 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             DataRowElement listRow = new DataRowElement { CellSpacing = CellSpacing, RowSpacing = RowSpacing };
 
             listRow.Add(new DataCellElement());
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.CoutAnP)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.CoutAcquisition)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.CoutDisposition)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.CoutAnC)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.CoutAnP)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.CoutAcquisition)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.CoutDisposition)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.CoutAnC)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
 
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.AmmSoldeAnP)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.AmmDepense)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.AmmDisposition)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.AmmSoldeAnC)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.AmmSoldeAnP)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.AmmDepense)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.AmmDisposition)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.AmmSoldeAnC)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
 
             // Net book value is computed as closing cost minus closing depreciation for each list
             // before summing. The per-list VNC property is not used here.
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + (b.CoutAnC - b.AmmSoldeAnC))), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.Disposition)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
-            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.PerteGain)), Font8Bold, 75, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + (b.CoutAnC - b.AmmSoldeAnC))), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.Disposition)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
+            listRow.Add(new DataCellElement(MontantToString(list.Aggregate(Montant.Zero, (Montant a, ImmoDetailList b) => a + b.PerteGain)), Font8Bold, WidthMontant, StringAlignment.Far, TotalBorders));
 
             return listRow;
         }
@@ -163,19 +163,19 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             // A null width lets the label cell take whatever space the fixed-width amount columns
             // leave.
             listRow.Add(new DataCellElement($"{list.Sousligne.Libelle} ({list.Taux})", f, null, StringAlignment.Near, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.CoutAnP), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.CoutAcquisition), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.CoutDisposition), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.CoutAnC), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.CoutAnP), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.CoutAcquisition), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.CoutDisposition), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.CoutAnC), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
 
-            listRow.Add(new DataCellElement(MontantToString(list.AmmSoldeAnP), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.AmmDepense), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.AmmDisposition), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.AmmSoldeAnC), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.AmmSoldeAnP), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.AmmDepense), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.AmmDisposition), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.AmmSoldeAnC), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
 
-            listRow.Add(new DataCellElement(MontantToString(list.VNC), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.Disposition), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-            listRow.Add(new DataCellElement(MontantToString(list.PerteGain), f, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.VNC), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.Disposition), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+            listRow.Add(new DataCellElement(MontantToString(list.PerteGain), f, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
 
             return listRow;
         }
@@ -193,21 +193,21 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
                 DataRowElement listRow = new DataRowElement { CellSpacing = CellSpacing, RowSpacing = RowSpacing };
 
                 listRow.Add(new DataCellElement(item.Description, Font8, null, StringAlignment.Near, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.CoutAnP), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.CoutAcquisition), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.CoutDisposition), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.CoutAnC), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.CoutAnP), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.CoutAcquisition), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.CoutDisposition), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.CoutAnC), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
 
-                listRow.Add(new DataCellElement(MontantToString(item.AmmSoldeAnP), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.AmmDepense), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.AmmDisposition), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.AmmSoldeAnC), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.AmmSoldeAnP), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.AmmDepense), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.AmmDisposition), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.AmmSoldeAnC), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
 
                 // Net book value per asset, derived as closing cost minus closing accumulated
                 // depreciation. For example, 8 000 - 3 000 gives 5 000.
-                listRow.Add(new DataCellElement(MontantToString(item.CoutAnC - item.AmmSoldeAnC), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.Disposition), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
-                listRow.Add(new DataCellElement(MontantToString(item.PerteGain), Font8, 75, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.CoutAnC - item.AmmSoldeAnC), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.Disposition), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
+                listRow.Add(new DataCellElement(MontantToString(item.PerteGain), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultSingleThinAllSides));
 
                 listRows.Add(listRow);
             }
@@ -241,28 +241,28 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
 
             DataRowElement firstRow = new DataRowElement { CellSpacing = CellSpacing, RowSpacing = RowSpacing };
             firstRow.Add(new DataCellElement("VNC au début", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
-            firstRow.Add(new DataCellElement(MontantToString(coutAnP), Font8, 75, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
+            firstRow.Add(new DataCellElement(MontantToString(coutAnP), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
             firstRow.Add(new DataCellElement("Solde au bilan", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
-            firstRow.Add(new DataCellElement(MontantToString(coutAnC), Font8, 75, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
+            firstRow.Add(new DataCellElement(MontantToString(coutAnC), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
             firstRow.Add(new DataCellElement(string.Empty, Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
 
             DataRowElement secondRow = new DataRowElement { CellSpacing = CellSpacing, RowSpacing = RowSpacing };
             secondRow.Add(new DataCellElement("Acquisition", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
-            secondRow.Add(new DataCellElement(MontantToString(coutAcquisition), Font8, 75, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
+            secondRow.Add(new DataCellElement(MontantToString(coutAcquisition), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
             secondRow.Add(new DataCellElement("VNC à la fin", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
-            secondRow.Add(new DataCellElement(MontantToString(coutAnC), Font8, 75, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
+            secondRow.Add(new DataCellElement(MontantToString(coutAnC), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
             secondRow.Add(new DataCellElement(string.Empty, Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
 
             DataRowElement thirdRow = new DataRowElement { CellSpacing = CellSpacing, RowSpacing = RowSpacing };
             thirdRow.Add(new DataCellElement("Amortissement", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
-            thirdRow.Add(new DataCellElement(MontantToString(amm), Font8, 75, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
+            thirdRow.Add(new DataCellElement(MontantToString(amm), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
             thirdRow.Add(new DataCellElement("Différence", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
-            thirdRow.Add(new DataCellElement((coutAnC - (coutAnP + coutAcquisition - amm - coutDisposition)).ToString(), Font8, 75, StringAlignment.Far, TotalBorders));
+            thirdRow.Add(new DataCellElement((coutAnC - (coutAnP + coutAcquisition - amm - coutDisposition)).ToString(), Font8, WidthMontant, StringAlignment.Far, TotalBorders));
             thirdRow.Add(new DataCellElement(string.Empty, Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
 
             DataRowElement fourthRow = new DataRowElement { CellSpacing = CellSpacing, RowSpacing = RowSpacing };
             fourthRow.Add(new DataCellElement("Disposition", Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
-            fourthRow.Add(new DataCellElement(MontantToString(coutDisposition), Font8, 75, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
+            fourthRow.Add(new DataCellElement(MontantToString(coutDisposition), Font8, WidthMontant, StringAlignment.Far, ElementBorders.DefaultNoneAllSides));
             fourthRow.Add(new DataCellElement(string.Empty, Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
 
             DataRowElement fifthRow = new DataRowElement { CellSpacing = CellSpacing, RowSpacing = RowSpacing };
@@ -271,7 +271,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             // expense - net disposals. For example, 10 000 + 2 000 - 1 500 - 500 gives 10 000.
             // Each term comes from the aggregates above, so it can be read against the closing
             // figure printed beside it.
-            fifthRow.Add(new DataCellElement(MontantToString(coutAnP + coutAcquisition - amm - coutDisposition), Font8, 75, StringAlignment.Far, TotalBorders));
+            fifthRow.Add(new DataCellElement(MontantToString(coutAnP + coutAcquisition - amm - coutDisposition), Font8, WidthMontant, StringAlignment.Far, TotalBorders));
             fifthRow.Add(new DataCellElement(string.Empty, Font8, 150, StringAlignment.Near, ElementBorders.DefaultNoneAllSides));
 
             return new DataRowElement[] { txtRow, firstRow, secondRow, thirdRow, fourthRow, fifthRow };
