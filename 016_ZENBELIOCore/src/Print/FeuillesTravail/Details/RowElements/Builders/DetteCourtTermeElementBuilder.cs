@@ -37,9 +37,9 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
       {
          // Sub-lines with no details are skipped, so an empty selection or one with only empty
          // sub-lines yields an empty list.
-         IEnumerable<ILigne> enumerable = new ListeLignes(selection).GetMatchingLignes(chiffrier);
+         IEnumerable<ILigne> lignes = new ListeLignes(selection).GetMatchingLignes(chiffrier);
          List<DetteCourtTermeDetailList> list = new List<DetteCourtTermeDetailList>();
-         foreach (ILigne item in enumerable)
+         foreach (ILigne item in lignes)
          {
             foreach (ISousLigne sousLigne in item.SousLignes)
             {
@@ -47,8 +47,8 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
                {
                   // Cast assumes every detail of a matching sub-line is a DetailDetteCourtTerme;
                   // any other detail type throws when the sequence is enumerated.
-                  DetteCourtTermeDetailList item2 = new DetteCourtTermeDetailList(sousLigne, sousLigne.Details.Cast<DetailDetteCourtTerme>());
-                  list.Add(item2);
+                  DetteCourtTermeDetailList detailList = new DetteCourtTermeDetailList(sousLigne, sousLigne.Details.Cast<DetailDetteCourtTerme>());
+                  list.Add(detailList);
                }
             }
          }
@@ -74,7 +74,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
 
       public IEnumerable<DataRowElement> ListToContent(DetteCourtTermeDetailList list)
       {
-         List<DataRowElement> list2 = new List<DataRowElement>();
+         List<DataRowElement> detailRows = new List<DataRowElement>();
          foreach (DetailDetteCourtTerme detail in list.Details)
          {
             var item = new DataRowElement
@@ -91,9 +91,9 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
             item.Add(new DataCellElement(MontantToString(detail.MontantAutorise), Font8, WidthMontant, StringAlignment.Far));
             item.Add(new DataCellElement(detail.DateRenouvellement.ToShortDateString(), Font8, WidthDate, StringAlignment.Center));
             item.Add(new DataCellElement(detail.Garantie, Font8, WidthText));
-            list2.Add(item);
+            detailRows.Add(item);
          }
-         return list2;
+         return detailRows;
       }
    }
 }

@@ -19,9 +19,9 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
 
       public IEnumerable<DetteLongTermeDetailList> GetDetteLists(IChiffrier chiffrier, string selection)
       {
-         IEnumerable<ILigne> enumerable = new ListeLignes(selection).GetMatchingLignes(chiffrier);
+         IEnumerable<ILigne> lignes = new ListeLignes(selection).GetMatchingLignes(chiffrier);
          List<DetteLongTermeDetailList> list = new List<DetteLongTermeDetailList>();
-         foreach (ILigne item in enumerable)
+         foreach (ILigne item in lignes)
          {
             foreach (ISousLigne sousLigne in item.SousLignes)
             {
@@ -32,8 +32,8 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
                {
                   // Cast assumes every detail of such a sub-line is a DetailDetteLongTerme; any
                   // other type throws when enumerated.
-                  DetteLongTermeDetailList item2 = new DetteLongTermeDetailList(sousLigne, sousLigne.Details.Cast<DetailDetteLongTerme>());
-                  list.Add(item2);
+                  DetteLongTermeDetailList detailList = new DetteLongTermeDetailList(sousLigne, sousLigne.Details.Cast<DetailDetteLongTerme>());
+                  list.Add(detailList);
                }
             }
          }
@@ -106,7 +106,7 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
 
       public IEnumerable<DataRowElement> ListToContent(DetteLongTermeDetailList list)
       {
-         List<DataRowElement> list2 = new List<DataRowElement>();
+         List<DataRowElement> detailRows = new List<DataRowElement>();
          foreach (DetailDetteLongTerme detail in list.Details)
          {
             // Each detail row is labelled with the sub-line label only, so several details of one
@@ -124,9 +124,9 @@ namespace ZENBELIO.Core.Print.FeuillesTravail.Details.RowElements.Builders
                .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT3), Font8, WidthMontant, StringAlignment.Far))
                .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT4), Font8, WidthMontant, StringAlignment.Far))
                .Adding(new DataCellElement(MontantToString(detail.CapitalPortionCT5), Font8, WidthMontant, StringAlignment.Far));
-            list2.Add(item);
+            detailRows.Add(item);
          }
-         return list2;
+         return detailRows;
       }
    }
 }
