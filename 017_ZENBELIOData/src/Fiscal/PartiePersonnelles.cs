@@ -22,16 +22,16 @@ namespace ZENBELIO.Data.Fiscal
             this.types = new Dictionary<PartieType, PartiePersonnelle>();
 
             // Défini la grosseur standard de la liste
-            this.types.Add(PartieType.AssuranceGenerale, new PartiePersonnelle(PartieType.AssuranceGenerale) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.AssuranceVie, new PartiePersonnelle(PartieType.AssuranceVie) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.Automobile, new PartiePersonnelle(PartieType.Automobile) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.Camion, new PartiePersonnelle(PartieType.Camion) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.Consommation, new PartiePersonnelle(PartieType.Consommation) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.Electricite, new PartiePersonnelle(PartieType.Electricite) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.Interets, new PartiePersonnelle(PartieType.Interets) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.Taxes, new PartiePersonnelle(PartieType.Taxes) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.Telephone, new PartiePersonnelle(PartieType.Telephone) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
-            this.types.Add(PartieType.VehiculeMoteurLocation, new PartiePersonnelle(PartieType.VehiculeMoteurLocation) { Pourcentage = (Types.Pourcentage)0, Montant = (Types.Montant)0f });
+            this.types.Add(PartieType.AssuranceGenerale, new PartiePersonnelle(PartieType.AssuranceGenerale) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.AssuranceVie, new PartiePersonnelle(PartieType.AssuranceVie) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.Automobile, new PartiePersonnelle(PartieType.Automobile) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.Camion, new PartiePersonnelle(PartieType.Camion) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.Consommation, new PartiePersonnelle(PartieType.Consommation) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.Electricite, new PartiePersonnelle(PartieType.Electricite) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.Interets, new PartiePersonnelle(PartieType.Interets) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.Taxes, new PartiePersonnelle(PartieType.Taxes) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.Telephone, new PartiePersonnelle(PartieType.Telephone) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
+            this.types.Add(PartieType.VehiculeMoteurLocation, new PartiePersonnelle(PartieType.VehiculeMoteurLocation) { Pourcentage = Types.Pourcentage.Zero, Montant = Types.Montant.Zero });
         }
         /// <summary>
         /// Accesseur par indexeur.

@@ -43,7 +43,7 @@ namespace ZENBELIO.Data.Personnes
 		{
 			// The field is set directly so no PourcentagePartsChanged event fires during
 			// construction.
-			pourcentageParts = (Pourcentage) 0f;
+			pourcentageParts = Pourcentage.Zero;
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace ZENBELIO.Data.Personnes
 		/// <param name="personne">Personne associée à l'actionnaire.</param>
 		public Actionnaire(IPersonne personne) : base(personne)
 		{
-			pourcentageParts = (Pourcentage) 0f;
+			pourcentageParts = Pourcentage.Zero;
 		}
 
 		/// <summary>

@@ -97,8 +97,8 @@ namespace ZENBELIO.Data.Personnes
 			// The NAS field is set directly, but the percentages go through their setters and
 			// raise events during construction.
 			_NAS = NAS.Empty;
-			PourcentageRetraits = (Pourcentage)0f;
-			PourcentageParts = (Pourcentage)0f;
+			PourcentageRetraits = Pourcentage.Zero;
+			PourcentageParts = Pourcentage.Zero;
 		}
 
 		/// <summary>
@@ -108,8 +108,8 @@ namespace ZENBELIO.Data.Personnes
 		public Associe(IPersonne _personne) : base(_personne)
 		{
 			_NAS = NAS.Empty;
-			PourcentageRetraits = (Pourcentage)0f;
-			PourcentageParts = (Pourcentage)0f;
+			PourcentageRetraits = Pourcentage.Zero;
+			PourcentageParts = Pourcentage.Zero;
 		}
 
 		/// <summary>
