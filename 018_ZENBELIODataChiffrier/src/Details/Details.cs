@@ -139,7 +139,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
     {
       lock (this)
       {
-        IDetail detail = (IDetail)this.CreateInstance();
+        IDetail detail = this.CreateInstance();
         this.Add(detail);
         return detail;
       }
@@ -149,7 +149,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
     {
       lock (this)
       {
-        IDetail detail = (IDetail)this.CreateInstance();
+        IDetail detail = this.CreateInstance();
         detail.Description = description;
         this.Add(detail);
         return detail;
