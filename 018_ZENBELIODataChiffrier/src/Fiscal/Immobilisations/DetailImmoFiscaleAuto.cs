@@ -27,21 +27,21 @@ namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
         protected override Montant GetCoutAnP()
         {
             if (Categorie.PNA)
-                return Math.Min(base.GetCoutAnP().Value, 30000);
+                return Math.Min(base.GetCoutAnP().Value, ImmoFiscaleAuto.PNA_TRIGGER);
             return base.GetCoutAnP();
         }
 
         protected override Montant GetCoutAcquisition()
         {
             if (Categorie.PNA)
-                return Math.Min(base.GetCoutAcquisition().Value, 30000);
+                return Math.Min(base.GetCoutAcquisition().Value, ImmoFiscaleAuto.PNA_TRIGGER);
             return base.GetCoutAcquisition();
         }
 
         protected override Montant GetCoutAnC()
         {
             if (Categorie.PNA)
-                return Math.Min(base.GetCoutAnC().Value, 30000);
+                return Math.Min(base.GetCoutAnC().Value, ImmoFiscaleAuto.PNA_TRIGGER);
             return base.GetCoutAnC();
         }
 
@@ -52,36 +52,36 @@ namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
         protected override Montant GetCoutDisposition()
         {
             if (Categorie.PNA)
-                return Math.Min(_Detail.CoutDisposition.Value, 30000);
+                return Math.Min(_Detail.CoutDisposition.Value, ImmoFiscaleAuto.PNA_TRIGGER);
             return base.GetCoutDisposition();
         }
 
         protected override Montant GetCoutDispositionPNA()
         {
             // At or below 30000 nothing is split off, and the base value is used.
-            if (Categorie.PNA && _Detail.CoutDisposition > 30000)
-                return _Detail.CoutDisposition.Value - 30000;
+            if (Categorie.PNA && _Detail.CoutDisposition > ImmoFiscaleAuto.PNA_TRIGGER)
+                return _Detail.CoutDisposition.Value - ImmoFiscaleAuto.PNA_TRIGGER;
             return base.GetCoutDispositionPNA();
         }
 
         protected override Montant GetCoutAnPPNA()
         {
-            if (Categorie.PNA && _Detail.CoutAnP > 30000)
-                return _Detail.CoutAnP - 30000;
+            if (Categorie.PNA && _Detail.CoutAnP > ImmoFiscaleAuto.PNA_TRIGGER)
+                return _Detail.CoutAnP - ImmoFiscaleAuto.PNA_TRIGGER;
             return base.GetCoutAnPPNA();
         }
 
         protected override Montant GetCoutAcquisitionPNA()
         {
-            if (Categorie.PNA && _Detail.CoutAcquisition > 30000)
-                return _Detail.CoutAcquisition - 30000;
+            if (Categorie.PNA && _Detail.CoutAcquisition > ImmoFiscaleAuto.PNA_TRIGGER)
+                return _Detail.CoutAcquisition - ImmoFiscaleAuto.PNA_TRIGGER;
             return base.GetCoutAcquisitionPNA();
         }
 
         protected override Montant GetCoutAnCPNA()
         {
-            if (Categorie.PNA && _Detail.CoutAnC > 30000)
-                return _Detail.CoutAnC - 30000;
+            if (Categorie.PNA && _Detail.CoutAnC > ImmoFiscaleAuto.PNA_TRIGGER)
+                return _Detail.CoutAnC - ImmoFiscaleAuto.PNA_TRIGGER;
             return base.GetCoutAnCPNA();
         }
 

@@ -22,22 +22,22 @@ namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
 
         protected override Montant GetCoutAnP()
         {
-            return base.GetCoutAnP() * 0.75;
+            return base.GetCoutAnP() * ImmoFiscalePNA.PA_RATIO;
         }
 
         protected override Montant GetCoutAcquisition()
         {
-            return base.GetCoutAcquisition() * 0.75;
+            return base.GetCoutAcquisition() * ImmoFiscalePNA.PA_RATIO;
         }
 
         protected override Montant GetCoutAjustement()
         {
-            return base.GetCoutAjustement() * 0.75;
+            return base.GetCoutAjustement() * ImmoFiscalePNA.PA_RATIO;
         }
 
         protected override Montant GetCoutDisposition()
         {
-            return base.GetCoutDisposition() * 0.75;
+            return base.GetCoutDisposition() * ImmoFiscalePNA.PA_RATIO;
         }
 
         /// <summary>
@@ -47,27 +47,27 @@ namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
         protected override Montant GetCoutAnC()
         {
             return _CoutAnC ?? Details.DetailImmobilisation.CalculateCoutFin(base.GetCoutAnP() + base.GetCoutAjustement(),
-                base.GetCoutAcquisition(), base.GetCoutDisposition())*0.75;
+                base.GetCoutAcquisition(), base.GetCoutDisposition())*ImmoFiscalePNA.PA_RATIO;
         }
 
         protected override Montant GetCoutAnPPNA()
         {
-            return base.GetCoutAnP()*0.25;
+            return base.GetCoutAnP()*ImmoFiscalePNA.PNA_RATIO;
         }
 
         protected override Montant GetCoutAcquisitionPNA()
         {
-            return base.GetCoutAcquisition() * 0.25;
+            return base.GetCoutAcquisition() * ImmoFiscalePNA.PNA_RATIO;
         }
 
         protected override Montant GetCoutAjustementPNA()
         {
-            return base.GetCoutAjustement() * 0.25;
+            return base.GetCoutAjustement() * ImmoFiscalePNA.PNA_RATIO;
         }
 
         protected override Montant GetCoutDispositionPNA()
         {
-            return base.GetCoutDisposition() * 0.25;
+            return base.GetCoutDisposition() * ImmoFiscalePNA.PNA_RATIO;
         }
 
         protected override Montant GetCoutAnCPNA()
@@ -75,7 +75,7 @@ namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
             // A stored _CoutAnC is the deductible part's own closing cost (GetCoutAnC returns it
             // unscaled), so the PNA part stays 25% of the computed closing cost.
             return Details.DetailImmobilisation.CalculateCoutFin(base.GetCoutAnP() + base.GetCoutAjustement(),
-                base.GetCoutAcquisition(), base.GetCoutDisposition())*0.25;
+                base.GetCoutAcquisition(), base.GetCoutDisposition())*ImmoFiscalePNA.PNA_RATIO;
         }
     }
     
