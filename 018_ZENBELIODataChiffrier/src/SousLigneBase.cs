@@ -989,8 +989,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected virtual Montant FormulaBilanDebit()
         {
-            //correction en fonction du bug 2359 - 
-            //D590 Bilan comptabilité de bilan à 0$ l'an prochain
+            //Bilan comptabilité de bilan à 0$ l'an prochain
             //retourne comparatifDebit quand on est en comptabilite de bilan
             //et que les lignes ne sont pas a zero
 
@@ -1004,8 +1003,7 @@ namespace ZENBELIO.Data.Chiffrier
 
         protected virtual Montant FormulaBilanCredit()
         {
-            //correction en fonction du bug 2359 - 
-            //D590 Bilan comptabilité de bilan à 0$ l'an prochain
+            //Bilan comptabilité de bilan à 0$ l'an prochain
             //retourne comparatifCredit quand on est en comptabilite de bilan
             //et que les lignes ne sont pas a zero
 
