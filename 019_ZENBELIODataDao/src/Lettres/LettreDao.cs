@@ -86,7 +86,7 @@ namespace ZENBELIO.Data.Dao.Lettres
                 {
                     while (reader.Read())
                     {
-                        paragraphes.Add(((Object)reader["paragrapheId"]).Cast<String>(), ((Object)reader["activated"]).Cast<Boolean>());
+                        paragraphes.Add(reader["paragrapheId"].Cast<String>(), reader["activated"].Cast<Boolean>());
                     }
                 }
             }
@@ -103,7 +103,7 @@ namespace ZENBELIO.Data.Dao.Lettres
                         {
                             // Square brackets are stored and restored as parentheses, so a text
                             // with '[' comes back with '(' and the conversion is one way.
-                            parts.Add(new KeyValuePair<String, String>(((Object)reader["paragrapheId"]).Cast<String>(), ((Object)reader["paragraphePartId"]).Cast<String>()), ((Object)reader["value"]).Cast<String>().Replace("[", "(").Replace("]", ")"));
+                            parts.Add(new KeyValuePair<String, String>(reader["paragrapheId"].Cast<String>(), reader["paragraphePartId"].Cast<String>()), reader["value"].Cast<String>().Replace("[", "(").Replace("]", ")"));
                         }
                     }
                 }
