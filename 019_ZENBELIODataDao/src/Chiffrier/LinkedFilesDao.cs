@@ -113,12 +113,12 @@ namespace ZENBELIO.Data.Dao.Chiffrier
                     var record = resultSet.CreateRecord();
 
                     // Écriture des infos de Lignes/Sous-Lignes
-                    foreach (var i1 in linkedFilesUInt)
+                    foreach (var kvp in linkedFilesUInt)
                     {
-                        foreach (var i2 in i1.Value)
+                        foreach (var filePath in kvp.Value)
                         {
-                            record.SetValue(0, i1.Key);
-                            record.SetString(1, i2);
+                            record.SetValue(0, kvp.Key);
+                            record.SetString(1, filePath);
                             resultSet.Insert(record);
                         }
                     }
