@@ -444,7 +444,6 @@ namespace ZENBELIO.Core.Managers
                             }
 
                             importationTarget.CodeGL = LedgerBookCode;
-                            // TechRef #3683
                             if (importationTarget.IsBalanceVerificationDebitManual())
                             {
                                 importationTarget.DeleteBalanceVerificationDebit();
