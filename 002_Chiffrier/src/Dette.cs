@@ -96,7 +96,7 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round(Taux == 0 ? Montant / NbrMois : Montant * (Taux / 1200) / d, 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
@@ -109,7 +109,7 @@ namespace Chiffrier
 				// PmtCalc minus the unrounded interest, also rounded, so interet + capital can
 				// differ from PmtCalc by one cent. With the 10000 / 6 / 12 example, the first row
 				// is interest 50.00, capital 810.66, balance 9189.34.
-				VersementPmt.Add(new Versement(CurrentDate, Math.Round((double)(soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), (double)Taux));
+				VersementPmt.Add(new Versement(CurrentDate, Math.Round(soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), Taux));
 				// When the computed capital is larger than what is left, the row is cut down to
 				// the exact remaining balance with solde 0. This brings soldecalc to exactly 0 and
 				// ends the loop, so the schedule length comes from the balance rather than from
@@ -150,13 +150,13 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round(Taux == 0 ? Montant / NbrMois : Montant * (Taux / 1200) / d, 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
 			CurrentDate = CurrentDate.AddMonths(1);
 			while (soldecalc > 0) {
-				VersementPmt.Add(new Versement(CurrentDate, Math.Round((double)(soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), (double)Taux));
+				VersementPmt.Add(new Versement(CurrentDate, Math.Round(soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), Taux));
 				if (soldecalc - VersementPmt[VersementPmt.Count - 1].capital<0) {
 					VersementPmt[VersementPmt.Count - 1].capital=soldecalc;
 					VersementPmt[VersementPmt.Count - 1].solde=0;
@@ -187,13 +187,13 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round(Taux == 0 ? Montant / NbrMois : Montant * (Taux / 1200) / d, 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
 			CurrentDate = CurrentDate.AddMonths(1);
 			while (soldecalc > 0) {
-				VersementPmt.Add(new Versement(CurrentDate, Math.Round((double)(soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), (double)Taux));
+				VersementPmt.Add(new Versement(CurrentDate, Math.Round(soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), Taux));
 				if (soldecalc - VersementPmt[VersementPmt.Count - 1].capital<0) {
 					VersementPmt[VersementPmt.Count - 1].capital=soldecalc;
 					VersementPmt[VersementPmt.Count - 1].solde=0;
@@ -224,13 +224,13 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round(Taux == 0 ? Montant / NbrMois : Montant * (Taux / 1200) / d, 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
 			CurrentDate = CurrentDate.AddMonths(1);
 			while (soldecalc > 0) {
-				VersementPmt.Add(new Versement(CurrentDate, Math.Round((double)(soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), (double)Taux));
+				VersementPmt.Add(new Versement(CurrentDate, Math.Round(soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), Taux));
 				if (soldecalc - VersementPmt[VersementPmt.Count - 1].capital<0) {
 					VersementPmt[VersementPmt.Count - 1].capital=soldecalc;
 					VersementPmt[VersementPmt.Count - 1].solde=0;
@@ -261,13 +261,13 @@ namespace Chiffrier
 			double tx = (1 + Taux / (1200));
 			double d = 1 / (Math.Pow(tx, (double)NbrMois));
 			d = (1 - d);
-			double PmtCalc = Math.Round((double)(Taux == 0 ? (double)Montant / NbrMois : (double)Montant * (Taux / 1200) / d), 2, MidpointRounding.AwayFromZero);
+			double PmtCalc = Math.Round(Taux == 0 ? Montant / NbrMois : Montant * (Taux / 1200) / d, 2, MidpointRounding.AwayFromZero);
 			DateTime CurrentDate = new DateTime(DateDebut.Ticks);
 			List<Versement> VersementPmt = new List<Versement>();
 			double soldecalc = Montant;
 			CurrentDate = CurrentDate.AddMonths(1);
 			while (soldecalc > 0) {
-				VersementPmt.Add(new Versement(CurrentDate, Math.Round((double)(soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round((double)(PmtCalc - soldecalc * (Taux / 1200)), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), (double)Taux));
+				VersementPmt.Add(new Versement(CurrentDate, Math.Round(soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), Math.Round(soldecalc - Math.Round(PmtCalc - soldecalc * (Taux / 1200), 2, MidpointRounding.AwayFromZero), 2, MidpointRounding.AwayFromZero), Taux));
 				if (soldecalc - VersementPmt[VersementPmt.Count - 1].capital<0) {
 					VersementPmt[VersementPmt.Count - 1].capital=soldecalc;
 					VersementPmt[VersementPmt.Count - 1].solde=0;
