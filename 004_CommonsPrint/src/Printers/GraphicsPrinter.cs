@@ -112,7 +112,7 @@ namespace Commons.Print.Printers
                 SizeF strSize =
                     this.MeasureStringF(text.TrimEnd(Space[0]), font, layoutRectangle.Width, 1);
                 double width = Math.Round(strSize.Width);
-                double height2 = Math.Round(strSize.Height);
+                double textHeight = Math.Round(strSize.Height);
                 switch (horizontalAlignment)
                 {
                     case StringAlignment.Center:
@@ -134,12 +134,12 @@ namespace Commons.Print.Printers
                     switch (verticalAlignement)
                     {
                         case StringAlignment.Center:
-                            this.graphics.TranslateTransform(0, (float)(int)((layoutRectangle.Height - height2) / 2));
+                            this.graphics.TranslateTransform(0, (float)(int)((layoutRectangle.Height - textHeight) / 2));
                             break;
                         case StringAlignment.Near:
                             break;
                         case StringAlignment.Far:
-                            this.graphics.TranslateTransform(0, (float)(int)(layoutRectangle.Height - height2));
+                            this.graphics.TranslateTransform(0, (float)(int)(layoutRectangle.Height - textHeight));
                             break;
                     }
                 }
@@ -226,9 +226,9 @@ namespace Commons.Print.Printers
 
             graphics = newGraphics;
 
-            var size2 = TextUtils.MeasureString(text, font, width, graphics);
+            var measuredSize = TextUtils.MeasureString(text, font, width, graphics);
 
-            var height = size2.Height * dpiRatio;
+            var height = measuredSize.Height * dpiRatio;
             newGraphics.Dispose();
             bitmap.Dispose();
 

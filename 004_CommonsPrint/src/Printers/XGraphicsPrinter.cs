@@ -310,12 +310,12 @@ namespace Commons.Print.Printers
                 string word = words[i];
                 if (word == Environment.NewLine)
                 {
-                    var rightFormat2 = new PdfSharp.Drawing.XStringFormat
+                    var topLeftFormat = new PdfSharp.Drawing.XStringFormat
                     {
                         Alignment = PdfSharp.Drawing.XStringAlignment.Near,
                         LineAlignment = PdfSharp.Drawing.XLineAlignment.Near
                     };
-                    graphics.DrawString(string.Join(Space, buffer).Trim(), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), r.X, r.Y, rightFormat2);
+                    graphics.DrawString(string.Join(Space, buffer).Trim(), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), r.X, r.Y, topLeftFormat);
                     buffer.Clear();
                     r.Y += lineHeight;
                     r.X = rectangle.Left;
@@ -335,17 +335,17 @@ namespace Commons.Print.Printers
                         // to share between the gaps.
                         float wordWidths = MeasureStringF(string.Join("", buffer), convertedFont, int.MaxValue, lineSpacing).Width;
                         float slack = (rectangle.Width - wordWidths) / count;
-                        string text2 = "";
+                        string drawnText = "";
                         var startingX = r.X;
 
                         for (int j = 0; j < buffer.Count - 1; j++)
                         {
-                            text2 += buffer[j].Word.Trim();
+                            drawnText += buffer[j].Word.Trim();
                             graphics.DrawString(buffer[j].Word.Trim(), GdiAdapter.ToXFont(convertedFont), GdiAdapter.ToXBrush(brush), GdiAdapter.ToXRect(r), centeredFormat);
 
                             // Each word's x is the start plus the width of the words drawn so far
                             // plus one gap after each of them.
-                            r.X = startingX + MeasureStringF(text2.Trim(), convertedFont, int.MaxValue, lineSpacing).Width + ((j + 1) * slack);
+                            r.X = startingX + MeasureStringF(drawnText.Trim(), convertedFont, int.MaxValue, lineSpacing).Width + ((j + 1) * slack);
                         }
 
                         var newR = new RectangleF(new PointF(rectangle.X, r.Y), new SizeF(rectangle.Width, lineHeight));
