@@ -232,9 +232,7 @@ namespace Commons.Print.Printers
             newGraphics.Dispose();
             bitmap.Dispose();
 
-            SizeF size3 = new SizeF(tempWidth, height);
-
-            return size3;
+            return new SizeF(tempWidth, height);
         }
 
         public Size MeasureString(string text, Font font, int width, float lineSpacing)
