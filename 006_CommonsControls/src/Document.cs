@@ -37,7 +37,7 @@ namespace Commons.Controls
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public Control Content => content as Control;
+        public Control Content => content;
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Size PageSize
