@@ -66,7 +66,7 @@ namespace ZENBELIO.Documents.Etats
                 IEnumerable<object> values = Cells.Where(c => c.Value != null).Select(c => c.Value);
                 // Folding starts from default(T); for example, summing child values 2 and 3 as int
                 // gives 0+2+3 = 5.
-                value = values.Aggregate(default(T), (o1, o2) => aggregator((T)o1, (T)o2));
+                value = values.Aggregate(default(T), (o1, o2) => aggregator(o1, (T)o2));
                 isValueDirty = false;
             }
             return (T)value;
