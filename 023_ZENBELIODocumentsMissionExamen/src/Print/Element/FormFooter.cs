@@ -68,7 +68,7 @@ namespace ZENBELIO.Documents.MissionExamen.Print.Element
 
                 // Moves the origin so the section box ends on the right edge and sits just above
                 // the bottom of the margin area.
-                printer.Translate(context.Width - firstRowBox.Width, ((PageBase)context.CurrentPage.MasterPage).PageProperties.Margins.Bottom - rowHeight);
+                printer.Translate(context.Width - firstRowBox.Width, context.CurrentPage.MasterPage.PageProperties.Margins.Bottom - rowHeight);
 
                 printer.DrawRectangle(pen, firstRowBox);
                 printer.DrawString(TitreSmall, firstRowBox, brush, SectionText, StringAlignment.Near, StringAlignment.Near);
