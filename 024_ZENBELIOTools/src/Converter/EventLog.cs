@@ -98,7 +98,7 @@ namespace ZENBELIO.Tools.Converter
             var clone = new EventLog();
             foreach (var log in eventLogs)
             {
-                clone.Add((EventLogEntry)log.Clone());
+                clone.Add(log.Clone());
 
             }
             return clone;

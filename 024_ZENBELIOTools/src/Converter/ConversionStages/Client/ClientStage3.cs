@@ -262,19 +262,19 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client {
                             IDetail detail = sousLigne.Details.CreateDetail();
 
                             if (detail is DetailCirculation) {
-                                ChiffrierConverter.Fill((DetailCirculation)detail, ligneOld, (Ligne.Details)detailOld);
+                                ChiffrierConverter.Fill((DetailCirculation)detail, ligneOld, detailOld);
                             }
                             else if (detail is DetailActions) {
-                                ChiffrierConverter.Fill((DetailActions)detail, ligneOld, (Ligne.Details)detailOld);
+                                ChiffrierConverter.Fill((DetailActions)detail, ligneOld, detailOld);
                                 // A shares detail takes only the first old detail row; the rest
                                 // are ignored.
                                 break;
                             }
                             else if (detail is DetailDetteCourtTerme) {
-                                ChiffrierConverter.Fill((DetailDetteCourtTerme)detail, ligneOld, (Ligne.Details)detailOld);
+                                ChiffrierConverter.Fill((DetailDetteCourtTerme)detail, ligneOld, detailOld);
                             }
                             else if (detail is DetailDefault) {
-                                ChiffrierConverter.Fill((DetailDefault)detail, ligneOld, (Ligne.Details)detailOld);
+                                ChiffrierConverter.Fill((DetailDefault)detail, ligneOld, detailOld);
                             } else if (detail != null) {
                                 // When the line's detail kind cannot take a plain detail, the
                                 // created detail is removed and its amounts are added to the
