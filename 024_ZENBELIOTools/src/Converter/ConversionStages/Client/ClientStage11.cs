@@ -57,20 +57,18 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 
                 if (string.IsNullOrEmpty(compteClient.Institution)) continue;
 
-                var compteBancaire = compteClient;
                 // Matching is by exact name; an institution missing from institutionsOld leaves
                 // the account without an institution.
-                global::Client.InstitutionsFinancieres.Institution institution = institutionsOld.FirstOrDefault(i => i.Name == compteBancaire.Institution);
+                global::Client.InstitutionsFinancieres.Institution institution = institutionsOld.FirstOrDefault(i => i.Name == compteClient.Institution);
                 if (institution == null) continue;
 
                 compte.Institution = InstitutionFinanciereBuilder.GetInstitution(_commonDataManager.Cabinet, institution);
 
                 if (string.IsNullOrEmpty(compteClient.Conseiller)) continue;
 
-                var compteBancaire1 = compteClient;
                 // The advisor is looked up only inside the institution just matched, so an advisor
                 // name from another institution is not found.
-                global::Client.InstitutionsFinancieres.Conseiller conseiller = institution.Conseillers.FirstOrDefault(c => c.Name == compteBancaire1.Conseiller);
+                global::Client.InstitutionsFinancieres.Conseiller conseiller = institution.Conseillers.FirstOrDefault(c => c.Name == compteClient.Conseiller);
                 if (conseiller == null) continue;
 
                 compte.Conseiller = ConseillerBuilder.GetConseiller(compte.Institution, conseiller);

@@ -318,10 +318,9 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client {
             // Second pass. Each asset purchase row whose second work line is set fills the
             // accumulated-amortization sub-line that the first pass created on the mapped new
             // line.
-            foreach (var immoOldCArr in immobilisationsFedAchat.SelectMany(a => a.Value)) {
-                var immoOldC = immoOldCArr;
-                if (immoOldCArr.NoLigneTravail2 != 0) {
-                    var mapping = chiffrierMapping.GetMapping(noLigneAffiches[immoOldCArr.NoLigneTravail2]);
+            foreach (var immoOldC in immobilisationsFedAchat.SelectMany(a => a.Value)) {
+                if (immoOldC.NoLigneTravail2 != 0) {
+                    var mapping = chiffrierMapping.GetMapping(noLigneAffiches[immoOldC.NoLigneTravail2]);
                     if (chiffrier.Lignes.Contains(mapping.NoLigne)) {
                         ILigne ligneNew = chiffrier.Lignes[mapping.NoLigne];
 

@@ -38,15 +38,14 @@ namespace ZENBELIO.Tools.Converter.ConversionStages.Client
 			// in the old order.
 			foreach (int noOrdre in clientOld.chiffrier.flux.OrdreNotes.Reverse())
 			{
-				var currentNoOrdre = noOrdre;
-				DocumentEtat noteOld = this._notesOrderManager.OrderedNotes.FirstOrDefault((d) => d.Document == etatMapping.getEtat(currentNoOrdre, this._entrepriseClientManager.EntrepriseClient));
+				DocumentEtat noteOld = this._notesOrderManager.OrderedNotes.FirstOrDefault((d) => d.Document == etatMapping.getEtat(noOrdre, this._entrepriseClientManager.EntrepriseClient));
 				// A note with no match comes back as a default DocumentEtat and is skipped.
 				if (noteOld.Document == null && noteOld.Etat == null)
 					continue;
 
 				// Note 3 first moves the accounting framework change impact note to the front, so
 				// it ends up right after note 3.
-				if (currentNoOrdre == 3) // 3 Changements au référentiel comptable
+				if (noOrdre == 3) // 3 Changements au référentiel comptable
 				{
 					DocumentEtat note_CRC = this._notesOrderManager.OrderedNotes.FirstOrDefault((d) => d.Document == Notes.NC_Impact_Changement_Referentiel_Comptable);
 					this._notesOrderManager.OrderedNotes.MoveFirst(note_CRC);
