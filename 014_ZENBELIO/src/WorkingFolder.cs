@@ -49,10 +49,10 @@ namespace ZENBELIO
             if (!VerifyFileName(clientFileName))
                 return string.Empty;
 
-            string filePath1 = string.Format("{0}{1}", Path.Combine(this.configManager.Config.AppPaths[AppPaths.Clients], clientFileName), (object)this.clientManager.FileExtension);
+            string filePath1 = string.Format("{0}{1}", Path.Combine(this.configManager.Config.AppPaths[AppPaths.Clients], clientFileName), this.clientManager.FileExtension);
             // The suffix is characters three and four of the year string, the last two of a
             // four-digit year. A shorter string makes Substring throw.
-            string filePath2 = string.Format("{0}.g{1}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.Clients], clientFileName), (object)this.activeYearProvider.LastYear.Substring(2, 2));
+            string filePath2 = string.Format("{0}.g{1}", Path.Combine(this.configManager.Config.AppPaths[AppPaths.Clients], clientFileName), this.activeYearProvider.LastYear.Substring(2, 2));
 
             if (File.Exists(filePath1))
                 return filePath1;
@@ -63,10 +63,10 @@ namespace ZENBELIO
             {
                 // Paths are data folder\year\name.gYY, tried for the current year before last
                 // year.
-                string filePath3 = string.Format("{0}.g{1}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year, clientFileName), (object)this.activeYearProvider.Year.Substring(2, 2));
+                string filePath3 = string.Format("{0}.g{1}", Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year, clientFileName), this.activeYearProvider.Year.Substring(2, 2));
                 if (File.Exists(filePath3))
                     return filePath3;
-                string filePath4 = string.Format("{0}.g{1}", (object)Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.LastYear, clientFileName), (object)this.activeYearProvider.LastYear.Substring(2, 2));
+                string filePath4 = string.Format("{0}.g{1}", Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.LastYear, clientFileName), this.activeYearProvider.LastYear.Substring(2, 2));
                 if (File.Exists(filePath4))
                     return filePath4;
             }
@@ -81,8 +81,8 @@ namespace ZENBELIO
             if (!Directory.Exists(this.configManager.Config.AppPaths[AppPaths.Clients]))
                 return stringList;
 
-            stringList.AddRange((IEnumerable<string>)Directory.GetFiles(this.configManager.Config.AppPaths[AppPaths.Clients], string.Format("*{0}", (object)this.clientManager.FileExtension)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
-            stringList.AddRange((IEnumerable<string>)Directory.GetFiles(this.configManager.Config.AppPaths[AppPaths.Clients], string.Format("*{0}", (object)this.clientManager.LastYearFileExtension)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
+            stringList.AddRange(Directory.GetFiles(this.configManager.Config.AppPaths[AppPaths.Clients], string.Format("*{0}", this.clientManager.FileExtension)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
+            stringList.AddRange(Directory.GetFiles(this.configManager.Config.AppPaths[AppPaths.Clients], string.Format("*{0}", this.clientManager.LastYearFileExtension)).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
 
             if (this.convertManager.IsZenbelio20Installed && Directory.Exists(this.configManager.Config.AppPaths[AppPaths.OldClients]))
             {
@@ -90,9 +90,9 @@ namespace ZENBELIO
                 string path2 = Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year);
 
                 if (Directory.Exists(path1))
-                    stringList.AddRange((IEnumerable<string>)Directory.GetFiles(path1, string.Format("*g{0}", (object)this.activeYearProvider.LastYear.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
+                    stringList.AddRange(Directory.GetFiles(path1, string.Format("*g{0}", this.activeYearProvider.LastYear.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
                 if (Directory.Exists(path2))
-                    stringList.AddRange((IEnumerable<string>)Directory.GetFiles(path2, string.Format("*g{0}", (object)this.activeYearProvider.Year.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
+                    stringList.AddRange(Directory.GetFiles(path2, string.Format("*g{0}", this.activeYearProvider.Year.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
             }
 
             // Names are kept without extension, so a client found in several places becomes one
@@ -108,7 +108,7 @@ namespace ZENBELIO
             char[] invalidCharacters = Path.GetInvalidFileNameChars();
             // True when no character of the name is an invalid file-name character. An empty name
             // passes.
-            return !fileName.SelectMany(character => (IEnumerable<char>)invalidCharacters, (character, invalidCharacter) => new { character, invalidCharacter }).Where(a => a.character == a.invalidCharacter).Select(a => a.character).Any();
+            return !fileName.SelectMany(character => invalidCharacters, (character, invalidCharacter) => new { character, invalidCharacter }).Where(a => a.character == a.invalidCharacter).Select(a => a.character).Any();
         }
         
         /// <summary>
