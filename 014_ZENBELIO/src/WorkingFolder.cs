@@ -86,13 +86,13 @@ namespace ZENBELIO
 
             if (this.convertManager.IsZenbelio20Installed && Directory.Exists(this.configManager.Config.AppPaths[AppPaths.OldClients]))
             {
-                string path1 = Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.LastYear);
-                string path2 = Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year);
+                string lastYearFolder = Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.LastYear);
+                string yearFolder = Path.Combine(this.configManager.Config.AppPaths[AppPaths.OldClients], this.activeYearProvider.Year);
 
-                if (Directory.Exists(path1))
-                    stringList.AddRange(Directory.GetFiles(path1, string.Format("*g{0}", this.activeYearProvider.LastYear.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
-                if (Directory.Exists(path2))
-                    stringList.AddRange(Directory.GetFiles(path2, string.Format("*g{0}", this.activeYearProvider.Year.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
+                if (Directory.Exists(lastYearFolder))
+                    stringList.AddRange(Directory.GetFiles(lastYearFolder, string.Format("*g{0}", this.activeYearProvider.LastYear.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
+                if (Directory.Exists(yearFolder))
+                    stringList.AddRange(Directory.GetFiles(yearFolder, string.Format("*g{0}", this.activeYearProvider.Year.Substring(2, 2))).Select<string, string>(new Func<string, string>(Path.GetFileNameWithoutExtension)).ToArray<string>());
             }
 
             // Names are kept without extension, so a client found in several places becomes one

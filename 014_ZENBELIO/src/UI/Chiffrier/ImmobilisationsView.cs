@@ -641,20 +641,20 @@ namespace ZENBELIO.UI.Chiffrier
                             return;
 
                         // Inserts an empty row at insertPoint's current index, which pushes
-                        // insertPoint down by one, then fills that row. index2 keeps the new row's
-                        // index because CreateDetailRow advances index1. A detail always lands at
+                        // insertPoint down by one, then fills that row. newRowIndex keeps the new row's
+                        // index because CreateDetailRow advances rowIndex. A detail always lands at
                         // the end of its sous-ligne's group, even when it comes from
                         // DetailInserted.
                         if (insertPoint != null)
                         {
-                            int index1 = insertPoint.Index;
-                            int index2 = index1;
-                            grid1.Rows.Insert(index1);
-                            Action visibilityMethod = CreateDetailRow(detail, ref index1, collapseState);
+                            int rowIndex = insertPoint.Index;
+                            int newRowIndex = rowIndex;
+                            grid1.Rows.Insert(rowIndex);
+                            Action visibilityMethod = CreateDetailRow(detail, ref rowIndex, collapseState);
                             visibilityMethods.Add(visibilityMethod);
                             // Dictionary.Add throws if the same detail is raised twice.
                             detailVisibilityActions.Add(detail, visibilityMethod);
-                            detailRows.Add(detail, grid1.Rows[index2]);
+                            detailRows.Add(detail, grid1.Rows[newRowIndex]);
                         }
                     },
                     handler => { details.DetailAdded += handler; details.DetailInserted += handler; },
