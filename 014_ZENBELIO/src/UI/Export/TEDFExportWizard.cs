@@ -424,7 +424,7 @@ namespace ZENBELIO.UI.Export
                     {
                         // If we have a TEDF route but need to add a agri route.
 
-                        if (currentStage.Value == _Stage_TEDF_2 && ((int)parameters.DataType & 1) == 1)
+                        if (currentStage.Value == _Stage_TEDF_2 && (parameters.DataType & TEDFDataType.A) == TEDFDataType.A)
                         {
                             ShowStage(agriRoute.First);
                             return;
@@ -449,7 +449,7 @@ namespace ZENBELIO.UI.Export
                     {
                         // If we have a agri route but need to add a TEDF route.
 
-                        if (currentStage.Value == _Stage_AGRI_1 && ((int)parameters.DataType & 2) == 2)
+                        if (currentStage.Value == _Stage_AGRI_1 && (parameters.DataType & TEDFDataType.E) == TEDFDataType.E)
                         {
                             // Mirror of the forward join: backing out of AGRI_1 returns to the
                             // last TEDF stage when bit 2 is set, otherwise to the start panel.
@@ -474,7 +474,7 @@ namespace ZENBELIO.UI.Export
                 {
                     // With bit 2 set the TEDF route runs first and the agri route is appended from
                     // TEDF_2; otherwise only the agri route is walked.
-                    if (((int)parameters.DataType & 2) == 2)
+                    if ((parameters.DataType & TEDFDataType.E) == TEDFDataType.E)
                         ShowStage(tedfRoute.First);
                     else
                         ShowStage(agriRoute.First);
@@ -486,7 +486,7 @@ namespace ZENBELIO.UI.Export
                 {
                     // Going back from the end panel re-enters the route that finished last: agri
                     // when bit 1 is set, else TEDF.
-                    if (((int)parameters.DataType & 1) == 1)
+                    if ((parameters.DataType & TEDFDataType.A) == TEDFDataType.A)
                         ShowStage(agriRoute.Last);
                     else
                         ShowStage(tedfRoute.Last);

@@ -233,34 +233,33 @@ namespace ZENBELIO.UI.Import
     {
       if (grid != null)
       {
-        // Each header cell spans all three fixed rows. FixedRows uses the literal 3, matching
-        // HeaderRowCount.
+        // Each header cell spans all three fixed rows (HeaderRowCount).
         this.grid.Redim(HeaderRowCount, GridColumnCount);
-        this.grid.FixedRows = 3;
+        this.grid.FixedRows = HeaderRowCount;
 
         this.ResizeColumns();
         SourceGridStyler.ApplySelectionStyle(grid, SourceGridStyler.DefaultSelectionStyle);
 
-        grid[0, 0] = new ColumnHeader("Code GL");
-        grid[0, 0].RowSpan = 3;
-        grid[0, 0].View.TextAlignment = ContentAlignment.TopCenter;
-        grid[0, 1] = new ColumnHeader("Description");
-        grid[0, 1].RowSpan = 3;
-        grid[0, 1].View.TextAlignment = ContentAlignment.TopCenter;
+        grid[0, GridCompteCell] = new ColumnHeader("Code GL");
+        grid[0, GridCompteCell].RowSpan = HeaderRowCount;
+        grid[0, GridCompteCell].View.TextAlignment = ContentAlignment.TopCenter;
+        grid[0, GridDescriptionCell] = new ColumnHeader("Description");
+        grid[0, GridDescriptionCell].RowSpan = HeaderRowCount;
+        grid[0, GridDescriptionCell].View.TextAlignment = ContentAlignment.TopCenter;
         // Totals are written into the header once, at setup; later changes to the task do not
         // update them.
-        grid[0, 2] = new ColumnHeader("Débit" + "\r\n\r\n" + this.importTask.TotalDebit);
-        grid[0, 2].RowSpan = 3;
-        grid[0, 2].View.TextAlignment = ContentAlignment.TopCenter;
-        grid[0, 3] = new ColumnHeader("Crédit" + "\r\n\r\n" + this.importTask.TotalCredit);
-        grid[0, 3].RowSpan = 3;
-        grid[0, 3].View.TextAlignment = ContentAlignment.TopCenter;
-        grid[0, 4] = new ColumnHeader("Destination");
-        grid[0, 4].RowSpan = 3;
-        grid[0, 4].View.TextAlignment = ContentAlignment.TopCenter;
-        grid[0, 5] = new ColumnHeader();
-        grid[0, 5].RowSpan = 3;
-        grid[0, 5].View.TextAlignment = ContentAlignment.TopCenter;
+        grid[0, GridDebitCell] = new ColumnHeader("Débit" + "\r\n\r\n" + this.importTask.TotalDebit);
+        grid[0, GridDebitCell].RowSpan = HeaderRowCount;
+        grid[0, GridDebitCell].View.TextAlignment = ContentAlignment.TopCenter;
+        grid[0, GridCreditCell] = new ColumnHeader("Crédit" + "\r\n\r\n" + this.importTask.TotalCredit);
+        grid[0, GridCreditCell].RowSpan = HeaderRowCount;
+        grid[0, GridCreditCell].View.TextAlignment = ContentAlignment.TopCenter;
+        grid[0, GridDestinationCell] = new ColumnHeader("Destination");
+        grid[0, GridDestinationCell].RowSpan = HeaderRowCount;
+        grid[0, GridDestinationCell].View.TextAlignment = ContentAlignment.TopCenter;
+        grid[0, GridStateCell] = new ColumnHeader();
+        grid[0, GridStateCell].RowSpan = HeaderRowCount;
+        grid[0, GridStateCell].View.TextAlignment = ContentAlignment.TopCenter;
 
         this.grid.Controller.AddController(GridHomeEndController.Default);
         this.grid.Controller.AddController(UnfocussableHiddenController.Default);
@@ -286,14 +285,14 @@ namespace ZENBELIO.UI.Import
     void ResizeColumns()
     {
       var displayWidth = this.grid.DisplayRectangle.Width;
-      displayWidth -= this.grid.Columns[0].Width = GridsStyle.MontantColumnWidth;
-      displayWidth -= this.grid.Columns[2].Width = GridsStyle.MontantColumnWidth + 15;
+      displayWidth -= this.grid.Columns[GridCompteCell].Width = GridsStyle.MontantColumnWidth;
+      displayWidth -= this.grid.Columns[GridDebitCell].Width = GridsStyle.MontantColumnWidth + 15;
 
-      displayWidth -= this.grid.Columns[3].Width = GridsStyle.MontantColumnWidth + 15;
-      displayWidth -= this.grid.Columns[5].Width = Resources.Unassigned.Width;
+      displayWidth -= this.grid.Columns[GridCreditCell].Width = GridsStyle.MontantColumnWidth + 15;
+      displayWidth -= this.grid.Columns[GridStateCell].Width = Resources.Unassigned.Width;
 
-      this.grid.Columns[1].Width = displayWidth / 2;
-      this.grid.Columns[4].Width = displayWidth / 2;
+      this.grid.Columns[GridDescriptionCell].Width = displayWidth / 2;
+      this.grid.Columns[GridDestinationCell].Width = displayWidth / 2;
     }
 
 
