@@ -557,16 +557,16 @@ namespace ZENBELIO.UI.Chiffrier
         /// </summary>
         private void CreateDetailRows(DetailDetteLongTerme detail, ref int index)
         {
-            _headerBoldCell.Get(grid1[index, 0] = new SourceGrid3.Cells.Real.Cell());
+            _headerBoldCell.Get(grid1[index, ColumnLabelsTitre] = new SourceGrid3.Cells.Real.Cell());
             _headerBoldCell.Get(
-                grid1[index, 1] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesTitre] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<string>(() => detail.Parent.SousLigne.NoLigne);
                 });
-            _headerBoldCell.Get(grid1[index, 2] = new SourceGrid3.Cells.Real.Cell());
+            _headerBoldCell.Get(grid1[index, ColumnLabelsMontants] = new SourceGrid3.Cells.Real.Cell());
             _headerCell.Get(
-                grid1[index, 3] = new SourceGrid3.Cells.Real.Cell("Portion court terme"),
+                grid1[index, ColumnValuesMontants] = new SourceGrid3.Cells.Real.Cell("Portion court terme"),
                 cell =>
                 {
                     // Spans columns 3 to 5 as a heading over the amount and yearly portion
@@ -578,15 +578,15 @@ namespace ZENBELIO.UI.Chiffrier
                                     };
                 });
             index++;
-            _headerCell.Get(grid1[index, 0] = new SourceGrid3.Cells.Real.Cell("Nom"));
+            _headerCell.Get(grid1[index, ColumnLabelsTitre] = new SourceGrid3.Cells.Real.Cell("Nom"));
             _headerBoldCell.Get(
-                grid1[index, 1] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesTitre] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<string>(() => detail.Parent.SousLigne.Libelle);
                 });
             _headerCell.Get(
-                grid1[index, 2] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnLabelsMontants] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<string>(
@@ -594,7 +594,7 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             _montantCell.Get(
-                grid1[index, 3] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesMontants] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
@@ -604,7 +604,7 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             _headerCell.Get(
-                grid1[index, 4] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnLabelsAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     // Years are relative to the end of the current period. A period ending in year
@@ -613,7 +613,7 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             _montantCell.Get(
-                grid1[index, 5] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
@@ -623,9 +623,9 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             index++;
-            _headerCell.Get(grid1[index, 0] = new SourceGrid3.Cells.Real.Cell("Description"));
+            _headerCell.Get(grid1[index, ColumnLabelsTitre] = new SourceGrid3.Cells.Real.Cell("Description"));
             _textCell.Get(
-                grid1[index, 1] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesTitre] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     // Covers column 1 of rows 2 to 5, which is why the following rows assign
@@ -637,9 +637,9 @@ namespace ZENBELIO.UI.Chiffrier
                     cell.AddController(new KeyDownController(Keys.Delete, () => detail.Description = string.Empty));
                 }
             );
-            _headerCell.Get(grid1[index, 2] = new SourceGrid3.Cells.Real.Cell("Nouveaux emprunts"));
+            _headerCell.Get(grid1[index, ColumnLabelsMontants] = new SourceGrid3.Cells.Real.Cell("Nouveaux emprunts"));
             _montantCell.Get(
-                grid1[index, 3] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesMontants] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
@@ -649,14 +649,14 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             _headerCell.Get(
-                grid1[index, 4] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnLabelsAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<string>(() => _periodeProvider.PeriodeCourante.Fin.Year + 2);
                 }
             );
             _montantCell.Get(
-                grid1[index, 5] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
@@ -666,10 +666,10 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             index++;
-            _headerCell.Get(grid1[index, 0] = new SourceGrid3.Cells.Real.Cell());
-            _headerCell.Get(grid1[index, 2] = new SourceGrid3.Cells.Real.Cell("Capital remboursé"));
+            _headerCell.Get(grid1[index, ColumnLabelsTitre] = new SourceGrid3.Cells.Real.Cell());
+            _headerCell.Get(grid1[index, ColumnLabelsMontants] = new SourceGrid3.Cells.Real.Cell("Capital remboursé"));
             _montantCell.Get(
-                grid1[index, 3] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesMontants] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
@@ -679,14 +679,14 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             _headerCell.Get(
-                grid1[index, 4] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnLabelsAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<string>(() => _periodeProvider.PeriodeCourante.Fin.Year + 3);
                 }
             );
             _montantCell.Get(
-                grid1[index, 5] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
@@ -696,9 +696,9 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             index++;
-            _headerCell.Get(grid1[index, 0] = new SourceGrid3.Cells.Real.Cell());
+            _headerCell.Get(grid1[index, ColumnLabelsTitre] = new SourceGrid3.Cells.Real.Cell());
             _headerCell.Get(
-                grid1[index, 2] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnLabelsMontants] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<string>(
@@ -706,7 +706,7 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             _montantUneditableCell.Get(
-                grid1[index, 3] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesMontants] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     // Getter only, so the closing balance cannot be edited here.
@@ -714,14 +714,14 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             _headerCell.Get(
-                grid1[index, 4] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnLabelsAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<string>(() => _periodeProvider.PeriodeCourante.Fin.Year + 4);
                 }
             );
             _montantCell.Get(
-                grid1[index, 5] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
@@ -731,10 +731,10 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             index++;
-            _headerCell.Get(grid1[index, 0] = new SourceGrid3.Cells.Real.Cell());
-            _headerCell.Get(grid1[index, 2] = new SourceGrid3.Cells.Real.Cell("Renégo. prochain ex."));
+            _headerCell.Get(grid1[index, ColumnLabelsTitre] = new SourceGrid3.Cells.Real.Cell());
+            _headerCell.Get(grid1[index, ColumnLabelsMontants] = new SourceGrid3.Cells.Real.Cell("Renégo. prochain ex."));
             _montantCell.Get(
-                grid1[index, 3] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesMontants] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
@@ -744,14 +744,14 @@ namespace ZENBELIO.UI.Chiffrier
                 }
             );
             _headerCell.Get(
-                grid1[index, 4] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnLabelsAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<string>(() => _periodeProvider.PeriodeCourante.Fin.Year + 5);
                 }
             );
             _montantCell.Get(
-                grid1[index, 5] = new SourceGrid3.Cells.Real.Cell(),
+                grid1[index, ColumnValuesAnnees] = new SourceGrid3.Cells.Real.Cell(),
                 cell =>
                 {
                     cell.Model.ValueModel = new DelegateModel<Montant>(
