@@ -14,7 +14,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
         ICheckBoxControl imprimerFluxCtrl;
         ICheckBoxControl imprimerAgriCtrl;
         ICheckBoxControl imprimerRDCtrl;
-        ICheckBoxControl imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl; // #EP2154
+        ICheckBoxControl imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl;
 
         ICheckBoxControl bilanOuvertureCtrl;
         ICheckBoxControl ceduleFiscaleProvEqualsFedCtrl;
@@ -22,7 +22,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
         ICheckBoxControl mentionDalteRioCtrl;
         ICheckBoxControl mentionPageTitreCtrl;
         ICheckBoxControl mentionNonAudite;
-        ITextControl mentionTextCtrl;//#EP1753
+        ITextControl mentionTextCtrl;
 
         #endregion
 
@@ -166,7 +166,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
                 return;
             }
 
-            if (imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl != null && imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl.InvokeRequired)  // #EP2154
+            if (imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl != null && imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl.InvokeRequired)
             {
                 imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl.Invoke(new Action(() => SetModel(optionsImpression)));
                 return;
@@ -260,7 +260,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
                         mentionNonAudite.Checked = model.MentionNonAudite;
                     }
 
-                    if (imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl != null)  // #EP2154
+                    if (imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl != null)
                     {
                         imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl.Checked = model.ImprimerChiffreAffaireDansAnnexeChiffreAffaire;
                     }
@@ -401,7 +401,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
         }
 
 
-        void SetImprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl(ICheckBoxControl _Control)  // #EP2154
+        void SetImprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl(ICheckBoxControl _Control)
         {
             if (imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl != null)
             {
@@ -418,7 +418,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
             imprimerChiffreAffaireDansAnnexeChiffreAffaireCtrl.CheckedChanged += ImprimerChiffreAffaireDansAnnexeChiffreAffaireCtrlCheckedChanged;
         }
 
-        void SetBilanOuvertureCtrl(ICheckBoxControl _Control)  // #EP2154
+        void SetBilanOuvertureCtrl(ICheckBoxControl _Control)
         {
             if (bilanOuvertureCtrl != null)
             {
@@ -435,7 +435,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
             bilanOuvertureCtrl.CheckedChanged += BilanOuvertureCtrlCheckedChanged;
         }
 
-        void SetCeduleFiscaleProvEqualsFedCtrl(ICheckBoxControl _Control)  // #EP2154
+        void SetCeduleFiscaleProvEqualsFedCtrl(ICheckBoxControl _Control)
         {
             if (ceduleFiscaleProvEqualsFedCtrl != null)
             {
@@ -761,7 +761,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
         #endregion
 
 
-        #region ImprimerChiffreAffaireDansAnnexeChiffreAffaire (#EP2154)
+        #region ImprimerChiffreAffaireDansAnnexeChiffreAffaire
         void ImprimerChiffreAffaireDansAnnexeChiffreAffaireCtrlCheckedChanged(object sender, EventArgs e)
         {
             if (AllowChangesFromUi && Model != null)
@@ -793,9 +793,9 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
                 AllowChangesFromUi = true;
             }
         }
-        #endregion //#EP2154
+        #endregion
 
-        #region BilanOuverture (#EP2154
+        #region BilanOuverture
 
         void BilanOuvertureCtrlCheckedChanged(object sender, EventArgs e)
         {
@@ -828,7 +828,7 @@ namespace ZENBELIO.Data.Controllers.Entreprises.Clients.Mandats
         #endregion
 
 
-        #region CeduleFiscaleProvEqualsFed (#EP2154
+        #region CeduleFiscaleProvEqualsFed
 
         void CeduleFiscaleProvEqualsFedCtrlCheckedChanged(object sender, EventArgs e)
         {
