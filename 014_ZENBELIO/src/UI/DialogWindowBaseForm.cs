@@ -47,8 +47,8 @@ namespace ZENBELIO.UI
             panelExBaseForm.MouseDown += OnMouseDown;
 
             pictureBoxQuitterBaseForm.Cursor = Cursors.Hand;
-            pictureBoxQuitterBaseForm.MouseEnter += ExitStartPageButtonEnter;
-            pictureBoxQuitterBaseForm.MouseLeave += ExitStartPageButtonLeave;
+            pictureBoxQuitterBaseForm.MouseEnter += PictureBoxQuitterBaseFormEnter;
+            pictureBoxQuitterBaseForm.MouseLeave += PictureBoxQuitterBaseFormLeave;
         }
 
         protected void OnMouseDown(object sender, MouseEventArgs e)
@@ -84,12 +84,12 @@ namespace ZENBELIO.UI
             }
         }
 
-        private void ExitStartPageButtonLeave(object sender, EventArgs e)
+        private void PictureBoxQuitterBaseFormLeave(object sender, EventArgs e)
         {
             pictureBoxQuitterBaseForm.Image = Resources.crossLighterBlue;
         }
 
-        private void ExitStartPageButtonEnter(object sender, EventArgs e)
+        private void PictureBoxQuitterBaseFormEnter(object sender, EventArgs e)
         {
             pictureBoxQuitterBaseForm.Image = Resources.crossLighterBlueHover2;
         }

@@ -126,15 +126,15 @@ namespace ZENBELIO.UI.Chiffrier
 
             // Runs once now so the lines of the Chiffrier already loaded are picked up without
             // waiting for a change.
-            _chiffrierManager.ChiffrierChanged += ClientManagerClientChanged;
-            ClientManagerClientChanged(this, EventArgs.Empty);
+            _chiffrierManager.ChiffrierChanged += ChiffrierManagerChiffrierChanged;
+            ChiffrierManagerChiffrierChanged(this, EventArgs.Empty);
         }
 
         ~DettesView()
         {
             if (_chiffrierManager != null)
             {
-                _chiffrierManager.ChiffrierChanged -= ClientManagerClientChanged;
+                _chiffrierManager.ChiffrierChanged -= ChiffrierManagerChiffrierChanged;
             }
             if (_currentChiffrier != null)
             {
@@ -142,7 +142,7 @@ namespace ZENBELIO.UI.Chiffrier
             }
         }
 
-        private void ClientManagerClientChanged(object sender, EventArgs e)
+        private void ChiffrierManagerChiffrierChanged(object sender, EventArgs e)
         {
             if (_currentChiffrier != null)
             {
@@ -789,7 +789,7 @@ namespace ZENBELIO.UI.Chiffrier
             if (disposing && _chiffrierManager != null)
             {
                 // Only the handlers go: the tracked lines stay, so what the view showed still reads.
-                _chiffrierManager.ChiffrierChanged -= ClientManagerClientChanged;
+                _chiffrierManager.ChiffrierChanged -= ChiffrierManagerChiffrierChanged;
                 if (_currentChiffrier != null)
                 {
                     _currentChiffrier.LignesRegenerated -= CurrentChiffrierLignesRegenerated;
