@@ -85,7 +85,7 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
         default:
           // Space (32) and non-printing keys below it do not update the search. Backspace (8)
           // does.
-          if (e.KeyValue > (int)Keys.Space || e.KeyValue == (int)Keys.Back)  // 8 is backspace
+          if (e.KeyValue > (int)Keys.Space || e.KeyValue == (int)Keys.Back)
           {
             this.OnUpdateSearch(e);
           }
