@@ -679,6 +679,16 @@ namespace ZENBELIO.Tests.Converter
 
         private static readonly OldPlatform::Cabinet.Cabinet OldCabinet = new OldPlatform::Cabinet.Cabinet { RaisonSociale = "Comptables Associés", Province = "Québec", CodePostal = "G6V 1A1" };
 
+        // The old files' objects read back through the serializer; a type that no such file holds
+        // (here the framework's StringBuilder) is refused rather than built.
+        [Fact]
+        public void OldFilesReadBackAndAnotherTypeIsRefused()
+        {
+            Assert.Equal("Ferme Tremblay inc.", Binary.Bin_Deserialize<OldPlatform::Client.Client>(Binary.Bin_Serialize(OldClient())).identification.NomEntreprise);
+            Assert.Equal("Comptables Associés", Binary.Bin_Deserialize<OldPlatform::Cabinet.Cabinet>(Binary.Bin_Serialize(OldCabinet)).RaisonSociale);
+            Assert.Throws<SerializationException>(() => Binary.Bin_Deserialize(Binary.Bin_Serialize(new System.Text.StringBuilder("x"))));
+        }
+
         // The converted client opens again with its firm's institution and adviser, read
         // from the firm's data as at the program's next start (a firm of its own for the test).
         [Fact]
