@@ -310,6 +310,7 @@ namespace AppUpdater
             prgBar.Value = 0;
             
             string strStep = lblStep.Text;
+            string strRoot = Path.GetFullPath(Application.StartupPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             
             try {
                 using (ZipFile zip = ZipFile.Read(strZip))
@@ -318,6 +319,11 @@ namespace AppUpdater
                         x++;
                         
                         changeDisplay(strStep + " [" + x + " / " + zip.Count + "]");
+                        
+                        // An entry whose path leads out of the program folder (e.g. "../x") is skipped.
+                        if (!Path.GetFullPath(Path.Combine(Application.StartupPath, e.FileName)).StartsWith(strRoot, StringComparison.Ordinal)) {
+                            continue;
+                        }
                         
                         if (!(IsProtectCfg()
                             && Path.GetExtension(e.FileName).Equals(".config")
