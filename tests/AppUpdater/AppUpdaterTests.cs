@@ -8,7 +8,8 @@ namespace ZENBELIO.Tests.AppUpdater
 {
     public class AppUpdaterTests
     {
-        // Started with (exe path, date, URL), the updater downloads the zip and unzips it over its folder.
+        // Started with (exe path, date, URL), the updater downloads the zip and unzips it over its folder;
+        // an entry whose path leads out of the folder ("../x") is left out.
         [Fact]
         public void DownloadsTheZipAndUnzipsItOverTheInstallFolder()
         {
@@ -24,6 +25,7 @@ namespace ZENBELIO.Tests.AppUpdater
             {
                 using (var w = new StreamWriter(zip.CreateEntry("ZENBELIO.exe").Open())) w.Write("new");
                 using (var w = new StreamWriter(zip.CreateEntry("lisezmoi.txt").Open())) w.Write("notes");
+                using (var w = new StreamWriter(zip.CreateEntry("../x").Open())) w.Write("x");
             }
             int port = 18000 + new Random().Next(1000);
             var server = LocalServers.Program.Start(port, served);
@@ -39,6 +41,8 @@ namespace ZENBELIO.Tests.AppUpdater
                 Assert.Equal("new", File.ReadAllText(Path.Combine(app, "ZENBELIO.exe")));
                 Assert.Equal("notes", File.ReadAllText(Path.Combine(app, "lisezmoi.txt")));
                 Assert.False(File.Exists(Path.Combine(app, "tmp.zip")));
+                Assert.False(File.Exists(Path.Combine(root, "x")));
+                Assert.False(File.Exists(Path.Combine(app, "x")));
             }
             finally
             {
