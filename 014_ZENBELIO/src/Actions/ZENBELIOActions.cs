@@ -560,26 +560,27 @@ namespace ZENBELIO.Actions
             {
                 if (gsd.ShowDialog() == DialogResult.OK)
                 {
-                    // On OK, listeners get a successful completion before New runs. A second
-                    // completion, flagged as cancelled, is raised after the dialog closes,
-                    // whatever its result.
-                    OnActionCompleted(new ActionCompletedEventArgs());
-
                     try
                     {
                         clientManager.New(gsd.FileName);
+                        // On OK, listeners get a successful completion once New has made the file.
+                        OnActionCompleted(new ActionCompletedEventArgs());
                     }
-                    catch (UnauthorizedAccessException)
+                    catch (UnauthorizedAccessException e)
                     {
                         // Missing access rights are reported to the user and not rethrown. The
-                        // message shows the clients path.
+                        // message shows the clients path. Listeners get the failure.
                         MessageBox.Show(formManager.MainForm, String.Format("Vous ne disposer pas des droits d'accès nécessaires pour créer un dossier à l'emplacement:\r\n\r\n{0}", config.Config.AppPaths[ZENBELIO.Core.Config.AppPaths.Clients]), "ZENBELIO", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                        OnActionCompleted(new ActionCompletedEventArgs(e));
                     }
                     // Navigation to "ID" happens whether or not New succeeded.
                     formManager.Navigate("ID");
                 }
-
-                OnActionCompleted(new ActionCompletedEventArgs(true));
+                else
+                {
+                    // A dialog closed without OK completes as cancelled.
+                    OnActionCompleted(new ActionCompletedEventArgs(true));
+                }
             }
         }
     }
