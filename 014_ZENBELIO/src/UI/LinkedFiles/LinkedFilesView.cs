@@ -158,7 +158,7 @@ namespace ZENBELIO.UI.LinkedFiles
 
         private void _Copy_Click(object sender, EventArgs e)
         {
-            Link(Data.Chiffrier.LinkedFiles.LinkMethod.ExternalLink);
+            Link(Data.Chiffrier.LinkedFiles.LinkMethod.Copy);
         }
 
         private void Link(LinkMethod linkMethod)
