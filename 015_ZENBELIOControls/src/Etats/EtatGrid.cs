@@ -662,11 +662,15 @@ namespace ZENBELIO.Controls.Etats
                                         updatedCells.Clear(); currentCell.Value = v; ResizeRow(gridRow, toString(v), font, gridCellWidth); grid1.InvalidateCells(); }
                                 );
                         // Values that change outside the grid still resize and repaint the row.
-                        currentCell.ValueChanged += (sender, e) =>
-                        {
-                            ResizeRow(gridRow, toString(currentCell.Value), font, gridCellWidth);
-                            grid1.InvalidateCells();
-                        };
+                        // The handler is detached with the others when the rows are rebuilt.
+                        handlers.Add(new AnonymousHandlerCleaner<EventHandler>(
+                            (sender, e) =>
+                            {
+                                ResizeRow(gridRow, toString(currentCell.Value), font, gridCellWidth);
+                                grid1.InvalidateCells();
+                            },
+                            h => currentCell.ValueChanged += h,
+                            h => currentCell.ValueChanged -= h));
                         gridCell.View = new IndentViewWrapper(new ManualViewWrapper(view, () => currentCell.IsManual), currentCell.Style.IndentPx * 3);
                         gridCell.ColumnSpan = columnsUsed;
 
@@ -966,6 +970,8 @@ namespace ZENBELIO.Controls.Etats
                     if (etat.Etat != null)
                         UnregisterEvents(etat.Etat);
             }
+            foreach (var handler in handlers)
+                handler.Dispose();
             if (disposing && (components != null))
             {
                 components.Dispose();
