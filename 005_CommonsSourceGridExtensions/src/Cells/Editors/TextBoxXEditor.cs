@@ -198,14 +198,14 @@ namespace Commons.SourceGridExtensions.Cells.Editors
             if (AutoAdjustHeightOnEdit)
             {
                 // The row height is captured at edit start so it can be put back when the edit is
-                // confirmed or undone.
+                // confirmed or undone. While editing, the row is at least as high as the text box.
                 var heightBeforeEditing = cellContext.Grid.Rows.GetHeight(cellContext.Position.Row);
                 restoreHeightFunc = () =>
                 {
                     cellContext.Grid.Rows.SetHeight(cellContext.Position.Row, heightBeforeEditing);
                 };
 
-                cellContext.Grid.Rows.SetHeight(cellContext.Position.Row, heightBeforeEditing);
+                cellContext.Grid.Rows.SetHeight(cellContext.Position.Row, Math.Max(heightBeforeEditing, editor.PreferredHeight));
             }
             editor.BackColor = cellContext.Cell.View.BackColor;
         }
