@@ -188,6 +188,64 @@ namespace ZENBELIO.Tests.Controls
             Assert.Equal(40, created.BalanceVerificationDebit.Value);
         }
 
+        /// <summary>Records the files the linked-files screen asks to link, and how.</summary>
+        private sealed class LinkRecorder : ZENBELIO.Data.Chiffrier.LinkedFiles.ILinkedFilesManager
+        {
+            public readonly List<string> Links = new List<string>();
+            public void New() { }
+            public void Load() { }
+            public void Save() { }
+            public void Close() { }
+            public void DecalerAnnee() { }
+            public void AddFile(ISousLigne sousLigne, string file) { AddFile(sousLigne, file, ZENBELIO.Data.Chiffrier.LinkedFiles.LinkMethod.ExternalLink); }
+            public void AddFile(ISousLigne sousLigne, string file, ZENBELIO.Data.Chiffrier.LinkedFiles.LinkMethod method) { Links.Add(method + " " + Path.GetFileName(file)); }
+            public void RemoveFile(ISousLigne sousLigne, string file) { }
+            public void ClearFiles(ISousLigne sousLigne) { }
+            public bool HasLinkedFiles(ISousLigne sousLigne) { return false; }
+            public bool HasLinkedFilesErrors(ISousLigne sousLigne) { return false; }
+            public IEnumerable<string> GetFiles(ISousLigne sousLigne) { return new string[0]; }
+            public void StartLoad() { }
+            public void FinishLoad() { }
+        }
+
+        // "Copier..." under "Lier un fichier", with a file picked in the file dialog, links a copy
+        // of the file; "Lien externe..." links the file where it is.
+        [Fact]
+        public void Linked_files_copy_entry_links_a_copy_and_external_entry_the_file_itself()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "facture-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".txt");
+            File.WriteAllText(file, "facture");
+            var recorder = new LinkRecorder();
+            using (var form = new Form())
+            using (var timer = new Timer { Interval = 200 })
+            {
+                var view = new ZENBELIO.UI.LinkedFiles.LinkedFilesView(recorder) { Dock = DockStyle.Fill };
+                view.SousLigne = NewChiffrier().Lignes["1000"].SousLignes.Single();
+                form.Controls.Add(view);
+                form.Show();
+                // Picks the file in the file dialog once it is shown.
+                timer.Tick += (sender, e) =>
+                {
+                    var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+                    if (dialog == null) return;
+                    var owner = dialog.GetType().GetField("owner", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+                    Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+                    ((ComboBox)field("fileNameComboBox")).Text = file;
+                    ((Button)field("openSaveButton")).PerformClick();
+                };
+                timer.Start();
+                var add = Descendants(view).OfType<ToolStrip>().SelectMany(strip => strip.Items.OfType<ToolStripDropDownItem>()).Single();
+                Func<string, ToolStripItem> entry = text => add.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == text);
+
+                entry("Copier...").PerformClick();
+                entry("Lien externe...").PerformClick();
+
+                Assert.Equal(new[] { "Copy " + Path.GetFileName(file), "ExternalLink " + Path.GetFileName(file) }, recorder.Links);
+                form.Close();
+            }
+            File.Delete(file);
+        }
+
         private sealed class AffichageOptions : IAffichageOptions
         {
             public event EventHandler DisplayOptionChanged;
@@ -361,6 +419,45 @@ namespace ZENBELIO.Tests.Controls
                 Assert.Contains("200", texts);
                 form.Close();
             }
+        }
+
+        /// <summary>Listeners the statement grid leaves on a statement cell's ValueChanged.</summary>
+        private static int ValueChangedListeners(ZENBELIO.Documents.Etats.ICell cell)
+        {
+            var field = typeof(CellElement).GetField("ValueChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var listeners = (Delegate)field.GetValue(cell);
+            return listeners == null ? 0 : listeners.GetInvocationList().Length;
+        }
+
+        // Shown again with the statement (the grid is rebuilt), the screen listens to each cell
+        // once, not once per build; closed, it listens no more.
+        [Fact]
+        public void Etat_screen_rebuilt_or_closed_leaves_no_listener_on_the_statement_cells()
+        {
+            var document = new Document("Bilan", "Bilan");
+            var etat = BuildEtat(document);
+            var cell = etat.GetSection("Main").GetRow("Encaisse").GetCell("Courant");
+            int before = ValueChangedListeners(cell);
+            var conversions = new ObjectConvertionManager();
+            conversions.SetConverters<int>(int.Parse, i => i.ToString());
+            using (var form = new Form())
+            {
+                var view = new EtatView(conversions) { Dock = DockStyle.Fill };
+                form.Controls.Add(view);
+                form.Show();
+                view.Etat = new DocumentEtat { Document = document, Etat = etat };
+                view.FocusDocument(document);
+                int shown = ValueChangedListeners(cell);
+                Assert.True(shown > before);
+
+                view.Etat = new DocumentEtat { Document = document, Etat = etat };
+                view.FocusDocument(document);
+                view.Etat = new DocumentEtat { Document = document, Etat = etat };
+                view.FocusDocument(document);
+                Assert.Equal(shown, ValueChangedListeners(cell));
+                form.Close();
+            }
+            Assert.Equal(before, ValueChangedListeners(cell));
         }
 
         private sealed class NoGetValue : IGetValueVariableFactory
