@@ -89,6 +89,28 @@ namespace ZENBELIO.Tests.SourceGrid
             Assert.Equal(0, _changes);
         }
 
+        /// <summary>With AutoAdjustHeightOnEdit (as the statement grid sets it), a row lower than
+        /// the editor's text box grows to hold it while the cell is edited, and gets its height
+        /// back when the edit is cancelled.</summary>
+        [Fact]
+        public void RowGrowsToHoldTheTextBoxWhileEditedAndShrinksBack()
+        {
+            _editor.AutoAdjustHeightOnEdit = true;
+            _grid.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 16);
+            Assert.True(_grid.Selection.Focus(new Position(1, 0)));
+            int height = _grid.Rows.GetHeight(1);
+
+            Raise(_grid, "OnKeyPress", new KeyPressEventArgs('4'));
+            var textBox = (TextBox)_editor.Control.Controls[0];
+            Assert.True(textBox.PreferredHeight > height);
+            Assert.True(_grid.Rows.GetHeight(1) >= textBox.PreferredHeight);
+
+            Raise(textBox, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Escape));
+            Assert.False(_editor.IsEditing);
+            Assert.Equal(height, _grid.Rows.GetHeight(1));
+            Assert.Equal(7, _values[0]);
+        }
+
         private sealed class Line : ZENBELIO.Data.Chiffrier.IChiffrierItem
         {
             public string NoLigne { get; set; }
