@@ -72,10 +72,9 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                                       Method = () =>
                                                    {
                                                        
-                                                       // This federal proceeds cell reads the provincial
-                                                       // asset list, the same list as the provincial cell
-                                                       // below, so both columns start from the same asset.
-                                                       var item = Fiscal.GetImmosProvinciales(false).FirstOrDefault(i => i is ImmoFiscaleAuto);
+                                                       // This federal proceeds cell reads the federal
+                                                       // asset list, as the federal UCC cell below does.
+                                                       var item = Fiscal.GetImmosFederales(false).FirstOrDefault(i => i is ImmoFiscaleAuto);
                                                        if (item == null) return Montant.Zero;
 
                                                        // When the vehicle has a current-year cost (CoutAnC)
