@@ -3,6 +3,12 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Xunit;
+using ZENBELIO.Core.Documents.Etats;
+using ZENBELIO.Core.Documents.Etats.Formulas;
+using ZENBELIO.Core.Managers;
+using ZENBELIO.Data.Chiffrier.Details;
+using ZENBELIO.Data.Entreprises.Clients;
+using ZENBELIO.Data.Types;
 using ZENBELIO.Data.Managers.Lettres;
 using ZENBELIO.Documents;
 using ZENBELIO.Documents.Etats;
@@ -16,6 +22,7 @@ using ZENBELIO.Documents.Lettres;
 using ZENBELIO.Documents.Managers.Lettres;
 using ZENBELIO.Documents.Questionnaires;
 using ZENBELIO.Documents.Sequences;
+using ZENBELIO.Tests.Statements;
 
 namespace ZENBELIO.Tests.Documents
 {
@@ -245,6 +252,32 @@ namespace ZENBELIO.Tests.Documents
             changed(null, EventArgs.Empty);
             Assert.Equal(1, raised);
             Assert.Equal("c", itemC.Text);
+        }
+
+        private static Montant Cell(StatementsHarness harness, Document etat, string section, string row, string column)
+        {
+            return harness.Container.Resolve<EtatFormulas>().GetCell(etat, section, row, column).GetValue<Montant>();
+        }
+
+        /// <summary>
+        /// The vehicle schedule's federal proceeds come from the federal asset: a car sold for
+        /// 15 000 (cost 20 000) whose provincial asset has a current-year cost keeps its federal
+        /// proceeds, and its federal recapture (no UCC) is those proceeds.
+        /// </summary>
+        [Fact]
+        public void Vehicle_disposal_federal_proceeds_come_from_the_federal_asset()
+        {
+            var harness = new StatementsHarness(EntiteJuridique.Societe_Capital_Action);
+            var sousLigne = harness.Chiffrier.Lignes["177500"].SousLignes.First();
+            var detail = (DetailImmobilisation)sousLigne.Details.CreateDetail("Camionnette");
+            detail.CoutAnP = new Montant(20000);
+            detail.Disposition = new Montant(15000);
+            var fiscal = harness.Container.Resolve<IFiscalManager>();
+            fiscal.CeduleFederale.Items.Single(i => i.Comptable == sousLigne).CoutAnC = Montant.Zero;
+            fiscal.CeduleProvinciale.Items.Single(i => i.Comptable == sousLigne).CoutAnC = new Montant(5000);
+
+            Assert.Equal(new Montant(15000), Cell(harness, EtatTypes.Fisc_Disposition_Auto, "main.Produits Disposition", "Categorie", "Federal"));
+            Assert.Equal(Montant.Zero, Cell(harness, EtatTypes.Fisc_Disposition_Auto, "main.Produits Disposition", "Categorie", "Provincial"));
         }
 
         [Fact]
