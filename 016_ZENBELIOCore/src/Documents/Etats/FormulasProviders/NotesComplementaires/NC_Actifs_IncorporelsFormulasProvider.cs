@@ -181,8 +181,8 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires {
                 provider.SetCell("Main.Non Amortis.Sous Total.Valeur Courant", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Actifs_Incorporels, "Main.Non Amortis", "Item", "Valeur Courant", (a, b) => a + b)));
                 provider.SetCell("Main.Non Amortis.Sous Total.Valeur Precedent", new Value<Montant>(Etat.GetCellValue<Montant>(NoteTypes.NC_Actifs_Incorporels, "Main.Non Amortis", "Item", "Valeur Precedent", (a, b) => a + b)));
 
-                // Passing false makes these cells use every sales line without the amortization
-                // filter.
+                // Passing false makes these cells use only the sales lines that are not
+                // amortized, so each sale is in one of the two tables.
                 provider.SetCell("Main.Non Amortis.Vente.Cout", new Value<Montant>(Immos.CoutFormula(GetLignesVentes(false))));
                 provider.SetCell("Main.Non Amortis.Vente.Cumule", new Value<Montant>(Immos.CumuleFormula(GetLignesVentes(false))));
                 provider.SetCell("Main.Non Amortis.Vente.Valeur Courant", new Value<Montant>(Immos.CourantFormula(GetLignesVentes(false))));
@@ -309,19 +309,19 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.NotesComplementaires {
 
         /// <summary>
         /// Sales lines come from "s185720", not from "s185000" like the asset tables. When _amortis
-        /// is true, only amortized sales lines are kept. When it is false, the sequence is returned
-        /// unfiltered.
+        /// is true, only amortized sales lines are kept. When it is false, only the non-amortized
+        /// ones are.
         /// </summary>
         private IEnumerable<ISousLigne> GetLignesVentes(Boolean _amortis) {
             IEnumerable<ISousLigne> items = Immos.GetSousLignes("s185720");
 
-            return _amortis ? items.Where(sl => IsAmortis(sl)) : items;
+            return _amortis ? items.Where(sl => IsAmortis(sl)) : items.Where(sl => !IsAmortis(sl));
         }
 
         /// <summary>
         /// An asset counts as amortized only when its first detail exists and carries a non-zero
         /// rate. A line with no detail, or with a zero rate, falls into the non-amortized table.
-        /// The same test also filters the methods table and the amortized sales row.
+        /// The same test also filters the methods table and both sales rows.
         /// </summary>
         private Boolean IsAmortis(ISousLigne _sl) {
             DetailImmobilisation detail = Immos.GetFirstDetail(_sl);
