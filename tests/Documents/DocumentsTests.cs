@@ -280,6 +280,22 @@ namespace ZENBELIO.Tests.Documents
             Assert.Equal(Montant.Zero, Cell(harness, EtatTypes.Fisc_Disposition_Auto, "main.Produits Disposition", "Categorie", "Provincial"));
         }
 
+        /// <summary>
+        /// A sale of an amortized intangible asset (185800 with a rate) is in the amortized table's
+        /// sales row only, not also in the non-amortized one.
+        /// </summary>
+        [Fact]
+        public void Intangible_sale_of_an_amortized_asset_is_not_in_the_non_amortized_table()
+        {
+            var harness = new StatementsHarness(EntiteJuridique.Societe_Capital_Action);
+            var sousLigne = harness.Solde("185800", 5000);
+            var detail = (DetailImmobilisation)sousLigne.Details.CreateDetail("Brevet");
+            detail.Taux = new TauxAmortissement(20, TauxAmortissement.TauxAmortissementType.Degressif);
+
+            Assert.Equal(new Montant(5000), Cell(harness, NoteTypes.NC_Actifs_Incorporels, "Main.Amortis", "Vente", "Cout"));
+            Assert.Equal(Montant.Zero, Cell(harness, NoteTypes.NC_Actifs_Incorporels, "Main.Non Amortis", "Vente", "Cout"));
+        }
+
         [Fact]
         public void Questionnaire_templates_are_embedded()
         {
