@@ -246,13 +246,13 @@ namespace ZENBELIO.Core.ImportExport.Export.TEDF
 			{
 				if (_RenseignementsAgri.ModificationJuridique.AnneeCourante)
 				{
-					// These year values are fixed in the code and do not come from the client's
-					// current period.
-					_Output.Append("\t\t\t\t<annee>").Append("2009").AppendLine("</annee>");
+					// The years are those of the fiscal periods ending in the client's current
+					// period's year and in the next one.
+					_Output.Append("\t\t\t\t<annee>").Append(_Client.Periodes.Courant.Fin.Year).AppendLine("</annee>");
 				}
 				if (_RenseignementsAgri.ModificationJuridique.AnneeSuivante)
 				{
-					_Output.Append("\t\t\t\t<annee>").Append("2010").AppendLine("</annee>");
+					_Output.Append("\t\t\t\t<annee>").Append(_Client.Periodes.Courant.Fin.Year + 1).AppendLine("</annee>");
 				}
 			}
 			_Output.AppendLine("\t\t\t</mod-statut-juridique>");
