@@ -106,5 +106,25 @@ namespace ZENBELIO.Tests.Exports
             Assert.Equal(harness.Chiffrier.Lignes["302000"].Courant, equation.Benefice);
             Assert.Equal(new Montant(12000), equation.Benefice);
         }
+
+        /// <summary>
+        /// A farm that changed its legal status in the fiscal years ending in its period's year and
+        /// the next declares those two years (the period here ends in 2023), not fixed ones.
+        /// </summary>
+        [Fact]
+        public void TEDFLegalStatusChangeGivesTheYearsOfTheClientsPeriod()
+        {
+            client.EntrepriseClient.NatureActivites = NatureActivites.Agricole;
+            var renseignements = new ZENBELIO.Data.Agricole.RenseignementsAgri();
+            renseignements.ModificationJuridique.AnneeCourante = true;
+            renseignements.ModificationJuridique.AnneeSuivante = true;
+            string file = Path.GetTempFileName();
+            new StaticDependenciesInjector(container).InjectDependencies(typeof(TEDFValues));    // as Program.cs does
+
+            new TEDFExporter(client.EntrepriseClient, harness.Chiffrier, renseignements).Export(file, TEDFDataType.A, TEDFDeclarationType.Nouveau);
+
+            string[] lines = File.ReadAllLines(file).Select(l => l.Trim()).ToArray();
+            Assert.Equal(new[] { "<annee>2023</annee>", "<annee>2024</annee>" }, lines.Where(l => l.StartsWith("<annee>")));
+        }
     }
 }
