@@ -128,10 +128,18 @@ namespace ZENBELIO.Core.Lettres.Conditions
                     _currentSection = null;
                     break;
             }
+            if (_currentSection != null)
+            {
+                _currentSection.SectionChanged += BnrSoldeFinPositifCondition_LigneChanged;
+            }
         }
 
         private void UnregisterEventsChiffrier()
         {
+            if (_currentSection != null)
+            {
+                _currentSection.SectionChanged -= BnrSoldeFinPositifCondition_LigneChanged;
+            }
             _currentSection = null;            
         }
 
