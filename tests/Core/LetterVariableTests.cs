@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using ZENBELIO.Core.Lettres.Conditions;
 using ZENBELIO.Core.Lettres.Variables.Identification;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Core.Providers;
+using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Controllers.Personnes;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
@@ -89,6 +91,39 @@ namespace ZENBELIO.Tests.Core
             var variable = new IdentificationVilleVariable(new ClientManagerDouble());
 
             Assert.Equal(string.Empty, variable.GetText(null));
+        }
+
+        private sealed class WorksheetDouble : IChiffrierManager
+        {
+            public IChiffrier Chiffrier { get; set; }
+            public event EventHandler ChiffrierChanged { add { } remove { } }
+            public event EventHandler ContraintesChanged { add { } remove { } }
+            public void New() { }
+            public void Load() { }
+            public void Save() { }
+            public void Close() { }
+            public void DecalerAnnee(DateTime dateDebut) { }
+            public void StartLoad() { }
+            public void FinishLoad() { }
+        }
+
+        /// <summary>
+        /// The retained-earnings condition tells the letter when a balance of its equity section
+        /// (330000 for a company) changes, so the letter does not keep the old result.
+        /// </summary>
+        [Fact]
+        public void RetainedEarningsConditionFollowsTheBalancesOfItsSection()
+        {
+            var harness = new ZENBELIO.Tests.Statements.StatementsHarness(EntiteJuridique.Societe_Capital_Action);
+            var condition = new BnrSoldeFinPositifCondition(new WorksheetDouble { Chiffrier = harness.Chiffrier }, harness.ClientManager);
+            int changes = 0;
+            condition.ResultChanged += (s, e) => changes++;
+            Assert.False(condition.GetResult(null));
+
+            harness.Solde("331000", -4500);    // a credit: retained earnings grow
+
+            Assert.True(changes > 0);
+            Assert.True(condition.GetResult(null));
         }
 
         /// <summary>
