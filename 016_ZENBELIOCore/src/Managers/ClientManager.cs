@@ -981,7 +981,7 @@
         /// </summary>
         private FileInfo GetFirstAutosaveBefore(DateTime before)
         {
-            // Returns the newest autosave whose creation time is at or before the given time, or
+            // Returns the newest autosave whose creation time is strictly before the given time, or
             // null if there is none.
             var directoryInfo = new DirectoryInfo(this.ClientAutosaveDirectory);
             var opendate = DateTime.MinValue;
@@ -989,7 +989,7 @@
 
             foreach (var fileInfo in directoryInfo.GetFiles().Where(f => f.Extension != ".zip"))
             {
-                if (fileInfo.CreationTime <= before && fileInfo.CreationTime > opendate)
+                if (fileInfo.CreationTime < before && fileInfo.CreationTime > opendate)
                 {
                     opendate = fileInfo.CreationTime;
                     openedfileinfo = fileInfo;
