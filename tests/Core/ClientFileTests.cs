@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Commons.DependencyInjection;
 using Xunit;
+using ZENBELIO.Core;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Documents.MissionExamen;
 using ZENBELIO.Exceptions;
@@ -41,6 +42,54 @@ namespace ZENBELIO.Tests.Core
             finally
             {
                 clientManager.Close();
+            }
+        }
+
+        /// <summary>
+        /// A newer autosave that cannot be copied into the year folder (its package holds no data
+        /// files) gives way to the next older one, which is recovered (the same autosave was
+        /// offered again and again, and the open never ended).
+        /// </summary>
+        [Fact]
+        public void AutosaveThatFailsToLoadGivesWayToTheOlderOne()
+        {
+            var clientManager = ProgramContainer.Shared.Resolve<IClientManager>();
+            var entrepriseClientManager = ProgramContainer.Shared.Resolve<IEntrepriseClientManager>();
+            string file = NewFileName();
+            string kept = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            clientManager.New(file);
+            entrepriseClientManager.EntrepriseClient.RaisonSociale = "Sauvegardé";
+            clientManager.Save();
+            entrepriseClientManager.EntrepriseClient.RaisonSociale = "Récupéré";
+            clientManager.Autosave();
+            string autosaveDirectory = clientManager.ClientAutosaveDirectory;
+            string autosave = Array.Find(Directory.GetFiles(autosaveDirectory), f => Path.GetExtension(f) != ".zip");
+            File.Move(autosave, kept);
+            clientManager.Close();
+            File.Move(kept, autosave);
+            System.Threading.Thread.Sleep(50);
+            string other = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(other, "autre");
+            using (var package = FilePackage.Create(Path.Combine(autosaveDirectory, Path.GetRandomFileName())))
+            {
+                package.PackageFile(other);
+                package.SaveAndClose();
+            }
+
+            int offered = 0;
+            EventHandler<AutosaveLoadEventArgs> accept = (s, e) => e.Cancel = ++offered > 2;
+            clientManager.AutosaveLoadRequest += accept;
+            try
+            {
+                clientManager.Open(file, true, null);
+                Assert.Equal(2, offered);
+                Assert.Equal("Récupéré", entrepriseClientManager.EntrepriseClient.RaisonSociale);
+            }
+            finally
+            {
+                clientManager.AutosaveLoadRequest -= accept;
+                clientManager.Close();
+                File.Delete(other);
             }
         }
 
