@@ -550,7 +550,7 @@ namespace ZENBELIO.Core.Print.Formulaires
 															// Replace removes every occurrence of the digit
 															// string, including digits that also appear inside
 															// the street name.
-															streetName = address.AdresseLigne1.Replace(streetNumber, "").Replace(", ", "");
+															streetName = (streetNumber.Length > 0 ? address.AdresseLigne1.Replace(streetNumber, "") : address.AdresseLigne1).Replace(", ", "");
 														}
 
 														document.Add(new ColumnsElement(new[]
