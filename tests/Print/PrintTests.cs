@@ -188,6 +188,33 @@ namespace ZENBELIO.Tests.Print
             Assert.Same(first, document.Pages.Last().First());
         }
         /// <summary>
+        /// The labour-cost form (TP-1086) of a client whose address line holds no street number
+        /// prints that line as the street (it failed on the empty number).
+        /// </summary>
+        [Fact]
+        public void LabourCostFormPrintsAnAddressWithoutNumber()
+        {
+            var container = ZENBELIO.Tests.Converter.ProgramContainer.Shared;
+            var clientManager = container.Resolve<ZENBELIO.Core.Managers.IClientManager>();
+            clientManager.New(Path.Combine(ZENBELIO.Tests.Converter.ProgramContainer.ClientsDirectory, "PR" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25"));
+            string path = Path.Combine(Path.GetTempPath(), "zenbelio-tp1086-" + System.Guid.NewGuid().ToString("N") + ".pdf");
+            try
+            {
+                container.Resolve<ZENBELIO.Core.Managers.IEntrepriseClientManager>().EntrepriseClient.InformationContact.Adresse.AdresseLigne1 = "Rang Saint-Joseph";
+                var document = new Document(Letter);
+                container.Resolve<ZENBELIO.Core.Print.Formulaires.FormulairesPrintFactory>().PrintFournisseurs().Print(document);
+                new PdfDocumentPrintEngine(new PrinterSettings(), document) { FilePath = path }.Print();
+                using (var pdf = PdfReader.Open(path, PdfDocumentOpenMode.Import))
+                    Assert.Contains("Rang Saint-Joseph", string.Concat(pdf.Pages.Cast<PdfSharp.Pdf.PdfPage>().Select(PageText)));
+            }
+            finally
+            {
+                clientManager.Close();
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>
         /// A digital signature image is shrunk to fit the 280 by 120 a signature is given, keeping
         /// its shape.
         /// </summary>
