@@ -360,7 +360,7 @@ namespace ZENBELIO.Core.Managers
             {
                 Montant coutAnC = immoFiscale.CoutAnC;
                 Montant ammSoldeAnC = immoFiscale.AmmSoldeAnC;
-                Montant coutAnPPNA = immoFiscale.CoutAnPPNA;
+                Montant coutAnCPNA = immoFiscale.CoutAnCPNA;
 
                 // Only a positive closing amount is carried into the opening one. A zero or
                 // negative closing amount leaves last year's opening value in place instead of
@@ -371,8 +371,8 @@ namespace ZENBELIO.Core.Managers
                 if (ammSoldeAnC > 0)
                     immoFiscale.AmmSoldeAnP = ammSoldeAnC;
 
-                if (coutAnPPNA > 0)
-                    immoFiscale.CoutAnPPNA = coutAnPPNA;
+                if (coutAnCPNA > 0)
+                    immoFiscale.CoutAnPPNA = coutAnCPNA;
 
                 // The year's movements are cleared only after the closing amounts have been read
                 // above. Clearing them first could change the closing values that get carried
@@ -390,7 +390,7 @@ namespace ZENBELIO.Core.Managers
                 {
                     Montant coutAnC2 = detailImmoFiscale.CoutAnC;
                     Montant ammSoldeAnC2 = detailImmoFiscale.AmmSoldeAnC;
-                    Montant coutAnPPNA2 = detailImmoFiscale.CoutAnPPNA;
+                    Montant coutAnCPNA2 = detailImmoFiscale.CoutAnCPNA;
 
                     // Same carry-forward rule as for the asset itself: only positive closing
                     // amounts replace the opening ones.
@@ -400,8 +400,8 @@ namespace ZENBELIO.Core.Managers
                     if (ammSoldeAnC2 > 0)
                         detailImmoFiscale.AmmSoldeAnP = ammSoldeAnC2;
 
-                    if (coutAnPPNA2 > 0)
-                        detailImmoFiscale.CoutAnPPNA = coutAnPPNA2;
+                    if (coutAnCPNA2 > 0)
+                        detailImmoFiscale.CoutAnPPNA = coutAnCPNA2;
 
                     detailImmoFiscale.ClearAmmAjustement();
                     detailImmoFiscale.ClearAmmDepense();
