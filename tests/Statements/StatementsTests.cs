@@ -314,5 +314,32 @@ namespace ZENBELIO.Tests.Statements
             pna.CoutAnC = new Montant(15000);
             Assert.Equal(new Montant(5000), pna.CoutAnCPNA);
         }
+
+        /// <summary>
+        /// Moving the tax schedule to the next year opens it at last year's closing non-deductible
+        /// cost (2 000 opening + 1 000 acquired gives 3 000; it stayed at the 2 000 opening).
+        /// </summary>
+        [Fact]
+        public void NextYearTaxScheduleOpensAtTheClosingNonDeductibleCost()
+        {
+            var sousLigne = harness.Chiffrier.Lignes["176900"].SousLignes.First();
+            var detail = (ZENBELIO.Data.Chiffrier.Details.DetailImmobilisation)sousLigne.Details.CreateDetail("Tracteur");
+            detail.CoutAnP = new Montant(10000);
+            detail.AmmDepense = new Montant(1000);      // the harness has no period to compute it
+            var fiscalManager = container.Resolve<IFiscalManager>();
+            var immo = fiscalManager.CeduleFederale.Items.Single(i => i.Comptable == sousLigne);
+            var fiscal = immo.Items.Single();
+            foreach (var cedule in new[] { fiscalManager.CeduleFederale, fiscalManager.CeduleProvinciale, fiscalManager.CeduleFederaleLocation, fiscalManager.CeduleProvincialeLocation })
+                foreach (var item in cedule.Items.SelectMany(i => i.Items))
+                    item.AmmDepense = new Montant(1000);
+            fiscal.CoutAnPPNA = new Montant(2000);
+            fiscal.CoutAcquisitionPNA = new Montant(1000);
+            Assert.Equal(new Montant(3000), immo.CoutAnCPNA);
+
+            fiscalManager.DecalerAnnee();
+
+            Assert.Equal(new Montant(3000), fiscal.CoutAnPPNA);
+            Assert.Equal(new Montant(3000), immo.CoutAnPPNA);
+        }
     }
 }
