@@ -9,7 +9,7 @@ using ZENBELIO.Core.Managers;
 namespace ZENBELIO.Core.Lettres.Conditions
 {
   /// <summary>
-  /// Despite the name, GetResult returns true only when the financial statements are consolidated.
+  /// GetResult returns true only when the financial statements are non-consolidated.
   /// With no client loaded it returns false.
   /// </summary>
   public class NonConsolideCondition : ICondition
@@ -93,7 +93,7 @@ namespace ZENBELIO.Core.Lettres.Conditions
       if (_currentEntrepriseClient == null)
         return false;
 
-      return _currentEntrepriseClient.Mandat.TypeDalteRio == TypeDalteRio.Consolides;
+      return _currentEntrepriseClient.Mandat.TypeDalteRio == TypeDalteRio.NonConsolides;
     }
 
     #endregion Méthodes
