@@ -77,6 +77,21 @@ namespace ZENBELIO.Tests.Statements
             Assert.Equal(new Montant(13000), Cell(EtatTypes.Bilan, "main.Capitaux", "Benefices non repartis", "Courant"));
         }
 
+        /// <summary>
+        /// The notes letter's "[NomEtats] ne sont pas consolidés" sentence ([NonConsolide?...]) is
+        /// kept for non-consolidated statements, not for consolidated ones.
+        /// </summary>
+        [Fact]
+        public void NonConsolidatedConditionHoldsForNonConsolidatedStatementsOnly()
+        {
+            var condition = new ZENBELIO.Core.Lettres.Conditions.NonConsolideCondition(container.Resolve<IChiffrierManager>(), harness.ClientManager);
+            var mandat = harness.ClientManager.EntrepriseClient.Mandat;
+            mandat.TypeDalteRio = ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.NonConsolides;
+            Assert.True(condition.GetResult(null));
+            mandat.TypeDalteRio = ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.Consolides;
+            Assert.False(condition.GetResult(null));
+        }
+
         [Fact]
         public void NoteIsActivatedByItsTitleCheckBox()
         {
