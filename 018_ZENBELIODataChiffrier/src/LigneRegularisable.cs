@@ -78,9 +78,8 @@ namespace ZENBELIO.Data.Chiffrier
 
         public int RegulIndex
         {
-            // The getter returns its own property, so reading RegulIndex recurses until the stack
-            // overflows.
-            get { return RegulIndex; }
+            // The line itself is the only element adjusted, so its index is the first (0).
+            get { return 0; }
         }
 
         public string RegulLibelle
