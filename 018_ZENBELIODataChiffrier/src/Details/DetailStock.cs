@@ -62,16 +62,16 @@ namespace ZENBELIO.Data.Chiffrier.Details
 			get
 			{
 				// No manual entry is made when the automatic adjustment covers this line or all
-				// stocks, under Balance_Verification accounting, or when stock did not fall.
+				// stocks, under Balance_Verification accounting, or when stock did not rise.
 				if (RegulAutoProvider.IsEnabled(Parent.SousLigne.Ligne.NoLigne) ||
 					RegulAutoProvider.IsEnabled("Stocks") ||
                     TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Balance_Verification ||
-					VariationTotale >= Montant.Zero)
+					VariationTotale <= Montant.Zero)
 				{
 					return Montant.Zero;
 				}
-				// Example: stock going from 1000 to 700 gives variation -300, so the debit is 300.
-				return -1 * VariationTotale;
+				// Example: stock going from 700 to 1000 gives variation 300, so the debit is 300.
+				return VariationTotale;
 			}
 		}
 
@@ -79,7 +79,7 @@ namespace ZENBELIO.Data.Chiffrier.Details
 		{
 			get
 			{
-				// Same condition as the debit, so both sides give the same amount for a decrease.
+				// Same conditions as the debit, but only a decrease is credited: 1000 to 700 gives 300.
 				if (RegulAutoProvider.IsEnabled(Parent.SousLigne.Ligne.NoLigne) ||
 					RegulAutoProvider.IsEnabled("Stocks") ||
                     TypeComptabiliteProvider.TypeComptabilite == TypeComptabilite.Balance_Verification ||
