@@ -8,8 +8,10 @@ using System.Threading;
 using Xunit;
 using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Chiffrier.Contraintes;
+using ZENBELIO.Data.Chiffrier.Details;
 using ZENBELIO.Data.Chiffrier.Factories;
 using ZENBELIO.Data.Chiffrier.Model.File;
+using ZENBELIO.Data.Chiffrier.Regularisations;
 using ZENBELIO.Data.Coordonnees.Adresses;
 using ZENBELIO.Data.Entreprises;
 using ZENBELIO.Data.Entreprises.Clients;
@@ -90,15 +92,33 @@ namespace ZENBELIO.Tests.Data
             "<SousLigne ModelID=\"1\" Libelle=\"Banque A\"/><SousLigne ModelID=\"2\" Libelle=\"Banque B\"/>" +
             "</Ligne></Section></MetaSection></Chiffrier>";
 
+        private class NoRegulAuto : IRegulAutoProvider
+        {
+            public System.Collections.Generic.IEnumerable<RegulAutoSetting> Items { get { return new RegulAutoSetting[0]; } }
+            public RegulAutoSetting this[string ligneID] { get { return null; } }
+            public void Enable(string ligneID) { }
+            public void Disable(string ligneID) { }
+            public bool IsEnabled(string ligneID) { return false; }
+        }
+
+        private static IChiffrier Create(Providers providers, string model)
+        {
+            var modelFile = new ChiffrierModelFile(new MemoryStream(Encoding.UTF8.GetBytes(model)));
+            var factory = new ChiffrierFactory(new MetaSectionFactory(new SectionFactory(
+                new LigneFactory(new SousLigneFactory(), providers, providers, providers))));
+            return factory.Create(providers, modelFile.SelectModel(ChiffrierContraintes.Tous), null);
+        }
+
+        private static string ModelOfType(string type)
+        {
+            return Model.Replace("<Ligne ModelID=\"111000\"", "<Ligne ModelID=\"111000\" Type=\"" + type + "\"");
+        }
+
         [Fact]
         public void LineTotalIsTheSumOfItsSubLines()
         {
             var providers = new Providers { TypeComptabilite = TypeComptabilite.Balance_Verification };
-            var modelFile = new ChiffrierModelFile(new MemoryStream(Encoding.UTF8.GetBytes(Model)));
-            var factory = new ChiffrierFactory(new MetaSectionFactory(new SectionFactory(
-                new LigneFactory(new SousLigneFactory(), providers, providers, providers))));
-
-            IChiffrier chiffrier = factory.Create(providers, modelFile.SelectModel(ChiffrierContraintes.Tous), null);
+            IChiffrier chiffrier = Create(providers, Model);
 
             ILigne ligne = chiffrier.Lignes.Single();
             var sousLignes = ligne.ToList();
@@ -113,6 +133,46 @@ namespace ZENBELIO.Tests.Data
             // computed from balance and operations instead.
             providers.TypeComptabilite = TypeComptabilite.Operation;
             Assert.Equal(Montant.Zero, ligne.BalanceVerificationDebit);
+        }
+
+        // In operation mode a stock that rose is debited by its increase and one that fell is
+        // credited by its decrease, so the line ends at the stock's current value.
+        [Fact]
+        public void StockChangeIsDebitedWhenItRisesAndCreditedWhenItFalls()
+        {
+            var providers = new Providers { TypeComptabilite = TypeComptabilite.Operation };
+            var regulAuto = DetailStock.RegulAutoProvider;
+            var typeComptabilite = DetailStock.TypeComptabiliteProvider;
+            try
+            {
+                DetailStock.RegulAutoProvider = new NoRegulAuto();
+                DetailStock.TypeComptabiliteProvider = providers;
+                ISousLigne sousLigne = Create(providers, ModelOfType("Stock")).Lignes.Single().First();
+                var detail = (DetailStock)sousLigne.Details.CreateDetail();
+                detail.Precedent.Valeur = 1000;
+
+                detail.Courant.Valeur = 1300;
+                Assert.Equal(300.0, sousLigne.OperationDebit.Value);
+                Assert.Equal(0.0, sousLigne.OperationCredit.Value);
+
+                detail.Courant.Valeur = 700;
+                Assert.Equal(0.0, sousLigne.OperationDebit.Value);
+                Assert.Equal(300.0, sousLigne.OperationCredit.Value);
+            }
+            finally
+            {
+                DetailStock.RegulAutoProvider = regulAuto;
+                DetailStock.TypeComptabiliteProvider = typeComptabilite;
+            }
+        }
+
+        // An agricultural stock line is itself an adjustable element, the first of its line, as
+        // the adjustments summary prints it ("111000 - 1").
+        [Fact]
+        public void AgriculturalStockLineHasTheFirstAdjustmentIndex()
+        {
+            var ligne = (IRegularisable)Create(new Providers(), ModelOfType("StockAgricole")).Lignes.Single();
+            Assert.Equal(0, ligne.RegulIndex);
         }
     }
 
