@@ -927,6 +927,14 @@ namespace ZENBELIO.Tests.Converter
             Assert.Equal(expected, ZENBELIO.Tools.Converter.Converters.ProvinceConverter.ToProvince(province));
         }
 
+        // A share-capital company stays a share-capital company.
+        [Fact]
+        public void OldShareCapitalCompanyConvertsToItsLegalForm()
+        {
+            Assert.Equal(ZENBELIO.Data.Entreprises.Clients.EntiteJuridique.Societe_Capital_Action,
+                ZENBELIO.Tools.Converter.Converters.EntrepriseClientConverter.ToEntiteJuridique("Société à capital-action"));
+        }
+
         // The old line 13740 goes with the other lines of its group.
         [Fact]
         public void OldLine13740GoesToItsGroupsLine()
