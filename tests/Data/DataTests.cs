@@ -301,4 +301,33 @@ namespace ZENBELIO.Tests.Data
             Assert.Empty(associes.GetSignataires(bilan));
         }
     }
+
+    public class AppliedVariableTests
+    {
+        private class SharedVariable : ZENBELIO.Data.Managers.Lettres.IVariable
+        {
+            public string GetText(Document document) { return document.Name; }
+            public event EventHandler TextChanged;
+            public int Listeners { get { return TextChanged?.GetInvocationList().Length ?? 0; } }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void Resolve(SharedVariable variable, Document document, int times)
+        {
+            for (int i = 0; i < times; i++)
+                Assert.Equal("Lettre", new ZENBELIO.Data.Managers.Lettres.AppliedVariable(variable, document).Text);
+        }
+
+        // A letter's text resolved again and again against one registered variable: the
+        // resolvers read and dropped are freed, and each unsubscribes as it goes.
+        [Fact]
+        public void ResolversDroppedAfterReadingLeaveTheSharedVariable()
+        {
+            var variable = new SharedVariable();
+            Resolve(variable, new Document("Lettre", "Lettre"), 100);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.True(variable.Listeners < 100, variable.Listeners + " resolvers still listen");
+        }
+    }
 }
