@@ -79,7 +79,8 @@ namespace ZENBELIO.Tests.Statements
 
         /// <summary>
         /// The notes letter's "[NomEtats] ne sont pas consolidés" sentence ([NonConsolide?...]) is
-        /// kept for non-consolidated statements, not for consolidated ones.
+        /// kept for non-consolidated statements, not for consolidated ones, and follows a change of
+        /// the statements' type.
         /// </summary>
         [Fact]
         public void NonConsolidatedConditionHoldsForNonConsolidatedStatementsOnly()
@@ -88,8 +89,11 @@ namespace ZENBELIO.Tests.Statements
             var mandat = harness.ClientManager.EntrepriseClient.Mandat;
             mandat.TypeDalteRio = ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.NonConsolides;
             Assert.True(condition.GetResult(null));
+            var changes = 0;
+            condition.ResultChanged += (s, e) => changes++;
             mandat.TypeDalteRio = ZENBELIO.Data.Entreprises.Clients.Mandats.TypeDalteRio.Consolides;
             Assert.False(condition.GetResult(null));
+            Assert.Equal(1, changes);
         }
 
         [Fact]

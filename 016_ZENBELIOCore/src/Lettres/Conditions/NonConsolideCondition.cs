@@ -75,15 +75,15 @@ namespace ZENBELIO.Core.Lettres.Conditions
 
     private void RegisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
     {
-      entrepriseClient.Mandat.TypeRapportChanged += Mandat_TypeRapportChanged;
+      entrepriseClient.Mandat.TypeDalteRioChanged += Mandat_TypeDalteRioChanged;
     }
 
     private void UnregisterEventsEntrepriseClient(IEntrepriseClient entrepriseClient)
     {
-      entrepriseClient.Mandat.TypeRapportChanged -= Mandat_TypeRapportChanged;
+      entrepriseClient.Mandat.TypeDalteRioChanged -= Mandat_TypeDalteRioChanged;
     }
 
-    private void Mandat_TypeRapportChanged(object sender, EventArgs e)
+    private void Mandat_TypeDalteRioChanged(object sender, EventArgs e)
     {
       ResultChanged.Raise(this);
     }
