@@ -549,12 +549,19 @@ namespace ZENBELIO.Actions
         }
 
         /// <summary>
-        /// Any open file is closed first through the Close action, which can prompt to save.
+        /// Any open file is closed first through the Close action, which can prompt to save; a
+        /// cancelled prompt cancels the new file.
         /// </summary>
         protected override void ExecuteInternal()
         {
             if (clientManager.ClientOpened)
                 actionManager.Close().Execute();
+            // Cancel on the save prompt leaves the file open: no new file replaces it unsaved.
+            if (clientManager.ClientOpened)
+            {
+                OnActionCompleted(new ActionCompletedEventArgs(true));
+                return;
+            }
 
             using (var gsd = new ZenbelioSaveDialog(config, clientManager, startPage, ZenbelioSaveDialog.SaveDialogType.CLONE))
             {
