@@ -6,7 +6,6 @@ using ZENBELIO.Core.Lettres.Conditions;
 using ZENBELIO.Core.Lettres.Variables.Identification;
 using ZENBELIO.Core.Managers;
 using ZENBELIO.Core.Providers;
-using ZENBELIO.Data.Chiffrier;
 using ZENBELIO.Data.Controllers.Personnes;
 using ZENBELIO.Data.Entreprises.Clients;
 using ZENBELIO.Data.Entreprises.Clients.Mandats;
@@ -93,20 +92,6 @@ namespace ZENBELIO.Tests.Core
             Assert.Equal(string.Empty, variable.GetText(null));
         }
 
-        private sealed class WorksheetDouble : IChiffrierManager
-        {
-            public IChiffrier Chiffrier { get; set; }
-            public event EventHandler ChiffrierChanged { add { } remove { } }
-            public event EventHandler ContraintesChanged { add { } remove { } }
-            public void New() { }
-            public void Load() { }
-            public void Save() { }
-            public void Close() { }
-            public void DecalerAnnee(DateTime dateDebut) { }
-            public void StartLoad() { }
-            public void FinishLoad() { }
-        }
-
         /// <summary>
         /// The retained-earnings condition tells the letter when a balance of its equity section
         /// (330000 for a company) changes, so the letter does not keep the old result.
@@ -115,7 +100,7 @@ namespace ZENBELIO.Tests.Core
         public void RetainedEarningsConditionFollowsTheBalancesOfItsSection()
         {
             var harness = new ZENBELIO.Tests.Statements.StatementsHarness(EntiteJuridique.Societe_Capital_Action);
-            var condition = new BnrSoldeFinPositifCondition(new WorksheetDouble { Chiffrier = harness.Chiffrier }, harness.ClientManager);
+            var condition = new BnrSoldeFinPositifCondition(harness.Container.Resolve<IChiffrierManager>(), harness.ClientManager);
             int changes = 0;
             condition.ResultChanged += (s, e) => changes++;
             Assert.False(condition.GetResult(null));
