@@ -216,6 +216,8 @@ namespace ZENBELIO.Tests.Controls
             string file = Path.Combine(Path.GetTempPath(), "facture-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".txt");
             File.WriteAllText(file, "facture");
             var recorder = new LinkRecorder();
+            // Mono's file dialog opens on the desktop folder and refuses any pick while it is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             using (var form = new Form())
             using (var timer = new Timer { Interval = 200 })
             {
