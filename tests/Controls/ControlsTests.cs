@@ -423,6 +423,30 @@ namespace ZENBELIO.Tests.Controls
             }
         }
 
+        // A series may hold a note the client's statements do not have (no sheet), as the notes
+        // of a non-profit client do: the screen shows the other statements.
+        [Fact]
+        public void Etat_screen_shows_a_series_holding_a_document_without_statement()
+        {
+            var document = new Document("Bilan", "Bilan");
+            var etat = BuildEtat(document);
+            var conversions = new ObjectConvertionManager();
+            conversions.SetConverters<int>(int.Parse, i => i.ToString());
+            using (var form = new Form())
+            {
+                var view = new EtatView(conversions) { Dock = DockStyle.Fill };
+                form.Controls.Add(view);
+                form.Show();
+                view.Etats = new OrderedDocuments(document, new[] { new DocumentEtat { Document = document, Etat = etat }, new DocumentEtat { Document = new Document("Note", "Note") } });
+                view.FocusDocument(document);
+
+                var grid = InnerGrid(view);
+                Assert.Contains("200", Enumerable.Range(0, grid.RowsCount)
+                    .SelectMany(r => Enumerable.Range(0, grid.ColumnsCount).Select(c => grid[r, c])).Where(c => c != null).Select(c => c.DisplayText));
+                form.Close();
+            }
+        }
+
         /// <summary>Listeners the statement grid leaves on a statement cell's ValueChanged.</summary>
         private static int ValueChangedListeners(ZENBELIO.Documents.Etats.ICell cell)
         {

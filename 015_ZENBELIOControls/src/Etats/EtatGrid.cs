@@ -214,7 +214,7 @@ namespace ZENBELIO.Controls.Etats
             }
 
             if (Etats != null)
-                Etats.ToList().ForEach(documentEtat => documentEtat.Etat.Invalidate());
+                Etats.Where(de => de.Etat != null).ToList().ForEach(documentEtat => documentEtat.Etat.Invalidate());
 
             grid1.Focus();
             // When nothing is focused, the first row after the fixed rows that accepts focus gets
@@ -244,7 +244,7 @@ namespace ZENBELIO.Controls.Etats
             }
 
             if (Etats != null)
-                Etats.ToList().ForEach(documentEtat => documentEtat.Etat.Invalidate());
+                Etats.Where(de => de.Etat != null).ToList().ForEach(documentEtat => documentEtat.Etat.Invalidate());
 
             grid1.Focus();
             if (grid1.Selection.ActivePosition == Position.Empty)
@@ -419,7 +419,7 @@ namespace ZENBELIO.Controls.Etats
                 // The fixed row count is the number of fixed rows plus every non-fixed row that
                 // comes before the first fixed one, because SourceGrid freezes rows from the top.
                 // For example, 2 header rows followed by 1 fixed row gives FixedRows = 3.
-                foreach (var documentEtat in etats)
+                foreach (var documentEtat in etats.Where(d=>d.Etat!=null))
                     foreach (var row in documentEtat.Etat.Rows)
                     {
                         if (row.IsFixedRow)
@@ -745,10 +745,10 @@ namespace ZENBELIO.Controls.Etats
         {
             var handles = Etats != null
                               ? (IEnumerable<IDisposable>)
-                                new List<IDisposable>(Etats.Select(e => e.Etat.GetCacheSessionHandle()))
+                                new List<IDisposable>(Etats.Where(e => e.Etat != null).Select(e => e.Etat.GetCacheSessionHandle()))
                               : Enumerable.Empty<IDisposable>();
             if (Etats!=null)
-                foreach (var e in Etats)
+                foreach (var e in Etats.Where(de => de.Etat != null))
                     e.Etat.Invalidate();
 
             // Row heights are captured before rows are hidden, so that showing all rows later
