@@ -84,6 +84,30 @@ namespace ZENBELIO.Tests.Core
             Assert.Equal(2, changes);
         }
 
+        /// <summary>
+        /// The signing accountant's auditor titles are read from the professional grouping, so an
+        /// edit of the grouping refreshes them.
+        /// </summary>
+        [Fact]
+        public void AuditorTitlesFollowTheSigningAccountantsGrouping()
+        {
+            var comptable = new ZENBELIO.Data.Personnes.Comptable { RegroupementProfessionnel = "CA" };
+            var client = Client("Québec");
+            client.ComptableSignataire = comptable;
+            var manager = new ClientManagerDouble { EntrepriseClient = client };
+            var titre = new ZENBELIO.Core.Lettres.Variables.ComptableSignataireCAAuditeurVariable(manager);
+            var titreComplet = new ZENBELIO.Core.Lettres.Variables.ComptableSignataireCAAuditeurFullVariable(manager);
+            int changes = 0;
+            titre.TextChanged += (s, e) => changes++;
+            titreComplet.TextChanged += (s, e) => changes++;
+
+            comptable.RegroupementProfessionnel = "CPA";
+
+            Assert.Equal(2, changes);
+            Assert.Equal("CPA auditeur", titre.GetText(null));
+            Assert.Equal("CPA auditeur", titreComplet.GetText(null));
+        }
+
         [Fact]
         public void CityVariableIsEmptyWithoutClient()
         {

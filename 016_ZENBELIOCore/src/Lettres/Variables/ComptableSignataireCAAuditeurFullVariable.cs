@@ -35,17 +35,17 @@ namespace ZENBELIO.Core.Lettres.Variables
         }
 
         /// <summary>
-        /// Only appellation changes trigger a refresh, not changes to the professional grouping
-        /// that the text is read from.
+        /// Follows RegroupementProfessionnelChanged, the professional grouping that the text is
+        /// read from.
         /// </summary>
         protected override void RegisterEventsComptableSignataire(IComptable comptableSignataire)
         {
-            comptableSignataire.Personne.AppellationChanged += OnTextChanged;
+            comptableSignataire.RegroupementProfessionnelChanged += OnTextChanged;
         }
 
         protected override void UnregisterEventsComptableSignataire(IComptable comptableSignataire)
         {
-            comptableSignataire.Personne.AppellationChanged -= OnTextChanged;
+            comptableSignataire.RegroupementProfessionnelChanged -= OnTextChanged;
         }
 
         /// <summary>

@@ -37,17 +37,16 @@ namespace ZENBELIO.Core.Lettres.Variables
         }
 
         /// <summary>
-        /// Only appellation changes trigger a refresh, not changes to the grouping that the text is
-        /// read from.
+        /// Follows RegroupementProfessionnelChanged, the grouping that the text is read from.
         /// </summary>
         protected override void RegisterEventsComptableSignataire(IComptable comptableSignataire)
         {
-            comptableSignataire.Personne.AppellationChanged += OnTextChanged;
+            comptableSignataire.RegroupementProfessionnelChanged += OnTextChanged;
         }
 
         protected override void UnregisterEventsComptableSignataire(IComptable comptableSignataire)
         {
-            comptableSignataire.Personne.AppellationChanged -= OnTextChanged;
+            comptableSignataire.RegroupementProfessionnelChanged -= OnTextChanged;
         }
 
         public override string GetText(Document document)
