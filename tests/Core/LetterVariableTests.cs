@@ -108,6 +108,43 @@ namespace ZENBELIO.Tests.Core
             Assert.Equal("CPA auditeur", titreComplet.GetText(null));
         }
 
+        /// <summary>
+        /// The bookkeeping type provider tells its subscribers when the client changes and when
+        /// the new client's mandate changes type, no longer when the old client's does.
+        /// </summary>
+        [Fact]
+        public void TypeComptabiliteProviderFollowsTheCurrentClient()
+        {
+            var container = ZENBELIO.Tests.Converter.ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            var entreprises = container.Resolve<IEntrepriseClientManager>();
+            var provider = new StaticTypeComptabiliteProvider(entreprises);
+            Func<string> path = () => System.IO.Path.Combine(ZENBELIO.Tests.Converter.ProgramContainer.ClientsDirectory, "TC" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25");
+            clientManager.New(path());
+            try
+            {
+                int changes = 0;
+                EventHandler counter = (s, e) => changes++;
+                provider.TypeComptabiliteChanged += counter;
+                var ancien = entreprises.EntrepriseClient.Mandat;
+                clientManager.Close();
+                clientManager.New(path());
+                Assert.True(changes > 0);
+
+                changes = 0;
+                ancien.TypeComptabilite = TypeComptabilite.Operation;
+                Assert.Equal(0, changes);
+                entreprises.EntrepriseClient.Mandat.TypeComptabilite = TypeComptabilite.Operation;
+                Assert.Equal(1, changes);
+                Assert.Equal(TypeComptabilite.Operation, provider.TypeComptabilite);
+                provider.TypeComptabiliteChanged -= counter;
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+
         [Fact]
         public void CityVariableIsEmptyWithoutClient()
         {

@@ -31,16 +31,17 @@ namespace ZENBELIO.Core.Providers
 
         public event EventHandler TypeComptabiliteChanged
         {
-            // The handler is attached to the mandate of the client that is current now. It does
-            // not move to a new client, it throws when no client is loaded, and remove only works
-            // on the same mandate.
+            // The handler goes to the manager, which relays the mandate of whichever client is
+            // current, and to its change of client, which changes the reported type too.
             add
             {
-                _entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabiliteChanged += value;
+                _entrepriseClientManager.TypeComptabiliteChanged += value;
+                _entrepriseClientManager.EntrepriseClientChanged += value;
             }
             remove
             {
-                _entrepriseClientManager.EntrepriseClient.Mandat.TypeComptabiliteChanged -= value;
+                _entrepriseClientManager.TypeComptabiliteChanged -= value;
+                _entrepriseClientManager.EntrepriseClientChanged -= value;
             }
         }
     }
