@@ -118,6 +118,35 @@ namespace ZENBELIO.Tests.Statements
             Assert.True(titre.IsVisible(ZENBELIO.Documents.Etats.Formules.VisibleState.PackingVisible));
         }
 
+        /// <summary>A store that is never read nor written (each call does nothing).</summary>
+        private sealed class NoFile<T> : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            private NoFile() : base(typeof(T)) { }
+            public static T Instance { get { return (T)new NoFile<T>().GetTransparentProxy(); } }
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>
+        /// The lead sheet of the intangible assets held for sale lists the lines of their section
+        /// (185720); it named a section no worksheet has and stayed empty.
+        /// </summary>
+        [Fact]
+        public void IntangiblesHeldForSaleLeadSheetListsItsSection()
+        {
+            var manager = new FeuilleMaitresseManager(NoFile<ZENBELIO.Data.Dao.FeuillesMaitresses.IFeuilleMaitresseDao>.Instance,
+                NoFile<ZENBELIO.Data.Dao.FeuillesMaitresses.ILigneFeuilleMaitresseDao>.Instance, container.Resolve<IChiffrierManager>());
+            manager.New();
+
+            var feuille = manager.FeuillesMaitresses.Single(f => f.Name == "Actifs incorporels disponibles à la vente");
+            var sousLignes = harness.Chiffrier.Sections["185720"].SelectMany(l => l.SousLignes).ToList();
+            Assert.NotEmpty(sousLignes);
+            Assert.Equal(sousLignes, feuille.Lignes.Select(l => l.SousLigne));
+        }
+
         /// <summary>
         /// A loan renewed at the same balance (10 000 at the start, 5 000 borrowed, 5 000
         /// repaid) shows the 5 000 borrowed and the 5 000 repaid as an outflow (the repayment read

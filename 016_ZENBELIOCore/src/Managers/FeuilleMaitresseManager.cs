@@ -145,7 +145,7 @@ namespace ZENBELIO.Core.Managers
             #region Actif incorporel
 
             _feuillesMaitresses.Add(new FeuilleMaitresse(_feuillesMaitresses.Count, "Actifs incorporels", "W", "s185000"));
-            _feuillesMaitresses.Add(new FeuilleMaitresse(_feuillesMaitresses.Count, "Actifs incorporels disponibles à la vente", "W", "s18720"));
+            _feuillesMaitresses.Add(new FeuilleMaitresse(_feuillesMaitresses.Count, "Actifs incorporels disponibles à la vente", "W", "s185720"));
 
             _feuillesMaitresses.Add(new FeuilleMaitresse(_feuillesMaitresses.Count, "Écart d'acquisition", "W", "s186000"));
             _feuillesMaitresses.Add(new FeuilleMaitresse(_feuillesMaitresses.Count, "Impôts futurs (actif)", "CD", "s187000"));
