@@ -215,6 +215,29 @@ namespace ZENBELIO.Tests.Print
         }
 
         /// <summary>
+        /// The labour-cost form of a partnership whose partners are not entered yet prints with
+        /// the partner's SIN blank (it threw on the empty partner list).
+        /// </summary>
+        [Fact]
+        public void LabourCostFormPrintsForAPartnershipWithoutPartners()
+        {
+            var container = ZENBELIO.Tests.Converter.ProgramContainer.Shared;
+            var clientManager = container.Resolve<ZENBELIO.Core.Managers.IClientManager>();
+            clientManager.New(Path.Combine(ZENBELIO.Tests.Converter.ProgramContainer.ClientsDirectory, "PR" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25"));
+            try
+            {
+                var client = container.Resolve<ZENBELIO.Core.Managers.IEntrepriseClientManager>().EntrepriseClient;
+                client.EntiteJuridique = ZENBELIO.Data.Entreprises.Clients.EntiteJuridique.Societe_Nom_Collectif;
+                Assert.Empty(client.Proprietaires.GetProprietaires());
+                Assert.Null(Record.Exception(() => container.Resolve<ZENBELIO.Core.Print.Formulaires.FormulairesPrintFactory>().PrintFournisseurs().Print(new Document(Letter))));
+            }
+            finally
+            {
+                clientManager.Close();
+            }
+        }
+
+        /// <summary>
         /// A digital signature image is shrunk to fit the 280 by 120 a signature is given, keeping
         /// its shape.
         /// </summary>

@@ -405,14 +405,16 @@ namespace ZENBELIO.Core.Print.Formulaires
 																	nas = (string)proprietaireUnique.NAS;
 																break;
 															// These four legal forms all print the first
-															// partner's SIN. First throws when the owner list is
-															// empty, and Cast throws on any owner that is not
+															// partner's SIN, left blank while no partner is
+															// entered. Cast throws on any owner that is not
 															// IAssocie.
 															case EntiteJuridique.Societe_Nom_Collectif:
 															case EntiteJuridique.Co_Exploitation:
 															case EntiteJuridique.Societe_Participation:
 															case EntiteJuridique.Societe_Commandite:
-																nasPartenaire = (string)proprietaires.Cast<IAssocie>().First().NAS;
+																var associe = proprietaires.Cast<IAssocie>().FirstOrDefault();
+																if (associe != null)
+																	nasPartenaire = (string)associe.NAS;
 																break;
 															// Both the company and the family trust use
 															// NoIdentSociete, but each goes into a different
