@@ -298,7 +298,7 @@ namespace ZENBELIO.Core.Documents.Etats.FormulasProviders.Fiscal
                                   });
 
             // For a PNA class, the whole federal result is non-taxable, and the taxable part below
-            // becomes zero. The asset lookup is not null-checked.
+            // becomes zero. Without a vehicle asset the non-taxable part is zero.
             _provider.SetCell("main.Recuperation Non Imposable.Federal",
                               new Value<Montant>(new AppliedValueFormula<Montant>(() => Fiscal.GetImmosFederales(false).FirstOrDefault(i => i is ImmoFiscaleAuto)?.Categorie.PNA == true ? federal.GetValue<Montant>() : Montant.Zero)));
             // Provincial counterpart, using the provincial asset list.
