@@ -469,5 +469,30 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.Equal(Montant.Zero, placement.GainsLatents);
             });
         }
+
+        /// <summary>The half-year option ticked on a fixed-asset line's details stays ticked when the
+        /// details are shown again (reading it threw, no program-wide provider being set).</summary>
+        [Fact]
+        public void Fixed_asset_half_year_option_stays_ticked_when_the_details_are_shown_again()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                new StaticDependenciesInjector(container).InjectDependencies<DetailsImmobilisationList>();
+                var details = SousLigne(chiffrier, "176900").Details;
+                details.CreateDetail("Tracteur");
+                var wrapper = new DetailsWrapper();
+                Func<CheckBox> box = () => wrapper.Controls.Find("cmbDemiAnnuite", true).OfType<CheckBox>().Single();
+                bool shownTicked = false;
+                var errors = Pumped(wrapper, () => wrapper.Details = details,
+                    () => box().Checked = true,
+                    () => wrapper.Details = null,
+                    () => wrapper.Details = details,
+                    () => shownTicked = box().Checked);
+
+                Assert.Empty(errors);
+                Assert.True(shownTicked);
+                Assert.True(((DetailsImmo)details).DemieAnnuiteEnabled);
+            });
+        }
     }
 }

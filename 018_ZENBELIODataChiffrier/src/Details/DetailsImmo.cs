@@ -13,9 +13,9 @@ namespace ZENBELIO.Data.Chiffrier.Details
 		private bool _DemieAnnuiteEnabled;
         public bool DemieAnnuiteEnabled
 		{
-			// Half-year depreciation applies only when both this instance and the static provider
-			// enable it. The provider must be set before this is read.
-			get { return _DemieAnnuiteEnabled && _DemieAnnuiteProvider.DemieAnnuiteEnabled; }
+			// Half-year depreciation applies only when this instance enables it and the static
+			// provider, when one is set, does too.
+			get { return _DemieAnnuiteEnabled && (_DemieAnnuiteProvider == null || _DemieAnnuiteProvider.DemieAnnuiteEnabled); }
 			set { _DemieAnnuiteEnabled = value; }
 		}
 		private TauxAmortissement _Default;
