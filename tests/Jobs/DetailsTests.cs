@@ -494,5 +494,22 @@ namespace ZENBELIO.Tests.Jobs
                 Assert.True(((DetailsImmo)details).DemieAnnuiteEnabled);
             });
         }
+
+        /// <summary>An automobile's tax detail has a non-deductible part whatever reference reads it, so
+        /// its description and the schedule show it (through the base type it read the category's flag).</summary>
+        [Fact]
+        public void Automobile_tax_detail_has_a_non_deductible_part_through_the_base_type()
+        {
+            WithNewClient((container, chiffrier) =>
+            {
+                var sousLigne = SousLigne(chiffrier, "176900");
+                sousLigne.Details.CreateDetail("Camionnette");
+                ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations.DetailImmoFiscale auto =
+                    new ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations.ImmoFiscaleAuto(sousLigne, null).Items.Single();
+
+                Assert.True(auto.HasPNA);
+                Assert.EndsWith(" (P. A.)", auto.Description);
+            });
+        }
     }
 }

@@ -10,11 +10,7 @@ namespace ZENBELIO.Data.Chiffrier.Fiscal.Immobilisations
     /// </summary>
     public class DetailImmoFiscaleAuto : DetailImmoFiscale
     {
-        /// <summary>
-        /// Hides rather than overrides the base member, so a call through a DetailImmoFiscale
-        /// reference does not reach this getter.
-        /// </summary>
-        public new virtual Boolean HasPNA
+        public override Boolean HasPNA
         {
             get { return true; }
         }
