@@ -64,8 +64,10 @@ namespace FileHandler.Database
 			if (_Reader == null || _Reader.IsClosed & _Reader != null)
 			{
 				_Comm = new SQLiteCommand(_command, _Conn);
-				_Reader = _Comm.ExecuteReader();
-				_Comm.Dispose(); _Comm = null;
+				// A failed command closes the connection, so the next call can open it again.
+				try { _Reader = _Comm.ExecuteReader(); }
+				catch { CloseConnection(); throw; }
+				finally { _Comm.Dispose(); _Comm = null; }
 			}
 			else throw new Exception("Cannot start reading while data reader is openned");
 		}
@@ -79,9 +81,9 @@ namespace FileHandler.Database
 		{
 			OpenConnection();
 			_Comm = new SQLiteCommand(_command, _Conn);
-			_Comm.ExecuteNonQuery();
-			_Comm.Dispose(); _Comm = null;
-			CloseConnection();
+			// A failed command still closes the connection, so the next call can open it again.
+			try { _Comm.ExecuteNonQuery(); }
+			finally { _Comm.Dispose(); _Comm = null; CloseConnection(); }
 		}
 		
 		public void ExecuteScript(String _filepath)
@@ -93,10 +95,9 @@ namespace FileHandler.Database
 		{
 			OpenConnection();
 			_Comm = new SQLiteCommand(_command, _Conn);
-			Object result = _Comm.ExecuteScalar();
-			_Comm.Dispose(); _Comm = null;
-			CloseConnection();
-			return result;
+			// A failed command still closes the connection, so the next call can open it again.
+			try { return _Comm.ExecuteScalar(); }
+			finally { _Comm.Dispose(); _Comm = null; CloseConnection(); }
 		}
 		#endregion
 		
