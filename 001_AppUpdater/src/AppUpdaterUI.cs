@@ -340,6 +340,8 @@ namespace AppUpdater
                 }
             } catch(Exception e) {
                 MessageBox.Show(e.Message);
+                // The caller ends the update as failed, keeping the archive.
+                throw;
             }
         }
         

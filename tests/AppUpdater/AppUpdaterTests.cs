@@ -50,5 +50,42 @@ namespace ZENBELIO.Tests.AppUpdater
                 Directory.Delete(root, true);
             }
         }
+
+        // A served archive that cannot be read ends the update as failed: the updater exits with an
+        // error code and keeps the archive. Its messages are closed with the Enter key.
+        [Fact]
+        public void UnreadableArchiveEndsTheUpdateAsFailed()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "appupd-" + Guid.NewGuid().ToString("N"));
+            string app = Path.Combine(root, "app"), served = Path.Combine(root, "srv");
+            Directory.CreateDirectory(app);
+            Directory.CreateDirectory(served);
+            string built = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../001_AppUpdater/bin/Release"));
+            foreach (var f in new[] { "AppUpdater.exe", "AppUpdater.exe.config", "DotNetZip.dll" })
+                File.Copy(Path.Combine(built, f), Path.Combine(app, f));
+            File.WriteAllText(Path.Combine(app, "ZENBELIO.exe"), "old");
+            File.WriteAllText(Path.Combine(served, "update.zip"), "not an archive");
+            int port = 18000 + new Random().Next(1000);
+            var server = LocalServers.Program.Start(port, served);
+            try
+            {
+                var start = new ProcessStartInfo("mono", "AppUpdater.exe \"file://" + Path.Combine(app, "ZENBELIO.exe") + "\" 0 http://127.0.0.1:" + port + "/update/2025/update.zip")
+                { WorkingDirectory = app, UseShellExecute = false };
+                using (var process = Process.Start(start))
+                {
+                    for (int i = 0; i < 60 && !process.WaitForExit(1000); i++)
+                        using (var key = Process.Start(new ProcessStartInfo("xdotool", "key Return") { UseShellExecute = false }))
+                            key.WaitForExit();
+                    Assert.True(process.HasExited);
+                    Assert.NotEqual(0, process.ExitCode);
+                }
+                Assert.True(File.Exists(Path.Combine(app, "tmp.zip")));
+            }
+            finally
+            {
+                server.Stop();
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
