@@ -63,15 +63,18 @@ namespace Commons.Serialization
         /// <param name="value">the value to be added</param>
         public void Add(T value)
         {
-            if (ids.ContainsKey(value))
-                throw new ArgumentException("The specified value is already added.");
+            lock (addLock)
+            {
+                if (ids.ContainsKey(value))
+                    throw new ArgumentException("The specified value is already added.");
 
-            // A fresh random Guid. It is not tested against registered ids; Guid uniqueness is
-            // relied on.
-            Guid id = getFreeId();
+                // A fresh random Guid. It is not tested against registered ids; Guid uniqueness is
+                // relied on.
+                Guid id = getFreeId();
 
-            ids.Add(value, id);
-            values.Add(id, value);
+                ids.Add(value, id);
+                values.Add(id, value);
+            }
         }
 
         /// <summary>
@@ -82,8 +85,9 @@ namespace Commons.Serialization
         public T Get(Guid id)
         {
             // An unknown id yields default(T) rather than an exception.
-            return values.FirstOrDefault(
-                value => value.Key == id).Value;
+            lock (addLock)
+                return values.FirstOrDefault(
+                    value => value.Key == id).Value;
         }
 
         /// <summary>
@@ -93,19 +97,15 @@ namespace Commons.Serialization
         /// <returns>the id of the specified value</returns>
         public Guid Get(T value)
         {
-            // Double-checked: the outer test skips the lock for known values, and the inner test
-            // stops two threads from both adding the same value. An unregistered value is given a
-            // new id instead of failing.
-            if (!ids.ContainsKey(value))
+            // Read and add under the lock, so no thread reads the maps while another adds. An
+            // unregistered value is given a new id instead of failing.
+            lock (addLock)
             {
-                lock (addLock)
-                {
-                    if (!ids.ContainsKey(value))
-                        Add(value);
-                }
-            }
+                if (!ids.ContainsKey(value))
+                    Add(value);
 
-            return ids[value];
+                return ids[value];
+            }
         }
 
         /// <summary>
@@ -119,7 +119,8 @@ namespace Commons.Serialization
         /// </returns>
         public bool Contains(Guid id)
         {
-            return values.ContainsKey(id);
+            lock (addLock)
+                return values.ContainsKey(id);
         }
 
         /// <summary>
@@ -133,7 +134,8 @@ namespace Commons.Serialization
         /// </returns>
         public bool Contains(T value)
         {
-            return ids.ContainsKey(value);
+            lock (addLock)
+                return ids.ContainsKey(value);
         }
 
         /// <summary>

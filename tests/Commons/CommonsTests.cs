@@ -80,5 +80,32 @@ namespace ZENBELIO.Tests.Base
             Assert.Equal("au 1er janvier 2021", string.Format(formatter, "au {0:LDO}", new DateTime(2021, 1, 1)));
             Assert.Equal("31 décembre 2021", string.Format(formatter, "{0:LDO}", new DateTime(2021, 12, 31)));
         }
+
+        // Ids are read while another thread adds values: every read answers, with the same id.
+        [Fact]
+        public void IdRepository_ReadsWhileAnotherThreadAdds()
+        {
+            var repository = new Commons.Serialization.IdRepository<object>();
+            object known = new object();
+            Guid id = repository.Get(known);
+            Exception failure = null;
+            bool done = false;
+            var adder = new System.Threading.Thread(() =>
+            {
+                try { while (!done) repository.Get(new object()); }
+                catch (Exception e) { failure = e; }
+            });
+            adder.Start();
+            try
+            {
+                for (int i = 0; i < 500 && failure == null; i++)
+                {
+                    Assert.Equal(id, repository.Get(known));
+                    Assert.Equal(default(object), repository.Get(Guid.NewGuid()));
+                }
+            }
+            finally { done = true; adder.Join(); }
+            Assert.Null(failure);
+        }
     }
 }
