@@ -117,9 +117,10 @@ namespace FileHandler.FileSystem.Files
         /// <returns></returns>
         public FSXmlNode[] SelectNodes(string _xpath)
         {
+            // The query runs on the document held in memory, changes not yet saved included.
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(_FilePath);
+            doc.LoadXml(ToXmlText());
             List<FSXmlNode> selectednodes = new List<FSXmlNode>();
             try 
             {
@@ -206,6 +207,11 @@ namespace FileHandler.FileSystem.Files
             doc.XmlResolver = null;
             doc.Load(_FilePath);
             _Name = doc.DocumentElement.Name;
+            // The root's attributes are kept, and what was loaded before is replaced, not doubled.
+            _Attributes.Clear();
+            foreach (XmlAttribute attrib in doc.DocumentElement.Attributes)
+            { _Attributes.Add(new FSXmlAttribute(attrib.Name, attrib.Value)); }
+            _ChildNodes.Clear();
             
             // Recursively crawl of all main child nodes.
             foreach (XmlNode xn in doc.DocumentElement.ChildNodes)
