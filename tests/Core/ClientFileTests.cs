@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Commons;
 using Commons.DependencyInjection;
 using Xunit;
 using ZENBELIO.Core;
@@ -130,6 +131,28 @@ namespace ZENBELIO.Tests.Core
                 clientManager.Close();
             }
             Assert.Equal("AUTREPOSTE;autre;false", File.ReadAllText(lockFile));
+        }
+
+        /// <summary>
+        /// A read-only open refused because the file needs upgrading keeps the lock of the user
+        /// who holds the file read-write.
+        /// </summary>
+        [Fact]
+        public void RefusedReadOnlyOpenKeepsTheOtherUsersLock()
+        {
+            var clientManager = ProgramContainer.Shared.Resolve<IClientManager>();
+            string file = NewFileName();
+            clientManager.New(file);
+            clientManager.Close();
+            var inf = new InfFile();
+            inf.Read(file);
+            inf.SetValue("Versions", "Data", "1.53");
+            inf.Write(file);
+            string lockFile = Path.Combine(Path.GetDirectoryName(file), "~" + Path.GetFileName(file) + ".lock");
+            File.WriteAllText(lockFile, "AUTREPOSTE;autre;false");
+
+            Assert.Throws<InvalidOperationException>(() => clientManager.Open(file, false, null));
+            Assert.True(File.Exists(lockFile));
         }
     }
 }

@@ -567,9 +567,10 @@
                 catch (Exception)
                 {
                     // Any other failure removes the lock this call may have created, so a failed
-                    // open does not leave the file locked. In read-only state ReleaseFileLock does
-                    // nothing.
-                    this.ReleaseFileLock(filePath);
+                    // open does not leave the file locked. A read-only open took no lock, so the
+                    // lock file, if any, is another session's and is kept.
+                    if (readWrite)
+                        this.ReleaseFileLock(filePath);
                     throw;
                 }
             }
