@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -179,6 +180,39 @@ namespace ZENBELIO.Tests.Jobs
                 client.Mandat.TypeRapport = TypeRapport.Compilation;
                 Assert.Contains("la direction, le bilan de", lettres.GetLettre(LettreTypes.Compilation)["p1"]["1"].ResolvedText);
             });
+        }
+
+        /// <summary>
+        /// A farm file whose saved notes order predates the herd note opens with that note among
+        /// the ordered notes, so it is numbered.
+        /// </summary>
+        [Fact]
+        public void FarmFileSavedWithoutTheHerdNoteOpensWithIt()
+        {
+            IContainer container = ProgramContainer.Shared;
+            var clientManager = container.Resolve<IClientManager>();
+            string file = Path.Combine(ProgramContainer.ClientsDirectory, "DOC" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".g25");
+            clientManager.New(file);
+            try
+            {
+                container.Resolve<IEntrepriseClientManager>().EntrepriseClient.NatureActivites = NatureActivites.Agricole;
+                clientManager.Save();
+                string clientFile = Path.Combine(clientManager.ClientDataYearDirectory, clientManager.FileInformations.ClientFile);
+                clientManager.Close();
+                using (var connection = new SQLiteConnection("Data Source=" + clientFile + ";Version=3;"))
+                {
+                    connection.Open();
+                    using (var delete = new SQLiteCommand("DELETE FROM NotesOrder WHERE documentId = 'NC_Troupeau_Reproducteur'", connection))
+                        Assert.Equal(1, delete.ExecuteNonQuery());
+                }
+
+                clientManager.Open(file, true, null);
+                Assert.True(container.Resolve<IDocumentsOrderManager>().OrderedNotes.Contains(NoteTypes.NC_Troupeau_Reproducteur));
+            }
+            finally
+            {
+                clientManager.Close();
+            }
         }
     }
 }

@@ -187,6 +187,22 @@ namespace ZENBELIO.Core.Managers
 
                 // Liste des notes limité par rapport au type de compagnie.
                 if (_entrepriseClientManager.EntrepriseClient != null &&
+                    _entrepriseClientManager.EntrepriseClient.NatureActivites == NatureActivites.Agricole)
+                {
+                    // Saved files can predate the herd note or a switch to agricultural activity.
+                    // The note is appended at the end rather than after NC_Stocks.
+                    if (_notesOrder.Where(n => n.Document == NoteTypes.NC_Troupeau_Reproducteur).Count() == 0)
+                    {
+                        _notesOrder.Add(
+                            new DocumentOrder
+                            {
+                                Document = NoteTypes.NC_Troupeau_Reproducteur,
+                                Order = _notesOrder.Count
+                            });
+                    }
+                }
+
+                if (_entrepriseClientManager.EntrepriseClient != null &&
                     _entrepriseClientManager.EntrepriseClient.EntiteJuridique == EntiteJuridique.OSBL)
                 {
                     // Saved files can predate the mutual-member legal form or a switch to it. The
