@@ -154,5 +154,30 @@ namespace ZENBELIO.Tests.Core
             Assert.Throws<InvalidOperationException>(() => clientManager.Open(file, false, null));
             Assert.True(File.Exists(lockFile));
         }
+
+        /// <summary>
+        /// A previous-year file gives up its lock at open, so closing it keeps the lock another
+        /// user took meanwhile.
+        /// </summary>
+        [Fact]
+        public void ClosingAPreviousYearFileKeepsTheOtherUsersLock()
+        {
+            var clientManager = ProgramContainer.Shared.Resolve<IClientManager>();
+            string file = Path.ChangeExtension(NewFileName(), clientManager.LastYearFileExtension);
+            int lastYear = int.Parse(clientManager.LastYearFileExtension.Substring(2)) + 2000;
+            clientManager.New(file);
+            var periode = ProgramContainer.Shared.Resolve<IEntrepriseClientManager>().EntrepriseClient.Periodes.Courant;
+            periode.Debut = new DateTime(lastYear, 1, 1);
+            periode.Fin = new DateTime(lastYear, 12, 31);
+            clientManager.Save();
+            clientManager.Close();
+
+            clientManager.Open(file, true, null);
+            string lockFile = Path.Combine(Path.GetDirectoryName(file), "~" + Path.GetFileName(file) + ".lock");
+            File.WriteAllText(lockFile, "AUTREPOSTE;autre;false");
+            clientManager.Close();
+            Assert.True(File.Exists(lockFile));
+            File.Delete(lockFile);
+        }
     }
 }

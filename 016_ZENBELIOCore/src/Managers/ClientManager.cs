@@ -84,6 +84,13 @@
         /// </summary>
         private bool opened = false;
 
+        /// <summary>
+        /// Set when Open released the lock of a previous-year file: another user may have locked
+        /// it since, so the session no longer deletes that path's lock. Reset at the end of
+        /// CloseInternal.
+        /// </summary>
+        private bool lockReleased = false;
+
         public bool ClientOpened { get { return this.opened; } }
 
         /// <summary>
@@ -538,10 +545,11 @@
 
                     // A file whose current period ends before the active year is treated as
                     // belonging to a previous year. Its lock is released right away and no
-                    // autosave is started, so others can still open it.
+                    // autosave is started, so others can still open it (and lock it).
                     if (this.IsPreviousYear)
                     {
                         this.ReleaseFileLock(this.FilePath);
+                        this.lockReleased = true;
                     }
                     else if (readWrite)
                     {
@@ -729,9 +737,12 @@
                 if (!Equals(filePath, this.FilePath))
                 {
                     // The new path is locked first (SaveAsAction reports a file locked by another
-                    // post), so a refused lock leaves the current file as it was.
+                    // post), so a refused lock leaves the current file as it was. A lock Open
+                    // released is no longer this session's and is kept.
                     this.GetFileLock(filePath);
-                    this.ReleaseFileLock(this.FilePath);
+                    if (!this.lockReleased)
+                        this.ReleaseFileLock(this.FilePath);
+                    this.lockReleased = false;
                     var oldDir = Path.Combine(this.ClientDataDirectory, "Mappings");
                     // Sets the new path, which also creates the new year's autosave and attachment
                     // folders.
@@ -1086,11 +1097,13 @@
 
             this.WriteAccess = false;
 
-            this.ReleaseFileLock(this.FilePath);
+            if (!this.lockReleased)
+                this.ReleaseFileLock(this.FilePath);
 
             if (!string.IsNullOrEmpty(this.FilePath))
             {
-                this.ReleaseFileLock(this.FilePath);
+                if (!this.lockReleased)
+                    this.ReleaseFileLock(this.FilePath);
                 if (delete)
                 {
                     // Delete removes the .inf file and this year's data folder. Other years'
@@ -1114,6 +1127,7 @@
             this.FileInformations = null;
 
             this.opened = false;
+            this.lockReleased = false;
         }
 
         /// <summary>
