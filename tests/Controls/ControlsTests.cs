@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using Xunit;
 using ZENBELIO.Controls.Chiffrier;
+using ZENBELIO.Controls.Chiffrier.Editors;
 using ZENBELIO.Controls.Chiffrier.Regularisations;
 using ZENBELIO.Controls.Entreprises.Clients;
 using ZENBELIO.Controls.Etats;
@@ -296,6 +297,39 @@ namespace ZENBELIO.Tests.Controls
             grid[1, 2].Value = new Montant(25);
             Assert.Equal(25, ligneEcriture.Debit.Value);
             Assert.Equal(25, ((ZENBELIO.Data.Chiffrier.Regularisations.IRegularisable)sousLigne).RegulDebit.Value);
+        }
+
+        /// <summary>
+        /// In the line-number editor of the adjusting entries and the import mapping, a line chosen
+        /// from the pop-up list is dropped when another number is typed: Enter then takes the line
+        /// of the typed number, and none once the number is erased.
+        /// </summary>
+        [Fact]
+        public void Chiffrier_item_editor_takes_the_number_typed_after_a_choice()
+        {
+            var chiffrier = NewChiffrier();
+            // The items the import mapping offers: the sub-line 1000 and the dynamic line 1100.
+            var editor = new ChiffrierItemEditor { ChiffrierItems = chiffrier.GetItems(ChiffrierItemFlags.SousLignes | ChiffrierItemFlags.LignesOptionelles,
+                i => i is ISousLigne || (i is ILigne && ((ILigne)i).AllowDynamic)) };
+            var textBox = (ChiffrierItemTextBox)editor.Control.Controls[0];
+            Action enter = () => typeof(Control).GetMethod("OnPreviewKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(textBox, new object[] { new PreviewKeyDownEventArgs(Keys.Return) });
+
+            // The user types "100" and chooses the first line of the list, as Enter in the list does.
+            editor.SetEditValue(string.Empty);
+            textBox.Text = "100";
+            typeof(ChiffrierItemTextBox).GetMethod("selector_SelectionCompleted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(textBox, new object[] { null, EventArgs.Empty });
+            enter();
+            Assert.Equal("1000", editor.GetEditedValue());
+
+            textBox.Text = "11";
+            enter();
+            Assert.Equal("1100", editor.GetEditedValue());
+
+            textBox.Text = string.Empty;
+            enter();
+            Assert.Equal(string.Empty, editor.GetEditedValue());
         }
 
         [Fact]

@@ -281,7 +281,8 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
             switch (e.KeyCode)
             {
                 case Keys.Return:
-                    // Enter keeps an item already chosen and only guesses one when none is set.
+                    // Enter keeps an item chosen from the list since the text last changed and only
+                    // guesses one when none is set.
                     if (SelectedItem == null)
                         DetermineSelectedItem();
                     ClearForm();
@@ -305,9 +306,13 @@ namespace ZENBELIO.Controls.Chiffrier.Editors
 
         protected override void OnTextChanged(EventArgs e)
         {
-            // Clearing the text closes the pop-up without raising TextChanged to subscribers.
+            // A changed text drops the item chosen before, so Enter guesses again from the new text.
+            SelectedItem = null;
+            // Clearing the text drops the matches and closes the pop-up without raising TextChanged
+            // to subscribers.
             if (TextLength == 0)
             {
+                selectedItems = null;
                 ClearForm();
                 return;
             }
