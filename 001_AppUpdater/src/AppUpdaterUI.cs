@@ -128,13 +128,17 @@ namespace AppUpdater
             double totalBytes= double.Parse(e.TotalBytesToReceive.ToString());
             double percentage= bytesIn / totalBytes * 100;
                         
-            prgBar.Value = int.Parse(Math.Truncate(percentage).ToString());
+            // A server that sends no length gives a total of -1: the bar is then left as is.
+            if (totalBytes > 0) {
+                prgBar.Value = int.Parse(Math.Truncate(percentage).ToString());
+            }
             changeDisplay("Téléchargement de la mise à jour... [" + Math.Round(bytesIn / 1024, 0) + "k / " + Math.Round(totalBytes / 1024, 0) + "k]");
         }
         
         private void objWc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (File.Exists(getZipName()) && new FileInfo(getZipName()).Length > 0)
+            // A failed or cut-off download may leave a partial file: it is not unzipped.
+            if (e.Error == null && !e.Cancelled && File.Exists(getZipName()) && new FileInfo(getZipName()).Length > 0)
             {
                 MethodInvoker invoker = new MethodInvoker(executeUpdate);
 
@@ -285,6 +289,9 @@ namespace AppUpdater
                 }
             } catch(UnauthorizedAccessException) {
                 blnCanWrite     = false;
+            } catch(IOException) {
+                // A file in use by another process cannot be written now.
+                blnCanWrite     = false;
             } finally {
                 if (objFs != null) {
                     objFs.Close();
@@ -327,7 +334,7 @@ namespace AppUpdater
                         
                         if (!(IsProtectCfg()
                             && Path.GetExtension(e.FileName).Equals(".config")
-                            && File.Exists(e.FileName))) {
+                            && File.Exists(Path.Combine(Application.StartupPath, e.FileName)))) {
                                 e.Extract(Application.StartupPath, ExtractExistingFileAction.OverwriteSilently);
                                 if (Path.GetExtension(e.FileName).Equals(".upd")) {
                                     AddFileSecurity(Application.StartupPath + "\\" + e.FileName, FileSystemRights.FullControl, AccessControlType.Allow);
