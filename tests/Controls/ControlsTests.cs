@@ -135,6 +135,14 @@ namespace ZENBELIO.Tests.Controls
             }
         }
 
+        // The texts shown in every cell of the grid.
+        private static List<string> CellTexts(SourceGrid3.Grid grid)
+        {
+            return Enumerable.Range(0, grid.RowsCount)
+                .SelectMany(r => Enumerable.Range(0, grid.ColumnsCount).Select(c => grid[r, c]))
+                .Where(c => c != null).Select(c => c.DisplayText).ToList();
+        }
+
         private static SourceGrid3.Grid InnerGrid(Control control)
         {
             return Descendants(control).OfType<SourceGrid3.Grid>().First();
@@ -446,10 +454,7 @@ namespace ZENBELIO.Tests.Controls
                 view.Etat = new DocumentEtat { Document = document, Etat = etat };
                 view.FocusDocument(document);
 
-                var grid = InnerGrid(view);
-                var texts = Enumerable.Range(0, grid.RowsCount)
-                    .SelectMany(r => Enumerable.Range(0, grid.ColumnsCount).Select(c => grid[r, c]))
-                    .Where(c => c != null).Select(c => c.DisplayText).ToList();
+                var texts = CellTexts(InnerGrid(view));
                 Assert.Contains("Encaisse", texts);
                 Assert.Contains("Total", texts);
                 Assert.Contains("200", texts);
@@ -474,9 +479,7 @@ namespace ZENBELIO.Tests.Controls
                 view.Etats = new OrderedDocuments(document, new[] { new DocumentEtat { Document = document, Etat = etat }, new DocumentEtat { Document = new Document("Note", "Note") } });
                 view.FocusDocument(document);
 
-                var grid = InnerGrid(view);
-                Assert.Contains("200", Enumerable.Range(0, grid.RowsCount)
-                    .SelectMany(r => Enumerable.Range(0, grid.ColumnsCount).Select(c => grid[r, c])).Where(c => c != null).Select(c => c.DisplayText));
+                Assert.Contains("200", CellTexts(InnerGrid(view)));
                 form.Close();
             }
         }
